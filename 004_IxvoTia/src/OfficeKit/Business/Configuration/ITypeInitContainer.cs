@@ -1,0 +1,2 @@
+namespace IxvoTia.OfficeKit.Business.Configuration {
+}

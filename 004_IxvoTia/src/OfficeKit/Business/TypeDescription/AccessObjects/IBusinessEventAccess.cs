@@ -1,0 +1,20 @@
+namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
+	/// <summary>
+	/// Unspecified is 0 and is the default for an unset category.
+	/// </summary>
+	public enum EventAccessCategory {
+		Unspecified,
+		/// <summary>
+		/// The Sequenz descision wil be returned and the ParameterManager willl get an object as Parameter from this EventAccessor
+		/// </summary>
+		TriggerAction,
+		Cancel,
+		ProvideValue,
+		ValidateValue,
+		ValidateValueCancel
+	}
+
+	public interface IBusinessEventAccess : IEventAccess, IAccess {
+		IBusinessEventAccess CreateCopy();
+	}
+}

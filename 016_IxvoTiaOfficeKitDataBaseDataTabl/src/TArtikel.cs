@@ -1,0 +1,11 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Articles use configured deletion.
+/// </summary>
+[Serializable]
+public sealed class TArtikel : INTConfDelTT {
+}
+}

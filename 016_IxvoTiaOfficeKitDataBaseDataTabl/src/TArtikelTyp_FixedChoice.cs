@@ -1,0 +1,21 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+[Serializable]
+public sealed class TArtikelTyp_FixedChoice : INTHardDelNoRelTT {
+	/// <summary>
+	/// Odd values are real types and each following even value is its template.
+	/// </summary>
+	public enum ID {
+		Artikel = 1,
+		Artikel_Template = 2,
+		ArtikelSetKopf = 3,
+		ArtikelSetKopf_Template = 4,
+		ArtikelAuswahlKopf = 5,
+		ArtikelAuswahlKopf_Template = 6,
+		Freitext = 7,
+		Freitext_Template = 8
+	}
+}
+}

@@ -1,0 +1,11 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Article extra field names are hard-deleted with no related rows.
+/// </summary>
+[Serializable]
+public sealed class TArtikelZusatzFeldName_FixedChoice : INTHardDelNoRelTT {
+}
+}

@@ -1,0 +1,11 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Free calculation lists use configured deletion.
+/// </summary>
+[Serializable]
+public sealed class TFreieBerechnungsListe : INTConfDelTT {
+}
+}

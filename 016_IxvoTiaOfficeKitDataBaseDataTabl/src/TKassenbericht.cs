@@ -1,0 +1,15 @@
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Cash reports are hard-deleted with no related rows.
+/// </summary>
+public sealed class TKassenbericht : INTHardDelNoRelTT {
+}
+
+/// <summary>
+/// Counting records are hard-deleted with no related rows.
+/// </summary>
+public sealed class TZaehlprotokoll : INTHardDelNoRelTT {
+}
+}

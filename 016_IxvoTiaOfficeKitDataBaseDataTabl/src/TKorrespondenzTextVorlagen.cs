@@ -1,0 +1,11 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Correspondence text templates use configured deletion.
+/// </summary>
+[Serializable]
+public sealed class TKorrespondenzTextVorlagen : INTConfDelTT {
+}
+}

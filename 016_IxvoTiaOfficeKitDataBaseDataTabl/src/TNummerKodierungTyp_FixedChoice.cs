@@ -1,0 +1,16 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+[Serializable]
+public sealed class TNummerKodierungTyp_FixedChoice : INTHardDelNoRelTT {
+	/// <summary>
+	/// Number coding kinds for order numbers, stored by these keys.
+	/// </summary>
+	public enum ID {
+		datumskodiert = 1,
+		fortlaufend = 2,
+		fortlaufendMitMonat = 3
+	}
+}
+}

@@ -1,0 +1,21 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+[Serializable]
+public sealed class TPersonTyp_FixedChoice : INTHardDelNoRelTT {
+	/// <summary>
+	/// Odd values are person roles and each following even value is the template of that role.
+	/// </summary>
+	public enum ID {
+		Kunde = 1,
+		Kunde_Template = 2,
+		Lieferant = 3,
+		Lieferant_Template = 4,
+		Vertreter = 5,
+		Vertreter_Template = 6,
+		Eigen = 7,
+		Eigen_Template = 8
+	}
+}
+}

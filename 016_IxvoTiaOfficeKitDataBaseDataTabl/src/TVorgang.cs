@@ -1,0 +1,11 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Orders and invoices use configured deletion.
+/// </summary>
+[Serializable]
+public sealed class TVorgang : INTConfDelTT {
+}
+}

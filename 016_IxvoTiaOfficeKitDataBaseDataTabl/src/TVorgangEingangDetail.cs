@@ -1,0 +1,9 @@
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Incoming order details are hard-deleted with no related rows.
+/// </summary>
+public sealed class TVorgangEingangDetail : INTHardDelNoRelTT {
+}
+}

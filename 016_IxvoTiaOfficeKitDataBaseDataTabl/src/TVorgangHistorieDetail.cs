@@ -1,0 +1,11 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Order history details use configured deletion.
+/// </summary>
+[Serializable]
+public sealed class TVorgangHistorieDetail : INTConfDelTT {
+}
+}

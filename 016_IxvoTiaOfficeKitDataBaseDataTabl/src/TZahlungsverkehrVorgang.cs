@@ -1,0 +1,11 @@
+using System;
+using IxvoTia.OfficeKit.Remoting;
+
+namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
+/// <summary>
+/// Payment transactions use configured deletion.
+/// </summary>
+[Serializable]
+public sealed class TZahlungsverkehrVorgang : INTConfDelTT {
+}
+}

@@ -1,0 +1,16 @@
+using IxvoTia.OfficeKit.RemoteLoader;
+
+namespace IxvoTia.Wo5.GUITools
+{
+    internal static class RegisterWithAssemblyInfo
+    {
+        static RegisterWithAssemblyInfo()
+        {
+            AssemblyInfo.CacheCallingAssembly();
+        }
+
+        internal static void Register()
+        {
+        }
+    }
+}

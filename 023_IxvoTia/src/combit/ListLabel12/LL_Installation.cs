@@ -1,0 +1,3 @@
+namespace IxvoTia.combit.ListLabel12
+{
+}
