@@ -14,20 +14,8 @@ namespace IxvoTia.RegularExpression
 	/// construction routine the rexexp
 	/// </summary>
 	public SQLFullNameFinder()
+	    : base("\\[(?<Qualifier>(?>\\w(\\s?\\w)*))\\]\\.\\[(?<Name>(?>\\w(\\s?\\w)*))\\]", System.Text.RegularExpressions.RegexOptions.ExplicitCapture)
 	{
-		pattern = "\\[(?<Qualifier>(?>\\w(\\s?\\w)*))\\]\\.\\[(?<Name>(?>\\w(\\s?\\w)*))\\]";
-		roptions = System.Text.RegularExpressions.RegexOptions.ExplicitCapture;
-		factory = new SQLFullNameFinderFactory13();
-		capnames = new Hashtable();
-		capnames.Add("Qualifier", 1);
-		capnames.Add("Name", 2);
-		capnames.Add("0", 0);
-		capslist = new System.String[] {
-			"0", 
-			"Qualifier", 
-			"Name"};
-		capsize = 3;
-		InitializeReferences();
 	}
 }
 

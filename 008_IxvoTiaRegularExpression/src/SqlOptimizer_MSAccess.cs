@@ -14,22 +14,8 @@ namespace IxvoTia.RegularExpression
 	/// construction routine the rexexp
 	/// </summary>
 	public SqlOptimizer_MSAccess()
-{
-	pattern = "(?<time>CURRENT_TIMESTAMP)|(?<memo>(nvarchar\\(MAX\\))|(nvarchar\\(max\\)))|(?<param>@\\w+)";
-	roptions = System.Text.RegularExpressions.RegexOptions.ExplicitCapture;
-	factory = new SqlOptimizer_MSAccessFactory14();
-	capnames = new Hashtable();
-	capnames.Add("0", 0);
-	capnames.Add("param", 3);
-	capnames.Add("memo", 2);
-	capnames.Add("time", 1);
-	capslist = new System.String[] {
-		"0", 
-		"time", 
-		"memo", 
-		"param"};
-	capsize = 4;
-	InitializeReferences();
+	    : base("(?<time>CURRENT_TIMESTAMP)|(?<memo>(nvarchar\\(MAX\\))|(nvarchar\\(max\\)))|(?<param>@\\w+)", System.Text.RegularExpressions.RegexOptions.ExplicitCapture)
+	{
 }
 }
 }
