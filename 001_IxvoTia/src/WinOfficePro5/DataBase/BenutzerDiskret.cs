@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using DataColumn = System.Data.DataColumn;

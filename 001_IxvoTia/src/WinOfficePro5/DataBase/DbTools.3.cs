@@ -22,7 +22,7 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting.RemHelpers;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Applications.Wo5Env;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;

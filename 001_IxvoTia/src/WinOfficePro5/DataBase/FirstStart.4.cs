@@ -25,7 +25,7 @@ using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
+using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
 using IxvoTia.Wo5.GUITools.WOProLoginHandling;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin.Data;

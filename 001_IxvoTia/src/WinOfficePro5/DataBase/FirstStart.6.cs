@@ -10,7 +10,7 @@ using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
+using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
 using IxvoTia.Wo5.Constants;
 
 namespace IxvoTia.WinOfficePro5.DataBase

@@ -10,7 +10,7 @@ using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
+using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.WinOfficePro5.DataBase.Properties;

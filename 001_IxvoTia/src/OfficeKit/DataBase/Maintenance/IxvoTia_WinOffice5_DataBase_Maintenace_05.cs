@@ -19,7 +19,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
     /// <summary>
     /// Hält die Methoden zum erzeugen und überprüfen der WinOffice 5 Datenbank Strukturen
     /// </summary>
-    public class DataBaseWinOffice5
+    public partial class DataBaseWinOffice5
     {
         /// <summary>
         /// Names the points in an update run (repair, before, and after with or without migration).

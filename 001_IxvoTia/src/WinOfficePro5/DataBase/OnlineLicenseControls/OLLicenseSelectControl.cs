@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
+using IxvoTia.OfficeKit.Logon;
 
 namespace IxvoTia.WinOfficePro5.DataBase.OnlineLicenseControls {
 
