@@ -21,7 +21,7 @@ using System.Security.Policy;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Management;
-using UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.OfficeKit.Memento;
@@ -571,7 +571,7 @@ namespace IxvoTia.OfficeKit
             throw new ErrorHandler.ForceShutDownException("RestartWithAdminAndArgs");
         }
 
-        internal PluginInterfaceType CreatePlugin<PluginInterfaceType>(String PluginCreationId, object[] CtorParams) where PluginInterfaceType : class
+        internal PluginInterfaceType CreatePlugin<PluginInterfaceType>(String PluginCreationId, params object[] CtorParams) where PluginInterfaceType : class
         {
             return CreatePlugin<PluginInterfaceType>(PluginCreationId, CtorParams, null);
         }
@@ -809,7 +809,7 @@ namespace IxvoTia.OfficeKit
                         // NoAccess as minimal right means the entry is shown to everyone without a
                         // rights check.
                         if (mei.MinimalRight == Right.NoAccess) menuEntries.Add(phi);
-                        else if (UserAccessRights.UserAccessRights.HasUserRight(mei.Scope, mei.MinimalRight))
+                        else if (UserAccessRights.HasUserRight(mei.Scope, mei.MinimalRight))
                         {
                             menuEntries.Add(phi);
                         }

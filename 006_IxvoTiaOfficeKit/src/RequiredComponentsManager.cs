@@ -1,14 +1,11 @@
 namespace IxvoTia.OfficeKit
 {
-    using IxvoTia.OfficeKit.Base.Helpers;
     using IxvoTia.OfficeKit.LifetimeServices;
-    using IxvoTia.OfficeKit.LifetimeServices.Communication;
     using IxvoTia.OfficeKit.Logon;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Plugin.Communication;
     using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
     using IxvoTia.OfficeKit.RemoteLoader;
-    using IxvoTia.OfficeKit.RemoteLoader.Helpers;
     using IxvoTia.OfficeKit.Shared;
     using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
     using Microsoft.Win32;

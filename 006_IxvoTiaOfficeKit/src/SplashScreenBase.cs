@@ -7,11 +7,9 @@ using IxvoTia.OfficeKit.ErrorHandling;
 using System.Threading;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.GUI;
-using IxvoTia.OfficeKit.Alerts.GUI;
 using IxvoTia.OfficeKit.Properties;
 using System.IO;
-using IxvoTia.OfficeKit.Startup;
-using Wo5.Constants;
+using static IxvoTia.OfficeKit.Startup;
 using IxvoTia.Machine;
 
 namespace IxvoTia.OfficeKit {

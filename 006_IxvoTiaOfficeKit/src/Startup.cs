@@ -6,7 +6,6 @@ using System.Threading;
 using System.Security.Principal;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.BaseClasses;
 using IxvoTia.OfficeKit.Logon;
 using System.Diagnostics.CodeAnalysis;
 

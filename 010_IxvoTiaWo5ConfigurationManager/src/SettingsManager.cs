@@ -17,12 +17,10 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.InterfaceHandling;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Attributes;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -34,7 +32,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
 {
     [KitSingletonService]
     [ServicePlugin("KIT", "SettingsManager", "Default")]
-    public sealed class SettingsManager : SettingsManagerBase
+    public sealed class SettingsManager : SettingsManagerBase, IPluginEqualityHandling
     {
         internal const string GlobalSettingsConfigName = @"KIT.ConfigurationManager.GlobalSettings";
         FrameworksGlobalObjects ObjectBag;
@@ -121,11 +119,11 @@ namespace IxvoTia.Wo5.ConfigurationManager
             {   // Settings not always available !
                 // Reading application settings can throw, so the default value declared on the
                 // property attribute is used as a fallback.
-                PaletteName = Wo5.SettingsManager.Properties.Settings.Default.PaletteName;
+                PaletteName = Properties.Settings.Default.PaletteName;
             }
             catch
             {
-                PropertyInfo pInfo = typeof(Wo5.SettingsManager.Properties.Settings).GetProperty("PaletteName");
+                PropertyInfo pInfo = typeof(Properties.Settings).GetProperty("PaletteName");
                 Attribute Attr = Attribute.GetCustomAttribute(pInfo, typeof(DefaultSettingValueAttribute));
                 if (Attr is DefaultSettingValueAttribute)
                     PaletteName = ((DefaultSettingValueAttribute)Attr).Value;

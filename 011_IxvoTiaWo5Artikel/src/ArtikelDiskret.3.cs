@@ -14,7 +14,7 @@ using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;

@@ -5,7 +5,7 @@ using IxvoTia.OfficeKit.Shared;
 using System;
 using System.ComponentModel;
 using System.Text;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.GUIToolsExtensions;

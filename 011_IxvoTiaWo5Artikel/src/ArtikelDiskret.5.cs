@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.RemoteClasses;
 using IxvoTia.OfficeKit.GUIBase.Controls;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.Wo5.Constants;

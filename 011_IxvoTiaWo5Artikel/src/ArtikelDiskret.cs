@@ -14,7 +14,7 @@ namespace IxvoTia.Wo5.Artikel
     using IxvoTia.OfficeKit.Regex.Lexer;
     using IxvoTia.OfficeKit.Shared.DataColumnParser;
     using IxvoTia.OfficeKit.Shared.Extensions;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Artikel;
     using IxvoTia.Wo5.Artikel.GModul;
     using IxvoTia.Wo5.Constants;

@@ -6,7 +6,7 @@ using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.OKGridBase;

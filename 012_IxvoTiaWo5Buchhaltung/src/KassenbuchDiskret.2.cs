@@ -38,7 +38,7 @@ namespace IxvoTia.Wo5.Buchhaltung
     using IxvoTia.OfficeKit.Shared.DataBaseSearch;
     using IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchSettings;
     using IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchTableDefinition;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.AdoNetAppCore.CommandObjects;
     using IxvoTia.Wo5.AdoNetAppCore.Properties;
     using IxvoTia.Wo5.Buchhaltung.Shared;

@@ -18,7 +18,7 @@ using IxvoTia.OfficeKit.Utilities.Primitives;
 using IxvoTia.OfficeKit.Primitives;
 using IxvoTia.OfficeKit.Properties;
 using IxvoTia.Wo5.GUITools.MPActions;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Utilities.Exceptions;
 using IxvoTia.Wo5.GUITools.MainEntrance;
 using IxvoTia.OfficeKit.Constants;

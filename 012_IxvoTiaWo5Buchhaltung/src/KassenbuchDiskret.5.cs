@@ -20,7 +20,8 @@ namespace IxvoTia.Wo5.Buchhaltung
     using IxvoTia.OfficeKit.Printing;
     using IxvoTia.OfficeKit.Shared;
     using IxvoTia.Wo5.GUIBase;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
+    using UserAccessRights = IxvoTia.OfficeKit.UserAccessRights;
     using Wo5.DBTyping;
     using IxvoTia.OfficeKit.Krypton.Navigator;
     using IxvoTia.OfficeKit.Memento;
@@ -58,8 +59,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // same lock state.
                 bool IsLocked = this.IsLocked;
 
-                dummy.GetBackColor1(PaletteBackStyle.InputControlStandalone, PaletteState.Normal); //Um die Farbe angleichen zu können
-                dummy.GetContentShortTextColor1(PaletteContentStyle.InputControlStandalone, PaletteState.Normal); //Um die Farbe angleichen zu können
+                OKPaletteAccess.GetBackColor1(dummy, PaletteBackStyle.InputControlStandalone, PaletteState.Normal); //Um die Farbe angleichen zu können
+                OKPaletteAccess.GetContentShortTextColor1(dummy, PaletteContentStyle.InputControlStandalone, PaletteState.Normal); //Um die Farbe angleichen zu können
                 
                 //Buttons konfigurieren
                 if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Company, UserAccessRights.Right.Admin)) //Hauptadmin ist Sperren bzw. Entsperren erlaubt

@@ -26,7 +26,7 @@ using System.Data;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Logon;
 
 using IxvoTia.OfficeKit.Printing;

@@ -17,7 +17,7 @@ using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting.Helpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using System.Text.RegularExpressions;
 

@@ -15,7 +15,7 @@ namespace IxvoTia.Wo5.Buchhaltung
     using IxvoTia.OfficeKit.DataBase.DataTableTyping;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Shared;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.GUITools;
 
     using Wo5Colors = IxvoTia.Wo5.Constants.Wo5Colors;

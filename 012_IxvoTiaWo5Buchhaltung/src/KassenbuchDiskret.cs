@@ -2,7 +2,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 {
 	using IxvoTia.OfficeKit;
 	using IxvoTia.OfficeKit.Plugin;
-	using IxvoTia.OfficeKit.UserAccessRights;
+	using static IxvoTia.OfficeKit.UserAccessRights;
 	using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Wo5.GUIBase.Helpers;

@@ -19,7 +19,7 @@ using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Logon.PrincipalAccess;
+using static IxvoTia.OfficeKit.Logon.PrincipalAccess;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;

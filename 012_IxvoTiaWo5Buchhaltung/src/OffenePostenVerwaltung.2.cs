@@ -15,7 +15,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
     using IxvoTia.OfficeKit.Remoting;
     using IxvoTia.OfficeKit.Remoting.Data;
     using IxvoTia.OfficeKit.Shared;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.OfficeKit.Wo5App;
     using IxvoTia.Wo5.Business;
     using IxvoTia.Wo5.Business.GrafischeBerechnungsAufbereitung;

@@ -14,7 +14,6 @@ using IxvoTia.OfficeKit.GUIBase.IControls;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Krypton.Docking;
 using IxvoTia.OfficeKit.Business.Classes.LiteDB;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.DataBase.DBManager.Models;
@@ -30,7 +29,7 @@ using IxvoTia.Wo5.GUITools.IControls;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.DBTyping;
 
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 
 

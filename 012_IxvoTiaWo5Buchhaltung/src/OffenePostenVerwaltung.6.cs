@@ -14,7 +14,7 @@ using IxvoTia.OfficeKit.GUIBase.ExceptionHandle;
 using IxvoTia.OfficeKit.GUIBase.GuiNavigator;
 using IxvoTia.OfficeKit.GUIBase.MasterDataWindow;
 using IxvoTia.OfficeKit.GUIBase.Util;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Buttons.MenuStrips;
 using IxvoTia.Wo5.GUIBase.DataSources.SpecificMeta;

@@ -5,7 +5,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 
 namespace IxvoTia.Wo5.Buchhaltung

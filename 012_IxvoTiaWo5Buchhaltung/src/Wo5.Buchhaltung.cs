@@ -36,7 +36,7 @@ using IxvoTia.OfficeKit.Report;
 using IxvoTia.OfficeKit.Report.Parameters;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Shared.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Business;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.DBTyping;

@@ -7,7 +7,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
     using OfficeKit.RemoteLoader;
     using System.Diagnostics;
     using OfficeKit.Helpers;
-    using OfficeKit.Helpers.OperationThread;
+    using static OfficeKit.Helpers.OperationThread;
     using OfficeKit.Plugin.HandlingInterfaces;
     using OfficeKit.LifetimeServices;
 

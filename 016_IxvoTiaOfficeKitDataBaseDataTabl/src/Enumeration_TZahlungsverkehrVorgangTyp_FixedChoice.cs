@@ -13,7 +13,7 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
+using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 #pragma warning restore 1591

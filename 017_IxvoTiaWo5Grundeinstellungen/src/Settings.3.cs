@@ -13,7 +13,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 	using IxvoTia.OfficeKit.GUIBase.BaseForms;
 	
 	using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-	using IxvoTia.OfficeKit.UserAccessRights;
+	using static IxvoTia.OfficeKit.UserAccessRights;
 
 	public sealed partial class Settings : Wo5MaskOnlyInputWindow
 	{

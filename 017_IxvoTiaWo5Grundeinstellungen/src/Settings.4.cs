@@ -12,7 +12,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
     using IxvoTia.OfficeKit.RemoteCalling.Client;
     using IxvoTia.OfficeKit.Shared.DataColumnParser;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUITools;
     using IxvoTia.Wo5.GUITools.Inputs;

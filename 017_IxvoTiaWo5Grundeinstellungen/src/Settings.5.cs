@@ -2,7 +2,7 @@
 using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
@@ -118,17 +118,17 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 switch (ConfigId)
                 {
                     case "Netzwerk":
-                        var setting = (SettingsManager.SettingsRefreshMode)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_SettingsRefreshMode);
+                        var setting = (SettingsManager.SettingsRefreshMode)SettingsManager.GetSetting(SettingsManager.GlobalSetting.SettingsRefreshMode);
                         OpAutomaticRefresh.Checked = setting == SettingsManager.SettingsRefreshMode.NetworkOfficeKitService;
                         // Both radio buttons are set explicitly so exactly one of the pair is
                         // checked whatever the stored mode is.
                         OpNoAutomaticRefresh.Checked = !OpAutomaticRefresh.Checked;
-                        AktualisierungsIntervall.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_SettingsRefreshInterval);
+                        AktualisierungsIntervall.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.SettingsRefreshAfter);
                         RefreshGUI(ConfigId);
                         break;
 
                     case "Sucheinstellungen":
-                        var uiUseAutomaticFilter = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_UseAutomaticFilter);
+                        var uiUseAutomaticFilter = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.SearchQueryLimited);
                         // The two search options are mutually exclusive: automatic filtering maps
                         // to the standard option, otherwise filtering happens only after Enter or
                         // Ctrl+F.
@@ -141,9 +141,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                             OpNachEnterOderStrgPlusF.Checked = true;
                         }
                         
-                        chUseMaxCount.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_UseCustomerThresholdValues);
-                        MaxDataSuche.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_GlobalCustomerFilterDataMaxCount);
-                        MaxDataFenster.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_GlobalCustomerDisplayDataMaxCount);
+                        chUseMaxCount.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UseMaxDataCount);
+                        MaxDataSuche.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.MaxDataSearchCount);
+                        MaxDataFenster.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.MaxDataWindowCount);
                         RefreshGUI(ConfigId);
                         break;
                 }
@@ -176,9 +176,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         new LITERAL<int>(idOfCustomer));
                     // The customer number options come from global settings, not from the loaded
                     // table; each pair is set together so exactly one option is checked.
-                    OpAutomatic.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_CustomerNumberIsAutomatic);
+                    OpAutomatic.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.KundennummernAutoAsStd);
                     OpNotAutomatic.Checked = !OpAutomatic.Checked;
-                    OpMitKNr.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UI_CustomerNumberWithCheckSum);
+                    OpMitKNr.Checked = (bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.KundennummernZeitsignatur);
                     OpOhneKNr.Checked = !OpMitKNr.Checked;
                     break;
             }

@@ -349,8 +349,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
                             s = new KeyValuePair<GlobalSetting, object>[]
                             {
-                                new KeyValuePair<GlobalSetting, object>(GlobalSetting.AutoRefreshMode, mode),
-                                new KeyValuePair<GlobalSetting, object>(GlobalSetting.RefreshRate, (int)AktualisierungsIntervall.Value)
+                                new KeyValuePair<GlobalSetting, object>(GlobalSetting.SettingsRefreshMode, mode),
+                                new KeyValuePair<GlobalSetting, object>(GlobalSetting.SettingsRefreshAfter, (int)AktualisierungsIntervall.Value)
                             };
                             runSet = true;
                             break;

@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.GUIBase.StyleAndBehaviours;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.DatabaseTyping;
 using IxvoTia.Wo5.GUITools;

@@ -6,8 +6,6 @@ using System.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Validators.Domain;
-using IxvoTia.OfficeKit.Validators;
 
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;

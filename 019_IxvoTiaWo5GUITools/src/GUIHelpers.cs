@@ -12,14 +12,11 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Constants;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.Calculations;
-using IxvoTia.OfficeKit.Shared.Tools;
-using IxvoTia.Wo5.DBTyping;
+using static IxvoTia.OfficeKit.Shared.Calculations;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -1,7 +1,6 @@
 using System;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Forms;
 using System.Drawing;
 using System.Windows.Forms;
 

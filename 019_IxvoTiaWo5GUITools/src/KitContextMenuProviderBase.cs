@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 namespace IxvoTia.Wo5.GUITools

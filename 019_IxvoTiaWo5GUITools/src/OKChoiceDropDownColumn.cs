@@ -2,10 +2,10 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 using IxvoTia.OfficeKit.Security;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using System.Security.Permissions;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
 namespace IxvoTia.Wo5.GUITools {
   /// <summary>

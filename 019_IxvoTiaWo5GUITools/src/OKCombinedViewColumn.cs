@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 
 
-using ComponentFactory.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Data.Conditions.Logical;
+using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Shared;
 using Loader = IxvoTia.OfficeKit.RemoteLoader.Loader;
 using SearchDialog = IxvoTia.OfficeKit.Shared.DataBaseSearch;

@@ -11,21 +11,14 @@ namespace IxvoTia.Wo5.GUITools
 	using IxvoTia.OfficeKit;
     using IxvoTia.OfficeKit.Data;
 	using IxvoTia.OfficeKit.Data.Conditions;
-	using IxvoTia.OfficeKit.Data.Conditions.Logical;
+	using IxvoTia.OfficeKit.Data.Conditions.Logic;
 	using IxvoTia.OfficeKit.Data.Conditions.Compare;
 	using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-	using IxvoTia.OfficeKit.Data.Designer;
-	using IxvoTia.OfficeKit.Data.LookUp;
 	using IxvoTia.OfficeKit.Helpers;
 	using IxvoTia.OfficeKit.Logon;
-	using IxvoTia.OfficeKit.Plugin.DbManager;
+	using static IxvoTia.OfficeKit.Plugin.DbManager;
 	using IxvoTia.OfficeKit.RemoteLoader;
-    using IxvoTia.OfficeKit.Regex;
-	using IxvoTia.OfficeKit.Regex.Helpers;
 
-	using Wo5.DBTyping;
-	using Wo5.Constants.Data;
-    using Wo5.Constants.Data.Materials;
 
 
     #region wo5.search

@@ -5,11 +5,9 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
 using IxvoTia.OfficeKit;
-using OfficeKitMemberWrapper = IxvoTia.OfficeKit.MemberWrapper;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Business;
 using System.ComponentModel;
-using IxvoTia.Wo5.Bll;
 
 namespace IxvoTia.Wo5.GUITools {
     /// <summary>

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using System.Drawing;
 using System.Security.Permissions;
-using IxvoTia.Wo5.GUITools.Constants;
 
 namespace IxvoTia.Wo5.GUITools
 {

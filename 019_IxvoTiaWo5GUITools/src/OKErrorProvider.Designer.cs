@@ -27,7 +27,7 @@ namespace IxvoTia.Wo5.GUITools
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OKErrorProvider));
+            System.ComponentModel.ComponentResourceManager resources = new IxvoTia.Wo5.GUITools.Properties.PlaceholderComponentResourceManager(typeof(OKErrorProvider));
             this.errorProvider1 = new InnerErrorProvider(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.errorProvider1)).BeginInit();
             this.errorProvider1.ErrorInfoType_Error = ((System.Reflection.PropertyInfo)(resources.GetObject("errorProvider1.ErrorInfoType_Error")));

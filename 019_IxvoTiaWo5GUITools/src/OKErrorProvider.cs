@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Remoting.ErrorHandler;
 using System;
-using EventExtenderProviderDesignerFilterService;
+using static IxvoTia.Wo5.GUITools.EventExtenderProviderDesignerFilterService;
 
 namespace  IxvoTia.Wo5.GUITools
 {

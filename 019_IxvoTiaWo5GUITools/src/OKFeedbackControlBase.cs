@@ -8,7 +8,7 @@ using System.Threading;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Lifetime;
 
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.LifetimeServices;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools.Controls;
 
 namespace IxvoTia.Wo5.GUITools {
@@ -35,7 +34,7 @@ namespace IxvoTia.Wo5.GUITools {
 
     #region Design
     [Category("KIT.Behavior")]
-    [DefaultValue(FormatTyp.Keine)]
+    [DefaultValue(FormatTyp.Text)]
     [Description("Defines the Format behavior of the Textbox.")]
     public FormatTyp Format {
       get { return _Format; }
@@ -48,7 +47,7 @@ namespace IxvoTia.Wo5.GUITools {
         }
       }
     }
-    FormatTyp _Format = FormatTyp.Keine;
+    FormatTyp _Format = FormatTyp.Text;
     string _FormatString = null;
     [Description("Overrides the Settings if set - always shows the actually used Format.")]
     public string FormatString {
@@ -57,10 +56,10 @@ namespace IxvoTia.Wo5.GUITools {
           return _FormatString;
         else
           switch(_Format) {
-            case FormatTyp.Euro: return (string)this.Settings[SettingsManager.GlobalSetting.euro_format];
-            case FormatTyp.Gewicht: return (string)this.Settings[SettingsManager.GlobalSetting.kilogramm_format];
-            case FormatTyp.Prozent: return (string)this.Settings[SettingsManager.GlobalSetting.prozent_format];
-            case FormatTyp.Zähler: return (string)this.Settings[SettingsManager.GlobalSetting.zaehler_format];
+            case FormatTyp.Currency: return (string)this.Settings[SettingsManager.GlobalSetting.euro_format];
+            case FormatTyp.Weight_Kg: return (string)this.Settings[SettingsManager.GlobalSetting.kilogramm_format];
+            case FormatTyp.Percent: return (string)this.Settings[SettingsManager.GlobalSetting.prozent_format];
+            case FormatTyp.Float: return (string)this.Settings[SettingsManager.GlobalSetting.zaehler_format];
             default: return string.Empty;
           }
       }
@@ -134,11 +133,11 @@ namespace IxvoTia.Wo5.GUITools {
         RecursionLock_ValueTextSet = true;
         try {
           object t = value;
-          if(value is String && Format != FormatTyp.Keine) {
+          if(value is String && Format != FormatTyp.Text) {
             t = ParseToObject((string)value);
             // A Prozent string without a "%" sign is a fraction, e.g. "0.15", and is scaled to 15
             // so that display and parse agree.
-            if(_Format == FormatTyp.Prozent && t is decimal && !((string)value).Contains("%")) 
+            if(_Format == FormatTyp.Percent && t is decimal && !((string)value).Contains("%")) 
               t = ((decimal)t) * 100M;
           }
           this.Text = ValueToString(t);
@@ -206,11 +205,11 @@ namespace IxvoTia.Wo5.GUITools {
       }
       else if(value is Double) {
         switch(this._Format) {
-          case FormatTyp.Prozent:
+          case FormatTyp.Percent:
             return string.Format("{0}%", ((Double)value) * 100);
-          case FormatTyp.Euro:
+          case FormatTyp.Currency:
             return string.Format("{0} {1}", ((Double)value), this.Settings[SettingsManager.GlobalSetting.euro_symbol]);
-          case FormatTyp.Gewicht:
+          case FormatTyp.Weight_Kg:
             return string.Format("{0}kg", ((Double)value));
           default:
             return string.Format("{0}", ((Double)value));
@@ -218,11 +217,11 @@ namespace IxvoTia.Wo5.GUITools {
       }
       else if(value is Decimal) {
         switch(this._Format) {
-          case FormatTyp.Prozent:
+          case FormatTyp.Percent:
             return string.Format("{0}%", ((Decimal)value) * 100M);
-          case FormatTyp.Euro:
+          case FormatTyp.Currency:
             return string.Format("{0} {1}", ((Decimal)value), this.Settings[SettingsManager.GlobalSetting.euro_symbol]);
-          case FormatTyp.Gewicht:
+          case FormatTyp.Weight_Kg:
             return string.Format("{0}kg", ((Decimal)value));
           default:
             return string.Format("{0}", ((Decimal)value));
@@ -232,12 +231,12 @@ namespace IxvoTia.Wo5.GUITools {
         Decimal w;
         if(Decimal.TryParse(Parse(value.ToString()), out w)) {
           switch(this._Format) {
-            case FormatTyp.Prozent:
+            case FormatTyp.Percent:
               w *= 100M;
               return string.Format("{0}%", w);
-            case FormatTyp.Euro:
+            case FormatTyp.Currency:
               return string.Format("{0} {1}", w, this.Settings[SettingsManager.GlobalSetting.euro_symbol]);
-            case FormatTyp.Gewicht:
+            case FormatTyp.Weight_Kg:
               return string.Format("{0}kg", w);
             default:
               return string.Format("{0}", w);
@@ -255,15 +254,15 @@ namespace IxvoTia.Wo5.GUITools {
     /// </summary>
     private object ParseToObject(string FormattedValue) {
       switch(Format) {
-        case FormatTyp.Keine:
+        case FormatTyp.Text:
           string s;
           if(!FloatFormatHelpers.TryParse<string>(FormattedValue, this.Format, this.Settings, out s))
             return null;
           return s;
-        case FormatTyp.Euro:
-        case FormatTyp.Prozent:
-        case FormatTyp.Zähler:
-        case FormatTyp.Gewicht:
+        case FormatTyp.Currency:
+        case FormatTyp.Percent:
+        case FormatTyp.Float:
+        case FormatTyp.Weight_Kg:
           Decimal d;
           if(!FloatFormatHelpers.TryParse<Decimal>(FormattedValue, this.Format, this.Settings, out d))
             return null;
@@ -277,12 +276,12 @@ namespace IxvoTia.Wo5.GUITools {
     /// </summary>
     private object DefaultValue() {
       switch(this.Format) {
-        case FormatTyp.Keine:
+        case FormatTyp.Text:
           return string.Empty;
-        case FormatTyp.Euro:
-        case FormatTyp.Prozent:
-        case FormatTyp.Zähler:
-        case FormatTyp.Gewicht:
+        case FormatTyp.Currency:
+        case FormatTyp.Percent:
+        case FormatTyp.Float:
+        case FormatTyp.Weight_Kg:
           return (Double)0;
         default:
           throw new Exception(string.Format("Der FormatTyp {0} wird nicht unterstützt.", this.Format.ToString()));
@@ -324,14 +323,14 @@ namespace IxvoTia.Wo5.GUITools {
           changed = (this.LastValue != null);
           if(changed || ResetTextAsFormatted) this.ValueText = null;
         }
-        else if(this.Format == FormatTyp.Keine) {
+        else if(this.Format == FormatTyp.Text) {
           changed = !object.Equals(oldValue, insert);
           if(changed || ResetTextAsFormatted) this.ValueText = this.Text;
         }
         else {
           Decimal value;
           if(Decimal.TryParse(Parse(insert), out value)) {
-            if(this.Format == FormatTyp.Prozent) {
+            if(this.Format == FormatTyp.Percent) {
               // Typed percentages are in display units and LastValue holds the fraction: "15"
               // parses to 15 and is stored as 0.15.
               value = value / 100M;

@@ -7,20 +7,18 @@ using System.Data;
 using System.Threading;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
 using IxvoTia.OfficeKit.Remoting.Caching;
 using IxvoTia.OfficeKit.Memento;
 using System.Diagnostics;
 using System.Text;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using System.Xml;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.GUITools.Controls;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Remoting.ProxiedExpressions;
-using IxvoTia.OfficeKit.DataTables;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -17,14 +17,12 @@ using IxvoTia.Wo5.GUITools.Helpers;
 using IxvoTia.Wo5.GUITools.Properties;
 
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Trace;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 
 namespace IxvoTia.Wo5.GUITools
 {

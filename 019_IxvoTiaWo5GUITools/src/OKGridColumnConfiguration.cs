@@ -526,7 +526,7 @@ namespace IxvoTia.Wo5.GUITools
 			yield break;
 		}
 
-		public IEnumerable<BinarySerializationData> GetNestedData()
+		public IEnumerable<gnesteddel> GetNestedData()
 		{
 			yield break;
 		}

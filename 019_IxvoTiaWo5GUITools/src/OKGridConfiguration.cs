@@ -159,13 +159,13 @@ namespace IxvoTia.Wo5.GUITools
 		/// Exposes each column as nested data. The lambda captures the loop variable, which is a
 		/// fresh variable on every iteration under C# 5.
 		/// </summary>
-		public override IEnumerable<BinarySerializationData> GetNestedData()
+		public override IEnumerable<gnesteddel> GetNestedData()
 		{
 			if (ColumnConfList != null)
 			{
 				foreach (OKGridColumnConfiguration item in ColumnConfList)
 				{
-					yield return new BinarySerializationData(() => { return item; });
+					yield return new gnesteddel(() => { return item; });
 				}
 			}
 		}

@@ -1,15 +1,11 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Utilities;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.Regex;
 
 #pragma warning disable 1591
 

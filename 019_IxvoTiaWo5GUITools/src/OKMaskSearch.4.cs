@@ -3,27 +3,15 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.ADOData;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Logging;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Officekit;
-using IxvoTia.OfficeKit.Utility;
-using IxvoTia.OfficeKit.Windows;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 
 namespace IxvoTia.Wo5.GUITools
 {
     public sealed partial class OKMaskSearch : UserControl, ISupportInitialize, IGUIPropertyAccessProvider, IGUIEventAccessProvider, IGUIAccessorProvider, IMementoOwner
     {
         #region "GUI Settings"  
-
-        /// <summary>
-        /// This shadowing field holds the color this control applies itself. The inherited
-        /// Control.BackColor is not written here.
-        /// </summary>
-        Color backColor = Color.FromKnownColor(KnownColor.Control);
 
         /// <summary>
         /// The property is declared with new, so callers typed as Control or UserControl reach the
@@ -44,8 +32,6 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
-        Orientation orientationMode = Orientation.Landscape;
-
         public Orientation OrientationMode
         {
             get { return orientationMode; }
@@ -61,8 +47,6 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
-        View viewMode = View.WithSaveSearch;
-
         public View ViewMode
         {
             get { return viewMode; }
@@ -75,8 +59,6 @@ namespace IxvoTia.Wo5.GUITools
                 }
             }
         }
-
-        Search searchMode = Search.SimpleSearch;
 
         [Description("Sets the SearchMode.")]
         [Category("KIT.Behavior")]
@@ -96,8 +78,6 @@ namespace IxvoTia.Wo5.GUITools
                 }
             }
         }
-
-        Mode showMode = Mode.ReadOnly;
 
         [Description("Sets the ShowMode.")]
         [Category("KIT.Behavior")]

@@ -6,17 +6,13 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.DbRendering;
-using IxvoTia.OfficeKit.Data.Shared;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Toolkit;
 using IxvoTia.Wo5.Constants;
 
 namespace IxvoTia.Wo5.GUITools

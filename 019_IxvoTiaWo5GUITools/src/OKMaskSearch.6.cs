@@ -7,16 +7,13 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBaseSearch;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-using IxvoTia.Wo5.GUITools.Controls.OKMaskSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using SimmoTech.Utils.Serialization;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Business;

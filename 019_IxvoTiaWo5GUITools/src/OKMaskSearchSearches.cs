@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 using Microsoft.Win32;
 
-using ComponentFactory.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
@@ -19,7 +19,6 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.Wo5.Constants;
 
-using IxvoTia.OfficeKit.Wizard;
 
 namespace IxvoTia.Wo5.GUITools
 {

@@ -2,20 +2,16 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using ComponentFactory.Krypton.Toolkit;
-using ComponentFactory.Krypton.Navigator;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Krypton.Navigator;
 
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.FormPlugin;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Regex;
 
 
-using IxvoTia.Wo5.Logic;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Masken;
 
 namespace IxvoTia.Wo5.GUITools
 {

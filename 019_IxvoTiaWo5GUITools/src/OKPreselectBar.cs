@@ -4,7 +4,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.Constants;
@@ -328,7 +327,7 @@ namespace IxvoTia.Wo5.GUITools
         private void InitializeComponent()
         {
             this.components = new Container();
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(OKPreselectBar));
+            ComponentResourceManager resources = new IxvoTia.Wo5.GUITools.Properties.PlaceholderComponentResourceManager(typeof(OKPreselectBar));
             this.OkPanelContainer = new OKPanel();
             this.LabelInfo = new Label();
             this.TopBorder = new OKBorderEdge();

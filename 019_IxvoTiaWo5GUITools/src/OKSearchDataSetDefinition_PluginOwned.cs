@@ -10,14 +10,12 @@ using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Boolean;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Data.Standardizing;
 
 namespace IxvoTia.Wo5.GUITools {
    [ToolboxBitmap(typeof(OKSearchDataSetDefinition_PluginOwned),"Search.bmp")]

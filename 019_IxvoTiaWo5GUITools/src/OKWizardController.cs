@@ -483,7 +483,7 @@ namespace IxvoTia.Wo5.GUITools
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OKWizardController));
+			System.ComponentModel.ComponentResourceManager resources = new IxvoTia.Wo5.GUITools.Properties.PlaceholderComponentResourceManager(typeof(OKWizardController));
 			this.ImageList = new System.Windows.Forms.ImageList(this.components);
 			this.OkPanelContainer = new OKPanel();
 			this.OkBorderEdgeTop = new OKBorderEdge();

@@ -27,7 +27,7 @@ using IxvoTia.OfficeKit.Plugin.TypedEntities;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Tools.CaptionBar;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.DBTyping.MetaMemento;
 using IxvoTia.Wo5.GUITools;

@@ -8,7 +8,7 @@ using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;

@@ -16,7 +16,6 @@ using System.Windows.Forms.ComponentModel;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using OfficeKit.Base.IO;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Krypton.Workspace;
 using SimmoTech.Utils.Serialization;
 using Wo5.DataBase;
 using Wo5.DBTyping;
@@ -43,7 +42,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.PrintDocument;
 using IxvoTia.OfficeKit.StartupUpdater;
 using IxvoTia.OfficeKit.StartupUpdater.UpdaterViews.ControlForms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.GUIBase.Layouting;

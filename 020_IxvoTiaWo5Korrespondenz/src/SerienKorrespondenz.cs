@@ -23,7 +23,7 @@ namespace IxvoTia.Wo5.Korrespondenz
     using IxvoTia.OfficeKit.Printing;
     using IxvoTia.OfficeKit.Shared;
     using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUIBase.Helpers;
     using IxvoTia.Wo5.GUITools;

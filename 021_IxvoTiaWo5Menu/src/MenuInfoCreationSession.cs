@@ -7,9 +7,9 @@ using System.Threading;
 using System.Windows.Forms;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.GUITools;
@@ -203,7 +203,7 @@ namespace IxvoTia.Wo5.Menu
                     // Database changes reach RefreshMenuDataSet through this callback.
                     CallbackMessages<System.Data.DataSet> RefreshCallback = new CallbackMessages<System.Data.DataSet>(this, RefreshMenuDataSet);
 
-                    string FullQualifierString = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Database, Owner.GetPluginInfo(), "KIT.MenuConfig");
+                    string FullQualifierString = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Database, ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IPluginHelperHandling)Owner).GetPluginInfo(), "KIT.MenuConfig");
 
                     // The refresh service watches only the current user's TMenue rows whose
                     // TPlugin entry has UsageAllowed set.

@@ -19,7 +19,7 @@ namespace IxvoTia.Wo5.Personen
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
     using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
     using IxvoTia.OfficeKit.Printing;
-    using IxvoTia.OfficeKit.UserAccessRights;
+    using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUITools;
     using IxvoTia.Wo5.Tools;

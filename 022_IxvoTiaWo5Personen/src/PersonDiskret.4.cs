@@ -29,7 +29,7 @@ using IxvoTia.Wo5.Tools;
 using IxvoTia.Wo5.NumberGroup;
 using System.Net.Mail;
 using IxvoTia.Wo5.Tools.DatabaseManagement;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 
 namespace IxvoTia.Wo5.Personen

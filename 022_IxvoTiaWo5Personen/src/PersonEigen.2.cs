@@ -15,7 +15,7 @@ using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.PluginExtension;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.UserAccessRights.Xml;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;

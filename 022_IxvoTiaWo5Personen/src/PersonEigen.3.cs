@@ -16,7 +16,7 @@ using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.DataBase.DataAccess.FillConditions;
 using IxvoTia.OfficeKit.Plugin.ReportingEngine.TextHandling;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;

@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.Business.Financials;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Softex.Flobis;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.DBTyping;

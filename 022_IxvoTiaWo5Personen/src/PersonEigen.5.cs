@@ -39,7 +39,7 @@ using IxvoTia.OfficeKit.Shared.BaseHandler;
 using IxvoTia.OfficeKit.Shared.Deputy;
 using IxvoTia.OfficeKit.Shared.ExtensionMethods;
 using IxvoTia.OfficeKit.Update;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.WinSparkle;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;

@@ -6,7 +6,7 @@ namespace IxvoTia.Wo5.Personen
 	using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 	using IxvoTia.OfficeKit.GUIBase.BaseForms;
 	using IxvoTia.OfficeKit.Krypton.Navigator;
-	using IxvoTia.OfficeKit.UserAccessRights;
+	using static IxvoTia.OfficeKit.UserAccessRights;
 	using IxvoTia.Wo5.Constants;
 	using IxvoTia.Wo5.GUITools;
 	using OfficeKit.Krypton.Toolkit;

@@ -10,7 +10,8 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
+using UserAccessRights = IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;

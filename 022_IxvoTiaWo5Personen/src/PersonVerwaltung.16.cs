@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Shared;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
 

@@ -9,7 +9,7 @@ using IxvoTia.OfficeKit.Business.Remoting;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.RegExMatchInformation;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 using System.Resources;
 //
 using Microsoft.Win32;
-using ComponentFactory.Krypton.Toolkit;
-using ComponentFactory.Krypton.Navigator;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Krypton.Navigator;
 //
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Localize;
@@ -43,7 +43,7 @@ using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.Controls;
 using IxvoTia.Wo5.Libs;
 using IxvoTia.Wo5.Resources;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Personen
 {

@@ -28,7 +28,6 @@ using System.Diagnostics;
 using IxvoTia.OfficeKit.Considerations.SettingsStuff.SettingControls;
 using IxvoTia.OfficeKit.Considerations.Settings;
 using IxvoTia.OfficeKit.Considerations;
-using IxvoTia.OfficeKit.Krypton.Ribbon;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 

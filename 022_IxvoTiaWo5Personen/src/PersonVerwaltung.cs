@@ -38,7 +38,7 @@ using IxvoTia.OfficeKit.Reporting;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Templates;
 using IxvoTia.OfficeKit.Types;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Users;
 using IxvoTia.OfficeKit.Users.Collaboration;
 using IxvoTia.OfficeKit.Workflow;

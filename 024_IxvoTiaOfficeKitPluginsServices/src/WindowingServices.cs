@@ -1,6 +1,5 @@
 namespace IxvoTia.OfficeKit.Plugins.Services
 {
-    using IxvoTia.OfficeKit.Configuration;
     using IxvoTia.OfficeKit.ErrorHandling;
     using IxvoTia.OfficeKit.LifetimeServices;
     using IxvoTia.OfficeKit.Plugin;

@@ -869,8 +869,8 @@ namespace IxvoTia.Wo5.Sonstiges
 							OfficeKit.Shared.DataColumnParser.FindColumn(FieldName_Beschreibung, table),
 							OfficeKit.Shared.DataColumnParser.FindColumn(FieldName_Datum, table)
 						};
-						SortingHelper.CalculateSorting(e.SortDirection == Krypton.Toolkit.ListSortDirection.Ascending ? "ASC" : "DESC");
-						e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == Krypton.Toolkit.ListSortDirection.Ascending ?
+						SortingHelper.CalculateSorting(e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "ASC" : "DESC");
+						e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ?
 							SortOrder.Ascending : SortOrder.Descending;
 					}
 
@@ -887,8 +887,8 @@ namespace IxvoTia.Wo5.Sonstiges
 							OfficeKit.Shared.DataColumnParser.FindColumn(FieldName_Datum, table),
 							OfficeKit.Shared.DataColumnParser.FindColumn(FieldName_Beschreibung, table)
 						};
-						SortingHelper.CalculateSorting(e.SortDirection == Krypton.Toolkit.ListSortDirection.Ascending ? "ASC" : "DESC");
-						e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == Krypton.Toolkit.ListSortDirection.Ascending ?
+						SortingHelper.CalculateSorting(e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "ASC" : "DESC");
+						e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ?
 							SortOrder.Ascending : SortOrder.Descending;
 					}
 					e.Cancel = true;

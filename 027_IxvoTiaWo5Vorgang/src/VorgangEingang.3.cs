@@ -39,7 +39,7 @@ using IxvoTia.Wo5.Vorgang.Common;
 
 using IxvoTia.Wo5.Common;
 
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.Wo5.Helpers;

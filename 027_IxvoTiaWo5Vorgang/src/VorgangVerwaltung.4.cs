@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.GUITools;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;

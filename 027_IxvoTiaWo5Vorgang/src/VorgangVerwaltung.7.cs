@@ -24,7 +24,7 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces.Callbacks;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Printing.AdapterOwnSettings;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 

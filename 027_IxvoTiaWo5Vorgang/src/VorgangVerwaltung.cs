@@ -26,7 +26,7 @@ using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Tools;
 using IxvoTia.OfficeKit.GUIBase.Printing.Report;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.DBTyping;

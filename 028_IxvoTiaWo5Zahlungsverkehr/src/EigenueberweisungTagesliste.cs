@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
@@ -644,8 +644,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // 
             this.BorderSearchPreselectBottom.Location = new System.Drawing.Point(0, 55);
             this.BorderSearchPreselectBottom.Size = new System.Drawing.Size(903, 1);
-            this.BorderSearchPreselectBottom.StateCommon.Back.Color1 = System.Drawing.Color.Silver;
-            this.BorderSearchPreselectBottom.StateCommon.Back.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
+            this.BorderSearchPreselectBottom.StateCommon.Color1 = System.Drawing.Color.Silver;
+            this.BorderSearchPreselectBottom.StateCommon.ColorStyle = OfficeKit.Krypton.Toolkit.PaletteColorStyle.Solid;
             // 
             // Wo5StatusBarMain
             // 

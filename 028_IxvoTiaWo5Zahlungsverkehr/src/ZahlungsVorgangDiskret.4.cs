@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.CodeDataType;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;

@@ -8,7 +8,7 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Shared;

@@ -9,7 +9,7 @@ using IxvoTia.OfficeKit.Exceptions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.UType;
 using IxvoTia.OfficeKit.Text;
 using IxvoTia.Wo5.Constants;

@@ -18,7 +18,7 @@ using IxvoTia.OfficeKit.Shared.Plugin;
 using IxvoTia.OfficeKit.Shared.RowSupply;
 using IxvoTia.OfficeKit.Shared.Services;
 using IxvoTia.OfficeKit.Shared.Services.DBServer;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Base;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.DBTyping;

@@ -26,7 +26,7 @@ using IxvoTia.OfficeKit.Annotations;
 using IxvoTia.OfficeKit.Constants.DataBase.DynColats.ColatterSpez;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr 
 {

@@ -1,6 +1,5 @@
 using IxvoTia.OfficeKit.RemoteLoader;
 using System.Net.Sockets;
-using IxvoTia.OfficeKit.BaseHelpers;
 using IxvoTia.OfficeKit.Plugin;
 
 namespace IxvoTia.OfficeKit.Data

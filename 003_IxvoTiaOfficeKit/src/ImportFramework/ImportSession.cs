@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Language;
 
 namespace IxvoTia.OfficeKit.ImportFramework
 {

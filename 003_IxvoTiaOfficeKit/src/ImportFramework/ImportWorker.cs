@@ -4,7 +4,7 @@ using System.Text;
 using System.Data;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.ErrorHandling;

@@ -4,7 +4,6 @@ using System.Data.Odbc;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using Wo5.DBTyping;
 
 namespace IxvoTia.OfficeKit.Shared {
     public static class CommonTasks_DataTable {

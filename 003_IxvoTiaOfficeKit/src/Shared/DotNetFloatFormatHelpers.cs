@@ -9,6 +9,7 @@ using System.Globalization;
 
 namespace IxvoTia.OfficeKit.Shared
 {
+    using GUITools = IxvoTia.Wo5.GUITools;
     public static class FloatFormatHelpers
     {
         public class FormatStringEditor
@@ -488,7 +489,7 @@ namespace IxvoTia.OfficeKit.Shared
         /// Returns false unless exactly one TWaehrung_FixedChoice row has this ID. The Symbol and
         /// Kuerzel of that row are then applied.
         /// </summary>
-        public static bool SetStandardWaehrung(PluginInterfaces.ISettingsManager SM, int WID)//lädt aus DB TWaehrung, gibt false wenn WID nicht !valid ist
+        public static bool SetStandardWaehrung(Plugin.PluginInterfaces.ISettingsManager SM, int WID)//lädt aus DB TWaehrung, gibt false wenn WID nicht !valid ist
         {
             System.Data.DataTable DT = GetWaehrungIDEntry(WID);
             if (DT.Rows.Count != 1)
@@ -511,7 +512,7 @@ namespace IxvoTia.OfficeKit.Shared
                 return Helper.DbQueryTable(string.Format("SELECT [Waehrung_FixedChoiceID] AS [WID], [Kuerzel], [Symbol] FROM [TWaehrung_FixedChoice] WHERE [Waehrung_FixedChoiceID]={0}", WID));
         }
         
-        public static void SetStandardWaehrung(PluginInterfaces.ISettingsManager SM, int WID, string WSymbol, string WKuerzel)
+        public static void SetStandardWaehrung(Plugin.PluginInterfaces.ISettingsManager SM, int WID, string WSymbol, string WKuerzel)
         {
             SM.SetSettings(GetStandardWaehrungSettings(WID, WSymbol, WKuerzel));
         }        

@@ -6,7 +6,6 @@ using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataStorage;
 using IxvoTia.OfficeKit.Framework.Shared.Helpers;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
@@ -14,7 +13,6 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Support;
 using SettingsDictionaryContainer = IxvoTia.OfficeKit.Plugin.SettingsManager.SettingsDictionaryContainer;
 
 namespace IxvoTia.OfficeKit.Shared

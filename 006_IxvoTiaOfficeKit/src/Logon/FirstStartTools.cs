@@ -11,7 +11,7 @@ using Microsoft.Win32;
 using SimmoTech.Utils.Serialization;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.Managers;
+using static IxvoTia.OfficeKit.Managers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;

@@ -1,5 +1,5 @@
 using IxvoTia.InstallKeyHandling;
-using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
+using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
 using IxvoTia.OfficeKit.Security;
 using System;
 using System.Security.Cryptography;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.SplashScreenBase;
+using static IxvoTia.OfficeKit.SplashScreenBase;
 
 namespace IxvoTia.OfficeKit.Logon
 {

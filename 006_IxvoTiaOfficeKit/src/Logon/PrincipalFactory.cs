@@ -4,7 +4,7 @@ using IxvoTia.OfficeKit;
 using System.Security.Principal;
 using IxvoTia.InstallKeyHandling;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
+using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
 
 namespace IxvoTia.OfficeKit.Logon
 {

@@ -28,7 +28,6 @@ using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.InstallKeyHandling;
 using IxvoTia.Machine;
-using IxvoTia.Logging;
 using Constants = IxvoTia.Wo5.Constants.Wo5Consts;
 
 using SimmoTech.Utils.Serialization;
@@ -329,7 +328,7 @@ namespace IxvoTia.OfficeKit.Logon
                 if (FirstStartTools.ChangeLicenseInfo(
                         LicenseRequired,
                         CalledFromMenu,
-                        CalledFromMenu? FirstStartTools.ChangeLicenseInfoMode.AsUpdateFromMenu : FirstStartTools.ChangeLicenseInfoMode.InNetwork,
+                        CalledFromMenu? FirstStartTools.ChangeLicenseInfoMode.Ask : FirstStartTools.ChangeLicenseInfoMode.Default,
                         out licenseBlob))
                 {
                     if (licenseBlob != null)

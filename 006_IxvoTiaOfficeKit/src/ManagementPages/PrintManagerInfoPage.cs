@@ -4,12 +4,10 @@ using System.Data;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.ReportGenerator;
 using IxvoTia.OfficeKit.Plugin;
 using System;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.OfficeKit.Localization;
 
 #endregion
 

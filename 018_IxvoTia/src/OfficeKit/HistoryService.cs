@@ -4,16 +4,12 @@ using System.Security.AccessControl;
 using System.Windows.Forms;
 using System.Security.Permissions;
 
-using IxvoTia.OfficeKit.DataBase.DatabaseAccess_Interfaces;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.Resources;
-using IxvoTia.OfficeKit.Utilitys;
-using IxvoTia.OfficeKit.Typing;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 
 using IxvoTia.OfficeKit.Logon;
@@ -65,7 +61,7 @@ namespace IxvoTia.OfficeKit {
                 return false;
             }
 
-            public bool RemoveEntry(string ReopenID, DataTableTyping.TableKey ID) {
+            public bool RemoveEntry(string ReopenID, DataBase.DataTableTyping.TableKey ID) {
                 return false;
             }
 
@@ -115,7 +111,7 @@ namespace IxvoTia.OfficeKit {
                 return ThreadPool.QueueUserWorkItem(delegate { ((IWindowHistoryPushService)Service).Push(CreationInfo, ReopenID, CtorParams, Description); });
             }
 
-            public bool RemoveEntry(string ReopenID, DataTableTyping.TableKey ID) {
+            public bool RemoveEntry(string ReopenID, DataBase.DataTableTyping.TableKey ID) {
                 return ThreadPool.QueueUserWorkItem(delegate { ((IWindowHistoryPushService)Service).RemoveEntry(ReopenID, ID); });
             }
 
@@ -141,7 +137,7 @@ namespace IxvoTia.OfficeKit {
                 return ThreadPool.QueueUserWorkItem(delegate { Service.Push(CreationInfo, ReopenID, CtorParams, Description); });
             }
 
-            public bool RemoveEntry(string ReopenID, DataTableTyping.TableKey ID) {
+            public bool RemoveEntry(string ReopenID, DataBase.DataTableTyping.TableKey ID) {
                 return ThreadPool.QueueUserWorkItem(delegate { Service.RemoveEntry(ReopenID, ID); });
             }
 

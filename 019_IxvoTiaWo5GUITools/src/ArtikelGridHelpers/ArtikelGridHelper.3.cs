@@ -8,20 +8,15 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 	using IxvoTia.OfficeKit.Data.Conditions;
 	using IxvoTia.OfficeKit.DataBase;
 	using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-	using IxvoTia.OfficeKit.DataBase.DataTableTyping.Folder;
 	using IxvoTia.OfficeKit.Krypton.Navigator;
 	using IxvoTia.OfficeKit.Krypton.Toolkit;
 	using IxvoTia.OfficeKit.Memento;
 	using IxvoTia.OfficeKit.Plugin;
 	using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-	using IxvoTia.OfficeKit.Plugin.SettingsManager;
+	using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 	using IxvoTia.OfficeKit.Shared;
-	using IxvoTia.OfficeKit.Shared.DataBaseSearch;
-	using IxvoTia.OfficeKit.TableBool;
+	using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 	using IxvoTia.Wo5.GUITools.Controls;
-	using IxvoTia.Wo5.GUITools.Controls.PreisDisplay;
-	using IxvoTia.Wo5.GUITools.OwnerDraw.DGVColumn;
-	using IxvoTia.Wo5.GUITools.PrintDiplay;
 	
 	/// <summary>
 	/// Helper-Component that adds a line-detail-Grid to be used by instances of a <see cref="OKDialog"/>

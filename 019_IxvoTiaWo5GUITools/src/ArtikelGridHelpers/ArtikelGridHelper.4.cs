@@ -1,12 +1,10 @@
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.Cache;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
-using IxvoTia.Wo5.GUITools.ReSearchHelpers;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,22 +2,13 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.CommunicatorInterface.DataStructures.GUIDataStructures;
-using IxvoTia.OfficeKit.CommunicatorInterface.EventargsDefinitions;
-using IxvoTia.OfficeKit.CommunicatorInterface.EventargsDefinitions.SearchQueryAugment;
-using IxvoTia.OfficeKit.CommunicatorInterface.ReportInterfaces;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.ReportingStructs;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.StringAndObjectProcessing;
-using IxvoTia.OfficeKit.Templates;
-using Communicator = IxvoTia.OfficeKit.CommunicatorInterface.Communicator;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
     public partial class ArtikelGridHelper : Component, ISupportInitialize, IMementoOwner, INeedOwnedSearchDefinitionExtender {

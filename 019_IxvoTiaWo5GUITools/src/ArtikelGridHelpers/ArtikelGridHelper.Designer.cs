@@ -8,13 +8,10 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.DataBaseSearch;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using System.Collections.Generic;
-using IxvoTia.OfficeKit.Encoding;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -434,10 +431,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
             public override IEnumerable<Accessor> GetInternalData()
             {
-                return Accessors;
+                return GetAccessors();
             }
 
-            public override IEnumerable<INestedDataPackage> GetNestedData()
+            public override IEnumerable<gnesteddel> GetNestedData()
             {
                 yield break;
             }

@@ -31,7 +31,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			/// memento. Setters cast to bool, so restoring a non-bool value throws
 			/// InvalidCastException.
 			/// </summary>
-			protected override IEnumerable<Accessor> GetAccessors()
+			private IEnumerable<Accessor> GetAccessors()
 			{
                 yield return new Accessor(delegate { return this.cbUserArtikelSearch; }, delegate(object value) { this.cbUserArtikelSearch = (bool)value; });
                 yield return new Accessor(delegate { return this.cbWorkAreaArtikelSearch; }, delegate(object value) { this.cbWorkAreaArtikelSearch = (bool)value; });

@@ -1,4 +1,3 @@
-using IxvoTia.DataFormatting;
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {
 	using System;
@@ -8,39 +7,23 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 	using System.ComponentModel;
 	using System.Windows.Forms.Design;
 
-    using Wo5.Constants.CalculationAndFormatting;
 
 	using IxvoTia.OfficeKit.Data;
-	using IxvoTia.OfficeKit.Data.Fields;
-	using IxvoTia.OfficeKit.Data.Commands;
 	using IxvoTia.OfficeKit.Data.Conditions;
 	using IxvoTia.OfficeKit.Data.Conditions.Logic;
-	using IxvoTia.OfficeKit.Data.Conditions.Misc;
 	using IxvoTia.OfficeKit.Data.Conditions.Compare;
 	using IxvoTia.OfficeKit.Data.Conditions.Objects;
 	using IxvoTia.OfficeKit.Plugin;
 	using IxvoTia.OfficeKit.Memento;
-	using IxvoTia.OfficeKit.Plugin.Kernel;
-	using IxvoTia.OfficeKit.Plugin.DbManager;
-	using IxvoTia.OfficeKit.Plugin.SearchDefinition;
-	using IxvoTia.OfficeKit.Plugin.GUIManager;
+	using static IxvoTia.OfficeKit.Plugin.DbManager;
 	using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-	using IxvoTia.OfficeKit.GUI.Dialog.Wizard;
-	using IxvoTia.OfficeKit.GUI.DataGridView;
 	using IxvoTia.OfficeKit.DataBase;
 	using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-	using IxvoTia.OfficeKit.Messages.MessageManager;
-	using IxvoTia.OfficeKit.GUI.Dialog.TableSelectionDialog;
-	using IxvoTia.OfficeKit.Tools.FileTools;
-	using IxvoTia.OfficeKit.Tools.ProcessTools;
-	using IxvoTia.OfficeKit.Plugin.SettingsManager;
-	using IxvoTia.OfficeKit.Plugin.AssembleManager;
-	using IxvoTia.OfficeKit.Controls.Extensions;
+	using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 	using IxvoTia.OfficeKit.Shared;
-	using IxvoTia.OfficeKit.Shared.DataColumnParser;
+	using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 
     using IxvoTia.Wo5.GUITools.Controls;
-	using IxvoTia.Wo5.GUITools.Controls.extHelpers;
 
 	public partial class ArtikelGridHelper: System.ComponentModel.Component, System.ComponentModel.ISupportInitialize, IMementoOwner, INeedOwnedSearchDefinitionExtender
 	{

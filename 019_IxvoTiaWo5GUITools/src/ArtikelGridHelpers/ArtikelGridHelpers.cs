@@ -9,22 +9,14 @@ using System.Text.RegularExpressions;
 using System.Data;
 
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.DataSetLiterals;
-using IxvoTia.OfficeKit.DataBaseSearch;
-using IxvoTia.OfficeKit.DataBaseSearch.SearchTrigger;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Free;
-using IxvoTia.OfficeKit.Interface;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 
-using global::Wo5.GUITools;
-using global::Wo5.GUITools.StammdatenHelpers;
-using global::Wo5.DBTyping;
-using global::Wo5.ComplexHelpers;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {

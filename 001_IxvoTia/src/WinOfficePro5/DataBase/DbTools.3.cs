@@ -12,18 +12,11 @@ using System.Windows.Forms;
 
 using ADOX;
 
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Base.ErrorHandling;
-using IxvoTia.OfficeKit.Base.Tables;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Constants;
-using IxvoTia.OfficeKit.GUIBase.Controls.ListControl;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Remoting.RemHelpers;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Wo5.Applications.Wo5Env;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 

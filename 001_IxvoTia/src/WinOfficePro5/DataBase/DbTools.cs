@@ -19,7 +19,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DbTools));
+			System.ComponentModel.ComponentResourceManager resources = new Properties.PlaceholderResources(typeof(DbTools));
 			this.SplitContainer0 = new IxvoTia.Wo5.GUITools.OKSplitContainer();
 			this.OkNavigatorContent = new IxvoTia.Wo5.GUITools.OKNavigator();
 			this.PageDB_Reorganize = new IxvoTia.Wo5.GUITools.OKPage();

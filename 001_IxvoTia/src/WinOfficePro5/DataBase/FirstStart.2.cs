@@ -8,29 +8,22 @@ using System.Windows.Forms;
 using System.Xml.XPath;
 
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.WinOfficePro5.GUITools;
 using IxvoTia.Wo5.Constants;
 
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Logging;
-using IxvoTia.OfficeKit.DB;
-using IxvoTia.OfficeKit.XMLStorage.Settings;
 
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseDialogs;
 
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.PluginHandling;
 
 using IxvoTia.OfficeKit.LifetimeServices;
 
-using IxvoTia.OfficeKit.Connection;
 
-using Interop.ADOX;
+using ADOX;
 
 #endregion Usings
 

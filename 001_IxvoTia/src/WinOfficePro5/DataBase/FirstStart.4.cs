@@ -11,7 +11,6 @@ using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Operations;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.WpDbTyping;
 using IxvoTia.Wo5.Operations.Maintenance;
 
 using IxvoTia.OfficeKit;
@@ -19,16 +18,13 @@ using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.Extensions;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
-using IxvoTia.Wo5.GUITools.WOProLoginHandling;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.Plugin.Data;
 
 namespace IxvoTia.WinOfficePro5.DataBase {
     public partial class FirstStart : KitWindow, IModalUIPlugin {

@@ -15,7 +15,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FirstStart));
+            System.ComponentModel.ComponentResourceManager resources = new Properties.PlaceholderResources(typeof(FirstStart));
             this.errorProvider1 = new ErrorProvider(this.components);
             this.OkNavigatorContent = new OKNavigator();
             this.PageWillkommen = new OKPage();

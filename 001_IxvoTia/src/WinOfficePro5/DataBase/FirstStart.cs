@@ -3,14 +3,8 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.DataTypes;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.Plugin.AssociatedObject;
-using IxvoTia.OfficeKit.Plugin.UIElements;
-using IxvoTia.OfficeKit.DbTyping.Typed;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.Wo5.CFGFileAdministration;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.WinOfficePro5.DataBase

@@ -6,7 +6,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 {
     using IxvoTia.OfficeKit.ErrorHandling;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
-    using IxvoTia.OfficeKit.Helpers.OperationThread;
+    using static IxvoTia.OfficeKit.Helpers.OperationThread;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Plugin.Communication;
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;

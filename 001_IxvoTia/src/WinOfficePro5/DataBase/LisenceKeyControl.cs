@@ -8,7 +8,6 @@ using System.Text;
 
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit.Remoting;
 using static IxvoTia.OfficeKit.Remoting.FrameworkSecurity;
 using IxvoTia.OfficeKit.Logon;

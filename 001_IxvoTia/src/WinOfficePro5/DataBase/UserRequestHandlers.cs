@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
 using IxvoTia.OfficeKit.DataBase.Migration;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using System.Runtime.InteropServices;
 using System.Reflection;
 
@@ -32,17 +32,18 @@ namespace IxvoTia.WinOfficePro5.DataBase
 
 		/// <summary>
 		/// Creates the user database file, then opens it and brings its structure up to date.
-		/// Returns the connection string, or null for types other than MSAccess2000.
+		/// Returns the connection string, or null for types other than (MS)Access2000.
 		/// </summary>
 		internal static string CreateNewUserDB(IOperationFeedback Feedback, string BenutzerDbPfad, DataBaseTypes DbType, string Password)
 		{
 			DataBaseWinOffice5Benutzer.CreateDB(BenutzerDbPfad, DbType, Password);
 
-			// Only MSAccess2000 yields a connection string; for the other types connn stays null
+			// Only (MS)Access2000 yields a connection string; for the other types connn stays null
 			// and is both used for the helper below and returned as null.
 			string connn = null;
 			switch(DbType)
 			{
+				case DataBaseTypes.Access2000:
 				case DataBaseTypes.MSAccess2000:
 					connn = MSAccess.GetConnectionString(BenutzerDbPfad, Password, MSAccess.DbVersions.Access2000, false);
 					break;
@@ -85,6 +86,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 			string connn = null;
 			switch(DbType)
 			{
+				case DataBaseTypes.Access2000:
 				case DataBaseTypes.MSAccess2000:
 					connn = MSAccess.GetConnectionString(DatenDbPfad, Password, MSAccess.DbVersions.Access2000, false);
 					break;
@@ -132,9 +134,10 @@ namespace IxvoTia.WinOfficePro5.DataBase
             //has to be set before setting valuse to the real status during the migration
             bool LogoNeedsNewInsert = false;
 
-			// Only MSAccess2000 is migrated; any other type throws before any import work starts.
+			// Only (MS)Access2000 is migrated; any other type throws before any import work starts.
 			switch (DbType)
 			{
+				case DataBaseTypes.Access2000:
 				case DataBaseTypes.MSAccess2000:
 					// The import returns true without doing anything if the new file already
 					// exists, so a repeat call also ends in the success box here.

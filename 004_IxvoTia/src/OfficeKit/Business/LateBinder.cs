@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Business.TypeDescription;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
-using IxvoTia.OfficeKit.Business.TypeDescription.BOAccess;
 using IxvoTia.OfficeKit.Business.Validation;
 
 

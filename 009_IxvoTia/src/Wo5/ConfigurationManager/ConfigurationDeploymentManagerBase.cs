@@ -29,7 +29,7 @@ using RegularExpression = IxvoTia.RegularExpression;
 
 namespace IxvoTia.Wo5.ConfigurationManager
 {
-    public abstract class ConfigurationDeploymentManagerBase : ConfigDeploymentManager
+    public abstract class ConfigurationDeploymentManagerBase : IxvoTia.OfficeKit.Plugin.ConfigDeploymentManager
     {
         private const DbConfigLevel ConfigDeployLevel = DbConfigLevel.Deploy;
         private const int MaxSearchDepth = int.MaxValue;

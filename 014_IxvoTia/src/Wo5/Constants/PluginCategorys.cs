@@ -1,5 +1,5 @@
 using System;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;

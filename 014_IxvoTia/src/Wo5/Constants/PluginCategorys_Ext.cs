@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;
 using System.Reflection;

@@ -13,7 +13,6 @@ using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Krypton.Commons;
 using IxvoTia.OfficeKit.DatabaseSchema;
 
 #pragma warning disable 162

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Text;
 
 using System.Windows.Forms;
-using OperationThread = IxvoTia.OfficeKit.Helpers.Operation.OperationThread;
+using OperationThread = IxvoTia.OfficeKit.Helpers.OperationThread;
 using System.Drawing;
 using System.Collections.Generic;
 

@@ -7,14 +7,13 @@ namespace IxvoTia.OfficeKit.RemoteLoader
 	using System.Windows.Forms;
 	using System.Threading;
 	using System.Security.Principal;
-	using IxvoTia.OfficeKit.Logon.PrincipalAccess;
+	using static IxvoTia.OfficeKit.Logon.PrincipalAccess;
 	using IxvoTia.OfficeKit.ErrorHandling;
 	using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 	using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 	using IxvoTia.OfficeKit.Krypton.Toolkit;
 	using IxvoTia.OfficeKit.Shared.GUIBase.Helpers;
 	using IxvoTia.OfficeKit.GUIBase.BaseForms;
-	using IxvoTia.OfficeKit.GUIBase.BaseControls;
 
 	public class MainMenuBase: Wo5MainWindow, IMainMenu {
 		

@@ -22,7 +22,7 @@ using IxvoTia.OfficeKit.GUIInterface;
 using IxvoTia.OfficeKit.LanguageHandling;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.PluginHandling;
-using IxvoTia.OfficeKit.UserAccessRights;
+using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Helpers.OperationThread;

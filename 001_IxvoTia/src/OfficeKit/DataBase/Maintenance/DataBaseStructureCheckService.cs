@@ -9,13 +9,13 @@ using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.DbAccessHelpers;
+using static IxvoTia.OfficeKit.Data.DbAccessHelpers;
 
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OfficeKitHelpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OfficeKitHelpers;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 
 using IxvoTia.OfficeKit.LifetimeServices;
 

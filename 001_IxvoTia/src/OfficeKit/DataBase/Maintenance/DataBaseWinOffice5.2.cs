@@ -4,9 +4,6 @@ using System.Data;
 using System.Data.Common;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.WinOfficePro5.Controls;
-using IxvoTia.WinOfficePro5.GlobalVariables;
-using IxvoTia.WinOfficePro5.GUITools.WinOffice5ControlsAndWidgets;
 
 namespace IxvoTia.OfficeKit.DataBase.Maintenance
 {

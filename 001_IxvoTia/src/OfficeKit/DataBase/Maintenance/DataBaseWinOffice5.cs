@@ -4,11 +4,7 @@ using System.Text;
 using System.Data;
 using System.Data.OleDb;
 using ADOX;
-using IxvoTia.OfficeKit.GuiHelpers;
-using IxvoTia.OfficeKit.BasicHelpers;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.GuiElements;
-using IxvoTia.OfficeKit.Contaniers;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Data;
 

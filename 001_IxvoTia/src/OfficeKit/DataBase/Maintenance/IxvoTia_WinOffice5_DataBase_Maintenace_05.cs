@@ -8,9 +8,6 @@ using System.Security.Principal;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Forms;
-using IxvoTia.OfficeKit.Resources;
-using IxvoTia.WinOfficePro5.Helpers;
 using IxvoTia.WinOfficePro5.DataBase;
 
 namespace IxvoTia.OfficeKit.DataBase.Maintenance
@@ -124,7 +121,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     #region Access
                     if (!System.IO.File.Exists(Wo5BenutzerFilePath))
                     {
-                        IxvoTia.OfficeKit.Data.MSAccess.CreateEmptyDatabase(Wo5BenutzerFilePath, Password, MSAccess.DbVersions.Access2000);
+                        MSAccess.CreateEmptyDatabase(Wo5BenutzerFilePath, Password, MSAccess.DbVersions.Access2000);
                         // Resets the file attributes and grants full control on the new file so
                         // other users can open it.
                         OfficeKitHelpers.SetFileNormal(Wo5BenutzerFilePath);

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using ADOX;
 
-using IxvoTia.OfficeKit.Helpers.OfficeKitHelpers;
+using static IxvoTia.OfficeKit.Helpers.OfficeKitHelpers;
 
 namespace IxvoTia.OfficeKit.DataBase.Maintenance
     {
@@ -49,7 +49,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             }
 
         /// <summary>
-        /// Creates the database described by the connection string. The COM catalog is released at
+        /// Creates the database described by the connection string. A COM catalog is released at
         /// once, so the Jet file lock does not wait for finalization.
         /// </summary>
         private static void AdoxCreateClass(string ConnectionString)
@@ -58,7 +58,7 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
             ADOX.Catalog Db = new ADOX.Catalog();
             Db.Create(ConnectionString);
 
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(Db);
+            if (System.Runtime.InteropServices.Marshal.IsComObject(Db)) System.Runtime.InteropServices.Marshal.ReleaseComObject(Db);
 
             Db = null;
             GC.Collect();

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase.Maintenance;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.WinOfficePro5.DataBase;

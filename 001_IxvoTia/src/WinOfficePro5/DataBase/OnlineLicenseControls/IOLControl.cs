@@ -1,5 +1,4 @@
 using System;
-using IxvoTia.WinOfficePro5.Base;
 
 using OLCMessageTriple = System.Tuple<string, string, string>;  // Kurztext, Länderkennung, Text
 using OLCMessageSimple = System.Tuple<string, string>;          // Länderkennung, Text

@@ -1,11 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Wo5;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.WinOfficePro5.DataBase.Plugin;
 using IxvoTia.OfficeKit.Logon;
-using Wo5.Constants;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.WinOfficePro5.DataBase.Properties;
 namespace IxvoTia.WinOfficePro5.DataBase.OnlineLicenseControls

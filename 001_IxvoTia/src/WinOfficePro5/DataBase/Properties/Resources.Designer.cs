@@ -25,7 +25,7 @@ namespace IxvoTia.WinOfficePro5.DataBase.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("IxvoTia.WinOfficePro5.DataBase.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new PlaceholderResources(typeof(Resources));
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Collections.Generic;
 using SimmoTech.Utils.Data;
-using SimmoTech.Utils.Collections;
 using SimmoTech.Utils.Serialization;
-using IxvoTia.OfficeKit.Plugin.ViewDataPersistence;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Data;
 

@@ -109,7 +109,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
 			if (Props == null)
 			{
 				List<PropertyDescriptor> IProps = new List<PropertyDescriptor>();
-				foreach (IxvoTia.OfficeKit.Business.BusinessGUI.OKDetailBusinessObjectToControlBinder.DetailBinding DB in Owner.ExposedBindingDetails)
+				foreach (IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB in Owner.ExposedBindingDetails)
 				{
 					// The descriptor name is the column name, which the indexer below uses as the
 					// lookup key.
@@ -246,7 +246,7 @@ DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsa
 			}
 		}
 
-		public IxvoTia.OfficeKit.Business.BusinessGUI.OKDetailBusinessObjectToControlBinder.DetailBinding this[string index]
+		public IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding this[string index]
 		{
 			get
 			{
@@ -265,7 +265,7 @@ DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsa
 
 		internal object GetValue(string p)
 		{
-			IxvoTia.OfficeKit.Business.BusinessGUI.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p];
+			IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p];
 			// An unknown column reads as null instead of throwing.
 			return B != null ? B.ValueObject : null;
 		}
@@ -277,7 +277,7 @@ DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsa
 
 		internal void SetValue(string p, object value)
 		{
-			IxvoTia.OfficeKit.Business.BusinessGUI.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p];
+			IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p];
 			// Writes to an unknown column are dropped silently.
 			if (B != null)
 				B.ValueObject = value;
@@ -289,7 +289,7 @@ DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsa
 			{
 				// Removes the seven characters of "Changed", for example "AmountChanged" gives
 				// "Amount". Names without the suffix are ignored.
-				IxvoTia.OfficeKit.Business.BusinessGUI.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p.Substring(0, p.Length - 7)];
+				IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p.Substring(0, p.Length - 7)];
 				if (B != null)
 					B.ValueObjectChanged += (EventHandler)value;
 			}
@@ -299,7 +299,7 @@ DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsa
 		{
 			if (p.EndsWith("Changed"))
 			{
-				IxvoTia.OfficeKit.Business.BusinessGUI.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p.Substring(0, p.Length - 7)];
+				IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[p.Substring(0, p.Length - 7)];
 				if (B != null)
 					B.ValueObjectChanged -= (EventHandler)value;
 			}
@@ -328,7 +328,7 @@ DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsa
 			if (Property == null)
 				throw new ArgumentNullException("Property");
 
-			IxvoTia.OfficeKit.Business.BusinessGUI.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[Property.Name];
+			IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding B = this[Property.Name];
 			// Returns -1 when no binding has this property's name.
 			return B != null ? B.GetMaxLength() : -1;
 		}

@@ -5,7 +5,7 @@ using System.ComponentModel.Design.Serialization;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 using System.Data;
 using DataColumnParser = IxvoTia.OfficeKit.Shared.DataColumnParser;

@@ -10,7 +10,7 @@ using IxvoTia.OfficeKit.Business.Validation;
 using System.Text;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using SimmoTech.Utils.Serialization;
-using IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
+using static IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
 using System.Xml;
 
 namespace IxvoTia.OfficeKit.Business.BusinessObjects

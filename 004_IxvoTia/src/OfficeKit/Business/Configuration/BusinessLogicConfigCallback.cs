@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Collections.Generic;
 using System.ComponentModel;
-using MementoExtensability;
 
 namespace IxvoTia.OfficeKit.Business.Configuration
 {
@@ -19,7 +18,7 @@ namespace IxvoTia.OfficeKit.Business.Configuration
 	/// After dosposing the AppDomain calls Unwrap on the proxy and receives a valid reference.
 	/// Using this reference is now safe.
 	/// </summary>
-	public sealed class BusinessLogicConfigCallback : KITDisposableMarshalByRefObject, ICallbackMessages<BusinessLogicConfigCallback.BLConfigCallbackMessage>, ITypeComparer
+	public sealed class BusinessLogicConfigCallback : KITDisposableMarshalByRefObject, ICallbackMessages<BusinessLogicConfigCallback.BLConfigCallbackMessage>, ITypeComparer, IBusinessLogicConfigCallback
 	{
 		#region Setup and Cleanup
 		private IMemento _OriginalBusinessLogicInfo;

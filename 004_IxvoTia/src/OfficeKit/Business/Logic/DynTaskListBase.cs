@@ -19,7 +19,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
         /// This is a local variable of a task list. It can always be read and written, and its
         /// stored state is its value together with its declared type.
         /// </summary>
-        protected class TaskVariable : IMementoOwner, IPropertyAccess
+        protected class TaskVariable : IMementoOwner, IPropertyAccess, IPropertyAccessGetValue, IPropertyAccessSetValue, IPropertyAccessGetSetValue
         {
             ReaderWriterLock BLSync;
             public TaskVariable(string name, Type VariableType, ReaderWriterLock BLSync)

@@ -9,7 +9,20 @@ namespace IxvoTia.OfficeKit.Business.Logic {
 		Exit = 0,
 		Continue = 1,
 		Next = 2,
-		Jump = 3
+		Jump = 3,
+		FailJump,
+		Equal,
+		Unequal,
+		Ok,
+		NotOk,
+		OK,
+		Yes,
+		Initial,
+		Refresh,
+		EventSuccessfull,
+		NoFlowAction,
+		UnsuccessfulValidation,
+		AbortEvent
 	}
 
 	public interface IRunningTask {

@@ -1,8 +1,6 @@
 using System;
 using System.Text;
-using IxvoTia.OfficeKit.Logger;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
-using IxvoTia.OfficeKit.Business.Deferred;
 
 namespace IxvoTia.OfficeKit.Business.Logic
 {

@@ -10,7 +10,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 		internal static void Edit(IConfigTaskInfo TaskToEdit)
 		{
 			// The type is loaded by assembly-qualified name, "type, assembly".
-			ITask Instance = Task.GetTaskInstance(
+			IxvoTia.OfficeKit.Memento.IMementoOwner Instance = (IxvoTia.OfficeKit.Memento.IMementoOwner)Task.GetTaskInstance(
 				TaskToEdit.TaskTypeFullName + ", "
 				+ TaskToEdit.TaskTypeAssemblyName
 				);

@@ -4,10 +4,11 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
-using IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase;
+using static IxvoTia.OfficeKit.Business.BusinessObjects.BusinessClassBase;
+using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
+using static IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
 
 namespace IxvoTia.OfficeKit.Business.TypeDescription
 {

@@ -10,7 +10,8 @@ namespace IxvoTia.OfficeKit.Business.Validation
             Rule,
             Recommendation,
             Hint,
-            DataRowErrorXML
+            DataRowErrorXML,
+            Logical
         }
 
         /// <summary>

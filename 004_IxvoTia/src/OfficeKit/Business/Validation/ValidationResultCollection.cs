@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
+using static IxvoTia.OfficeKit.Shared.DataRowErrorHandling;
 using System.Text;
 using System.Xml;
 

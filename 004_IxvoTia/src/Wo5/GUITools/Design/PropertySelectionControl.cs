@@ -10,7 +10,7 @@ namespace IxvoTia.Wo5.GUITools.Design
 	/// Drop-down grid used by the property editor; rows carrying a non-empty Category value are
 	/// group headers and can never become the selection.
 	/// </summary>
-	[System.Drawing.ToolboxItem(false)]
+	[System.ComponentModel.ToolboxItem(false)]
 	internal sealed class PropertySelectionControl : DataGridView
 	{
 		private PropertySelectionControl()

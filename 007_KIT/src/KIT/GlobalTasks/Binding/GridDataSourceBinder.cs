@@ -5,13 +5,10 @@ using System.Xml.Serialization;
 
 using IxvoTia.Wo5.GUITools;
 
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Business.ErrorHandling;
 using IxvoTia.OfficeKit.Business.Logic;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.OfficeKit.Business.TypeDescription;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
-using IxvoTia.OfficeKit.Business.ValueTypes;
 
 namespace KIT.GlobalTasks.Binding
 {

@@ -1,6 +1,5 @@
 using System;
 using IxvoTia.OfficeKit.Business.Logic;
-using IxvoTia.OfficeKit.Business.UI.DataEntry.BindingGUI;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using OfficeKit.IxvoTia.GlobalTasks;
 

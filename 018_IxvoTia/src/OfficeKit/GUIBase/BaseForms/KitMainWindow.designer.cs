@@ -11,7 +11,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
     using IxvoTia.OfficeKit.RemoteLoader;
     using Wo5.GUITools;
 
-    using Wo5.Extensions;
     using System.Drawing;
 
     public class KitMainWindow : KitWindow, IMainWindowParameters, IWindowParameters, IWindowParametersCallback, IWindowNotify, System.Windows.Forms.IWin32Window, ISuppressUnFocusRendering, IModalUIPlugin, IPlugin, IPluginEqualityHandling, IKitLifetimeHandling, IModalDialogUIHandling, IFatalErrorDispose
@@ -232,6 +231,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         Rectangle IWindowParameters.Bounds
         {
+            get { return this.Bounds; }
             set
             {
                 this.Bounds = value;

@@ -7,16 +7,14 @@ using System.Drawing;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.CommonBackEnd;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.RemoteLoader;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 using IxvoTia.OfficeKit.Logon;
-using IxvoTia.OfficeKit.Logon.PrincipalAccess.LizenceManagement;
+using static IxvoTia.OfficeKit.Logon.PrincipalAccess.LizenceManagement;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.PluginFactories;
 using IxvoTia.OfficeKit.Plugin.HandlingImplementations;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 

@@ -1,9 +1,5 @@
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 	using IxvoTia.OfficeKit.ErrorHandling;
-	using IxvoTia.OfficeKit.GUIBase.ArisedForms;
-	using IxvoTia.OfficeKit.GUIBase.ControlServices;
-	using IxvoTia.OfficeKit.GUIBase.Docking;
-	using IxvoTia.OfficeKit.GUIBase.SpecialForms;
 	using IxvoTia.OfficeKit.Logon;
 	using System;
 	using System.Drawing;
@@ -544,6 +540,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 		}
 
 		Rectangle IWindowParameters.Bounds {
+			get { return base.Bounds; }
 			set { base.Bounds = value; }
 		}
 

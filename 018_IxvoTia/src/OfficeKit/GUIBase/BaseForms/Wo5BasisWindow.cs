@@ -10,7 +10,6 @@ using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.TypingBase.GeneralTools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms {

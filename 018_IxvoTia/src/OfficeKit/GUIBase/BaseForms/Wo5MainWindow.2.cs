@@ -10,7 +10,6 @@ using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Licensing;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Framework.Shared.GUIBase.Wo5.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -264,21 +263,21 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             {
                 case "NeuAlsKopie":
                 case "NeuVonTemplate":
-                    if (bd != null)
+                    if (_InitNewIdPDelegate != null)
                     {
-                        bd(this, null);
+                        _InitNewIdPDelegate(this, null);
                     }
                     break;
                 case "Bearbeiten":
-                    if (be != null)
+                    if (_InitEditIdPDelegate != null)
                     {
-                        be(this, null);
+                        _InitEditIdPDelegate(this, null);
                     }
                     break;
                 case "Grundeinstellung":
-                    if (bf != null)
+                    if (_InitSettingsIdPDelegate != null)
                     {
-                        bf(this, null);
+                        _InitSettingsIdPDelegate(this, null);
                     }
                     // The settings mode shows a properties icon and a left padding of 7 to make
                     // room for it.
@@ -286,9 +285,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     OkHeaderGroupMain.StateNormal.HeaderPrimary.Content.Padding = new Padding(7, 7, -1, 5);
                     break;
                 case "VonSichSelbst":
-                    if (bg != null)
+                    if (_InitFromItselfIdPDelegate != null)
                     {
-                        bg(this, null);
+                        _InitFromItselfIdPDelegate(this, null);
                     }
                     break;
                 // Print leaves the header image and padding exactly as they are.
@@ -342,29 +341,29 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             // The event accessors forward straight to the delegate fields that
             // HandleConfigIdPsOnInitialization invokes. Within this class that is the only place
             // they are raised, so handlers must be attached before Initialize runs.
-            add { bd += value; }
-            remove { bd -= value; }
+            add { _InitNewIdPDelegate += value; }
+            remove { _InitNewIdPDelegate -= value; }
         }
         [Category("KIT.Event")]
         [Description("This  event is triggered if a mask - plugin was called in a edit case.")]
         public event InitEditIdPDelegate InitEditCall
         {
-            add { be += value; }
-            remove { be -= value; }
+            add { _InitEditIdPDelegate += value; }
+            remove { _InitEditIdPDelegate -= value; }
         }
         [Category("KIT.Event")]
         [Description("This  event is triggered if a mask - plugin was called in a settings case.")]
         public event InitSettingsIdPDelegate InitSettingsCall
         {
-            add { bf += value; }
-            remove { bf -= value; }
+            add { _InitSettingsIdPDelegate += value; }
+            remove { _InitSettingsIdPDelegate -= value; }
         }
         [Category("KIT.Event")]
         [Description("This  event is triggered if a mask - plugin was called in a from its self case.")]
         public event InitFromItselfIdPDelegate InitFromitselfCall
         {
-            add { bg += value; }
-            remove { bg -= value; }
+            add { _InitFromItselfIdPDelegate += value; }
+            remove { _InitFromItselfIdPDelegate -= value; }
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.DbManager;
 
@@ -16,17 +16,13 @@ using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.LifetimeServices;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.DataTableTyping.GenericParameterless;
 
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Controls.Grids;
-using IxvoTia.Wo5.GUITools.Dialogs;
 
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.ErrorHandling;
 
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Printing.Print;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 {
@@ -322,16 +318,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
 
 		
-		protected enum CallMode
-		{
-			EmptyNew_NoResult,
-			EmptyNew_ResultingId,
-			TemplateNew_ResultingId,
-			Edit_NoResult,
-			FromExistingNew_NoResult,
-			FromExistingNew_ResultingId,
-			Remoting_NoResult,
-		}
 
 
 		#region -TypedGrid: X_TableType

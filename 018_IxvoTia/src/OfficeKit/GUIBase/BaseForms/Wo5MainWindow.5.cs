@@ -6,13 +6,11 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Plugin;
-using SimmoTech.Utils.Images;
 using IxvoTia.OfficeKit.Framework.Shared.GUIBase.Wo5.BaseForms;
 
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.GUIBase.WindowMessageHandling;
 
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.RemoteLoader;
@@ -20,11 +18,8 @@ using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.ConstantsTypes;
 using System.Diagnostics.CodeAnalysis;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.Constants;
 
 
@@ -624,6 +619,65 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             Send_Detail_DistinctAsEMail = 14,
             Send_Main_DistinctAsFax = 15,
             Send_Detail_DistinctAsFax = 16,
+            // Print and send calls the plugins offer besides the list and distinct prints.
+            Default = 17,
+            DefaultSenden = 18,
+            Details = 19,
+            DirectMail = 20,
+            DirectPreview = 21,
+            Directprint = 22,
+            EXCEL = 23,
+            Forum = 24,
+            HTML = 25,
+            JustPrevideContextMenu = 26,
+            Mail = 27,
+            OnlyMaskToActivePrinter = 28,
+            OnlyMaskToExcel = 29,
+            OnlyMaskToPDF = 30,
+            PDF = 31,
+            Preview = 32,
+            Print = 33,
+            PrintAsEXCEL = 34,
+            PrintAsPDF = 35,
+            PrintDistinctAsEXCEL = 36,
+            PrintDistinctAsPDF = 37,
+            Print_Detail_ArtikelAllePreise_List = 38,
+            Print_Detail_ArtikelAllePreise_ListAsExcel = 39,
+            Print_Detail_ArtikelAllePreise_ListAsPDF = 40,
+            Print_EXCEL_New = 41,
+            Print_Main_Eti148x105_MitLieferdaten = 42,
+            Print_Main_Eti148x105_MitStammdaten = 43,
+            Print_Main_Eti70x42_2_MitLieferdaten = 44,
+            Print_Main_Eti70x42_2_MitStammdaten = 45,
+            Print_Main_Eti70x50_8_MitLieferdaten = 46,
+            Print_Main_Eti70x50_8_MitStammdaten = 47,
+            Print_Main_SendAsEmail = 48,
+            Print_Main_Stammdaten = 49,
+            Print_Main_StammdatenAsEXCEL = 50,
+            Print_Main_StammdatenAsEXCEL_JedesAufSeite = 51,
+            Print_Main_StammdatenAsPDF = 52,
+            Print_Main_StammdatenAsPDF_JedesAufSeite = 53,
+            Print_Main_Stammdaten_JedesAufSeite = 54,
+            Print_Main_Visitenkarten = 55,
+            Print_New = 56,
+            Print_PDF_New = 57,
+            SaveAsEXCEL = 58,
+            SaveAsPDF = 59,
+            SendAsEMail = 60,
+            SendAsFax = 61,
+            SendPDFAsEMail = 62,
+            ToPrintPreview = 63,
+            ToPrinter = 64,
+            Unknown = 65,
+            _ostExport = 66,
+            _ostExportGemahnte = 67,
+            _ostExportKlaren = 68,
+            _ostSend = 69,
+            _ostSendGemahnte = 70,
+            _ostSendKlaren = 71,
+            _ostShow = 72,
+            _ostShowGemahnte = 73,
+            _ostShowKlaren = 74,
         }
 
         public enum CallMode

@@ -8,19 +8,16 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.GUIBase.Controls;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Memento.ConfigAccess;
+using static IxvoTia.OfficeKit.Memento.ConfigAccess;
 using IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Remoting.Data;
-using IxvoTia.OfficeKit.Windows;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
+using static IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
 using System.Linq;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms {

@@ -10,17 +10,15 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Drawing.Design;
 
-using IxvoTia.OfficeKit.Remoting.ServiceHosting;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.GUIBase.Helpers;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Memento.ConfigAccess;
+using static IxvoTia.OfficeKit.Memento.ConfigAccess;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 {

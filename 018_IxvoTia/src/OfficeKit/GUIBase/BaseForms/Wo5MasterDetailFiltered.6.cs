@@ -8,24 +8,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.Wo5.DBAccess;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.SQLOKs;
 
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.GUIBase.GUIFacilities;
-using IxvoTia.OfficeKit.GUIBase.Projects;
-using IxvoTia.OfficeKit.Projects;
-using IxvoTia.OfficeKit.DBAccess;
-using IxvoTia.OfficeKit.SQLOKs;
-using IxvoTia.OfficeKit.Constants;
-using IxvoTia.OfficeKit.GUIBase.GUITools;
-using IxvoTia.OfficeKit.GUIBase.GUIEditors;
 
-using ComponentFactory.Krypton.Workspace;
 
-using SimmoTech.Utils.ErrorHandling;
 using SimmoTech.Utils.Serialization;
 using System.Collections.Specialized;
 

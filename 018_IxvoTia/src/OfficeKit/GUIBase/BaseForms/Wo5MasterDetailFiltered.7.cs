@@ -6,28 +6,19 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
 
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Operators;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.DataAccess;
-using IxvoTia.OfficeKit.Documents;
-using IxvoTia.OfficeKit.GUIBase.MessageForms;
-using IxvoTia.OfficeKit.MessageCenter.Messages;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.TableConstants;
-using IxvoTia.OfficeKit.Vocabulary;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.Helpers;
 using IxvoTia.OfficeKit.Memento;
 using SimmoTech.Utils.Serialization;
 
 
-using Operator = IxvoTia.Wo5.DBTyping.Operator;
 using IxvoTia.OfficeKit.Business;
-using OfficeKit.Remoting;
+using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Plugin.Communication;
 
 namespace IxvoTia.OfficeKit.GUIBase.BaseForms
@@ -137,20 +128,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         protected partial class PageMemento : NoInternalDataMemento, IOwnedDataSerializableAndRecreatable
         {
-            /// <summary>
-            /// The nested mementos are listed with type tags: table mementos under their type name,
-            /// and screen input mementos from every inner dictionary under "screenInputMemento".
-            /// </summary>
-            public override IEnumerable<gnesteddel> GetNestedData()
-            {
-                foreach (FilteredTableOnPageMemento memento in TableMementos.Values)
-                    yield return new gnesteddel(memento, typeof(FilteredTableOnPageMemento).FullName);
-                foreach (Dictionary<string, IMemento> d in ScreenInputMementos.Values)
-                    foreach (IMemento memento in d.Values)
-                        yield return new gnesteddel(memento, "screenInputMemento");
-
-
-            }
         }
         protected class DataSetMemento : IxvoTia.OfficeKit.Memento.Memento, IOwnedDataSerializableAndRecreatable
         {

@@ -1,4 +1,4 @@
-using Krypton = OfficeKit.Krypton.Toolkit;
+using Krypton = IxvoTia.OfficeKit.Krypton.Toolkit;
 using System.Windows.Forms;
 using System.Drawing;
 using IxvoTia.OfficeKit.Shared;

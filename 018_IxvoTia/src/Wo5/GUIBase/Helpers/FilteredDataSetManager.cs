@@ -9,7 +9,6 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
     using System.Text;
     using System.Threading;
     using System.Windows.Forms;
-    using IxvoTia.OfficeKit.Base;
     using IxvoTia.OfficeKit.Data;
     using IxvoTia.OfficeKit.Data.Conditions;
     using IxvoTia.OfficeKit.ErrorHandling;
@@ -18,11 +17,10 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
     using IxvoTia.OfficeKit.Krypton.Toolkit;
     using IxvoTia.OfficeKit.LifetimeServices;
     using IxvoTia.OfficeKit.Memento;
-    using IxvoTia.OfficeKit.Memento.ConfigAccess;
+    using static IxvoTia.OfficeKit.Memento.ConfigAccess;
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
     using IxvoTia.OfficeKit.Remoting.Data;
     using IxvoTia.Wo5.Constants;
-    using IxvoTia.Wo5.DBTyping;
     using IxvoTia.Wo5.GUITools;
 
     public class FilteredDataSetManager : Component

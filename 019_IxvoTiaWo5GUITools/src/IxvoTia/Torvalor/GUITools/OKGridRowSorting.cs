@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Torvalor.Constants;
 using System.Data;
 using System.Collections.Generic;
 using IxvoTia.RegularExpression;
@@ -14,7 +13,7 @@ using IxvoTia.OfficeKit.Remoting.Helpers;
 using System.Collections.Specialized;
 using System.Threading;
 
-namespace IxvoTia.Torvalor.GUITools
+namespace IxvoTia.Wo5.GUITools
 {
 	/// <summary>
 	/// Extender that adds a Row-Sorting-Ability to an OKGrid

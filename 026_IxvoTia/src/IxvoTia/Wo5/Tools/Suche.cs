@@ -2051,7 +2051,7 @@ namespace IxvoTia.Wo5.Tools
 
         public void End()
         {
-            PluginState = ModelessDialogUIHandling.Start(this);
+            PluginState = ModelessDialogUIHandling.End(this);
         }
 
         /// <summary>

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.ObjectPersister;
 
 
 namespace IxvoTia.Wo5.Tools 

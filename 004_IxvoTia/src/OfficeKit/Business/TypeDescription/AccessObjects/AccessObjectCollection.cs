@@ -51,15 +51,15 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
 	/// <summary>
 	/// Get, set and get/set are separate interfaces, so an access can expose only one direction.
 	/// </summary>
-	public interface IPropertyAccessGetValue {
+	public interface IPropertyAccessGetValue : IPropertyAccess {
 		object Value { get; }
 	}
 
-	public interface IPropertyAccessSetValue {
+	public interface IPropertyAccessSetValue : IPropertyAccess {
 		object Value { set; }
 	}
 
-	public interface IPropertyAccessGetSetValue {
+	public interface IPropertyAccessGetSetValue : IPropertyAccess {
 		object Value { get; set; }
 	}
 

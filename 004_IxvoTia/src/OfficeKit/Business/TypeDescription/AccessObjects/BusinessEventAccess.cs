@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using IxvoTia.OfficeKit.Base;
 using System.Windows.Forms;
 
 namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Business.TypeDescription.BOAccess;
 using IxvoTia.Wo5.GUITools.Design;
 using IxvoTia.OfficeKit.Business.Validation;
 

@@ -6,7 +6,7 @@ using IxvoTia.Wo5.GUITools.Design;
 using System.Diagnostics;
 using System.Drawing.Design;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.EventExtenderProviderDesignerFilterService;
+using static IxvoTia.Wo5.GUITools.EventExtenderProviderDesignerFilterService;
 using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 
 

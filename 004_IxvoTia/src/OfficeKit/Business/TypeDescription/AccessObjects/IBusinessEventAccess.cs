@@ -11,7 +11,34 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
 		Cancel,
 		ProvideValue,
 		ValidateValue,
-		ValidateValueCancel
+		ValidateValueCancel,
+		/// <summary>
+		/// As a task's trigger category: accepts events of any category.
+		/// </summary>
+		None,
+		NoEvent,
+		View,
+		PropertySource,
+		ProvideValueEvent,
+		Initialization,
+		InitializedEvent,
+		ChangedEvent,
+		TriggeredEvent,
+		NotifiedEvent,
+		NullifiedEvent,
+		NullifiedExternalEvent,
+		UncategorizedEvents,
+		Event,
+		ComponentEvent,
+		ControlEvent,
+		LifeCycle,
+		Normal,
+		Binder,
+		Properties,
+		PropertyChange,
+		PropertyChanged,
+		UiEventOnValueChanged,
+		UiEventSingleExec
 	}
 
 	public interface IBusinessEventAccess : IEventAccess, IAccess {

@@ -1,6 +1,5 @@
 using System;
 using IxvoTia.OfficeKit.Business.Validation;
-using IxvoTia.OfficeKit.Logger;
 using System.Threading;
 
 namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects

@@ -35,10 +35,10 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
     }
 
     [Editor("IxvoTia.Wo5.GUITools.Design.GUIPropertyAccessCollectionEditor", typeof(UITypeEditor))]
-    public sealed class GUIPropertyAccessCollection : IPropertyAccessCollection, IxvoTia.Wo5.GUITools.Design.IContextProvider
+    public sealed class GUIPropertyAccessCollection : IPropertyAccessCollection, IContextProvider
     {
         public LateBinder Owner;
-        public GUIPropertyAccessCollection(IxvoTia.Wo5.GUITools.Design.LateBinder Owner)
+        public GUIPropertyAccessCollection(LateBinder Owner)
             :base()
         {
             this.Owner = Owner;
@@ -65,8 +65,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         private void SpreadContext(IPropertyAccess item)
         {
             // Context is pushed only when set. Owner is always pushed, even when it is null.
-            if (item is IxvoTia.Wo5.GUITools.Design.IContextProvider && _Context != null)
-                ((IxvoTia.Wo5.GUITools.Design.IContextProvider)item).Context = _Context;
+            if (item is IContextProvider && _Context != null)
+                ((IContextProvider)item).Context = _Context;
             if (item is IxvoTia.Wo5.GUITools.Design.IOwnedByLateBinder)
                 ((IxvoTia.Wo5.GUITools.Design.IOwnedByLateBinder)item).LateBinder = Owner;
         }

@@ -2,16 +2,11 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 using IxvoTia.Wo5.GUITools;
 
-using DBC = IxvoTia.Wo5.Constants.DBConstants;
-using VirtualTables = IxvoTia.Wo5.DBTyping.VirtualTables;
-using I18N = IxvoTia.Wo5.Constants.I18N;
-using Typings = IxvoTia.Wo5.Constants.Typings;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Base;
 
 namespace IxvoTia.Wo5.Tools.Search_Extra_Controls
 {
