@@ -1,0 +1,96 @@
+// Stand-in for the SimmoTech fast serialization library (SimmoTech.Utils.Data), which cannot be had here.
+// Own code written from the callers in this tree.
+using System;
+using System.Data;
+using System.IO;
+using System.IO.Compression;
+using SimmoTech.Utils.Serialization;
+
+namespace SimmoTech.Utils.Data
+{
+    /// <summary>
+    /// Writes DataSets into the serializer streams and reads them back: the XML schema followed by
+    /// the data as DiffGram, so row states and original values are kept.
+    /// </summary>
+    public static class AdoNetHelper
+    {
+        public static void SerializeDataSet(DataSet dataSet, SerializationWriter writer)
+        {
+            using (StringWriter schema = new StringWriter())
+            using (StringWriter data = new StringWriter())
+            {
+                dataSet.WriteXmlSchema(schema);
+                dataSet.WriteXml(data, XmlWriteMode.DiffGram);
+                writer.WriteOptimized(schema.ToString());
+                writer.WriteOptimized(data.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Fills dataSet (whose tables are created from the written schema unless it already
+        /// has tables, as a typed DataSet does) and returns it.
+        /// </summary>
+        public static DataSet DeserializeDataSet(DataSet dataSet, SerializationReader reader)
+        {
+            string schema = reader.ReadOptimizedString();
+            string data = reader.ReadOptimizedString();
+            if (dataSet.Tables.Count == 0)
+                using (StringReader schemaReader = new StringReader(schema))
+                    dataSet.ReadXmlSchema(schemaReader);
+            bool enforce = dataSet.EnforceConstraints;
+            dataSet.EnforceConstraints = false;
+            using (StringReader dataReader = new StringReader(data))
+                dataSet.ReadXml(dataReader, XmlReadMode.DiffGram);
+            dataSet.EnforceConstraints = enforce;
+            return dataSet;
+        }
+
+        /// <summary>
+        /// The DataSet as a byte array; DeserializeDataSet(byte[]) reads it back.
+        /// </summary>
+        public static byte[] SerializeDataSet(DataSet dataSet)
+        {
+            using (SerializationWriter writer = new SerializationWriter())
+            {
+                SerializeDataSet(dataSet, writer);
+                return writer.ToArray();
+            }
+        }
+
+        public static DataSet DeserializeDataSet(byte[] data)
+        {
+            return DeserializeDataSet(new FastSerializableDataSet(), data);
+        }
+
+        internal static DataSet DeserializeDataSet(DataSet dataSet, byte[] data)
+        {
+            using (SerializationReader reader = new SerializationReader(data))
+                return DeserializeDataSet(dataSet, reader);
+        }
+
+        /// <summary>
+        /// A typed DataSet as compressed bytes; DeserializeTypedCompressedDataSet reads it back.
+        /// </summary>
+        public static byte[] SerializeTypedDataSetCompressed(DataSet dataSet)
+        {
+            byte[] data = SerializeDataSet(dataSet);
+            using (MemoryStream target = new MemoryStream())
+            {
+                using (GZipStream zip = new GZipStream(target, CompressionMode.Compress, true))
+                    zip.Write(data, 0, data.Length);
+                return target.ToArray();
+            }
+        }
+
+        public static DataSet DeserializeTypedCompressedDataSet(Type dataSetType, byte[] data)
+        {
+            using (MemoryStream source = new MemoryStream(data, false))
+            using (GZipStream zip = new GZipStream(source, CompressionMode.Decompress))
+            using (MemoryStream target = new MemoryStream())
+            {
+                zip.CopyTo(target);
+                return DeserializeDataSet((DataSet)Activator.CreateInstance(dataSetType), target.ToArray());
+            }
+        }
+    }
+}
