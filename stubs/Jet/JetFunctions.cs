@@ -1,0 +1,147 @@
+// Stand-in for the built-in functions of the Microsoft Jet 4.0 engine that the program's SQL
+// calls (Now, Date, IIf, Nz, CStr, conversions, date parts), as SQLite functions.
+using System;
+using System.Globalization;
+using Mono.Data.Sqlite;
+
+namespace IxvoTia.Jet
+{
+	internal static class JetFunctions
+	{
+		private static bool Registered;
+
+		internal static void Register()
+		{
+			if (Registered)
+				return;
+			Registered = true;
+			foreach (Type t in typeof(JetFunctions).GetNestedTypes(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+				if (typeof(SqliteFunction).IsAssignableFrom(t))
+					SqliteFunction.RegisterFunction(t);
+		}
+
+		internal static string Format(DateTime d)
+		{
+			return d.ToString("yyyy'-'MM'-'dd HH':'mm':'ss", CultureInfo.InvariantCulture);
+		}
+
+		private static DateTime? ToDate(object v)
+		{
+			if (v == null || v is DBNull)
+				return null;
+			if (v is DateTime)
+				return (DateTime)v;
+			DateTime d;
+			if (DateTime.TryParse(Convert.ToString(v, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
+				return d;
+			return null;
+		}
+
+		private static bool IsTrue(object v)
+		{
+			if (v == null || v is DBNull)
+				return false;
+			if (v is string)
+				return ((string)v).Length > 0 && (string)v != "0";
+			return Convert.ToDouble(v, CultureInfo.InvariantCulture) != 0;
+		}
+
+		[SqliteFunction(Name = "NOW", Arguments = 0, FuncType = FunctionType.Scalar)]
+		private sealed class Now : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return Format(DateTime.Now); }
+		}
+
+		[SqliteFunction(Name = "DATE", Arguments = 0, FuncType = FunctionType.Scalar)]
+		private sealed class Today : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return Format(DateTime.Today); }
+		}
+
+		[SqliteFunction(Name = "IIF", Arguments = 3, FuncType = FunctionType.Scalar)]
+		private sealed class IIf : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return IsTrue(args[0]) ? args[1] : args[2]; }
+		}
+
+		[SqliteFunction(Name = "NZ", Arguments = 2, FuncType = FunctionType.Scalar)]
+		private sealed class Nz2 : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? args[1] : args[0]; }
+		}
+
+		[SqliteFunction(Name = "NZ", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class Nz1 : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? (object)0 : args[0]; }
+		}
+
+		[SqliteFunction(Name = "CSTR", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class CStr : SqliteFunction
+		{
+			public override object Invoke(object[] args)
+			{
+				object v = args[0];
+				if (v == null || v is DBNull)
+					return DBNull.Value;
+				if (v is double)
+					return ((double)v).ToString(CultureInfo.CurrentCulture);
+				return Convert.ToString(v, CultureInfo.CurrentCulture);
+			}
+		}
+
+		[SqliteFunction(Name = "CLNG", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class CLng : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)(long)Math.Round(Convert.ToDouble(args[0], CultureInfo.InvariantCulture)); }
+		}
+
+		[SqliteFunction(Name = "CINT", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class CInt : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)(long)Math.Round(Convert.ToDouble(args[0], CultureInfo.InvariantCulture)); }
+		}
+
+		[SqliteFunction(Name = "CDBL", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class CDbl : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToDouble(args[0], CultureInfo.InvariantCulture); }
+		}
+
+		[SqliteFunction(Name = "YEAR", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class Year : SqliteFunction
+		{
+			public override object Invoke(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Year : DBNull.Value; }
+		}
+
+		[SqliteFunction(Name = "MONTH", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class Month : SqliteFunction
+		{
+			public override object Invoke(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Month : DBNull.Value; }
+		}
+
+		[SqliteFunction(Name = "DAY", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class Day : SqliteFunction
+		{
+			public override object Invoke(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Day : DBNull.Value; }
+		}
+
+		[SqliteFunction(Name = "UCASE", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class UCase : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] is string ? ((string)args[0]).ToUpper() : args[0]; }
+		}
+
+		[SqliteFunction(Name = "LCASE", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class LCase : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] is string ? ((string)args[0]).ToLower() : args[0]; }
+		}
+
+		[SqliteFunction(Name = "LEN", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class Len : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToString(args[0], CultureInfo.InvariantCulture).Length; }
+		}
+	}
+}

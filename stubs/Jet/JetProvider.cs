@@ -1,0 +1,481 @@
+// Stand-in for the Microsoft Jet 4.0 OLE DB provider (Microsoft.Jet.OLEDB.4.0) that the program
+// uses for its Access (.lw) databases. The engine cannot be had here, so this provider keeps each
+// database in one SQLite file (through Mono.Data.Sqlite) at the path the connection string names
+// as Data Source, and translates the Jet SQL the program sends (see JetSql.cs).
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
+using Mono.Data.Sqlite;
+
+namespace IxvoTia.Jet
+{
+	/// <summary>
+	/// The provider factory of the Jet stand-in.
+	/// </summary>
+	public sealed class JetProviderFactory : DbProviderFactory
+	{
+		public const string InvariantName = "IxvoTia.Jet";
+
+		public static readonly JetProviderFactory Instance = new JetProviderFactory();
+
+		private static bool Registered;
+
+		/// <summary>
+		/// Enters the provider into the DbProviderFactories table of this process, so that
+		/// DbProviderFactories.GetFactory finds it by its invariant name.
+		/// </summary>
+		public static void Register()
+		{
+			if (Registered)
+				return;
+			Registered = true;
+			try
+			{
+				// DbProviderFactories reads its table once from the configuration and keeps it; the
+				// provider is added to that kept table.
+				DbProviderFactories.GetFactoryClasses();
+				System.Reflection.FieldInfo field = typeof(DbProviderFactories).GetField("_providerTable",
+					System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+				DataTable t = field == null ? null : field.GetValue(null) as DataTable;
+				if (t == null || t.Select("InvariantName = '" + InvariantName + "'").Length > 0)
+					return;
+				DataRow r = t.NewRow();
+				r["Name"] = "Jet stand-in";
+				r["Description"] = "Jet 4.0 on SQLite";
+				r["InvariantName"] = InvariantName;
+				r["AssemblyQualifiedName"] = typeof(JetProviderFactory).AssemblyQualifiedName;
+				t.Rows.Add(r);
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		public override DbConnection CreateConnection() { return new JetConnection(); }
+		public override DbCommand CreateCommand() { return new JetCommand(); }
+		public override DbParameter CreateParameter() { return new SqliteParameter(); }
+		public override DbDataAdapter CreateDataAdapter() { return new JetDataAdapter(); }
+		public override DbConnectionStringBuilder CreateConnectionStringBuilder() { return new DbConnectionStringBuilder(); }
+	}
+
+	/// <summary>
+	/// A connection to the SQLite file of one .lw database.
+	/// </summary>
+	public sealed class JetConnection : DbConnection
+	{
+		private string _ConnectionString = string.Empty;
+		internal SqliteConnection Inner;
+
+		public JetConnection()
+		{
+		}
+
+		public JetConnection(string ConnectionString)
+		{
+			this.ConnectionString = ConnectionString;
+		}
+
+		/// <summary>
+		/// The file the connection string names as Data Source, with backslashes turned into the
+		/// separator of this system.
+		/// </summary>
+		public static string GetDataSourcePath(string ConnectionString)
+		{
+			if (string.IsNullOrEmpty(ConnectionString))
+				return null;
+			DbConnectionStringBuilder b = new DbConnectionStringBuilder();
+			try
+			{
+				b.ConnectionString = ConnectionString;
+			}
+			catch (ArgumentException)
+			{
+				return null;
+			}
+			object source;
+			if (!b.TryGetValue("Data Source", out source) && !b.TryGetValue("DataSource", out source) && !b.TryGetValue("Dbq", out source))
+				return null;
+			string path = Convert.ToString(source, CultureInfo.InvariantCulture);
+			if (Path.DirectorySeparatorChar == '/')
+				path = path.Replace('\\', '/');
+			return path;
+		}
+
+		public override string ConnectionString
+		{
+			get { return _ConnectionString; }
+			set { _ConnectionString = value ?? string.Empty; }
+		}
+
+		public override string Database
+		{
+			get { return Path.GetFileNameWithoutExtension(DataSource ?? string.Empty); }
+		}
+
+		public override string DataSource
+		{
+			get { return GetDataSourcePath(_ConnectionString); }
+		}
+
+		public override string ServerVersion
+		{
+			get { return "04.00.0000"; }
+		}
+
+		public override ConnectionState State
+		{
+			get { return Inner == null ? ConnectionState.Closed : Inner.State; }
+		}
+
+		public override void ChangeDatabase(string databaseName)
+		{
+			throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// Opens the SQLite file; it must exist (Catalog.Create makes it).
+		/// </summary>
+		public override void Open()
+		{
+			if (State == ConnectionState.Open)
+				return;
+			string file = DataSource;
+			if (string.IsNullOrEmpty(file))
+				throw new JetException("Die Verbindungszeichenfolge nennt keine Datenbankdatei.");
+			if (!File.Exists(file))
+				throw new JetException("Die Datenbankdatei '" + file + "' wurde nicht gefunden.");
+			JetFunctions.Register();
+			Inner = new SqliteConnection("Data Source=" + file + ";Version=3;");
+			Inner.Open();
+			JetSql.EnsureCatalog(Inner);
+		}
+
+		public override void Close()
+		{
+			if (Inner != null)
+			{
+				Inner.Close();
+				Inner.Dispose();
+				Inner = null;
+			}
+		}
+
+		protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+		{
+			if (State != ConnectionState.Open)
+				throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
+			return new JetTransaction(this, Inner.BeginTransaction());
+		}
+
+		protected override DbCommand CreateDbCommand()
+		{
+			return new JetCommand { Connection = this };
+		}
+
+		protected override DbProviderFactory DbProviderFactory
+		{
+			get { return JetProviderFactory.Instance; }
+		}
+
+		public override DataTable GetSchema()
+		{
+			return GetSchema("MetaDataCollections");
+		}
+
+		public override DataTable GetSchema(string collectionName)
+		{
+			return GetSchema(collectionName, new string[0]);
+		}
+
+		/// <summary>
+		/// The schema collections in the form of the OLE DB schema rowsets: Tables, Columns,
+		/// Indexes, ForeignKeys, Views and Procedures.
+		/// </summary>
+		public override DataTable GetSchema(string collectionName, string[] restrictionValues)
+		{
+			if (State != ConnectionState.Open)
+				throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
+			DataTable t = JetSql.GetSchema(Inner, collectionName, restrictionValues ?? new string[0]);
+			t.AcceptChanges();
+			return t;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Close();
+			base.Dispose(disposing);
+		}
+	}
+
+	internal sealed class JetTransaction : DbTransaction
+	{
+		private readonly JetConnection Owner;
+		internal readonly SqliteTransaction Inner;
+
+		public JetTransaction(JetConnection Owner, SqliteTransaction Inner)
+		{
+			this.Owner = Owner;
+			this.Inner = Inner;
+		}
+
+		protected override DbConnection DbConnection { get { return Owner; } }
+		public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
+		public override void Commit() { Inner.Commit(); }
+		public override void Rollback() { Inner.Rollback(); }
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Inner.Dispose();
+			base.Dispose(disposing);
+		}
+	}
+
+	/// <summary>
+	/// A command in Jet SQL; it is translated when executed.
+	/// </summary>
+	public sealed class JetCommand : DbCommand
+	{
+		private readonly SqliteCommand Inner = new SqliteCommand();
+		private JetConnection _Connection;
+		private JetTransaction _Transaction;
+		private string _CommandText = string.Empty;
+
+		public override string CommandText
+		{
+			get { return _CommandText; }
+			set { _CommandText = value ?? string.Empty; }
+		}
+
+		public override int CommandTimeout { get; set; }
+		public override CommandType CommandType { get; set; }
+		public override bool DesignTimeVisible { get; set; }
+		public override UpdateRowSource UpdatedRowSource { get; set; }
+
+		protected override DbConnection DbConnection
+		{
+			get { return _Connection; }
+			set { _Connection = (JetConnection)value; }
+		}
+
+		protected override DbParameterCollection DbParameterCollection
+		{
+			get { return Inner.Parameters; }
+		}
+
+		protected override DbTransaction DbTransaction
+		{
+			get { return _Transaction; }
+			set { _Transaction = (JetTransaction)value; }
+		}
+
+		public override void Cancel()
+		{
+			Inner.Cancel();
+		}
+
+		protected override DbParameter CreateDbParameter()
+		{
+			return new SqliteParameter();
+		}
+
+		public override void Prepare()
+		{
+		}
+
+		/// <summary>
+		/// Runs the translated statements; the result of the last one counts.
+		/// </summary>
+		private T Run<T>(Func<SqliteCommand, T> Execute)
+		{
+			if (_Connection == null || _Connection.State != ConnectionState.Open)
+				throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
+			SqliteConnection conn = _Connection.Inner;
+			List<JetSql.Statement> statements = JetSql.Translate(conn, _CommandText, Inner.Parameters);
+			T result = default(T);
+			for (int i = 0; i < statements.Count; i++)
+			{
+				JetSql.Statement s = statements[i];
+				if (s.Action != null)
+				{
+					s.Action(conn, _Transaction == null ? null : _Transaction.Inner);
+					continue;
+				}
+				using (SqliteCommand cmd = new SqliteCommand(s.Sql, conn))
+				{
+					cmd.Transaction = _Transaction == null ? null : _Transaction.Inner;
+					foreach (SqliteParameter p in s.Parameters)
+						cmd.Parameters.Add(p);
+					if (i == statements.Count - 1)
+						result = Execute(cmd);
+					else
+						cmd.ExecuteNonQuery();
+					cmd.Parameters.Clear();
+				}
+			}
+			return result;
+		}
+
+		public override int ExecuteNonQuery()
+		{
+			try
+			{
+				return Run(c => c.ExecuteNonQuery());
+			}
+			catch (SqliteException ex)
+			{
+				throw new JetException(ex.Message + " [" + _CommandText + "]", ex);
+			}
+		}
+
+		public override object ExecuteScalar()
+		{
+			try
+			{
+				return JetDataReader.ToJet(Run(c => c.ExecuteScalar()));
+			}
+			catch (SqliteException ex)
+			{
+				throw new JetException(ex.Message + " [" + _CommandText + "]", ex);
+			}
+		}
+
+		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+		{
+			try
+			{
+				return new JetDataReader(Run(c => c.ExecuteReader(behavior & ~CommandBehavior.CloseConnection)));
+			}
+			catch (SqliteException ex)
+			{
+				throw new JetException(ex.Message + " [" + _CommandText + "]", ex);
+			}
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Inner.Dispose();
+			base.Dispose(disposing);
+		}
+	}
+
+	/// <summary>
+	/// A failed Jet statement.
+	/// </summary>
+	[Serializable]
+	public sealed class JetException : DbException
+	{
+		public JetException(string Message) : base(Message) { }
+		public JetException(string Message, Exception Inner) : base(Message, Inner) { }
+		private JetException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
+	}
+
+	/// <summary>
+	/// The adapter; it fills through JetCommand.
+	/// </summary>
+	public sealed class JetDataAdapter : DbDataAdapter
+	{
+	}
+
+	/// <summary>
+	/// Hands on the rows of SQLite with Jet's types: SQLite's 64-bit integers come as the 32-bit
+	/// Long of Jet where the value fits.
+	/// </summary>
+	internal sealed class JetDataReader : DbDataReader
+	{
+		private readonly DbDataReader Inner;
+
+		public JetDataReader(DbDataReader Inner)
+		{
+			this.Inner = Inner;
+		}
+
+		internal static object ToJet(object Value)
+		{
+			if (Value is long)
+			{
+				long l = (long)Value;
+				if (l >= int.MinValue && l <= int.MaxValue)
+					return (int)l;
+			}
+			return Value;
+		}
+
+		public override object this[int ordinal] { get { return GetValue(ordinal); } }
+		public override object this[string name] { get { return GetValue(GetOrdinal(name)); } }
+		public override int Depth { get { return Inner.Depth; } }
+		public override int FieldCount { get { return Inner.FieldCount; } }
+		public override bool HasRows { get { return Inner.HasRows; } }
+		public override bool IsClosed { get { return Inner.IsClosed; } }
+		public override int RecordsAffected { get { return Inner.RecordsAffected; } }
+		public override bool GetBoolean(int ordinal) { return Convert.ToBoolean(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override byte GetByte(int ordinal) { return Convert.ToByte(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length) { return Inner.GetBytes(ordinal, dataOffset, buffer, bufferOffset, length); }
+		public override char GetChar(int ordinal) { return Inner.GetChar(ordinal); }
+		public override long GetChars(int ordinal, long dataOffset, char[] buffer, int bufferOffset, int length) { return Inner.GetChars(ordinal, dataOffset, buffer, bufferOffset, length); }
+		public override string GetDataTypeName(int ordinal) { return Inner.GetDataTypeName(ordinal); }
+		public override DateTime GetDateTime(int ordinal) { return Inner.GetDateTime(ordinal); }
+		public override decimal GetDecimal(int ordinal) { return Convert.ToDecimal(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override double GetDouble(int ordinal) { return Convert.ToDouble(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override System.Collections.IEnumerator GetEnumerator() { return new DbEnumerator(this); }
+		public override float GetFloat(int ordinal) { return Convert.ToSingle(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override Guid GetGuid(int ordinal) { return Inner.GetGuid(ordinal); }
+		public override short GetInt16(int ordinal) { return Convert.ToInt16(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override int GetInt32(int ordinal) { return Convert.ToInt32(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override long GetInt64(int ordinal) { return Convert.ToInt64(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override string GetName(int ordinal) { return Inner.GetName(ordinal); }
+		public override int GetOrdinal(string name) { return Inner.GetOrdinal(name); }
+		public override string GetString(int ordinal) { return Convert.ToString(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
+		public override bool IsDBNull(int ordinal) { return Inner.IsDBNull(ordinal); }
+		public override bool NextResult() { return Inner.NextResult(); }
+		public override bool Read() { return Inner.Read(); }
+		public override void Close() { Inner.Close(); }
+
+		public override Type GetFieldType(int ordinal)
+		{
+			Type t = Inner.GetFieldType(ordinal);
+			return t == typeof(long) ? typeof(int) : t;
+		}
+
+		public override object GetValue(int ordinal)
+		{
+			object v = Inner.GetValue(ordinal);
+			if (v is long && GetFieldType(ordinal) == typeof(int))
+				return ToJet(v);
+			return v;
+		}
+
+		public override int GetValues(object[] values)
+		{
+			int n = Math.Min(values.Length, FieldCount);
+			for (int i = 0; i < n; i++)
+				values[i] = GetValue(i);
+			return n;
+		}
+
+		public override DataTable GetSchemaTable()
+		{
+			DataTable t = Inner.GetSchemaTable();
+			if (t != null && t.Columns.Contains("DataType"))
+			{
+				foreach (DataRow r in t.Rows)
+					if (r["DataType"] as Type == typeof(long))
+						r["DataType"] = typeof(int);
+			}
+			return t;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Inner.Dispose();
+			base.Dispose(disposing);
+		}
+	}
+}
