@@ -21,15 +21,11 @@ namespace IxvoTia.OfficeKit.DataBase
   using IxvoTia.OfficeKit.LifetimeServices;
   using IxvoTia.OfficeKit.Plugin;
   using IxvoTia.OfficeKit.Plugin.Communication;
-  using IxvoTia.OfficeKit.Plugin.DbManager;
-  using IxvoTia.OfficeKit.Plugin.DbManager.EventHandlerArgs;
-  using IxvoTia.OfficeKit.Plugin.DbManager.RISPInfo;
+  using static IxvoTia.OfficeKit.Plugin.DbManager;
   using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
   using IxvoTia.OfficeKit.RemoteLoader;
-  using IxvoTia.OfficeKit.RemoteLoader.ClientTransport;
-  using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+  using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
   using IxvoTia.OfficeKit.RemoteLoader.Plugin_Interfaces_and_Attributes;
-  using IxvoTia.OfficeKit.RemoteLoader.Streams.ExceptionExtend;
 
   #endregion
 
@@ -117,10 +113,10 @@ namespace IxvoTia.OfficeKit.DataBase
             {
               int ConcurrencyValue;
               if (!int.TryParse((string)theUpdateTable.ExtendedProperties[ExProp_Concurrency],out ConcurrencyValue))
-                  ConcurrencyValue=(int) DataBaseManagerBase.TableDefinition.ConcurrencyType.Concurrent;
+                  ConcurrencyValue=(int) DataBaseManagerBase.TableDefinition.ConcurrencyType.UserWriteWins;
 
               var ConcurrencyMode = (TableDefinition.ConcurrencyType) ConcurrencyValue;
-              if (TableDefinition.ConcurrencyType.NoConcurrencyNoRefresh != ConcurrencyMode)
+              if (TableDefinition.ConcurrencyType.DataBaseStateWins != ConcurrencyMode)
                   theUpdateTable = theCompleteChangeSet.Tables[i];
 
               // Wollen wir auch Tabellen überspringen,
@@ -664,7 +660,16 @@ namespace IxvoTia.OfficeKit.DataBase
 
           if(schTemp == null)
           {
-            schTemp = new SetCurrentValuesHelper(SetCurrentValues);
+            schTemp = new SetCurrentValuesHelper(delegate(DataRow DestinationRow)
+            {
+              foreach(var RowForSet in RowSetsForMerge[rowId])
+              {
+                var tSet = RowForSet.TableForUpdate.Table;
+                var fSet = ((TableFieldToFieldInfoDictionary)tSet.ExtendedProperties["DbToAlias"]).Values.First()[tSet.TableName];
+                foreach(var c in fSet)
+                  DestinationRow[MergeTable.Columns[ResultFieldInfo[c.Key].Ordinal]] = RowForSet.Row[tSet.Columns[c.Value.Ordinal]];
+              }
+            });
           }
 
           CreateRowWithDesiredState(CurMergeRow, mergedRowState, MergeTable, schTemp);
@@ -876,7 +881,7 @@ namespace IxvoTia.OfficeKit.DataBase
       add
       {
         ExecutedQueryEventHandler
-          prevHandler = u;
+          prevHandler = executedQuery;
         ExecutedQueryEventHandler
           expectedHandler;
 
@@ -888,14 +893,14 @@ namespace IxvoTia.OfficeKit.DataBase
             newHandler =
             (ExecutedQueryEventHandler)Delegate.Combine(expectedHandler, value);
 
-          prevHandler = Interlocked.CompareExchange(ref u, newHandler, expectedHandler);
+          prevHandler = Interlocked.CompareExchange(ref executedQuery, newHandler, expectedHandler);
 
         } while(prevHandler != expectedHandler);
       }
       remove
       {
         ExecutedQueryEventHandler
-          prevHandler = u;
+          prevHandler = executedQuery;
         ExecutedQueryEventHandler
           expectedHandler;
 
@@ -907,7 +912,7 @@ namespace IxvoTia.OfficeKit.DataBase
             newHandler =
             (ExecutedQueryEventHandler)Delegate.Remove(expectedHandler, value);
 
-          prevHandler = Interlocked.CompareExchange(ref u, newHandler, expectedHandler);
+          prevHandler = Interlocked.CompareExchange(ref executedQuery, newHandler, expectedHandler);
 
         } while(prevHandler != expectedHandler);
       }

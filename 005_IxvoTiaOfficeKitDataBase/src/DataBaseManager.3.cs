@@ -7,13 +7,11 @@ using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
-using IxvoTia.OfficeKit.Plugin.Attributes;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Util.HelperClasses;
 using IxvoTia.RegularExpression;
 using System.Data.Common;
 

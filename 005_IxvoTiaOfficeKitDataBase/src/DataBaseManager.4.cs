@@ -13,15 +13,12 @@ namespace IxvoTia.OfficeKit.DataBase
 
     using IxvoTia.OfficeKit;
     using IxvoTia.OfficeKit.Data;
-    using IxvoTia.OfficeKit.Data.Regex;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.LifetimeServices;
 
     using IxvoTia.OfficeKit.Plugin.Communication;
-    using IxvoTia.OfficeKit.Plugin.Communication.Remoting;
     using IxvoTia.OfficeKit.Data.Conditions;
     using IxvoTia.OfficeKit.Data.Conditions.Objects;
-    using IxvoTia.OfficeKit.Configuration;
     using IxvoTia.OfficeKit.RemoteLoader;
     using IxvoTia.OfficeKit.RemoteLoader.Plugin_Interfaces_and_Attributes;
 
@@ -969,7 +966,7 @@ namespace IxvoTia.OfficeKit.DataBase
                 string URI, 
                 ICallbackMessages<DataSet> 
                 RefreshCallback)
-                : this(ConfigId, Owner, URI, CONST_LITERAL.TRUE_BOOL, RefreshCallback)
+                : this(ConfigId, Owner, URI, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), RefreshCallback)
             {
             }
         }

@@ -17,9 +17,9 @@ namespace IxvoTia.OfficeKit.DataBase
     using IxvoTia.OfficeKit.Plugin.Communication;
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
     using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-    using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+    using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
     using IxvoTia.OfficeKit.RemoteLoader;
-    using IxvoTia.OfficeKit.RemoteLoader.Loader;
+    using static IxvoTia.OfficeKit.RemoteLoader.Loader;
     using IxvoTia.OfficeKit.RemoteLoader.Plugin_Interfaces_and_Attributes;
     using IxvoTia.OfficeKit.LifetimeServices;
     using IxvoTia.OfficeKit.Remoting.Data;
@@ -487,9 +487,9 @@ namespace IxvoTia.OfficeKit.DataBase
                     /// </summary>
                     private event ThreadStart Disposing
                     {
-                        // Backed by the field v, which Dispose invokes once.
-                        add { v += value; }
-                        remove { v -= value; }
+                        // Backed by the field CreateRefreshThread, which Dispose invokes once.
+                        add { CreateRefreshThread += value; }
+                        remove { CreateRefreshThread -= value; }
                     }
                     #endregion
 
@@ -510,8 +510,8 @@ namespace IxvoTia.OfficeKit.DataBase
                             {
                                 // Disposing subscribers are notified synchronously, before the
                                 // background teardown starts.
-                                if (v != null)
-                                    v();
+                                if (CreateRefreshThread != null)
+                                    CreateRefreshThread();
 
                                 // Captured into locals before the asynchronous teardown. Db is
                                 // read through RefreshFactory, which the teardown sets to null.

@@ -6,18 +6,11 @@ using System.Data.SqlTypes;
 using System.Diagnostics;
 using System.Collections.Generic;
 
-using FKGeneratorData = IxvoTia.OfficeKit.Data.ForeignKeyRelationShip;
-using IxvoTia.OfficeKit.DataBase.Connection;
-using IxvoTia.OfficeKit.DataBase.ParameterWizard;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.OfficeInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Services;
-using IxvoTia.OfficeKit.Attributes;
-using IxvoTia.OfficeKit.DataBase.MetaData;
 using IxvoTia.OfficeKit.RemoteLoader;
 
 namespace IxvoTia.OfficeKit.DataBase

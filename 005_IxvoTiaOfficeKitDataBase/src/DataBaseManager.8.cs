@@ -11,31 +11,26 @@ using System.Text;
 using IxvoTia.OfficeKit;
 
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 
-using IxvoTia.OfficeKit.Logging;
 
 using IxvoTia.OfficeKit.Security;
 
 using IxvoTia.OfficeKit.RemoteLoader;
 
-using IxvoTia.OfficeKit.Messaging;
 
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 
-using IxvoTia.OfficeKit.Collections;
 
 using IxvoTia.OfficeKit.LifetimeServices;
 
-using IxvoTia.OfficeKit.ExceptionHandling;
 
 using IxvoTia.OfficeKit.ErrorHandling;
 
 using IxvoTia.OfficeKit.Data;
-using OP = IxvoTia.OfficeKit.Data.Conditions.Parsing;
-using IxvoTia.OfficeKit.Data.DbAccessHelpers;
+using static IxvoTia.OfficeKit.Data.DbAccessHelpers;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using static IxvoTia.OfficeKit.Data.Conditions.Objects.CONST_LITERAL;
@@ -117,7 +112,7 @@ namespace IxvoTia.OfficeKit.DataBase
                 }
 
                 //II: Erstelle logMsg
-                if (!isDeleted)
+                if (!isDeleted && e.Row.HasVersion(DataRowVersion.Original))
                 {
                     foreach (DataColumn dc in table.Columns)
                     {

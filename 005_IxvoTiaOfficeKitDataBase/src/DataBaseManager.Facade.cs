@@ -1,10 +1,8 @@
 using System;
 using System.Data;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.DataSetBaseClasses;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Attributes;
 using IxvoTia.OfficeKit.RemoteLoader;
 using System.Collections.Generic;
 using IxvoTia.OfficeKit.ErrorHandling;
@@ -13,11 +11,7 @@ using System.Runtime.Remoting;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using System.Text;
-using IxvoTia.OfficeKit.OperationThreadUtilities;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.SupportingClasses;
-using IxvoTia.OfficeKit.DataBase.SqlSupportClasses;
-using IxvoTia.OfficeKit.Regex;
 using OperationFeedback = IxvoTia.OfficeKit.Helpers.OperationThread.OperationFeedback;
 
 namespace IxvoTia.OfficeKit.DataBase

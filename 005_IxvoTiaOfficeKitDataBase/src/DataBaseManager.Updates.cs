@@ -9,8 +9,7 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Data;
 
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.Data.Conditions.Parsing;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 
 namespace IxvoTia.OfficeKit.DataBase
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Attributes;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.PluginContext;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.RemoteLoader;
@@ -19,7 +17,6 @@ using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using System.Windows.Forms;
 using System.Threading;
 using IxvoTia.OfficeKit.DataBase.Properties;
-using IxvoTia.OfficeKit.DataBase.SqlSupportClasses;
 
 namespace IxvoTia.OfficeKit.DataBase
 {

@@ -8,7 +8,7 @@ using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using SimmoTech.Utils.Data;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -451,7 +451,7 @@ namespace IxvoTia.OfficeKit.DataBase
             string ParentColumnName = CurrSubTableDefinition.MyKeys[i];
             int ParentColumnOrdinal = CurrSubTableDefinition.MyKeyOrdinals[i];
             TableHelper ChildTableHelper = TableNameToTableHelper[CurrSubTableDefinition.RelationChildTableNames[i]];
-            bool NeedsReversedRelation = CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.ChildToParent;
+            bool NeedsReversedRelation = CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.sharedDetail;
             DataTable ChildDataTable = ChildTableHelper.Table;
             string ChildColumnName = CurrSubTableDefinition.MyChildrensKeys[i];
             int ChildColumnOrdinal = CurrSubTableDefinition.MyChildrenKeysOrdinals[i];
@@ -478,7 +478,7 @@ namespace IxvoTia.OfficeKit.DataBase
               // before another parent is linked.
               if (ChildTableHelper.IsAncestorOf(ChildTableHelper))
                 throw new Exception("Recursive DataSet Relations!");
-              if (CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.ParentToChild)
+              if (CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice)
               {
                 if (allChoices)
                   ChildTableHelper.isChoice = true;
@@ -487,7 +487,7 @@ namespace IxvoTia.OfficeKit.DataBase
             }
             else
             {
-              if (CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.ParentToChild)
+              if (CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice)
               {
                 if (allChoices)
                   ChildTableHelper.isChoice = true;

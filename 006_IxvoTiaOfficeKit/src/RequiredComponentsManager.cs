@@ -264,9 +264,9 @@ namespace IxvoTia.OfficeKit
 
             // The condition is rendered for the main database's own SQL dialect, so the same
             // condition object works on every supported database type.
-            string mySQL = "SELECT COUNT(*) FROM (TVorgangSummen INNER JOIN TVorgang ON TVorgangSummen.VorgangID = TVorgang.VorgangID) WHERE " + Data.DbAccessHelpers.RenderSqlConditionObject(DataBaseManager.MainDbAccess.GetDbType(), new System.Text.StringBuilder(), WhereClause);
+            string mySQL = "SELECT COUNT(*) FROM (TVorgangSummen INNER JOIN TVorgang ON TVorgangSummen.VorgangID = TVorgang.VorgangID) WHERE " + Data.DbAccessHelpers.RenderSqlConditionObject(((DbManager)DataBaseManager).MainDbAccess.GetDbType(), new System.Text.StringBuilder(), WhereClause);
 
-            object result = DataBaseManager.MainDbAccess.ExecuteScalarExt("TestVorgangSummen", mySQL);
+            object result = ((DbManager)DataBaseManager).MainDbAccess.ExecuteScalarExt("TestVorgangSummen", mySQL);
 
             // Any result that is not a boxed int, such as a long or DBNull from another provider,
             // counts as "no refresh needed". It never throws.

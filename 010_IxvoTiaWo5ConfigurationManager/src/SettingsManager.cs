@@ -36,7 +36,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
     {
         internal const string GlobalSettingsConfigName = @"KIT.ConfigurationManager.GlobalSettings";
         FrameworksGlobalObjects ObjectBag;
-        State _PluginState = State.FirstStart;
+        State _PluginState = State.Uninitialized;
 
         /// <summary>
         /// TimeStamp for which Global Settings were loaded

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using IxvoTia.OfficeKit.Remoting;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
 /// <summary>

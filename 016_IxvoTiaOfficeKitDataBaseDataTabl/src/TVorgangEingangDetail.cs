@@ -1,4 +1,3 @@
-using IxvoTia.OfficeKit.Remoting;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
 /// <summary>

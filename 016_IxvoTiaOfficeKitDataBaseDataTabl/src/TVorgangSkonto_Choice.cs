@@ -1,5 +1,4 @@
 using System;
-using IxvoTia.OfficeKit.Remoting;
 
 namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
 /// <summary>

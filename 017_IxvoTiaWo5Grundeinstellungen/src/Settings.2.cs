@@ -1,71 +1,22 @@
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Client.Modules;
-using IxvoTia.OfficeKit.CMFormBuilder;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.SQLBuilding;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Grundeinstellungen.DataIsHereDataSetTableAdapters;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.MaskHandling;
 using Color = System.Drawing.Color;
 
 namespace IxvoTia.Wo5.Grundeinstellungen;
 
-// Every ConfigId this window can open under is declared by one of these attributes. Selection
+// Every ConfigId this window can open under is declared by one of the attributes in Settings.cs. Selection
 // lists are registered as services only. The setting pages also get a menu entry, with their own
 // scope and required rights. The switch in HandleConfigIdPsOnInitialization branches on the same
 // names, so a new entry here usually needs a matching case there.
-[ServicePlugin("KIT", "Settings", "Vorgang_Versandart")]
-[ServicePlugin("KIT", "Settings", "Person_Anrede")]
-[ServicePlugin("KIT", "Settings", "Kassenbuch_Konto")]
-[ServicePlugin("KIT", "Settings", "Person_Land")]
-[ServicePlugin("KIT", "Settings", "Person_Titel")]
-[ServicePlugin("KIT", "Settings", "Kassenbuch_Verwendungszweck")]
-[ServicePlugin("KIT", "Settings", "Vorgang_Bestellart")]
-[ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsart")]
-[ServicePlugin("KIT", "Settings", "Vorgang_Kopftext")]
-[ServicePlugin("KIT", "Settings", "Vorgang_Fusstext")]
-[ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsziel")]
-[ServicePlugin("KIT", "Settings", "Vorgang_Skonto")]
-[ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugVRB")]
-[ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugNRB")]
-[ServicePlugin("KIT", "Settings", "Vorgang_EingangRG")]
-[ServicePlugin("KIT", "Settings", "Vorgang_EingangKonto")]
-[ServicePlugin("KIT", "Settings", "Person_Gruppen")]
-[MenuListedPluginExt("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte", "",
-    "Verwalten Sie Ihre Auswahlboxinhalte.", "#561885", MenuCategorys.Default,
-    "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", "KIT1.0000", StandardScopes.Global, Right.Update, "")]
-[MenuListedPluginExt("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen", "",
-    "Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#561885", MenuCategorys.Default, "Auftragsnummern",
-    "KIT1.0001", StandardScopes.Mandant, Right.Select | Right.Update, "")]
-[MenuListedPluginExt("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen", "",
-    "Verwalten Sie Ihre Auftragstypen.", "#561885", MenuCategorys.Default, "Auftragstypen",
-    "KIT1.0002", StandardScopes.Mandant, Right.Select | Right.Update, "")]
-[MenuListedPluginExt("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen", "",
-    "Verwalten Sie Ihre Preisgruppeneinstellungen.", "#561885", MenuCategorys.Default, "Preisgruppen",
-    "KIT1.0003", StandardScopes.Mandant, Right.Select | Right.Update, "")]
-[MenuListedPluginExt("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen", "",
-    "Verwalten Sie Ihre Kundennummereinstellungen.", "#561885", MenuCategorys.Default, "Kundennummern",
-    "KIT1.0004", StandardScopes.User, Right.Select | Right.Update, "")]
-[MenuListedPluginExt("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen", "",
-    "Verwalten Sie Ihre Währungseinstellung.", "#561885", MenuCategorys.Default, "Währung",
-    "KIT1.0005", StandardScopes.UserClient, Right.Select | Right.Update, "")]
-[MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "",
-    "Verwalten Sie Ihre Sucheinstellungen.", "#561885", MenuCategorys.Default, "Sucheinstellungen",
-    "KIT3.0001", StandardScopes.UserClient,
-    Right.Select | Right.UseInBuildTABLE | Right.UseInBuildSELECT | Right.UseInBuildORDERBY | Right.Update, "")]
-[ServicePlugin("KIT", "Settings", "Artikel_MWSt")]
-[ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
-[ServicePlugin("KIT", "Settings", "Artikel_Gruppen")]
-[ServicePlugin("KIT", "Settings", "Artikel_Lagerort")]
 public sealed partial class Settings : Wo5MaskOnlyInputWindow
 {
     #region Call-ID, SQL, WorkMode

@@ -252,7 +252,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 			switch (tempConfigId)
 			{
 				case  "Grundeinstellung+Alle":
-					InitializeNavigation(OkPanelButtonBar, OkButtonClose);
+					InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonClose });
 					OkButtonClose.TabIndex = 0;
                     BE_ButtonBar_Top.Visible = true;
 					break;
@@ -261,7 +261,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 					// Only the currency configuration puts the grid into virtual mode. It also
 					// gets the extra button for setting the own currency as standard.
 					DGV_Details.VirtualMode = true;
-					InitializeNavigation(OkPanelButtonBar, OkButtonOK, OkButtonCancel, OkBtnSetEigenAsStandard);
+					InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel, OkBtnSetEigenAsStandard });
 					OkButtonOK.TabIndex = 0;
 					OkButtonCancel.TabIndex = 1;
 					OkBtnSetEigenAsStandard.TabIndex = 2;
@@ -273,14 +273,14 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 				case "Vorgang_Vorgangsnummern":
 				case "Vorgang_Typ":
 				case "Artikel_Preisgruppen":
-					InitializeNavigation(OkPanelButtonBar, OkButtonOK, OkButtonCancel);
+					InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel });
 					OkButtonOK.TabIndex = 0;
 					OkButtonCancel.TabIndex = 1;
 					break;
 				// The default editor relabels OK and Cancel as "Übernehmen" and "Abbrechen", drops
 				// the OK image and shows the top button bar.
 				default:
-					InitializeNavigation(OkPanelButtonBar, OkButtonOK, OkButtonCancel);
+					InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel });
 					OkButtonOK.TabIndex = 0;
 					OkButtonCancel.TabIndex = 1;
 					CmdOk.ImageSmall = null;
@@ -308,7 +308,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 			{
 				case "Grundeinstellung+Alle":
 					AdjustLayout_Auswahlbox();
-					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.GridHandling);
+					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.MasterReadOnly);
 					DGV_Details.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 					DGV_Details.MultiSelect = false;
 					
@@ -323,14 +323,14 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
 				case "Vorgang_Typ":
 					AdjustLayout_Spezial(ConfigId);
-					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.MyFeats);
+					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.SettingsEditable);
 					DGV_Details.MultiSelect = false;
 					DGV_Details.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 					break;
 
 				case "Artikel_Preisgruppen":
 					AdjustLayout_Spezial(ConfigId);
-					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.MyFeats);
+					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.SettingsEditable);
 					DGV_Details.MultiSelect = false;
 					DGV_Details.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 
@@ -338,7 +338,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
 				case "Vorgang_Vorgangsnummern":
 					AdjustLayout_Spezial(ConfigId);
-					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.MyFeats);
+					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.SettingsEditable);
 					DGV_Details.MultiSelect = false;
 					DGV_Details.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 					// Only the numbering configurations react to a change of the current cell.
@@ -347,7 +347,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 
 				case "Person_Kundennummern":
 					AdjustLayout_Spezial(ConfigId);
-					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.MyFeats);
+					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.SettingsEditable);
 					DGV_Details.MultiSelect = false;
 					DGV_Details.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
                     DGV_Details.CurrentCellChanged += DGV_Details_CurrentCellChanged;
@@ -365,14 +365,14 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 					break;
 				case "Vorgang_Waehrung":
 					AdjustLayout_Spezial(ConfigId);
-					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.MyFeats);
+					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.SettingsEditable);
 					DGV_Details.MultiSelect = false;
 					DGV_Details.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 					break;
 
 				default:
 					AdjustLayout_Standard();
-					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.GridHandling);
+					SetGridLayout(DGV_Details, Wo5MainWindow.GridAppearance.MasterReadOnly);
 					DGV_Details.MultiSelect = false;
 					DGV_Details.CellDoubleClick += DGV_Details_CellDoubleClick;
 				break;

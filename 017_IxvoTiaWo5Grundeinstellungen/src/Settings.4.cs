@@ -5,17 +5,13 @@ namespace IxvoTia.Wo5.Grundeinstellungen
     using IxvoTia.OfficeKit.DataBase.DataTableTyping;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Helpers;
-    using IxvoTia.OfficeKit.History.Shared.DataTables;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
-    using IxvoTia.OfficeKit.Locking;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-    using IxvoTia.OfficeKit.RemoteCalling.Client;
-    using IxvoTia.OfficeKit.Shared.DataColumnParser;
+    using static IxvoTia.OfficeKit.Shared.DataColumnParser;
     using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUITools;
-    using IxvoTia.Wo5.GUITools.Inputs;
     using IxvoTia.Wo5.Tools;
     using System;
     using System.Data;
@@ -57,7 +53,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     // Tables without a Kodierung column are previewed as a letter series, so they
                     // take the Buchstabenreihe branch further down.
                     TNummerKodierungTyp_FixedChoice.ID kodierung = mappings.ContainsKey( "Kodierung" ) ?
-                                                                      (TNummerKodierungTyp_FixedChoice.ID)row[ mappings["Kodierung"] ] : TNummerKodierungTyp_FixedChoice.ID.Buchstabenreihe;				                                                      
+                                                                      (TNummerKodierungTyp_FixedChoice.ID)row[ mappings["Kodierung"] ] : TNummerKodierungTyp_FixedChoice.ID.fortlaufend;				                                                      
                                                                       
                     // Start, Aktuell and Inkrementwert have no ContainsKey guard; a missing column
                     // or a DBNull cell throws here and ends in the "Fehler in Zeile!" message
@@ -95,8 +91,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         case "Person_Kundennummern":
 					        switch( kodierung )
 							{
-                                case TNummerKodierungTyp_FixedChoice.ID.Zahlenreihe:
-                                case TNummerKodierungTyp_FixedChoice.ID.ZufaelligeZahlenreihe:
+                                case TNummerKodierungTyp_FixedChoice.ID.datumskodiert:
+                                case TNummerKodierungTyp_FixedChoice.ID.fortlaufendMitMonat:
 							        // Digit series are formatted with today's date, so the preview
 							        // of a date-based format changes from one day to the next; it
 							        // shows the current counter, not the value after the
@@ -112,7 +108,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 								                                            );
                                     break;
 
-                                case TNummerKodierungTyp_FixedChoice.ID.Buchstabenreihe:
+                                case TNummerKodierungTyp_FixedChoice.ID.fortlaufend:
 							        // Letter series use no date; the "Nummernformat" column is
 							        // preferred and "Nummerformat" is the fallback when the table
 							        // lacks it.

@@ -1,10 +1,8 @@
 #region using
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
 using System;
 using System.Data;
@@ -13,14 +11,11 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.Wo5.GUIBase.Wrappers;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.Data.Filter;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.Wo5.DBTyping.Transformations;
 #endregion
 
 namespace IxvoTia.Wo5.Grundeinstellungen
@@ -33,76 +28,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
     /// <summary>
     /// Verwalten von Auswahlfeldern
     /// </summary>
-    [MenuListedPluginExt(ProgNamespace: "KIT",
-        ProgId: "Settings", MenueNameIndex: "Grundeinstellung+Alle", MenuDisplayName: "Auswahlboxinhalte", MenuImageList: "", MenuToolTipp: "Verwalten Sie Ihre Auswahlboxinhalte.", MenuBackgroundColor: "#561885", MenuCategory: MenuCategorys.System, MenuTopicIndex: "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)",
-        ContextHelpId: "KIT1.0000", Scope: StandardScopes.System, Right: Right.Read, UserAccessRigthsQueryId: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_Versandart", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Person_Anrede", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Kassenbuch_Konto", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Person_Land", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Person_Titel", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Kassenbuch_Verwendungszweck", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_Bestellart", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_Zahlungsart", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_Kopftext", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_Fusstext", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_Zahlungsziel", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_Skonto", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_ZuschlagAbzugVRB", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_ZuschlagAbzugNRB", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_EingangRG", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Vorgang_EingangKonto", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Person_Gruppen", Parameters: "", Version: "")]
-    //---------------------------------------------------------------------------
-
-    /// <summary>
-    /// Verwalten Sie Ihre Auftragsnummerneinstellungen.
-    /// </summary>
-    [MenuListedPluginExt(ProgNamespace: "KIT",
-        ProgId: "Settings", MenueNameIndex: "Vorgang_Vorgangsnummern", MenuDisplayName: "Grundeinstellungen", MenuImageList: "", MenuToolTipp: "Verwalten Sie Ihre Auftragsnummerneinstellungen.", MenuBackgroundColor: "#561885", MenuCategory: MenuCategorys.System, MenuTopicIndex: "Auftragsnummern",
-        ContextHelpId: "KIT1.0001", Scope: StandardScopes.Task, Right: Right.Change, UserAccessRigthsQueryId: "")]
-
-    /// <summary>
-    /// Verwalten Sie Ihre Auftragstypen.
-    /// </summary>
-    [MenuListedPluginExt(ProgNamespace: "KIT",
-        ProgId: "Settings", MenueNameIndex: "Vorgang_Typ", MenuDisplayName: "Grundeinstellungen", MenuImageList: "", MenuToolTipp: "Verwalten Sie Ihre Auftragstypen.", MenuBackgroundColor: "#561885", MenuCategory: MenuCategorys.System, MenuTopicIndex: "Auftragstypen",
-        ContextHelpId: "KIT1.0002", Scope: StandardScopes.Task, Right: Right.Change, UserAccessRigthsQueryId: "")]
-
-    /// <summary>
-    /// Verwalten Sie Ihre Preisgruppeneinstellungen.
-    /// </summary>
-    [MenuListedPluginExt(ProgNamespace: "KIT",
-        ProgId: "Settings", MenueNameIndex: "Artikel_Preisgruppen", MenuDisplayName: "Grundeinstellungen", MenuImageList: "", MenuToolTipp: "Verwalten Sie Ihre Preisgruppeneinstellungen.", MenuBackgroundColor: "#561885", MenuCategory: MenuCategorys.System, MenuTopicIndex: "Preisgruppen",
-        ContextHelpId: "KIT1.0003", Scope: StandardScopes.Task, Right: Right.Change, UserAccessRigthsQueryId: "")]
-
-    /// <summary>
-    /// Verwalten Sie Ihre Kundennummereinstellungen.
-    /// </summary>
-    [MenuListedPluginExt(ProgNamespace: "KIT",
-        ProgId: "Settings", MenueNameIndex: "Person_Kundennummern", MenuDisplayName: "Grundeinstellungen", MenuImageList: "", MenuToolTipp: "Verwalten Sie Ihre Kundennummereinstellungen.", MenuBackgroundColor: "#561885", MenuCategory: MenuCategorys.System, MenuTopicIndex: "Kundennummern",
-        ContextHelpId: "KIT1.0004", Scope: StandardScopes.Persons, Right: Right.Change, UserAccessRigthsQueryId: "")]
-
-    /// <summary>
-    /// Verwalten Sie Ihre Währungseinstellung.
-    /// </summary>
-    [MenuListedPluginExt(ProgNamespace: "KIT",
-        ProgId: "Settings", MenueNameIndex: "Vorgang_Waehrung", MenuDisplayName: "Grundeinstellungen", MenuImageList: "", MenuToolTipp: "Verwalten Sie Ihre Währungseinstellung.", MenuBackgroundColor: "#561885", MenuCategory: MenuCategorys.System, MenuTopicIndex: "Währung",
-        ContextHelpId: "KIT1.0005", Scope: StandardScopes.Customer, Right: Right.Change, UserAccessRigthsQueryId: "")]
-
-    /// <summary>
-    /// Verwalten Sie Ihre Sucheinstellungen.
-    /// </summary>
-    [MenuListedPluginExt(ProgNamespace: "KIT",
-        ProgId: "Settings", MenueNameIndex: "Sucheinstellungen", MenuDisplayName: "Grundeinstellungen", MenuImageList: "", MenuToolTipp: "Verwalten Sie Ihre Sucheinstellungen.", MenuBackgroundColor: "#561885", MenuCategory: MenuCategorys.System, MenuTopicIndex: "Sucheinstellungen",
-        ContextHelpId: "KIT3.0001", Scope: StandardScopes.Customer, Right: Right.ChangeAll, UserAccessRigthsQueryId: "")]
-
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Artikel_MWSt", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Artikel_Einheit", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Artikel_Gruppen", Parameters: "", Version: "")]
-    [ServicePlugin(ProgNamespace: "KIT", ProgId: "Settings", MappingName: "Artikel_Lagerort", Parameters: "", Version: "")]
     #endregion
-
     public sealed partial class Settings : Wo5MaskOnlyInputWindow
     {
         /// <summary>
@@ -198,7 +124,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         Settings.VorgangNrTypGridDisplayName,
                         typeof(string),
                         string.Format("IIF((LEN(parent([{0}]).[{1}])>8),IIF((SUBSTRING((parent([{0}]).[{1}]),1,8)='Netto - '),SUBSTRING(parent([{0}]).[{1}],9, (LEN(parent([{0}]).[{1}])-8)), parent([{0}]).[{1}]),parent([{0}]).[{1}])",
-                        nameof(TVorgangNummer_TVorgangTyp_FixedChoice), nameof(TVorgangTyp.BezeichnungDefault)));
+                        "TVorgangNummer_TVorgangTyp_FixedChoice", "BezeichnungDefault"));
                 }
                 // Exposes the parent type's Dependency value as a string column so the grid can
                 // sort number entries by their order type.
@@ -208,7 +134,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         Settings.VorgangNrSorting,
                         typeof(string),
                         string.Format("parent([{0}]).[{1}]",
-                        nameof(TVorgangNummer_TVorgangTyp_FixedChoice), nameof(TVorgangTyp.Dependency)));
+                        "TVorgangNummer_TVorgangTyp_FixedChoice", "Dependency"));
                 }
             }
             set_DetailData(WorkingDataSet);
@@ -443,19 +369,19 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                     // standard format.
                     if (Col_Wert.ToString().IndexOf(TypIdentifier_Percent) != -1)
                     {
-                        WertTxt.Format = FormatTyp.Prozent;
+                        WertTxt.Format = FormatTyp.Percent;
                     }
                     else if (Col_Wert.ToString().IndexOf(TypIdentifier_Currency) != -1)
                     {
-                        WertTxt.Format = FormatTyp.Währung;
+                        WertTxt.Format = FormatTyp.Currency;
                     }
                     else if (Col_Wert.ToString().IndexOf(TypIdentifier_Weight_Kg) != -1)
                     {
-                        WertTxt.Format = FormatTyp.Weight_kg;
+                        WertTxt.Format = FormatTyp.Weight_Kg;
                     }
                     else
                     {
-                        WertTxt.Format = FormatTyp.Standard;
+                        WertTxt.Format = FormatTyp.Text;
                     }
                     WertTxt.ValueText = work_Row[Col_Wert].ToString();
                 }
@@ -491,11 +417,11 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 {
                     if (Col_MWSt.ToString().IndexOf(TypIdentifier_Percent) != -1)
                     {
-                        MWStTxt.Format = FormatTyp.Prozent;
+                        MWStTxt.Format = FormatTyp.Percent;
                     }
                     else
                     {
-                        MWStTxt.Format = FormatTyp.Standard;
+                        MWStTxt.Format = FormatTyp.Text;
                     }
                     MWStTxt.ValueText = work_Row[Col_MWSt].ToString();
                 }

@@ -19,37 +19,9 @@ using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
 {
-    // Each attribute registers one config id that this partial class can open; the id reaches the
+    // Each attribute (Settings.cs) registers one config id that this partial class can open; the id reaches the
     // code as ConfigId, which OnSaveOnExit and RefreshGUI switch on, so a new id needs a matching
     // case there to get callback or save handling.
-    [ServicePlugin("KIT", "Settings", "Vorgang_Versandart")]
-    [ServicePlugin("KIT", "Settings", "Person_Anrede")]
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Konto")]
-    [ServicePlugin("KIT", "Settings", "Person_Land")]
-    [ServicePlugin("KIT", "Settings", "Person_Titel")]
-    [ServicePlugin("KIT", "Settings", "Kassenbuch_Verwendungszweck")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Bestellart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsart")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Kopftext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Fusstext")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Zahlungsziel")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_Skonto")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugVRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_ZuschlagAbzugNRB")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangRG")]
-    [ServicePlugin("KIT", "Settings", "Vorgang_EingangKonto")]
-    [ServicePlugin("KIT", "Settings", "Person_Gruppen")]
-    [MenuListedPluginExt("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte", "", "Verwalten Sie Ihre Auswahlboxinhalte.", "#561885", MenuCategorys.Einstellungen, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", "KIT1.0000", OfficeKit.UserAccessRights.StandardScopes.Grundeinstellungen, OfficeKit.UserAccessRights.Right.NeuLoeschenPDFZuweisen, "")]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#561885", MenuCategorys.Einstellungen, "Auftragsnummern", "KIT1.0001", OfficeKit.UserAccessRights.StandardScopes.Artikel, OfficeKit.UserAccessRights.Right.NeuLoeschenAlles, "")]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragstypen.", "#561885", MenuCategorys.Einstellungen, "Auftragstypen", "KIT1.0002", OfficeKit.UserAccessRights.StandardScopes.Artikel, OfficeKit.UserAccessRights.Right.NeuLoeschenAlles, "")]
-    [MenuListedPluginExt("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen", "", "Verwalten Sie Ihre Preisgruppeneinstellungen.", "#561885", MenuCategorys.Einstellungen, "Preisgruppen", "KIT1.0003", OfficeKit.UserAccessRights.StandardScopes.Artikel, OfficeKit.UserAccessRights.Right.NeuLoeschenAlles, "")]
-    [MenuListedPluginExt("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Kundennummereinstellungen.", "#561885", MenuCategorys.Einstellungen, "Kundennummern", "KIT1.0004", OfficeKit.UserAccessRights.StandardScopes.Kunden, OfficeKit.UserAccessRights.Right.NeuLoeschenAlles, "")]
-    [MenuListedPluginExt("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen", "", "Verwalten Sie Ihre Währungseinstellung.", "#561885", MenuCategorys.Einstellungen, "Währung", "KIT1.0005", OfficeKit.UserAccessRights.StandardScopes.Einstellungen, OfficeKit.UserAccessRights.Right.NeuLoeschenAlles, "")]
-    [MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "", "Verwalten Sie Ihre Sucheinstellungen.", "#561885", MenuCategorys.Einstellungen, "Sucheinstellungen", "KIT3.0001", OfficeKit.UserAccessRights.StandardScopes.Einstellungen, OfficeKit.UserAccessRights.Right.Dashboard, "")]
-    [ServicePlugin("KIT", "Settings", "Artikel_MWSt")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Gruppen")]
-    [ServicePlugin("KIT", "Settings", "Artikel_Lagerort")]
     public sealed partial class Settings : Wo5MaskOnlyInputWindow
     {
         #region Other methods

@@ -1,34 +1,5 @@
 namespace IxvoTia.Wo5.Grundeinstellungen
 {
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_Versandart")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Person_Anrede")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Kassenbuch_Konto")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Person_Land")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Person_Titel")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Kassenbuch_Verwendungszweck")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_Bestellart")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_Zahlungsart")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_Kopftext")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_Fusstext")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_Zahlungsziel")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_Skonto")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_ZuschlagAbzugVRB")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_ZuschlagAbzugNRB")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_EingangRG")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Vorgang_EingangKonto")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Person_Gruppen")]
-    [global::IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte", "", "Verwalten Sie Ihre Auswahlboxinhalte.", "#561885", Wo5.Constants.MenuCategorys.Workflow, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)", "KIT1.0000", OfficeKit.UserAccessRights.StandardScopes.ScopeLiveAdressen, OfficeKit.UserAccessRights.Right.ShowView, "")]
-    [global::IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#561885", Wo5.Constants.MenuCategorys.Workflow, "Auftragsnummern", "KIT1.0001", OfficeKit.UserAccessRights.StandardScopes.ScopeAuftrag, OfficeKit.UserAccessRights.Right.Install, "")]
-    [global::IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen", "", "Verwalten Sie Ihre Auftragstypen.", "#561885", Wo5.Constants.MenuCategorys.Workflow, "Auftragstypen", "KIT1.0002", OfficeKit.UserAccessRights.StandardScopes.ScopeAuftrag, OfficeKit.UserAccessRights.Right.Install, "")]
-    [global::IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen", "", "Verwalten Sie Ihre Preisgruppeneinstellungen.", "#561885", Wo5.Constants.MenuCategorys.Workflow, "Preisgruppen", "KIT1.0003", OfficeKit.UserAccessRights.StandardScopes.ScopeAuftrag, OfficeKit.UserAccessRights.Right.Install, "")]
-    [global::IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen", "", "Verwalten Sie Ihre Kundennummereinstellungen.", "#561885", Wo5.Constants.MenuCategorys.Workflow, "Kundennummern", "KIT1.0004", OfficeKit.UserAccessRights.StandardScopes.ScopeLieferanten, OfficeKit.UserAccessRights.Right.Install, "")]
-    [global::IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen", "", "Verwalten Sie Ihre Währungseinstellung.", "#561885", Wo5.Constants.MenuCategorys.Workflow, "Währung", "KIT1.0005", OfficeKit.UserAccessRights.StandardScopes.ScopeMandanten, OfficeKit.UserAccessRights.Right.Install, "")]
-    [global::IxvoTia.Wo5.Constants.MenuListedPluginExtAttribute("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen", "", "Verwalten Sie Ihre Sucheinstellungen.", "#561885", Wo5.Constants.MenuCategorys.Workflow, "Sucheinstellungen", "KIT3.0001", OfficeKit.UserAccessRights.StandardScopes.ScopeMandanten, OfficeKit.UserAccessRights.Right.Admin, "")]
-
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Artikel_MWSt")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Artikel_Einheit")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Artikel_Gruppen")]
-    [global::IxvoTia.OfficeKit.Plugin.ServicePluginAttribute("KIT", "Settings", "Artikel_Lagerort")]
     public sealed partial class Settings
     {
         /// <summary>
@@ -1168,7 +1139,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
             this.ClientSize = new System.Drawing.Size(1008, 730);
             this.CreateTabPagesMenu = false;
-            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Executable;
+            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Panel;
             this.Name = "Settings";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "WinOffice pro 5.2  -  Mandant: ";

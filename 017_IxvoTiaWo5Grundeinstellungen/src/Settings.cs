@@ -1,20 +1,15 @@
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Basic;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.DataSetTyping;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Communication.CallerInfos;
-using IxvoTia.OfficeKit.GUIBase.StyleAndBehaviours;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DatabaseTyping;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
@@ -45,32 +40,32 @@ namespace IxvoTia.Wo5.Grundeinstellungen
     [ServicePlugin("KIT", "Settings", "Person_Gruppen")]
     [MenuListedPluginExt("KIT", "Settings", "Grundeinstellung+Alle", "Auswahlboxinhalte",
         "", "Verwalten Sie Ihre Auswahlboxinhalte.", "#561885",
-        MenuCategorys.Einstellungen, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)",
-        "KIT1.0000", StandardScopes.WithoutPlugin, Right.UseEditorPlugin, "")]
+        MenuCategorys.Grundeinstellungen, "Auswahlboxinhalte (MWSt, Versandart, Zahlungsart, Gruppen...)",
+        "KIT1.0000", StandardScopes.WithoutPlugin, IxvoTia.OfficeKit.UserAccessRights.Right.UseEditorPlugin, "")]
     [MenuListedPluginExt("KIT", "Settings", "Vorgang_Vorgangsnummern", "Grundeinstellungen",
         "", "Verwalten Sie Ihre Auftragsnummerneinstellungen.", "#561885",
-        MenuCategorys.Einstellungen, "Auftragsnummern",
-        "KIT1.0001", StandardScopes.Orders, Right.ChangeSystemSettings, "")]
+        MenuCategorys.Grundeinstellungen, "Auftragsnummern",
+        "KIT1.0001", StandardScopes.Orders, IxvoTia.OfficeKit.UserAccessRights.Right.ChangeSystemSettings, "")]
     [MenuListedPluginExt("KIT", "Settings", "Vorgang_Typ", "Grundeinstellungen",
         "", "Verwalten Sie Ihre Auftragstypen.", "#561885",
-        MenuCategorys.Einstellungen, "Auftragstypen",
-        "KIT1.0002", StandardScopes.Orders, Right.ChangeSystemSettings, "")]
+        MenuCategorys.Grundeinstellungen, "Auftragstypen",
+        "KIT1.0002", StandardScopes.Orders, IxvoTia.OfficeKit.UserAccessRights.Right.ChangeSystemSettings, "")]
     [MenuListedPluginExt("KIT", "Settings", "Artikel_Preisgruppen", "Grundeinstellungen",
         "", "Verwalten Sie Ihre Preisgruppeneinstellungen.", "#561885",
-        MenuCategorys.Einstellungen, "Preisgruppen",
-        "KIT1.0003", StandardScopes.Orders, Right.ChangeSystemSettings, "")]
+        MenuCategorys.Grundeinstellungen, "Preisgruppen",
+        "KIT1.0003", StandardScopes.Orders, IxvoTia.OfficeKit.UserAccessRights.Right.ChangeSystemSettings, "")]
     [MenuListedPluginExt("KIT", "Settings", "Person_Kundennummern", "Grundeinstellungen",
         "", "Verwalten Sie Ihre Kundennummereinstellungen.", "#561885",
-        MenuCategorys.Einstellungen, "Kundennummern",
-        "KIT1.0004", StandardScopes.Persons, Right.ChangeSystemSettings, "")]
+        MenuCategorys.Grundeinstellungen, "Kundennummern",
+        "KIT1.0004", StandardScopes.Persons, IxvoTia.OfficeKit.UserAccessRights.Right.ChangeSystemSettings, "")]
     [MenuListedPluginExt("KIT", "Settings", "Vorgang_Waehrung", "Grundeinstellungen",
         "", "Verwalten Sie Ihre Währungseinstellung.", "#561885",
-        MenuCategorys.Einstellungen, "Währung",
-        "KIT1.0005", StandardScopes.Finance, Right.ChangeSystemSettings, "")]
+        MenuCategorys.Grundeinstellungen, "Währung",
+        "KIT1.0005", StandardScopes.Finance, IxvoTia.OfficeKit.UserAccessRights.Right.ChangeSystemSettings, "")]
     [MenuListedPluginExt("KIT", "Settings", "Sucheinstellungen", "Grundeinstellungen",
         "", "Verwalten Sie Ihre Sucheinstellungen.", "#561885",
-        MenuCategorys.Einstellungen, "Sucheinstellungen",
-        "KIT3.0001", StandardScopes.Finance, Right.ChangeUserSettings, "")]
+        MenuCategorys.Grundeinstellungen, "Sucheinstellungen",
+        "KIT3.0001", StandardScopes.Finance, IxvoTia.OfficeKit.UserAccessRights.Right.ChangeUserSettings, "")]
     [ServicePlugin("KIT", "Settings", "Artikel_MWSt")]
     [ServicePlugin("KIT", "Settings", "Artikel_Einheit")]
     [ServicePlugin("KIT", "Settings", "Artikel_Gruppen")]

@@ -22,7 +22,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             // StartDoc must run before any AddParagraph or AddSingleText call, because everything
             // after it is appended to the same builder in call order. The font name is taken from
             // the Info box, so the help text follows that box's font.
-            IDH.StartDoc(sb, IDH._Size.Normal, Info.Font.Name);
+            IDH.StartDoc(sb, _Size.Normal, Info.Font.Name);
             // ConfigId is matched against exact string literals, so the match is case-sensitive
             // and must spell the id exactly. The region names mention SettingIDs, but the cases do
             // not use those names.

@@ -120,7 +120,7 @@ namespace IxvoTia.Wo5.GUITools
             }
         }
 
-        public static bool DataAvailable(BindingSource bs)
+        public static bool DataAvailable(this BindingSource bs)
         {
             return (!(bs == null) && bs.Count > 0);
         }
@@ -129,7 +129,7 @@ namespace IxvoTia.Wo5.GUITools
         /// Returns null, without throwing, for an index outside 0..Count-1 or for an item that is
         /// not a DataRowView.
         /// </summary>
-        public static DataRowView GetDataRowView(BindingSource bindingSource, int Index)
+        public static DataRowView GetDataRowView(this BindingSource bindingSource, int Index)
         {
             if (Index < 0) return null;
             if (Index >= bindingSource.Count) return null;
@@ -137,7 +137,7 @@ namespace IxvoTia.Wo5.GUITools
             DataRowView item = bindingSource[Index] as DataRowView;
             return item;
         }
-        public static DataRow GetDataRow(BindingSource bindingSource, int Index)
+        public static DataRow GetDataRow(this BindingSource bindingSource, int Index)
         {
             if (Index < 0) return null;
             if (Index >= bindingSource.Count) return null;
@@ -153,7 +153,7 @@ namespace IxvoTia.Wo5.GUITools
         /// parent table Namespace equals the full name of TableType; returns -1 when there is no
         /// source, no table or no such relation.
         /// </summary>
-        public static int GetGenericTyp_FixedChoiceID<TableType>(OKGrid DGV) where TableType : AnyTable, new()
+        public static int GetGenericTyp_FixedChoiceID<TableType>(this OKGrid DGV) where TableType : AnyTable, new()
         {
             BindingSource bindingSource = DGV.DataSource;
             if (bindingSource == null) return -1;
@@ -174,7 +174,7 @@ namespace IxvoTia.Wo5.GUITools
         /// <param name="bindingSource">The BindingSource</param>
         /// <param name="dataRow">The DataRow</param>
         /// <returns>Index of row or -1 if not found.</returns>
-        public static int GetRowsIndexInBindingSource(BindingSource bindingSource, DataRow dataRow)
+        public static int GetRowsIndexInBindingSource(this BindingSource bindingSource, DataRow dataRow)
         {
             // The primary key is the fastest way to search; only its first column is used, so on a
             // composite key the first row sharing that value is returned.
@@ -235,7 +235,7 @@ namespace IxvoTia.Wo5.GUITools
         /// Tries the DataView chain first. If that finds no table, the BindingSource may be bound
         /// to a parent BindingSource through a DataMember that names a DataRelation.
         /// </summary>
-        public static DataTable GetAttachedDataTable(BindingSource bindingSource)
+        public static DataTable GetAttachedDataTable(this BindingSource bindingSource)
         {
             //Wenn das BS direkt auf ein DataTable zugreift:
             string[] dummy;
@@ -261,7 +261,7 @@ namespace IxvoTia.Wo5.GUITools
         }
 
 
-        public static DataView GetAttachedDataView(BindingSource bindingSource)
+        public static DataView GetAttachedDataView(this BindingSource bindingSource)
         {
             string[] dummy;
             return GetAttachedDataView(bindingSource, out dummy);

@@ -65,6 +65,10 @@ namespace IxvoTia.Wo5.GUITools
         public const string ColumnName_ChildRelation = "CR";
         public const string ColumnName_ChildRelationName = "CRN";
         public const string ColumnName_CombinedColumns = "Combi";
+        /// <summary>
+        /// The columns of the source table by name, for nameof and ToString.
+        /// </summary>
+        public enum DataSourceColumn { Obj, DBF, Disp, Conf, Nam, TpN, Tp, R, RN, V, ID, Cld, CR, CRN, Combi }
 
         /// <summary>
         /// Liefert ein mapping von <see cref="DataColumn.ColumnName"/> zu den <see cref="DataGridViewColumn.HeaderText"/>/>n für

@@ -236,7 +236,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         /// <param name="ctrl"></param>
         /// <returns></returns>
-        public static Control TabControlTranslator(Control ctrl)
+        public static Control TabControlTranslator(this Control ctrl)
         {
             // Krypton wrappers hold an inner native control that takes the focus; tab checks and
             // Select have to use that inner control.
@@ -258,14 +258,14 @@ namespace IxvoTia.Wo5.GUITools
         /// /// <param name="SourceColumn"></param>
         /// /// <param name="IgnoreErrors"></param>
         /// <returns></returns>
-        public static decimal CalculateColumnSum<SourceType>(OKGrid DGV, DataColumn SourceColumn, bool IgnoreErrors)
+        public static decimal CalculateColumnSum<SourceType>(this OKGrid DGV, DataColumn SourceColumn, bool IgnoreErrors)
             where SourceType : IConvertible
         {
             var bs = DGV.DataSource;
             var dv = bs.List as DataView;
 
             var subtotal = new decimal(0);
-            var ie = new DataColumnValuesEnumerator<decimal, SourceType>(SourceColumn, dv);
+            var ie = new DataColumnValuesEnumerator<decimal, SourceType>(SourceColumn, dv, v => Convert.ToDecimal(v));
             ie.IgnoreErrors = IgnoreErrors;
 
             return subtotal.AddPositions(ie);
@@ -280,7 +280,7 @@ namespace IxvoTia.Wo5.GUITools
         /// /// <param name="Condition"></param>
         /// /// <param name="IgnoreErrors"></param>
         /// <returns></returns>
-        public static decimal CalculateColumnSum<SourceType>(OKGrid DGV, DataColumn SourceColumn, string Condition, bool IgnoreErrors)
+        public static decimal CalculateColumnSum<SourceType>(this OKGrid DGV, DataColumn SourceColumn, string Condition, bool IgnoreErrors)
         {
             var bs = DGV.DataSource;
             // Here dv is not checked for null, unlike in the selected-rows variant; a non-DataView
@@ -314,7 +314,7 @@ namespace IxvoTia.Wo5.GUITools
 
 
             var subtotal = new decimal(0);
-            var ie = new DataColumnValuesEnumerator<decimal, SourceType>(SourceColumn, conditionView);
+            var ie = new DataColumnValuesEnumerator<decimal, SourceType>(SourceColumn, conditionView, v => Convert.ToDecimal(v));
             ie.IgnoreErrors = IgnoreErrors;
 
             return subtotal.AddPositions(ie);
@@ -351,7 +351,7 @@ namespace IxvoTia.Wo5.GUITools
             }
 
             var subtotal = new decimal(0);
-            var ie = new DataColumnValuesEnumerator<decimal, SourceType>(SourceColumn, dvrows);
+            var ie = new DataColumnValuesEnumerator<decimal, SourceType>(SourceColumn, dvrows, v => Convert.ToDecimal(v));
             ie.IgnoreErrors = IgnoreErrors;
 
             return subtotal.AddPositions(ie);
@@ -895,13 +895,13 @@ namespace IxvoTia.Wo5.GUITools
 
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol Infotextboxlight</summary> 
-        public static void SetInputControlInfoStyle(OKTextboxLight Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKTextboxLight Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol Infotextboxlight</summary> 
-        public static void SetInputControlInfoStyle(OKTextboxLight Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKTextboxLight Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Content.Color1 = ForeColor;
@@ -916,13 +916,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol Infotextbox</summary> 
-        public static void SetInputControlInfoStyle(OKTextbox Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKTextbox Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol Infotextbox</summary> 
-        public static void SetInputControlInfoStyle(OKTextbox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKTextbox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Content.Color1 = ForeColor;
@@ -937,13 +937,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKRTextBox</summary> 
-        public static void SetInputControlInfoStyle(OKFormatBox Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKFormatBox Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKRTextBox</summary> 
-        public static void SetInputControlInfoStyle(OKFormatBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKFormatBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Content.Color1 = ForeColor;
@@ -958,13 +958,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKForamatBox</summary> 
-        public static void SetInputControlInfoStyle(OKDateBox Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKDateBox Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKForamatBox</summary> 
-        public static void SetInputControlInfoStyle(OKDateBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKDateBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Content.Color1 = ForeColor;
@@ -983,13 +983,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKAutoCompleteBox</summary> 
-        public static void SetInputControlInfoStyle(OKAutoCompleteBox Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKAutoCompleteBox Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKAutoCompleteBox</summary> 
-        public static void SetInputControlInfoStyle(OKAutoCompleteBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKAutoCompleteBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Content.Color1 = ForeColor;
@@ -1004,13 +1004,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKNumericUpDown</summary> 
-        public static void SetInputControlInfoStyle(OKNumericUpDown Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKNumericUpDown Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKNumericUpDown</summary> 
-        public static void SetInputControlInfoStyle(OKNumericUpDown Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKNumericUpDown Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Content.Color1 = ForeColor;
@@ -1025,13 +1025,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKCombobox</summary> 
-        public static void SetInputControlInfoStyle(OKCombobox Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKCombobox Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKCombobox</summary> 
-        public static void SetInputControlInfoStyle(OKCombobox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKCombobox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.ComboBox.Back.Color1 = BackColor;
             Ctrl.StateNormal.ComboBox.Content.Color1 = ForeColor;
@@ -1048,13 +1048,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKCheckListBox</summary> 
-        public static void SetInputControlInfoStyle(OKCheckListBox Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKCheckListBox Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKCheckListBox</summary> 
-        public static void SetInputControlInfoStyle(OKCheckListBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
+        public static void SetInputControlInfoStyle(this OKCheckListBox Ctrl, Color BackColor, Color ForeColor, bool ReadOnly)
         {
             Ctrl.StateNormal.Back.Color1 = BackColor;
             Ctrl.StateNormal.Item.Content.ShortText.Color1 = ForeColor;
@@ -1069,13 +1069,13 @@ namespace IxvoTia.Wo5.GUITools
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKGrid</summary> 
-        public static void SetInputControlInfoStyle(OKGrid Ctrl, Color BackColor, Color ForeColor)
+        public static void SetInputControlInfoStyle(this OKGrid Ctrl, Color BackColor, Color ForeColor)
         {
             SetInputControlInfoStyle(Ctrl, BackColor, ForeColor, true, false);
         }
 
         /// <summary>Standardeinstellung der Style-Eigenschaften eines InputCotrol OKGrid</summary> 
-        public static void SetInputControlInfoStyle(OKGrid Ctrl, Color BackColor, Color ForeColor, bool ReadOnly, bool modifyAllowUserToDeleteRows = false)
+        public static void SetInputControlInfoStyle(this OKGrid Ctrl, Color BackColor, Color ForeColor, bool ReadOnly, bool modifyAllowUserToDeleteRows = false)
         {
             Ctrl.StateNormal.DataCell.Back.Color1 = BackColor;
             Ctrl.StateNormal.DataCell.Content.Color1 = ForeColor;

@@ -11,7 +11,7 @@ namespace IxvoTia.Wo5.GUITools
     /// <summary>
     /// Interaction DataRows and Helpers
     /// </summary>
-    public static class IDH
+    public static partial class IDH
     {
         /// <summary>
         /// Returns null when the field is not a byte array, when the OLE header cannot be stripped,

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
+using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.Wo5.GUITools.Controls;
 

@@ -1498,14 +1498,14 @@ namespace IxvoTia.Wo5.GUITools
             // The optional variant navigates only after the search ended and the cell left edit
             // mode.
             if (!this.Owner.Searching && !ColumnOwner.IsCurrentCellInEditMode
-              && args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.NO_ACTION)
+              && args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None)
             {
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
             }
             break;
           default:
             if (ColumnOwner.IsCurrentCellInEditMode && ColumnOwner.IsCurrentCellDirty) ColumnOwner.CancelEdit();
-            else if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.NO_ACTION)
+            else if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None)
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
             break;
         }
@@ -1606,7 +1606,7 @@ namespace IxvoTia.Wo5.GUITools
           case RequestedAction.Search:
             if (this.Owner.Searching) this.Owner.Searching = false;
             if (ColumnOwner.IsCurrentCellInEditMode) ColumnOwner.EndEdit();
-            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.NO_ACTION)
+            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None)
             {
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
             }
@@ -1623,7 +1623,7 @@ namespace IxvoTia.Wo5.GUITools
               }
               else ColumnOwner.EndEdit();
             }
-            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.NO_ACTION)
+            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None)
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
             break;
         }
@@ -1649,7 +1649,7 @@ namespace IxvoTia.Wo5.GUITools
           case RequestedAction.Select:
           case RequestedAction.Search:
             if (this.Owner.Searching) this.Owner.Searching = false;
-            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.NO_ACTION)
+            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None)
             {
               if (ColumnOwner.IsCurrentCellInEditMode) ColumnOwner.EndEdit();
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
@@ -1682,7 +1682,7 @@ namespace IxvoTia.Wo5.GUITools
               }
               else ColumnOwner.EndEdit();
             }
-            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.NO_ACTION)
+            if (args.TriggerFinishingNavigation != OKGridBase.CellNav_StandardAction.None)
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
             break;
         }

@@ -16,6 +16,7 @@ namespace IxvoTia.Wo5.GUITools
 	using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 	using IxvoTia.OfficeKit.Helpers;
 	using IxvoTia.OfficeKit.Logon;
+	using IxvoTia.OfficeKit.Plugin;
 	using static IxvoTia.OfficeKit.Plugin.DbManager;
 	using IxvoTia.OfficeKit.RemoteLoader;
 

@@ -1217,13 +1217,13 @@ namespace IxvoTia.Wo5.GUITools
                 case "DataGridViewTextBoxColumn":
                     switch (Result.IDType)
                     {
-                        case IDTypes.ChangeId:
+                        case IDTypes.Standard:
                             ReturnColumn = CheckForDirectAddDetails(Column, Result);
                             ResultCol = null;
                             Column = null;
                             break;
-                        case IDTypes.SelectId:
-                        case IDTypes.LookupId:
+                        case IDTypes.Choice:
+                        case IDTypes.FixedChoice:
                             ResultCol = TryCreateDisplayColumn(Column, Result);
                             Column = null;
                             break;
@@ -1267,7 +1267,7 @@ namespace IxvoTia.Wo5.GUITools
                                         ((KryptonDataGridViewTextBoxColumn)ResultCol).DefaultCellStyle.Format = (string)Settings[SettingsManager.GlobalSetting.Format_Time];
                                     }
                                     break;
-                                case ColumnTypes.Text:
+                                case ColumnTypes.Standard:
                                     ResultCol = new KryptonDataGridViewTextBoxColumn() { ValueType = Column.ValueType };
                                     if (Column.ValueType == typeof(string))
                                     {
@@ -1288,7 +1288,7 @@ namespace IxvoTia.Wo5.GUITools
                                     ResultCol = new OKRichTextBoxDataGridViewColumn() { ValueType = Column.ValueType, };
                                     align = DataGridViewContentAlignment.MiddleLeft;
                                     break;
-                                case ColumnTypes.DateTime:
+                                case ColumnTypes.Date:
                                     //	Parse DateFormats
                                     ResultCol = new OKDateColumn() { ValueType = Column.ValueType };
                                     break;
@@ -1318,7 +1318,7 @@ namespace IxvoTia.Wo5.GUITools
                                         ((OKPercentColumn)ResultCol).DefaultCellStyle.Format = fnp;
                                     }
                                     break;
-                                case ColumnTypes.WeightKg:
+                                case ColumnTypes.Weight_Kg:
                                     ResultCol = new KryptonDataGridViewTextBoxColumn() { ValueType = Column.ValueType };
                                     if (Column.ValueType == typeof(string))
                                     {

@@ -437,7 +437,7 @@ namespace IxvoTia.Wo5.GUITools
               i = 0;
             }
 
-            var KI = CMCHelper.CreateItem(S.HeaderText, S);
+            var KI = CMCHelper.CreateItem(S.HeaderText, S, null);
             KI.Enabled = false;
             Sims.Items.Add(KI);
             i++;

@@ -949,14 +949,14 @@ namespace IxvoTia.Wo5.GUITools
 			add
 			{
 				EventHandler handlerToAdd;
-				EventHandler originalHandler = this.cu;
+				EventHandler originalHandler = this._ZahlungsverkehrKontoIDChanged;
 				do
 				{
 					handlerToAdd = originalHandler;
 
 
 					EventHandler modifiedHandler = (EventHandler)Delegate.Combine(handlerToAdd, value);
-					originalHandler = System.Threading.Interlocked.CompareExchange(ref this.cu, modifiedHandler, handlerToAdd);
+					originalHandler = System.Threading.Interlocked.CompareExchange(ref this._ZahlungsverkehrKontoIDChanged, modifiedHandler, handlerToAdd);
 				}
 				while ((Object)originalHandler != (Object)handlerToAdd);
 			}
@@ -966,13 +966,13 @@ namespace IxvoTia.Wo5.GUITools
 			remove
 			{
 				EventHandler handlerToAdd;
-				EventHandler originalHandler = this.cu;
+				EventHandler originalHandler = this._ZahlungsverkehrKontoIDChanged;
 				do
 				{
 					handlerToAdd = originalHandler;
 
 					EventHandler modifiedHandler = (EventHandler)Delegate.Remove(handlerToAdd, value);
-					originalHandler = System.Threading.Interlocked.CompareExchange(ref this.cu, modifiedHandler, handlerToAdd);
+					originalHandler = System.Threading.Interlocked.CompareExchange(ref this._ZahlungsverkehrKontoIDChanged, modifiedHandler, handlerToAdd);
 				}
 				while ((Object)originalHandler != (Object)handlerToAdd);
 			}
@@ -982,8 +982,8 @@ namespace IxvoTia.Wo5.GUITools
 		{
 			// The field is read twice here, once for the null test and once for Invoke. A handler
 			// removed on another thread in between can turn the second read into null.
-			if (this.cu != null)
-			{this.cu.Invoke(this, EventArgs.Empty); }
+			if (this._ZahlungsverkehrKontoIDChanged != null)
+			{this._ZahlungsverkehrKontoIDChanged.Invoke(this, EventArgs.Empty); }
 		}
 		#endregion
 

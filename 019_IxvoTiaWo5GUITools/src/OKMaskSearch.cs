@@ -123,6 +123,7 @@ namespace IxvoTia.Wo5.GUITools {
         private EventHandler _UnsereNummerDortChanged;
         private int _ZahlungsverkehrKontoID;
         private EventHandler _ZahlungsverkehrKontoIDChanged;
+        private HandledEventHandler cx;
         private OKMaskSearchSearches _SearchComponent;
         private EventHandler _SearchComponentChanged;
         private EventHandler _UStIdChanged;

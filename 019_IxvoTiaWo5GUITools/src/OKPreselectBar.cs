@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data.Conditions;
+using Objects = IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.Constants;
 using Label = System.Windows.Forms.Label;

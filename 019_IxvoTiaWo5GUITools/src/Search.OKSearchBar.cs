@@ -311,7 +311,7 @@ namespace IxvoTia.Wo5.GUITools {
                     Filters = new KeyValuePair<DataRow, object>[] { new KeyValuePair<DataRow, object>(FilterRow, FilterText) };
                 }
                 else {
-                    Filters = DataBaseSearch.Parse((DataRow[])FilterRow["Combi"], FilterText, new string[] { cCombinationColumnsSeperator.ToString() }, DataBaseSearch.FilterFilters.Column);
+                    Filters = DataBaseSearch.Parse((DataRow[])FilterRow["Combi"], FilterText, new string[] { cCombinationColumnsSeperator.ToString() }, DataBaseSearch.FilterFilters.LIKE);
                 }
                 for (int i = 0; i < Filters.Length; i++) {
                     string Entry = (string)Filters[i].Value;
@@ -346,8 +346,8 @@ namespace IxvoTia.Wo5.GUITools {
 
                 // AliasResolve is passed only for database searches, never for in-memory
                 // expressions.
-                Expression = DataBaseSearch.CreateFilter(Filters, true, DataBaseSearch.FilterFilters.Column, IsDataBaseSearch, IsDataBaseSearch ? AliasResolve : null);
-                NotExpression = DataBaseSearch.CreateFilter(Filters, false, DataBaseSearch.FilterFilters.Both, IsDataBaseSearch, IsDataBaseSearch ? AliasResolve : null);
+                Expression = DataBaseSearch.CreateFilter(Filters, true, DataBaseSearch.FilterFilters.LIKE, IsDataBaseSearch, IsDataBaseSearch ? AliasResolve : null);
+                NotExpression = DataBaseSearch.CreateFilter(Filters, false, DataBaseSearch.FilterFilters.NOT_LIKE, IsDataBaseSearch, IsDataBaseSearch ? AliasResolve : null);
                 return;
             }
 

@@ -4,107 +4,27 @@ using System.ComponentModel;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Entities;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.Extensions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Constants;
-using IxvoTia.OfficeKit.GUIBase.Containers;
-using IxvoTia.OfficeKit.GUIBase.TypedControls;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
-using IxvoTia.OfficeKit.Plugin.TypedEntities;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Tools.CaptionBar;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping.MetaMemento;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Interfaces;
 using Microsoft.Win32;
 
 namespace IxvoTia.Wo5.Korrespondenz
 {
-	#region Plugin-registration
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Brief", "Brief", "Neu", "Erstellen Sie einen neuen Brief.", "#0F5090", MenuCategorys.New, "Brief (neu)", "KIT1.0000", StandardScopes.PersonenWorkspace, Right.VO_READ_WRITE, "")]
-	
-	// edit plugins
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Brief", "Brief", "bearbeiten", "Bearbeiten Sie diesen Brief.", "#0F5090")]
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Brief", "Brief", "Neu als Kopie", "Erstellen Sie einen neuen Brief als Kopie eines bestehenden.", "#0F5090")]
-	
-	//settings plugin
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Brief", "Brief", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Briefe.", "#561885", MenuCategorys.Advanced, "Brief (Voreinstellungen)", "KIT7.0000", StandardScopes.PersonenWorkspace, Right.VO_READ_DELETE_WRITE, "")]
-	
-	// print services
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Brief", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Brief", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Brief", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Brief", typeof(IPrintRemoter))]
-
-
-
-
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Kurzbrief", "Kurzbrief", "Neu", "Erstellen Sie einen neuen Kurzbrief.", "#0F5090", MenuCategorys.New, "Kurzbrief (neu)", "KIT1.0004", StandardScopes.PersonenWorkspace, Right.VO_READ_WRITE, "")]
-
-	// edit plugins
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Kurzbrief", "Kurzbrief", "bearbeiten", "Bearbeiten Sie diesen Kurzbrief.", "#0F5090")]
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Kurzbrief", "Kurzbrief", "Neu als Kopie", "Erstellen Sie einen neuen Kurzbrief als Kopie eines bestehenden.", "#0F5090")]
-
-	//settings plugin
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Kurzbrief", "Kurzbrief", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Kurzbriefe.", "#561885", MenuCategorys.Advanced, "Kurzbrief (Voreinstellungen)", "KIT7.0003", StandardScopes.PersonenWorkspace, Right.VO_READ_DELETE_WRITE, "")]
-
-	// print services
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Kurzbrief", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Kurzbrief", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Kurzbrief", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Kurzbrief", typeof(IPrintRemoter))]
-
-
-
-
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+EMail", "EMail", "Neu", "Erstellen Sie eine neue EMail.", "#0F5090", MenuCategorys.New, "EMail (neu)", "KIT1.0001", StandardScopes.PersonenWorkspace, Right.VO_READ_WRITE, "")]
-	
-	// edit plugins
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+EMail", "EMail", "bearbeiten", "Bearbeiten Sie diese EMail.", "#0F5090")]
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+EMail", "EMail", "Neu als Kopie", "Erstellen Sie eine neue EMail als Kopie einer bestehenden.", "#0F5090")]
-	
-	//settings plugin
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+EMail", "EMail", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue EMails.", "#561885", MenuCategorys.Advanced, "EMail (Voreinstellungen)", "KIT7.0001", StandardScopes.PersonenWorkspace, Right.VO_READ_DELETE_WRITE, "")]
-	
-	// print services
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+EMail", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "Print+EMail", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+EMail", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+EMail", typeof(IPrintRemoter))]
-
-
-
-
-
-
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Fax", "Fax", "Neu", "Erstellen Sie ein neues Fax.", "#0F5090", MenuCategorys.New, "Fax (neu)", "KIT1.0002", StandardScopes.PersonenWorkspace, Right.VO_READ_WRITE, "")]
-	
-	// edit plugins
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Fax", "Fax", "bearbeiten", "Bearbeiten Sie dieses Fax.", "#0F5090")]
-	[GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Fax", "Fax", "Neu als Kopie", "Erstellen Sie ein neues Fax als Kopie eines bestehenden.", "#0F5090")]
-
-	// print services
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Fax", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Fax", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Fax", typeof(IPrintRemoter))]
-	[ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Fax", typeof(IPrintRemoter))]
-	#endregion
 
 	public sealed partial class KorrespondenzDiskret : Wo5MaskOnlyInputWindow
 	{
@@ -345,7 +265,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 }
                 // A single letter is saved through SaveDataSetImp, which also clears IsDirty;
                 // serial calls store their data through SerialCallStoreKorrespondenzData instead.
-                if (SerialCallTyp == ReportSerialCallType.SingleLetter)
+                if (SerialCallTyp == KorrespondenzTyp.None)
                 {
                     SaveDataSetImp();
                 }
@@ -641,7 +561,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         // result is null.
         protected override IMemento GetStoredState(string NameFormat)
         {
-            SearchConfigMemento retVal = base.GetStoredState(this.ConfigMementoNameFormat) as SearchConfigMemento;
+            SearchConfigMemento retVal = base.GetStoredState(ConfigMementoNameFormat) as SearchConfigMemento;
 
             if (System.IO.File.Exists(StaticMementoPath))
             {
@@ -686,7 +606,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             stateToPersist.AnEmpfaenger = null;
             stateToPersist.StandardBrief = null;
 
-            return base.SaveState(this.ConfigMementoNameFormat, stateToPersist);            
+            return base.SaveState(ConfigMementoNameFormat, stateToPersist);            
         }
 
         #endregion overrides

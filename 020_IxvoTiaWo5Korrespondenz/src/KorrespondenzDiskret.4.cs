@@ -251,7 +251,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                         {
                             MainData.InsertData("TTagesDruckliste",
                                 new string[] { "TagesDrucklisteTyp_FixedChoiceID", FieldName_PersonID_Eigen, FieldName_PersonID_Fremd, FieldName_Datum },
-                                new object[] { TTagesDrucklisteTyp_FixedChoiceID.ID.BriefDiskret, PersonID_Eigen, PersonID_Fremd, DateTime.Now.ToShortDateString() });
+                                new object[] { TTagesDrucklisteTyp_FixedChoiceID.ID.Adresse, PersonID_Eigen, PersonID_Fremd, DateTime.Now.ToShortDateString() });
 
                             Finished = true;
                         }

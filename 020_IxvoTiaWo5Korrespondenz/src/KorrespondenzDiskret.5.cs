@@ -19,37 +19,6 @@ namespace IxvoTia.Wo5.Korrespondenz
     // a document type joined by "+", and the type after the "+" must match the type name in the
     // next argument. Print, PDF, Excel and e-mail entries all resolve to IPrintRemoter. "Neu"
     // entries need Right.Create and preference entries need Right.Configure.
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Kurzbrief", "Kurzbrief", "bearbeiten", "Bearbeiten Sie diesen Kurzbrief.", "#0F5090")]
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Kurzbrief", "Kurzbrief", "Neu als Kopie", "Erstellen Sie einen neuen Kurzbrief als Kopie eines bestehenden.", "#0F5090")]
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Fax", "Fax", "Neu als Kopie", "Erstellen Sie ein neues Fax als Kopie eines bestehenden.", "#0F5090")]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Kurzbrief", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Kurzbrief", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Kurzbrief", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Kurzbrief", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Fax", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Brief", "Brief", "Neu", "Erstellen Sie einen neuen Brief.", "#0F5090", MenuCategorys.Neu, "Brief (neu)", "KIT1.0000", StandardScopes.Korrespondenz, Right.Create, "")]
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Brief", "Brief", "bearbeiten", "Bearbeiten Sie diesen Brief.", "#0F5090")]
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Brief", "Brief", "Neu als Kopie", "Erstellen Sie einen neuen Brief als Kopie eines bestehenden.", "#0F5090")]
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Brief", "Brief", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Briefe.", "#561885", MenuCategorys.Einstellungen, "Brief (Voreinstellungen)", "KIT7.0000", StandardScopes.Korrespondenz, Right.Configure, "")]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Fax", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Kurzbrief", "Kurzbrief", "Neu", "Erstellen Sie einen neuen Kurzbrief.", "#0F5090", MenuCategorys.Neu, "Kurzbrief (neu)", "KIT1.0004", StandardScopes.Korrespondenz, Right.Create, "")]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Brief", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Fax", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Fax", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Kurzbrief", "Kurzbrief", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Kurzbriefe.", "#561885", MenuCategorys.Einstellungen, "Kurzbrief (Voreinstellungen)", "KIT7.0003", StandardScopes.Korrespondenz, Right.Configure, "")]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Brief", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Brief", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Brief", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+EMail", "EMail", "Neu", "Erstellen Sie eine neue EMail.", "#0F5090", MenuCategorys.Neu, "EMail (neu)", "KIT1.0001", StandardScopes.Korrespondenz, Right.Create, "")]
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+EMail", "EMail", "bearbeiten", "Bearbeiten Sie diese EMail.", "#0F5090")]
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+EMail", "EMail", "Neu als Kopie", "Erstellen Sie eine neue EMail als Kopie einer bestehenden.", "#0F5090")]
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+EMail", "EMail", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue EMails.", "#561885", MenuCategorys.Einstellungen, "EMail (Voreinstellungen)", "KIT7.0001", StandardScopes.Korrespondenz, Right.Configure, "")]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "Print+EMail", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+EMail", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+EMail", typeof(IPrintRemoter))]
-    [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+EMail", typeof(IPrintRemoter))]
-    [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Fax", "Fax", "Neu", "Erstellen Sie ein neues Fax.", "#0F5090", MenuCategorys.Neu, "Fax (neu)", "KIT1.0002", StandardScopes.Korrespondenz, Right.Create, "")]
-    [GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Fax", "Fax", "bearbeiten", "Bearbeiten Sie dieses Fax.", "#0F5090")]
     public sealed partial class KorrespondenzDiskret : Wo5MaskOnlyInputWindow
     {
 		// The late binder finds members by the names in these strings, such as "Kunde.PersonID",
@@ -415,17 +384,17 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.Kunde.Location = new System.Drawing.Point(15, 15);
             this.Kunde.ManualInput = false;
             this.Kunde.Name = "Kunde";
-            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.Horizontal;
+            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.horizontal;
             this.Kunde.PersonBewertung_FixedChoiceID = 0;
             this.Kunde.PersonID = 0;
             this.Kunde.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.On_Dialog;
-            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.FirmaAnzeigen;
+            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.All;
+            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Kunde.Size = new System.Drawing.Size(453, 100);
             this.Kunde.SuchNotiz = null;
             this.Kunde.TabIndex = 0;
             this.Kunde.UnsereNummerdort = null;
-            this.Kunde.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Person;
+            this.Kunde.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Info_Kommunikation;
             this.Kunde.ZahlungsverkehrKontoID = 0;
             this.Kunde.PersonBewertung_FixedChoiceIDChanged += new System.EventHandler(this.Kunde_PersonBewertung_FixedChoiceIDChanged);
             this.Kunde.BemerkungChanged += new System.EventHandler(this.Kunde_PersonBewertung_FixedChoiceIDChanged);
@@ -1516,7 +1485,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             this.SearchDataSetDefinition_KorrespondenzTop.DisplayName = null;
             this.ownedSearchDefinitionExtender1.SetIsConnected(this.SearchDataSetDefinition_KorrespondenzTop, true);
-            this.SearchDataSetDefinition_KorrespondenzTop.Mode = IxvoTia.Wo5.GUITools.OKSearchDataSetDefinitionBase.SearchSessionMode.Dialog;
+            this.SearchDataSetDefinition_KorrespondenzTop.Mode = IxvoTia.Wo5.GUITools.OKSearchDataSetDefinitionBase.SearchSessionMode.Top;
             this.SearchDataSetDefinition_KorrespondenzTop.Owner = this;
             this.SearchDataSetDefinition_KorrespondenzTop.RowCount = 5;
             this.SearchDataSetDefinition_KorrespondenzTop.SearchSessionName = "KorrespondenzFull";
@@ -1553,7 +1522,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // 
             this.searchTrigger_AllCorrespondence.ClickTrigger = this.AlleBriefeSuchen;
             this.searchTrigger_AllCorrespondence.SearchResultDataAvailable += new OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_Korrespondenz_SearchResultDataAvailable);
-            this.searchTrigger_AllCorrespondence.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.searchTrigger_AllKorrespondenz);
+            this.searchTrigger_AllCorrespondence.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.searchTrigger_AllCorrespondence_BeforeSearchCall);
             // 
             // DataBaseSearch_Templates
             // 
@@ -1592,7 +1561,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
             this.ClientSize = new System.Drawing.Size(1008, 730);
             base.CreateTabPagesMenu = false;
-            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Neutral;
+            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Panel;
             this.Name = "KorrespondenzDiskret";
             this.OptimizedResolution = new System.Drawing.Size(1024, 1030);
             this.Text = "WinOffice pro 5.2  -  Mandant: ";

@@ -14,48 +14,21 @@ using System.Windows.Forms.ComponentModel;
 
 // Application-specific
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using OfficeKit.Base.IO;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using SimmoTech.Utils.Serialization;
-using Wo5.DataBase;
-using Wo5.DBTyping;
 
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
-using IxvoTia.OfficeKit.CarbonCopies;
-using IxvoTia.OfficeKit.Contracts;
-using IxvoTia.OfficeKit.Containers;
-using IxvoTia.OfficeKit.Controls;
-using IxvoTia.OfficeKit.Cryptography;
-using IxvoTia.OfficeKit.CustomElementsStore;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.Exceptions;
-using IxvoTia.OfficeKit.EventManager;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Journal;
-using IxvoTia.OfficeKit.Internationalization;
-using IxvoTia.OfficeKit.Language;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Network;
-using IxvoTia.OfficeKit.Network.BaseClasses;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.PrintDocument;
-using IxvoTia.OfficeKit.StartupUpdater;
-using IxvoTia.OfficeKit.StartupUpdater.UpdaterViews.ControlForms;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Layouting;
-using IxvoTia.OfficeKit.GUIBase.PrinterSettingsControls.ControlForms;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Layouting;
-using IxvoTia.Wo5.GUIBase.Layouting.NamedImageTemplate;
-using IxvoTia.Wo5.Controls;
 
-using OfficeKit.MaskHelpers.Mask;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.GUIBase.Searches;
 
 
 namespace IxvoTia.Wo5.Korrespondenz

@@ -33,34 +33,34 @@ namespace IxvoTia.Wo5.Korrespondenz
     [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Kurzbrief", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Fax", typeof(IPrintRemoter))]
     [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Brief", "Brief", "Neu", "Erstellen Sie einen neuen Brief.", "#0F5090",
-        MenuCategorys.mcNew, "Brief (neu)", "KIT1.0000", StandardScopes.Korrespondenz, Right.Create, "")]
+        MenuCategorys.Korrespondenz, "Brief (neu)", "KIT1.0000", StandardScopes.Korrespondenz, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "")]
     [GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Brief", "Brief", "bearbeiten", "Bearbeiten Sie diesen Brief.", "#0F5090")]
     [GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+Brief", "Brief", "Neu als Kopie", "Erstellen Sie einen neuen Brief als Kopie eines bestehenden.", "#0F5090")]
     [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Brief", "Brief", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Briefe.", "#561885",
-        MenuCategorys.mcEdit, "Brief (Voreinstellungen)", "KIT7.0000", StandardScopes.Korrespondenz, Right.Configure, "")]
+        MenuCategorys.Grundeinstellungen, "Brief (Voreinstellungen)", "KIT7.0000", StandardScopes.Korrespondenz, IxvoTia.OfficeKit.UserAccessRights.Right.Configure, "")]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Fax", typeof(IPrintRemoter))]
     [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Kurzbrief", "Kurzbrief", "Neu", "Erstellen Sie einen neuen Kurzbrief.", "#0F5090",
-        MenuCategorys.mcNew, "Kurzbrief (neu)", "KIT1.0004", StandardScopes.Korrespondenz, Right.Create, "")]
+        MenuCategorys.Korrespondenz, "Kurzbrief (neu)", "KIT1.0004", StandardScopes.Korrespondenz, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "")]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Brief", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Fax", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "Print+Fax", typeof(IPrintRemoter))]
     [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+Kurzbrief", "Kurzbrief", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Kurzbriefe.", "#561885",
-        MenuCategorys.mcEdit, "Kurzbrief (Voreinstellungen)", "KIT7.0003", StandardScopes.Korrespondenz, Right.Configure, "")]
+        MenuCategorys.Grundeinstellungen, "Kurzbrief (Voreinstellungen)", "KIT7.0003", StandardScopes.Korrespondenz, IxvoTia.OfficeKit.UserAccessRights.Right.Configure, "")]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+Brief", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+Brief", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+Brief", typeof(IPrintRemoter))]
     [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+EMail", "EMail", "Neu", "Erstellen Sie eine neue EMail.", "#0F5090",
-        MenuCategorys.mcNew, "EMail (neu)", "KIT1.0001", StandardScopes.Korrespondenz, Right.Create, "")]
+        MenuCategorys.Korrespondenz, "EMail (neu)", "KIT1.0001", StandardScopes.Korrespondenz, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "")]
     [GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+EMail", "EMail", "bearbeiten", "Bearbeiten Sie diese EMail.", "#0F5090")]
     [GUIPlugin("KIT", "KorrespondenzDiskret", "NeuAlsKopie+EMail", "EMail", "Neu als Kopie", "Erstellen Sie eine neue EMail als Kopie einer bestehenden.", "#0F5090")]
     [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "Grundeinstellung+EMail", "EMail", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue EMails.", "#561885",
-        MenuCategorys.mcEdit, "EMail (Voreinstellungen)", "KIT7.0001", StandardScopes.Korrespondenz, Right.Configure, "")]
+        MenuCategorys.Grundeinstellungen, "EMail (Voreinstellungen)", "KIT7.0001", StandardScopes.Korrespondenz, IxvoTia.OfficeKit.UserAccessRights.Right.Configure, "")]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "Print+EMail", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsPDF+EMail", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "SendAsEMail+EMail", typeof(IPrintRemoter))]
     [ServicePlugin("KIT", "KorrespondenzDiskret", "PrintAsEXCEL+EMail", typeof(IPrintRemoter))]
     [MenuListedPluginExt("KIT", "KorrespondenzDiskret", "NeuVonTemplate+Fax", "Fax", "Neu", "Erstellen Sie ein neues Fax.", "#0F5090",
-        MenuCategorys.mcNew, "Fax (neu)", "KIT1.0002", StandardScopes.Korrespondenz, Right.Create, "")]
+        MenuCategorys.Korrespondenz, "Fax (neu)", "KIT1.0002", StandardScopes.Korrespondenz, IxvoTia.OfficeKit.UserAccessRights.Right.Create, "")]
     [GUIPlugin("KIT", "KorrespondenzDiskret", "Bearbeiten+Fax", "Fax", "bearbeiten", "Bearbeiten Sie dieses Fax.", "#0F5090")]
     public sealed partial class KorrespondenzDiskret : IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow
     {

@@ -22,15 +22,15 @@ namespace IxvoTia.Wo5.Korrespondenz
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Printing;
     using IxvoTia.OfficeKit.Shared;
-    using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+    using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
     using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUIBase.Helpers;
     using IxvoTia.Wo5.GUITools;
 
     [MenuListedPluginExtAttribute("KIT", "SerienKorrespondenz", "Allgemein", "Serien - Schriftverkehr", "",
-    "Versenden Sie ein/en Serien - Brief, Fax oder EMail.", "#0F5090", MenuCategorys.AnwendungenSpezial,
-    "Serien - Brief, Fax oder EMail", "KIT1.0004", StandardScopes.IxvoTia, Right.Yes_Can_Do_Everything, "")]
+    "Versenden Sie ein/en Serien - Brief, Fax oder EMail.", "#0F5090", MenuCategorys.Korrespondenz,
+    "Serien - Brief, Fax oder EMail", "KIT1.0004", StandardScopes.IxvoTia, IxvoTia.OfficeKit.UserAccessRights.Right.Yes_Can_Do_Everything, "")]
     public sealed partial class SerienKorrespondenz :
         Wo5MasterDetailFiltered
     {
@@ -103,7 +103,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
             this.AttachContextInfos();
 
-            this.SetGridLayout(this.DGVMainPersonen, GridAppearance.Grid935);
+            this.SetGridLayout(this.DGVMainPersonen, GridAppearance.MasterEditable);
             this.DGVMainPersonen.AllowUserToAddRows = false;
             // Replaces the designer's FullRowSelect, so clicking a row header selects the row.
             this.DGVMainPersonen.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
@@ -354,7 +354,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             FilterConfigName = string.Format("{0}.{1}_{2}", this.PluginInit.CompanyId, this.PluginInit.PluginId, DataSetKey);
             DataSetURL = OfficeKitHelpers.GetDataSetURI(
                 OfficeKitHelpers.DataSetTarget.Remote,
-                this.GetPluginInfo(), FilterConfigName, "Allgemein");
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
         }
 
         private void DataSet_AttachServices(string DataSetKey,
@@ -394,7 +394,7 @@ namespace IxvoTia.Wo5.Korrespondenz
 
                         var accesses = new[]
                         {
-                            mapping.Grid.KitContextMenu.AvailableMenuAccesses[0],
+                            ((IKitContextMenuProvider)mapping.Grid).KitContextMenu.AvailableMenuAccesses[0],
                             this.OkButtonFilterSplit.KitContextMenu.AvailableMenuAccesses[0]
                         };
 
@@ -526,13 +526,13 @@ namespace IxvoTia.Wo5.Korrespondenz
                 // shows an error and opens nothing.
                 switch (personTyp)
                 {
-                    case TPersonTyp_FixedChoice.IxvoTia_SQL_ID_Kunde:
+                    case (int)TPersonTyp_FixedChoice.ID.Kunde:
                         personTypKey = "Kunde"; // see plugins menu
                         break;
-                    case TPersonTyp_FixedChoice.IxvoTia_SQL_ID_Lieferant:
+                    case (int)TPersonTyp_FixedChoice.ID.Lieferant:
                         personTypKey = "Lieferant"; // see plugins menu
                         break;
-                    case TPersonTyp_FixedChoice.IxvoTia_SQL_ID_Vertreter:
+                    case (int)TPersonTyp_FixedChoice.ID.Vertreter:
                         personTypKey = "Vertreter"; // see plugins menu
                         break;
                     default:
@@ -548,7 +548,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 int personID = -1;
                 var sel =
                     new DataTableInBindingSourceTools.CurrentRowSelector(this.DGVMainPersonen,
-                        TPerson.ColumnName_PrimaryKey);
+                        Col_ColumnName_PersonID);
                 personID = this.CmdNewEditRemote_FromGrid<TPerson>(
                     this.DGVMainPersonen, creationId, openMode, sel);
                 // A positive id means the person plugin returned a record. The row is selected
@@ -558,7 +558,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 {
                     sel.SelectCurrentRowByKey(personID);
                     this.UpdateOnDemandDetailDataHandler(
-                        TriggerTyp.Refill, RefreshData.All, string.Empty);
+                        TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
                 }
             }
         }

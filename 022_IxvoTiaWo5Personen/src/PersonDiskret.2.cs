@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
 
 using IxvoTia.OfficeKit;
@@ -368,13 +367,13 @@ namespace IxvoTia.Wo5.Personen
         {
             if (this.ConfigIdP == "Grundeinstellung")
             {
-                base.InitializeNavigation(OkPanelButtonBar, OkButtonOK, OkButtonCancel);
+                base.InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel });
                 OkButtonOK.TabIndex = 0;
                 OkButtonCancel.TabIndex = 1;
             }
             else
             {
-                base.InitializeNavigation(OkPanelButtonBar, OkButtonOK, OkButtonCancel, OkButtonPrint);
+                base.InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel, OkButtonPrint });
                 OkButtonOK.TabIndex = 0;
                 OkButtonCancel.TabIndex = 1;
                 OkButtonPrint.TabIndex = 2;

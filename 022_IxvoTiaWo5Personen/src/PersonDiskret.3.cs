@@ -10,7 +10,7 @@ namespace IxvoTia.Wo5.Personen
     using IxvoTia.OfficeKit.DataBase.DataTableTyping;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Helpers;
-    using IxvoTia.OfficeKit.HistoryService;
+    using static IxvoTia.OfficeKit.HistoryService;
     using IxvoTia.OfficeKit.Krypton.Navigator;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
     using IxvoTia.OfficeKit.Logon;
@@ -32,14 +32,14 @@ namespace IxvoTia.Wo5.Personen
         protected override void HandleConfigIdPsOnInitialization()
         {
             base.HandleConfigIdPsOnInitialization();
-            WorkingDataSetType setType = WorkingDataSetType.New;
+            WorkingDataSetType setType = WorkingDataSetType.Empty;
             switch (ConfigIdP)
             {
                 case "VonSichSelbst": break;
                 case "NeuAlsKopie": setType = WorkingDataSetType.Copy; break;
                 case "NeuVonTemplate": setType = WorkingDataSetType.Template; break;
-                case "Bearbeiten": setType = WorkingDataSetType.Existing; break;
-                case "Grundeinstellung": setType = WorkingDataSetType.Defaults; break;
+                case "Bearbeiten": setType = WorkingDataSetType.Real; break;
+                case "Grundeinstellung": setType = WorkingDataSetType.TemplateSetup; break;
             }
 
             BLidFormat = @"{0}.PersonDiskret.{5}";

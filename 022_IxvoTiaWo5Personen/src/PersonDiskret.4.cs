@@ -7,20 +7,17 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Business.DatabaseManagement;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.Visitors;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Memento.Memento;
+using static IxvoTia.OfficeKit.Memento.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.OfficeKit.LifetimeServices;
-using IxvoTia.OfficeKit.Regex.TextValidation;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -28,7 +25,6 @@ using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Tools;
 using IxvoTia.Wo5.NumberGroup;
 using System.Net.Mail;
-using IxvoTia.Wo5.Tools.DatabaseManagement;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 

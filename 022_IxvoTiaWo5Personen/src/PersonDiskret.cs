@@ -2,17 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Utils;
 
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Extensions.ExtendableGUIFramework;
-using IxvoTia.OfficeKit.Extensions.ExtendableGUIFramework.PluginExtenderLibrary.ControlDataTransferSupport;
 
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.Wo5.Types.UnitTyping;
-using IxvoTia.Wo5.Preissysteme;
 
 namespace IxvoTia.Wo5.Personen
 {
@@ -23,13 +17,13 @@ namespace IxvoTia.Wo5.Personen
     // without changing the matching ones splits what should stay a single entry. The menu access
     // codes KIT1.000x and KIT5.000x are all distinct; a new entry needs an unused code.
     [IxvoTia.Wo5.Constants.MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Kunde", "Kunde", "Neu", "Erstellen Sie einen neuen Kunden.", "#00A169",
-        IxvoTia.Wo5.Constants.MenuCategorys.NewFeatureable, "Kunde (neu)", "KIT1.0000", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.Create)]
+        IxvoTia.Wo5.Constants.MenuCategorys.Personen, "Kunde (neu)", "KIT1.0000", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.Create)]
 
     [IxvoTia.Wo5.Constants.MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Lieferant", "Lieferant", "Neu", "Erstellen Sie einen neuen Lieferanten.", "#00A169",
-        IxvoTia.Wo5.Constants.MenuCategorys.NewFeatureable, "Lieferant (neu)", "KIT1.0001", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.Create)]
+        IxvoTia.Wo5.Constants.MenuCategorys.Personen, "Lieferant (neu)", "KIT1.0001", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.Create)]
 
     [IxvoTia.Wo5.Constants.MenuListedPluginExt("KIT", "PersonDiskret", "NeuVonTemplate+Vertreter", "Vertreter", "Neu", "Erstellen Sie einen neuen Vertreter.", "#00A169",
-        IxvoTia.Wo5.Constants.MenuCategorys.NewFeatureable, "Vertreter (neu)", "KIT1.0002", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.Create)]
+        IxvoTia.Wo5.Constants.MenuCategorys.Personen, "Vertreter (neu)", "KIT1.0002", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.Create)]
 
     [IxvoTia.OfficeKit.Plugin.GUIPlugin("KIT", "PersonDiskretService", "Bearbeiten+Kunde", typeof(IxvoTia.OfficeKit.Plugin.PluginInterfaces.IModalServicePlugin),
         "Kunde", "bearbeiten", 
@@ -95,13 +89,13 @@ namespace IxvoTia.Wo5.Personen
         "Bearbeiten Sie diesen Vertreter.", "#00A169")]
 
     [IxvoTia.Wo5.Constants.MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Kunde", "Kunde", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Kunden.", "#561885",
-        IxvoTia.Wo5.Constants.MenuCategorys.BasisSetting, "Kunde (Voreinstellungen)", "KIT5.0001", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.ReadAndUpdate)]
+        IxvoTia.Wo5.Constants.MenuCategorys.Grundeinstellungen, "Kunde (Voreinstellungen)", "KIT5.0001", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.ReadAndUpdate)]
 
     [IxvoTia.Wo5.Constants.MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Lieferant", "Lieferant", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Lieferanten.", "#561885",
-        IxvoTia.Wo5.Constants.MenuCategorys.BasisSetting, "Lieferanten (Voreinstellungen)", "KIT5.0002", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.ReadAndUpdate)]
+        IxvoTia.Wo5.Constants.MenuCategorys.Grundeinstellungen, "Lieferanten (Voreinstellungen)", "KIT5.0002", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.ReadAndUpdate)]
 
     [IxvoTia.Wo5.Constants.MenuListedPluginExt("KIT", "PersonDiskret", "Grundeinstellung+Vertreter", "Vertreter", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Vertreter.", "#561885",
-        IxvoTia.Wo5.Constants.MenuCategorys.BasisSetting, "Vertreter (Voreinstellungen)", "KIT5.0003", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.ReadAndUpdate)]
+        IxvoTia.Wo5.Constants.MenuCategorys.Grundeinstellungen, "Vertreter (Voreinstellungen)", "KIT5.0003", IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Global, IxvoTia.OfficeKit.UserAccessRights.Right.ReadAndUpdate)]
     public sealed partial class PersonDiskret : Wo5MaskOnlyInputWindow, IxvoTia.OfficeKit.Plugin.PluginInterfaces.IModalServicePlugin
     {
         OfficeKit.Plugin.HandlingInterfaces.PluginStateChangedHandler stateChangedHandler;

@@ -16,20 +16,11 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.PluginExtension;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.UserAccessRights.Xml;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Personen
 {
-
-    [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_EMail", "Eigene EMaileinstellungen", "bearbeiten", "Bearbeiten Sie ihre eigenen EMaileinstellungen.", "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "VonSichSelbst+EigeneDaten", "Eigene Daten", "Neu", "Erstellen Sie neue Eigene Daten.", "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+EigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie diese Eigene Daten.", "#00A169")]
-    [MenuListedPluginExt("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie ihre aktuellen eigenen Daten.", "#00A169", MenuCategorys.Benutzer, "Aktuelle Eigene Daten", "KIT0.0000", StandardScopes.EigeneDaten, Right.All, "")]
-    [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_Konten", "Eigene Daten-Konten", "bearbeiten", "Bearbeiten Sie ihre eigenen Konten.", "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "NeuVonTemplate+EigeneDaten", "Eigene Daten", "Neu", "Erstellen Sie neue Eigene Daten.", "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "NeuAlsKopie+EigeneDaten", "Eigene Daten", "Neu als Kopie", "Erstellen Sie neue Eigene Daten als Kopie bestehender.", "#00A169")]
     public sealed partial class PersonEigen : Wo5MaskOnlyInputWindow
     {
 
@@ -233,24 +224,24 @@ namespace IxvoTia.Wo5.Personen
         {
             base.HandleConfigIdPsOnInitialization();
             
-            // An unknown ConfigIdP leaves the mode Undefined and passes it on unchanged.
-            WorkingDataSetType workMode = WorkingDataSetType.Undefined;
+            // An unknown ConfigIdP (e.g. "VonSichSelbst") leaves the mode Empty: a new, empty record.
+            WorkingDataSetType workMode = WorkingDataSetType.Empty;
             switch (base.ConfigIdP)
             {
                 case "Bearbeiten":
-                    workMode = WorkingDataSetType.ExistingObject;
+                    workMode = WorkingDataSetType.Real;
                     break;
 
                 case "Grundeinstellung":
-                    workMode = WorkingDataSetType.DefaultCtorProperties;
+                    workMode = WorkingDataSetType.TemplateSetup;
                     break;
 
                 case "NeuAlsKopie":
-                    workMode = WorkingDataSetType.NewCopy;
+                    workMode = WorkingDataSetType.Copy;
                     break;
 
                 case "NeuVonTemplate":
-                    workMode = WorkingDataSetType.NewFromTemplate;
+                    workMode = WorkingDataSetType.Template;
                     break;
 
                 default:
@@ -264,7 +255,7 @@ namespace IxvoTia.Wo5.Personen
             WorkingDataSet = CreatedBusinessLogic<TPerson>(CtorID, workMode, typeof(PersonEigenBCB), lateBinder1);
 
             //spezifische Tweaks
-            if (workMode == WorkingDataSetType.NewFromTemplate)
+            if (workMode == WorkingDataSetType.Template)
             {
                 // A template copy has its type column overwritten with the bare PersonTypeID,
                 // without the +1 that GetNewMainRow applies.

@@ -8,24 +8,21 @@ using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.GUIBase.BaseTypes;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.FormCollection;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.DataAccess.FillConditions;
 using IxvoTia.OfficeKit.Plugin.ReportingEngine.TextHandling;
+using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.GUITools.GUIPlugin;
-using IxvoTia.Wo5.GUITools.HtmlFlexGrid;
 
 namespace IxvoTia.Wo5.Personen
 {
-    [MenuListedPluginExt("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie ihre aktuellen eigenen Daten.", "#00A169", MenuCategorys.GrundlegendeStammdaten, "Aktuelle Eigene Daten", "KIT0.0000", StandardScopes.EmployeeAccessOnly, Right.USE_RIGHT, "")]
+    [MenuListedPluginExt("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie ihre aktuellen eigenen Daten.", "#00A169", MenuCategorys.Grundeinstellungen, "Aktuelle Eigene Daten", "KIT0.0000", StandardScopes.EmployeeAccessOnly, UserAccessRights.Right.USE_RIGHT, "")]
 
     [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_Konten", "Eigene Daten-Konten", "bearbeiten", "Bearbeiten Sie ihre eigenen Konten.", "#00A169")]
     [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_EMail", "Eigene EMaileinstellungen", "bearbeiten", "Bearbeiten Sie ihre eigenen EMaileinstellungen.", "#00A169")]
@@ -36,51 +33,6 @@ namespace IxvoTia.Wo5.Personen
 
     public sealed partial class PersonEigen : Wo5MaskOnlyInputWindow
     {
-        #region Fields
-
-        private const string PersonTyp_FixedChoiceID = "PersonTyp_FixedChoiceID";
-        private const string FieldName_ZahlungsverkehrKontoID = "ZahlungsverkehrKontoID";
-        private const string ColumnName_Bezeichnung = "Bezeichnung";
-        private const string ColumnName_Inhaber = "Inhaber";
-        private const string ColumnName_Bank = "Bank";
-        private const string ColumnName_BLZ = "BLZ";
-        private const string ColumnName_Konto = "Konto";
-        private const string ColumnName_IBAN = "IBAN";
-        private const string ColumnName_BIC = "BIC";
-        private const string ColumnName_VScheckNr = "VScheckNr";
-        private const string ColumnName_TxtSchluessel = "ScheckEinreicherSchlüsselNr";
-        private const string ColumnName_Waehrung = "Waehrung";
-
-        private static string DataRelation_KontoZusaetze;
-
-        private CallbackMessages<TypedTableTypedKey<TPerson, int>> NewPersonID_Callback;
-
-        private TypedKeyCallback<int> PrimaryKontoKeyCallback;
-
-        private OKCheckBox ChIsStandard;
-
-        private OKTextbox PersonID;
-
-        private OKTextboxLight SmtpServer;
-
-        private OKListBox Konten;
-
-        private OKTextboxLight EMail;
-
-        private OKMaskSearch Stammdaten;
-
-        private OKTextbox ZahlungsverkehrKontoID;
-
-        private OKPage PageAllgemein;
-
-        private bool TestdruckAfterLogoInsertNeeded;
-
-        private bool KontoDeleted;
-
-        private TypedTableTypedKey<TPerson, int> CtorID;
-
-        #endregion Fields
-
         #region Methods
 
         // Geschützte Methoden

@@ -1,16 +1,9 @@
-using IxvoTia.OfficeKit.Base.Extensions;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Regex;
-using IxvoTia.Base;
-using IxvoTia.OfficeKit.Business.Financials;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Remoting;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Softex.Flobis;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
 using SimmoTech.Utils.Serialization;
@@ -41,39 +34,39 @@ namespace IxvoTia.Wo5.Personen
             IDH.StartDoc(sb);
 
             IDH.AddParagraph(sb, IDH.GetVal(ColumnName_Bezeichnung, dataRow), FontStyle.Bold, EmptyRendering.AsSingleEmptyParagraph);
-            IDH.AddParagraph(sb);
+            IDH.AddParagraph(sb, EmptyRendering.Always);
 
             IDH.AddSingleText(sb, "Kontoinhaber:", System.Drawing.FontStyle.Regular, _Color.LightGray);
-            IDH.Tab(sb);
+            IDH.Tab(sb, 1);
 
             strTmp = IDH.GetStr(ColumnName_Inhaber, dataRow);
             if (string.IsNullOrEmpty(strTmp))
             {
-                IDH.AddParagraph(sb, Stammdaten.Nachname);
+                IDH.AddParagraph(sb, Stammdaten.Nachname, EmptyRendering.Show);
             }
             else
             {
-                IDH.AddParagraph(sb, strTmp);
+                IDH.AddParagraph(sb, strTmp, EmptyRendering.Show);
             }
 
             IDH.AddSingleText(sb, "BLZ:", System.Drawing.FontStyle.Regular, _Color.LightGray);
             IDH.Tab(sb, 2);
-            IDH.AddParagraph(sb, IDH.GetVal(ColumnName_BLZ, dataRow));
+            IDH.AddParagraph(sb, IDH.GetVal(ColumnName_BLZ, dataRow), EmptyRendering.Show);
 
             IDH.AddSingleText(sb, "Bank:", System.Drawing.FontStyle.Regular, _Color.LightGray);
             IDH.Tab(sb, 2);
-            IDH.AddParagraph(sb, IDH.GetVal(ColumnName_Bank, dataRow));
+            IDH.AddParagraph(sb, IDH.GetVal(ColumnName_Bank, dataRow), EmptyRendering.Show);
 
             IDH.AddSingleText(sb, "Konto:", System.Drawing.FontStyle.Regular, _Color.LightGray);
             IDH.Tab(sb, 2);
-            IDH.AddParagraph(sb, IDH.GetVal(ColumnName_Konto, dataRow));
+            IDH.AddParagraph(sb, IDH.GetVal(ColumnName_Konto, dataRow), EmptyRendering.Show);
 
             strTmp = IDH.GetStr(ColumnName_IBAN, dataRow);
             if (!string.IsNullOrEmpty(strTmp))
             {
                 IDH.AddSingleText(sb, "IBAN:", System.Drawing.FontStyle.Regular, _Color.LightGray);
                 IDH.Tab(sb, 2);
-                IDH.AddParagraph(sb, strTmp);
+                IDH.AddParagraph(sb, strTmp, EmptyRendering.Show);
             }
 
             strTmp = IDH.GetStr(ColumnName_BIC, dataRow);
@@ -81,10 +74,10 @@ namespace IxvoTia.Wo5.Personen
             {
                 IDH.AddSingleText(sb, "BIC:", System.Drawing.FontStyle.Regular, _Color.LightGray);
                 IDH.Tab(sb, 2);
-                IDH.AddParagraph(sb, strTmp);
+                IDH.AddParagraph(sb, strTmp, EmptyRendering.Show);
             }
             
-            IDH.AddParagraph(sb);
+            IDH.AddParagraph(sb, EmptyRendering.Always);
 
             DataRow[] drows = dataRow.GetChildRows(DataRelation_KontoZusaetze);
             if (drows.Length > 0)
@@ -95,14 +88,14 @@ namespace IxvoTia.Wo5.Personen
                 if (!string.IsNullOrEmpty(strTmp))
                 {
                     IDH.AddSingleText(sb, "VScheckNr: ", System.Drawing.FontStyle.Regular, _Color.LightGray);
-                    IDH.AddParagraph(sb, strTmp);
+                    IDH.AddParagraph(sb, strTmp, EmptyRendering.Show);
                 }
 
                 strTmp = IDH.GetStr(ColumnName_TxtSchluessel, drowsChild);
                 if (!string.IsNullOrEmpty(strTmp))
                 {
                     IDH.AddSingleText(sb, "Textschlüssel für Scheckeinreicher: ", System.Drawing.FontStyle.Regular, _Color.LightGray);
-                    IDH.AddParagraph(sb, strTmp);
+                    IDH.AddParagraph(sb, strTmp, EmptyRendering.Show);
                 }
             }
 

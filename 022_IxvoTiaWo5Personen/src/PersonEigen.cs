@@ -1,18 +1,10 @@
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Communication;
-using IxvoTia.OfficeKit.DataBase.Communication;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.IDColumnMethodParameterTypes;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.CommonExceptions;
-using IxvoTia.OfficeKit.IDGen;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.Regex;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
 using System.Collections.Generic;
@@ -23,20 +15,6 @@ using System.Windows.Forms;
 
 namespace IxvoTia.Wo5.Personen
 {
-    [GUIPlugin("KIT", "PersonEigen", "NeuVonTemplate+EigeneDaten", "Eigene Daten", "Neu", "Erstellen Sie neue Eigene Daten.",
-        "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "NeuAlsKopie+EigeneDaten", "Eigene Daten", "Neu als Kopie", "Erstellen Sie neue Eigene Daten als Kopie bestehender.",
-        "#00A169")]
-    [MenuListedPluginExt("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie ihre aktuellen eigenen Daten.",
-        "#00A169", MenuCategorys.Extras, "Aktuelle Eigene Daten", "KIT0.0000")]
-    [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_EMail", "Eigene EMaileinstellungen", "bearbeiten", "Bearbeiten Sie ihre eigenen EMaileinstellungen.",
-        "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+AktuelleEigeneDaten_Konten", "Eigene Daten-Konten", "bearbeiten", "Bearbeiten Sie ihre eigenen Konten.",
-        "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "VonSichSelbst+EigeneDaten", "Eigene Daten", "Neu", "Erstellen Sie neue Eigene Daten.",
-        "#00A169")]
-    [GUIPlugin("KIT", "PersonEigen", "Bearbeiten+EigeneDaten", "Eigene Daten", "bearbeiten", "Bearbeiten Sie diese Eigene Daten.",
-        "#00A169")]
     public sealed partial class PersonEigen : Wo5MaskOnlyInputWindow
     {
         /// <summary>

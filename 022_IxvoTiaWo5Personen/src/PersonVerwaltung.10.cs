@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.DBTyping;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.BaseStypes;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
@@ -16,31 +14,16 @@ using IxvoTia.OfficeKit.Data.Conditions.Unary.Operators;
 using IxvoTia.OfficeKit.Data.Conditions.Binary;
 using IxvoTia.OfficeKit.Data.Conditions.Binary.Operators;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.FilterControls;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.GUI;
 using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.DataSets;
-using IxvoTia.OfficeKit.Business.DataSetInterfaces;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.Wo5.DBTyping.Allgemein;
-using IxvoTia.Wo5.DBTyping.Artikel;
-using IxvoTia.Wo5.DBTyping.Finanz;
-using IxvoTia.Wo5.DBTyping.Komponenten;
-using IxvoTia.Wo5.DBTyping.Personen;
-using IxvoTia.Wo5.DBTyping.Technik;
-using IxvoTia.Wo5.DBTyping.TechnikUtils;
-using IxvoTia.Wo5.DBTyping.Verwaltung;
-using IxvoTia.Wo5.DBTyping.Vorgaenge;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Forms;
-using IxvoTia.Wo5.Personen.Forms;
 
 namespace IxvoTia.Wo5.Personen
 {
@@ -51,11 +34,11 @@ namespace IxvoTia.Wo5.Personen
                      "Eigene Konten",//title
                      "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",//desc
                      "#00A169",//circleColor
-                     MenuCategorys.Adressen,//Id in MenuPluginCategorys
+                     MenuCategorys.Personen,//Id in MenuPluginCategorys
                      "Eigene Konten (verwalten)",//section
                      "KIT5.0000",//SectionItemID
                      StandardScopes.PersonenMitAdresse,//Scope
-                     Right.ExecuteAccess,//RequiredAccessRight
+                     UserAccessRights.Right.ExecuteAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
 
     [MenuListedPluginExt("KIT",//CompanyId
@@ -65,11 +48,11 @@ namespace IxvoTia.Wo5.Personen
                      "Kunden",//title
                      "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",//desc
                      "#00A169",//circleColor
-                     MenuCategorys.Kunden,//Id in MenuPluginCategorys
+                     MenuCategorys.Personen,//Id in MenuPluginCategorys
                      "Adressen (verwalten)",//section
                      "KIT0.0000",//SectionItemID
                      StandardScopes.PersonenMitAdresse,//Scope
-                     Right.ReadAccess,//RequiredAccessRight
+                     UserAccessRights.Right.ReadAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
 
     [MenuListedPluginExt("KIT",//CompanyId
@@ -83,7 +66,7 @@ namespace IxvoTia.Wo5.Personen
                      "Artikelbezug eines Kunden (ansehen)",//section
                      "KIT3.0000",//SectionItemID
                      StandardScopes.VerkaufteArtikel,//Scope
-                     Right.ReadAccess,//RequiredAccessRight
+                     UserAccessRights.Right.ReadAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
 
     [MenuListedPluginExt("KIT",//CompanyId
@@ -97,7 +80,7 @@ namespace IxvoTia.Wo5.Personen
                      "Artikel eines Lieferanten (ansehen)",//section
                      "KIT3.0001",//SectionItemID
                      StandardScopes.ArtikelVonLieferant,//Scope
-                     Right.ReadAccess,//RequiredAccessRight
+                     UserAccessRights.Right.ReadAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
 
     [MenuListedPluginExt("KIT",//CompanyId
@@ -107,11 +90,11 @@ namespace IxvoTia.Wo5.Personen
                      "",//title
                      "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",//desc
                      "#00A169",//circleColor
-                     MenuCategorys.Mahnung,//Id in MenuPluginCategorys
+                     MenuCategorys.Buchhaltung,//Id in MenuPluginCategorys
                      "Artikelbezug eines Kunden (ansehen)",//section
                      "KIT4.0001",//SectionItemID
                      StandardScopes.VerkaufteArtikel,//Scope
-                     Right.ReadAccess,//RequiredAccessRight
+                     UserAccessRights.Right.ReadAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
 
     [MenuListedPluginExt("KIT",//CompanyId
@@ -121,11 +104,11 @@ namespace IxvoTia.Wo5.Personen
                      "",//title
                      "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",//desc
                      "#00A169",//circleColor
-                     MenuCategorys.Mahnung,//Id in MenuPluginCategorys
+                     MenuCategorys.Buchhaltung,//Id in MenuPluginCategorys
                      "Artikel eines Lieferanten (ansehen)",//section
                      "KIT4.0002",//SectionItemID
                      StandardScopes.ArtikelVonLieferant,//Scope
-                     Right.ReadAccess,//RequiredAccessRight
+                     UserAccessRights.Right.ReadAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
 
     [MenuListedPluginExt("KIT",//CompanyId
@@ -135,11 +118,11 @@ namespace IxvoTia.Wo5.Personen
                      "verwalten",//title
                      "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",//desc
                      "#00A169",//circleColor
-                     MenuCategorys.Zeiterfassung,//Id in MenuPluginCategorys
+                     MenuCategorys.Personen,//Id in MenuPluginCategorys
                      "Anderen eigenen Datensatz wählen",//section
                      "KIT0.0001",//SectionItemID
                      StandardScopes.PersonenMitAdresse,//Scope
-                     Right.SkipAccess,//RequiredAccessRight
+                     UserAccessRights.Right.SkipAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
 
     [MenuListedPluginExt("KIT",//CompanyId
@@ -149,11 +132,11 @@ namespace IxvoTia.Wo5.Personen
                      "Fremde Konten",//title
                      "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",//desc
                      "#00A169",//circleColor
-                     MenuCategorys.Adressen,//Id in MenuPluginCategorys
+                     MenuCategorys.Personen,//Id in MenuPluginCategorys
                      "Fremde Konten (verwalten)",//section
                      "KIT5.0001",//SectionItemID
                      StandardScopes.PersonenMitAdresse,//Scope
-                     Right.ExecuteAccess,//RequiredAccessRight
+                     UserAccessRights.Right.ExecuteAccess,//RequiredAccessRight
                      "")]//IconBase64Img        
     public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
     {
@@ -170,7 +153,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 // Rights are checked against the orders scope, not the address scope, so a user
                 // can open the window yet still be kept from the orders tab.
-                if (HasUserRight(StandardScopes.VorgaengeEinesKunden, Right.ReadAccess))
+                if (HasUserRight(StandardScopes.VorgaengeEinesKunden, UserAccessRights.Right.ReadAccess))
                 {
                     DetailVorgaengeLbl.Visible = false;
                     DGVDetailVorgaenge.Location = new Point(0, PageDetailVorgaenge.Padding.Top);
@@ -209,7 +192,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (HasUserRight(StandardScopes.VerkaufteArtikel, Right.ReadAccess))
+                if (HasUserRight(StandardScopes.VerkaufteArtikel, UserAccessRights.Right.ReadAccess))
                 {
                     DetailArtikel0Lbl.Visible = false;
                     DGVDetailArtikel0.Location = new Point(0, PageDetailArtikel0.Padding.Top);
@@ -245,9 +228,9 @@ namespace IxvoTia.Wo5.Personen
                 bool isKunde = (OkNavigatorContent.SelectedPage.Name == PageName_Kunden);
 
                 if (isKunde)
-                    hasUserRight = HasUserRight(StandardScopes.VerkaufteArtikel, Right.ReadAccess);
+                    hasUserRight = HasUserRight(StandardScopes.VerkaufteArtikel, UserAccessRights.Right.ReadAccess);
                 else
-                    hasUserRight = HasUserRight(StandardScopes.ArtikelVonLieferant, Right.ReadAccess);
+                    hasUserRight = HasUserRight(StandardScopes.ArtikelVonLieferant, UserAccessRights.Right.ReadAccess);
 
                 if (hasUserRight)
                 {
@@ -301,7 +284,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (HasUserRight(StandardScopes.VerkaufteArtikel, Right.ReadAccess))
+                if (HasUserRight(StandardScopes.VerkaufteArtikel, UserAccessRights.Right.ReadAccess))
                 {
                     DetailArtikelLbl.Visible = false;
                     DGVDetailKundenVonV.Location = new Point(0, PageDetailKundenVonV.Padding.Top);
@@ -331,7 +314,7 @@ namespace IxvoTia.Wo5.Personen
             this.SuspendLayout();
             try
             {
-                if (HasUserRight(StandardScopes.PersonenMitAdresse, Right.ExecuteAccess))
+                if (HasUserRight(StandardScopes.PersonenMitAdresse, UserAccessRights.Right.ExecuteAccess))
                 {
                     DetailVerknuepfteDateienLbl.Visible = false;
                     // Dock Fill sizes the grid to the whole page, so no explicit location or size
@@ -432,14 +415,14 @@ namespace IxvoTia.Wo5.Personen
                     // Restores the remembered detail tab and reloads its data as a page-change
                     // trigger, with both the where condition and the data refreshed.
                     OkNavigatorDetail.ResumeSelect(ActualDetailPage);
-                    base.UpdateOnDemandDetailDataHandler((TriggerTyp.FromPageChange), RefreshData.ExryWhereAndData, ActualDetailPage.Name);
+                    base.UpdateOnDemandDetailDataHandler((TriggerTyp.ActualDetailPage), RefreshData.Always, ActualDetailPage.Name);
                 }
                 else
                 {
                     OkNavigatorDetail.ResumeSelect();
                     // A stored null means no detail tab was selected. Data is refreshed as an
                     // after-change trigger, keyed by the master page name.
-                    base.UpdateOnDemandDetailDataHandler((TriggerTyp.AfterChange), RefreshData.ExryWhereAndData, PageToShow.Name);
+                    base.UpdateOnDemandDetailDataHandler((TriggerTyp.ActualDetailPage), RefreshData.Always, PageToShow.Name);
                 }
             }
             else
@@ -553,7 +536,7 @@ namespace IxvoTia.Wo5.Personen
                 case DataSetKey_PersonenFremd:
                     {
                         i.AttachServices = DataSet_AttachServices;
-                        i.Mode = DataSetLoaderMode.MainOrEigenInDetail;
+                        i.Mode = DataSetLoaderMode.RefreshService;
 
                         // Only the dataset of the master page currently shown loads at once. The
                         // other is deferred until it is needed.
@@ -568,7 +551,7 @@ namespace IxvoTia.Wo5.Personen
                 case DataSetKey_PersonenEigen:
                     {
                         i.AttachServices = DataSet_AttachServices;
-                        i.Mode = DataSetLoaderMode.MainOrEigenInDetail;
+                        i.Mode = DataSetLoaderMode.RefreshService;
 
                         if (ActualPageName != PageName_Eigen)
                             i.DataSetOnDemand = true;
@@ -622,7 +605,7 @@ namespace IxvoTia.Wo5.Personen
                 case "AllDetailOnDemand":
                     {
                         i.AttachServices = DataSet_AttachServices;
-                        i.Mode = DataSetLoaderMode.OnServiceToResultList;
+                        i.Mode = DataSetLoaderMode.Session;
                         // Detail sets start with an always-false condition, so nothing loads until
                         // a master row supplies the person id.
                         i.WhereCondition = CONST_LITERAL.FALSE_BOOL;
@@ -631,7 +614,7 @@ namespace IxvoTia.Wo5.Personen
                 case "AllDetailDirectQuery":
                     {
                         i.AttachServices = DataSet_AttachServices;
-                        i.Mode = DataSetLoaderMode.OnServiceToDirectQuery;
+                        i.Mode = DataSetLoaderMode.DirectQueryAccess;
                         i.WhereCondition = CONST_LITERAL.FALSE_BOOL;
                         return i;
                     }
@@ -653,7 +636,7 @@ namespace IxvoTia.Wo5.Personen
             // The filter config name combines company, plugin and dataset key, for example
             // "Company.Plugin_Key". The same string is also used to build the dataset URI.
             FilterConfigName = $"{PluginInit.CompanyId}.{PluginInit.PluginId}_{DataSetKey}";
-            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Client, GetPluginInfo(), FilterConfigName, "Allgemein");
+            DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Client, ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IPluginHelperHandling)this).GetPluginInfo(), FilterConfigName, "Allgemein");
         }
         #endregion
     }

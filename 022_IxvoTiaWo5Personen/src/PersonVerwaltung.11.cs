@@ -7,16 +7,12 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Regex;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.GUIBase.MessageBoxKit;
-using IxvoTia.Wo5.GUIBase.OkFilter;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Personen.Properties;
 
@@ -24,24 +20,6 @@ namespace IxvoTia.Wo5.Personen
 {
     public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
     {
-        public PersonVerwaltung()
-        {
-            InitializeComponent();
-
-            #region Base-Event-Bindings
-
-            OkToolbarNavKnoestel.NavigationSelectionChanged += OkToolbarNavKnoestel_NavigationSelectionChanged;
-            DGVMainAdressen.CurrentRowChanged += DGVMainAdressen_CurrentRowChanged;
-
-            #endregion
-
-            DGVDetailVorgaenge.MouseDown += DGVDetailVorgaenge_MouseDown;
-            OkButtonNewSplit.GotFocus += OkButtonNewSplit_GotFocus;
-            OkButtonNewSplit.DropDown += OkButtonNewSplit_DropDown;
-
-            CmdFilterDetail.ExecuteCommandHandler += CmdFilterDetail_ExecuteCommandHandler;
-        }
-
         protected override object DataSet_TryGetAux(string DataSetKey, string TableName)
         {
             return base.DataSet_TryGetAux(DataSetKey, TableName);
@@ -231,14 +209,14 @@ namespace IxvoTia.Wo5.Personen
                         // The article data is reloaded only when its tab is showing; a hidden tab
                         // is not refreshed here.
                         if (PageName_PageDetailArtikel.Equals(ActualPageFromNavigator))
-                            UpdateOnDemandDetailDataHandler(TriggerTyp.ByNewDataInserted, RefreshData.Insert, null);
+                            UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, null);
                         break;
 
                     case DataSetKey_ArtikelMitAllenPreisen0:
                         DetailPageIsFiltered[String.Format("[{0}][{1}]", ActualPageName, PageName_PageDetailArtikel0)] =
                             (IsNeuOneOff ? Filtername : null);
                         if (PageName_PageDetailArtikel0.Equals(ActualPageFromNavigator))
-                            UpdateOnDemandDetailDataHandler(TriggerTyp.ByNewDataInserted, RefreshData.Insert, null);
+                            UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, null);
                         break;
 
                     case "KundenVonV":
@@ -370,9 +348,9 @@ namespace IxvoTia.Wo5.Personen
             if (ModalPluginOpened)
                 return;
 
-            // If the sender is not a Krypton menu item, the call falls back to showing the net
-            // invoice info.
-            GUIHelpers.BezugAuf_LCMI theTypeIndex = GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Info;
+            // If the sender is not a Krypton menu item, the call falls back to printing the net
+            // invoice.
+            GUIHelpers.BezugAuf_LCMI theTypeIndex = GUIHelpers.BezugAuf_LCMI.Netto_Print;
             if (sender is KryptonContextMenuItem)
                 theTypeIndex = (GUIHelpers.BezugAuf_LCMI)((KryptonContextMenuItem)sender).Tag;
 
@@ -381,49 +359,41 @@ namespace IxvoTia.Wo5.Personen
             string theDocTemplate = "RechnungNetto";
             switch (theTypeIndex)
             {
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Editieren://IDRechnungNetto_Editieren
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Info://IDRechnungNetto_Info
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Neu://IDRechnungNetto_Neu
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Drucken:
+                case GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                case GUIHelpers.BezugAuf_LCMI.Netto_Print:
                     theDocTemplate = "RechnungNetto";
                     break;
 
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Info://IDRechnungBrutto_Info
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Editieren://IDRechnungBrutto_Editieren
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Neu://IDRechnungBrutto_Neu
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Drucken:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_Print:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
                     theDocTemplate = "RechnungBrutto";
                     break;
 
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Info://IDLieferschein_Info
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Editieren://IDLieferschein_Editieren
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
                     theDocTemplate = "Lieferschein";
                     break;
             }
 
-            // The Info and Editieren entries pass printIdOutside = true to getBezugAufIDs. The Neu
-            // and Drucken entries of both invoice types instead request a prefilled reference.
+            // The delivery-note entries pass printIdOutside = true to getBezugAufIDs. The entries of
+            // both invoice types instead request a prefilled reference.
             bool isEditierung = true;
             bool bezugSuggestive = false;
             bool printIdOutside = false;
 
             switch (theTypeIndex)
             {
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Editieren:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Info:
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Info:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Info:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Editieren:
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Editieren:
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
                     isEditierung = true;
                     bezugSuggestive = false;
                     printIdOutside = true;
                     break;
 
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Neu://IDRechnungNetto_Neu
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Drucken:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Neu://IDRechnungBrutto_Neu
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Drucken:
+                case GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                case GUIHelpers.BezugAuf_LCMI.Netto_Print:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_Print:
                     isEditierung = true;
                     bezugSuggestive = true; //und zwar vorbelegt.
                     printIdOutside = false;
@@ -449,11 +419,9 @@ namespace IxvoTia.Wo5.Personen
             string CreationTyp = "NeuVonTemplate";
             switch (theTypeIndex)
             {
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Editieren:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Neu:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Editieren:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Neu:
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Editieren:
+                case GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
                     // A missing existing document or one whose key is -1 counts as "not yet
                     // created", so the action starts a new document from the template instead of
                     // editing.
@@ -463,11 +431,9 @@ namespace IxvoTia.Wo5.Personen
                         CreationTyp = "Bearbeiten";
                     break;
 
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Info:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Drucken:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Info:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Drucken:
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Info:
+                case GUIHelpers.BezugAuf_LCMI.Netto_Print:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_Print:
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
                     CreationTyp = "Print";
                     break;
 
@@ -480,35 +446,31 @@ namespace IxvoTia.Wo5.Personen
             Wo5MainWindow.CallMode mode;
             switch (theTypeIndex)
             {
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Editieren:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Neu:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Editieren:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Neu:
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Editieren:
+                case GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
                     // This must agree with the CreationTyp choice above: an existing document
                     // opens in edit mode, otherwise the transaction is passed in as the reference
                     // for a new one.
                     if (existingVorgang != null && (int)((TableKey)existingVorgang).Key != -1)
                     {
-                        mode = Wo5MainWindow.CallMode.IstEditierungsModusMitBezugNichtEnthalten;
+                        mode = Wo5MainWindow.CallMode.Edit_NoResult;
                     }
                     else
-                        mode = Wo5MainWindow.CallMode.IstBezugsModusBezugEnthalten;
+                        mode = Wo5MainWindow.CallMode.TemplateNew_ResultingId;
                     break;
 
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Info:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungNetto_Drucken:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Info:
-                case GUIHelpers.BezugAuf_LCMI.IDRechnungBrutto_Drucken:
-                case GUIHelpers.BezugAuf_LCMI.IDLieferschein_Info:
+                case GUIHelpers.BezugAuf_LCMI.Netto_Print:
+                case GUIHelpers.BezugAuf_LCMI.Brutto_Print:
+                case GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
 
-                    // Info and print entries open the document through a modal PDF print task
+                    // Print entries open the document through a modal PDF print task
                     // rather than an editor.
-                    mode = Wo5MainWindow.CallMode.IstBezugsModus_PlusModalePdfPrintTask;
+                    mode = Wo5MainWindow.CallMode.Remoting_NoResult;
                     break;
 
                 default:
-                    mode = Wo5MainWindow.CallMode.IstEditierungsModusMitBezugNichtEnthalten;
+                    mode = Wo5MainWindow.CallMode.Edit_NoResult;
                     break;
             }
 
@@ -542,14 +504,14 @@ namespace IxvoTia.Wo5.Personen
             {
                 MainGridSelectorPerson.SelectCurrentRowByKey(currRowKey);
 
-                UpdateOnDemandDetailDataHandler(TriggerTyp.ByNewDataInserted, RefreshData.Insert, string.Empty);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
                 MainGridSelectorVorgang.SelectCurrentRowByKey(nVorgangkey);
             }
             else
             {
                 MainGridSelectorPerson.SelectCurrentRowByKey(currRowKey);
 
-                UpdateOnDemandDetailDataHandler(TriggerTyp.ByNewDataInserted, RefreshData.Insert, string.Empty);
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
             }
         }
 

@@ -6,6 +6,7 @@ namespace IxvoTia.Wo5.Personen
 	using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 	using IxvoTia.OfficeKit.GUIBase.BaseForms;
 	using IxvoTia.OfficeKit.Krypton.Navigator;
+	using IxvoTia.OfficeKit;
 	using static IxvoTia.OfficeKit.UserAccessRights;
 	using IxvoTia.Wo5.Constants;
 	using IxvoTia.Wo5.GUITools;
@@ -24,12 +25,12 @@ namespace IxvoTia.Wo5.Personen
 			if (((Control)OkNavigatorContent.SelectedPage).Name == PageName_Eigen)
 			{
 				rightsGranted = GUIHelpers.HasUserRight(StandardScopes.PersonenEigen,
-					Right.AnsehenEinAusBlendenBearbeitenLoeschenUndAendern, true);	
+					UserAccessRights.Right.AnsehenEinAusBlendenBearbeitenLoeschenUndAendern, true);	
 			}
 			else
 			{
 				rightsGranted = GUIHelpers.HasUserRight(StandardScopes.PersonenEigen,
-					Right.AnsehenEinAusBlendenAendern, true);	
+					UserAccessRights.Right.AnsehenEinAusBlendenAendern, true);	
 			}
 			
 			if (rightsGranted)
@@ -59,7 +60,7 @@ namespace IxvoTia.Wo5.Personen
 			OkButtonNewSplit.KitContextMenuItems.Items.Add(
 				CMCHelper.CreateItem("mit Voreinstellungen", CmdNewSplit.ShortcutKeyDisplayString,
 					GetPluginCall (_pluginId, "NeuVonTemplate", "+", _configIdFragment, 
-					Wo5MainWindow.CallMode.NeuOderKopieVonTemplate, _dgv, _colID_ColumnName),
+					Wo5MainWindow.CallMode.TemplateNew_ResultingId, _dgv, _colID_ColumnName),
 					NewPerson<TPerson>));
 
 			// Mennüsektion CopyAsNew
@@ -69,7 +70,7 @@ namespace IxvoTia.Wo5.Personen
 				OkButtonNewSplit.KitContextMenuItems.Items.Add(
 					CMCHelper.CreateItem("als Kopie", CmdNewAsCopy.ShortcutKeyDisplayString,
 					Resources.Copy_16,
-					GetPluginCall (_pluginId, "NeuAlsKopie", "+", _configIdFragment, Wo5MainWindow.CallMode.NeuOderKopie, _dgv, _colID_ColumnName),
+					GetPluginCall (_pluginId, "NeuAlsKopie", "+", _configIdFragment, Wo5MainWindow.CallMode.FromExistingNew_ResultingId, _dgv, _colID_ColumnName),
 					NewPerson<TPerson>));
 			}
 			else
@@ -95,17 +96,17 @@ namespace IxvoTia.Wo5.Personen
 					// Built from the same pieces passed to GetPluginCall for the matching menu
 					// item, so menu and command produce the same creation ID.
 					uniqueID = string.Format(CreationIdFormat, _pluginId, "NeuVonTemplate", "+", _configIdFragment);
-					NewEdit<TPerson>(_dgv, _colID_ColumnName, uniqueID, Wo5MainWindow.CallMode.NeuOderKopieVonTemplate, true);
+					NewEdit<TPerson>(_dgv, _colID_ColumnName, uniqueID, Wo5MainWindow.CallMode.TemplateNew_ResultingId, true);
 				}
 				else if (sender == CmdNewAsCopy)
 				{
 					uniqueID = string.Format(CreationIdFormat, _pluginId, "NeuAlsKopie", "+", _configIdFragment);
-					NewEdit<TPerson>(_dgv, _colID_ColumnName, uniqueID, Wo5MainWindow.CallMode.NeuOderKopie, true);
+					NewEdit<TPerson>(_dgv, _colID_ColumnName, uniqueID, Wo5MainWindow.CallMode.FromExistingNew_ResultingId, true);
 				}
 				else
 				{
 					uniqueID = string.Format(CreationIdFormat, _pluginId, "Bearbeiten", "+", _configIdFragment);
-					NewEdit<TPerson>(_dgv, _colID_ColumnName, uniqueID, Wo5MainWindow.CallMode.Bearbeiten, true);
+					NewEdit<TPerson>(_dgv, _colID_ColumnName, uniqueID, Wo5MainWindow.CallMode.Edit_NoResult, true);
 				}
 			}
 			// Runs whether or not the sender was a command, so the extra buttons always match the

@@ -1,143 +1,16 @@
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUIBase;
 using System.Runtime.Serialization.Formatters.Binary;
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Crypt;
-using IxvoTia.OfficeKit.DataBase.ClientTools;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.GUIBase.GUIExtender;
-using IxvoTia.OfficeKit.GUIBase.History;
-using IxvoTia.OfficeKit.GUIBase.UniversalPlugins;
-using IxvoTia.OfficeKit.Resolver;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.DataBase.UserTables;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using OKRE = IxvoTia.OfficeKit.Regex.RegularExpression;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUITransmitting;
 using System.Drawing.Imaging;
-using IxvoTia.OfficeKit.Reporting;
-using IxvoTia.OfficeKit.MathematicalTools;
 
 namespace IxvoTia.Wo5.Personen
 {
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+EigeneKonten",
-        "Adressen",
-        "Eigene Konten",
-        "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#00A169",
-        MenuCategorys.Stammdaten,
-        "Eigene Konten (verwalten)",
-        "KIT5.0000",
-        StandardScopes.Owner,
-        Right.Write,
-        ""
-        )]
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+Kunde",
-        "Adressen",
-        "Kunden",
-        "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#00A169",
-        MenuCategorys.Verkauf,
-        "Adressen (verwalten)",
-        "KIT0.0000",
-        StandardScopes.Owner,
-        Right.Read,
-        ""
-        )]
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+ArtikelbezugEinesKundenAusArtikel",
-        "Adressen",
-        "Kunden",
-        "Schlagen Sie nach, welche Artikel ein Kunde bezogen hat.",
-        "#00A169",
-        MenuCategorys.Statistik,
-        "Artikelbezug eines Kunden (ansehen)",
-        "KIT3.0000",
-        StandardScopes.Installation,
-        Right.Read
-        )]
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+ArtikelEinesLieferantenAusArtikel",
-        "Adressen",
-        "Lieferanten",
-        "Schlagen Sie nach, welche Artikel von welchem Lieferanten sind.",
-        "#00A169",
-        MenuCategorys.Statistik,
-        "Artikel eines Lieferanten (ansehen)",
-        "KIT3.0001",
-        StandardScopes.Organization,
-        Right.Read
-        )]
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+ArtikelbezugEinesKundenAusMahnung",
-        "Adressen",
-        "",
-        "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#00A169",
-        MenuCategorys.Offen,
-        "Artikelbezug eines Kunden (ansehen)",
-        "KIT4.0001",
-        StandardScopes.Installation,
-        Right.Read
-        )]
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+ArtikelEinesLieferantenAusMahnung",
-        "Adressen",
-        "",
-        "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#00A169",
-        MenuCategorys.Offen,
-        "Artikel eines Lieferanten (ansehen)",
-        "KIT4.0002",
-        StandardScopes.Organization,
-        Right.Read
-        )]
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+EigeneDaten",
-        "Adressen",
-        "verwalten",
-        "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#00A169",
-        MenuCategorys.Spezial,
-        "Anderen eigenen Datensatz wählen",
-        "KIT0.0001",
-        StandardScopes.Owner,
-        Right.Write | Right.Delete
-        )]
-    [MenuListedPluginExt(
-        "KIT",
-        "PersonVerwaltung",
-        "Allgemein+FremdeKonten",
-        "Adressen",
-        "Fremde Konten",
-        "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.",
-        "#00A169",
-        MenuCategorys.Stammdaten,
-        "Fremde Konten (verwalten)",
-        "KIT5.0001",
-        StandardScopes.Owner,
-        Right.Write,
-        ""
-        )]
     public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered {
 
 
@@ -175,72 +48,72 @@ namespace IxvoTia.Wo5.Personen
                     kCmis.Items.Add(CMCHelper.CreateMenuHeading("Neuer Vorgang - netto"));
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Angebot",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotNetto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     // Type ID 3 pairs with "AngebotNetto". Each "als Kopie" check below uses the
                     // ID of the template name it passes, so an ID and its template name must be
                     // changed together.
                     if (currentVorgangTypID == 3)
                     {
-                        // Copy entries use CallMode.Default and the NewVorgang handler. Template
-                        // entries use CallMode.Dialog and NewVorgangWithID. Keep this pairing when
+                        // Copy entries use CallMode.FromExistingNew_ResultingId and the NewVorgang handler.
+                        // Template entries use CallMode.TemplateNew_ResultingId and NewVorgangWithID. Keep this pairing when
                         // adding a new document kind.
                         kCmis.Items.Add(CMCHelper.CreateItem("Angebot (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotNetto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Kostenschätzung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 23)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Kostenschätzung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 7)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Rechnung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 11)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Rechnung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Schlussrechnung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 27)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Schlussrechnung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Korrekturrechnung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftNetto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 15)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Korrekturrechnung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftNetto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Bestellung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungNetto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 19)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Bestellung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungNetto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     // A vertical separator starts a new column in the Krypton menu, so the net,
@@ -254,68 +127,68 @@ namespace IxvoTia.Wo5.Personen
                     // 29, 17, 21 against 3, 23, 7, 11, 27, 15, 19). A net record therefore never
                     // offers a gross copy, and the reverse also holds.
                     kCmis.Items.Add(CMCHelper.CreateItem("Angebot",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotBrutto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 5)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Angebot (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotBrutto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Kostenschätzung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 25)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Kostenschätzung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 9)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Auftragsbestätigung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Rechnung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 13)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Rechnung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Schlussrechnung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 29)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Schlussrechnung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     // "Korrekturrechnung" is backed by the "Gutschrift" template names, here and
                     // in the net block.
                     kCmis.Items.Add(CMCHelper.CreateItem("Korrekturrechnung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 17)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Korrekturrechnung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Bestellung",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungBrutto", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     if (currentVorgangTypID == 21)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Bestellung (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungBrutto", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
                     // A fresh separator instance is needed because an item object cannot be placed
@@ -325,14 +198,14 @@ namespace IxvoTia.Wo5.Personen
                     kCmis.Items.Add(CMCHelper.CreateMenuHeading("- neutral"));
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Lieferschein",
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "Lieferschein", Wo5MainWindow.CallMode.Dialog, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "Lieferschein", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgangWithID));
 
                     // The delivery note has a single neutral variant, so its copy entry depends
                     // only on type ID 1.
                     if (currentVorgangTypID == 1)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Lieferschein (als Kopie)", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "Lieferschein", Wo5MainWindow.CallMode.Default, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "Lieferschein", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailVorgaenge, Col_ColumnName_VorgangID), NewVorgang));
                     }
 
 
@@ -351,41 +224,41 @@ namespace IxvoTia.Wo5.Personen
                     kCmis.Items.Add(CMCHelper.CreateMenuHeading("Neues Dokument"));
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Brief",
-                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Brief", Wo5MainWindow.CallMode.Dialog, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Brief", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
                     // Type ID 1 pairs with "Brief", 5 with "Kurzbrief", 3 with "Fax" and 7 with
                     // "EMail". Correspondence has no net or gross split.
                     if (currentKorrespondenzTypID == 1)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Brief als Kopie", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Brief", Wo5MainWindow.CallMode.Default, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Brief", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Kurzbrief",
-                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Kurzbrief", Wo5MainWindow.CallMode.Dialog, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Kurzbrief", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
                     if (currentKorrespondenzTypID == 5)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Kurzbrief als Kopie", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Kurzbrief", Wo5MainWindow.CallMode.Default, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Kurzbrief", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("Fax",
-                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Fax", Wo5MainWindow.CallMode.Dialog, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "Fax", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
                     if (currentKorrespondenzTypID == 3)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("Fax als Kopie", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Fax", Wo5MainWindow.CallMode.Default, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "Fax", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
                     }
 
                     kCmis.Items.Add(CMCHelper.CreateItem("EMail",
-                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "EMail", Wo5MainWindow.CallMode.Dialog, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
+                        GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuVonTemplate", "+", "EMail", Wo5MainWindow.CallMode.TemplateNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenzWithID));
 
                     if (currentKorrespondenzTypID == 7)
                     {
                         kCmis.Items.Add(CMCHelper.CreateItem("EMail als Kopie", IxvoTia.Wo5.Personen.Properties.Resources.Copy_16,
-                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "EMail", Wo5MainWindow.CallMode.Default, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
+                            GetPluginCall(CompanyID_PluginID_Korrespondenz, "NeuAlsKopie", "+", "EMail", Wo5MainWindow.CallMode.FromExistingNew_ResultingId, DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID), NewKorrespondenz));
                     }
 
                     break;

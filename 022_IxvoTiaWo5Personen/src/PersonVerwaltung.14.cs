@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using DataTableTyping = IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 
@@ -13,7 +14,6 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using UserAccessRights = IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Personen
@@ -69,19 +69,19 @@ namespace IxvoTia.Wo5.Personen
 
         private void EditVorgang(object sender, EventArgs e)
         {
-            if (UserAccessRights.HasUserRight(StandardScopes.Verwaltung, Right.Ansehen) && DataTableInBindingSourceTools.DataAvailable(DGVDetailVorgaenge.DataSource))
+            if (UserAccessRights.HasUserRight(StandardScopes.Verwaltung, UserAccessRights.Right.Ansehen) && DataTableInBindingSourceTools.DataAvailable(DGVDetailVorgaenge.DataSource))
             {
                 // The creation ID's last fragment comes from the fixed-choice type of the selected
                 // row, so each transaction type opens its own editor config.
                 string theID = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, "Bearbeiten", "+", PCHelpers.GetConfigIdFragment_VorgangTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(DGVDetailVorgaenge)));
 
-                NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, theID, Wo5MainWindow.CallMode.Einsehen);
+                NewEdit<TVorgang>(DGVDetailVorgaenge, Col_ColumnName_VorgangID, theID, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 
         private void NewVorgang(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.VerkaufRechnung, Right.ObjektNeu, true))
+            if (GUIHelpers.HasUserRight(StandardScopes.VerkaufRechnung, UserAccessRights.Right.ObjektNeu, true))
             {
                 PluginCall pluginCall = ((PluginCall)((KryptonContextMenuItem)sender).Tag);
 
@@ -98,30 +98,30 @@ namespace IxvoTia.Wo5.Personen
         /// </summary>
         private void NewVorgangWithID(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.VerkaufRechnung, Right.ObjektNeu, true))
+            if (GUIHelpers.HasUserRight(StandardScopes.VerkaufRechnung, UserAccessRights.Right.ObjektNeu, true))
             {
                 PluginCall pluginCall = ((PluginCall)((KryptonContextMenuItem)sender).Tag);
 
                 if (pluginCall != null)
                 {
-                    NewEdit<TVorgang>(pluginCall.DGV, pluginCall.ColId_ColumnName, pluginCall.CreationId, pluginCall.Mode, Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd));
+                    NewEdit<TVorgang>(pluginCall.DGV, pluginCall.ColId_ColumnName, pluginCall.CreationId, pluginCall.Mode, Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd), false);
                 }
             }
         }
 
         private void EditKorrespondenz(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, Right.ObjektNeu, true) && DataTableInBindingSourceTools.DataAvailable(DGVDetailKorrespondenz.DataSource))
+            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, UserAccessRights.Right.ObjektNeu, true) && DataTableInBindingSourceTools.DataAvailable(DGVDetailKorrespondenz.DataSource))
             {
                 string theID = string.Format(CreationIdFormat, CompanyID_PluginID_Korrespondenz, "Bearbeiten", "+", PCHelpers.GetConfigIdFragment_KorrespondenzTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz)));
 
-                NewEdit<TKorrespondenz>(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID, theID, Wo5MainWindow.CallMode.Einsehen);
+                NewEdit<TKorrespondenz>(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID, theID, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 
         private void NewKorrespondenz(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, Right.ObjektNeu, true))
+            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, UserAccessRights.Right.ObjektNeu, true))
             {
                 PluginCall pluginCall = ((PluginCall)((KryptonContextMenuItem)sender).Tag);
 
@@ -134,34 +134,34 @@ namespace IxvoTia.Wo5.Personen
 
         private void NewKorrespondenzWithID(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, Right.ObjektNeu, true))
+            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, UserAccessRights.Right.ObjektNeu, true))
             {
                 PluginCall pluginCall = ((PluginCall)((KryptonContextMenuItem)sender).Tag);
 
                 if (pluginCall != null)
                 {
-                    NewEdit<TKorrespondenz>(pluginCall.DGV, pluginCall.ColId_ColumnName, pluginCall.CreationId, pluginCall.Mode, Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd));
+                    NewEdit<TKorrespondenz>(pluginCall.DGV, pluginCall.ColId_ColumnName, pluginCall.CreationId, pluginCall.Mode, Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd), false);
                 }
             }
         }
 
         private void EditKunden(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, Right.ObjektNeu, true) && DataTableInBindingSourceTools.DataAvailable(DGVDetailKundenVonV.DataSource))
+            if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, UserAccessRights.Right.ObjektNeu, true) && DataTableInBindingSourceTools.DataAvailable(DGVDetailKundenVonV.DataSource))
             {
                 string theID = string.Format(CreationIdFormat, CompanyID_PluginID_PersonDiskret, "Bearbeiten", "+", PageName_Kunden);
 
-                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID_Related, theID, Wo5MainWindow.CallMode.Einsehen);
+                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID_Related, theID, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 
         private void EditOffenenPosten(object sender, EventArgs e)
         {
-            if (GUIHelpers.HasUserRight(StandardScopes.Finanzen, Right.ObjektNeu, true) && DataTableInBindingSourceTools.DataAvailable(DGVDetailOffenePosten.DataSource))
+            if (GUIHelpers.HasUserRight(StandardScopes.Finanzen, UserAccessRights.Right.ObjektNeu, true) && DataTableInBindingSourceTools.DataAvailable(DGVDetailOffenePosten.DataSource))
             {
                 string theID = string.Format(CreationIdFormat, CompanyID_PluginID_OffenePostenVerwaltung, "Bearbeiten", "+", "Gefiltert");
 
-                NewEdit<TVorgang>(DGVDetailOffenePosten, Col_ColumnName_VorgangID, theID, Wo5MainWindow.CallMode.Einsehen);
+                NewEdit<TVorgang>(DGVDetailOffenePosten, Col_ColumnName_VorgangID, theID, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 
@@ -189,7 +189,7 @@ namespace IxvoTia.Wo5.Personen
 
             if (OkNavigatorContent.SelectedPage.Name == PageName_Eigen)
             {
-                if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, Right.ObjektLoeschenEinfach, true)
+                if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, UserAccessRights.Right.ObjektLoeschenEinfach, true)
                     && DataTableInBindingSourceTools.DataAvailable(DGVMainPersonenEigen.DataSource))
                 {
                     // The last own record is never deleted. With exactly one row left, the user
@@ -231,7 +231,7 @@ namespace IxvoTia.Wo5.Personen
                                 // window-history entries can be dropped. cleanUpUsedDataSets is
                                 // handed back by DeleteRows and must be called after the result
                                 // message.
-                                deleted = DataTableTyping.AnyTable.DeleteRows(DataSetKeyToLoaderHelper[DataSetKey_PersonenEigen] as IDataBaseManager, GetDataRowsToProceed(DGVMainPersonenEigen), false, records, out DataTableTyping.AnyTable.CleanUpUsedDataSetHandler cleanUpUsedDataSets);
+                                deleted = DataTableTyping.AnyTable.DeleteRows(DataSetKeyToLoaderHelper[DataSetKey_PersonenEigen] as IDataBaseManager, GetDataRowsToProceed(DGVMainPersonenEigen, false), false, records, out DataTableTyping.AnyTable.CleanUpUsedDataSetHandler cleanUpUsedDataSets);
                                 if (deleted)
                                 {
                                     // Clear the selection only on success, so a failed delete
@@ -254,7 +254,7 @@ namespace IxvoTia.Wo5.Personen
 
                                 // Refresh the detail pane without reloading the main data, because
                                 // the main grid already reflects the removal.
-                                UpdateOnDemandDetailDataHandler(TriggerTyp.ByMainData, RefreshData.NoDataReloadForCurrentMainData, OkNavigatorDetail.SelectedPage.Name);
+                                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name);
                                 // The deleted record was the standard own record, so a new
                                 // standard is assigned from the rows that remain.
                                 if (selected == oldSelected)
@@ -268,9 +268,9 @@ namespace IxvoTia.Wo5.Personen
             }
             else
             {
-                // Right.ObjektEditierenLoeschen | Right.Ansehen combines both flags into a single
+                // UserAccessRights.Right.ObjektEditierenLoeschen | UserAccessRights.Right.Ansehen combines both flags into a single
                 // rights check.
-                if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, Right.ObjektEditierenLoeschen | Right.Ansehen, true) && DataTableInBindingSourceTools.DataAvailable(DGVMainPersonenFremd.DataSource))
+                if (GUIHelpers.HasUserRight(StandardScopes.Verwaltung, UserAccessRights.Right.ObjektEditierenLoeschen | UserAccessRights.Right.Ansehen, true) && DataTableInBindingSourceTools.DataAvailable(DGVMainPersonenFremd.DataSource))
                 {
                     string hint = string.Empty;
 
@@ -306,7 +306,7 @@ namespace IxvoTia.Wo5.Personen
                         case PageName_Kunden:
                         case PageName_Lieferanten:
                         case PageName_Vertreter:
-                            if (ConfirmDeletion(DGVMainPersonenFremd, hint))
+                            if (ConfirmDeletion(DGVMainPersonenFremd, hint, false))
                             {
                                 lock (InsideDbUpdateLock)
                                 {
@@ -318,7 +318,7 @@ namespace IxvoTia.Wo5.Personen
                                         Cursor.Current = Cursors.WaitCursor;
                                         Dictionary<string, List<DataRow>> records = new Dictionary<string, List<DataRow>>();
 
-                                        deleted = DataTableTyping.AnyTable.DeleteRows(DataSetKeyToLoaderHelper[DataSetKey_PersonenFremd] as IDataBaseManager, GetDataRowsToProceed(DGVMainPersonenFremd), false, records, out DataTableTyping.AnyTable.CleanUpUsedDataSetHandler cleanUpUsedDataSets);
+                                        deleted = DataTableTyping.AnyTable.DeleteRows(DataSetKeyToLoaderHelper[DataSetKey_PersonenFremd] as IDataBaseManager, GetDataRowsToProceed(DGVMainPersonenFremd, false), false, records, out DataTableTyping.AnyTable.CleanUpUsedDataSetHandler cleanUpUsedDataSets);
                                         if (deleted)
                                         {
                                             DGVMainPersonenFremd.ClearSelection();
@@ -333,7 +333,7 @@ namespace IxvoTia.Wo5.Personen
                                         DGVMainPersonenFremd.ResumePaint(true);
                                         InsideDbUpdate = null;
 
-                                        UpdateOnDemandDetailDataHandler(TriggerTyp.ByMainData, RefreshData.NoDataReloadForCurrentMainData, OkNavigatorDetail.SelectedPage.Name);
+                                        UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.IfNeeded, OkNavigatorDetail.SelectedPage.Name);
                                     }
                                 }
                             }

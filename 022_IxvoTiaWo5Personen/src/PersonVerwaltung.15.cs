@@ -6,11 +6,13 @@ using System.IO;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.HistoryService;
+using static IxvoTia.OfficeKit.HistoryService;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
+using IxvoTia.OfficeKit.Shared;
+using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
@@ -32,7 +34,7 @@ namespace IxvoTia.Wo5.Personen
             //Vorgänge -------------------------------------------------------------------------------------------
             if (OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVorgaenge)
             {
-                if (((BindingSource)DGVDetailVorgaenge.DataSource).DataAvailable() && GUIHelpers.HasUserRight(StandardScopes.VorgangArtikel, Right.Verwalten, true) && ConfirmDeletion(DGVDetailVorgaenge))
+                if (((BindingSource)DGVDetailVorgaenge.DataSource).DataAvailable() && GUIHelpers.HasUserRight(StandardScopes.VorgangArtikel, UserAccessRights.Right.Verwalten, true) && ConfirmDeletion(DGVDetailVorgaenge, false))
                 {
                     lock (InsideDbUpdateLock)
                     {
@@ -43,10 +45,10 @@ namespace IxvoTia.Wo5.Personen
                         try
                         {
                             //temporary storage of the deleted rows
-                            var deletionSelectedRows = GetDataRowsToProceed(DGVDetailVorgaenge);
+                            var deletionSelectedRows = GetDataRowsToProceed(DGVDetailVorgaenge, false);
 
                             //which rows to delete
-                            var shouldDelete = GUIHelpers.shouldDeletePurifiedVorgangRows("_ve_fs_Vorgangsnummer", "_v_fs_VorgangTyp_FixedChoiceID", ref deletionSelectedRows);
+                            var shouldDelete = GUIHelpers.shouldDeletePurifiedVorgangRows("_ve_fs_Vorgangsnummer", "_v_fs_VorgangTyp_FixedChoiceID", ref deletionSelectedRows, false);
 
                             if (shouldDelete)
                             {
@@ -87,7 +89,7 @@ namespace IxvoTia.Wo5.Personen
                                     // The grid is always reloaded from the cache, even when
                                     // nothing was deleted or an exception occurred, so it reflects
                                     // the current data set.
-                                    UpdateOnDemandDetailDataHandler(TriggerTyp.None, RefreshData.FromCache, OkNavigatorDetail.SelectedPage.Name);
+                                    UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, OkNavigatorDetail.SelectedPage.Name);
                                 }
 
                             }
@@ -102,7 +104,7 @@ namespace IxvoTia.Wo5.Personen
             //Verknüpfte Dateien -------------------------------------------------------------------------------------------
             else if (OkNavigatorDetail.SelectedPage.Name == PageName_PageDetailVerknuepfteDateien)
             {
-                if (GUIHelpers.HasUserRight(StandardScopes.Anlage, Right.Verwalten, true) && DGVDetailVerknuepfteDateien.Rows.Count > 0 && DGVDetailVerknuepfteDateien.CurrentRow != null && MessageBox.Show("Soll die ausgewählte Datei wirklich gelöscht werden?", "Verknüpfte Dateien", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                if (GUIHelpers.HasUserRight(StandardScopes.Anlage, UserAccessRights.Right.Verwalten, true) && DGVDetailVerknuepfteDateien.Rows.Count > 0 && DGVDetailVerknuepfteDateien.CurrentRow != null && MessageBox.Show("Soll die ausgewählte Datei wirklich gelöscht werden?", "Verknüpfte Dateien", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                 {
                     // The path comes from the current row only. This tab deletes one file per
                     // command even when several rows are selected, and ToString() never returns
@@ -115,7 +117,7 @@ namespace IxvoTia.Wo5.Personen
                         // The grid is refreshed from the cache before the empty folder is removed.
                         // If the directory lookup or deletion then throws, the file is already
                         // gone and the list already shows it gone.
-                        UpdateOnDemandDetailDataHandler(TriggerTyp.None, RefreshData.FromCache, OkNavigatorDetail.SelectedPage.Name);
+                        UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, OkNavigatorDetail.SelectedPage.Name);
                         // Runs after File.Delete has already succeeded. If the folder now holds no
                         // files and no subfolders, it is removed too, so the last linked file of a
                         // record takes its folder with it.
@@ -131,7 +133,7 @@ namespace IxvoTia.Wo5.Personen
 
 
             //Korrespondenz -------------------------------------------------------------------------------------------
-            else if (((BindingSource)DGVDetailKorrespondenz.DataSource).DataAvailable() && GUIHelpers.HasUserRight(StandardScopes.Anlage, Right.Verwalten, true) && ConfirmDeletion(DGVDetailKorrespondenz))
+            else if (((BindingSource)DGVDetailKorrespondenz.DataSource).DataAvailable() && GUIHelpers.HasUserRight(StandardScopes.Anlage, UserAccessRights.Right.Verwalten, true) && ConfirmDeletion(DGVDetailKorrespondenz, false))
             {
                 lock (InsideDbUpdateLock)
                 {
@@ -144,7 +146,7 @@ namespace IxvoTia.Wo5.Personen
                         var deletedRows = new Dictionary<string, List<DataRow>>();
                         // Unlike Vorgänge, the selected rows are passed directly with no
                         // purification step.
-                        deleted = AnyTable.DeleteRows(null, GetDataRowsToProceed(DGVDetailKorrespondenz), false, deletedRows, out AnyTable.CleanUpUsedDataSetHandler cleanUpHandler);
+                        deleted = AnyTable.DeleteRows(null, GetDataRowsToProceed(DGVDetailKorrespondenz, false), false, deletedRows, out AnyTable.CleanUpUsedDataSetHandler cleanUpHandler);
 
                         if (deleted)
                         {
@@ -162,7 +164,7 @@ namespace IxvoTia.Wo5.Personen
                         InsideDbUpdate = null;
                         // The refresh runs after InsideDbUpdate has been cleared, still inside the
                         // lock.
-                        UpdateOnDemandDetailDataHandler(TriggerTyp.None, RefreshData.FromCache, OkNavigatorDetail.SelectedPage.Name);
+                        UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, OkNavigatorDetail.SelectedPage.Name);
                     }
                 }
             }

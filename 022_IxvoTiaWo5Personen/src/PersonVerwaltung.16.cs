@@ -526,7 +526,7 @@ namespace IxvoTia.Wo5.Personen
                         PCHelpers.GetConfigIdFragment_VorgangTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(DGVDetailVorgaenge)));
 
                     //Call RC Plugin with (async) ID 2, not modal - more clients able to call this to prevent dependency on UserAccessRights
-                    ID = CmdNewEditRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, CD, OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.New, RowSelector);
+                    ID = CmdNewEditRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, CD, OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Remoting_NoResult, RowSelector);
                 }
                 else
                 {
@@ -536,7 +536,7 @@ namespace IxvoTia.Wo5.Personen
                             PCHelpers.GetConfigIdFragment_KorrespondenzTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz)));
 
                     //Call RC Plugin with (async) ID 2, not modal - more clients able to call this to prevent dependency on UserAccessRights
-                    ID = CmdNewEditRemote_FromGrid<TKorrespondenz>(DGVDetailKorrespondenz, CD, OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.New, RowSelector);
+                    ID = CmdNewEditRemote_FromGrid<TKorrespondenz>(DGVDetailKorrespondenz, CD, OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Remoting_NoResult, RowSelector);
 
                 }
 
@@ -545,7 +545,7 @@ namespace IxvoTia.Wo5.Personen
                 if (ID > 0)
                 {
                     //Call UpdateOnDemand with Key Parameters
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.MessageSent, RefreshData.Yes, string.Empty);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
 
                     RowSelector.SelectCurrentRowByKey(ID);
                 }

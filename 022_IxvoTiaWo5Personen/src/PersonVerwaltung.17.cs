@@ -5,6 +5,7 @@ using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.Personen.Properties;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using static IxvoTia.Wo5.Constants.PCHelpers;
 using static IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
@@ -41,7 +42,7 @@ namespace IxvoTia.Wo5.Personen
                     // Print and PDF are always offered; Excel export depends on the Verkauf print
                     // right. The Korrespondenz page checks Wawibox and the open items page checks
                     // Buchhaltung instead.
-                    if(HasUserRight(StandardScopes.Verkauf, Right.u_PrintData))
+                    if(HasUserRight(StandardScopes.Verkauf, UserAccessRights.Right.u_PrintData))
                     {
                         CMIS_.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
                     }
@@ -53,7 +54,7 @@ namespace IxvoTia.Wo5.Personen
                     // e-mail apart.
                     CMIS_.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_Distinct, PrintDetailDistinct));
                     CMIS_.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_DistinctAsPDF, PrintDetailDistinct));
-                    if(HasUserRight(StandardScopes.Verkauf, Right.u_PrintData))
+                    if(HasUserRight(StandardScopes.Verkauf, UserAccessRights.Right.u_PrintData))
                     {
                         CMIS_.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_DistinctAsEXCEL, PrintDetailDistinct));
                     }
@@ -70,15 +71,15 @@ namespace IxvoTia.Wo5.Personen
                     CMIS_.Items.Add(CMCHelper.CreateMenuHeading("Liste"));
                     CMIS_.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_List, PrintDetailList));
                     CMIS_.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
-                    if(HasUserRight(StandardScopes.Wawibox, Right.u_PrintData))
+                    if(HasUserRight(StandardScopes.Wawibox, UserAccessRights.Right.u_PrintData))
                     {
                         CMIS_.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
                     }
 
                     // Vorgang druck
-                    if(DataAvailable((BindingSource)DGVDetailKorrespondenz.DataSource))
+                    if(DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailKorrespondenz.DataSource))
                     {
-                        string cfgKorrTyp = GetConfigIdFragment_KorrespondenzTyp(GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz));
+                        string cfgKorrTyp = GetConfigIdFragment_KorrespondenzTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz));
                         CMIS_.Items.Add(CMCHelper.CreateMenuHeading(cfgKorrTyp));
                         switch(cfgKorrTyp)
                         {
@@ -92,7 +93,7 @@ namespace IxvoTia.Wo5.Personen
                     }
                     CMIS_.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_Distinct, PrintDetailDistinct));
                     CMIS_.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_DistinctAsPDF, PrintDetailDistinct));
-                    if(HasUserRight(StandardScopes.Wawibox, Right.u_PrintData))
+                    if(HasUserRight(StandardScopes.Wawibox, UserAccessRights.Right.u_PrintData))
                     {
                         CMIS_.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_DistinctAsEXCEL, PrintDetailDistinct));
                     }
@@ -117,12 +118,12 @@ namespace IxvoTia.Wo5.Personen
 
                     // The price list block requires both the supplier tab and the Verkauf print
                     // right. Its Excel entry additionally requires the ArtikelDB print right.
-                    if(OkNavigatorContent.SelectedPage.Name == PageName_Lieferanten && HasUserRight(StandardScopes.Verkauf, Right.u_PrintData))
+                    if(OkNavigatorContent.SelectedPage.Name == PageName_Lieferanten && HasUserRight(StandardScopes.Verkauf, UserAccessRights.Right.u_PrintData))
                     {
                         CMIS_.Items.Add(CMCHelper.CreateMenuHeading("Preisliste (mit allen Preisen)"));
                         CMIS_.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_ArtikelAllePreise_List, PrintDetailList));
                         CMIS_.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ArtikelAllePreise_ListAsPDF, PrintDetailList));
-                        if(HasUserRight(StandardScopes.ArtikelDB, Right.u_PrintData))
+                        if(HasUserRight(StandardScopes.ArtikelDB, UserAccessRights.Right.u_PrintData))
                         {
                             CMIS_.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ArtikelAllePreise_ListAsExcel, PrintDetailList));
                         }
@@ -142,7 +143,7 @@ namespace IxvoTia.Wo5.Personen
                     CMIS_.Items.Add(CMCHelper.CreateMenuHeading(OkNavigatorDetail.SelectedPage.Text + " Liste"));
                     CMIS_.Items.Add(CMCHelper.CreateItem("drucken", Local_CallType_PrintSend.Print_Detail_List, PrintDetailList));
                     CMIS_.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Resources.Pdf_16, Local_CallType_PrintSend.Print_Detail_ListAsPDF, PrintDetailList));
-                    if(HasUserRight(StandardScopes.Buchhaltung, Right.u_PrintData))
+                    if(HasUserRight(StandardScopes.Buchhaltung, UserAccessRights.Right.u_PrintData))
                     {
                         CMIS_.Items.Add(CMCHelper.CreateItem("in EXCEL Datei abspeichern", Resources.ExcelExport_16, Local_CallType_PrintSend.Print_Detail_ListAsEXCEL, PrintDetailList));
                     }

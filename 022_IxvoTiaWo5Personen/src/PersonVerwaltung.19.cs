@@ -3,15 +3,10 @@ using System.Windows.Forms;
 
 using IxvoTia.Wo5.Personen.Properties;
 
-using IxvoTia.OfficeKit.Business.Construction;
-using IxvoTia.OfficeKit.Business.Personen;
-using IxvoTia.OfficeKit.Business.Remoting;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.RegExMatchInformation;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Personen

@@ -5,14 +5,9 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using IxvoTia.Wo5.Shared;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.GUIElements;
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Committing;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Navigator;
@@ -21,10 +16,6 @@ using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.CompNavigator;
-using IxvoTia.OfficeKit.GUIBase.DataGridViewUtils;
-using IxvoTia.OfficeKit.GUIBase.Types.Unused;
-using IxvoTia.OfficeKit.Wo5Regex;
 
 //======================================================
 public sealed partial class PersonVerwaltung :
@@ -70,26 +61,26 @@ public sealed partial class PersonVerwaltung :
         TabPagesMainMenuText = "&Adresstypen";
 
         AttachContextInfos();
-        SetGridLayout(DGVMainPersonenFremd, Wo5MainWindow.GridAppearance.Standard);
-        SetGridLayout(DGVMainPersonenEigen, Wo5MainWindow.GridAppearance.Standard);
+        SetGridLayout(DGVMainPersonenFremd, Wo5MainWindow.GridAppearance.MasterReadOnly);
+        SetGridLayout(DGVMainPersonenEigen, Wo5MainWindow.GridAppearance.MasterReadOnly);
         // The own-company grid allows only one selected row, so the detail area always shows
         // exactly one record.
         this.DGVMainPersonenEigen.MultiSelect = false;
 
-        SetGridLayout(DGVDetailArtikel0, Wo5MainWindow.GridAppearance.Dense);
-        SetGridLayout(DGVDetailArtikel, Wo5MainWindow.GridAppearance.Dense);
-        SetGridLayout(DGVDetailArtikel1, Wo5MainWindow.GridAppearance.Dense);
-        SetGridLayout(DGVDetailKundenVonV, Wo5MainWindow.GridAppearance.Dense);
-        SetGridLayout(DGVDetailVorgaenge, Wo5MainWindow.GridAppearance.Dense);
+        SetGridLayout(DGVDetailArtikel0, Wo5MainWindow.GridAppearance.DetailReadOnly);
+        SetGridLayout(DGVDetailArtikel, Wo5MainWindow.GridAppearance.DetailReadOnly);
+        SetGridLayout(DGVDetailArtikel1, Wo5MainWindow.GridAppearance.DetailReadOnly);
+        SetGridLayout(DGVDetailKundenVonV, Wo5MainWindow.GridAppearance.DetailReadOnly);
+        SetGridLayout(DGVDetailVorgaenge, Wo5MainWindow.GridAppearance.DetailReadOnly);
         this.DGVDetailVorgaenge.RowHeadersVisible = true;
-        SetGridLayout(DGVDetailKorrespondenz, Wo5MainWindow.GridAppearance.Dense);
+        SetGridLayout(DGVDetailKorrespondenz, Wo5MainWindow.GridAppearance.DetailReadOnly);
         this.DGVDetailKorrespondenz.RowHeadersVisible = true;
-        SetGridLayout(DGVDetailOffenePosten, Wo5MainWindow.GridAppearance.Dense);
-        SetGridLayout(DGVDetailOffenePostenSimple, Wo5MainWindow.GridAppearance.Dense);
+        SetGridLayout(DGVDetailOffenePosten, Wo5MainWindow.GridAppearance.DetailReadOnly);
+        SetGridLayout(DGVDetailOffenePostenSimple, Wo5MainWindow.GridAppearance.DetailReadOnly);
         this.DGVDetailOffenePostenSimple.DrawInfoNoData = true;
         this.DGVDetailOffenePosten.RowHeadersVisible = true;
-        SetGridLayout(DGVDetailUmsaetze, Wo5MainWindow.GridAppearance.Dense);
-        SetGridLayout(DGVDetailVerknuepfteDateien, Wo5MainWindow.GridAppearance.Dense);
+        SetGridLayout(DGVDetailUmsaetze, Wo5MainWindow.GridAppearance.DetailReadOnly);
+        SetGridLayout(DGVDetailVerknuepfteDateien, Wo5MainWindow.GridAppearance.DetailReadOnly);
         this.DGVDetailVerknuepfteDateien.DrawInfoNoData = true;
         this.DGVDetailVerknuepfteDateien.RowHeadersVisible = true;
 

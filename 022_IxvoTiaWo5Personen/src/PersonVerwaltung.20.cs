@@ -8,13 +8,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 //
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Localize;
-using IxvoTia.OfficeKit.Connections;
-using IxvoTia.OfficeKit.Interfaces;
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Forms;
-using IxvoTia.OfficeKit.Forms.PopUp;
-using IxvoTia.OfficeKit.Controls;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.DataBase;
@@ -22,27 +16,10 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logical;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.FieldMetaTypes;
-using IxvoTia.OfficeKit.Data.Rights;
-using IxvoTia.OfficeKit.Data.TableMaps;
-using IxvoTia.OfficeKit.Data.TableMaps.FusedTableMaps;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.CommonForms;
-using IxvoTia.OfficeKit.GUIBase.CommonForms.PopUp;
-using IxvoTia.OfficeKit.Implementations;
-using IxvoTia.OfficeKit.ManagedSql;
-using IxvoTia.OfficeKit.Utils;
-using IxvoTia.OfficeKit.Xml;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Regex;
-using IxvoTia.ManagedRtf;
-using IxvoTia.OfficeKit.Resources;
-using IxvoTia.OfficeKit.Business.Intelligences;
 //
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Controls;
-using IxvoTia.Wo5.Libs;
-using IxvoTia.Wo5.Resources;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Personen

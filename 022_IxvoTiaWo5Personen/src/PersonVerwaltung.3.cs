@@ -7,30 +7,24 @@ using System.Collections.Generic;
 using System.Text;
 
 using System.Linq;
-using Specialized = IxvoTia.OfficeKit.Data.Conditions.Specialized;
 using Objects = IxvoTia.OfficeKit.Data.Conditions.Objects;
 using Logic = IxvoTia.OfficeKit.Data.Conditions.Logic;
 using Compare = IxvoTia.OfficeKit.Data.Conditions.Compare;
 
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Provider.Informations;
-using IxvoTia.OfficeKit.Elements.Krypton.Toolkit;
+using Sorting = IxvoTia.OfficeKit.Data.Conditions.Sorting;
+using DataTableTyping = IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using Plugin = IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.DataCollecting;
-using IxvoTia.OfficeKit.DataBase.Managers;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Forms.Security;
-using IxvoTia.OfficeKit.GUIBase.Helper.Grid;
-using _r2 = IxvoTia.OfficeKit.GUIBase.Helper.Grid.GridLayouter;
 
 namespace IxvoTia.Wo5.Personen
 {
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
-    using IxvoTia.OfficeKit.Base;
 
     public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
     {

@@ -10,10 +10,10 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
+using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.DBTyping;
 
 namespace IxvoTia.Wo5.Personen
 {
@@ -58,7 +58,7 @@ namespace IxvoTia.Wo5.Personen
 						// The lower layout row is sized to half the panel only for short letters
 						// and collapsed to zero height otherwise, so the short-letter box takes no
 						// space for other correspondence types.
-						if (id_Type == (int)KITPerson.KorrespondenzTyp.Kurzbrief)
+						if (id_Type == (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TKorrespondenzTyp_FixedChoice.ID.Kurzbrief)
 						{
 							this.RtfDetailKurzBrief.Show();
 							this.LPDetailKorrespondenz.RowStyles[1].SizeType = SizeType.Percent;
@@ -175,7 +175,7 @@ namespace IxvoTia.Wo5.Personen
 					string sqlSelect = System.String.Empty;
 					string sqlJoin = System.String.Empty;
 					this.GetDataSetAccessStrings("Umsätze", out sqlSelect, out sqlJoin);
-					_SessionUmsaetzeEinesKunden = DbManager.CreateSession(this.ObjectBag.DataBaseManager, sqlSelect, this.UmsaetzeEinesKundenSorting);
+					_SessionUmsaetzeEinesKunden = DbManager.CreateSession(this.ObjectBag.DataBaseManager, sqlSelect, UmsaetzeEinesKundenSorting);
 				}
 				return _SessionUmsaetzeEinesKunden;
 			}
@@ -194,7 +194,7 @@ namespace IxvoTia.Wo5.Personen
 
 				DataSet ds = this.SessionUmsaetzeEinesKunden.GetDataSet(PersonID_FremdDetailGleichMaster, null);
 
-				base.AttachDataToDetailGrid(ds, this.TableName_Vorgang, this.DGVDetailUmsaetze, "Umsätze");
+				base.AttachDataToDetailGrid(ds, TableName_Vorgang, this.DGVDetailUmsaetze, "Umsätze");
 
 				// The totals are recalculated only after the grid is attached, so they cover the
 				// newly loaded rows.
@@ -268,7 +268,7 @@ namespace IxvoTia.Wo5.Personen
 			this.PersonID_RelatedGleichMaster = new EQUAL<int>(PersonID_Related, this.PersonIDMaster);
 
 			DataSet ds = this.SessionKundenEinesVertreters.GetDataSet(PersonID_RelatedGleichMaster, null);
-			base.AttachDataToDetailGrid(ds, this.TableName_PersonRelationZuPerson, this.DGVDetailKundenVonV);
+			base.AttachDataToDetailGrid(ds, TableName_PersonRelationZuPerson, this.DGVDetailKundenVonV);
 		}
 
 		#endregion
@@ -283,8 +283,8 @@ namespace IxvoTia.Wo5.Personen
 				{
 					string sqlSelect = System.String.Empty;
 					string sqlJoin = System.String.Empty;
-					this.GetDataSetAccessStrings(this.DataSetKey_OffenePosten, out sqlSelect, out sqlJoin);
-					_SessionOffenePostenEinesKunden = DbManager.CreateSession(this.ObjectBag.DataBaseManager, sqlSelect, this.OffenePostenEinesKundenSorting);
+					this.GetDataSetAccessStrings(DataSetKey_OffenePosten, out sqlSelect, out sqlJoin);
+					_SessionOffenePostenEinesKunden = DbManager.CreateSession(this.ObjectBag.DataBaseManager, sqlSelect, OffenePostenEinesKundenSorting);
 				}
 				return _SessionOffenePostenEinesKunden;
 			}
@@ -300,14 +300,14 @@ namespace IxvoTia.Wo5.Personen
 			// the customer has no open invoice; every other page uses the full grid.
 			if (this.OkNavigatorDetail.SelectedPage == this.PageDetailStammdatenFremd)
 			{
-				base.AttachDataToDetailGrid(ds, this.TableName_Vorgang, this.DGVDetailOffenePostenSimple);
+				base.AttachDataToDetailGrid(ds, TableName_Vorgang, this.DGVDetailOffenePostenSimple);
 				if (ds.Tables[0].Rows != null && ds.Tables[0].Rows.Count > 0)
 					this.DGVDetailOffenePostenSimple.InfoGridNoData = "";
 				else
 					this.DGVDetailOffenePostenSimple.InfoGridNoData = "Keine offene Rechnung";
 			}
 			else
-				base.AttachDataToDetailGrid(ds, this.TableName_Vorgang, this.DGVDetailOffenePosten);
+				base.AttachDataToDetailGrid(ds, TableName_Vorgang, this.DGVDetailOffenePosten);
 		}
 
 		#endregion
@@ -457,7 +457,7 @@ namespace IxvoTia.Wo5.Personen
 		private void NewVerknuepfteDatei()
 		{
 			// Adding files needs modify rights on base objects; without them nothing happens.
-			if (GUIHelpers.HasUserRight(StandardScopes.BaseObjects, Right.Modify, true))
+			if (GUIHelpers.HasUserRight(StandardScopes.BaseObjects, UserAccessRights.Right.Modify, true))
 			{
 				if (this.ensure_path_VerknuepfteDateien_Detail_exists())
 				{
@@ -489,7 +489,7 @@ namespace IxvoTia.Wo5.Personen
 							System.IO.File.Copy(openFileDialog.FileName, System.IO.Path.Combine(this._path_VerknuepfteDateien_Detail, destFile), true);
 							// Refreshes the current detail page so the newly copied file appears
 							// in the list.
-							this.UpdateOnDemandDetailDataHandler(TriggerTyp.RefreshRow, RefreshData.None, this.OkNavigatorDetail.SelectedPage.Name);
+							this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, this.OkNavigatorDetail.SelectedPage.Name);
 						}
 					}
 				}

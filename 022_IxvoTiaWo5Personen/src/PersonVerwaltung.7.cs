@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Security.AccessControl;
 
-using IxvoTia.Wo5.Plugincore.Base;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Plugin;
 using UserAccessRights = IxvoTia.OfficeKit.UserAccessRights;
@@ -11,23 +10,13 @@ using Right = IxvoTia.OfficeKit.UserAccessRights.Right;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Considerations.GlobalPrefs;
-using IxvoTia.OfficeKit.DataSets;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.OkDataMapping;
-using IxvoTia.OfficeKit.Business.Filters;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.Outing.PluginHelpers;
 
-using WFC = IxvoTia.OfficeKit.WidgetCreation.WidgetCreationConsts;
-using KPC = IxvoTia.OfficeKit.Plugin.PluginConsts;
 using System.IO;
 using System.Data;
 using System.Data.OleDb;
 using System.Diagnostics;
-using IxvoTia.OfficeKit.Considerations.SettingsStuff.SettingControls;
-using IxvoTia.OfficeKit.Considerations.Settings;
-using IxvoTia.OfficeKit.Considerations;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
 
@@ -42,7 +31,7 @@ namespace IxvoTia.Wo5.Personen
 
 		private void ChangeNameVerknuepfteDatei(object sender, EventArgs e)
 		{
-			if (GUIHelpers.HasUserRight(StandardScopes.OKWO5Administration, Right.Verwaltung, true))
+			if (GUIHelpers.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Verwaltung, true))
 			{
 				if (DGVDetailVerknuepfteDateien.Rows.Count > 0 && DGVDetailVerknuepfteDateien.CurrentRow != null)
 				{
@@ -114,7 +103,7 @@ namespace IxvoTia.Wo5.Personen
 											OfficeKitHelpers.Rename(aktDatei, neueDatei, true);
 											// The detail page is reloaded after the rename so the
 											// grid shows the new path instead of the stale one.
-											UpdateOnDemandDetailDataHandler(TriggerTyp.UserTrigger, RefreshData.DoNotClearBindingSources, this.OkNavigatorDetail.SelectedPage.Name);
+											UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, this.OkNavigatorDetail.SelectedPage.Name);
 										}
 									}
 								}
@@ -142,7 +131,7 @@ namespace IxvoTia.Wo5.Personen
 
 		private void ShowVerknuepfteDatei(object sender, EventArgs e)
 		{
-			if (GUIHelpers.HasUserRight(StandardScopes.OKWO5Administration, Right.Lesen, true))
+			if (GUIHelpers.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Lesen, true))
 			{
 				if (DGVDetailVerknuepfteDateien.Rows.Count > 0 && DGVDetailVerknuepfteDateien.CurrentRow != null)
 				{
@@ -216,7 +205,7 @@ namespace IxvoTia.Wo5.Personen
 			// is left to that handler.
 			if (Wo5MasterDetailFiltered_Created == null)
 			{
-				UpdateOnDemandDetailDataHandler(TriggerTyp.UserTrigger, RefreshData.DoNotClearBindingSources, e.Item.Name);
+				UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, e.Item.Name);
 			}
 
 			SetAdditionalDetailButtons(e.Item.Name);
@@ -253,7 +242,7 @@ namespace IxvoTia.Wo5.Personen
 						CmdSetEigenAsStandard.Visible = true;
 						CmdPrintSplit.Visible = false;
 
-						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, Right.Loeschen))
+						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Loeschen))
 						{
 							CmdDelete.Enabled = true;
 							CmdNewAsCopy.Enabled = true;
@@ -266,7 +255,7 @@ namespace IxvoTia.Wo5.Personen
 							CmdNewSplit.Enabled = false;
 						}
 
-						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, Right.Verwaltung))
+						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Verwaltung))
 						{
 							CmdEdit.Enabled = true;
 							CmdSetEigenAsStandard.Enabled = true;
@@ -287,7 +276,7 @@ namespace IxvoTia.Wo5.Personen
 
 						CmdPrintSplit.Visible = true;
 
-						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, Right.Verwaltung))
+						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Verwaltung))
 						{
 							CmdDelete.Enabled = true;
 						}
@@ -296,7 +285,7 @@ namespace IxvoTia.Wo5.Personen
 							CmdDelete.Enabled = false;
 						}
 
-						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, Right.Lesen))
+						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Lesen))
 						{
 							CmdNewSplit.Enabled = true;
 							CmdNewAsCopy.Enabled = true;
@@ -319,7 +308,7 @@ namespace IxvoTia.Wo5.Personen
 
 						CmdPrintSplit.Visible = true;
 
-						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, Right.Verwaltung))
+						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Verwaltung))
 						{
 							CmdDelete.Enabled = true;
 						}
@@ -328,7 +317,7 @@ namespace IxvoTia.Wo5.Personen
 							CmdDelete.Enabled = false;
 						}
 
-						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, Right.Lesen))
+						if (UserAccessRights.HasUserRight(StandardScopes.OKWO5Administration, UserAccessRights.Right.Lesen))
 						{
 							CmdNewSplit.Enabled = true;
 							CmdNewAsCopy.Enabled = true;

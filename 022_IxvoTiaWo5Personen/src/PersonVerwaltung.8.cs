@@ -42,13 +42,13 @@ namespace IxvoTia.Wo5.Personen
 				switch (DetailPageName)
 				{
 					case PageName_PageDetailVorgaenge:
-						if (UserAccessRights.HasUserRight(StandardScopes.Rechnungswesen, Right.Delete))
+						if (UserAccessRights.HasUserRight(StandardScopes.Rechnungswesen, UserAccessRights.Right.Delete))
 						{ CmdDeleteDetail.Enabled = true; }
 						else
 						{ CmdDeleteDetail.Enabled = false; }
 						// One insert right enables new, edit, print and filter together; delete is
 						// governed by its own right above.
-						if (UserAccessRights.HasUserRight(StandardScopes.Rechnungswesen, Right.Insert))
+						if (UserAccessRights.HasUserRight(StandardScopes.Rechnungswesen, UserAccessRights.Right.Insert))
 						{
 							CmdNewDetail.Enabled = true;
 							CmdEditDetail.Enabled = true;
@@ -65,11 +65,11 @@ namespace IxvoTia.Wo5.Personen
 						}
 						break;
 					case PageName_PageDetailKorrespondenz:
-						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, Right.Delete))
+						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, UserAccessRights.Right.Delete))
 						{ CmdDeleteDetail.Enabled = true; }
 						else
 						{ CmdDeleteDetail.Enabled = false; }
-						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, Right.Insert))
+						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, UserAccessRights.Right.Insert))
 						{
 							CmdNewDetail.Enabled = true;
 							CmdEditDetail.Enabled = true;
@@ -88,11 +88,11 @@ namespace IxvoTia.Wo5.Personen
 					case PageName_PageDetailUmsaetze:
 						// On this page print depends on the Common delete right and filter on the
 						// Exotic insert right, each checked separately.
-						if (UserAccessRights.HasUserRight(StandardScopes.Common, Right.Delete))
+						if (UserAccessRights.HasUserRight(StandardScopes.Common, UserAccessRights.Right.Delete))
 						{ CmdPrintDetail.Enabled = true; }
 						else
 						{ CmdPrintDetail.Enabled = false; }
-						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, Right.Insert))
+						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, UserAccessRights.Right.Insert))
 						{
 							CmdFilterDetail.Enabled = true;
 							LblFilterDetailInfo.Visible = true;
@@ -105,9 +105,9 @@ namespace IxvoTia.Wo5.Personen
 						// On the Artikel pages read access is checked against Rechnungswesen when
 						// the Kunden master page is selected, otherwise against Charge.
 						if (OkNavigatorContent.SelectedPage.Name == PageName_Kunden)
-							visibilityCheck = UserAccessRights.HasUserRight(StandardScopes.Rechnungswesen, Right.Read);
+							visibilityCheck = UserAccessRights.HasUserRight(StandardScopes.Rechnungswesen, UserAccessRights.Right.Read);
 						else
-							visibilityCheck = UserAccessRights.HasUserRight(StandardScopes.Charge, Right.Read);
+							visibilityCheck = UserAccessRights.HasUserRight(StandardScopes.Charge, UserAccessRights.Right.Read);
 							// Despite the indentation, this block is not part of the else branch
 							// and runs for both master pages.
 							if (visibilityCheck)
@@ -123,7 +123,7 @@ namespace IxvoTia.Wo5.Personen
 							}
 						break;
 					case PageName_PageDetailKundenVonV:
-						if (UserAccessRights.HasUserRight(StandardScopes.Charge, Right.Insert))
+						if (UserAccessRights.HasUserRight(StandardScopes.Charge, UserAccessRights.Right.Insert))
 						{
 							CmdEditDetail.Enabled = true;
 							CmdPrintDetail.Enabled = true;
@@ -138,7 +138,7 @@ namespace IxvoTia.Wo5.Personen
 						}
 						break;
 					case PageName_PageDetailOffenePosten:
-						if (UserAccessRights.HasUserRight(StandardScopes.Common, Right.Insert))
+						if (UserAccessRights.HasUserRight(StandardScopes.Common, UserAccessRights.Right.Insert))
 						{
 							CmdEditDetail.Enabled = true;
 							CmdPrintDetail.Enabled = true;
@@ -155,13 +155,13 @@ namespace IxvoTia.Wo5.Personen
 					case PageName_PageDetailStammdatenEigen:
 						break;
 					case PageName_PageDetailVerknuepfteDateien:
-						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, Right.Delete))
+						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, UserAccessRights.Right.Delete))
 						{ CmdDeleteDetail.Enabled = true; }
 						else
 						{ CmdDeleteDetail.Enabled = false; }
 						// This page enables only new, edit and delete; print and filter stay
 						// disabled from the reset above.
-						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, Right.Insert))
+						if (UserAccessRights.HasUserRight(StandardScopes.Exotic, UserAccessRights.Right.Insert))
 						{
 							CmdNewDetail.Enabled = true;
 							CmdEditDetail.Enabled = true;

@@ -7,51 +7,22 @@ using System.Drawing;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.VariableTable;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Schema;
-using IxvoTia.OfficeKit.Data.Schema.CONV;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.OkDataSets;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.GUIBase.BaseGUI;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.OKIndexParameterizer;
-using IxvoTia.Wo5.GUITools.OKPreselectBar;
+using static IxvoTia.Wo5.GUITools.OKPreselectBar;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Constants.DbTableDefinitions;
-using IxvoTia.Wo5.Constants.ScriptCalls;
-using IxvoTia.Wo5.Constants.GlobalResources;
-using IxvoTia.OfficeKit.OkDataSets.TPersonDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TPerson_FixedChoiceDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TPerson_VariableChoiceDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TPersonGruppe_FixedChoiceDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TPersonVariantenDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TVorgangDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TKorrespondenzDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TMahnungDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TVerknuepfteDateienDataSetTableAdapters;
-using IxvoTia.OfficeKit.OkDataSets.TProjektDataSetTableAdapters;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Lab.CreateBarcode;
-using IxvoTia.Wo5.GUIBase.BaseForms.OfflineUseOnly;
+using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights; // Entsprechend der verwendeten Rechte.
 
 namespace IxvoTia.Wo5.Personen {
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneKonten", "Adressen", "Eigene Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Start, "Eigene Konten (verwalten)", "KIT5.0000", StandardScopes.Eigene_Adressen, Right.Bearbeiten, "")]
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+Kunde", "Adressen", "Kunden", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.First, "Adressen (verwalten)", "KIT0.0000", StandardScopes.Eigene_Adressen, Right.Lesen, "")]
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusArtikel", "Adressen", "Kunden", "Schlagen Sie nach, welche Artikel ein Kunde bezogen hat.", "#00A169", MenuCategorys.Artikel, "Artikelbezug eines Kunden (ansehen)", "KIT3.0000", StandardScopes.Alle_Adressen, Right.Lesen, "")]
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusArtikel", "Adressen", "Lieferanten", "Schlagen Sie nach, welche Artikel von welchem Lieferanten sind.", "#00A169", MenuCategorys.Artikel, "Artikel eines Lieferanten (ansehen)", "KIT3.0001", StandardScopes.An_Artikel, Right.Lesen, "")]
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Mahnung, "Artikelbezug eines Kunden (ansehen)", "KIT4.0001", StandardScopes.Alle_Adressen, Right.Lesen, "")]
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusMahnung", "Adressen", "", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Mahnung, "Artikel eines Lieferanten (ansehen)", "KIT4.0002", StandardScopes.An_Artikel, Right.Lesen, "")]
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneDaten", "Adressen", "verwalten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Zeitabrechnung, "Anderen eigenen Datensatz wählen", "KIT0.0001", StandardScopes.Eigene_Adressen, Right.Bearbeiten_Lesen_Export, "")]
-  [MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+FremdeKonten", "Adressen", "Fremde Konten", "Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Start, "Fremde Konten (verwalten)", "KIT5.0001", StandardScopes.Eigene_Adressen, Right.Bearbeiten, "")]
   public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered {
 
     protected override void Initialize() {
@@ -116,7 +87,7 @@ namespace IxvoTia.Wo5.Personen {
       // The shared access is only created when none exists yet, so repeated Initialize calls reuse
       // the same connection helper.
       if (dbAH == null) { dbAH = DbManager.CreateMainDbAccess("PV_shared(InitEditCall)"); }
-      dbAH.FillTable(CurrentTable, string.Format(sqlSelect, DbAccessHelpers.RenderSqlCondition(dbAH.GetDbType(), new StringBuilder(), Condition)));
+      dbAH.FillTable(CurrentTable, string.Format(sqlSelect, DbAccessHelpers.RenderSqlCondition(dbAH.GetDbType(), new StringBuilder(), Condition, null)));
       IList<Preselection> Preselections = new List<Preselection>
       {
         OkPreselectBarMasterPreselectionAlle,
@@ -216,7 +187,7 @@ namespace IxvoTia.Wo5.Personen {
       try {
         // Open items in the master-data page need the edit right on the Umsaetze scope; lacking
         // it, the grid collapses to zero height and a notice fills the space.
-        if (HasUserRight(StandardScopes.Umsaetze, Right.Bearbeiten)) {
+        if (HasUserRight(StandardScopes.Umsaetze, UserAccessRights.Right.Bearbeiten)) {
           DetailOffenePostenSimpleLbl.Visible = false;
           DGVDetailOffenePostenSimple.Dock = DockStyle.Fill;
         } else {
@@ -239,7 +210,7 @@ namespace IxvoTia.Wo5.Personen {
       try {
         // Seeing open items requires the Bearbeiten right on the Umsaetze scope, not just read
         // access.
-        if (HasUserRight(StandardScopes.Umsaetze, Right.Bearbeiten)) {
+        if (HasUserRight(StandardScopes.Umsaetze, UserAccessRights.Right.Bearbeiten)) {
           DetailOffenePostenLbl.Visible = false;
           DGVDetailOffenePosten.Location = new Point(0, PageDetailOffenePosten.Padding.Top);
           // The grid height leaves out the page's top padding and PanelFuss, e.g. a page 400 high
@@ -264,7 +235,7 @@ namespace IxvoTia.Wo5.Personen {
       try {
         // Revenue is visible with Bearbeiten_Lesen_Export on the Umsaetze scope, a different right
         // than the one for open items.
-        if (HasUserRight(StandardScopes.Umsaetze, Right.Bearbeiten_Lesen_Export)) {
+        if (HasUserRight(StandardScopes.Umsaetze, UserAccessRights.Right.Bearbeiten_Lesen_Export)) {
           DetailUmsaetzeLbl.Visible = false;
           DGVDetailUmsaetze.Location = new Point(0, PageDetailUmsaetze.Padding.Top);
           // Uses PanelFuss.Height even when another page has hidden the panel, so the gap stays

@@ -9,103 +9,24 @@ using System.IO.Compression;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.AdditionalExpressions;
-using IxvoTia.OfficeKit.Data.AdditionalExpressions.Aggregate;
-using IxvoTia.OfficeKit.Data.Binding.Schema;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Functions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.Data.Database.FlavouredApi;
-using IxvoTia.OfficeKit.Data.DataDefinition;
-using IxvoTia.OfficeKit.Data.DataDefinition.Builtin;
-using IxvoTia.OfficeKit.Data.Delegates;
-using IxvoTia.OfficeKit.Data.Delegates.Events;
-using IxvoTia.OfficeKit.Data.Querietry;
-using IxvoTia.OfficeKit.Data.Schema;
-using IxvoTia.OfficeKit.Data.Utils;
-using IxvoTia.OfficeKit.Exceptions;
-using IxvoTia.OfficeKit.GuiBase.Interfaces;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Utils;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.DataDisplay;
-using IxvoTia.OfficeKit.Helpers.DataDisplay.DataGridView.Formatting;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Reporting;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Templates;
-using IxvoTia.OfficeKit.Types;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.Users;
-using IxvoTia.OfficeKit.Users.Collaboration;
-using IxvoTia.OfficeKit.Workflow;
-using IxvoTia.OfficeKit.Wrappers;
-using IxvoTia.Wo5.Configuration;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBConnection;
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.Wo5.Firm;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.GUIBase.BaseForms;
-using IxvoTia.Wo5.GUIBase.BaseForms.WYSIWYGEditors;
-using IxvoTia.Wo5.GUIBase.HelpControl;
-using IxvoTia.Wo5.GUIBase.PageBase;
-using IxvoTia.Wo5.GUIBase.PageBase.RecycleBinCSV;
-using IxvoTia.Wo5.GUIBase.Utils;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.ObjectInterfaces;
-using IxvoTia.Wo5.ObjectInterfaces.Attributes;
-using IxvoTia.Wo5.ObjectInterfaces.DataTypes;
-using IxvoTia.Wo5.ObjectInterfaces.DataTypes.Base;
-using IxvoTia.Wo5.PersonDetail;
-using IxvoTia.Wo5.Plugin;
-using IxvoTia.Wo5.Schema;
-using IxvoTia.Wo5.Utils;
-using Wo5.Personen.ArtikelnachBezeichnung;
-using Wo5.Personen.Common;
-using Wo5.Personen.OpenInvoices;
-using Wo5.Personen.Stammdaten;
-using Wo5.Personen.Umsaetze;
-using Wo5.Personen.Vorgaenge;
 #endregion
 
 namespace IxvoTia.Wo5.Personen
 {
-	// Each attribute adds one menu entry for this same window. The third argument differs per
-	// entry, as "Allgemein+" followed by the mode. Every entry carries its own number, scope and
-	// rights, and only the EigeneDaten entry also grants Right.ChangeIt.
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneKonten", "Adressen", "Eigene Konten",
-		"Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Company,
-		"Eigene Konten (verwalten)", "KIT5.0000", StandardScopes.LocalCompanyLocalUser,
-		Right.SelectListed | Right.SelectSearched, "")]
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+Kunde", "Adressen", "Kunden",
-		"Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.In,
-		"Adressen (verwalten)", "KIT0.0000", StandardScopes.LocalCompanyLocalUser,
-		Right.SelectListed, "")]
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusArtikel", "Adressen", "Kunden",
-		"Schlagen Sie nach, welche Artikel ein Kunde bezogen hat.", "#00A169", MenuCategorys.SearchFirst,
-		"Artikelbezug eines Kunden (ansehen)", "KIT3.0000", StandardScopes.LocalCompany, Right.SelectListed, "")]
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusArtikel", "Adressen",
-		"Lieferanten", "Schlagen Sie nach, welche Artikel von welchem Lieferanten sind.", "#00A169",
-		MenuCategorys.SearchFirst, "Artikel eines Lieferanten (ansehen)", "KIT3.0001", StandardScopes.GlobalCollab,
-		Right.SelectListed, "")]
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelbezugEinesKundenAusMahnung", "Adressen", "",
-		"Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.NoCategory,
-		"Artikelbezug eines Kunden (ansehen)", "KIT4.0001", StandardScopes.LocalCompany, Right.SelectListed, "")]
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+ArtikelEinesLieferantenAusMahnung", "Adressen", "",
-		"Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.NoCategory,
-		"Artikel eines Lieferanten (ansehen)", "KIT4.0002", StandardScopes.GlobalCollab, Right.SelectListed, "")]
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+EigeneDaten", "Adressen", "verwalten",
-		"Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Format,
-		"Anderen eigenen Datensatz wählen", "KIT0.0001", StandardScopes.LocalCompanyLocalUser,
-		Right.SelectListed | Right.SelectSearched | Right.ChangeIt, "")]
-	[MenuListedPluginExt("KIT", "PersonVerwaltung", "Allgemein+FremdeKonten", "Adressen", "Fremde Konten",
-		"Verwalten Sie ihre Kunden, Lieferanten und Vertreter.", "#00A169", MenuCategorys.Company,
-		"Fremde Konten (verwalten)", "KIT5.0001", StandardScopes.LocalCompanyLocalUser,
-		Right.SelectListed | Right.SelectSearched, "")]
 	public sealed partial class PersonVerwaltung : Wo5MasterDetailFiltered
 	{
 		#region Konstanten

@@ -1,5 +1,5 @@
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.Helpers;
 using System;
@@ -29,14 +29,14 @@ namespace IxvoTia.Wo5.Sonstiges {
 				vRight = right[dataColumn];
 
 				pregiParseResult = new DataColumnParseResult(dataColumn.ColumnName);
-				if(pregiParseResult.GridColumnType == ColumnTypes.ColumnType_Date && dataColumn.DataType == typeof(String)) {
+				if(pregiParseResult.GridColumnType == ColumnTypes.Date && dataColumn.DataType == typeof(String)) {
 					// DateTime.Parse uses the current culture. Empty text becomes DBNull, so it
 					// sorts first in the branch below.
 					vLeft = String.IsNullOrEmpty(vLeft as String) ? System.DBNull.Value : (object)DateTime.Parse((String)vLeft);
 					vRight = String.IsNullOrEmpty(vRight as String) ? System.DBNull.Value : (object)DateTime.Parse((String)vRight);
 				}
 
-				if(dataColumn.DataType == typeof(String) && pregiParseResult.GridColumnType != ColumnTypes.ColumnType_Date) {
+				if(dataColumn.DataType == typeof(String) && pregiParseResult.GridColumnType != ColumnTypes.Date) {
 					// A DBNull cell becomes "", which matches with all groups empty.
 					String sLeft = vLeft.ToString(), sRight = vRight.ToString();
 					// Sortierung n vor E10 uns nicht E10 vor n

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.Core;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase.Helpers;
@@ -19,7 +18,7 @@ using Krypton = IxvoTia.OfficeKit.Krypton;
 namespace IxvoTia.Wo5.Sonstiges
 {
 	[MenuListedPluginExt("KIT", "FreieBerechnungslisteVerwaltung", "Allgemein", "freie Berechnungslisten",
-		"", "Verwalten Sie Ihre freien Berechnungslisten.", "#394906", IxvoTia.Wo5.Constants.MenuCategorys.Allgemein,
+		"", "Verwalten Sie Ihre freien Berechnungslisten.", "#394906", IxvoTia.Wo5.Constants.MenuCategorys.Sonstiges,
 		"freie Berechnungsliste (verwalten)", "KIT0.0000", UserAccessRights.StandardScopes.Basicdata, UserAccessRights.Right.Read, "")]
 	public sealed partial class FreieBerechnungslisteVerwalten : Wo5MasterDetailFiltered
 	{
@@ -177,8 +176,8 @@ namespace IxvoTia.Wo5.Sonstiges
 
 			AttachContextInfos();
 
-			SetGridLayout(DGVMain, GridAppearance.Master);
-			SetGridLayout(DGVDetail, GridAppearance.AllocatedContent);
+			SetGridLayout(DGVMain, GridAppearance.MasterReadOnly);
+			SetGridLayout(DGVDetail, GridAppearance.DetailReadOnly);
 
 			this.OkNavigatorContent.Selecting += new EventHandler<Krypton.Navigator.KryptonPageCancelEventArgs>(this.OkNavigatorContent_Selecting);
 			this.OkButtonNewSplit.GotFocus += new EventHandler(this.OkButtonNewSplit_GotFocus);
@@ -240,14 +239,14 @@ namespace IxvoTia.Wo5.Sonstiges
 			// configuration gets the full button bar.
 			if (ConfigIdP == "Grundeinstellung")
 			{
-				base.InitializeNavigation(OkPanelButtonBar,OkButtonOK,OkButtonCancel);
+				base.InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonOK, OkButtonCancel });
 				// Tabindex setzen
 				OkButtonOK.TabIndex = 0;
 				OkButtonCancel.TabIndex = 1;
 			}
 			else
 			{
-				base.InitializeNavigation(OkPanelButtonBar, OkButtonClose, OkButtonNewSplit, OkButtonEdit, OkButtonDelete, OkButtonPrintSplit, OkButtonSortSplit, OkButtonFilterSplit);			
+				base.InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonClose, OkButtonNewSplit, OkButtonEdit, OkButtonDelete, OkButtonPrintSplit, OkButtonSortSplit, OkButtonFilterSplit });			
 				// Tabindex setzen
 				OkButtonClose.TabIndex = 0;
 				OkButtonNewSplit.TabIndex = 1;
@@ -280,8 +279,8 @@ namespace IxvoTia.Wo5.Sonstiges
 			// The unconditioned "Alle" entry is passed first, followed by the empty selection and
 			// the period entries.
 			OkPreselectBarMaster.SessionState = new OKPreselectBar.SessionInfo(
-				0, new OKPreselectBar.Preselection(@"Alle freien Berechnungslisten"), Preselect_NewOnly, Preselect_ThisQuarter,
-					Preselect_ThisHalfYear, Preselect_ThisYear, Preselect_LastYear, Preselect_BeforeLastYear);
+				0, new OKPreselectBar.Preselection[] { new OKPreselectBar.Preselection(@"Alle freien Berechnungslisten"), Preselect_NewOnly, Preselect_ThisQuarter,
+					Preselect_ThisHalfYear, Preselect_ThisYear, Preselect_LastYear, Preselect_BeforeLastYear });
 
 
 			// binden
@@ -289,7 +288,7 @@ namespace IxvoTia.Wo5.Sonstiges
 			Add_DataSetBinding(DataSetKey_FreieBerechnungsliste, DataSet_FreieBerchnungslisteDetails, mapping, DGVDetail);
 
 			// seiten
-			Add_PageDefinition(PageName_FreieBerechnungsListe, new[] { new PageSource(DataSetKey_FreieBerechnungsliste) }, DGVMain, DGVDetail, PageDetail);
+			Add_PageDefinition(PageName_FreieBerechnungsListe, new[] { new PageSource(DataSetKey_FreieBerechnungsliste) }, new System.ComponentModel.IComponent[] { DGVMain, DGVDetail, PageDetail });
 
 			// sw status
 			if (IxvoTia.OfficeKit.UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Basicdata, UserAccessRights.Right.Delete))
@@ -372,7 +371,7 @@ namespace IxvoTia.Wo5.Sonstiges
 			{
 				case DataSetKey_FreieBerechnungsliste:
 					infos.AttachServices = DataSet_AttachServices;
-					infos.Mode = DataSetLoaderMode.WithInitialSettings;
+					infos.Mode = DataSetLoaderMode.RefreshService;
 				break;
 				default:
 					// Only the list key is known here. Any other key throws.
@@ -550,8 +549,8 @@ namespace IxvoTia.Wo5.Sonstiges
 		{
 			if (!(ModalPluginOpened))
 			{
-				CallMode NewOrEdit = CallMode.New;
-				CallType startStyle = CallType.Standard;
+				CallMode NewOrEdit = CallMode.EmptyNew_ResultingId;
+				CallType startStyle = CallType.NewWithSettings;
 				string ActionTask = string.Empty;
 				string RecordName = "Standard";
 
@@ -567,11 +566,11 @@ namespace IxvoTia.Wo5.Sonstiges
 					// über den Button versteckt
 					if (sender == this.CmdNewSplit)
 					{
-						startStyle = CallType.Standard;
+						startStyle = CallType.NewWithSettings;
 					}
 					else if (sender == this.CmdNewAsCopy)
 					{
-						startStyle = CallType.Copy;
+						startStyle = CallType.NewAsCopy;
 					}
 					else
 					{
@@ -584,17 +583,17 @@ namespace IxvoTia.Wo5.Sonstiges
 				// than these three returns without opening anything.
 				switch (startStyle)
 				{
-					case CallType.Standard:
+					case CallType.NewWithSettings:
 						ActionTask = string.Format("{0}.{1}{2}{3}", "KIT.FreieBerechnungslisteDiskret", "NeuVonTemplate", "+", RecordName);
-						NewOrEdit = CallMode.StandardNew;
+						NewOrEdit = CallMode.TemplateNew_ResultingId;
 						break;
-					case CallType.Copy:
+					case CallType.NewAsCopy:
 						ActionTask = string.Format("{0}.{1}{2}{3}", "KIT.FreieBerechnungslisteDiskret", "NeuAlsKopie", "+", RecordName);
-						NewOrEdit = CallMode.Copy;
+						NewOrEdit = CallMode.FromExistingNew_ResultingId;
 						break;
 					case CallType.Edit:
 						ActionTask = string.Format("{0}.{1}{2}{3}", "KIT.FreieBerechnungslisteDiskret", "Bearbeiten", "+", RecordName);
-						NewOrEdit = CallMode.Edit;
+						NewOrEdit = CallMode.Edit_NoResult;
 						break;
 					default:
 						return;
@@ -605,7 +604,7 @@ namespace IxvoTia.Wo5.Sonstiges
 				// Only new and copied lists need the selector, so that the created record can be
 				// selected by its key afterwards. For Edit it stays null, and the selection step
 				// below is skipped.
-				if (NewOrEdit != CallMode.Edit)
+				if (NewOrEdit != CallMode.Edit_NoResult)
 				{
 					CurrentSelector = new DataTableInBindingSourceTools.CurrentRowSelector(DGVMain, PrimaryKey_FreieBerchnungslisteMain);
 				}
@@ -616,13 +615,13 @@ namespace IxvoTia.Wo5.Sonstiges
 				// nor a detail refresh.
 				if (ID > 0)
 				{
-					if (NewOrEdit != CallMode.Edit)
+					if (NewOrEdit != CallMode.Edit_NoResult)
 					{
 						CurrentSelector.SelectCurrentRowByKey(ID);
 					}
 
 					// Detaildaten -> on demand
-					base.UpdateOnDemandDetailDataHandler(TriggerTyp.Datum, RefreshData.Ja, String.Empty);
+					base.UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, String.Empty);
 				}
 			}
 		}

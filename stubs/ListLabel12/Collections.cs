@@ -152,6 +152,8 @@ namespace combit.ListLabel12
 
             public void Add(string name, string displayName) { names[name] = displayName; }
 
+            public bool Contains(string name) { return names.ContainsKey(name); }
+
             /// <summary>The display name given for the item, else its name (only its last part when asked).</summary>
             public string GetItemDisplayName(string name, bool lastPartOnly)
             {

@@ -85,8 +85,8 @@ namespace combit.ListLabel12
 
     public enum LlPrintOptionString
     {
-        ExportTarget = 0,
         LL_PRNOPTSTR_EXTENSION = 1,
+        ExportTarget = 2,
     }
 
     public enum LlPrinterIndex
@@ -183,6 +183,15 @@ namespace combit.ListLabel12
         // flags above the project type mask 0x0F
         WideProject = 0x10,
         AppendNew = 0x20,
+    }
+
+    /// <summary>Menu entries of the designer that can be prohibited.</summary>
+    public enum Ll12DesignerMenuIDs
+    {
+        File_New = 1,
+        File_Open = 2,
+        File_SaveAs = 3,
+        File_LRUList = 4,
     }
 
     public enum LlPrintMode

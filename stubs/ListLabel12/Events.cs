@@ -10,6 +10,11 @@ namespace combit.ListLabel12
         public DrawUserObjectEventArgs(LlDrawUserObj data) { CallbackData = data; }
         public LlDrawUserObj CallbackData;
         public string Name { get { return CallbackData.Name; } }
+        /// <summary>The object's evaluated contents.</summary>
+        public object Contents { get { return CallbackData.Contents; } }
+        /// <summary>The parameter string the object was given in the designer.</summary>
+        public string Parameters { get { return CallbackData.Parameters; } }
+        public Rectangle ClipRectangle { get { return CallbackData.Rect; } }
         public Graphics Graphics { get { return graphics ?? (graphics = Graphics.FromImage(canvas)); } }
         private readonly Bitmap canvas = new Bitmap(1, 1);
         private Graphics graphics;
@@ -21,6 +26,8 @@ namespace combit.ListLabel12
         public EditUserObjectEventArgs(LlEditUserObj data) { CallbackData = data; }
         public LlEditUserObj CallbackData;
         public string Name { get { return CallbackData.Name; } }
+        /// <summary>The object's parameter string; the handler sets the edited one.</summary>
+        public string Parameters { get { return CallbackData.Parameters; } set { CallbackData.Parameters = value; } }
     }
 
     public class DrawTableLineEventArgs : EventArgs
@@ -106,6 +113,7 @@ namespace combit.ListLabel12
     {
         public ExpressionErrorEventArgs(string text) { Error = text; }
         public string Error { get; private set; }
+        public string ErrorText { get { return Error; } }
     }
 
     public class SaveFilenameEventArgs : EventArgs
@@ -166,6 +174,16 @@ namespace combit.ListLabel12
         public int ButtonId { get; private set; }
         public ViewerWindow Window { get; private set; }
         public bool IsProcessed { get; set; }
+    }
+
+    public class EvaluateFunctionEventArgs : EventArgs
+    {
+        private readonly object[] arguments;
+        public EvaluateFunctionEventArgs(object[] arguments) { this.arguments = arguments; }
+        /// <summary>The number of arguments given.</summary>
+        public int Parameters { get { return arguments.Length; } }
+        public object Parameter1 { get { return arguments.Length > 0 ? arguments[0] : null; } }
+        public object ResultValue { get; set; }
     }
 
     public class DefineElementsEventArgs : EventArgs
@@ -240,6 +258,7 @@ namespace combit.ListLabel12
     public delegate void DrawUserObjectHandler(object sender, DrawUserObjectEventArgs e);
     public delegate void EditUserObjectHandler(object sender, EditUserObjectEventArgs e);
     public delegate void EnableMenuHandler(object sender, EnableMenuEventArgs e);
+    public delegate void EvaluateFunctionHandler(object sender, EvaluateFunctionEventArgs e);
     public delegate void EvaluateHandler(object sender, EvaluateEventArgs e);
     public delegate void ExpressionErrorHandler(object sender, ExpressionErrorEventArgs e);
     public delegate void FailsFilterHandler(object sender, EventArgs e);

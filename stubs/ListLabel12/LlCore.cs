@@ -15,6 +15,7 @@ namespace combit.ListLabel12
     public class LlCore : IDisposable
     {
         private static readonly ConditionalWeakTable<object, LlCore> CoresByOwner = new ConditionalWeakTable<object, LlCore>();
+        private static readonly Dictionary<int, WeakReference> CoresByHandle = new Dictionary<int, WeakReference>();
         private static int NextHandle = 1;
 
         private readonly Dictionary<LlOption, int> options = new Dictionary<LlOption, int>();
@@ -48,6 +49,7 @@ namespace combit.ListLabel12
             Owner = owner;
             Handle = NextHandle++;
             if (owner != null) CoresByOwner.Add(owner, this);
+            lock (CoresByHandle) CoresByHandle[Handle] = new WeakReference(this);
         }
 
         internal static LlCore For(object owner)
@@ -59,6 +61,9 @@ namespace combit.ListLabel12
         public object Owner { get; private set; }
         public int Handle { get; private set; }
         public string FileNamePendingPrint { get; set; }
+
+        /// <summary>A print job is running (between LlPrintWithBoxStart and LlPrintEnd).</summary>
+        public bool IsPrinting { get { return printing; } }
 
         /// <summary>The file the last print job wrote.</summary>
         public string LastOutputFile { get; private set; }
@@ -72,6 +77,7 @@ namespace combit.ListLabel12
         public void LlSetNotificationCallback(LlCallbackHandler callback) { }
 
         public void LlSetOption(LlOption option, int value) { options[option] = value; }
+        public void LlSetOption(int option, int value) { options[(LlOption)option] = value; }
         public int LlGetOption(LlOption option) { int v; return options.TryGetValue(option, out v) ? v : 0; }
         public void LlSetOptionString(LlOptionString option, string value) { optionStrings[option] = value; }
         public string LlGetOptionString(LlOptionString option) { string v; return optionStrings.TryGetValue(option, out v) ? v : string.Empty; }
@@ -89,6 +95,7 @@ namespace combit.ListLabel12
             }
         }
         public void LlPrintSetOptionString(LlPrintOptionString option, string value) { printOptionStrings[option] = value; }
+        public void LlPrintSetOptionString(int option, string value) { printOptionStrings[(LlPrintOptionString)option] = value; }
         public string LlPrintGetOptionString(LlPrintOptionString option) { string v; return printOptionStrings.TryGetValue(option, out v) ? v : string.Empty; }
 
         public void LlXSetParameter(LlExtensionType type, string extension, string key, string value) { exportParameters[extension + "|" + key] = value; }
@@ -100,6 +107,52 @@ namespace combit.ListLabel12
 
         public void LlSetDefaultProjectParameter(string name, string value, LlProjectParameterFlag flags) { projectParameters[name] = value; }
         public string LlGetDefaultProjectParameter(string name) { string v; return projectParameters.TryGetValue(name, out v) ? v : string.Empty; }
+
+        /// <summary>
+        /// A project parameter; evaluated, a value naming a variable or field gives that one's contents
+        /// and a quoted value gives the text inside the quotes.
+        /// </summary>
+        public string LlPrintGetProjectParameter(string name, bool evaluated)
+        {
+            string value = LlGetDefaultProjectParameter(name);
+            if (!evaluated || value.Length == 0) return value;
+            string contents;
+            if (Variables.TryGetValue(value, out contents) || Fields.TryGetValue(value, out contents)) return contents;
+            return value.Trim('"');
+        }
+
+        private static LlCore ForHandle(int handle)
+        {
+            WeakReference reference;
+            lock (CoresByHandle)
+                return CoresByHandle.TryGetValue(handle, out reference) ? reference.Target as LlCore : null;
+        }
+
+        /// <summary>
+        /// The native call of the same name (cull12): with no buffer it returns the length needed (with the
+        /// terminating character), else it fills the buffer and returns 0; -1 for an unknown job.
+        /// </summary>
+        public static int LlPrintGetProjectParameterW(int hLlJob, string sParameter, int bEvaluated, char[] pszBuffer, int nBufSize, ref uint pnFlags)
+        {
+            LlCore core = ForHandle(hLlJob);
+            if (core == null) return -1;
+            string value = core.LlPrintGetProjectParameter(sParameter, bEvaluated != 0) + "\0";
+            if (pszBuffer == null) return value.Length;
+            int count = Math.Min(nBufSize, Math.Min(pszBuffer.Length, value.Length));
+            value.CopyTo(0, pszBuffer, 0, count);
+            return 0;
+        }
+
+        /// <summary>
+        /// The native call of the same name (cull12): the stand-in keeps no printer in its printer files,
+        /// so it reports none (sizes 0, result -1).
+        /// </summary>
+        public static int LlGetPrinterFromPrinterFileW(int hLlJob, int nObjType, string pszObjName, int nPrinter, char[] pszPrinter, ref uint pnSizePrn, IntPtr DevMode, ref uint pnSizeDm)
+        {
+            pnSizePrn = 0;
+            pnSizeDm = 0;
+            return -1;
+        }
         public void LlSetPrinterInPrinterFile(LlProject project, string file, LlPrinterIndex index, object printerSettings) { }
         #endregion
 
@@ -301,7 +354,7 @@ namespace combit.ListLabel12
             var sb = new StringBuilder();
             foreach (string header in new[] { "To", "CC", "BCC", "Subject", "From" })
             {
-                string v = LlGetDefaultProjectParameter("LL.MAIL." + header);
+                string v = LlPrintGetProjectParameter("LL.MAIL." + header, true);
                 if (string.IsNullOrEmpty(v)) v = LlXGetParameter(LlExtensionType.Export, "MSG", "Export.Mail." + header);
                 if (!string.IsNullOrEmpty(v)) sb.AppendLine(header + ": " + v);
             }
@@ -317,6 +370,7 @@ namespace combit.ListLabel12
         {
             if (Handle == -1) return;
             LlJobClose();
+            lock (CoresByHandle) CoresByHandle.Remove(Handle);
             Handle = -1;
         }
     }

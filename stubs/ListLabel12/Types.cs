@@ -12,7 +12,7 @@ using System.Windows.Forms;
 namespace combit.ListLabel12
 {
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-    public struct LlDrawUserObj { public string Name; public Rectangle Rect; public bool IsDesignMode; }
+    public struct LlDrawUserObj { public string Name; public string Contents; public string Parameters; public Rectangle Rect; public bool IsDesignMode; }
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
     public struct LlEditUserObj { public string Name; public string Parameters; }
     [StructLayout(LayoutKind.Sequential)]
@@ -138,6 +138,31 @@ namespace combit.ListLabel12
     {
         public string FunctionName { get; set; }
         public string Description { get; set; }
+        public string GroupName { get; set; }
+        public int MinimalParameters { get; set; }
+        public int MaximumParameters { get; set; }
+        public LlParamType ResultType { get; set; }
+        public DesignerFunctionParameter Parameter1 { get; set; }
+
+        /// <summary>Raised when a report expression calls the function; the handler sets the result.</summary>
+        public event EvaluateFunctionHandler EvaluateFunction;
+
+        /// <summary>Evaluates the function for the given arguments through its handler.</summary>
+        public object Evaluate(params object[] arguments)
+        {
+            var e = new EvaluateFunctionEventArgs(arguments ?? new object[0]);
+            EvaluateFunctionHandler handler = EvaluateFunction;
+            if (handler != null) handler(this, e);
+            return e.ResultValue;
+        }
+    }
+
+    /// <summary>A parameter of a designer function.</summary>
+    public class DesignerFunctionParameter
+    {
+        public DesignerFunctionParameter(string description) { Description = description; }
+        public string Description { get; set; }
+        public LlParamType Type { get; set; }
     }
 
     /// <summary>An object the designer offers.</summary>

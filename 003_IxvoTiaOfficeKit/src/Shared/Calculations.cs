@@ -53,7 +53,7 @@ namespace IxvoTia.OfficeKit.Shared
 			return Netto + ResultingMWSt(Netto, MWSt);
 		}
 
-		public static decimal NettoToBrutto(decimal Netto, decimal MWSt)
+		public static decimal NettoToBrutto(this decimal Netto, decimal MWSt)
 		{
 			return Netto + ResultingMWSt(Netto, MWSt);
 		}
@@ -64,7 +64,7 @@ namespace IxvoTia.OfficeKit.Shared
 			return Brutto / (1d + MWSt);
 		}
 
-		public static decimal BruttoToNetto(decimal Brutto, decimal MWSt)
+		public static decimal BruttoToNetto(this decimal Brutto, decimal MWSt)
 		{
 			return Brutto / (1m + MWSt);
 		}
@@ -164,7 +164,7 @@ namespace IxvoTia.OfficeKit.Shared
 			return offset;
 		}
 
-		public static decimal AddPositions(decimal offset, IEnumerator<decimal> ValueEnumerator)
+		public static decimal AddPositions(this decimal offset, IEnumerator<decimal> ValueEnumerator)
 		{
 			while (ValueEnumerator.MoveNext())
 			{

@@ -593,17 +593,23 @@ namespace IxvoTia.OfficeKit.Shared
 			#region Additional Enums
 			public enum Behavior
 			{
-				Search, ComboBox, AutoComplete, MultiSelectSearch
+				Search, ComboBox, AutoComplete, MultiSelectSearch,
+				// Kinds of search window the callers ask for.
+				Full, Lookup, FastDropDown, SimpleSearch, Modeless, SearchResultOnly,
+				// How the window answers and positions.
+				BasicAways, DefaultReturn, AllColumnsOrIdOrFilter, ShowDefaultView, ByCurrentPosition, AskUserForSelectionList, SetDropDownIndexAsSelection
 			}
 
 			public enum ExtraSelection
 			{
-				None, ButtonSelector
+				None, ButtonSelector,
+				ButtonDownList = ButtonSelector, Radiogroup
 			}
 
 			public enum ExtraView
 			{
-				None, Text, RTF, Grid
+				None, Text, RTF, Grid,
+				OKTextBox = Text, RichText = RTF, SelectionPreviewGrid = Grid
 			}
 			#endregion
 		}
@@ -1303,7 +1309,7 @@ namespace IxvoTia.OfficeKit.Shared
 								// window highlights the right column before the first key is
 								// pressed.
 								TextBoxSelectionStartChangedHandler(null, System.EventArgs.Empty);
-								while (this.PC.Plugin.PluginState == OfficeKit.Plugin.HandlingInterfaces.State.Runing)
+								while (this.PC.Plugin.PluginState == OfficeKit.Plugin.HandlingInterfaces.State.Running)
 								{
 									System.Windows.Forms.Application.DoEvents();
 
@@ -1794,7 +1800,15 @@ namespace IxvoTia.OfficeKit.Shared
 		}
 		public enum RequestedAction
 		{
-			None, New, Edit, Delete, Ok, Cancel
+			None, New, Edit, Delete, Ok, Cancel,
+			// Names the search window and its callers use for the same answers.
+			SingleRecordSelect = Ok, SelectionMade = Ok, Select = Ok, HaveSelection = Ok, Fertig = Ok, ReturnResult = Ok,
+			CreateNewRecord = New, EditRecord = Edit, DeleteRecord = Delete, Abort = Cancel,
+			// Further answers of particular searches.
+			Search, ContinueOperation, Preview, Export, Ignore_AlreadyExists, CancelAutoAssignment,
+			NoResult, ReturnBoolean, ReturnDBValue, ReturnList, ExecutedByTrigger,
+			SearchstringNotFound, SearchstringGoToList, SearchWithoutList, SearchLoad, SearchExcact, SearchCall,
+			LoadFullDataSet, DBSearchInstead, Autosearch
 		}
 		public struct SearchResultInfos
 		{

@@ -305,7 +305,7 @@ namespace IxvoTia.OfficeKit.Shared
 
 		#region Enumerations
 
-		public enum ColumnTypes { Standard = 0, Date, Rtf, Integer, Float, Currency, Percent, Combination, Image, Weight_Kg, }
+		public enum ColumnTypes { Standard = 0, Date, Rtf, Integer, Float, Currency, Percent, Combination, Image, Weight_Kg, Time, Blind, }
 		public enum IDTypes { None = 0, Standard, Choice, FixedChoice }
 
 		#endregion
@@ -572,7 +572,7 @@ namespace IxvoTia.OfficeKit.Shared
 			return null;
 		}
 
-		public static ColumnMappingDictionary GetMappingDictionary(DataTable Table)
+		public static ColumnMappingDictionary GetMappingDictionary(this DataTable Table)
 		{
 			var dic = GetMappingDictionary(Table, create: false);
 			if (dic == null)

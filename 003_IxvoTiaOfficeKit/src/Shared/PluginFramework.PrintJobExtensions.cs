@@ -85,7 +85,7 @@ namespace IxvoTia.OfficeKit.Shared
       List<string> names = new List<string>();
       List<object> values = new List<object>();
 
-      if(Result.IDType == DataColumnParser.IDTypes.AnyID)
+      if(Result.IDType == DataColumnParser.IDTypes.None)
       {
         // Columns whose name starts with an underscore produce no variable.
         if(Result.DataColumnName.StartsWith("_")) return null;

@@ -595,7 +595,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 				parse.IsGridVisible = true;
 				parse.IsGridEditable = true;
 				parse.IsReadOnly = true;
-				parse.GridColumnType = DataColumnParser.ColumnTypes.Decimal;
+				parse.GridColumnType = DataColumnParser.ColumnTypes.Float;
 				BruttoResult = DetailTable.Columns.Add(parse.DataColumn, typeof(decimal));
 				NewColumnsAdded = true;
 			}
@@ -606,7 +606,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 				parse.IsGridVisible = true;
 				parse.IsGridEditable = true;
 				parse.IsReadOnly = true;
-				parse.GridColumnType = DataColumnParser.ColumnTypes.Decimal;
+				parse.GridColumnType = DataColumnParser.ColumnTypes.Float;
 				NettoResult = DetailTable.Columns.Add(parse.DataColumn, typeof(decimal));
 				NewColumnsAdded = true;
 			}

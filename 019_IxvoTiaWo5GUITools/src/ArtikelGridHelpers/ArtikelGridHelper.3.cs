@@ -6,6 +6,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 	using System.Windows.Forms;
 
 	using IxvoTia.OfficeKit.Data.Conditions;
+	using Objects = IxvoTia.OfficeKit.Data.Conditions.Objects;
+	using Compare = IxvoTia.OfficeKit.Data.Conditions.Compare;
 	using IxvoTia.OfficeKit.DataBase;
 	using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 	using IxvoTia.OfficeKit.Krypton.Navigator;
@@ -471,7 +473,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						// also proceed cell navigation
 						if(e is OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)
 						{
-							((OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.NextRow;
+							((OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.Down;
 						}
 					}
 					break;
@@ -520,7 +522,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						// also proceed cell navigation
 						if(e is OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)
 						{
-							((OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.NextRow;
+							((OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.Down;
 						}
 					}
 					break;
@@ -569,7 +571,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						// also proceed cell navigation
 						if(e is OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)
 						{
-							((OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.NextRow;
+							((OKDataBaseSearch.SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.Down;
 						}
 					}
 					break;

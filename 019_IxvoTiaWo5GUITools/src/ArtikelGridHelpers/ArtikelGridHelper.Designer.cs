@@ -27,27 +27,27 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         /// </summary>
         private void InitializeComponent()
         {
-            this.Lookup_MWSt = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch();
-            this.Lookup_MWSt_Definition = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearchDefinition_Lookup();
-            this.searchTrigger_MWStLookup = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_DGVColumnSearchOnly();
-            this.Lokup_Einheit = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch();
-            this.Lookup_Einheit_Definition = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearchDefinition_Lookup();
-            this.searchTrigger_EinheitLookup = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_DGVColumnSearchOnly();
-            this.searchTrigger_ArtikelNummer = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_DGVColumnSearchOnly();
-            this.SearchDataSetDefinition_ArtikelFastDrop = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKSearchDataSetDefinition_PluginOwned();
-            this.SearchDataSetDefinition_ArtikelFast = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKSearchDataSetDefinition_PluginOwned();
-            this.searchTrigger_ArtikelBezeichnung = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
-            this.searchTrigger_ArtikelFull = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_Command();
-            this.DataBaseSearchArtikel = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch();
-            this.SearchDataSetDefinitionArtikelFull = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKSearchDataSetDefinition_PluginOwned();
-            this.searchTrigger_ArtikelFull_Single = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_Command();
-            this.searchTrigger_ArtikelFull_Combi = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_Command();
-            this.SearchDataSetDefinition_ArtikelCombiFast = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKSearchDataSetDefinition_PluginOwned();
-            this.searchTrigger_ArtikelPreis = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
-            this.SearchDataSetDefinitionArtikelPreisFull = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKSearchDataSetDefinition_PluginOwned();
-            this.DataBaseSearch_ArtikelPreis = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch();
-            this.searchTrigger_ArtikelPreisNetto = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
-            this.searchTrigger_ArtikelPreisBrutto = new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
+            this.Lookup_MWSt = new IxvoTia.Wo5.GUITools.OKDataBaseSearch();
+            this.Lookup_MWSt_Definition = new IxvoTia.Wo5.GUITools.OKDataBaseSearchDefinition_Lookup();
+            this.searchTrigger_MWStLookup = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_DGVColumnSearchOnly();
+            this.Lokup_Einheit = new IxvoTia.Wo5.GUITools.OKDataBaseSearch();
+            this.Lookup_Einheit_Definition = new IxvoTia.Wo5.GUITools.OKDataBaseSearchDefinition_Lookup();
+            this.searchTrigger_EinheitLookup = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_DGVColumnSearchOnly();
+            this.searchTrigger_ArtikelNummer = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_DGVColumnSearchOnly();
+            this.SearchDataSetDefinition_ArtikelFastDrop = new IxvoTia.Wo5.GUITools.OKSearchDataSetDefinition_PluginOwned();
+            this.SearchDataSetDefinition_ArtikelFast = new IxvoTia.Wo5.GUITools.OKSearchDataSetDefinition_PluginOwned();
+            this.searchTrigger_ArtikelBezeichnung = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
+            this.searchTrigger_ArtikelFull = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_Command();
+            this.DataBaseSearchArtikel = new IxvoTia.Wo5.GUITools.OKDataBaseSearch();
+            this.SearchDataSetDefinitionArtikelFull = new IxvoTia.Wo5.GUITools.OKSearchDataSetDefinition_PluginOwned();
+            this.searchTrigger_ArtikelFull_Single = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_Command();
+            this.searchTrigger_ArtikelFull_Combi = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_Command();
+            this.SearchDataSetDefinition_ArtikelCombiFast = new IxvoTia.Wo5.GUITools.OKSearchDataSetDefinition_PluginOwned();
+            this.searchTrigger_ArtikelPreis = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
+            this.SearchDataSetDefinitionArtikelPreisFull = new IxvoTia.Wo5.GUITools.OKSearchDataSetDefinition_PluginOwned();
+            this.DataBaseSearch_ArtikelPreis = new IxvoTia.Wo5.GUITools.OKDataBaseSearch();
+            this.searchTrigger_ArtikelPreisNetto = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
+            this.searchTrigger_ArtikelPreisBrutto = new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger_DGVColumnOptional();
             ((System.ComponentModel.ISupportInitialize)(this.Lookup_MWSt)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.Lokup_Einheit)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.DataBaseSearchArtikel)).BeginInit();
@@ -85,9 +85,9 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             this.searchTrigger_ArtikelNummer.SearchColumn = "Nummer,MatchCode,EANCode";
             this.searchTrigger_ArtikelNummer.TriggerColumnName = "Artikel Nr";
             this.searchTrigger_ArtikelNummer.UseFullSearch = false;
-            this.searchTrigger_ArtikelNummer.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_ArtikelDropDown);
+            this.searchTrigger_ArtikelNummer.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_ArtikelDropDown);
             this.searchTrigger_ArtikelNummer.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.BeforeSearchCall_Artikel);
-            this.searchTrigger_ArtikelNummer.RequestNewPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
+            this.searchTrigger_ArtikelNummer.RequestNewPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
 
             // SearchDataSetDefinition_ArtikelFastDrop
             this.SearchDataSetDefinition_ArtikelFastDrop.DisplayName = null;
@@ -104,17 +104,17 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             this.searchTrigger_ArtikelBezeichnung.SearchColumn = "Bezeichnung";
             this.searchTrigger_ArtikelBezeichnung.TriggerColumnName = "Bezeichnung";
             this.searchTrigger_ArtikelBezeichnung.UseFullSearch = false;
-            this.searchTrigger_ArtikelBezeichnung.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_ArtikelDropDown);
+            this.searchTrigger_ArtikelBezeichnung.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_ArtikelDropDown);
             this.searchTrigger_ArtikelBezeichnung.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.BeforeSearchCall_Artikel);
-            this.searchTrigger_ArtikelBezeichnung.RequestNewPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
+            this.searchTrigger_ArtikelBezeichnung.RequestNewPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
             // searchTrigger_ArtikelFull
             this.searchTrigger_ArtikelFull.FastSearch = this.SearchDataSetDefinition_ArtikelFast;
             this.searchTrigger_ArtikelFull.SearchColumn = "Nummer,Bezeichnung";
             this.searchTrigger_ArtikelFull.UseFullSearch = false;
-            this.searchTrigger_ArtikelFull.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_Artikel);
+            this.searchTrigger_ArtikelFull.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_Artikel);
             this.searchTrigger_ArtikelFull.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.BeforeSearchCall_Artikel);
-            this.searchTrigger_ArtikelFull.RequestNewPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
-            this.searchTrigger_ArtikelFull.RequestEditPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestEditPluginID_Artikel);
+            this.searchTrigger_ArtikelFull.RequestNewPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
+            this.searchTrigger_ArtikelFull.RequestEditPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestEditPluginID_Artikel);
             // DataBaseSearchArtikel
             this.DataBaseSearchArtikel.SearchDataSetConfig_Full = this.SearchDataSetDefinitionArtikelFull;
             this.DataBaseSearchArtikel.Settings.CombiSearchColumns = new string[] {
@@ -146,18 +146,18 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             this.searchTrigger_ArtikelFull_Single.FastSearch = this.SearchDataSetDefinition_ArtikelFast;
             this.searchTrigger_ArtikelFull_Single.SearchColumn = "Nummer,Bezeichnung";
             this.searchTrigger_ArtikelFull_Single.UseFullSearch = false;
-            this.searchTrigger_ArtikelFull_Single.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_Artikel);
+            this.searchTrigger_ArtikelFull_Single.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_Artikel);
             this.searchTrigger_ArtikelFull_Single.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.BeforeSearchCall_Artikel);
-            this.searchTrigger_ArtikelFull_Single.RequestNewPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
-            this.searchTrigger_ArtikelFull_Single.RequestEditPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestEditPluginID_Artikel);
+            this.searchTrigger_ArtikelFull_Single.RequestNewPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
+            this.searchTrigger_ArtikelFull_Single.RequestEditPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestEditPluginID_Artikel);
             // searchTrigger_ArtikelFull_Combi
             this.searchTrigger_ArtikelFull_Combi.FastSearch = this.SearchDataSetDefinition_ArtikelCombiFast;
             this.searchTrigger_ArtikelFull_Combi.SearchColumn = "Nummer,Bezeichnung";
             this.searchTrigger_ArtikelFull_Combi.UseFullSearch = false;
-            this.searchTrigger_ArtikelFull_Combi.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_Artikel);
+            this.searchTrigger_ArtikelFull_Combi.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.SearchResultDataAvailable_Artikel);
             this.searchTrigger_ArtikelFull_Combi.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.BeforeSearchCall_Artikel);
-            this.searchTrigger_ArtikelFull_Combi.RequestNewPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
-            this.searchTrigger_ArtikelFull_Combi.RequestEditPluginCreationID += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestEditPluginID_Artikel);
+            this.searchTrigger_ArtikelFull_Combi.RequestNewPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestNewPluginID_Artikel);
+            this.searchTrigger_ArtikelFull_Combi.RequestEditPluginCreationID += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.RequestPluginCreationIDHandler(this.RequestEditPluginID_Artikel);
             // SearchDataSetDefinition_ArtikelCombiFast
             this.SearchDataSetDefinition_ArtikelCombiFast.DisplayName = null;
             this.SearchDataSetDefinition_ArtikelCombiFast.SearchSessionName = "ArtikelSearch_CombiFast";
@@ -166,7 +166,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             // searchTrigger_ArtikelPreis
             this.searchTrigger_ArtikelPreis.SearchColumn = "Preisgruppe";
             this.searchTrigger_ArtikelPreis.TriggerColumnName = "Preis";
-            this.searchTrigger_ArtikelPreis.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_ArtikelPreis_SearchResultDataAvailable);
+            this.searchTrigger_ArtikelPreis.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_ArtikelPreis_SearchResultDataAvailable);
             this.searchTrigger_ArtikelPreis.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.searchTrigger_ArtikelPreis_BeforeSearchCall);
             // SearchDataSetDefinitionArtikelPreisFull
             this.SearchDataSetDefinitionArtikelPreisFull.DisplayName = null;
@@ -184,12 +184,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             // searchTrigger_ArtikelPreisNetto
             this.searchTrigger_ArtikelPreisNetto.SearchColumn = "Netto";
             this.searchTrigger_ArtikelPreisNetto.TriggerColumnName = "Netto Preis";
-            this.searchTrigger_ArtikelPreisNetto.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_ArtikelPreisNetto_SearchResultDataAvailable);
+            this.searchTrigger_ArtikelPreisNetto.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_ArtikelPreisNetto_SearchResultDataAvailable);
             this.searchTrigger_ArtikelPreisNetto.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.searchTrigger_ArtikelPreis_BeforeSearchCall);
             // searchTrigger_ArtikelPreisBrutto
             this.searchTrigger_ArtikelPreisBrutto.SearchColumn = "Brutto";
             this.searchTrigger_ArtikelPreisBrutto.TriggerColumnName = "Brutto Preis";
-            this.searchTrigger_ArtikelPreisBrutto.SearchResultDataAvailable += new IxvoTia.OfficeKit.Shared.DataBaseSearch.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_ArtikelPreisBrutto_SearchResultDataAvailable);
+            this.searchTrigger_ArtikelPreisBrutto.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_ArtikelPreisBrutto_SearchResultDataAvailable);
             this.searchTrigger_ArtikelPreisBrutto.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.searchTrigger_ArtikelPreis_BeforeSearchCall);
             
             ((System.ComponentModel.ISupportInitialize)(this.Lookup_MWSt)).EndInit();
@@ -431,7 +431,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
             public override IEnumerable<Accessor> GetInternalData()
             {
-                return GetAccessors();
+                return Accessors;
             }
 
             public override IEnumerable<gnesteddel> GetNestedData()

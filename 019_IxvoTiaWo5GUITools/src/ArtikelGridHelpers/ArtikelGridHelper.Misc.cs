@@ -28,22 +28,21 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
 			/// <summary>
 			/// Each Accessor pairs a getter and setter for one search checkbox flag held by this
-			/// memento. Setters cast to bool, so restoring a non-bool value throws
-			/// InvalidCastException.
+			/// memento, as a one-byte buffer.
 			/// </summary>
 			private IEnumerable<Accessor> GetAccessors()
 			{
-                yield return new Accessor(delegate { return this.cbUserArtikelSearch; }, delegate(object value) { this.cbUserArtikelSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbWorkAreaArtikelSearch; }, delegate(object value) { this.cbWorkAreaArtikelSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbCustomerGroupArtikelSearch; }, delegate(object value) { this.cbCustomerGroupArtikelSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbArtikelTypSearch; }, delegate(object value) { this.cbArtikelTypSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbArtikelNummerStompingSearch; }, delegate(object value) { this.cbArtikelNummerStompingSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbHerstellerNummerSearch; }, delegate(object value) { this.cbHerstellerNummerSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbArtikelNummerSearch; }, delegate(object value) { this.cbArtikelNummerSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbArtikelBezeichnungSearch; }, delegate(object value) { this.cbArtikelBezeichnungSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbArtikelKategorieSearch; }, delegate(object value) { this.cbArtikelKategorieSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbHerstellerSearch; }, delegate(object value) { this.cbHerstellerSearch = (bool)value; });
-                yield return new Accessor(delegate { return this.cbLocationSearch; }, delegate(object value) { this.cbLocationSearch = (bool)value; });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbUserArtikelSearch); }, delegate(byte[] value) { this.cbUserArtikelSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbWorkAreaArtikelSearch); }, delegate(byte[] value) { this.cbWorkAreaArtikelSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbCustomerGroupArtikelSearch); }, delegate(byte[] value) { this.cbCustomerGroupArtikelSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbArtikelTypSearch); }, delegate(byte[] value) { this.cbArtikelTypSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbArtikelNummerStompingSearch); }, delegate(byte[] value) { this.cbArtikelNummerStompingSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbHerstellerNummerSearch); }, delegate(byte[] value) { this.cbHerstellerNummerSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbArtikelNummerSearch); }, delegate(byte[] value) { this.cbArtikelNummerSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbArtikelBezeichnungSearch); }, delegate(byte[] value) { this.cbArtikelBezeichnungSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbArtikelKategorieSearch); }, delegate(byte[] value) { this.cbArtikelKategorieSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbHerstellerSearch); }, delegate(byte[] value) { this.cbHerstellerSearch = BitConverter.ToBoolean(value, 0); });
+                yield return new Accessor(delegate { return BitConverter.GetBytes(this.cbLocationSearch); }, delegate(byte[] value) { this.cbLocationSearch = BitConverter.ToBoolean(value, 0); });
 			}
 
 			#endregion Accessors
@@ -106,6 +105,16 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			FreiText = 8,
 			[EnumDisplayText("Zwischensumme")]
 			Zwischensumme = 16,
+			[EnumDisplayText("Kopfzeile")]
+			Kopfzeile = 32,
+			[EnumDisplayText("Beilagen")]
+			Beilagen = 64,
+			[EnumDisplayText("Fußzeile")]
+			Fusszeile = 128,
+			[EnumDisplayText("Bedingungen")]
+			Bedingungen = 256,
+			[EnumDisplayText("Positionen")]
+			PositionsFilter = 512,
 		}
 
 		public enum CallModes

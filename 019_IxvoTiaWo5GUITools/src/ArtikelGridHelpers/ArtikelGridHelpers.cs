@@ -458,7 +458,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 												}
 												DGVArtikel_CopySimpleArtikel(ArtikelTarget, dr, preisgruppe);
 
-												Navigation = OKGridBase.CellNav_StandardAction.EditNext;
+												Navigation = OKGridBase.CellNav_StandardAction.Right;
 												break;
 											}
 										case TArtikelTyp_FixedChoice.ID.ArtikelSet:
@@ -515,7 +515,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 														t.Rows.Add(newDr);
 												}
 
-												Navigation = OKGridBase.CellNav_StandardAction.EditNext;
+												Navigation = OKGridBase.CellNav_StandardAction.Right;
 												break;
 											}
 										case TArtikelTyp_FixedChoice.ID.Kombiartikel:
@@ -589,7 +589,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 												// inserted block.
 												if (ToIns.Length <= 1)
 												{
-													Navigation = OKGridBase.CellNav_StandardAction.EditNext;
+													Navigation = OKGridBase.CellNav_StandardAction.Right;
 												}
 												else
 												{
@@ -690,7 +690,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 							((TextBoxBase)EditingControl).Text = DisplayedValue;
 							((SearchTrigger)sender).Owner.Searching = false;
 							if (e is SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)
-								((SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.EditNext;
+								((SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.Right;
 						}
 						break;
 					}
@@ -760,7 +760,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 							((TextBoxBase)EditingControl).Text = DisplayedValue;
 							((SearchTrigger)sender).Owner.Searching = false;
 							if (e is SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)
-								((SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.EditNext;
+								((SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = OKGridBase.CellNav_StandardAction.Right;
 						}
 						break;
 					}

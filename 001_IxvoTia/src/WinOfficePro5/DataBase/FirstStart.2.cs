@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Xml.XPath;
 
 using IxvoTia.Wo5.GUITools;
+using RTFCreator = IxvoTia.Wo5.GUITools.IDH;
 using IxvoTia.Wo5.Constants;
 
 using IxvoTia.OfficeKit.Helpers;
@@ -475,7 +476,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 
             // controller anlegen und
             // rückwärts und weiter Tasten korrekt belegen
-            WizController.Init (OKWizardController.Mode.Mode, OkNavigatorContent);
+            WizController.Init (OKWizardController.Mode.Wizard, OkNavigatorContent);
             //
             // backward user
             Font BackwardUserFont = new Font (FontFamily.GenericSansSerif, 10, FontStyle.Regular);

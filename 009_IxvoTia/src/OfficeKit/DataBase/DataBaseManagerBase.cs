@@ -6,7 +6,6 @@ using System.Data.Common;
 using System.Windows.Forms;
 using System.Text;
 
-using Wo5.Constants;
 
 using System.IO;
 
@@ -58,7 +57,7 @@ namespace IxvoTia.OfficeKit.DataBase
 			using (DbConnection Conn = DbConnectionFactory.Instance.CreateDbConnection(ConnectionKey))
 			{
 				Conn.Open();
-				DataTable table = Conn.GetSchema(DbMetaDataCollectionNames.Columns, args);
+				DataTable table = Conn.GetSchema("Columns", args);
 				Conn.Close();
 				// The list is presized to the row count so each name can be put at its ordinal.
 				// ORDINAL_POSITION is 1-based, so ordinal 1 goes to index 0. An ordinal beyond the
@@ -80,7 +79,7 @@ namespace IxvoTia.OfficeKit.DataBase
 				DbConnectionFactory.Instance.CreateDbConnection(ConnectionKey))
 			{
 				Conn.Open();
-				DataTable table = Conn.GetSchema(DbMetaDataCollectionNames.Tables);
+				DataTable table = Conn.GetSchema("Tables");
 				Conn.Close();
 				foreach (DataRow row in table.Rows)
 				{

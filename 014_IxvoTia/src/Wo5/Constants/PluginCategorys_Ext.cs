@@ -23,7 +23,7 @@ namespace IxvoTia.Wo5.Constants
         /// </summary>
         public static MenuCategoryProperties[] GetAll()
         {
-            MenuCategorys[] values = (MenuCategorys[])Enum.GetValues(typeof(MenuCategorys));
+            MenuCategorys[] values = (MenuCategorys[])System.Enum.GetValues(typeof(MenuCategorys));
             MenuCategoryProperties[] collection = new MenuCategoryProperties[values.Length];
             for (int i = 0; i < collection.Length; i++)
             {

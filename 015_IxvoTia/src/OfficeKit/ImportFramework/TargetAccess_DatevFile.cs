@@ -1,5 +1,7 @@
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using IxvoTia.OfficeKit.Plugin;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
+using Compare = IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,8 @@
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using IxvoTia.OfficeKit.Plugin;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
+using Compare = IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using System.Collections.Generic;
 using System.Data;

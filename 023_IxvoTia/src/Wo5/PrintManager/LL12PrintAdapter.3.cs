@@ -8,20 +8,13 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 
 using combit.ListLabel12;
-using combit.ListLabel12.DataProviders;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.Attributes;
-using IxvoTia.OfficeKit.Context;
-using IxvoTia.OfficeKit.Context.Attributes;
-using IxvoTia.OfficeKit.Context.Relations;
-using IxvoTia.OfficeKit.Context.Filters;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.ErrorHandling.ErrorHandler;
+using ErrorHandler = IxvoTia.OfficeKit.ErrorHandling.ErrorHandler;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 
 namespace IxvoTia.Wo5.PrintManager
 {
@@ -387,9 +380,9 @@ namespace IxvoTia.Wo5.PrintManager
 			// The first call passes a null buffer to obtain the required length; the second call
 			// fills the buffer. The trailing character is dropped as the string terminator, and
 			// Math.Max guards a zero length.
-			Int32 ret = _LlPrintGetProjectParameter(handle, parameter, evaluated ? 1 : 0, null, 0, ref flags);
+			Int32 ret = LlCore.LlPrintGetProjectParameterW(handle, parameter, evaluated ? 1 : 0, null, 0, ref flags);
 			char[] buffer = new char[ret];
-			if((ret = _LlPrintGetProjectParameter(handle, parameter, evaluated ? 1 : 0, buffer, ret, ref flags)) == 0)
+			if((ret = LlCore.LlPrintGetProjectParameterW(handle, parameter, evaluated ? 1 : 0, buffer, ret, ref flags)) == 0)
 			{
 				return new StringBuilder().Append(buffer, 0, Math.Max(0, buffer.Length - 1)).ToString();
 			}
@@ -402,12 +395,12 @@ namespace IxvoTia.Wo5.PrintManager
 			UInt32 sizeDm = 0;
 			// Sizing call: it fills in the lengths of the name buffer and the device-mode block
 			// before the real read.
-			_LlGetPrinterFromPrinterFile(LL.Core.Handle, (int)projectType, projectFile, (int)printerIndex, null, ref sizePrn, IntPtr.Zero, ref sizeDm);
+			LlCore.LlGetPrinterFromPrinterFileW(LL.Core.Handle, (int)projectType, projectFile, (int)printerIndex, null, ref sizePrn, IntPtr.Zero, ref sizeDm);
 			char[] buffer = new char[sizePrn];
 			IntPtr ptr = Marshal.AllocHGlobal((int)sizeDm);
 			try
 			{
-				int ret = _LlGetPrinterFromPrinterFile(LL.Core.Handle, (int)projectType, projectFile, (int)printerIndex, buffer, ref sizePrn, ptr, ref sizeDm);
+				int ret = LlCore.LlGetPrinterFromPrinterFileW(LL.Core.Handle, (int)projectType, projectFile, (int)printerIndex, buffer, ref sizePrn, ptr, ref sizeDm);
 				if(ret == 0)
 				{
 					string s = new StringBuilder().Append(buffer, 0, buffer.Length - 1).ToString();
@@ -429,7 +422,7 @@ namespace IxvoTia.Wo5.PrintManager
 			return false;
 		}
 
-		internal object GetPrinterSettings(string Printer, string KitType, combit.ListLabel12.LlPrintMode llPrintMode, string ExportPlugin)
+		internal object GetPrinterSettings(string Printer, string KitType, global::combit.ListLabel12.LlPrintMode llPrintMode, string ExportPlugin)
 		{
 			string PrinterFileFolder = this.GetPrinterFileFolder(llPrintMode, Printer, ExportPlugin);
 			string TempFilePath = System.IO.Path.Combine(System.IO.Path.Combine(OfficeKitHelpers.GetApplicationDataPath(Wo5Consts.PrgSectionBase), OfficeKitHelpers.GetAssemblyStorageFolder(this.GetType().Assembly)), PrinterFileFolder);

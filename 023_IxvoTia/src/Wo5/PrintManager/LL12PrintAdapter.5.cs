@@ -18,12 +18,12 @@ using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.ErrorHandling;
-using IxvoTia.OfficeKit.Shared.DataColumnParser;
+using static IxvoTia.OfficeKit.Shared.DataColumnParser;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-using IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
+using static IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo;
 
 using combit.ListLabel12;
 
@@ -192,13 +192,13 @@ namespace IxvoTia.Wo5.PrintManager
             }
         }
 
-        internal static PrintJob.Types GetPrintJobType(combit.ListLabel12.LlProject Type)
+        internal static PrintJob.Types GetPrintJobType(global::combit.ListLabel12.LlProject Type)
         {
             switch (Type)
             {
-                case combit.ListLabel12.LlProject.Card:
+                case global::combit.ListLabel12.LlProject.Card:
                     return PrintJob.Types.TABLE;
-                case combit.ListLabel12.LlProject.Label:
+                case global::combit.ListLabel12.LlProject.Label:
                     return PrintJob.Types.LABEL;
                 default:
                     return PrintJob.Types.SINGLEDOCUMENT;
@@ -239,7 +239,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
             // Variables are defined again on every new page, for every output type, so they match
             // the current record.
-            LL_DefineVariables(sender, new IxvoTia.combit.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
+            LL_DefineVariables(sender, new DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
         }
 
         /// <summary>
@@ -320,7 +320,7 @@ namespace IxvoTia.Wo5.PrintManager
                 }
             }
             // Fields are defined again for every line, whatever the progress branch did.
-            LL_DefineFields(LL, new IxvoTia.combit.ListLabel12.DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
+            LL_DefineFields(LL, new DefineElementsEventArgs(e, e.IsDesignMode, 0, false, false));
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
 
             string name = null;
-            if (parseresult.IDType == IDTypes.NONE)
+            if (parseresult.IDType == IDTypes.None)
             {
                 // A plain column whose name starts with "_" is hidden from the sort order list.
                 if (!parseresult.DataColumnName.StartsWith("_"))
@@ -768,9 +768,9 @@ namespace IxvoTia.Wo5.PrintManager
             StoreReports(userPack);
         }
 
-        internal static ReportContainer GetPageReport(combit.ListLabel12.LlProject llProject)
+        internal static ReportContainer GetPageReport(global::combit.ListLabel12.LlProject llProject)
         {
-            string configName = EnumProperties<ReportSettings.BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string configName = EnumProperties<ReportSettings.BerichtsTypen>.GetDefaultValue((ReportSettings.BerichtsTypen)llProject) as string;
             if (string.IsNullOrEmpty(configName))
             {
                 return null;
@@ -779,12 +779,12 @@ namespace IxvoTia.Wo5.PrintManager
             return report;
         }
 
-        internal static void SetPageReport(combit.ListLabel12.LlProject llProject, ReportContainer Report)
+        internal static void SetPageReport(global::combit.ListLabel12.LlProject llProject, ReportContainer Report)
         {
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                string configName = EnumProperties<ReportSettings.BerichtsTypen>.GetDefaultValue(llProject) as string;
+                string configName = EnumProperties<ReportSettings.BerichtsTypen>.GetDefaultValue((ReportSettings.BerichtsTypen)llProject) as string;
                 if (string.IsNullOrEmpty(configName))
                 {
                     return;
@@ -804,7 +804,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
         }
 
-        internal static void ResetPageReport(combit.ListLabel12.LlProject llProject)
+        internal static void ResetPageReport(global::combit.ListLabel12.LlProject llProject)
         {
             // The default button is No, so pressing Enter keeps the user's stationery.
             if (DialogResult.No == MessageBox.Show("Wollen Sie das Briefpapier auf den Auslieferungszustand zurücksetzen? " + Environment.NewLine + Environment.NewLine + "Alle eigenen Einstellungen gehen dabei verloren!", "Briefpapier zurücksetzen", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
@@ -814,9 +814,9 @@ namespace IxvoTia.Wo5.PrintManager
             ResetPageReportImp(llProject);
         }
 
-        internal static void ResetPageReportImp(combit.ListLabel12.LlProject llProject)
+        internal static void ResetPageReportImp(global::combit.ListLabel12.LlProject llProject)
         {
-            string configName = EnumProperties<ReportSettings.BerichtsTypen>.GetDefaultValue(llProject) as string;
+            string configName = EnumProperties<ReportSettings.BerichtsTypen>.GetDefaultValue((ReportSettings.BerichtsTypen)llProject) as string;
             if (string.IsNullOrEmpty(configName))
             {
                 return;

@@ -16,34 +16,22 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
-using combit.ListLabel;
 using combit.ListLabel12;
-using combit.ListLabel12.Printer;
 
 using IxvoTia.RegularExpression;
 using IxvoTia.OfficeKit;
-using IxvoTia.OfficeKit.DatatableManipulation;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.Param;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.PrintManager;
+using static IxvoTia.OfficeKit.Plugin.PrintManager;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Constants.Attributes;
-using IxvoTia.Wo5.DataBase;
-using IxvoTia.Wo5.GUI;
-using IxvoTia.Wo5.GUI.DatatableManipulation;
-using IxvoTia.Wo5.GUI.Import;
-using IxvoTia.Wo5.GUI.ListTab;
-using IxvoTia.Wo5.GUI.TreeView;
-using IxvoTia.Wo5.GUI.Wo5MainForm;
 using SimmoTech.Utils.Serialization;
 
 

@@ -1,16 +1,11 @@
 using combit.ListLabel12;
-using IxvoTia.Wo5.MainClasses;
 using IxvoTia.OfficeKit.LifetimeServices;
 using System.Windows.Forms;
 using System.Drawing.Printing;
 using IxvoTia.OfficeKit;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
-using IxvoTia.OfficeKit.MessageBus;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.OfficeKit.Compatibility;
-using IxvoTia.OfficeKit.Dialogs;
 using PMProps = IxvoTia.Wo5.PrintManager.Properties.Settings;
 using IxvoTia.OfficeKit.Printing;
 

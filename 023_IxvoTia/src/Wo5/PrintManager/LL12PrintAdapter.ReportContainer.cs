@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Security;
 using IxvoTia.OfficeKit.LifetimeServices;
@@ -12,7 +11,6 @@ using IxvoTia.OfficeKit.Printing;
 using SimmoTech.Utils.Serialization;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using SimmoTech.Utility;
 using combit.ListLabel12;
 using IxvoTia.Wo5.GUIBase;
 

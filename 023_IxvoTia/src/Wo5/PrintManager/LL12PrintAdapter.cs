@@ -12,10 +12,10 @@ using combit.ListLabel12;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
+using HandlingInterfaces = IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.BaseGuiControls;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Shared;
 

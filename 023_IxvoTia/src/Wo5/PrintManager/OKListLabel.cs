@@ -1,7 +1,6 @@
 using System;
 using System.Data.Common;
 using System.Windows.Forms;
-using Wo5.DBTyping;
 
 namespace IxvoTia.Wo5.PrintManager
 {

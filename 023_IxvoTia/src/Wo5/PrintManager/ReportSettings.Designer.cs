@@ -19,7 +19,7 @@ namespace IxvoTia.Wo5.PrintManager
 
       private void InitializeComponent()
       {
-         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ReportSettings));
+         System.ComponentModel.ComponentResourceManager resources = new Properties.PlaceholderComponentResourceManager(typeof(ReportSettings));
          this.SplitContainer1 = new IxvoTia.Wo5.GUITools.OKSplitContainer();
          this.HGpEinstellungenInfo = new IxvoTia.Wo5.GUITools.OKHeaderGroupForMask();
          this.LblInfo1 = new System.Windows.Forms.Label();
@@ -1091,7 +1091,7 @@ namespace IxvoTia.Wo5.PrintManager
          this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
          this.ClientSize = new System.Drawing.Size(1016, 734);
          this.CreateTabPagesMenu = false;
-         this.MaskViewMode = Wo5MaskOnlyInputWindow.ViewMode.MaskOnly;
+         this.MaskViewMode = Wo5MaskOnlyInputWindow.ViewMode.Panel;
          this.Name = "ReportSettings";
          this.Text = "WinOffice pro 5.1  -  Mandant: ";
          ((System.ComponentModel.ISupportInitialize)(this.OkNavigatorContent)).EndInit();

@@ -6,26 +6,16 @@ using System.Data;
 using System.ComponentModel;
 using System.IO;
 using combit.ListLabel12;
-using IxvoTia.OfficeKit.OrgaServer;
-using OKL = IxvoTia.OfficeKit.Localise.OKLocalise;
 using ErrorHandler = IxvoTia.OfficeKit.ErrorHandling.ErrorHandler;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.UserSecurityNET3_5;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.Streaming;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Report;
-using IxvoTia.OfficeKit.Reporting.ListLabel12;
 using IxvoTia.OfficeKit.Memento;
-using IxvoTia.OfficeKit.DatabaseHandling.Typing;
-using IxvoTia.OfficeKit.GUIInterface;
-using IxvoTia.OfficeKit.LanguageHandling;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.PluginHandling;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.OfficeKit.Helpers.OperationThread;
+using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using IxvoTia.OfficeKit.ErrorHandling;
 
 namespace IxvoTia.Wo5.PrintManager
@@ -41,7 +31,7 @@ namespace IxvoTia.Wo5.PrintManager
       "Briefpapier",
       "KIT2.0001",
       StandardScopes.MonitorInstance,
-      Right.READ,
+      IxvoTia.OfficeKit.UserAccessRights.Right.READ,
       "")]
    public sealed partial class ReportSettings : Wo5MaskOnlyInputWindow
    {
@@ -142,7 +132,7 @@ namespace IxvoTia.Wo5.PrintManager
 
       protected override void InitializeNavigation()
       {
-         base.InitializeNavigation(OkPanelButtonBar, OkButtonClose);
+         base.InitializeNavigation(OkPanelButtonBar, new System.Windows.Forms.Control[] { OkButtonClose });
          OkButtonClose.TabIndex = 0;
       }
 

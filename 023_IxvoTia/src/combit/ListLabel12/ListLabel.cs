@@ -101,9 +101,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
     private volatile bool holdsLock;
     private volatile bool disposed;
 
-    [DllImport("user32", EntryPoint = "GetActiveWindow", ExactSpelling = true)]
-    [SuppressUnmanagedCodeSecurity]
-    private static extern IntPtr GetActiveWindow();
+    private static IntPtr GetActiveWindow() => Form.ActiveForm != null ? Form.ActiveForm.Handle : IntPtr.Zero;
 
     [Description(
         "This event will be called when a field is declared to List & Label the databound mode. The parameters are supplied By Reference so that they could be modified.")]

@@ -6,7 +6,7 @@ using System.Data;
 using System.Security.Cryptography;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.DbAccessHelpers;
+using static IxvoTia.OfficeKit.Data.DbAccessHelpers;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.ErrorHandling;
@@ -581,19 +581,19 @@ namespace IxvoTia.Wo5.Tools
             {
                 case NumberGroupIdentifer.Angebot:
                     TableName = new TVorgangNummer().Name;
-                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Angebot);
+                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Angebot_netto);
                     break;
                 case NumberGroupIdentifer.Kostenschätzung:
                     TableName = new TVorgangNummer().Name;
-                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung);
+                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto);
                     break;
                 case NumberGroupIdentifer.Auftragsbestätigung:
                     TableName = new TVorgangNummer().Name;
-                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Bestätigung);
+                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto);
                     break;
                 case NumberGroupIdentifer.Rechnung:
                     TableName = new TVorgangNummer().Name;
-                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Rechnung);
+                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto);
                     break;
                 case NumberGroupIdentifer.Lieferschein:
                     TableName = new TVorgangNummer().Name;
@@ -601,11 +601,11 @@ namespace IxvoTia.Wo5.Tools
                     break;
                 case NumberGroupIdentifer.Korrekturrechnung:
                     TableName = new TVorgangNummer().Name;
-                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Korrektur);
+                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto);
                     break;
                 case NumberGroupIdentifer.Bestellung:
                     TableName = new TVorgangNummer().Name;
-                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Lieferantenbestellung);
+                    VorgangTypeCondition = string.Format("[{0}]={1}", VorgangTypeConditionField, (int)TVorgangTyp_FixedChoice.ID.Bestellung_netto);
                     break;
 
                 case NumberGroupIdentifer.Kunde:

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using MessageBox2 = IxvoTia.Wo5.GUITools.MessageBox2;
 using PointF=System.Drawing.PointF;
 
 #region Imports für Help-Screenshot-Seite

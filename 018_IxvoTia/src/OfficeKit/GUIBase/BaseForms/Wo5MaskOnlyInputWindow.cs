@@ -611,7 +611,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             base.Initialize();
             // The controller writes the first selectable page index into FirstPossibleIndex, and
             // that index is selected below.
-            this.OkNavigatorControllerContent.Init(OKWizardController.Mode.Navigator, this.OkNavigatorContent, ref this.FirstPossibleIndex);
+            this.OkNavigatorControllerContent.Init(OKWizardController.Mode.InputMask, this.OkNavigatorContent, ref this.FirstPossibleIndex);
             // The "Grundeinstellung" configuration enables the navigator settings and switches to
             // the reduced OK/Cancel button bar.
             if (this.ConfigIdP == "Grundeinstellung")
@@ -976,7 +976,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 case WorkingDataSetType.Real:
                 case WorkingDataSetType.Copy:
                     Condition = new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(Table.FullyQualifiedPrimaryKey),
-                                               new LITERAL<int>(Key.Key));
+                                               new LITERAL<int>((int)Key.Key));
                     break;
             }
             // The Geloescht filter is ANDed onto every condition, including FALSE and the template
@@ -1313,7 +1313,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     // below do not run.
                     this.WorkingDataSet_SafetyCleanup();
                     this.WorkingDataSet_ConnectGUIAfterRefresh(RestoreInfo);
-                    message.CleanDS();
+                    DataSetHelpers.CleanDS(message);
                 }
                }
             }

@@ -12,7 +12,7 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Memento;
 using static IxvoTia.OfficeKit.Memento.ConfigAccess;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Remoting.Data;

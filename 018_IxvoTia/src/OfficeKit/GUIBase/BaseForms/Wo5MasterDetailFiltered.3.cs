@@ -218,7 +218,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
         protected virtual FilteredDataSetManager.FilterDisplayMode GetPageDisplayMode(string PageKey)
         {
-            return FilteredDataSetManager.FilterDisplayMode.METHOD_GetCustom;
+            return FilteredDataSetManager.FilterDisplayMode.NoChange;
         }
         /// <summary>
         /// Macht eine Seite sichtbar.

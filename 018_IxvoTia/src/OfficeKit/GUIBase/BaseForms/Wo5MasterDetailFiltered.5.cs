@@ -346,7 +346,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
       MasterDetailMemento returnValue = this.GetNewMasterDetailMemento();
       foreach (KryptonPage page in this.OkNavigatorContent.Pages)
       {
-        PageMemento pageState = this.GetInfosFromPage(page);
+        PageMemento pageState = GetInfosFromPage(page);
         if (pageState != null)
           returnValue.PageInfos[page.Name] = pageState;
       }

@@ -8,7 +8,6 @@ using System.Data;
 
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Operators;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.Wo5.GUITools;

@@ -23,7 +23,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// </summary>
         static Wo5MasterDetailFiltered()
         {
-            RegisterWithAssemblyInfo.Register();
+            IxvoTia.Wo5.GUIBase.RegisterWithAssemblyInfo.Register();
         }
 
 

@@ -726,7 +726,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 KryptonContextMenuItem OFI = (KryptonContextMenuItem)sender;
                 FilterService_DataTable FT = (FilterService_DataTable)OFI.Tag;
                 FT.SetFilterEditorGUI("KIT.Filterfenster.DataTable", new object[] { string.Format(this.FilterContextMenuHeader, "Hauptdaten") });
-                State PS = FT.FilterEditor.PluginState;
+                State PS = ((IPluginStateHandling)FT.FilterEditor).PluginState;
                 // A stopped editor is paused instead of started. Any other state starts it under a
                 // wait cursor.
                 if (PS == State.Stopped)
@@ -1054,7 +1054,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                             try
                             {
                                 if (FI.SearchBar != null)
-                                    FI.SearchBar.Init(OKSearchBar.Mode.InBackground, FI.DataTable, "_SearchBar");
+                                    FI.SearchBar.Init(OKSearchBar.Mode.DataColumnExpression, FI.DataTable, "_SearchBar");
                             }
                             catch (Exception ex)
                             {

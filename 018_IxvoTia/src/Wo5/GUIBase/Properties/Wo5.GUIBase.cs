@@ -37,7 +37,7 @@ namespace IxvoTia.Wo5.GUIBase.Properties {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     // The base name must match the embedded .resx manifest name exactly, or every
                     // GetObject call below finds nothing.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("IxvoTia.Wo5.GUIBase.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::IxvoTia.Wo5.GUITools.Properties.PlaceholderResourceManager("IxvoTia.Wo5.GUIBase.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -240,7 +240,7 @@ namespace IxvoTia.Wo5.Tools
                     if (SqlConditionObject<bool>.IsNullOrTRUE(Settings.Preselect))
                         DbSearch.InitializeGetAll();
                     else
-                        DbSearch.Initialize(Settings.Preselect);
+                        DbSearch.Initialize((SqlConditionObject<bool>)Settings.Preselect);
 
                     // Loading the initial table also makes it the displayed result.
                     // LastConnectedSearch* below describe this unfiltered state, so that later
@@ -273,7 +273,7 @@ namespace IxvoTia.Wo5.Tools
                     string MainTable = Settings.SearchSession.GetMainTableType();
                     AnyTable table = DbTableCreator.CreateDbTable(MainTable);
                     DbSearch.Initialize(new FULLYQUALIFIEDFIELD<int>(table.FullyQualifiedPrimaryKey),
-                        Settings.PrimaryKey, Settings.Preselect);
+                        Settings.PrimaryKey, (SqlConditionObject<bool>)Settings.Preselect);
                     // The one-row shortcut below only fires if the binding source has already been
                     // filled through DbSearch_RefreshSearchResultBinding while Initialize ran.
                     InitSearchDone = true;
@@ -1525,7 +1525,7 @@ namespace IxvoTia.Wo5.Tools
                 this.SearchDataGridView.MultiSelect = Settings.SearchBehavior == DataBaseSearch.SearchSettings.Behavior.AskUserForSelectionList;
                 // A match that is hidden by the binding source filter gets index -1 and is not
                 // selected.
-                int RowIndex = SearchBindingSource.GetRowsIndexInBindingSource(found[0]);
+                int RowIndex = DataTableInBindingSourceTools.GetRowsIndexInBindingSource(SearchBindingSource, found[0]);
                 if (RowIndex >= 0)
                 {
                     SearchDataGridView.Rows[RowIndex].Selected = true;
@@ -1788,9 +1788,9 @@ namespace IxvoTia.Wo5.Tools
             // The first call creates the search bar session; later calls reinitialise it with the
             // new table structure.
             if (this.SearchBarSession == null)
-                this.SearchBarSession = this.SearchBar.Init(OKSearchBar.Mode.WildcardSearchButton, ResultDataSetStructure.Tables[0], "_Search");
+                this.SearchBarSession = this.SearchBar.Init(OKSearchBar.Mode.DataColumnExpression, ResultDataSetStructure.Tables[0], "_Search");
             else
-                this.SearchBarSession.Init(OKSearchBar.Mode.WildcardSearchButton, ResultDataSetStructure.Tables[0], "_Search");
+                this.SearchBarSession.Init(OKSearchBar.Mode.DataColumnExpression, ResultDataSetStructure.Tables[0], "_Search");
 
             // These names are the fixed column names of SearchableColumnSource.
             ColumnName_DisplayName = "Disp";
@@ -2503,40 +2503,40 @@ namespace IxvoTia.Wo5.Tools
         {
             DataBaseSearch.SearchRemoting remoting = DataBaseSearch.UnpackRemoter(Message);
 
-            // GUIRemote holds a Shift flag plus an action code, extracted with ActionMask.
-            Keys m = (remoting.GUIRemote & DataBaseSearch.GUIRemoting.ShiftModifier) != 0 ?
+            // GUIRemote holds the MoveInsideSelectionOnly flag, handled as Shift, plus an action code.
+            Keys m = (remoting.GUIRemote & DataBaseSearch.GUIRemoting.MoveInsideSelectionOnly) != 0 ?
                 Keys.Shift : Keys.None;
-            switch (remoting.GUIRemote & DataBaseSearch.GUIRemoting.ActionMask)
+            switch (remoting.GUIRemote & ~DataBaseSearch.GUIRemoting.MoveInsideSelectionOnly)
             {
-                case DataBaseSearch.GUIRemoting.MoveUp:
+                case DataBaseSearch.GUIRemoting.GridSelection_Up:
                     SendKeyToSearchResultSelection(new KeyEventArgs(m | Keys.Up));
                     break;
-                case DataBaseSearch.GUIRemoting.MoveDown:
+                case DataBaseSearch.GUIRemoting.GridSelection_Down:
                     SendKeyToSearchResultSelection(new KeyEventArgs(m | Keys.Down));
                     break;
-                case DataBaseSearch.GUIRemoting.Home:
+                case DataBaseSearch.GUIRemoting.GridSelection_Left:
                     SendKeyToSearchResultSelection(new KeyEventArgs(m | Keys.Left | Keys.Control));
                     break;
-                case DataBaseSearch.GUIRemoting.End:
+                case DataBaseSearch.GUIRemoting.GridSelection_Right:
                     SendKeyToSearchResultSelection(new KeyEventArgs(m | Keys.Right | Keys.Control));
                     break;
-                case DataBaseSearch.GUIRemoting.PageUp:
+                case DataBaseSearch.GUIRemoting.GridSelection_Top:
                     SendKeyToSearchResultSelection(new KeyEventArgs(m | Keys.Prior));
                     break;
-                case DataBaseSearch.GUIRemoting.PageDown:
+                case DataBaseSearch.GUIRemoting.GridSelection_Bottom:
                     SendKeyToSearchResultSelection(new KeyEventArgs(m | Keys.Next));
                     break;
-                case DataBaseSearch.GUIRemoting.Initialize:
+                case DataBaseSearch.GUIRemoting.GridSelection_None:
                     // Page Up and then Up reach the first row and then the footer or no row,
                     // resetting the selection.
                     SendKeyToSearchResultSelection(new KeyEventArgs(Keys.Prior));
                     SendKeyToSearchResultSelection(new KeyEventArgs(Keys.Up));
                     break;
-                case DataBaseSearch.GUIRemoting.Restore_DropDownMode:
+                case DataBaseSearch.GUIRemoting.FullSearchDialog:
                     this.Activate();
                     this.RestoreNormalLayout();
                     break;
-                case DataBaseSearch.GUIRemoting.Set_DropDownMode:
+                case DataBaseSearch.GUIRemoting.DropDownSearchDialog:
                     if (!string.IsNullOrEmpty(Settings.NewButtonText_DropDownMode))
                         SetAdditionalDropDownControls(true);
                     else
