@@ -681,10 +681,9 @@ namespace IxvoTia.OfficeKit
                 string registryPath = string.Format(@"SOFTWARE\{0}\{1}", "IxvoTia", "Wo53");
 
                 // Identify the permission that we want.
-                RegistryPermission r = new RegistryPermission(Access,
-                    System.Security.AccessControl.AccessControlActions.View |
-                    System.Security.AccessControl.AccessControlActions.Change,
-                    @"HKEY_LOCAL_MACHINE\" + registryPath);
+                // Without access-control actions: Mono accepts only a single defined
+                // AccessControlActions value, not View | Change.
+                RegistryPermission r = new RegistryPermission(Access, @"HKEY_LOCAL_MACHINE\" + registryPath);
 
                 // Check that we have permission.
                 r.Demand();

@@ -22,13 +22,13 @@ using IxvoTia.Wo5.GUITools;
 namespace IxvoTia.Wo5.Artikel
 {
     [GUIPlugin("KIT", "ArtikelDiskret", "Bearbeiten+Einzelartikel", "Artikel", "bearbeiten", "Bearbeiten Sie diesen Artikel.", "#A10038")]
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "NeuVonTemplate+Einzelartikel", "Artikel", "Neu", "Erstellen Sie einen neuen Artikel.", "#A10038", MenuCategorys.NeuAnlegen, "Artikel (neu)", "KIT0.0001", StandardScopes.ArtikelInformation, Right.Right_RW)]
+    [MenuListedPluginExt("KIT", "ArtikelDiskret", "NeuVonTemplate+Einzelartikel", "Artikel", "Neu", "Erstellen Sie einen neuen Artikel.", "#A10038", MenuCategorys.Artikel, "Artikel (neu)", "KIT0.0001", StandardScopes.ArtikelInformation, IxvoTia.OfficeKit.UserAccessRights.Right.Right_RW)]
     [GUIPlugin("KIT", "ArtikelDiskret", "NeuAlsKopie+Einzelartikel", "Artikel", "Neu", "Erstellen Sie einen neuen Artikel als Kopie eines bestehenden.", "#A10038")]
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "Grundeinstellung+Einzelartikel", "Artikel", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Artikel.", "#561885", MenuCategorys.Grundeinstellungen, "Artikel (Voreinstellungen)", "KIT6.0000", StandardScopes.ArtikelInformation, Right.Right_RW)]
+    [MenuListedPluginExt("KIT", "ArtikelDiskret", "Grundeinstellung+Einzelartikel", "Artikel", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Artikel.", "#561885", MenuCategorys.Grundeinstellungen, "Artikel (Voreinstellungen)", "KIT6.0000", StandardScopes.ArtikelInformation, IxvoTia.OfficeKit.UserAccessRights.Right.Right_RW)]
     [GUIPlugin("KIT", "ArtikelDiskret", "Bearbeiten+Freitext", "Freitext", "bearbeiten", "Bearbeiten Sie diesen Artikelfreitext.", "#A10038")]
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "NeuVonTemplate+Freitext", "Freitext", "Neu", "Erstellen Sie einen neuen Artikelfreitext.", "#A10038", MenuCategorys.NeuAnlegen, "Freitext (neu)", "KIT1.0001", StandardScopes.ArtikelInformation, Right.Right_RW)]
+    [MenuListedPluginExt("KIT", "ArtikelDiskret", "NeuVonTemplate+Freitext", "Freitext", "Neu", "Erstellen Sie einen neuen Artikelfreitext.", "#A10038", MenuCategorys.Artikel, "Freitext (neu)", "KIT1.0001", StandardScopes.ArtikelInformation, IxvoTia.OfficeKit.UserAccessRights.Right.Right_RW)]
     [GUIPlugin("KIT", "ArtikelDiskret", "NeuAlsKopie+Freitext", "Freitext", "Neu", "Erstellen Sie einen neuen Artikelfreitext als Kopie eines bestehenden.", "#A10038")]
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "Grundeinstellung+Freitext", "Freitext", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Artikelfreitexte.", "#561885", MenuCategorys.Grundeinstellungen, "Freitexte (Voreinstellungen)", "KIT6.0001", StandardScopes.ArtikelInformation, Right.Right_RW)]
+    [MenuListedPluginExt("KIT", "ArtikelDiskret", "Grundeinstellung+Freitext", "Freitext", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Artikelfreitexte.", "#561885", MenuCategorys.Grundeinstellungen, "Freitexte (Voreinstellungen)", "KIT6.0001", StandardScopes.ArtikelInformation, IxvoTia.OfficeKit.UserAccessRights.Right.Right_RW)]
     public sealed partial class ArtikelDiskret : Wo5MaskOnlyInputWindow
     {
         protected override void OnValidateOnExit(FormClosingEventArgs e)

@@ -1,4 +1,3 @@
-using IxvoTia.Wo5.GUITools.GUIManager;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
@@ -8,15 +7,11 @@ using System.Text;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.GUIToolsExtensions;
 using System.Data;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.Wo5.Globals;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Regex;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 
 namespace IxvoTia.Wo5.Artikel

@@ -2,24 +2,18 @@ namespace IxvoTia.Wo5.Artikel
 {
     using IxvoTia.OfficeKit.Business;
     using IxvoTia.OfficeKit.Business.BusinessGUI;
-    using IxvoTia.OfficeKit.Communication;
     using IxvoTia.OfficeKit.Config;
     using IxvoTia.OfficeKit.DataBase;
     using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-    using IxvoTia.OfficeKit.DataBase.DataTableTyping.Collections;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Plugin.Communication;
-    using IxvoTia.OfficeKit.Regex.Lexer;
-    using IxvoTia.OfficeKit.Shared.DataColumnParser;
-    using IxvoTia.OfficeKit.Shared.Extensions;
+    using static IxvoTia.OfficeKit.Shared.DataColumnParser;
     using static IxvoTia.OfficeKit.UserAccessRights;
     using IxvoTia.Wo5.Artikel;
-    using IxvoTia.Wo5.Artikel.GModul;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.Wo5.GUITools;
-    using IxvoTia.Wo5.Logging;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -27,18 +21,6 @@ namespace IxvoTia.Wo5.Artikel
     using System.Windows.Forms;
     using System.Windows.Forms.Layout;
 
-    // Each attribute registers one entry point, either a menu item or a GUI plugin action, on this
-    // same form. The first text argument combines the mode and the item kind, either Einzelartikel
-    // or Freitext. The same mask therefore serves defaults, new, copy and edit for both item
-    // kinds.
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "Grundeinstellung+Einzelartikel", "Artikel", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Artikel.", "#561885", MenuCategorys.Grundeinstellung, "Artikel (Voreinstellungen)", "KIT6.0000", StandardScopes.Tenant, Right.Write, "")]
-    [GUIPlugin("KIT", "ArtikelDiskret", "Bearbeiten+Freitext", "Freitext", "bearbeiten", "Bearbeiten Sie diesen Artikelfreitext.", "#A10038")]
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "Grundeinstellung+Freitext", "Freitext", "Grundeinstellungen", "Verändern Sie die Voreinstellungen für neue Artikelfreitexte.", "#561885", MenuCategorys.Grundeinstellung, "Freitexte (Voreinstellungen)", "KIT6.0001", StandardScopes.Tenant, Right.Write, "")]
-    [GUIPlugin("KIT", "ArtikelDiskret", "NeuAlsKopie+Einzelartikel", "Artikel", "Neu", "Erstellen Sie einen neuen Artikel als Kopie eines bestehenden.", "#A10038")]
-    [GUIPlugin("KIT", "ArtikelDiskret", "Bearbeiten+Einzelartikel", "Artikel", "bearbeiten", "Bearbeiten Sie diesen Artikel.", "#A10038")]
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "NeuVonTemplate+Einzelartikel", "Artikel", "Neu", "Erstellen Sie einen neuen Artikel.", "#A10038", MenuCategorys.Stammdatendatensatz, "Artikel (neu)", "KIT0.0001", StandardScopes.Tenant, Right.Write, "")]
-    [MenuListedPluginExt("KIT", "ArtikelDiskret", "NeuVonTemplate+Freitext", "Freitext", "Neu", "Erstellen Sie einen neuen Artikelfreitext.", "#A10038", MenuCategorys.Stammdatendatensatz, "Freitext (neu)", "KIT1.0001", StandardScopes.Tenant, Right.Write, "")]
-    [GUIPlugin("KIT", "ArtikelDiskret", "NeuAlsKopie+Freitext", "Freitext", "Neu", "Erstellen Sie einen neuen Artikelfreitext als Kopie eines bestehenden.", "#A10038")]
     public sealed partial class ArtikelDiskret : Wo5MaskOnlyInputWindow
     {
         #region Fields

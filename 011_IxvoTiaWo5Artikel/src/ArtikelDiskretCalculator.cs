@@ -73,7 +73,16 @@ namespace IxvoTia.Wo5.Artikel
             SetPercentageIfOldIsLess = 0x1,
             SetPercentageIfOldIsMore = 0x2,
             CreateNewIfMissing = 0x4,
-            AddNewRowsToTable = 0x8
+            AddNewRowsToTable = 0x8,
+            /// <summary>
+            /// The names the article batch uses: only the article id finds the rows (a missing
+            /// percentage is filled), with percentages the given ones are written, missing rows
+            /// are created and added to the table so that they are saved.
+            /// </summary>
+            OnlyArtikelId = SetPercentageIfEmpty,
+            WithPercentages = SetPercentage,
+            IncludeCreateMissing = CreateNewIfMissing,
+            IncludeMissingQueryExtension = AddNewRowsToTable
         }
         /// <summary>
         /// Supplies the ValidationCallback used by GetBaseVKsFromVKs to choose whether a group's

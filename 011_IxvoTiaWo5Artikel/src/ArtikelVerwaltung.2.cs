@@ -11,27 +11,13 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseForms.Search;
-using IxvoTia.OfficeKit.GUIBase.KitGlobals;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.GUIBase.BaseClasses;
-using IxvoTia.Wo5.GUIBase.ContextMenuProviders;
-using IxvoTia.Wo5.GUIBase.KitCommand;
-using IxvoTia.Wo5.GUIBase.KitContextMenuProvider;
-using IxvoTia.Wo5.GUIBase.KitValidate;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Grids.Cells;
-using IxvoTia.Wo5.GUITools.Grids.Data;
-using IxvoTia.Wo5.InterfaceLight;
-using _Settings = IxvoTia.OfficeKit.Plugin.SettingsManager.Settings.Artikel;
-using _Cfg = IxvoTia.OfficeKit.Plugin.SettingsManager.Cfg;
-using _Rgx = IxvoTia.OfficeKit.Regex.Wo5.Artikel;
 
 #endregion
 

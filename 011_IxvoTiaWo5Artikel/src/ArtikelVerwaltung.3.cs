@@ -21,15 +21,11 @@ using IxvoTia.OfficeKit.Remoting.Data;
 
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 using IxvoTia.Wo5;
-using IxvoTia.Wo5.Base;
-using IxvoTia.Wo5.Single;
-using IxvoTia.Wo5.Business;
-using IxvoTia.Wo5.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
 
 namespace IxvoTia.Wo5.Artikel

@@ -3,14 +3,11 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Drawing;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.Regex;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Business;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.OKGridBase;
-using IxvoTia.Wo5.DBTyping;
+using static IxvoTia.Wo5.GUITools.OKGridBase;
 using IxvoTia.OfficeKit.Remoting;
 using System.Collections.Generic;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
@@ -18,26 +15,6 @@ using Krypton = IxvoTia.OfficeKit.Krypton;
 
 namespace IxvoTia.Wo5.Artikel
 {
-	#region MenuConstructor
-
-	// All three entries open the same plugin, ArtikelVerwaltung, for single articles, free texts
-	// and combinations; only the path, texts and sort key differ.
-	[MenuListedPluginExt("KIT", "ArtikelVerwaltung", "Allgemein+Einzelartikel", "Artikel", "Einzelartikel",
-		"Verwalten Sie Ihre Artikel.", "#A10038"
-			, MenuCategorys.Schnell, "Artikel (verwalten)", "KIT0.0000"
-			, StandardScopes.Global, Right.Manage, ""
-		)]
-	[MenuListedPluginExt("KIT", "ArtikelVerwaltung", "Allgemein+Freitext", "Artikel", "Freitext",
-		"Verwalten Sie Ihre Artikelfreitexte.", "#A10038"
-			, MenuCategorys.Schnell, "Artikelfreitexte (verwalten)", "KIT1.0000"
-			, StandardScopes.Global, Right.Manage, ""
-		)]
-	[MenuListedPluginExt("KIT", "ArtikelVerwaltung", "Allgemein+Artikelkombination", "Artikel", "Artikelombination",
-		"Verwalten Sie Ihre Artikelkombinationen.", "#A10038"
-			, MenuCategorys.Schnell, "Artikelkombinationen (verwalten)", "KIT2.0000"
-			, StandardScopes.Global, Right.Manage, ""
-		)]
-	#endregion
 
 	
 	/// <summary> 

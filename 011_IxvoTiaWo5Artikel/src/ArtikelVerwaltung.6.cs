@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit;
 
-using IxvoTia.OfficeKit.Data.Database;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 
@@ -19,21 +18,15 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
-using IxvoTia.OfficeKit.Reporting;
 
 using IxvoTia.OfficeKit.Business;
-using IxvoTia.OfficeKit.Business.Scripting;
-using IxvoTia.OfficeKit.Business.Gridder;
 
-using IxvoTia.OfficeKit.Business.Add_CustomColumnTables;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.OfficeKit.Business.Exceptions;
 using IxvoTia.RegularExpression;
 using IxvoTia.Wo5.GUITools;
 
 using System.Data.SqlClient;
-using IxvoTia.WinOffice.Locations;
 using System.Reflection;
 using IxvoTia.OfficeKit.Plugins;
 

@@ -6,21 +6,16 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 
-using KIT;
-using IxvoTia.OfficeKit.Backup;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.FreeInstructions;
-using IxvoTia.OfficeKit.GUIBase.Prompt;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.UserAccessRights.StaffHierarchie;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 
@@ -38,7 +33,7 @@ namespace IxvoTia.Wo5.Artikel
         , "Artikel (verwalten)"
         , "KIT0.0000"
         , StandardScopes.Allgemein
-        , Right.Right__DROP
+        , IxvoTia.OfficeKit.UserAccessRights.Right.Right__DROP
         , ""
         )
     ]
@@ -54,7 +49,7 @@ namespace IxvoTia.Wo5.Artikel
         , "Artikelfreitexte (verwalten)"
         , "KIT1.0000"
         , StandardScopes.Allgemein
-        , Right.Right__DROP
+        , IxvoTia.OfficeKit.UserAccessRights.Right.Right__DROP
         , ""
         )
     ]
@@ -70,7 +65,7 @@ namespace IxvoTia.Wo5.Artikel
         , "Artikelkombinationen (verwalten)"
         , "KIT2.0000"
         , StandardScopes.Allgemein
-        , Right.Right__DROP
+        , IxvoTia.OfficeKit.UserAccessRights.Right.Right__DROP
         , ""
         )
     ]
@@ -306,22 +301,6 @@ namespace IxvoTia.Wo5.Artikel
         private bool _MainCall;
 
         private Local_CallType_Print PrintContext;
-
-        /// <summary>
-        /// This lists how a print is started: directly, through a dialog that may be asked or is
-        /// always shown, as a preview, or through the layout editor or its button. None means no
-        /// print context is set.
-        /// </summary>
-        enum Local_CallType_Print
-        {
-            None,
-            Direct,
-            DialogAsk,
-            DialogAlways,
-            Preview,
-            Layout,
-            LayoutButton
-        }
 
         #region Designer
 

@@ -14,7 +14,18 @@ public sealed class TArtikelTyp_FixedChoice : INTHardDelNoRelTT {
 		ArtikelAuswahlKopf = 5,
 		ArtikelAuswahlKopf_Template = 6,
 		Freitext = 7,
-		Freitext_Template = 8
+		Freitext_Template = 8,
+		Pfand = 9,
+		SkontoVerlust = 11,
+		Rabatt = 13,
+		ArtikelSetVariabel = 15,
+		KombiartikelVar = 17,
+		KombiMitFixenPreis = 19,
+		SetMitFixenPreis = 21,
+		MitSeriennummer = 23,
+		MitChargennummer = 25,
+		Dienstleistung = 27,
+		FreierArtikel = 29
 	}
 }
 }

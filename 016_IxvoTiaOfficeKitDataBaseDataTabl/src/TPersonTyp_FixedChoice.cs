@@ -14,7 +14,11 @@ public sealed class TPersonTyp_FixedChoice : INTHardDelNoRelTT {
 		Vertreter = 5,
 		Vertreter_Template = 6,
 		Eigen = 7,
-		Eigen_Template = 8
+		Eigen_Template = 8,
+		Person_wo_Abrechnung = 9,
+		Firma_oder_Abteilung = 11,
+		Firma_angelegt_per_EBL = 13,
+		Systemrelevant_Vollzugriff = 15
 	}
 }
 }

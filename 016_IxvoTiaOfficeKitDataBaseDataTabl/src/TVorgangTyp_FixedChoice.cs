@@ -37,7 +37,11 @@ public sealed class TVorgangTyp_FixedChoice : INTHardDelNoRelTT {
 		Schlussrechnung_netto = 27,
 		Schlussrechnung_netto_Template = 28,
 		Schlussrechnung_brutto = 29,
-		Schlussrechnung_brutto_Template = 30
+		Schlussrechnung_brutto_Template = 30,
+		Gutschrift = 31,
+		Rueckholschein = 33,
+		Mahnung = 35,
+		RechnungStorno = 37
 	}
 
 	/// <summary>

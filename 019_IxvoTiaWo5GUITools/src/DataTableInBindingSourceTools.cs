@@ -306,7 +306,7 @@ namespace IxvoTia.Wo5.GUITools
         /// Returns a row that is only created, not added to the table; the caller must add it.
         /// Returns null unless the source's List is directly a DataView.
         /// </summary>
-        public static DataRow CreateNewShownDataRow(BindingSource bindingSource)
+        public static DataRow CreateNewShownDataRow(this BindingSource bindingSource)
         {
             DataView dv = bindingSource.List as DataView;
             if (dv == null) return null;

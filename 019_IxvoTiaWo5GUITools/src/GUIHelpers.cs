@@ -389,7 +389,7 @@ namespace IxvoTia.Wo5.GUITools
                         // invoice or corrected invoice has been seen.
                         switch (curht)
                         {
-                            case (int)TVorgangTyp_FixedChoice.Rechnung_033:
+                            case (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto:
                                 vArt = VArt.netto;
                                 existRechnung = true;
                                 break;
@@ -400,7 +400,7 @@ namespace IxvoTia.Wo5.GUITools
                             case 23:
                                 vArt = VArt.netto;//stellt immer auf Netto um
                                 break;
-                            case (int)TVorgangTyp_FixedChoice.Korrekturrechnung_053:
+                            case (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto:
                                 vArt = VArt.brutto;//stellt immer auf Brutto um
                                 existRechnung = true;
                                 break;
@@ -696,8 +696,8 @@ namespace IxvoTia.Wo5.GUITools
                     // Other process types get an empty menu.
                     switch (myTypeID)
                     {
-                        case (int)TVorgangTyp_FixedChoice.Rechnung_033://newLieferschein
-                        case (int)TVorgangTyp_FixedChoice.Korrekturrechnung_053://newLieferschein
+                        case (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto://newLieferschein
+                        case (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto://newLieferschein
                             if (checkPossibleContext(true, myTypeID, dgv, newVorgHID, newVorgVT, newPID_FR))
                             {
                                 dgv.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading("Zu der ausgewählten Rechnung"));
@@ -709,7 +709,7 @@ namespace IxvoTia.Wo5.GUITools
                             }
                             break;
 
-                        case (int)TVorgangTyp_FixedChoice.Lieferschein_035://createLoadBills
+                        case (int)TVorgangTyp_FixedChoice.ID.Lieferschein://createLoadBills
 
                             //Erstelle nur bei erster Rechnung für alle zusammen, oder bei der Rechnung für 1 Lieferschein
                             var iRowCount = dgv.Rows.GetRowCount(DataGridViewElementStates.Selected);
@@ -858,16 +858,16 @@ namespace IxvoTia.Wo5.GUITools
                         {
                             // Cancelled invoices are skipped, so a cancellation does not count as
                             // an existing invoice.
-                            case (int)TVorgangTyp_FixedChoice.RechnungStorno_463:
+                            case (int)TVorgangTyp_FixedChoice.ID.RechnungStorno:
                                 continue;
-                            case (int)TVorgangTyp_FixedChoice.Korrekturrechnung_053:
+                            case (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto:
                             //Rechnung Brutto (Korrekturrechnung muss angeklickt werden, 
                             //wenn HistID von Korrekturrechnung  kommmt)
-                            case (int)TVorgangTyp_FixedChoice.Rechnung_033://Rechnung Netto
+                            case (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto://Rechnung Netto
                                 tmpVID = (int)dt.Rows[r]["VorgangID"];
                                 RechnungsVID = tmpVID;
                                 break;
-                            case (int)TVorgangTyp_FixedChoice.Lieferschein_035://Lieferschein
+                            case (int)TVorgangTyp_FixedChoice.ID.Lieferschein://Lieferschein
                                 tmpVID = (int)dt.Rows[r]["VorgangID"];
                                 LieferscheinVID = tmpVID;
                                 break;
@@ -1250,12 +1250,12 @@ namespace IxvoTia.Wo5.GUITools
                     curHT = IDH.GetInt(ColName_VorgangTyp_FixedChoiceID, DeleteRows[r]);
                     switch (curHT)
                     {
-                        case (int)TVorgangTyp_FixedChoice.Rechnung_033:
-                        case (int)TVorgangTyp_FixedChoice.Rueckholschein_765:
-                        case (int)TVorgangTyp_FixedChoice.Gutschrift_759:
-                        case (int)TVorgangTyp_FixedChoice.Korrekturrechnung_053:
-                        case (int)TVorgangTyp_FixedChoice.Korrekturrechnung_055:
-                        case (int)TVorgangTyp_FixedChoice.Mahnung_063:
+                        case (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto:
+                        case (int)TVorgangTyp_FixedChoice.ID.Rueckholschein:
+                        case (int)TVorgangTyp_FixedChoice.ID.Gutschrift:
+                        case (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto:
+                        case (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto: case (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto:
+                        case (int)TVorgangTyp_FixedChoice.ID.Mahnung:
                             skipCount++;
                             // Skipped rows are set to null in place rather than removed, so the
                             // array keeps its length and callers must skip null entries.

@@ -152,7 +152,7 @@ namespace IxvoTia.Wo5.GUITools
             {
                 MenuItems.Items.Add(
                         CMCHelper.CreateItem("Alles markieren", null, this.SelectAllRowsInGrid));
-                if (GUIHelpers.HasUserRight(StandardScopes.Wo5_Global, GUIHelpers.OfficeKitRights.adtCopyItemsInCB, false))
+                if (GUIHelpers.HasUserRight(StandardScopes.Wo5_Global, IxvoTia.OfficeKit.UserAccessRights.Right.Read, false))
                 {
                     MenuItems.Items.Add(
                             CMCHelper.CreateItem(@"Zeilen kopieren", false, this.CopySelectRowsToClipBoard));

@@ -736,7 +736,7 @@ namespace IxvoTia.Wo5.GUITools
         public bool IsEditedKundennummer() => this._IsEditedKundennummer;
 
         /// <summary>
-        /// Maps the person type to its fixed number range: Person and Person_wo_Abrechnung share
+        /// Maps the person type to its fixed number range: Vertreter and Person_wo_Abrechnung share
         /// one, Kunde and Firma_oder_Abteilung share one, Lieferant and Firma_angelegt_per_EBL
         /// share one. All other types throw InvalidOperationException.
         /// </summary>
@@ -746,17 +746,17 @@ namespace IxvoTia.Wo5.GUITools
             // PersonTyp_FixedChoiceID reaches the default branch and throws.
             switch ((TPersonTyp_FixedChoice.ID)this.PersonTyp_FixedChoiceID)
             {
-                case TPersonTyp_FixedChoice.ID.Person:
+                case TPersonTyp_FixedChoice.ID.Vertreter:
                 case TPersonTyp_FixedChoice.ID.Person_wo_Abrechnung:
-                    return NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.KIT_FIXEDPERSON, EigenID, null, null);
+                    return NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.Vertreter, EigenID, null, null);
 
                 case TPersonTyp_FixedChoice.ID.Kunde:
                 case TPersonTyp_FixedChoice.ID.Firma_oder_Abteilung:
-                    return NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.KIT_FIXEDKUNDE, EigenID, null, null);
+                    return NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.Kunde, EigenID, null, null);
 
                 case TPersonTyp_FixedChoice.ID.Lieferant:
                 case TPersonTyp_FixedChoice.ID.Firma_angelegt_per_EBL:
-                    return NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.KIT_FIXEDLIEFERANT, EigenID, null, null);
+                    return NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.Lieferant, EigenID, null, null);
                 case TPersonTyp_FixedChoice.ID.Systemrelevant_Vollzugriff:
                 default:
                     throw new InvalidOperationException($"Keine Nummerngruppe möglich für {(TPersonTyp_FixedChoice.ID)this.PersonTyp_FixedChoiceID}-Personendaten!");

@@ -443,7 +443,7 @@ namespace IxvoTia.Wo5.GUITools {
                     if( !cmdCallEdit.Enabled || !cmdCallEdit.Visible ) {
                         // A user without the customer right gets the command hidden, not just
                         // disabled.
-                        if( UserAccessRights.HasUserRight(SystemSettings.StandardProcedureKundeSchutz,ProcSchutzKundeLevelOne.GUIKunden) ) {
+                        if( UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Kunden,UserAccessRights.Right.Bearbeiten) ) {
                             cmdCallEdit.Enabled = true;
                             cmdCallEdit.Visible = true;
                         } else {
@@ -470,7 +470,7 @@ namespace IxvoTia.Wo5.GUITools {
             if( PersonID < 0 && !InsideSearchResult && ManualInput ) {
                 if( cmdCallAsNew != null ) {
                     if( !cmdCallAsNew.Enabled || !cmdCallAsNew.Visible ) {
-                        if( UserAccessRights.HasUserRight(SystemSettings.StandardProcedureKundeSchutz,ProcSchutzKundeLevelOne.GUIKunden) ) {
+                        if( UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.Kunden,UserAccessRights.Right.Bearbeiten) ) {
                             cmdCallAsNew.Enabled = true;
                             cmdCallAsNew.Visible = true;
                         } else {

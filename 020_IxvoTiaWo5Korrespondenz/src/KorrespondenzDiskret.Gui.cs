@@ -101,29 +101,32 @@ namespace IxvoTia.Wo5.Korrespondenz
             }
         }
 
-        // Windows at least switchHeight high get the detailed layout, smaller ones the simple one;
-        // the layout is only rebuilt when the mode changes.
+        // Windows at least switchHeight high get the detailed layout, smaller ones the simple one.
+        // The customer part changes with the mode; the editor follows every size change, since it
+        // is not anchored to the bottom of the document group.
         private void KorrespondenzDiskret_SizeChanged(object sender, EventArgs e)
         {
             DetailedLayout = (Height >= switchHeight) ? LayoutStyle.detailed : LayoutStyle.simple;
-            if (DetailedLayout != lastStateDetailed)
-            {
-                lastStateDetailed = DetailedLayout;
-                AdjustDocumentLayout();
-            }
-        }
 
-        // The short letter has no subject and salutation lines, so its editor starts higher and
-        // gives less room away; the customer part takes the height of its document type.
-        private void AdjustDocumentLayout()
-        {
             SuspendLayout();
             try
             {
+                if (DetailedLayout != lastStateDetailed)
+                {
+                    lastStateDetailed = DetailedLayout;
+
+                    // A window too small for the customer part keeps the splitter where it is.
+                    int distance = NeededHeight + SplitContainer.Panel1.Padding.Vertical;
+                    if (distance >= SplitContainer.Panel1MinSize && distance <= SplitContainer.Height - SplitContainer.Panel2MinSize - SplitContainer.SplitterWidth)
+                    {
+                        SplitContainer.SplitterDistance = distance;
+                    }
+                }
+
+                // The short letter has no subject and salutation lines, so its editor starts
+                // higher and leaves less room below.
                 int top = (ConfigIdF == "Kurzbrief") ? EditorHeightTopKurzbrief : EditorHeightTopDefault;
                 int diff = (ConfigIdF == "Kurzbrief") ? EditorHeightDiffKurzbrief : EditorHeightDiffDefault;
-
-                SplitContainer.SplitterDistance = NeededHeight + SplitContainer.Panel1.Padding.Vertical;
 
                 SplitContainerEditor.Top = top;
                 SplitContainerEditor.Height = Math.Max(0, HGrpDokument.Panel.Height - diff);

@@ -42,6 +42,37 @@ namespace IxvoTia.Wo5.Korrespondenz
 
         #endregion
 
+        #region print services
+
+        /// <summary>
+        /// The print and send services (Print+, PrintAsPDF+, PrintAsEXCEL+, SendAsEMail+ and, for
+        /// serial faxes, SendAsFax+) print without showing the window, so the window is loaded
+        /// here first; the action picks the output target as the print button does.
+        /// </summary>
+        protected override KitPrintJobResult InvokeRemotePrinting(bool performPrinting = true)
+        {
+            if (!IsBLInitialized)
+            {
+                OnLoad(EventArgs.Empty);
+            }
+
+            switch (ConfigIdP)
+            {
+                case "PrintAsPDF":
+                    return Print(PrintOwner, ConfigIdF, PrintJob.Targets.PDF, PrintJob.Types.LaserSlot13, performPrinting);
+                case "PrintAsEXCEL":
+                    return Print(PrintOwner, ConfigIdF, PrintJob.Targets.Excel, PrintJob.Types.LaserSlot13, performPrinting);
+                case "SendAsEMail":
+                    return Print(PrintOwner, ConfigIdF, PrintJob.Targets.Mail, PrintJob.Types.LaserSlot13, performPrinting);
+                case "SendAsFax":
+                    return Print(PrintOwner, ConfigIdF, PrintJob.Targets.Fax, PrintJob.Types.LaserSlot13, performPrinting);
+                default:
+                    return Print(PrintOwner, ConfigIdF, PrintJob.Targets.Printing, PrintJob.Types.LaserSlot13, performPrinting);
+            }
+        }
+
+        #endregion
+
         #region SerialCall
 
         /// <summary>
@@ -167,37 +198,11 @@ namespace IxvoTia.Wo5.Korrespondenz
                 Brief.Rows[0][PersonFremd_Column] = Kunde.PersonID;
             }
 
-            SerialCallApplyPresets();
+            ApplyCtorPresets();
             Kunde_SearchSuccessful(Kunde, EventArgs.Empty);
 
             SerialCallIsTemplateSet = false;
             return Kunde.PersonID > 0;
-        }
-
-        /// <summary>
-        /// Text, subject and date of the serial letter window go into the letter.
-        /// </summary>
-        private void SerialCallApplyPresets()
-        {
-            if (CtorPresets == null)
-            {
-                return;
-            }
-            foreach (KeyValuePair<string, string> Preset in CtorPresets)
-            {
-                switch (Preset.Key)
-                {
-                    case "Text":
-                        Editor.RtfExt = Preset.Value;
-                        break;
-                    case "Betreff":
-                        Betreff.Text = Preset.Value;
-                        break;
-                    case "Datum":
-                        Datum.Text = Preset.Value;
-                        break;
-                }
-            }
         }
 
         /// <summary>

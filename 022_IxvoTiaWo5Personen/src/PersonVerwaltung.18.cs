@@ -160,9 +160,9 @@ namespace IxvoTia.Wo5.Personen
         {
             base.OnFormClosed(e);
 
-            if (DbAccessHelper != null)
+            if (dbAH != null)
             {
-                DbAccessHelper.Dispose();
+                dbAH.Dispose();
             }
 
             if (_SessionVorgaengeEinesKunden != null)

@@ -151,7 +151,7 @@ namespace IxvoTia.Wo5.Personen
 
 		private IDbAccessHelpers dbAH;
 
-		private DataTable dt;
+		private DataTable CurrentTable;
 		private DataTable Table;
 
 		private DataColumnParser.ColumnMappingDictionary Mapping;
@@ -305,7 +305,7 @@ namespace IxvoTia.Wo5.Personen
 
 		private bool IsRefreshing;
 		private bool Helper;
-		private string[] s;
+		private string[] CurrentValues;
 		private DataRow[] Rows;
 		#endregion
 

@@ -32,10 +32,10 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     "Tages - Eigenüberweisungsliste",
     "KIT2.0000",
     StandardScopes.Servers,
-    Right.ReadWriteUse,
+    IxvoTia.OfficeKit.UserAccessRights.Right.ReadWriteUse,
     ""
     )]
-    public sealed class EigenueberweisungTagesliste : Wo5MasterDetailFiltered
+    public sealed partial class EigenueberweisungTagesliste : Wo5MasterDetailFiltered
     {
         #region Private Fields (7) 
 
@@ -90,7 +90,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // Initialize.
             DeleteOutOfDateEntriesFrom_TTagesDruckliste();
             AttachContextInfos();
-            this.SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.ClassicExtended);
+            this.SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.MasterEditable);
             this.DGVMain.AllowUserToAddRows = false;
             // This replaces the designer's FullRowSelect so that single cells, including the tick
             // cell, can be selected.
@@ -147,7 +147,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         {
             this.Add_DataSetBinding(DataSetKey_TagesEigenueberweisungen, DataSet_TagesEigenueberweisungen, this.DGVMain);
             this.Add_PageDefinition(Page_TagesEigenueberweisungsliste,
-                new PageSource(DataSetKey_TagesEigenueberweisungen), this.DGVMain);
+                new PageSource[] { new PageSource(DataSetKey_TagesEigenueberweisungen) }, this.DGVMain);
             base.Initialize();
         }
         protected override void CustomLayout()
@@ -184,7 +184,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             {
                 case DataSetKey_TagesEigenueberweisungen:
                     info.AttachServices = this.DataSet_AttachServices;
-                    info.Mode = DataSetLoaderMode.LoadFirstTable_AllRelevantTables_UnfilteredData;
+                    info.Mode = DataSetLoaderMode.RefreshService;
                     break;
                 default:
                     throw new Exception(String.Format("Keine Definitionen für DataSetKey: {1}", Environment.NewLine, DataSetKey));

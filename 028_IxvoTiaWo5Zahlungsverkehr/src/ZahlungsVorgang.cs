@@ -9,7 +9,6 @@ using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Business;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
-using IxvoTia.OfficeKit.ComponentModel;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Helpers;
@@ -19,10 +18,7 @@ using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using Wo5.DBTyping;
-using IxvoTia.OfficeKit.Plugin.PluginDBSoftware;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Interfaces;
 using GUIHelpers = IxvoTia.Wo5.GUITools.GUIHelpers;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr
@@ -297,7 +293,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         /// </summary>
         private void EigenesKonto_EditButtonClick(object sender, EventArgs e)
         {
-            if (!GUIHelpers.HasUserRight(StandardScopes.Finance, Right.AdvancedWrite, true))
+            if (!GUIHelpers.HasUserRight(StandardScopes.Finance, IxvoTia.OfficeKit.UserAccessRights.Right.AdvancedWrite, true))
             {
                 return;
             }

@@ -349,17 +349,17 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Kunde.Location = new System.Drawing.Point(15, 15);
             this.Kunde.ManualInput = false;
             this.Kunde.Name = "Kunde";
-            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.Horizontal;
+            this.Kunde.OrientationMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.horizontal;
             this.Kunde.PersonBewertung_FixedChoiceID = 0;
             this.Kunde.PersonID = 0;
             this.Kunde.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.SearchOnEditTrueResultOK;
-            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.SearchEditViewbar;
+            this.Kunde.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.All;
+            this.Kunde.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Kunde.Size = new System.Drawing.Size(453, 239);
             this.Kunde.SuchNotiz = null;
             this.Kunde.TabIndex = 0;
             this.Kunde.UnsereNummerdort = null;
-            this.Kunde.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.LargeHight;
+            this.Kunde.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Info_Konto;
             this.Kunde.ZahlungsverkehrKontoID = 0;
             this.CmdNewPerson.ActiveForAutomaticMenuGeneration = false;
             this.CmdNewPerson.Enabled = false;
@@ -444,7 +444,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.EigenesKonto.TabOnEnterKey = true;
             this.Betrag.AcceptsReturn = true;
             this.Betrag.Chars_Allowed = "";
-            this.Betrag.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung_txb;
+            this.Betrag.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.Betrag.Location = new System.Drawing.Point(94, 62);
             this.Betrag.MarkTextOnEnter = true;
             this.Betrag.Name = "Betrag";
@@ -458,7 +458,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Scheckbetrag.AcceptsReturn = true;
             this.Scheckbetrag.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.Scheckbetrag.Chars_Allowed = "";
-            this.Scheckbetrag.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung_txb;
+            this.Scheckbetrag.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.Scheckbetrag.Location = new System.Drawing.Point(473, 170);
             this.Scheckbetrag.MarkTextOnEnter = true;
             this.Scheckbetrag.Name = "Scheckbetrag";
@@ -487,7 +487,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.Bemerkung.TabOnEnterKey = true;
             this.NNBetrag.AcceptsReturn = true;
             this.NNBetrag.Chars_Allowed = "";
-            this.NNBetrag.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung_txb;
+            this.NNBetrag.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.NNBetrag.Location = new System.Drawing.Point(389, 62);
             this.NNBetrag.MarkTextOnEnter = true;
             this.NNBetrag.Name = "NNBetrag";
@@ -1314,7 +1314,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.BtnSpcBewertung.Style = Krypton.Toolkit.PaletteButtonStyle.StandaloneToolTip;
             this.BtnSpcBewertung.ToolTipStyle = Krypton.Toolkit.LabelStyle.ToolTip;
             this.BtnSpcBewertung.ToolTipTitle = "Bemerkungen";
-            this.BtnSpcBewertung.UniqueName = this.BtnSpcUniqueName_Bemerkung;
+            this.BtnSpcBewertung.UniqueName = BtnSpcUniqueName_Bemerkung;
             this.HGrpEigeneDaten.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
             this.HGrpEigeneDaten.HeaderVisibleSecondary = false;
             this.HGrpEigeneDaten.Location = new System.Drawing.Point(514, 15);
@@ -1404,7 +1404,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
             this.ClientSize = new System.Drawing.Size(1008, 730);
             this.CreateTabPagesMenu = false;
-            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.New;
+            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Panel;
             this.Name = "ZahlungsVorgangDiskret";
             this.ShowContentWizardController = false;
             this.Text = "WinOffice pro 5.3  -  Mandant: ";

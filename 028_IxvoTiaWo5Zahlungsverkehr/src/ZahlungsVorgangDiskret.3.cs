@@ -7,7 +7,7 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
@@ -44,7 +44,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // removed.
             WorkingDataSetUsesGeloeschtFlag = true;
             AttachContextInfos();
-            SetGridLayout(DGVVZweck, GridAppearance.Wr_Wh);
+            SetGridLayout(DGVVZweck, GridAppearance.MasterEditable_NoAutomticLayout);
             DGVVZweck.AllowUserToAddRows = false;
             DGVVZweck.RowLeave += new DataGridViewCellEventHandler(DGVVZweck_RowEnterRowLeave);
             DGVVZweck.RowEnter += new DataGridViewCellEventHandler(DGVVZweck_RowEnterRowLeave);

@@ -5,18 +5,14 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.CodeDataType;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.MaskManagement;
-using IxvoTia.OfficeKit.GUIBase.OKContextMgmt;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.DBTyping;
 
 
 namespace IxvoTia.Wo5.Zahlungsverkehr

@@ -1,6 +1,4 @@
 using System;
-using IxvoTia.OfficeKit.Elemental.ElementalVarTyps;
-using IxvoTia.OfficeKit.Elemental.ElementalVarTyps.Oktollection;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
@@ -166,22 +164,22 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
       switch (this.ConfigIdP)
       {
         case ConfigIdPraefix.NeuAlsKopie:
-          workingType = WorkingDataSetType.CopyToNewRecord;
+          workingType = WorkingDataSetType.Copy;
           handlePrint = true;
           break;
         case ConfigIdPraefix.NeuVonTemplate:
-          workingType = WorkingDataSetType.CreateNewRecord;
+          workingType = WorkingDataSetType.Template;
           handlePrint = true;
           break;
         case ConfigIdPraefix.Print:
-          workingType = WorkingDataSetType.CopyFromExistingRow;
+          workingType = WorkingDataSetType.Real;
           break;
         case ConfigIdPraefix.Bearbeiten:
-          workingType = WorkingDataSetType.CopyFromExistingRow;
+          workingType = WorkingDataSetType.Real;
           handlePrint = true;
           break;
         case ConfigIdPraefix.Grundeinstellung:
-          workingType = WorkingDataSetType.SetDefaultValues;
+          workingType = WorkingDataSetType.TemplateSetup;
           handlePrint = true;
           // Dieses Control wird nur bei der Grundeinstellung, also wenn ein Benutzer
           // standardmäßig Werte eingibt, benötigt. Deshalb können alle anderen Werte hier
@@ -218,7 +216,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
       // A new record gets its payment kind set on the first row's primary key column straight
       // after creation, so later code can rely on the type being present.
-      if (workingType == WorkingDataSetType.CreateNewRecord)
+      if (workingType == WorkingDataSetType.Template)
       {
         this.WorkingDataSet.Tables[0].Rows[0][new TZahlungsverkehrVorgangTyp_FixedChoice().PrimaryKey] = ZahlungsverkehrVorgangTypeID;
       }

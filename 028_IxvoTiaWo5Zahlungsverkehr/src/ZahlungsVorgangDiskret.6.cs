@@ -2,20 +2,15 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Exceptions;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Printing;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.OfficeKit.UType;
-using IxvoTia.OfficeKit.Text;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using WOCathegories = IxvoTia.OfficeKit.DataBase.WOCathegories;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr
 {

@@ -5,35 +5,20 @@ using System.ComponentModel;
 using System.Linq;
 
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Iso15022;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.OfficeKit;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.Facts;
-using IxvoTia.OfficeKit.Shared.Plugin;
-using IxvoTia.OfficeKit.Shared.RowSupply;
-using IxvoTia.OfficeKit.Shared.Services;
-using IxvoTia.OfficeKit.Shared.Services.DBServer;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Wo5.Base;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.Wo5.DBTyping.Relations.Generic;
-using IxvoTia.Wo5.Constants.DataBases;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.Reports;
-using IxvoTia.Wo5.GUITools.Wo5Dialogs;
-using IxvoTia.Wo5.SharedData;
 using System.Data.SqlClient;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr
 {
-    public sealed partial class ZahlungsVorgangDiskret : BaseForms.Wo5MaskOnlyInputWindow
+    public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow
     {
         #region GUILockChanged
         private void Kunde_SearchSuccessful(object sender, EventArgs e)
@@ -194,7 +179,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             SuspendLayout();
             try
             {
-                Kunde.ShowMode = OKMaskSearch.Mode.NotSearchField;
+                Kunde.ShowMode = OKMaskSearch.Mode.search_editable_with_editbutton;
                 GUIHelpers.SetInputControlInfoStyle(EigenesKonto, Backcolor1, ContentShortTextColor1, false);
                 GUIHelpers.SetInputControlInfoStyle(VZweck1, Backcolor1, ContentShortTextColor1, false);
                 GUIHelpers.SetInputControlInfoStyle(VZweck2, Backcolor1, ContentShortTextColor1, false);
@@ -218,7 +203,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             {
                 // While locked, Kunde is switched to search mode and every input field is restyled
                 // as read-only information.
-                Kunde.ShowMode = OKMaskSearch.Mode.SearchField;
+                Kunde.ShowMode = OKMaskSearch.Mode.search_not_editable_without_editbutton;
                 GUIHelpers.SetInputControlInfoStyle(EigenesKonto, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true);
                 GUIHelpers.SetInputControlInfoStyle(VZweck1, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true);
                 GUIHelpers.SetInputControlInfoStyle(VZweck2, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor, true);
@@ -286,7 +271,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // Select() with no filter returns all rows, so the total always covers the whole
             // table, not only the row that changed.
             DataRow[] selRows = t.Select();
-            Scheckbetrag.ValueText = Calculations.AddPositions(0, DataColumnParser.FindColumn("Netto", t), selRows);
+            Scheckbetrag.ValueText = Calculations.AddPositions(0M, DataColumnParser.FindColumn("Netto", t), selRows);
         }
         private void CalculateScheckeinreicherGesamt(object sender, System.Data.DataColumnChangeEventArgs e)
         {
@@ -305,7 +290,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             DataRow[] selRows = t.Select();
             // For cheque deposits the total adds up Brutto, not Netto, since this table has no
             // skonto handling.
-            Scheckbetrag.ValueText = Calculations.AddPositions(0, DataColumnParser.FindColumn("Brutto", t), selRows);
+            Scheckbetrag.ValueText = Calculations.AddPositions(0M, DataColumnParser.FindColumn("Brutto", t), selRows);
         }
         #endregion DGVDetailChanged
 
@@ -314,7 +299,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         {
             // When a fixed type is requested, it overrides the print mode setting before the form
             // loads.
-            if (SerialCallTyp != ZahlungsverkehrTyp.AUTO)
+            if (SerialCallTyp != ZahlungsverkehrTyp.None)
                 configIdP = EnumProperties<ZahlungsverkehrTyp>.GetDescription(SerialCallTyp);
             // OnLoad is called by hand so the mask is filled even when printing runs without the
             // form being shown.
@@ -335,16 +320,16 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         /// </summary>
         protected override void CmdPrint_Execute(object sender, EventArgs e)
         {
-            BaseForms.Wo5MainWindow.CallType_PrintSend sendtype = BaseForms.Wo5MainWindow.CallType_PrintSend.ToPrintPreview;
+            Wo5MainWindow.CallType_PrintSend sendtype = Wo5MainWindow.CallType_PrintSend.ToPrintPreview;
             // Menu entries carry the send type in Tag; any other sender falls back to print
             // preview.
-            if (sender is KryptonContextMenuItem) sendtype = (BaseForms.Wo5MainWindow.CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
+            if (sender is KryptonContextMenuItem) sendtype = (Wo5MainWindow.CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
             switch (sendtype)
             {
                 // A preview goes through the Print target and direct printing through Json, the
                 // same pairing as in remote printing.
-                case BaseForms.Wo5MainWindow.CallType_PrintSend.ToPrintPreview: Print(PrintOwner, this.ConfigIdF, PrintJob.Targets.Print, PrintJob.Types.Form, true); break;
-                case BaseForms.Wo5MainWindow.CallType_PrintSend.ToPrinter: Print(PrintOwner, this.ConfigIdF, PrintJob.Targets.Json, PrintJob.Types.Form, true); break;
+                case Wo5MainWindow.CallType_PrintSend.ToPrintPreview: Print(PrintOwner, this.ConfigIdF, PrintJob.Targets.Print, PrintJob.Types.Form, true); break;
+                case Wo5MainWindow.CallType_PrintSend.ToPrinter: Print(PrintOwner, this.ConfigIdF, PrintJob.Targets.Json, PrintJob.Types.Form, true); break;
                 default: MessageBox.Show("Dieser Drucktyp wird nicht unterstützt."); break;
             }
         }

@@ -7,64 +7,17 @@ using System.Text;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.DataBase.Techtools;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.GUI;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Controls.DataBinding;
-using IxvoTia.OfficeKit.DataBase.Queries;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Constants.ServiceConstants;
-using IxvoTia.OfficeKit.Constants.ValueFormat;
-using IxvoTia.OfficeKit.Constants.Types;
-using IxvoTia.OfficeKit.Constants.DesignTime;
-using IxvoTia.OfficeKit.Constants.ConfigIds;
-using IxvoTia.OfficeKit.Constants.StandardFilter;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Excel;
-using IxvoTia.OfficeKit.Annotations;
-using IxvoTia.OfficeKit.Constants.DataBase.DynColats.ColatterSpez;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 namespace IxvoTia.Wo5.Zahlungsverkehr 
 {
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Überweisung", "Überweisung", "Neu als Kopie", "Erstellen Sie eine neue Überweisung als Kopie einer bestehenden.", "#901241")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Überweisung", "Überweisung", "bearbeiten", "Bearbeiten Sie diese Überweisung.", "#901241")]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Überweisung", "Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Überweisungen.", "#561885", MenuCategorys.Sondereinstellungen, "Überweisung (Voreinstellungen)", "KIT9.0002", StandardScopes.Base, Right.Addendum | Right.Edit, "")]
-  [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Überweisung", typeof(OfficeKit.Printing.IPrintRemoter))]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Überweisung", "Überweisung", "Neu", "Erstellen Sie eine neue Überweisung.", "#901241", MenuCategorys.neu, "Überweisung (neu)", "KIT1.0002", StandardScopes.Base, Right.Addendum, "")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Eigenüberweisung als Kopie einer bestehenden.", "#901241")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Eigenüberweisung.", "#901241")]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Eigenüberweisung.", "#561885", MenuCategorys.Sondereinstellungen, "SEPA-Eigenüberweisung (Voreinstellungen)", "KIT9.0001", StandardScopes.Base, Right.Addendum | Right.Edit, "")]
-  [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Eigenüberweisung", typeof(OfficeKit.Printing.IPrintRemoter))]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Eigenüberweisung", "SEPA-Eigenüberweisung", "Neu", "Erstellen Sie eine neue SEPA-Eigenüberweisung.", "#901241", MenuCategorys.neu, "SEPA-Eigenüberweisung (neu)", "KIT1.0001", StandardScopes.Base, Right.Addendum, "")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+SEPA-Überweisung", "SEPA-Überweisung", "Neu als Kopie", "Erstellen Sie eine neue SEPA-Überweisung als Kopie einer bestehenden.", "#901241")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+SEPA-Überweisung", "SEPA-Überweisung", "bearbeiten", "Bearbeiten Sie diese SEPA-Überweisung.", "#901241")]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+SEPA-Überweisung", "SEPA-Überweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue SEPA-Überweisungen.", "#561885", MenuCategorys.Sondereinstellungen, "SEPA-Überweisung (Voreinstellungen)", "KIT9.0000", StandardScopes.Base, Right.Addendum | Right.Edit, "")]
-  [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+SEPA-Überweisung", typeof(OfficeKit.Printing.IPrintRemoter))]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+SEPA-Überweisung", "SEPA-Überweisung", "Neu", "Erstellen Sie eine neue SEPA-Überweisung.", "#901241", MenuCategorys.neu, "SEPA-Überweisung (neu)", "KIT1.0000", StandardScopes.Base, Right.Addendum, "")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Eigenüberweisung", "Eigenüberweisung", "Neu als Kopie", "Erstellen Sie eine neue Eigenüberweisung als Kopie einer bestehenden.", "#901241")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Eigenüberweisung", "Eigenüberweisung", "bearbeiten", "Bearbeiten Sie diese Eigenüberweisung.", "#901241")]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Eigenüberweisung", "Eigenüberweisung", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Eigenüberweisungen.", "#561885", MenuCategorys.Sondereinstellungen, "Eigenüberweisung (Voreinstellungen)", "KIT9.0003", StandardScopes.SubModul, Right.Addendum | Right.Edit, "")]
-  [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Eigenüberweisung", typeof(OfficeKit.Printing.IPrintRemoter))]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Eigenüberweisung", "Eigenüberweisung", "Neu", "Erstellen Sie eine neue Eigenüberweisung.", "#901241", MenuCategorys.neu, "Eigenüberweisung (neu)", "KIT1.0003", StandardScopes.SubModul, Right.Addendum | Right.Edit, "")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Verrechnungsscheck", "Verrechnungsscheck", "Neu als Kopie", "Erstellen Sie einen neuen Verrechnungsscheck als Kopie eines bestehenden.", "#901241")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Verrechnungsscheck", "Verrechnungsscheck", "bearbeiten", "Bearbeiten Sie diesen Verrechnungsscheck.", "#901241")]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Verrechnungsscheck", "Verrechnungsscheck", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Verrechnungsschecks.", "#561885", MenuCategorys.Sondereinstellungen, "Verrechnungsscheck (Voreinstellungen)", "KIT9.0004", StandardScopes.Base, Right.Addendum | Right.Edit, "")]
-  [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Verrechnungsscheck", typeof(OfficeKit.Printing.IPrintRemoter))]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Verrechnungsscheck", "Verrechnungsscheck", "Neu", "Erstellen Sie einen neuen Verrechnungsscheck.", "#901241", MenuCategorys.neu, "Verrechnungsscheck (neu)", "KIT1.0004", StandardScopes.Base, Right.Addendum, "")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Scheckeinreicher", "Scheckeinreicher", "Neu als Kopie", "Erstellen Sie einen neuen Scheckeinreicher als Kopie eines bestehenden.", "#901241")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Scheckeinreicher", "Scheckeinreicher", "bearbeiten", "Bearbeiten Sie diesen Scheckeinreicher.", "#901241")]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Scheckeinreicher", "Scheckeinreicher", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Scheckeinreicher.", "#561885", MenuCategorys.Sondereinstellungen, "Scheckeinreicher (Voreinstellungen)", "KIT9.0005", StandardScopes.Base, Right.Addendum | Right.Edit, "")]
-  [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Scheckeinreicher", typeof(OfficeKit.Printing.IPrintRemoter))]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Scheckeinreicher", "Scheckeinreicher", "Neu", "Erstellen Sie einen neuen Scheckeinreicher.", "#901241", MenuCategorys.neu, "Scheckeinreicher (neu)", "KIT1.0005", StandardScopes.Base, Right.Addendum, "")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "NeuAlsKopie+Nachnahme", "Nachnahme", "Neu als Kopie", "Erstellen Sie eine neue Nachnahme als Kopie einer bestehenden.", "#901241")]
-  [GUIPlugin("KIT", "ZahlungsVorgangDiskret", "Bearbeiten+Nachnahme", "Nachnahme", "bearbeiten", "Bearbeiten Sie diese Nachnahme.", "#901241")]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "Grundeinstellung+Nachnahme", "Nachnahme", "Voreinstellungen", "Verändern Sie die Voreinstellungen für neue Nachnahmen.", "#561885", MenuCategorys.Sondereinstellungen, "Nachnahme (Voreinstellungen)", "KIT9.0006", StandardScopes.Base, Right.Addendum | Right.Edit, "")]
-  [ServicePlugin("KIT", "ZahlungsVorgangDiskret", "Print+Nachnahme", typeof(OfficeKit.Printing.IPrintRemoter))]
-  [MenuListedPluginExt("KIT", "ZahlungsVorgangDiskret", "NeuVonTemplate+Nachnahme", "Nachnahme", "Neu", "Erstellen Sie eine neue Nachnahme.", "#901241", MenuCategorys.neu, "Nachnahme (neu)", "KIT1.0006", StandardScopes.Base, Right.Addendum, "")]
   public sealed partial class ZahlungsVorgangDiskret
     : Wo5MaskOnlyInputWindow
   {   
@@ -315,7 +268,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
         // A single call saves the dataset directly. Serial calls store their data through their
         // own path instead.
-        if (this.SerialCallTyp == CView_ZahlungsVorgangDiskret_SerialCallTypes.Singel)
+        if (this.SerialCallTyp == ZahlungsverkehrTyp.None)
         {
           this.SaveDataSetImp();
         }

@@ -2,30 +2,18 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Binding;
-using IxvoTia.OfficeKit.Comparison;
-using IxvoTia.OfficeKit.Controls;
-using IxvoTia.OfficeKit.Controls.Printing;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Exceptions.PropertyAccess;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Localization;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Printing.ContractSpecific;
-using IxvoTia.OfficeKit.Printing.StandardPrint;
-using IxvoTia.OfficeKit.Printing.WordTools;
-using IxvoTia.OfficeKit.ProgramAction;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.Wo5.GUITools.OKMaskSearch;
-using IxvoTia.Wo5.Host.OfficeKit;
+using static IxvoTia.Wo5.GUITools.OKMaskSearch;
 using View = IxvoTia.Wo5.GUITools.OKMaskSearch.View;
 
 
@@ -89,7 +77,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     Kunde._BIC.Visible = false;
 
                     Kunde.InfoInfo.Text = "Empfänger:";
-                    Kunde.ViewMode = View.EmpfaengerVerrechnungsdaten;
+                    Kunde.ViewMode = View.Info_Konto_Fremd;
                     IBANLbl.Visible = false;
                     EIBAN.Visible = false;
                     EBIC.Visible = false;
@@ -108,7 +96,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     BemerkungLbl.Visible = false;
                     Bemerkung.Visible = false;
 
-                    Kunde.ViewMode = View.BankVerrechnungsdaten;
+                    Kunde.ViewMode = View.Info_Konto;
                     IBANLbl.Visible = false;
                     EIBAN.Visible = false;
                     EBIC.Visible = false;
@@ -125,7 +113,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     ValutaLbl.Visible = false;
                     Valuta.Visible = false;
 
-                    Kunde.ViewMode = View.BankVerrechnungsdaten;
+                    Kunde.ViewMode = View.Info_Konto;
                     BE_Detail_B.Visible = true;
                     BE_Detail_L.Visible = true;
                     BE_Detail_R.Visible = true;
@@ -164,7 +152,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     ValutaLbl.Visible = false;
                     Valuta.Visible = false;
 
-                    Kunde.ViewMode = View.BankVerrechnungsdaten;
+                    Kunde.ViewMode = View.Info_Konto;
                     IBANLbl.Visible = false;
                     EIBAN.Visible = false;
                     BICLbl.Visible = false;
@@ -194,7 +182,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
                     Kunde.BeschreibungLbl.Visible = false;
                     Kunde.InfoInfo.Text = "Empfänger:";
-                    Kunde.ViewMode = View.SEPAEmpfaengerVerrechnungsdaten;
+                    Kunde.ViewMode = View.Info_Konto_SEPA_Fremd;
                     break;
                 case "SEPA-Eigenüberweisung":
                     this.CostumBLId = "SEPAEigenUeberweisung";
@@ -214,7 +202,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     Kunde._Beschreibung.Visible = false;
 
                     Kunde.BeschreibungLbl.Visible = false;
-                    Kunde.ViewMode = View.BankVerrechnungsdaten;
+                    Kunde.ViewMode = View.Info_Konto;
                     break;
                 default:
                     // Unknown types leave the form as the designer set it. The error only comes
@@ -328,7 +316,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             {
                 return OfficeKitHelpers.GetDataSetURI(
                     OfficeKitHelpers.DataSetTarget.Template,
-                    this.GetPluginInfo(),
+                    ((IPluginHelperHandling)this).GetPluginInfo(),
                     string.Format("{0}.{1}", "KIT", "ZahlungsVorgangDiskret"),
                     this.UriConfigID);
             }
@@ -374,7 +362,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     // whatever was stored in it.
                     Table.Rows[0][MappingDictionary[FieldName_BenutzerID]] = PrincipalAccess.CurrentIdentity.BenutzerID;
                     // The cast throws if the DefaultWaehrung setting is missing or not an int.
-                    Table.Rows[0][MappingDictionary[FieldName_Waehrung_FixedChoiceID]] = (int)PSettings[GlobalSetting.DefaultWaehrung];
+                    Table.Rows[0][MappingDictionary[FieldName_Waehrung_FixedChoiceID]] = (int)PSettings[SettingsManager.GlobalSetting.DefaultWaehrung];
                     break;
             }
         }

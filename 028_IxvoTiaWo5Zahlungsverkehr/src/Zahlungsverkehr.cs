@@ -15,7 +15,6 @@ using IxvoTia.Wo5.GUIBase.Helpers;
 
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.Tools;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
@@ -24,16 +23,12 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Controls;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.Inhaltsverzeichnis;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Printing.References;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.Diagnostics;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 
@@ -56,11 +51,11 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         "Überweisung",
         "Verwalten Sie Ihre Zahlungsvorgänge.",
         "#901241",
-        MenuCategorys.ZahlungsVorgang,
+        MenuCategorys.Zahlungsverkehr,
         "Eigenüberweisungen (verwalten)",
         "KIT0.0000",
         StandardScopes.DebitorAccounting,
-        Right.Finance_Overhaul_Allow,
+        IxvoTia.OfficeKit.UserAccessRights.Right.Finance_Overhaul_Allow,
         "")]
     [MenuListedPluginExtAttribute(
         "KIT",
@@ -70,13 +65,13 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         "Überweisung",
         "Verwalten Sie Ihre Zahlungsvorgänge.",
         "#901241",
-        MenuCategorys.ZahlungsVorgang,
+        MenuCategorys.Zahlungsverkehr,
         "Fremdzahlungsvorgänge (verwalten)",
         "KIT0.0001",
         StandardScopes.CreditorAccouting,
-        Right.Finance_Overhaul_Allow,
+        IxvoTia.OfficeKit.UserAccessRights.Right.Finance_Overhaul_Allow,
         "")]
-    public sealed class Zahlungsverkehr : Wo5MasterDetailFiltered
+    public sealed partial class Zahlungsverkehr : Wo5MasterDetailFiltered
     {
         /// <summary>
         /// Fields are joined as plugin id, a dot, action, "+" and page name, for example
@@ -194,7 +189,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             AttachContextInfos();
 
             // Settings
-            SetGridLayout(DGVMainZahlungsvorgaenge, Wo5MainWindow.GridAppearance.MasterSettings);
+            SetGridLayout(DGVMainZahlungsvorgaenge, Wo5MainWindow.GridAppearance.MasterReadOnly);
 
             // Row errors are hidden in the master grid.
             DGVMainZahlungsvorgaenge.ShowRowErrors = false;
@@ -206,7 +201,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // panel and the footer.
             AdjustLayout();
 
-            SetGridLayout(DGVDetailZahlungsvorgaenge, Wo5MainWindow.GridAppearance.Detail);
+            SetGridLayout(DGVDetailZahlungsvorgaenge, Wo5MainWindow.GridAppearance.DetailReadOnly);
 
             // Overrides the designer's false, so the detail grid cannot be sorted.
             DGVDetailZahlungsvorgaenge.NonSortableMode = true;
@@ -659,12 +654,12 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             if (HasInitialized)
             {
                 // Abbrechen, falls keine Berechtigung vorhanden
-                if (e.Item.Name == PageName_EigenUeberweisung && !GUIHelpers.HasUserRight(StandardScopes.DebitorAccounting, Right.Finance_Overhaul_Allow, true))
+                if (e.Item.Name == PageName_EigenUeberweisung && !GUIHelpers.HasUserRight(StandardScopes.DebitorAccounting, UserAccessRights.Right.Finance_Overhaul_Allow, true))
                 {
                     e.Cancel = true;
                     return;
                 }
-                else if (e.Item.Name != PageName_EigenUeberweisung && !GUIHelpers.HasUserRight(StandardScopes.CreditorAccouting, Right.Finance_Overhaul_Allow, true))
+                else if (e.Item.Name != PageName_EigenUeberweisung && !GUIHelpers.HasUserRight(StandardScopes.CreditorAccouting, UserAccessRights.Right.Finance_Overhaul_Allow, true))
                 {
                     e.Cancel = true;
                     return;
@@ -713,7 +708,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 {
                     case PageName_SEPA_EigenUeberweisung:
                     case PageName_EigenUeberweisung:
-                        if (UserAccessRights.HasUserRight(StandardScopes.DebitorAccounting, Right.Finance_Overhaul_Full))
+                        if (UserAccessRights.HasUserRight(StandardScopes.DebitorAccounting, UserAccessRights.Right.Finance_Overhaul_Full))
                         {
                             CmdNewSplit.Enabled = true;
                             CmdNewAsCopy.Enabled = true;
@@ -738,7 +733,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     case PageName_Scheckeinreicher:
                     case PageName_Nachnahme:
                     default:
-                        if (UserAccessRights.HasUserRight(StandardScopes.CreditorAccouting, Right.Finance_Overhaul_Full))
+                        if (UserAccessRights.HasUserRight(StandardScopes.CreditorAccouting, UserAccessRights.Right.Finance_Overhaul_Full))
                         {
                             CmdDelete.Enabled = true;
                         }
@@ -747,7 +742,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                             CmdDelete.Enabled = false;
                         }
 
-                        if (UserAccessRights.HasUserRight(StandardScopes.CreditorAccouting, Right.Finance_Overhaul_Edit))
+                        if (UserAccessRights.HasUserRight(StandardScopes.CreditorAccouting, UserAccessRights.Right.Finance_Overhaul_Edit))
                         {
                             CmdNewSplit.Enabled = true;
                             CmdNewAsCopy.Enabled = true;
@@ -876,7 +871,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             Preselections_Zah_none.WhereConditions.Add(DataSetKey_Zahlungsvorgaenge, NoZaVorgaenge);
 
             OkPreselectBarMaster.SessionState = new OKPreselectBar.SessionInfo(0,
-              new OKPreselectBar.Preselection("Alle Zahlungsvorgänge"),
+              new OKPreselectBar.Preselection[] { new OKPreselectBar.Preselection("Alle Zahlungsvorgänge"),
               Preselections_Zah_none,
 
               Preselections_Zah_Last7,
@@ -884,7 +879,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
               Preselections_Zah_Halfyear,
               Preselections_Zah_Year,
               Preselections_Zah_Last_Year,
-              Preselections_Zah_Before_Last_Year
+              Preselections_Zah_Before_Last_Year }
               );
 
             var MasterBindingMapping = Add_DataSetBinding(DataSetKey_Zahlungsvorgaenge, DataSet_ZahlungsvorgaengeMain
@@ -981,7 +976,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     RetVal.AttachServices = DataSet_AttachServices;
                     // The Zahlungsvorgänge data loads on demand. Any other key throws, because
                     // this window defines no other data set.
-                    RetVal.Mode = DataSetLoaderMode.OnDemand;
+                    RetVal.Mode = DataSetLoaderMode.RefreshService;
                     break;
                 default:
                     throw new Exception(string.Format("Keine Definitionen für DataSetKey: {1}"
@@ -1120,17 +1115,17 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // own-transfer tab, creditor Edit everywhere else.
             if (OkNavigatorContent.SelectedPage.Name == PageName_EigenUeberweisung)
             {
-                isRightPresent = GUIHelpers.HasUserRight(StandardScopes.DebitorAccounting, Right.Finance_Overhaul_Full, true);
+                isRightPresent = GUIHelpers.HasUserRight(StandardScopes.DebitorAccounting, UserAccessRights.Right.Finance_Overhaul_Full, true);
             }
             else
             {
-                isRightPresent = GUIHelpers.HasUserRight(StandardScopes.CreditorAccouting, Right.Finance_Overhaul_Edit, true);
+                isRightPresent = GUIHelpers.HasUserRight(StandardScopes.CreditorAccouting, UserAccessRights.Right.Finance_Overhaul_Edit, true);
             }
 
             if (isRightPresent && !ModalPluginOpened)
             {
-                Wo5MainWindow.CallMode Mode = Wo5MainWindow.CallMode.None;
-                Wo5MainWindow.CallType Type = Wo5MainWindow.CallType.New;
+                Wo5MainWindow.CallMode Mode = Wo5MainWindow.CallMode.EmptyNew_NoResult;
+                Wo5MainWindow.CallType Type = Wo5MainWindow.CallType.NewWithSettings;
                 string ConfigID = string.Empty;
                 string OKNavigatorPageName = string.Empty;
 
@@ -1142,7 +1137,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 }
                 else if (sender is OKCommand)
                 {
-                    if (sender == this.CmdNewSplit) Type = Wo5MainWindow.CallType.New;
+                    if (sender == this.CmdNewSplit) Type = Wo5MainWindow.CallType.NewWithSettings;
                     else if (sender == this.CmdNewAsCopy) Type = Wo5MainWindow.CallType.NewAsCopy;
                     else Type = Wo5MainWindow.CallType.Edit;
                 }
@@ -1180,19 +1175,19 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
                 switch (Type)
                 {
-                    case Wo5MainWindow.CallType.New:
+                    case Wo5MainWindow.CallType.NewWithSettings:
                         // Example: "KIT.ZahlungsVorgangDiskret.NeuVonTemplate+Überweisung" for a
                         // new entry on the transfer tab.
                         ConfigID = string.Format(CreationIdFormat, CompanyID_PluginID_ZahlungsVorgangDiskret, "NeuVonTemplate", "+", OKNavigatorPageName);
-                        Mode = Wo5MainWindow.CallMode.NewAsNew;
+                        Mode = Wo5MainWindow.CallMode.TemplateNew_ResultingId;
                         break;
                     case Wo5MainWindow.CallType.NewAsCopy:
                         ConfigID = string.Format(CreationIdFormat, CompanyID_PluginID_ZahlungsVorgangDiskret, "NeuAlsKopie", "+", OKNavigatorPageName);
-                        Mode = Wo5MainWindow.CallMode.NewAsCopy;
+                        Mode = Wo5MainWindow.CallMode.FromExistingNew_ResultingId;
                         break;
                     case Wo5MainWindow.CallType.Edit:
                         ConfigID = string.Format(CreationIdFormat, CompanyID_PluginID_ZahlungsVorgangDiskret, "Bearbeiten", "+", OKNavigatorPageName);
-                        Mode = Wo5MainWindow.CallMode.Edit;
+                        Mode = Wo5MainWindow.CallMode.Edit_NoResult;
                         break;
                     default:
                         return;
@@ -1202,7 +1197,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 DataTableInBindingSourceTools.CurrentRowSelector CRRowSelector = null;
                 // The row selector exists only for new and copy, so the created row can be
                 // selected afterwards. An edit leaves the current row where it is.
-                if (Mode != Wo5MainWindow.CallMode.Edit)
+                if (Mode != Wo5MainWindow.CallMode.Edit_NoResult)
                 {
                     CRRowSelector = new DataTableInBindingSourceTools.CurrentRowSelector(DGVMainZahlungsvorgaenge, PrimaryKey_Zahlungsvorgaenge);
                 }
@@ -1213,11 +1208,11 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 // leaves the grid untouched.
                 if (KeyValue > 0)
                 {
-                    if (Mode != Wo5MainWindow.CallMode.Edit)
+                    if (Mode != Wo5MainWindow.CallMode.Edit_NoResult)
                     {
                         CRRowSelector.SelectCurrentRowByKey(KeyValue);
                     }
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.Automatic, RefreshData.Refreshing, string.Empty);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
                 }
             }
         }
@@ -1240,11 +1235,11 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 Boolean isRightPresent = true;
                 if (OkNavigatorContent.SelectedPage.Name == PageName_EigenUeberweisung)
                 {
-                    isRightPresent = GUIHelpers.HasUserRight(StandardScopes.DebitorAccounting, Right.Finance_Overhaul_Full, true);
+                    isRightPresent = GUIHelpers.HasUserRight(StandardScopes.DebitorAccounting, UserAccessRights.Right.Finance_Overhaul_Full, true);
                 }
                 else
                 {
-                    isRightPresent = GUIHelpers.HasUserRight(StandardScopes.CreditorAccouting, Right.Finance_Overhaul_Full, true);
+                    isRightPresent = GUIHelpers.HasUserRight(StandardScopes.CreditorAccouting, UserAccessRights.Right.Finance_Overhaul_Full, true);
                 }
 
                 switch (OkNavigatorContent.SelectedPage.Name)
@@ -1497,12 +1492,12 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                 // empty name after the "+".
                 ConfigID = string.Format(CreationIdFormat, CompanyID_PluginID_ZahlungsVorgangDiskret, PluginFile, "+", OKNavigatorPageName);
 
-                KeyValue = CmdNewEditRemote_FromGrid<TZahlungsverkehrVorgang>(DGVMainZahlungsvorgaenge, ConfigID, Wo5MainWindow.CallMode.Print, CRRowSelector);
+                KeyValue = CmdNewEditRemote_FromGrid<TZahlungsverkehrVorgang>(DGVMainZahlungsvorgaenge, ConfigID, Wo5MainWindow.CallMode.Remoting_NoResult, CRRowSelector);
 
                 // The data is refreshed first, then the printed row is selected again.
                 if (KeyValue > 0)
                 {
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.Automatic, RefreshData.Refreshing, string.Empty);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
                     CRRowSelector.SelectCurrentRowByKey(KeyValue);
                 }
             }

@@ -1011,6 +1011,11 @@ namespace IxvoTia.OfficeKit.Data
 			return GetSchema("Tables", null, null, null, "TABLE");
 		}
 
+		public DataTable GetUserTables()
+		{
+			return GetTables();
+		}
+
 		public DataTable GetViews()
 		{
 			return GetSchema("Views");

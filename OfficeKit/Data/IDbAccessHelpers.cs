@@ -127,6 +127,10 @@ namespace IxvoTia.OfficeKit.Data
 		bool TestExistance(string Table, string[] Columns, params object[] Values);
 
 		DataTable GetTables();
+		/// <summary>
+		/// The user tables: no views, no system tables.
+		/// </summary>
+		DataTable GetUserTables();
 		DataTable GetViews();
 		DataTable GetProcedures();
 		DataTable GetColumns(string TableName);

@@ -456,6 +456,15 @@ namespace IxvoTia.Jet
 			List<Statement> ddl = TranslateDdl(text);
 			if (ddl != null)
 				return ddl;
+			// A table of another database file, [<path>].[T], is read through that file attached.
+			List<Statement> result = new List<Statement>();
+			text = OtherFile.Replace(text, f =>
+			{
+				string file = System.IO.Path.DirectorySeparatorChar == '/' ? f.Groups["f"].Value.Replace('\\', '/') : f.Groups["f"].Value;
+				string alias = "jetdb" + ((uint)file.ToLowerInvariant().GetHashCode()).ToString(CultureInfo.InvariantCulture);
+				result.Add(new Statement { Action = (c, t) => Attach(c, file, alias) });
+				return "[" + alias + "].";
+			});
 			Statement s = new Statement();
 			int positional = 0;
 			List<DbParameter> unnamed = new List<DbParameter>();
@@ -491,7 +500,18 @@ namespace IxvoTia.Jet
 				s.Parameters.Add(MakeParameter(name, p.Value));
 			}
 			s.Sql = sb.ToString();
-			return One(s);
+			result.Add(s);
+			return result;
+		}
+
+		private static readonly Regex OtherFile = new Regex(@"\[(?<f>[^\]]*[\\/][^\]]*\.(?:lw|mdb))\]\.", RegexOptions.IgnoreCase);
+
+		private static void Attach(SqliteConnection Conn, string File, string Alias)
+		{
+			foreach (DataRow r in Query(Conn, null, "PRAGMA database_list").Rows)
+				if (string.Equals(Convert.ToString(r["name"], CultureInfo.InvariantCulture), Alias, StringComparison.OrdinalIgnoreCase))
+					return;
+			Exec(Conn, null, "ATTACH DATABASE " + Literal(File) + " AS [" + Alias + "]");
 		}
 
 		private static SqliteParameter MakeParameter(string Name, object Value)

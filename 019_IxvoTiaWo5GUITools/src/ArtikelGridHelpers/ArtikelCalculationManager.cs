@@ -127,7 +127,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
 			internal string CreateName()
 			{
-				return string.Format(Gruppe == DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.StandardOhneSpeziellenAbzugZuschlag ? "{2}{0}" : "{2}{0}{1}"
+				return string.Format(Gruppe == DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.Neutral ? "{2}{0}" : "{2}{0}{1}"
 					, MWSt, Gruppe, CalcType == CalculationType.ReferenzAufAbschlagszahlung ? GroupNamePrefix_Abschlag : string.Empty);
 			}
 			public override string ToString()
@@ -697,8 +697,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 					{
 						switch ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value)
 						{
-							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme:
-							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZwischensummenGruppierung:
+							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_kummulierend:
+							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_gruppenbezogen:
 								_SubtotalNames = null;
 								InvokeCalculateResult(Owner);
 								break;
@@ -718,8 +718,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				switch ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value)
 				{
-					case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZwischensummenGruppierung:
-					case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme:
+					case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_gruppenbezogen:
+					case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_kummulierend:
 					_SubtotalNames = null;
 						break;
 				}
@@ -754,8 +754,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 				}
 				object value = e.Row[DetailTyp];
 				bool IsSubtotalType = value is int
-					&& ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZwischensummenGruppierung
-						|| (DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme);
+					&& ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_gruppenbezogen
+						|| (DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_kummulierend);
 				if (IsSubtotalType)
 				{
 					_SubtotalNames = null;
@@ -780,7 +780,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						switch ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value)
 						{
 							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.OptionsGruppe:
-							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.StandardArtikel:
+							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel:
 								RefreshGroupsMakesWithDirtyCheck();
 								break;
 						}
@@ -792,8 +792,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 				{
 					object value = e.Row[DetailTyp];
 					if (value is int
-						&& ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme
-							|| (DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZwischensummenGruppierung))
+						&& ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_kummulierend
+							|| (DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_gruppenbezogen))
 						_SubtotalNames = null;
 				}
 			}
@@ -851,9 +851,9 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 		{
 			StringBuilder HelperString = new StringBuilder();
 			string Filter = HelperString.Append('[').Append(Visible.ColumnName).Append("] AND [").Append(DetailTyp.ColumnName).Append("] IN(")
-				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme)
+				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_kummulierend)
 				.Append(',')
-				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZwischensummenGruppierung)
+				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_gruppenbezogen)
 				.Append(')').ToString();
 			if (!string.IsNullOrEmpty(Data.RowFilter))
 			{
@@ -866,7 +866,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			foreach (DataRow row in SubtotalRows)
 			{
 				string SortPosition = row[SortColumn] as string;
-				bool IsGrouped = (DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)row[DetailTyp] == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZwischensummenGruppierung;
+				bool IsGrouped = (DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)row[DetailTyp] == DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Zwischensumme_gruppenbezogen;
 				// Previous links each grouped subtotal to the grouped subtotal before it. This
 				// lets a grouped subtotal sum only the range between the two. Plain subtotals have
 				// no predecessor and sum everything before them.
@@ -958,7 +958,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				if (_ConstantRowFilter == null)
 					_ConstantRowFilter = new StringBuilder().Append('[').Append(Visible.ColumnName).Append("] AND [").Append(DetailTyp.ColumnName)
-						.AppendFormat("] IN({0},{1},{2})", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.StandardArtikel, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.OptionsGruppe, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ReferenzAufAbschlagszahlung).ToString();
+						.AppendFormat("] IN({0},{1},{2})", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.OptionsGruppe, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Detail).ToString();
 				return _ConstantRowFilter;
 			}
 		}
@@ -968,7 +968,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				if (_ZuAbRowFilter == null)
 					_ZuAbRowFilter = new StringBuilder().Append('[').Append(Visible.ColumnName).Append("] AND [").Append(DetailTyp.ColumnName)
-						.AppendFormat("] IN({0},{1})", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.KaufmaennischerZuAbschlag, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.SpeziellerZuschlagAbzug).ToString();
+						.AppendFormat("] IN({0},{1})", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZuschlagAbzug_Frei, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZuschlagAbzug_Artikel).ToString();
 				return _ZuAbRowFilter;
 			}
 		}
@@ -978,7 +978,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				if (_RefRowFilter == null)
 					_RefRowFilter = new StringBuilder().Append('[').Append(Visible.ColumnName).Append("] AND [").Append(DetailTyp.ColumnName)
-						.AppendFormat("]={0}", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ReferenzAufAbschlagszahlung).ToString();
+						.AppendFormat("]={0}", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Detail).ToString();
 				return _RefRowFilter;
 			}
 		}
@@ -1528,7 +1528,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			DataView AnchorView = RowView.CreateChildView(DetailRelation);
 
 			Calculator = new RowCalculatorLiefergewicht(ArtikelIDColumn, AmountColumn, GewichtEinzelnColumn, GewichtGesamtColumn);
-			string Filter = string.Format("[{0}]={1}", DetailTypColumn.ColumnName, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.StandardArtikel);
+			string Filter = string.Format("[{0}]={1}", DetailTypColumn.ColumnName, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel);
 			CalculationGroup Group = IxvoTia.OfficeKit.Shared.Calculations.CalculationGroup.CreateCalculationGroups(AnchorView,
 				new string[] { Filter }, Calculator)[0];
 
@@ -2149,21 +2149,21 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
 			stringbuilder.Append('[').Append(Visible.ColumnName).Append("] AND [").Append(DetailTyp.ColumnName).Append("] IN(");
 			int constantLenght = stringbuilder.Length;
-			stringbuilder.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.StandardArtikel)
+			stringbuilder.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel)
 				.Append(',')
 				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.OptionsGruppe)
 				.Append(',')
-				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.KaufmaennischerZuAbschlag)
+				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZuschlagAbzug_Frei)
 				.Append(',')
-				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.SpeziellerZuschlagAbzug);
+				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZuschlagAbzug_Artikel);
 			int partialDiskriminatorLength = stringbuilder.Length;
 			string allToTotal = stringbuilder.Append(')').ToString();
 			stringbuilder.Length = partialDiskriminatorLength;
 			string ReducingPercentStrings = stringbuilder.Append(',')
-				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ReferenzAufAbschlagszahlung)
+				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Detail)
 				.Append(')').ToString();
 			stringbuilder.Length = constantLenght;
-			string IsReference = stringbuilder.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ReferenzAufAbschlagszahlung).Append(')').ToString();
+			string IsReference = stringbuilder.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Detail).Append(')').ToString();
 
 			DataRow[] NettoResults = DetailTable.Select(IsReference);
 			DataRow[] ReducingPercentresults = DetailTable.Select(ReducingPercentStrings);
@@ -2184,7 +2184,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 					// A missing group value falls back to the standard group.
 					DataTableTyping.TBerechnungsGruppe_FixedChoice.ID GroupAssign = groupValue is int
 						? (DataTableTyping.TBerechnungsGruppe_FixedChoice.ID)groupValue
-						: DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.StandardOhneSpeziellenAbzugZuschlag;
+						: DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.Neutral;
 
 					// Down-payment groups only exist when at least one reference row is present.
 					// Article and surcharge groups are always created in pairs, so both keys exist
@@ -2489,7 +2489,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 								}
 
 								decimal Decimal = 0;
-								string SKey = Props.Gruppe == DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.StandardOhneSpeziellenAbzugZuschlag ? string.Empty : Props.Gruppe.ToString();
+								string SKey = Props.Gruppe == DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.Neutral ? string.Empty : Props.Gruppe.ToString();
 								FallsBackSrc.TryGetValue(SKey, out Decimal);
 								FallsBackSrc[SKey] = Decimal + v.BruttoSum;
 							}
@@ -2506,7 +2506,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 								}
 
 								decimal Decimal = 0;
-								string SKey = Props.Gruppe == DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.StandardOhneSpeziellenAbzugZuschlag ? string.Empty : Props.Gruppe.ToString();
+								string SKey = Props.Gruppe == DataTableTyping.TBerechnungsGruppe_FixedChoice.ID.Neutral ? string.Empty : Props.Gruppe.ToString();
 								FallsBackSrc.TryGetValue(SKey, out Decimal);
 								FallsBackSrc[SKey] = Decimal + v.BruttoSum;
 							}

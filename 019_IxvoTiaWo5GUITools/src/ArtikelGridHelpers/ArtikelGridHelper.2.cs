@@ -20,7 +20,7 @@ using System.Linq;
 using System.Windows.Forms;
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers { public partial class ArtikelGridHelper : Component, ISupportInitialize, IMementoOwner, Wo5.GUITools.INeedOwnedSearchDefinitionExtender {
 	// Normal - SQL-Bedingungen
-	static SqlConditionObject<Boolean> sqlArtikelDrop { get { if (_sqlArtikelDrop == null) { TArtikel T1 = new TArtikel(); TArtikelTyp_FixedChoice T2 = new TArtikelTyp_FixedChoice(); _sqlArtikelDrop = new IN<Int32>(new FULLYQUALIFIEDFIELD<Int32>(T1.Name, T2.PrimaryKey), new SqlConditionObjectArray<Int32>(new SqlConditionObject<Int32>[] { new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.Artikel), new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.Service), new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.Kombi) })); } return _sqlArtikelDrop; } }
+	static SqlConditionObject<Boolean> sqlArtikelDrop { get { if (_sqlArtikelDrop == null) { TArtikel T1 = new TArtikel(); TArtikelTyp_FixedChoice T2 = new TArtikelTyp_FixedChoice(); _sqlArtikelDrop = new IN<Int32>(new FULLYQUALIFIEDFIELD<Int32>(T1.Name, T2.PrimaryKey), new SqlConditionObjectArray<Int32>(new SqlConditionObject<Int32>[] { new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.Artikel), new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.Dienstleistung), new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf) })); } return _sqlArtikelDrop; } }
 	/// <summary>
 	/// Prepares the shared search dialog or dropdown before it opens, based on which trigger fired.
 	/// The current row's Artikel key becomes the initial selection, or -1 when leaving a new row,
@@ -32,7 +32,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers { public partial class Artikel
 		{
 			// Missing rights hide the edit button and clear the new-button entries, so the dialog
 			// offers no editing or creating.
-			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, StandardRights.Artikel.ArtikelBearbeiten)) { Trigger.Owner.Settings.UseEditButton = false; } 			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, StandardRights.Artikel.ArtikelNeu)) { Trigger.Owner.Settings.NewButtonSplitEntries = null; } 			TArtikel Artikel = new TArtikel();
+			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.Bearbeiten)) { Trigger.Owner.Settings.UseEditButton = false; } 			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.ObjektNeu)) { Trigger.Owner.Settings.NewButtonSplitEntries = null; } 			TArtikel Artikel = new TArtikel();
 			TArtikelTyp_FixedChoice ArtikelTyps = new TArtikelTyp_FixedChoice(); 			Trigger.Owner.Settings.Preselect = new OR(new EQUAL<Int32>(new FULLYQUALIFIEDFIELD<Int32>(Artikel.Name, ArtikelTyps.PrimaryKey), new LITERAL<Int32>( 		(Int32)IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikelTyp_FixedChoice.ID.Artikel)),
 													new EQUAL<Int32>(new FULLYQUALIFIEDFIELD<Int32>(Artikel.Name, ArtikelTyps.PrimaryKey), new LITERAL<Int32>( 		(Int32)IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikelTyp_FixedChoice.ID.Freitext)) );
 			// individuelle Anpassungen für diesen Aufruf
@@ -54,7 +54,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers { public partial class Artikel
 		}
 		else if (object.ReferenceEquals(Trigger, this.searchTrigger_ArtikelFull_Combi))
 		{
-			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, StandardRights.Artikel.ArtikelBearbeiten)) { Trigger.Owner.Settings.UseEditButton = false; } 			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, StandardRights.Artikel.ArtikelNeu)) { Trigger.Owner.Settings.NewButtonSplitEntries = null; } 			TArtikel Artikel = new TArtikel();
+			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.Bearbeiten)) { Trigger.Owner.Settings.UseEditButton = false; } 			if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.ObjektNeu)) { Trigger.Owner.Settings.NewButtonSplitEntries = null; } 			TArtikel Artikel = new TArtikel();
 			Trigger.Owner.Settings.Preselect = sqlArtikelCombi;
 			// individuelle Anpassungen für diesen Aufruf
 			Trigger.Owner.Settings.ExtraDetailView = SearchSettings.ExtraView.SelectionPreviewGrid;
@@ -82,7 +82,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers { public partial class Artikel
 			if (!Trigger.IsDropDown)
 			{
 				// globale Anpassungen für alle "normalen" Suchen mit diesem Modul
-				if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, StandardRights.Artikel.ArtikelBearbeiten)) { Trigger.Owner.Settings.UseEditButton = false; } 				if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, StandardRights.Artikel.ArtikelNeu)) { Trigger.Owner.Settings.NewButtonSplitEntries = null; } 				// individuelle Anpassungen für diesen Aufruf
+				if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.Bearbeiten)) { Trigger.Owner.Settings.UseEditButton = false; } 				if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.ObjektNeu)) { Trigger.Owner.Settings.NewButtonSplitEntries = null; } 				// individuelle Anpassungen für diesen Aufruf
 				Trigger.Owner.Settings.ExtraDetailView = SearchSettings.ExtraView.SelectionPreviewGrid;
 				Trigger.Owner.Settings.SearchDialogMemento = this.Config.EinzelArtikelSearch;
 				if (!String.IsNullOrEmpty(this.Config.ArtikelSearch_SearchColumn)) { Trigger.SearchColumn = this.Config.ArtikelSearch_SearchColumn; }
@@ -104,7 +104,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers { public partial class Artikel
 				Object Val = DataRow[Column.ColumnName];
 				TVorgangDetailTyp_FixedChoice.ID Typ = Val is Int32 ? (TVorgangDetailTyp_FixedChoice.ID)Val : TVorgangDetailTyp_FixedChoice.ID.Unknown;  				switch (Typ)
 				{
-					case TVorgangDetailTyp_FixedChoice.ID.Artikel: 					case TVorgangDetailTyp_FixedChoice.ID.Service: 					case TVorgangDetailTyp_FixedChoice.ID.Kombi:
+					case TVorgangDetailTyp_FixedChoice.ID.Artikel: 					case TVorgangDetailTyp_FixedChoice.ID.Dienstleistung: 					case TVorgangDetailTyp_FixedChoice.ID.Kombi:
 						TArtikel Artikel = new TArtikel();
 						TArtikelTyp_FixedChoice ArtikelTyp = new TArtikelTyp_FixedChoice();
 						// In Grundeinstellung mode the dropdown offers only plain articles, not

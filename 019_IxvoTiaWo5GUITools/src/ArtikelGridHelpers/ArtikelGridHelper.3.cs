@@ -649,7 +649,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						}
 					}
 					break;
-				case TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung			:
+				case TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Ueberschrift			:
 					{
 						// Styles are compared with Equals, so a style set earlier is not assigned
 						// again on every paint.
@@ -675,11 +675,11 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						}
 					}
 					break;
-				case TVorgangDetailTyp_FixedChoice.ID.Abschlag			:
+				case TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Detail			:
 				case TVorgangDetailTyp_FixedChoice.ID.Vorauszahlung		:
 					{
-						// Abschlag and Vorauszahlung rows share SchlussrechnungCellStyle, whereas
-						// Schlussrechnung rows use ZWKCellStyle.
+						// Schlussrechnung_Detail and Vorauszahlung rows share SchlussrechnungCellStyle, whereas
+						// Schlussrechnung_Ueberschrift rows use ZWKCellStyle.
 						if(! ((DataGridView)DGVArtikel).Rows.SharedRow(e.RowIndex).DefaultCellStyle.Equals(this.SchlussrechnungCellStyle))
 						{
 							((DataGridView)DGVArtikel).Rows[e.RowIndex].DefaultCellStyle = this.SchlussrechnungCellStyle;

@@ -622,7 +622,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         {
             switch (Typ)
             {
-                case TVorgangDetailTyp_FixedChoice.ID.Note:
+                case TVorgangDetailTyp_FixedChoice.ID.Freitext:
                     return new string[] { "Anzahl", "Preis", "Preis Netto", "Preis Brutto", "MWSt", "Abzug", "Einheit", "Position", "Gruppe", "Brutto", "Netto" };
                 case TVorgangDetailTyp_FixedChoice.ID.MiddleHeadline:
                     return new string[] { "Brutto", "Netto" };
@@ -657,7 +657,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         {
             switch (Typ)
             {
-                case TVorgangDetailTyp_FixedChoice.ID.Note:
+                case TVorgangDetailTyp_FixedChoice.ID.Freitext:
                     return new string[] { "Artikel", "Artikel Nr" };
                 case TVorgangDetailTyp_FixedChoice.ID.MiddleHeadline:
                     return new string[] { "Artikel", "Artikel Nr" };

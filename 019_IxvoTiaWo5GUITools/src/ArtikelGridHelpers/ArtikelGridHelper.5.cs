@@ -121,28 +121,28 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
                 // trigger always lose dropdown search.
                 if (searchTrigger_ArtikelBezeichnung.TriggerColumnName == Result.DataColumnName) {
                     kcol.IsDropDownSearch = TheTyp == TVorgangDetailTyp_FixedChoice.ID.Artikel
-                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativerArtikel
+                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativArtikel
                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.Kopfzeile
                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.FreierArtikel;
                 } else if (searchTrigger_ArtikelNummer.TriggerColumnName == Result.DataColumnName) {
                     kcol.IsDropDownSearch = TheTyp == TVorgangDetailTyp_FixedChoice.ID.Artikel
-                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativerArtikel
+                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativArtikel
                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.Kopfzeile
                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.FreierArtikel;
                 } else if (searchTrigger_ArtikelPreis.TriggerColumnName == Result.DataColumnName) {
                     // The price search is also switched off when IsBestellung returns true, and
                     // unlike the name and number searches it excludes FreierArtikel.
                     kcol.IsDropDownSearch = (TheTyp == TVorgangDetailTyp_FixedChoice.ID.Artikel
-                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativerArtikel
+                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativArtikel
                                              || TheTyp == TVorgangDetailTyp_FixedChoice.ID.Kopfzeile)
                                             && !IsBestellung();
                 } else if (searchTrigger_ArtikelPreisBrutto.TriggerColumnName == Result.DataColumnName) {
                     kcol.IsDropDownSearch = TheTyp == TVorgangDetailTyp_FixedChoice.ID.Artikel
-                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativerArtikel
+                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativArtikel
                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.Kopfzeile;
                 } else if (searchTrigger_ArtikelPreisNetto.TriggerColumnName == Result.DataColumnName) {
                     kcol.IsDropDownSearch = TheTyp == TVorgangDetailTyp_FixedChoice.ID.Artikel
-                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativerArtikel
+                                            || TheTyp == TVorgangDetailTyp_FixedChoice.ID.AlternativArtikel
                                             || TheTyp == TVorgangDetailTyp_FixedChoice.ID.Kopfzeile;
                 } else if (searchTrigger_EinheitLookup.TriggerColumnName == Result.DataColumnName) {
                     // Unit and VAT lookups stay searchable for every row type, as long as the
@@ -222,7 +222,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
             // Only the first row of the first table is looked at; its ArtikelTyp picks the editor.
             var type = (TArtikelTyp_FixedChoice.ID)resultSet.Rows[0][typeColumn];
             switch (type) {
-                case TArtikelTyp_FixedChoice.ID.Einzelartikel:
+                case TArtikelTyp_FixedChoice.ID.Artikel:
                     e.CreationID = "KIT.ArtikelDiskret.Bearbeiten+Einzelartikel";
                     break;
                 case TArtikelTyp_FixedChoice.ID.FreierArtikel:
@@ -230,7 +230,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
                     // notification is raised.
                     e.CreationID = null;
                     break;
-                case TArtikelTyp_FixedChoice.ID.Kombiartikel:
+                case TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf:
                     e.CreationID = "KIT.ArtikelKombinationDiskret.Bearbeiten+Artikelkombination";
                     break;
                 case TArtikelTyp_FixedChoice.ID.Freitext:
@@ -301,7 +301,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
                         // When the hit is of the same kind as the new item it is copied; otherwise
                         // a template is used. For example, an Einzelartikel hit gives
                         // "KIT.ArtikelDiskret.NeuAlsKopie+Einzelartikel".
-                        e.CreationID = "KIT.ArtikelDiskret." + ((SearchSubject_Type == TArtikelTyp_FixedChoice.ID.Einzelartikel) ? "NeuAlsKopie" : "NeuVonTemplate") + "+" + DataType;
+                        e.CreationID = "KIT.ArtikelDiskret." + ((SearchSubject_Type == TArtikelTyp_FixedChoice.ID.Artikel) ? "NeuAlsKopie" : "NeuVonTemplate") + "+" + DataType;
                     }
                     break;
                 case "Freitext": {
@@ -310,7 +310,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
                     break;
                 case "Artikelkombination": {
                         e.CreationID = "KIT.ArtikelKombinationDiskret." + (
-                        (SearchSubject_Type == TArtikelTyp_FixedChoice.ID.Kombiartikel) ? "NeuAlsKopie" : "NeuVonTemplate")
+                        (SearchSubject_Type == TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf) ? "NeuAlsKopie" : "NeuVonTemplate")
                         + "+" + DataType;
 
                     }
@@ -318,7 +318,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
                 default:
                     // An unknown sub-type code falls back to a single article, and the suffix is
                     // fixed to "+Einzelartikel" instead of the code.
-                    e.CreationID = "KIT.ArtikelDiskret." + ((SearchSubject_Type == TArtikelTyp_FixedChoice.ID.Einzelartikel) ? "NeuAlsKopie" : "NeuVonTemplate") + "+Einzelartikel";
+                    e.CreationID = "KIT.ArtikelDiskret." + ((SearchSubject_Type == TArtikelTyp_FixedChoice.ID.Artikel) ? "NeuAlsKopie" : "NeuVonTemplate") + "+Einzelartikel";
                     break;
             }
 

@@ -29,7 +29,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 	{
 		/// <summary>
 		/// Built once on first use and then shared by every instance: it matches article rows whose
-		/// type is Kombi or KombiMitFixenPreis.
+		/// type is ArtikelAuswahlKopf or KombiMitFixenPreis.
 		/// </summary>
 		private static IxvoTia.OfficeKit.Data.Conditions.SqlConditionObject<bool> sqlArtikelCombi
 		{
@@ -39,7 +39,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 				{
 					var tArtikel = new TArtikel();
 					var TArtikelTyp = new TArtikelTyp_FixedChoice();
-					_sqlArtikelCombi = new OR(new EQUAL<Int32>(new FULLYQUALIFIEDFIELD<Int32>(tArtikel.Name, TArtikelTyp.PrimaryKey), new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.Kombi)),
+					_sqlArtikelCombi = new OR(new EQUAL<Int32>(new FULLYQUALIFIEDFIELD<Int32>(tArtikel.Name, TArtikelTyp.PrimaryKey), new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf)),
 											new EQUAL<Int32>(new FULLYQUALIFIEDFIELD<Int32>(tArtikel.Name, TArtikelTyp.PrimaryKey), new LITERAL<Int32>((Int32)TArtikelTyp_FixedChoice.ID.KombiMitFixenPreis)));
 				}
 				return _sqlArtikelCombi;
@@ -152,14 +152,14 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 							case TArtikelTyp_FixedChoice.ID.MitChargennummer:
 							case TArtikelTyp_FixedChoice.ID.Dienstleistung:
 							case TArtikelTyp_FixedChoice.ID.KombiMitFixenPreis:
-							case TArtikelTyp_FixedChoice.ID.Kombi:
+							case TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf:
 								// A line already typed as Dienstleistung or Dienstleistungsset
 								// keeps its type. Any other line becomes Artikel.
 								TypNew = (object.Equals(oExistingTyp, (Int32)TVorgangDetailTyp_FixedChoice.ID.Dienstleistung) || object.Equals(oExistingTyp, (Int32)TVorgangDetailTyp_FixedChoice.ID.Dienstleistungsset))
 									? null as TVorgangDetailTyp_FixedChoice.ID?
 									: TVorgangDetailTyp_FixedChoice.ID.Artikel;
 								break;
-							case TArtikelTyp_FixedChoice.ID.Set:
+							case TArtikelTyp_FixedChoice.ID.ArtikelSetKopf:
 							case TArtikelTyp_FixedChoice.ID.SetMitFixenPreis:
 								TypNew = TVorgangDetailTyp_FixedChoice.ID.FestKombi;
 								break;

@@ -107,7 +107,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 												}
 												break;
 											}
-										case TArtikelTyp_FixedChoice.ID.ArtikelSet:
+										case TArtikelTyp_FixedChoice.ID.ArtikelSetKopf:
 										case TArtikelTyp_FixedChoice.ID.ArtikelSetVariabel:
 											{
 												// Es ist ein ArtikelSet:
@@ -193,7 +193,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
                                                 break;
                                             }
-										case TArtikelTyp_FixedChoice.ID.Kombiartikel:
+										case TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf:
 										case TArtikelTyp_FixedChoice.ID.KombiartikelVar:
 											{
                                                 // Berechne nun die Zielzelle:
@@ -290,7 +290,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                                                     EinfuegeDetail.Add(dr);
                                                     break;
                                                 }
-                                            case TArtikelTyp_FixedChoice.ID.Kombiartikel:
+                                            case TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf:
                                             case TArtikelTyp_FixedChoice.ID.KombiartikelVar:
                                                 {
                                                     // Es ist ein Kombiartikel:
@@ -461,7 +461,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 												Navigation = OKGridBase.CellNav_StandardAction.Right;
 												break;
 											}
-										case TArtikelTyp_FixedChoice.ID.ArtikelSet:
+										case TArtikelTyp_FixedChoice.ID.ArtikelSetKopf:
 										case TArtikelTyp_FixedChoice.ID.ArtikelSetVariabel:
 											{
 												// Es ist ein ArtikelSet:
@@ -518,7 +518,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 												Navigation = OKGridBase.CellNav_StandardAction.Right;
 												break;
 											}
-										case TArtikelTyp_FixedChoice.ID.Kombiartikel:
+										case TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf:
 										case TArtikelTyp_FixedChoice.ID.KombiartikelVar:
 											{
 												// Es ist ein Kombiartikel:

@@ -4,9 +4,9 @@ namespace IxvoTia.Wo5.Korrespondenz.Properties {
     
     /// <summary>
     /// The images of the correspondence windows (rating icons of the customer header and the
-    /// serial-letter grid, the info picture of the tool tips, the edit command). The resource file with the pictures
-    /// is not in the tree; each image is a blank transparent placeholder of the size its name
-    /// gives (16x16, 1x1), created on first use and then reused.
+    /// serial-letter grid, the info picture of the tool tips, the edit command). The resource file
+    /// with the pictures is not in the tree; each image is a blank transparent placeholder of the
+    /// size its name gives (16x16, 1x1), created on first use and then reused.
     /// </summary>
     internal class Resources {
         

@@ -27,7 +27,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private const int SplitContainerMasterDetailMinSplitterDistance = 140;
 
         private bool _ShowOkNavigatorContent = true;
+        private bool _ShowOkSearchBarMaster = true;
         private bool _ShowOkPreselectBarMaster = true;
+
+        /// <summary>
+        /// Counts the plugin calls handed out by GetPluginCall; each gets its own number.
+        /// </summary>
+        private int _LocalMenueIdentifier;
 
         #region Designer
 
@@ -54,6 +60,26 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 if (value != this._ShowOkNavigatorContent)
                 {
                     this._ShowOkNavigatorContent = value;
+                    this.AdjustLayout();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Determine if the search bar of the master list is shown. Without it the preselection
+        /// bar stays on its own at the right.
+        /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        [Category("KIT.Appearance")]
+        [Description("Determine if the search bar of the master list is shown or not.")]
+        public bool ShowOkSearchBarMaster
+        {
+            get { return this._ShowOkSearchBarMaster; }
+            set
+            {
+                if (value != this._ShowOkSearchBarMaster)
+                {
+                    this._ShowOkSearchBarMaster = value;
                     this.AdjustLayout();
                 }
             }
@@ -196,22 +222,34 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 }
 
                 // The search bar gets the width the preselection bar leaves over.
+                this.OkSearchBarMaster.Visible = this._ShowOkSearchBarMaster;
                 this.OkPreselectBarMaster.Visible = this._ShowOkPreselectBarMaster;
                 int SearchBarWidth = this._ShowOkPreselectBarMaster ? ContentWidth - this.OkPreselectBarMaster.Width : ContentWidth;
-                this.OkSearchBarMaster.Location = new Point(0, Top);
-                this.OkSearchBarMaster.Width = SearchBarWidth;
-                this.OkSearchBarMaster.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+                int BarHeight = 0;
+                if (this._ShowOkSearchBarMaster)
+                {
+                    this.OkSearchBarMaster.Location = new Point(0, Top);
+                    this.OkSearchBarMaster.Width = SearchBarWidth;
+                    this.OkSearchBarMaster.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+                    BarHeight = this.OkSearchBarMaster.Height;
+                }
                 if (this._ShowOkPreselectBarMaster)
                 {
                     this.OkPreselectBarMaster.Location = new Point(SearchBarWidth, Top);
                     this.OkPreselectBarMaster.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+                    BarHeight = Math.Max(BarHeight, this.OkPreselectBarMaster.Height);
                 }
-                Top += this.OkSearchBarMaster.Height;
+                Top += BarHeight;
 
-                this.BorderSearchPreselectBottom.Location = new Point(0, Top);
-                this.BorderSearchPreselectBottom.Width = ContentWidth;
-                this.BorderSearchPreselectBottom.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-                Top += this.BorderSearchPreselectBottom.Height;
+                // The edge line below the bars goes with them.
+                this.BorderSearchPreselectBottom.Visible = BarHeight > 0;
+                if (BarHeight > 0)
+                {
+                    this.BorderSearchPreselectBottom.Location = new Point(0, Top);
+                    this.BorderSearchPreselectBottom.Width = ContentWidth;
+                    this.BorderSearchPreselectBottom.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+                    Top += this.BorderSearchPreselectBottom.Height;
+                }
 
                 this.OkSplitContainerMasterDetail.Location = new Point(0, Top);
                 this.OkSplitContainerMasterDetail.Width = ContentWidth;
@@ -240,6 +278,19 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             {
                 this.OkSplitContainerMasterDetail.SplitterDistance = SplitContainerMasterDetailMinSplitterDistance;
             }
+        }
+
+        #endregion
+
+        #region Plugin-Aufruf
+
+        /// <summary>
+        /// Describes the call of a plugin for a menu item: the creation id is built from the
+        /// parts, and each call gets its own local menu number.
+        /// </summary>
+        protected PluginCall GetPluginCall(string pluginId, string configIdPraefix, string idDiv, string configIdFragment, Wo5MainWindow.CallMode mode, OKGrid dgv, string colId_ColumnName)
+        {
+            return new PluginCall(pluginId, configIdPraefix, idDiv, configIdFragment, mode, dgv, colId_ColumnName, ++this._LocalMenueIdentifier);
         }
 
         #endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Threading;
 using System.Globalization;
 using System.Runtime.Remoting;
 using System.Text;
@@ -414,11 +415,19 @@ namespace IxvoTia.OfficeKit.Plugin
 		/// <summary>
 		/// Loads the full data set of a refresh service (the big-set load path of the lists).
 		/// </summary>
-		public static DataSet GetDataSet(string URI, DbManager Manager, IRefreshService Service, DbCallbackMessage[] CallbackHandler, IOperationFeedback Feedback, bool InitFinishedSync)
+		public static DataSet GetDataSet(string URI, DbManager Manager, IRefreshService Service, DbCallbackMessage[] CallbackHandler, IOperationFeedback Feedback, ManualResetEvent InitFinishedSync)
+		{
+			return GetDataSet(URI, Manager, Service, null, CallbackHandler, Feedback, InitFinishedSync);
+		}
+
+		/// <summary>
+		/// As above, sorted. The whole set is loaded at once, so nothing waits for InitFinishedSync.
+		/// </summary>
+		public static DataSet GetDataSet(string URI, DbManager Manager, IRefreshService Service, SORT Sorting, DbCallbackMessage[] CallbackHandler, IOperationFeedback Feedback, ManualResetEvent InitFinishedSync)
 		{
 			if (Feedback != null)
 				Feedback.SendMessage(new KitMessage("Daten werden geladen", URI, KitMessageType.Wait));
-			DataSet ds = Service.GetDataSet(URI, null, null, CallbackHandler);
+			DataSet ds = Service.GetDataSet(URI, null, Sorting, CallbackHandler);
 			if (ds != null && Manager != null)
 				Manager.ProvideDataSetForRefresh(ds, Service);
 			return ds;

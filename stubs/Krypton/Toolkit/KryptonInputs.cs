@@ -559,6 +559,11 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public PaletteListState StateCheckedNormal { get { return _stateCheckedNormal; } }
 
+        /// <summary>The inner list box; here the control itself.</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public CheckedListBox ListBox { get { return this; } }
+
         /// <summary>True while the control draws in its active state (focused).</summary>
         [Browsable(false)]
         public bool IsActive { get { return _entered || Focused; } }

@@ -42,7 +42,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             if (index != TipIndex)
             {
                 TipIndex = index;
-                DescriptionTip.SetToolTip(this, index == ListBox.NoMatches ? null : GetItemDescription(index));
+                DescriptionTip.SetToolTip(this, index == System.Windows.Forms.ListBox.NoMatches ? null : GetItemDescription(index));
             }
         }
 

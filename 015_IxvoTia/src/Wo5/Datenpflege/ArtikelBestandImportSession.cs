@@ -4,7 +4,6 @@ using System.Data;
 
 using Db = IxvoTia.OfficeKit.Plugin.DbManager;
 
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin;

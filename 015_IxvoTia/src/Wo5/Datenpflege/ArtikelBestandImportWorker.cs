@@ -7,13 +7,11 @@ using System.Data;
 using Db = IxvoTia.OfficeKit.Plugin.DbManager;
 
 using IxvoTia.GUITools.ImportFramework;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.DatabaseSchema;
 
 #pragma warning disable 162
 

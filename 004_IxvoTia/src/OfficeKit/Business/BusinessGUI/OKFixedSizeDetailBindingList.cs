@@ -128,16 +128,14 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
                                 {
                                     // String and untyped columns show an empty string for null.
                                     // Every other type, including unknown ones, uses DBNull.
-                                    case DataColumnParser.ColumnTypes.Empty:
-                                    case DataColumnParser.ColumnTypes.String:
+                                    case DataColumnParser.ColumnTypes.Standard:
+                                    case DataColumnParser.ColumnTypes.Rtf:
                                         DB.NullValue = string.Empty;
                                         break;
 
-                                    case DataColumnParser.ColumnTypes.Decimal:
-                                    case DataColumnParser.ColumnTypes.Bool:
-                                    case DataColumnParser.ColumnTypes.Int:
-                                    case DataColumnParser.ColumnTypes.Long:
-                                    case DataColumnParser.ColumnTypes.DateTime:
+                                    case DataColumnParser.ColumnTypes.Float:
+                                    case DataColumnParser.ColumnTypes.Integer:
+                                    case DataColumnParser.ColumnTypes.Date:
                                     default:
                                         DB.NullValue = DBNull.Value;
                                         break;

@@ -1,6 +1,6 @@
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.Wo5.GUITools;
 using System.Data;
 

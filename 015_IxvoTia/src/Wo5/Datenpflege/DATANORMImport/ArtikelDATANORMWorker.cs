@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using IxvoTia.GUITools.ImportFramework;
 using IxvoTia.OfficeKit.ImportFramework;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Shared;
 

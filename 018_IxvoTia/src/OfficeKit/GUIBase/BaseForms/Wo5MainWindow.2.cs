@@ -419,7 +419,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// das Einfügen von Menüpunkten beschleunigt werden, wenn der Entwickler weiß, welche Controls neu gesetzt werden
         /// müssen.
         /// </param>
-        protected void InitializeNavigation(Control parent, Control[] childs)
+        protected void InitializeNavigation(Control parent, params Control[] childs)
         {
             // Children are stacked from the top padding at full inner width. With ChildHeight 28
             // and ChildDist 5 the tops are Top, Top+33, Top+66 and so on. A null entry advances by

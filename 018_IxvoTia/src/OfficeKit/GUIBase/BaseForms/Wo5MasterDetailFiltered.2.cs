@@ -682,7 +682,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             return NewPage;
         }
 
-        protected void Add_PageDefinition(string PageName, PageSource[] Sources, IComponent[] PageControls) {
+        protected void Add_PageDefinition(string PageName, PageSource[] Sources, params IComponent[] PageControls) {
             foreach (var Source in Sources) {
                 // One PageInfo per source, all with the same page name; PageToControls.Add throws
                 // if the same page name is defined twice.
