@@ -98,7 +98,10 @@ namespace IxvoTia.OfficeKit
             SplashScreen.FrameworkThread = OfficeKitThread;
             SplashScreen.FormClosed += new FormClosedEventHandler(SplashScreen_FormClosed);
             SplashScreen.FrameworkPreparationsDone += new SplashScreenBase.FrameworkPreparationsDoneHandler(SplashScreen_FrameworkPreparationsDone);
-            SplashScreen.Show();
+            // Shown from the message loop: the splash's Shown handler runs the logon, which must
+            // run inside Application.Run (Mono raises Shown at once when Show comes before the loop).
+            if (SplashScreen.Handle != IntPtr.Zero)
+                SplashScreen.BeginInvoke(new MethodInvoker(SplashScreen.Show));
         }
 
         /// <summary>

@@ -130,7 +130,7 @@ namespace IxvoTia.Wo5.Artikel
             this.DB_Breite = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_Hoehe = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_Tiefe = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
-            this.FixedSizeBindingList_PreisGruppe = new IxvoTia.OfficeKit.Business.OKFixedSizeDetailBindingList(this.components);
+            this.FixedSizeBindingList_PreisGruppe = new IxvoTia.OfficeKit.Business.BusinessGUI.OKFixedSizeDetailBindingList(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.OkNavigatorContent)).BeginInit();
             this.OkNavigatorContent.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.OkPanelContent)).BeginInit();

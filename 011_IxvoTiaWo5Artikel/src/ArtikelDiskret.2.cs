@@ -60,7 +60,7 @@ namespace IxvoTia.Wo5.Artikel
             CalculationActive = true;
 
             // Without the view right on GruppenAdmin, the purchase price fields get the info look.
-            if ( !UserAccessRights.HasUserRight( StandardScopes.GruppenAdmin, Right.Ansehen ) ) {
+            if ( !UserAccessRights.HasUserRight( StandardScopes.GruppenAdmin, UserAccessRights.Right.Ansehen ) ) {
               BerechungsInfoLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
               EKLbl.ForeColor            = Wo5Colors.DescriptionLableForeColor;
               EK1Lbl.ForeColor           = Wo5Colors.DescriptionLableForeColor;
@@ -80,7 +80,7 @@ namespace IxvoTia.Wo5.Artikel
             // Without the view right on Kalkulation, the calculation fields get the info look and
             // every button that would create or change prices is disabled. EK1 is styled again
             // here because it belongs to both rights.
-            if ( !UserAccessRights.HasUserRight( StandardScopes.Kalkulation, Right.Ansehen ) ) {
+            if ( !UserAccessRights.HasUserRight( StandardScopes.Kalkulation, UserAccessRights.Right.Ansehen ) ) {
 
               KalkulationInfoLbl.ForeColor                  = Wo5Colors.DescriptionLableForeColor;
               EK1Lbl.ForeColor                              = Wo5Colors.DescriptionLableForeColor;
@@ -221,16 +221,16 @@ namespace IxvoTia.Wo5.Artikel
             switch (base.ConfigIdP)
             {
                 case "NeuAlsKopie":
-                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.WorkingDataSetIsCopyOfDbTemplate;
+                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.Copy;
                     break;
                 case "NeuVonTemplate":
-                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.WorkingDataSetIsDbTemplate;
+                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.Template;
                     break;
                 case "Bearbeiten":
-                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.WorkingDataSetIsDb;
+                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.Real;
                     break;
                 case "Grundeinstellung":
-                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.WorkingDataSetIsAppTemplate;
+                    dataSetType = Wo5MaskOnlyInputWindow.WorkingDataSetType.TemplateSetup;
                     break;
                 case "VonSichSelbst":
                     throw new InvalidOperationException(
@@ -249,7 +249,7 @@ namespace IxvoTia.Wo5.Artikel
 
             // Only when the working set is loaded from the DB template is the copied type replaced
             // by ArtikelTypeID, so the new record is not saved with the template's type.
-            if (dataSetType == Wo5MaskOnlyInputWindow.WorkingDataSetType.WorkingDataSetIsDbTemplate)
+            if (dataSetType == Wo5MaskOnlyInputWindow.WorkingDataSetType.Template)
             {
                 this.WorkingDataSet.Tables[0].Rows[0][new TArtikelTyp_FixedChoice().PrimaryKey]
                     = ArtikelTypeID;
@@ -349,8 +349,8 @@ namespace IxvoTia.Wo5.Artikel
             // Einzelartikel and type 8 for Freitext.
             return new EQUAL<int>
                 (
-                    Operand1: new FULLYQUALIFIEDFIELD<int>(TableType.Name, ArtikelTyp_FixedChoiceID),
-                    Operand2: new LITERAL<int>(this.ArtikelTypeID + ((base.ConfigIdP == "Grundeinstellung") ? 0 : 1))
+                    Left: new FULLYQUALIFIEDFIELD<int>(TableType.Name, ArtikelTyp_FixedChoiceID),
+                    Right: new LITERAL<int>(this.ArtikelTypeID + ((base.ConfigIdP == "Grundeinstellung") ? 0 : 1))
                 );
         }
 

@@ -255,18 +255,18 @@ namespace IxvoTia.Wo5.Artikel
             if (this.ConfigIdF == "Einzelartikel")
             {
                 this.OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading("speichern!" + Environment.NewLine + "und weiteren Artikel anlegen"));
-                this.OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie dieses Artikels", Wo5MainWindow.CallType.Normal, new EventHandler(NewArtikel)));
+                this.OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie dieses Artikels", Wo5MainWindow.CallType.NewAsCopy, new EventHandler(NewArtikel)));
             }
             else
             {
                 this.OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading("speichern" + Environment.NewLine + "und weiteren Freitext anlegen"));
-                this.OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie dieses Freitextes", Wo5MainWindow.CallType.Normal, new EventHandler(NewArtikel)));
+                this.OkButtonOKSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("als Kopie dieses Freitextes", Wo5MainWindow.CallType.NewAsCopy, new EventHandler(NewArtikel)));
             }
         }
 
         private void NewArtikel(object sender, EventArgs e)
         {
-            Wo5MainWindow.CallType NewCall = Wo5MainWindow.CallType.Normal;
+            Wo5MainWindow.CallType NewCall = Wo5MainWindow.CallType.NewAsCopy;
             // Menu items carry their call type in Tag. Other senders fall back to Normal.
             if (sender is KryptonContextMenuItem)
             {
@@ -277,7 +277,7 @@ namespace IxvoTia.Wo5.Artikel
             {
                 // Normal reinitialises this open form from the current data set as a new copy,
                 // instead of closing it.
-                case Wo5MainWindow.CallType.Normal:  //Artikel als Kopie eines bestehenden anlegen (diesen hier nicht schließen)
+                case Wo5MainWindow.CallType.NewAsCopy:  //Artikel als Kopie eines bestehenden anlegen (diesen hier nicht schließen)
 
                     if (this.ConfigIdF == "Einzelartikel")
                     {
@@ -427,7 +427,7 @@ namespace IxvoTia.Wo5.Artikel
 
         private void BtnSpecDefaultDecimalplaces_Click(object sender, EventArgs e)
         {
-            this.Decimalplaces.Value = (int)SettingsManager.GetSetting(DefaultSettingsKITValues.ArtikelNumberOfDecimals);
+            this.Decimalplaces.Value = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.DecimalPlace);
         }
 
         private void EANCode_TextChanged(object sender, EventArgs e)
@@ -673,6 +673,23 @@ namespace IxvoTia.Wo5.Artikel
                     prozentColIndex = this.DGVKalkulation.Columns[Dict["Prozent"].ColumnName].Index;
                 }
                 return prozentColIndex;
+            }
+        }
+
+        public int BruttoPreisColIndex
+        {
+            get
+            {
+                // The same lazy lookup as NettoPreisColIndex fills all three indexes.
+                if (bruttoPreisColIndex == -1)
+                {
+                    DataTable dt = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.FixedSizeBindingList_PreisGruppe.DataSource);
+                    DataColumnParser.ColumnMappingDictionary Dict = DataColumnParser.GetMappingDictionary(dt);
+                    nettoPreisColIndex = this.DGVKalkulation.Columns[Dict["Netto"].ColumnName].Index;
+                    bruttoPreisColIndex = this.DGVKalkulation.Columns[Dict["Brutto"].ColumnName].Index;
+                    prozentColIndex = this.DGVKalkulation.Columns[Dict["Prozent"].ColumnName].Index;
+                }
+                return bruttoPreisColIndex;
             }
         }
 

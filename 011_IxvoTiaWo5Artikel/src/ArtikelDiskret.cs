@@ -188,7 +188,7 @@ namespace IxvoTia.Wo5.Artikel
             SetLableForeColors();
 
             // Grids
-            SetGridLayout(this.DGVKalkulation, GridAppearance.WithoutPrimaryKeys);
+            SetGridLayout(this.DGVKalkulation, GridAppearance.SettingsEditable);
             // The calculation grid rows come from the fixed-size price group list, so the user may
             // not append rows directly.
             DGVKalkulation.AllowUserToAddRows = false;

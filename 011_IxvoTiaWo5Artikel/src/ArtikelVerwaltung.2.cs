@@ -65,7 +65,7 @@ namespace IxvoTia.Wo5.Artikel
 						this.s = IDH.GetVal(this.Col_Bezeichnung.ColumnName, drv.Row);
 						if (this.s.Length > 0)
 						{
-							this.sLines = this.rgxLines.Split(this.s[0]);
+							this.sLines = rgxLines.Split(this.s[0]);
 							for (int x = 0; x < this.sLines.Length; x++)
 							{
 								IDH.AddParagraph(this.sB, this.sLines[x], FontStyle.Regular);
@@ -105,7 +105,7 @@ namespace IxvoTia.Wo5.Artikel
 
 						// Yields a filter such as "ArtikelID=42". ID is an int, so only a number
 						// is ever inserted.
-						this.Rows = this.dt.Select(String.Format("{0}={1}", this.Col_ColumnName_ArtikelID, ID));
+						this.Rows = this.dt.Select(String.Format("{0}={1}", Col_ColumnName_ArtikelID, ID));
 						if (this.Rows.Length > 0)
 						{
 							// An article can have several purchase rows. Each one appends its own
@@ -180,7 +180,7 @@ namespace IxvoTia.Wo5.Artikel
 						this.dt = this.GetDataSet("Artikel").Tables[TableName_ArtikelPreisVK];
 
 						// Sorted by price group, so the sales lines appear in group order.
-						this.Rows = this.dt.Select(this.Col_ColumnName_ArtikelID + " = " + ID, this.Col_Preisgruppe.ColumnName);
+						this.Rows = this.dt.Select(Col_ColumnName_ArtikelID + " = " + ID, this.Col_Preisgruppe.ColumnName);
 						if (this.Rows.Length > 0)
 						{
 							bool bFirst = true;
@@ -267,7 +267,7 @@ namespace IxvoTia.Wo5.Artikel
 							this.dt = new DataTable("Gruppen");
 							this.dt = this.GetDataSet("Artikel").Tables[TableName_ArtikelGruppenZuordnung];
 
-							this.Rows = this.dt.Select(this.Col_ColumnName_ArtikelID + " = " + ID, this.Col_GBezeichnung.ColumnName);
+							this.Rows = this.dt.Select(Col_ColumnName_ArtikelID + " = " + ID, this.Col_GBezeichnung.ColumnName);
 							if (this.Rows.Length > 0)
 							{
 								bool bFirst = true;
@@ -436,7 +436,7 @@ namespace IxvoTia.Wo5.Artikel
 						if (this.s.Length > 0)
 						{
 							// Each line of the description becomes its own RTF paragraph.
-							this.sLines = this.rgxLines.Split(this.s[0]);
+							this.sLines = rgxLines.Split(this.s[0]);
 							for (int x = 0; x < this.sLines.Length; x++)
 							{
 								IDH.AddParagraph(this.sB, this.sLines[x], FontStyle.Regular);
@@ -462,7 +462,7 @@ namespace IxvoTia.Wo5.Artikel
 						this.dt = new DataTable("Gruppen");
 						this.dt = this.GetDataSet("Artikel").Tables[TableName_ArtikelGruppenZuordnung];
 
-						this.Rows = this.dt.Select(this.Col_ColumnName_ArtikelID + " = " + ID, this.Col_GBezeichnung.ColumnName);
+						this.Rows = this.dt.Select(Col_ColumnName_ArtikelID + " = " + ID, this.Col_GBezeichnung.ColumnName);
 						if (this.Rows.Length > 0)
 						{
 							// Unlike the article page, this heading is written whenever any group
@@ -527,7 +527,7 @@ namespace IxvoTia.Wo5.Artikel
 		{
 			// Selects the combination's member rows whose head article ID equals the selected ID.
 			this.ArtikelIDMaster = new LITERAL<int>(ID);
-			this.ArtikelIDMaster_Gleich_ArtikelID_Kopf = new EQUAL<int>(this.ArtikelID_Kopf, this.ArtikelIDMaster);
+			this.ArtikelIDMaster_Gleich_ArtikelID_Kopf = new EQUAL<int>(ArtikelID_Kopf, this.ArtikelIDMaster);
 
 			DataSet ds = this.SessionArtikelEinerArtikelkombination.GetDataSet(this.ArtikelIDMaster_Gleich_ArtikelID_Kopf);
 
@@ -551,11 +551,11 @@ namespace IxvoTia.Wo5.Artikel
 					case PageName_Artikel:
 						// ID and the enum value are both integers, so the concatenated SQL only
 						// ever receives digits in those positions.
-						this.sqlSelect = "SELECT TVorgang.VorgangID, TVorgang.VorgangTyp_FixedChoiceID, TVorgangDetail.Anzahl, TVorgang.VorgangNummer AS Vorgangsnummer, TVorgang.Datum AS Vorgangsdatum, TVorgangTyp_FixedChoice.Bezeichnung AS Vorgangstyp, TVorgang.NachName AS Nachname, TVorgang.Firma, TVorgang.Zusatz1 FROM (TVorgang INNER JOIN TVorgangTyp_FixedChoice ON TVorgang.VorgangTyp_FixedChoiceID = TVorgangTyp_FixedChoice.VorgangTyp_FixedChoiceID) INNER JOIN (TVorgangDetail INNER JOIN TArtikel ON TVorgangDetail.ArtikelID = TArtikel.ArtikelID) ON TVorgang.VorgangID = TVorgangDetail.VorgangID WHERE (((TVorgang.Geloescht)=False) AND ((TArtikel.ArtikelTyp_FixedChoiceID)= " + (int)ArtikelTypFixedChoice.Artikel + ") AND ((TVorgangDetail.ArtikelID)= " + ID.ToString() + ")) ORDER BY TVorgang.VorgangNummer DESC, TVorgang.Datum;";
+						this.sqlSelect = "SELECT TVorgang.VorgangID, TVorgang.VorgangTyp_FixedChoiceID, TVorgangDetail.Anzahl, TVorgang.VorgangNummer AS Vorgangsnummer, TVorgang.Datum AS Vorgangsdatum, TVorgangTyp_FixedChoice.Bezeichnung AS Vorgangstyp, TVorgang.NachName AS Nachname, TVorgang.Firma, TVorgang.Zusatz1 FROM (TVorgang INNER JOIN TVorgangTyp_FixedChoice ON TVorgang.VorgangTyp_FixedChoiceID = TVorgangTyp_FixedChoice.VorgangTyp_FixedChoiceID) INNER JOIN (TVorgangDetail INNER JOIN TArtikel ON TVorgangDetail.ArtikelID = TArtikel.ArtikelID) ON TVorgang.VorgangID = TVorgangDetail.VorgangID WHERE (((TVorgang.Geloescht)=False) AND ((TArtikel.ArtikelTyp_FixedChoiceID)= " + (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikelTyp_FixedChoice.ID.Artikel + ") AND ((TVorgangDetail.ArtikelID)= " + ID.ToString() + ")) ORDER BY TVorgang.VorgangNummer DESC, TVorgang.Datum;";
 						break;
 
 					case "Freitext":
-						this.sqlSelect = "SELECT TVorgang.VorgangID, TVorgang.VorgangTyp_FixedChoiceID, TVorgangDetail.Anzahl, TVorgang.VorgangNummer AS Vorgangsnummer, TVorgang.Datum AS Vorgangsdatum, TVorgangTyp_FixedChoice.Bezeichnung AS Vorgangstyp, TVorgang.NachName AS Nachname, TVorgang.Firma, TVorgang.Zusatz1 FROM (TVorgang INNER JOIN TVorgangTyp_FixedChoice ON TVorgang.VorgangTyp_FixedChoiceID = TVorgangTyp_FixedChoice.VorgangTyp_FixedChoiceID) INNER JOIN (TVorgangDetail INNER JOIN TArtikel ON TVorgangDetail.ArtikelID = TArtikel.ArtikelID) ON TVorgang.VorgangID = TVorgangDetail.VorgangID WHERE (((TVorgang.Geloescht)=False) AND ((TArtikel.ArtikelTyp_FixedChoiceID)= " + (int)ArtikelTypFixedChoice.Freitext + ") AND ((TVorgangDetail.ArtikelID)= " + ID.ToString() + ")) ORDER BY TVorgang.VorgangNummer DESC, TVorgang.Datum;";
+						this.sqlSelect = "SELECT TVorgang.VorgangID, TVorgang.VorgangTyp_FixedChoiceID, TVorgangDetail.Anzahl, TVorgang.VorgangNummer AS Vorgangsnummer, TVorgang.Datum AS Vorgangsdatum, TVorgangTyp_FixedChoice.Bezeichnung AS Vorgangstyp, TVorgang.NachName AS Nachname, TVorgang.Firma, TVorgang.Zusatz1 FROM (TVorgang INNER JOIN TVorgangTyp_FixedChoice ON TVorgang.VorgangTyp_FixedChoiceID = TVorgangTyp_FixedChoice.VorgangTyp_FixedChoiceID) INNER JOIN (TVorgangDetail INNER JOIN TArtikel ON TVorgangDetail.ArtikelID = TArtikel.ArtikelID) ON TVorgang.VorgangID = TVorgangDetail.VorgangID WHERE (((TVorgang.Geloescht)=False) AND ((TArtikel.ArtikelTyp_FixedChoiceID)= " + (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikelTyp_FixedChoice.ID.Freitext + ") AND ((TVorgangDetail.ArtikelID)= " + ID.ToString() + ")) ORDER BY TVorgang.VorgangNummer DESC, TVorgang.Datum;";
 						break;
 
 					default:
@@ -601,7 +601,7 @@ namespace IxvoTia.Wo5.Artikel
 		{
 			// Switching detail pages forces a reload of the on-demand detail data for the newly
 			// chosen page.
-			this.UpdateOnDemandDetailDataHandler(TriggerTyp.PageDetailChanged, RefreshData.Forced, e.Item.Name);
+			this.UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always, e.Item.Name);
 			this.SetAdditionalDetailButtons(e.Item.Name);
 		}
 

@@ -12,6 +12,7 @@ using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using static IxvoTia.OfficeKit.UserAccessRights;
@@ -304,7 +305,7 @@ namespace IxvoTia.Wo5.Artikel
 
         // The session listens for refreshes of exactly these rows, which the batch handlers use to
         // detect concurrent changes.
-        return new RefreshServiceSession(FromClause, ArtikelInSet, null, (KitService)ObjectBag.DataBaseManager);
+        return new RefreshServiceSession(FromClause, ArtikelInSet, null, ObjectBag.DataBaseManager);
       }
       else
       {

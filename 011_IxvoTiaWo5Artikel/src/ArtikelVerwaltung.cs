@@ -155,7 +155,7 @@ namespace IxvoTia.Wo5.Artikel
 
         #region private - variables
 
-        private static System.Text.RegularExpressions.Regex rgxLines;
+        private static System.Text.RegularExpressions.Regex rgxLines = new IxvoTia.RegularExpression.FindLineBreakesParser();
         private string[] sLines;
 
         private string sqlSelect = string.Empty;
@@ -251,14 +251,6 @@ namespace IxvoTia.Wo5.Artikel
         private SqlConditionObject<bool> ArtikelIDMaster_Gleich_ArtikelID_Kopf;
 
         /// <summary>
-        /// The column name comes from the set-detail typing class, but it is qualified with the
-        /// transaction position table's SQL name.
-        /// </summary>
-        private static FULLYQUALIFIEDFIELD<int> PositionIntern = new FULLYQUALIFIEDFIELD<int>(
-              IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangPosition.TableNameSql
-            , IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangPosition_TArtikelSetDetail.Col_ColumnName_PositionIntern
-            );
-        /// <summary>
         /// This field holds the bundle's head item. It is used to select the items that belong to a
         /// given bundle.
         /// </summary>
@@ -273,29 +265,9 @@ namespace IxvoTia.Wo5.Artikel
         /// bundle.
         /// </summary>
         private static SORT ArtikelEinerArtikelkombination = new SORT(
-            new COLUMN("IndexID")
+            new ASC<object>(new COLUMN("IndexID"))
         );
         private IxvoTia.OfficeKit.Plugin.DbManager.ISession _SessionArtikelEinerArtikelkombination;
-
-
-
-        private static FULLYQUALIFIEDFIELD<int> Gruppe = new FULLYQUALIFIEDFIELD<int>(
-            IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikelGruppenZuordnung.TableNameSql
-            , IxvoTia.OfficeKit.DataBase.DataTableTyping.TArtikelGruppenZuordnung.Col_ColumnName_WoListenGruppeID
-            );
-
-        /// <summary>
-        /// Matches rows whose list group is iNoArtikel. The enum value is cast to int and written
-        /// into the SQL text as a literal, not passed as a parameter.
-        /// </summary>
-        private static SqlConditionObject<bool> NoArtikel = new SqlConditionObject<bool>(
-            Gruppe + " = " + (int)TListenGruppe.iNoArtikel
-            );
-        /// <summary>
-        /// The exact negation of NoArtikel, so together they split the group assignments with no
-        /// overlap.
-        /// </summary>
-        private static SqlConditionObject<bool> AlleArtikel = !NoArtikel;
         #endregion
 
         private bool _MainCall;
@@ -372,14 +344,14 @@ namespace IxvoTia.Wo5.Artikel
 
             this.SetGridLayout(
                 this.DGVMainArtikel,
-                Wo5MainWindow.GridAppearance.FiGrid
+                Wo5MainWindow.GridAppearance.MasterReadOnly
                 );
 
             // The lists on the detail pages allow multi-select and show row headers, unlike the
             // main list.
             this.SetGridLayout(
                 DGVDetailEnthaltenIn,
-                Wo5MainWindow.GridAppearance.AutoGridMultiSelect);
+                Wo5MainWindow.GridAppearance.DetailReadOnly);
             this.DGVDetailEnthaltenIn.RowHeadersVisible = true;
 
 
@@ -388,7 +360,7 @@ namespace IxvoTia.Wo5.Artikel
 
             this.SetGridLayout(
                 DGVDetailArtikelAuswahl,
-                Wo5MainWindow.GridAppearance.AutoGridMultiSelect);
+                Wo5MainWindow.GridAppearance.DetailReadOnly);
             this.DGVDetailArtikelAuswahl.RowHeadersVisible = true;
             // Items in a bundle are shown in their stored order, so sorting by column is switched
             // off on this grid.

@@ -51,8 +51,7 @@ public sealed class TVorgangDetailTyp_FixedChoice : INTHardDelNoRelTT {
 		UssProp = 41,
 		ProdHis = 42,
 		AIkBinding = 43,
-		Kopfzeile = 44,
-		Unknown = 0
+		Kopfzeile = 44
 	}
 }
 }

@@ -9,15 +9,15 @@ namespace IxvoTia.Wo5.Personen
     {
         /// <summary>
         /// The parts of the configuration id this window is opened with (see the plug-in
-        /// attributes): the part after "+" names the shown record and page, "Grundeinstellung"
-        /// before "+" opens the defaults record.
+        /// attributes): the part after "+" names the shown record and page (the address part's
+        /// ConfigIdFragment values), "Grundeinstellung" before "+" opens the defaults record.
         /// </summary>
         private static class CofigIdValues
         {
-            public const string CShownPage_EigeneDaten = "EigeneDaten";
-            public const string CShownPage_AktuelleEigeneDaten = "AktuelleEigeneDaten";
-            public const string CShownPage_AktuelleEigeneDaten_Konten = "AktuelleEigeneDaten_Konten";
-            public const string CShownPage_AktuelleEigeneDaten_EMail = "AktuelleEigeneDaten_EMail";
+            public const string CShownPage_EigeneDaten = ConfigIdFragment.EigeneDaten;
+            public const string CShownPage_AktuelleEigeneDaten = ConfigIdFragment.EigeneDatenDirekt;
+            public const string CShownPage_AktuelleEigeneDaten_Konten = ConfigIdFragment.EigeneDatenDirekt_Konten;
+            public const string CShownPage_AktuelleEigeneDaten_EMail = ConfigIdFragment.EigeneDatenDirekt_EMail;
             public const string CShownPage_Grundeinstellung = "Grundeinstellung";
         }
 

@@ -90,7 +90,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // Initialize.
             DeleteOutOfDateEntriesFrom_TTagesDruckliste();
             AttachContextInfos();
-            this.SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.MasterEditable);
+            this.SetGridLayout(DGVMain, Wo5MainWindow.GridAppearance.MasterEditable_NoAutomticLayout);
             this.DGVMain.AllowUserToAddRows = false;
             // This replaces the designer's FullRowSelect so that single cells, including the tick
             // cell, can be selected.

@@ -189,7 +189,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             AttachContextInfos();
 
             // Settings
-            SetGridLayout(DGVMainZahlungsvorgaenge, Wo5MainWindow.GridAppearance.MasterReadOnly);
+            SetGridLayout(DGVMainZahlungsvorgaenge, Wo5MainWindow.GridAppearance.MasterReadOnly_NoAutomaticLayout);
 
             // Row errors are hidden in the master grid.
             DGVMainZahlungsvorgaenge.ShowRowErrors = false;

@@ -102,7 +102,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers { public partial class Artikel
 				DataRowView DataRow = DGVArtikel.DataSource.Current as DataRowView;
 				DataColumn Column = DataColumnParser.FindColumn("Typ", DataRow.Row.Table);
 				Object Val = DataRow[Column.ColumnName];
-				TVorgangDetailTyp_FixedChoice.ID Typ = Val is Int32 ? (TVorgangDetailTyp_FixedChoice.ID)Val : TVorgangDetailTyp_FixedChoice.ID.Unknown;  				switch (Typ)
+				TVorgangDetailTyp_FixedChoice.ID Typ = Val is Int32 ? (TVorgangDetailTyp_FixedChoice.ID)Val : default(TVorgangDetailTyp_FixedChoice.ID);  				switch (Typ)
 				{
 					case TVorgangDetailTyp_FixedChoice.ID.Artikel: 					case TVorgangDetailTyp_FixedChoice.ID.Dienstleistung: 					case TVorgangDetailTyp_FixedChoice.ID.Kombi:
 						TArtikel Artikel = new TArtikel();

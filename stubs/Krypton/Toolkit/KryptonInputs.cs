@@ -135,10 +135,35 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public PaletteTriple StateDisabled { get { return _stateDisabled; } }
 
-        /// <summary>The WinForms TextBox itself.</summary>
+        /// <summary>
+        /// The WinForms TextBox itself. Subclasses that override Cursor pass the value on to TextBox, as
+        /// they would to the toolkit's inner box; since the control is the box here, the lookup right after
+        /// a Cursor change hands out an unused box instead, so that hand-on does not recurse.
+        /// </summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public TextBox TextBox { get { return this; } }
+        public TextBox TextBox
+        {
+            get
+            {
+                if (!_cursorJustSet) return this;
+                _cursorJustSet = false;
+                return _cursorSink ?? (_cursorSink = new TextBox());
+            }
+        }
+
+        private bool _cursorJustSet;
+        private TextBox _cursorSink;
+
+        public override Cursor Cursor
+        {
+            get { return base.Cursor; }
+            set
+            {
+                base.Cursor = value;
+                _cursorJustSet = true;
+            }
+        }
 
         /// <summary>True while the control draws in its active state (focused).</summary>
         [Browsable(false)]

@@ -31,7 +31,7 @@ namespace IxvoTia.Wo5.Datenpflege
         {
             // Stock import always runs as update-and-insert, so existing articles are matched and
             // their stock rows are updated rather than duplicated.
-            Session.SynchronizationMode = ImportSyncType.UpdateAndInsert;
+            Session.SynchronizationMode = ImportSyncType.AddAndSync;
         }
 
         internal new ArtikelBestandImportSession Session
@@ -78,11 +78,11 @@ namespace IxvoTia.Wo5.Datenpflege
                 : base(
                 FillDataSet,
                 SelectedGroupIDs,
-                tn_Primary: "TArtikelGruppenZuordnung",
-                cn_PrimaryGroupID: "ArtikelID",
-                cn_PrimaryGroupFixedChoiceID: "ArtikelGruppe_FixedChoiceID",
-                tn_GroupFixedChoice: "TArtikelGruppe_FixedChoice",
-                cn_GroupText: "Bezeichnung"
+                GroupConnector_TableName: "TArtikelGruppenZuordnung",
+                MainTableID_in_GroupConnector_ColumnName: "ArtikelID",
+                GroupFixedChoiceID_in_GroupConnector_ColumnName: "ArtikelGruppe_FixedChoiceID",
+                GroupFixedChoice_TableName: "TArtikelGruppe_FixedChoice",
+                GroupName_ColumnName: "Bezeichnung"
                 )
             {
                 // The group name carries the current local time, so every run gets its own group

@@ -1,6 +1,7 @@
 using IxvoTia.OfficeKit.ImportFramework;
 using static IxvoTia.OfficeKit.Plugin.DbManager;
 using static IxvoTia.OfficeKit.Plugin.SettingsManager;
+using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools;
 using System.Data;
 

@@ -8,7 +8,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Wo5MainWindow));
+            System.ComponentModel.ComponentResourceManager resources = new IxvoTia.Wo5.GUITools.Properties.PlaceholderComponentResourceManager(typeof(Wo5MainWindow));
             this.Wo5StatusBarMain = new IxvoTia.OfficeKit.Framework.Shared.GUIBase.Wo5.BaseForms.Wo5StatusBar();
             this.OkHeaderGroupMain = new IxvoTia.Wo5.GUITools.OKHeaderGroup();
             this.ButtonSpecHelpMain = new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecHeaderGroup();
