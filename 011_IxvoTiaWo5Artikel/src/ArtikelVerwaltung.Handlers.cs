@@ -32,6 +32,50 @@ namespace IxvoTia.Wo5.Artikel
 
         #endregion
 
+        #region Seiten
+
+        /// <summary>
+        /// The ConfigIdF (menu entry) chooses the start page. The three content pages share the
+        /// article data set and grid and differ by the article type in the page condition; each
+        /// shows the detail pages its kind has.
+        /// </summary>
+        protected override void Initialize()
+        {
+            switch (ConfigIdF)
+            {
+                case ConfigIdFragment.Freitext:
+                    StartPageMaster = PageName_Freitext;
+                    break;
+                case ConfigIdFragment.Artikelkombination:
+                    StartPageMaster = PageName_ArtikelAuswahlKopf;
+                    break;
+                default:
+                    StartPageMaster = PageName_Artikel;
+                    break;
+            }
+
+            Add_DataSetBinding(DataSetKey_Artikel, DataSet_ArtikelMain, DGVMainArtikel);
+
+            Add_PageDefinition(PageName_Artikel, new PageSource[] { new PageSource(DataSetKey_Artikel,
+                string.Format(PageConditionFormat, (int)TArtikelTyp_FixedChoice.ID.Artikel)) },
+                DGVMainArtikel, PageDetailDetails, PageDetailEnthaltenIn, PageDetailAuswertung);
+            Add_PageDefinition(PageName_Freitext, new PageSource[] { new PageSource(DataSetKey_Artikel,
+                string.Format(PageConditionFormat, (int)TArtikelTyp_FixedChoice.ID.Freitext)) },
+                DGVMainArtikel, PageDetailFreitext, PageDetailEnthaltenIn);
+            Add_PageDefinition(PageName_ArtikelAuswahlKopf, new PageSource[] { new PageSource(DataSetKey_Artikel,
+                string.Format(PageConditionFormat, (int)TArtikelTyp_FixedChoice.ID.ArtikelAuswahlKopf)) },
+                DGVMainArtikel, PageDetailDetails, PageDetailAuswahlArtikel);
+
+            base.Initialize();
+
+            if (!string.IsNullOrEmpty(StartPageMaster) && OkNavigatorContent.Pages[StartPageMaster] != null)
+            {
+                OkNavigatorContent.SelectedPage = OkNavigatorContent.Pages[StartPageMaster];
+            }
+        }
+
+        #endregion
+
         #region Detail-Seiten
 
         /// <summary>

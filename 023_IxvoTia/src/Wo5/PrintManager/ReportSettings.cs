@@ -27,7 +27,7 @@ namespace IxvoTia.Wo5.PrintManager
       "Briefpapier", 
       "Verwalten Sie Einstellungen zu Ihrem Briefpapier.",
       "#561885",
-      MenuCategorys.MASTERDATA,
+      MenuCategorys.Grundeinstellungen,
       "Briefpapier",
       "KIT2.0001",
       StandardScopes.MonitorInstance,

@@ -1,0 +1,44 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Resources;
+
+namespace IxvoTia.Wo5.Artikel.Properties
+{
+	/// <summary>
+	/// Component resource manager of the article windows' designer code. The resource files did
+	/// not come with the source: a resource the assembly does not carry is null, which leaves the
+	/// property (e.g. a command's image) empty.
+	/// </summary>
+	internal sealed class PlaceholderComponentResourceManager : ComponentResourceManager
+	{
+		public PlaceholderComponentResourceManager(Type Type)
+			: base(Type)
+		{
+		}
+
+		public override object GetObject(string Name, CultureInfo Culture)
+		{
+			try
+			{
+				return base.GetObject(Name, Culture);
+			}
+			catch (MissingManifestResourceException)
+			{
+				return null;
+			}
+		}
+
+		public override string GetString(string Name, CultureInfo Culture)
+		{
+			try
+			{
+				return base.GetString(Name, Culture);
+			}
+			catch (MissingManifestResourceException)
+			{
+				return null;
+			}
+		}
+	}
+}
