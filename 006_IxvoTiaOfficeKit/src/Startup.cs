@@ -76,6 +76,9 @@ namespace IxvoTia.OfficeKit
                 // Blocks until ExitThread is called on this context, from splash close, management
                 // close or the worker's idle timeout.
                 Application.Run(new Startup(SplashScreen));
+                // Plug-in domains still loaded (e.g. after a failed logon) are unloaded here; left
+                // to the finalizers, their unload delays the end of the process.
+                ComponentManager.GetInstance().UnloadAllDomains();
             }
             catch (Exception exc)
             {

@@ -461,6 +461,7 @@ namespace IxvoTia.Wo5.Artikel
             // TriggerRowCalcColumn
             // 
             this.TriggerRowCalcColumn.HeaderText = "";
+            this.TriggerRowCalcColumn.Image = global::IxvoTia.Wo5.Artikel.Properties.Resources.Edit_16;
             this.TriggerRowCalcColumn.Name = "TriggerRowCalcColumn";
             this.TriggerRowCalcColumn.ToolTipText = "Preise dieser Preisgruppe berechnen";
             this.TriggerRowCalcColumn.Width = 24;

@@ -22,29 +22,25 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 
-using BindingSourceToDataGridMapping = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered.BindingSourceToDataGridMapping;
-using RefreshData = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered.RefreshData;
-using TriggerTyp = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered.TriggerTyp;
-using DataSetLoaderInfos = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered.DataSetLoaderInfos;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
 	/// <summary>
 	/// VerwaltungsFormular für Inventurlisten, Informationsquelle
 	/// </summary>
-	[MenuListedPluginExt(CompanyID: "KIT",
-						 PluginID: "InventurlistenVerwaltung",
-						 GroupName: "Allgemein",
-						 Title: "Inventurlisten",
-						 Icon: "",
+	[MenuListedPluginExt(CompanyId: "KIT",
+						 PluginId: "InventurlistenVerwaltung",
+						 ConfigurationId: "Allgemein",
+						 PluginTitle: "Inventurlisten",
+						 PluginSubtitle: "",
 						 Description: "Verwalten Sie Ihre Inventurlisten.",
-						 TitleColor: "#8A19CA",
-						 MenuCategory: MenuCategorys.Master,
-						 NavLink: "Inventurlisten (verwalten)",
-						 MenuPosition: "KIT3.0000",
-						 NeededScope: OfficeKit.UserAccessRights.StandardScopes.ArbeitMitInventurlisten,
-						 NeededAccessRight: OfficeKit.UserAccessRights.Right.InventurlistenAufrufen,
-						 CanBeAttachedTo: "")]
+						 HtmlColor: "#8A19CA",
+						 CategoryEnum: MenuCategorys.Buchhaltung,
+						 DisplayText: "Inventurlisten (verwalten)",
+						 SortCode: "KIT3.0000",
+						 Scope: OfficeKit.UserAccessRights.StandardScopes.ArbeitMitInventurlisten,
+						 MinimalRight: OfficeKit.UserAccessRights.Right.InventurlistenAufrufen,
+						 RequiredLicense: "")]
 	public sealed partial class InventurlistenVerwaltung : Wo5MasterDetailFiltered
 	{
 		#region Formular->Verwendete Feldnamen

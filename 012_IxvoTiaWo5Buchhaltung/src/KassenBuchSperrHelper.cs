@@ -5,7 +5,6 @@ using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.TableDefinitions;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin;
@@ -179,7 +178,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 DatumSperrung = null; return false;
             }
         }
-        public KassenBuchSperrHelper(DateTime SperrDatum, int PersonID_Eigen, TKassenBuchTyp_FixedChoice.ID KBTyp = TKassenBuchTyp_FixedChoice.ID.KassaBuch)
+        public KassenBuchSperrHelper(DateTime SperrDatum, int PersonID_Eigen, TKassenBuchTyp_FixedChoice.ID KBTyp = TKassenBuchTyp_FixedChoice.ID.Normal)
         {
             this.SperrDatum = SperrDatum.Date;
             // The year comes from the truncated date and the month from the argument; both name

@@ -2,31 +2,25 @@ namespace IxvoTia.Wo5.Buchhaltung
 {
     using IxvoTia.Wo5.GUITools;
     using IxvoTia.OfficeKit.Krypton.Toolkit;
-    using IxvoTia.Wo5.GUIBaseDataWindow;
     using System;
     using System.Data;
     using System.Drawing;
     using System.IO;
     using System.Windows.Forms;
-    using IxvoTia.OfficeKit.Plugin.Helpers;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.Wo5.Constants;
     using IxvoTia.OfficeKit.ErrorHandling;
-    using IxvoTia.OfficeKit.Base.Types;
-    using IxvoTia.OfficeKit.Shared.Calculations;
+    using static IxvoTia.OfficeKit.Shared.Calculations;
     using IxvoTia.OfficeKit.Helpers;
-    using IxvoTia.OfficeKit.ErrorHandling.ErrorHandler;
-    using IxvoTia.OfficeKit.Base.NumberToString;
+    using static IxvoTia.OfficeKit.ErrorHandling.ErrorHandler;
     using IxvoTia.OfficeKit.Printing;
     using IxvoTia.OfficeKit.Shared;
     using IxvoTia.Wo5.GUIBase;
     using static IxvoTia.OfficeKit.UserAccessRights;
     using UserAccessRights = IxvoTia.OfficeKit.UserAccessRights;
-    using Wo5.DBTyping;
     using IxvoTia.OfficeKit.Krypton.Navigator;
     using IxvoTia.OfficeKit.Memento;
     using IxvoTia.OfficeKit.GUIBase.BaseForms;
-    using IxvoTia.Wo5.GUITools.ComboBoxHelpers;
 
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {

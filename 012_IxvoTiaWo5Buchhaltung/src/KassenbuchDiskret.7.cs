@@ -11,15 +11,12 @@ using System.Diagnostics;
 using IxvoTia.Wo5.GUITools;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.Cfg;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using PD = IxvoTia.OfficeKit.Plugin.DbManager;
-using PDBH = IxvoTia.OfficeKit.Plugin.DbManager.Helper;
 
-using IxvoTia.OfficeKit.GUIBase.Forms;
-using IxvoTia.Wo5.GUITools.OKDataBaseSearch;
+using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using Wo5Const = IxvoTia.Wo5.Constants;
 using System.Data;

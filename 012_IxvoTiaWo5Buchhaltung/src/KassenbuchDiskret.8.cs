@@ -17,7 +17,7 @@ using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.OKGrid;
+using static IxvoTia.Wo5.GUITools.OKGrid;
 
 using DataView = System.Data.DataView;
 using DataTable = System.Data.DataTable;
@@ -196,7 +196,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     // - 1 without advancing.
                     row[ColLfdNummer.ColumnName] = ( useExistingRow ? lfdNummer - 1 : lfdNummer ).ToString();
                     row[ColBezeichnung.ColumnName] = Beschreibung;
-                    row[colDetailTyp.ColumnName] = TKassenBuchDetailTyp_FixedChoice.ID.Bareinnahmenausgaben;
+                    row[colDetailTyp.ColumnName] = TKassenBuchDetailTyp_FixedChoice.ID.Bar;
                     row[@"Geloescht"] = false;
                     // Income wins when both amounts are positive; the expense is then not written.
                     if ( Einnahme > 0 ) { row[ColEin.ColumnName] = Einnahme; }

@@ -7,7 +7,6 @@ namespace IxvoTia.Wo5.Buchhaltung
     using System.Drawing;
     using System.Text;
     using System.Windows.Forms;
-    using IxvoTia.OfficeKit.Base;
     using IxvoTia.OfficeKit.Data.Conditions;
     using IxvoTia.OfficeKit.Data.Conditions.Compare;
     using IxvoTia.OfficeKit.Data.Conditions.Logic;
@@ -19,7 +18,7 @@ namespace IxvoTia.Wo5.Buchhaltung
     using IxvoTia.Wo5.GUITools;
 
     using Wo5Colors = IxvoTia.Wo5.Constants.Wo5Colors;
-    using Wo5Enums = IxvoTia.Wo5.Constants.Wo5Enums;
+    using GlobalSetting = IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting;
 
     public sealed partial class KassenbuchDiskret : Wo5MaskOnlyInputWindow
     {
@@ -212,7 +211,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 var st2 = rr[rr.Length - 1][ColName_AktuellerBestand];
                 // The closing balance is rounded to the configured commercial decimal places. The
                 // opening balance is left unrounded.
-                int rCaptions = (int)(object)PersistedGlobalSettings.Settings[Wo5Enums.Wo5GlobalSettings.NachKommaStellenKaufmaennisch];
+                int rCaptions = (int)(object)PersistedGlobalSettings.Settings[GlobalSetting.Waehrung_NachKommaStellen];
                 ta_data.Endstand = st2 is decimal val ? Calculations.Round(val, rCaptions) : 0m;
             }
 

@@ -7,7 +7,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Shared.Calculations;
+using static IxvoTia.OfficeKit.Shared.Calculations;
 	using System.Collections.Generic;
 	using System.Data;
 	using System.Drawing;
@@ -72,9 +72,9 @@ using IxvoTia.OfficeKit.Shared.Calculations;
 		"Aktuelles Kassenbuch",
 		"KIT1.0000",
 		StandardScopes.Benutzerstandard,
-		Right.Individual
-			| Right.Supervisor
-			| Right.EditScheme,
+		IxvoTia.OfficeKit.UserAccessRights.Right.Individual
+			| IxvoTia.OfficeKit.UserAccessRights.Right.Supervisor
+			| IxvoTia.OfficeKit.UserAccessRights.Right.EditScheme,
 		""
 		)]
 	[MenuListedPluginExt(
@@ -89,9 +89,9 @@ using IxvoTia.OfficeKit.Shared.Calculations;
 		"Kassenbuch (Voreinstellungen)",
 		"KIT8.0000",
 		StandardScopes.Benutzerstandard,
-		Right.Individual
-			| Right.Supervisor
-			| Right.EditScheme,
+		IxvoTia.OfficeKit.UserAccessRights.Right.Individual
+			| IxvoTia.OfficeKit.UserAccessRights.Right.Supervisor
+			| IxvoTia.OfficeKit.UserAccessRights.Right.EditScheme,
 		""
 		)]
 	[MenuListedPluginExt(
@@ -106,9 +106,9 @@ using IxvoTia.OfficeKit.Shared.Calculations;
 		"Zusatzkassenbuch (Voreinstellungen)",
 		"KIT8.0001",
 		StandardScopes.Benutzerstandard,
-		Right.Individual
-			| Right.Supervisor
-			| Right.EditScheme,
+		IxvoTia.OfficeKit.UserAccessRights.Right.Individual
+			| IxvoTia.OfficeKit.UserAccessRights.Right.Supervisor
+			| IxvoTia.OfficeKit.UserAccessRights.Right.EditScheme,
 		""
 		)]
 	[MenuListedPluginExt(
@@ -123,9 +123,9 @@ using IxvoTia.OfficeKit.Shared.Calculations;
 		"Zusatzkassenbuch (neu)",
 		"KIT1.0001",
 		StandardScopes.Benutzerstandard,
-		Right.Individual
-			| Right.Supervisor
-			| Right.EditScheme,
+		IxvoTia.OfficeKit.UserAccessRights.Right.Individual
+			| IxvoTia.OfficeKit.UserAccessRights.Right.Supervisor
+			| IxvoTia.OfficeKit.UserAccessRights.Right.EditScheme,
 		""
 		)]
 	[ServicePlugin(

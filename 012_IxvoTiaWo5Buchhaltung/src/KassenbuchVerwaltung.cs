@@ -7,8 +7,6 @@ using System.Security.Principal;
 using System.Text;
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.Attributes;
-using IxvoTia.OfficeKit.Business.FileBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
@@ -29,7 +27,6 @@ using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.Buchhaltung.Properties;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase.Helpers;
-using IxvoTia.Wo5.GUIBase.Helpers.Printing;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Helpers;
@@ -38,8 +35,8 @@ using static IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {
-    [MenuListedPluginExt("KIT", "KassenbuchVerwaltung", PluginTreeMainCategories.Allgemein, "Kassenbücher", "Normal",
-        "Verwalten Sie Ihre Kassenbücher.", "#8A19CA", MenuCategorys.Normal,
+    [MenuListedPluginExt("KIT", "KassenbuchVerwaltung", "Allgemein", "Kassenbücher", "Normal",
+        "Verwalten Sie Ihre Kassenbücher.", "#8A19CA", MenuCategorys.Buchhaltung,
         "Kassenbücher (verwalten)", "KIT0.0000",
         UserAccessRights.StandardScopes.Kassenbuch, UserAccessRights.Right.Read, "")]
     public sealed partial class KassenbuchVerwaltung : Wo5MasterDetailFiltered

@@ -3,10 +3,10 @@ namespace IxvoTia.Wo5.Buchhaltung
     using IxvoTia.OfficeKit.DataBase.DataTableTyping;
     using IxvoTia.OfficeKit.Plugin;
     using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
-    using IxvoTia.OfficeKit.Plugin.SettingsManager;
+    using static IxvoTia.OfficeKit.Plugin.SettingsManager;
     using IxvoTia.OfficeKit.Printing;
     using IxvoTia.OfficeKit.Shared;
-    using IxvoTia.OfficeKit.Shared.DataColumnParser;
+    using static IxvoTia.OfficeKit.Shared.DataColumnParser;
     using IxvoTia.Wo5.GUITools;
     using IxvoTia.Wo5.Vorgang;
     using System;
@@ -50,30 +50,30 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             switch (wantedMahnstufe)
             {
-                case TVorgangMahnungStufe_FixedChoice.ID.First:
-                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.FirstMahnung;
-                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.First;
+                case TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungErste;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
                     break;
 
-                case TVorgangMahnungStufe_FixedChoice.ID.Second:
-                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.SecondMahnung;
-                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Second;
+                case TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungZweite;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
                     break;
 
-                case TVorgangMahnungStufe_FixedChoice.ID.Third:
-                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ThirdMahnung;
-                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Third;
+                case TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungDritte;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
                     break;
 
-                case TVorgangMahnungStufe_FixedChoice.ID.Mk:
-                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MkMahnung;
-                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Mk;
+                case TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
                     break;
 
                 // Any unmapped level is treated as a first reminder.
                 default:
-                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.FirstMahnung;
-                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.First;
+                    VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungErste;
+                    VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
                     break;
             }
         }
@@ -376,16 +376,16 @@ namespace IxvoTia.Wo5.Buchhaltung
             // counted from the invoice due date.
             ApplyFristType = Details[this.Col_FristTyp] is int
                                 ? (TVorgangMahnungVorgehen_FixedChoice.ID)(int)Details[this.Col_FristTyp]
-                                : TVorgangMahnungVorgehen_FixedChoice.ID.FristAbDetailFristNennung;
+                                : TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum;
             // Today is the start value, and FristAbStarterDatum keeps it, so that mode counts the
             // Frist from today.
             Offset = DateTime.Today;
             switch (ApplyFristType)
             {
-                case TVorgangMahnungVorgehen_FixedChoice.ID.FristAbDetailFristNennung:
+                case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum:
                     Offset = this.GetRechnungsOffset(Offset);
                     break;
-                case TVorgangMahnungVorgehen_FixedChoice.ID.FristAbErsterGefuellterMahnungsFaelligkeit:
+                case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufLetztenMahnvorgang:
                     #region FristAbErsterGefuellterMahnungsFaelligkeit
                     // MAX skips DBNull. The row added by GetNewMahnRow has no Fällig value yet
                     // (PrepareNew sets it only after this call), so only earlier reminders count
@@ -401,7 +401,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     Offset = this.GetRechnungsOffset(Offset);
                     break;
                 #endregion
-                case TVorgangMahnungVorgehen_FixedChoice.ID.FristAbStarterDatum:
+                case TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufAktuellesDatum:
                     break;
             }
             // Due date is the offset plus the detail's Frist in days, e.g. invoice payable until

@@ -1,10 +1,8 @@
 using System;
-using IxvoTia.Wo5.DataSets;
 using System.Data.SqlTypes;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUIBase.Print;
 using System.Drawing.Imaging;
 
 namespace IxvoTia.Wo5.Buchhaltung

@@ -8,26 +8,14 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.OfficeKit.IConstants;
-using IxvoTia.OfficeKit.EventArgs;
-using IxvoTia.OfficeKit.GUIBase.IControls;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Business.Classes.LiteDB;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.DBManager.Models;
-using IxvoTia.OfficeKit.Business.Classes.DOMA;
-using IxvoTia.OfficeKit.Business.BLL.DataManagement;
-using IxvoTia.OfficeKit.Business.BLL.DataManagement.ApplicationTypedRows;
-using IxvoTia.OfficeKit.DocumentationTools;
-using IxvoTia.OfficeKit.Business.Helpers.UserSettings;
 using IxvoTia.OfficeKit.Printing;
 
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo5.GUITools.IControls;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 
 using static IxvoTia.OfficeKit.UserAccessRights;
 
@@ -268,24 +256,24 @@ namespace IxvoTia.Wo5.Buchhaltung
 			switch (wantedMahnstufe)
 			{
 				case (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ZahlungserinnerungVersand;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
 				case (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ErsteMahnungVersand;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungErste;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung;
 					break;
 				case (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ZweiteMahnungVersand;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungZweite;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung;
 					break;
 				case (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung:
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.DritteMahnungVersand;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.MahnungDritte;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.DritteMahnung;
 					break;
 				default:
 				{
-					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.ZahlungserinnerungVersand;
+					VorgangMahnungDetail_FixedChoiceID = (int)TVorgangMahnungDetail_FixedChoice.ID.Erinnerung;
 					VorgangMahnungStufe_FixedChoiceID = (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung;
 					break;
 				}

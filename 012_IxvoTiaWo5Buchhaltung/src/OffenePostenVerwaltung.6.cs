@@ -5,31 +5,12 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.Data.MetaColumns;
-using IxvoTia.OfficeKit.Data.SelectCmds;
-using IxvoTia.OfficeKit.Data.SingleCmds;
-using IxvoTia.OfficeKit.Data.UserEntry;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.GUIBase.ExceptionHandle;
-using IxvoTia.OfficeKit.GUIBase.GuiNavigator;
-using IxvoTia.OfficeKit.GUIBase.MasterDataWindow;
-using IxvoTia.OfficeKit.GUIBase.Util;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.GUIBase.Buttons.MenuStrips;
-using IxvoTia.Wo5.GUIBase.DataSources.SpecificMeta;
-using IxvoTia.Wo5.GUIBase.UserControlEntries.Entry.TimePeriod;
-using IxvoTia.Wo5.GUIBase.UserControlEntries.Entry.TimePeriodFromTo;
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.SearchMask;
-using IxvoTia.OfficeKit.GUIBase.Util.OfficeSpecific;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.Wo5.Buchhaltung.Base;
-using IxvoTia.Wo5.Buchhaltung.Base.Mahnung;
-using IxvoTia.Wo5.Buchhaltung.ExtendedForms;
-using IxvoTia.Wo5.GUIBase.MasterDataWindow;
-using IxvoTia.Wo5.Print.Meta;
 
 namespace IxvoTia.Wo5.Buchhaltung
 {

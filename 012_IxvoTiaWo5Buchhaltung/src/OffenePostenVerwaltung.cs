@@ -14,7 +14,6 @@ using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.DataBase.DML;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
@@ -22,7 +21,6 @@ using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.GUIBase.BaseForms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
@@ -401,17 +399,6 @@ namespace IxvoTia.Wo5.Buchhaltung
         }
 
         #region STORAGE for the context of CmdPrint Click Event to buffer process information
-        enum Local_CallType_OffenePostenMahnen
-        {
-            None,
-            Print_Main_List,
-            Print_Main_ListAsEXCEL,
-            Print_Main_ListAsPDF,
-            Zahlungserinnerung_AsEMail,
-            ErsteMahnung_AsEMail,
-            ZweiteMahnung_AsEMail,
-            DritteMahnung_AsEMail
-        }
 
         #endregion
         protected override KitPrintJobResult HandlePrintJob(IPrintAdapter PA, PrintJob PJ, bool performPrint = true)

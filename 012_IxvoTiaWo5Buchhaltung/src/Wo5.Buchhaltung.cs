@@ -10,37 +10,20 @@ using System.Data.Common;
 using System.Text;
 using System.Windows.Forms;
 
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.Constants;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Aggregate;
-using IxvoTia.OfficeKit.Data.Conditions.Arithmetic;
-using IxvoTia.OfficeKit.Data.Conditions.Bool;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
-using IxvoTia.OfficeKit.Data.Conditions.DateOps;
-using IxvoTia.OfficeKit.Data.Conditions.Join;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
-using IxvoTia.OfficeKit.Data.Conditions.StringOps;
-using IxvoTia.OfficeKit.Data.Query;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BusinessTransaction;
-using IxvoTia.OfficeKit.GUIBase.Mahnen;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.DbManager;
-using IxvoTia.OfficeKit.Report;
-using IxvoTia.OfficeKit.Report.Parameters;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Shared.Printing;
 using static IxvoTia.OfficeKit.UserAccessRights;
-using IxvoTia.Wo5.Business;
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.Wo5.DBTyping.ViewTypes;
 using IxvoTia.Wo5.GUITools;
 
 #endregion
@@ -66,11 +49,11 @@ namespace IxvoTia.Wo5.Buchhaltung
         "",
         "Verwalten Sie die offenen Posten und Mahnungsvorgänge.",
         "#8A19CA",
-        MenuCategorys.BUSINESS_TRANSACTION_LIST_OPEN_ITEMS,
+        MenuCategorys.Buchhaltung,
         "Offene Posten und Mahnungsverlauf (verwalten)",
         "KIT2.0000",
        StandardScopes.Permission_All,
-       Right.Execute,
+       IxvoTia.OfficeKit.UserAccessRights.Right.Execute,
        "")]        
     public sealed partial class OffenePostenVerwaltung : Wo5MasterDetailFiltered
     {        
@@ -179,12 +162,6 @@ namespace IxvoTia.Wo5.Buchhaltung
         
         #region Datenstrukturen
 
-        private enum Local_CallType_OffenePostenMahnen
-        {
-            PrintOffenePosten,
-            PrintMahnung,
-            SaveMahnung
-        }
 
         #endregion Datenstrukturen
        

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.StandardObjects;
-using IxvoTia.OfficeKit.Typing;
 
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUITools;

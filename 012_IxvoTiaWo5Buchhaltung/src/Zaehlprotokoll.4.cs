@@ -15,73 +15,17 @@ namespace IxvoTia.Wo5.Buchhaltung
 
     using System.Security.AccessControl;
     using System.Security.Principal;
-    using IxvoTia.OfficeKit.Base;
     using IxvoTia.OfficeKit.Printing;
-    using IxvoTia.OfficeKit.Printing.SSRS;
     using IxvoTia.OfficeKit.Shared;
     using IxvoTia.OfficeKit.Business;
-    using IxvoTia.OfficeKit.Plugin.SettingsManager;
-    using IxvoTia.OfficeKit.Helper;
-    using IxvoTia.OfficeKit.Remoting.PluginInterfaceImplementations;
+    using static IxvoTia.OfficeKit.Plugin.SettingsManager;
     using IxvoTia.Wo5.GUITools;
     using IxvoTia.OfficeKit.Remoting.Data;
     using IxvoTia.Wo5.GUITools.Controls;
-    using IxvoTia.OfficeKit.BusinessLayer;
     using SimmoTech.Utils.Data;
 
     public partial class Zaehlprotokoll
     {
-        private OKPersistedGlobalSettings PersistedGlobalSettings;
-        private OKFormatBox fbSumme;
-        private OKNavigator OKNavigatorContent;
-        private KryptonPage PageZaehlprotokoll;
-        private KryptonPage PageTagesabschluss;
-        private OKFormatBox fbTagesdifferenz;
-        private OKFormatBox fbKassenanfangsbestand;
-        private OKFormatBox fbKassenendbestand;
-        private OKDateBox dtGesperrt;
-        private OKDateBox dtVom;
-        private OKFormatBox txtAbschlussNummer;
-        private OKFormatBox fbKassenbuchSoll;
-        private OKFormatBox fbKassendifferenz;
-        private OKFormatBox fbBar2Kasse;
-        private OKFormatBox fbPrivat2Kasse;
-        private OKFormatBox fbKasse2Bar;
-        private OKFormatBox fbBank2Kasse;
-        private OKFormatBox fbKasse2Privat;
-        private OKFormatBox fbKasse2Bank;
-        private OKFormatBox fbSumBetrieblAusgaben;
-        private OKFormatBox fbBarEinnahmen;
-        private OKButton BtnForewardOK;
-        private OKDateBox dtInit;
-        private OKRichTextBox RtfInfo;
-        private OKNavigator OKNavigatorInfos;
-        private OKGrid DGVZaehlprotokoll;
-        private OKButton BtnLockPrevious;
-
-        #region Haupt-Daten
-        private readonly GetTagesabschlussDataHandler GetData;
-        private DataSet DS;
-        private DataView DV        ;
-        private DataTable TKassenbericht;
-        private DataTable TKassenBuch;
-        private DataTable TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice;
-        private OKBindingSource BS;
-        private DataColumn colDatum;
-        private DataColumn colLaufendeNummer;
-        private DataColumn colDatumSperrung;
-        private System.DateTime InitDatum;
-        private int[] _cacheCurrentZahlungsmittelIDs;
-        private DataRelation relKBericht2KBPositionen;
-        #endregion
-
-        private TagesabschlussData CurrentData;
-        private DateTime? CurrentSelectedDay;
-        private StringBuilder sBInfo;
-
-        public int? EigenHistID { get; }
-        public int EigenID { get; }
-
         #region Druck-Handling
 
         private void cmdPrint_Execute(object sender, EventArgs e)

@@ -148,7 +148,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 if (_isZusatzkassenbuch == null)
                 {
                     System.Data.DataColumn dCol = IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn("KassenBuchTyp", DS.Tables[0]);
-                    _isZusatzkassenbuch = (int)DS.Tables[0].Rows[0][dCol] == (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.ZUSATZKASSENBUCH;
+                    _isZusatzkassenbuch = (int)DS.Tables[0].Rows[0][dCol] == (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.Zusatz;
                 }
                 if (_isZusatzkassenbuch == null)
                     return false;
@@ -175,7 +175,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // official income/expense cash book of the previous month: first of Datum's month
                 // minus one day, e.g. 15.03 gives 28.02 or 29.02.
                 DateTime previousDay = (new DateTime(Datum.Year, Datum.Month, 1)).AddDays(-1);
-                KassenBuchSperrHelper KBH = new KassenBuchSperrHelper(previousDay, GetPersonEigen(), IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.AMTLICH_EINNAHMENAUSGABEN);
+                KassenBuchSperrHelper KBH = new KassenBuchSperrHelper(previousDay, GetPersonEigen(), IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.Normal);
                 // A missing or already locked previous-month book means nothing has to be locked
                 // first, so a new report may be created directly.
                 if (!KBH.IsKassenbuchExisting || KBH.IsKassenbuchGesperrt)
@@ -218,7 +218,7 @@ sollten Sie diese anschließend händisch sperren!"
                 }
 
                 DateTime previousDay = (new DateTime(Datum.Year, Datum.Month, 1)).AddDays(-1);
-                KassenBuchSperrHelper KBH = new KassenBuchSperrHelper(previousDay, GetPersonEigen(), IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.AMTLICH_EINNAHMENAUSGABEN);
+                KassenBuchSperrHelper KBH = new KassenBuchSperrHelper(previousDay, GetPersonEigen(), IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.Normal);
                 // Nothing to lock in the previous month counts as success, so the caller goes on
                 // without asking the user.
                 if (!KBH.IsKassenbuchExisting || KBH.IsKassenbuchGesperrt)
@@ -254,7 +254,7 @@ sollten Sie diese anschließend händisch sperren!"
                                 item[colDatumSperrung] = d;
 
                         this.rth.ZeilenSperren(sperrVeryFinalDate);
-                        KassenBuchSperrHelper KBH = new KassenBuchSperrHelper((new DateTime(Datum.Year, Datum.Month, 1)).AddDays(-1), GetPersonEigen(), IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.AMTLICH_EINNAHMENAUSGABEN);
+                        KassenBuchSperrHelper KBH = new KassenBuchSperrHelper((new DateTime(Datum.Year, Datum.Month, 1)).AddDays(-1), GetPersonEigen(), IxvoTia.OfficeKit.DataBase.DataTableTyping.TKassenBuchTyp_FixedChoice.ID.Normal);
                         // The previous-month official book is locked as well, but only if it
                         // exists and is still open, so an earlier lock date is not overwritten.
                         if (KBH.IsKassenbuchExisting && !KBH.IsKassenbuchGesperrt)

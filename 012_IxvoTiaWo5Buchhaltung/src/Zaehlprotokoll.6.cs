@@ -6,25 +6,17 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Optimization;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.ChildForms;
-using IxvoTia.OfficeKit.Plugin.Data;
-using IxvoTia.OfficeKit.Plugin.WinCtlModels;
-using IxvoTia.OfficeKit.Report;
 using IxvoTia.OfficeKit.Shared;
 
 using IxvoTia.OfficeKit.Data;
-using IxvoTia.OfficeKit.Data.Helpers;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.BaseForms.Desktop;
 
 using IxvoTia.OfficeKit.Memento;
 
 using SimmoTech.Utils.Serialization;
 using IxvoTia.OfficeKit.Remoting.Data;
-using IxvoTia.OfficeKit.Report.Data;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.Buchhaltung.Properties;

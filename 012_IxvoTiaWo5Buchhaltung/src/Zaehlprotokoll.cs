@@ -6,14 +6,11 @@ using System.Security.Principal;
 using System.Security.Permissions;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools.Controls;
-using IxvoTia.OfficeKit.Base;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.OfficeKit.GUIBase;
-using IxvoTia.OfficeKit.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 

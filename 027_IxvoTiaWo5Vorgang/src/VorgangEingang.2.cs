@@ -12,7 +12,7 @@ namespace IxvoTia.Wo5.Vorgang
 	using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 	using IxvoTia.OfficeKit.Plugin.Communication;
 	using IxvoTia.OfficeKit.Shared;
-	using IxvoTia.OfficeKit.Shared.DataBaseSearch;
+	using static IxvoTia.OfficeKit.Shared.DataBaseSearch;
 	using IxvoTia.OfficeKit.Plugin;
 	using IxvoTia.OfficeKit.GUIBase.BaseForms;
 	using IxvoTia.OfficeKit.Data.Conditions;
@@ -21,8 +21,8 @@ namespace IxvoTia.Wo5.Vorgang
 
 	using IxvoTia.Wo5.Constants;
 	using IxvoTia.Wo5.GUITools;
-	using IxvoTia.Wo5.GUITools.OKDataBaseSearch;
-	using IxvoTia.Wo5.GUITools.OKGridBase;
+	using static IxvoTia.Wo5.GUITools.OKDataBaseSearch;
+	using static IxvoTia.Wo5.GUITools.OKGridBase;
 
 	public sealed partial class VorgangEingang : Wo5MaskOnlyInputWindow
 	{

@@ -13,38 +13,27 @@ using IxvoTia.OfficeKit.Shared;
 using IxvoTia.OfficeKit.Remoting.Data;
 
 using IxvoTia.OfficeKit.Remoting;
-using IxvoTia.OfficeKit.Remoting.DBBuilder;
 
 using IxvoTia.OfficeKit.Memento;
 
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 
-using IxvoTia.OfficeKit.Plugin.Registration;
 using IxvoTia.OfficeKit.Plugin;
 
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 
-using IxvoTia.OfficeKit.OFC11;
-using IxvoTia.OfficeKit.OFC11.Print;
-using IxvoTia.OfficeKit.OFC11.Print.ExtraPage;
-using IxvoTia.OfficeKit.OFC11.ExcelInterop;
 
 using IxvoTia.Wo5.GUIBase;
 using IxvoTia.Wo5.GUITools;
-using IxvoTia.Wo3.DBTyping;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.Vorgang.Common;
 
-using IxvoTia.Wo5.Common;
 
 using static IxvoTia.OfficeKit.UserAccessRights;
 
 using IxvoTia.OfficeKit.Helpers;
-using IxvoTia.Wo5.Helpers;
 
-using IxvoTia.OfficeKit.Data.Components;
 
 
 #endregion

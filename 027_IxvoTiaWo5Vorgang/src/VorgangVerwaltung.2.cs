@@ -9,7 +9,6 @@ using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 
-using IxvoTia.Wo5.DBTyping;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.GUIBase;

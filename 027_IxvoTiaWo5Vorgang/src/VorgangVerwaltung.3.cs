@@ -2,32 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using IxvoTia.OfficeKit.Constants;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
-using IxvoTia.OfficeKit.Data.Conditions.Arithmetic;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Helpers;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Krypton.Navigator;
-using IxvoTia.OfficeKit.Language;
-using IxvoTia.OfficeKit.Localisation;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.GUIBase.CalcHelpers;
-using IxvoTia.Wo5.GUIBase.CalcHelpers.Applications;
 using IxvoTia.Wo5.GUIBase.Helpers;
 using IxvoTia.Wo5.GUITools;
-using OfficeKit.Remoting;
-using Wo5.Vorgang_Shared;
-using use = IxvoTia.OfficeKit.Language.PluginMultilangResource;
 
 namespace IxvoTia.Wo5.Vorgang
 {

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
 
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;

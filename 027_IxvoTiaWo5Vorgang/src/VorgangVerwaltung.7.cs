@@ -10,20 +10,16 @@ using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.DataBase;
-using IxvoTia.OfficeKit.DataBase.SQL;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.ErrorHandling;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.HistoryService;
+using static IxvoTia.OfficeKit.HistoryService;
 using IxvoTia.OfficeKit.LifetimeServices;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.GUIElements.Dialog;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
-using IxvoTia.OfficeKit.Plugin.PluginInterfaces.Callbacks;
 using IxvoTia.OfficeKit.Printing;
-using IxvoTia.OfficeKit.Printing.AdapterOwnSettings;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.Constants;
@@ -36,65 +32,8 @@ namespace IxvoTia.Wo5.Vorgang
   /// Zeigt Vorgänge einer HistorieID in einer Master/Detail-Ansicht an.
   /// Oder gibt die Vorgänge in einer Übersichtsform wieder.
   /// </summary>
-  [MenuListedPluginExt(
-    "KIT",
-    "VorgangVerwaltung",
-    "Allgemein+PageDetailMahnungsablauf",
-    "Aufträge",
-    "Mahnungsverlauf einer Rechnung",
-    "Schlagen Sie Mahnungen bzw. Zahlungs-Erinnerungen zu einer bestimmten Rechnung nach.",
-    "#89A100",
-    MenuCategorys._ModulArbeitsmitte,
-    "Mahnungsverlauf einer Rechnung (ansehen)",
-    "KIT2.0001",
-    StandardScopes.Pfad,
-    Right.View,
-    "")]
-  [MenuListedPluginExt(
-    "KIT",
-    "VorgangVerwaltung",
-    "Allgemein+Alle Vorgänge",
-    "Aufträge",
-    "Alle Vorgänge",
-    "Verwalten Sie Ihre Aufträge.",
-    "#89A100",
-    MenuCategorys._ModulUebersichten,
-    "Aufträge (verwalten)",
-    "KIT0.0000",
-    StandardScopes.Mandant,
-    Right.View,
-    "")]
   public sealed partial class VorgangVerwaltung : Wo5MasterDetailFiltered
   {
-    #region Members
-
-    private const string CreationIdFormat = "{0}.{1}{2}{3}";
-    private const string CompanyID_PluginID_Vorgang = "KIT.VorgangDiskret";
-    private const string PageName_AlleVorgaenge = "Alle Vorgänge";
-    private const string PageName_Angebot = "Angebot";
-    private const string PageName_Kostenschaetzung = "Kostenschätzung";
-    private const string PageName_Auftragsbestaetigung = "Auftragsbestätigung";
-    private const string PageName_Rechnung = "Rechnung";
-    private const string PageName_Lieferschein = "Lieferschein";
-    private const string PageName_Gutschrift = "Korrekturrechnung";
-    private const string PageName_Bestellung = "Bestellung";
-    private const string PrintCategory_Vorgaenge = "Vorgaenge";
-    private const string PrintCategory_VEinerH = "VEinerH";
-    private const string PrintDisplay_VEinerH = "Vorgänge einer Historie";
-
-    private const string DataSetKey_Vorgaenge = "Vorgänge";
-
-    private static String Col_ColumnName_VorgangID;
-    private static String Col_ColumnName_VorgangHistorieID;
-    private bool _MainCall;
-    private Wo5MainWindow.CallType_PrintSend PrintContext;
-    private object PrintLock;
-
-    // Ausprägungen des Plugins
-    private OKGrid DGVMainVorgaenge;
-    private OKGrid DGVDetailVorgaenge;
-    private OKGrid DGVMainHistory;
-    #endregion Members
 
     #region EventHandler
 

@@ -12,26 +12,19 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
-using IxvoTia.OfficeKit.Data.Parsing;
 using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
-using IxvoTia.OfficeKit.GUIBase.Printing;
 using IxvoTia.OfficeKit.Plugin;
 using ISession = IxvoTia.OfficeKit.Plugin.DbManager.ISession;
 using IxvoTia.Wo5.Constants;
 using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
-using IxvoTia.OfficeKit.Remoting.DataModels;
 using IxvoTia.OfficeKit.Shared;
-using IxvoTia.OfficeKit.Tools;
-using IxvoTia.OfficeKit.GUIBase.Printing.Report;
 using IxvoTia.OfficeKit.Remoting;
 using static IxvoTia.OfficeKit.UserAccessRights;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.DBTyping;
 
-using IxvoTia.Wo5.Vorgang.Interface;
 
 namespace IxvoTia.Wo5.Vorgang
 {
@@ -43,11 +36,11 @@ namespace IxvoTia.Wo5.Vorgang
         , "Mahnungsverlauf einer Rechnung"
         , "Schlagen Sie Mahnungen bzw. Zahlungs-Erinnerungen zu einer bestimmten Rechnung nach."
         , "#89A100"
-        , MenuCategorys.Closed
+        , MenuCategorys.Vorgang
         , "Mahnungsverlauf einer Rechnung (ansehen)"
         , "KIT2.0001"
         , StandardScopes.UserGroup
-        , Right.Read
+        , IxvoTia.OfficeKit.UserAccessRights.Right.Read
         , "")]
 
     [MenuListedPluginExt("KIT"
@@ -57,11 +50,11 @@ namespace IxvoTia.Wo5.Vorgang
         , "Alle Vorgänge"
         , "Verwalten Sie Ihre Aufträge."
         , "#89A100"
-        , MenuCategorys.Main
+        , MenuCategorys.Vorgang
         , "Aufträge (verwalten)"
         , "KIT0.0000"
         , StandardScopes.Self
-        , Right.All
+        , IxvoTia.OfficeKit.UserAccessRights.Right.All
         , "")]
     #endregion
 

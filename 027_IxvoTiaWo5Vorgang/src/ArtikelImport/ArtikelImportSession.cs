@@ -1,20 +1,13 @@
 using System.Data;
 
-using IxvoTia.OfficeKit.Base;
-using IxvoTia.OfficeKit.Base.Facility;
-using IxvoTia.OfficeKit.Business.Facility;
 using IxvoTia.OfficeKit.Krypton;
 using IxvoTia.OfficeKit.Plugin;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 
 using IxvoTia.OfficeKit.ImportFramework;
 
 using IxvoTia.Wo5.Constants;
-using IxvoTia.Wo5.DBTyping;
-using IxvoTia.Wo5.Defaults;
 using IxvoTia.Wo5.GUIBase;
-using IxvoTia.Wo5.GUIBase.Wo5Componentes;
-using IxvoTia.Wo5.ManagerPool;
 
 namespace IxvoTia.Wo5.Vorgang.ArtikelImport {
   public sealed class ArtikelImportSession: ImportSession {

@@ -7,7 +7,7 @@ using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.ImportFramework;
-using IxvoTia.OfficeKit.Plugin.DbManager;
+using static IxvoTia.OfficeKit.Plugin.DbManager;
 
 namespace IxvoTia.Wo5.Vorgang.ArtikelImport
 {

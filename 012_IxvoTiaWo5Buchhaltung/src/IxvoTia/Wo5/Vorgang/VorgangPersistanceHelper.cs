@@ -1,9 +1,8 @@
 using System;
 using System.Data;
-using IxvoTia.OfficeKit.Plugin.SettingsManager;
+using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
-using IxvoTia.OfficeKit.Plugin.DataBinding;
 
 namespace IxvoTia.Wo5.Vorgang
 {

@@ -1,0 +1,9 @@
+using System;
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
+
+namespace IxvoTia.Wo5.Vorgang
+{
+    public sealed partial class VorgangDiskret : Wo5MaskOnlyInputWindow
+    {
+    }
+}
