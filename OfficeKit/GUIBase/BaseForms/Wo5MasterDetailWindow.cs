@@ -293,6 +293,15 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             return new PluginCall(pluginId, configIdPraefix, idDiv, configIdFragment, mode, dgv, colId_ColumnName, ++this._LocalMenueIdentifier);
         }
 
+        /// <summary>
+        /// The same call with a local menu number the caller chooses (027 tags its follow-up
+        /// document entries with their menu identifier).
+        /// </summary>
+        protected PluginCall GetPluginCall(string pluginId, string configIdPraefix, string idDiv, string configIdFragment, Wo5MainWindow.CallMode mode, OKGrid dgv, string colId_ColumnName, int LocalMenueIdentifier)
+        {
+            return new PluginCall(pluginId, configIdPraefix, idDiv, configIdFragment, mode, dgv, colId_ColumnName, LocalMenueIdentifier);
+        }
+
         #endregion
 
         #region Data-Set Hooks

@@ -19,6 +19,25 @@ namespace IxvoTia.Wo5.GUITools.Properties
 
         internal static object Get(string name)
         {
+            // An image list's stream: blank images, as many as designer code names at the most.
+            if (name != null && name.EndsWith(".ImageStream", StringComparison.Ordinal))
+            {
+                var images = new Image[64];
+                var list = new System.Windows.Forms.ImageList();
+                for (int i = 0; i < images.Length; i++)
+                    list.Images.Add(images[i] = new Bitmap(16, 16));
+                var streamer = list.ImageStream;
+                // Mono's streamer taken from a list carries no images of its own (only deserialized
+                // ones do): hand it the blank images so that a list it is given holds them.
+                FieldInfo held = typeof(System.Windows.Forms.ImageListStreamer).GetField("images", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo heldSize = typeof(System.Windows.Forms.ImageListStreamer).GetField("image_size", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (held != null && heldSize != null && held.GetValue(streamer) == null)
+                {
+                    held.SetValue(streamer, images);
+                    heldSize.SetValue(streamer, new Size(16, 16));
+                }
+                return streamer;
+            }
             Match m = SizeSuffix.Match(name ?? string.Empty);
             if (!m.Success)
                 return null;
@@ -33,6 +52,23 @@ namespace IxvoTia.Wo5.GUITools.Properties
     }
 
     /// <summary>
+    /// The resource set of a type whose resources did not come with the source: it holds no entries
+    /// and answers each lookup with a placeholder, also for Mono's GetObject(string), which does not
+    /// reach the resource manager's virtual overloads.
+    /// </summary>
+    internal sealed class PlaceholderResourceSet : ResourceSet
+    {
+        internal static readonly PlaceholderResourceSet Instance = new PlaceholderResourceSet();
+
+        private PlaceholderResourceSet() { Table = new System.Collections.Hashtable(); }
+
+        public override object GetObject(string name) { return PlaceholderResource.Get(name); }
+        public override object GetObject(string name, bool ignoreCase) { return PlaceholderResource.Get(name); }
+        public override string GetString(string name) { return null; }
+        public override string GetString(string name, bool ignoreCase) { return null; }
+    }
+
+    /// <summary>
     /// Resource manager of the strongly typed Resources class: looks in the assembly's resources,
     /// and falls back to placeholders when they are not there.
     /// </summary>
@@ -43,16 +79,21 @@ namespace IxvoTia.Wo5.GUITools.Properties
         {
         }
 
-        public override object GetObject(string name, CultureInfo culture)
+        protected override ResourceSet InternalGetResourceSet(CultureInfo culture, bool createIfNotExists, bool tryParents)
         {
             try
             {
-                return base.GetObject(name, culture);
+                return base.InternalGetResourceSet(culture, createIfNotExists, tryParents);
             }
             catch (MissingManifestResourceException)
             {
-                return PlaceholderResource.Get(name);
+                return PlaceholderResourceSet.Instance;
             }
+        }
+
+        public override object GetObject(string name, CultureInfo culture)
+        {
+            return base.GetObject(name, culture) ?? PlaceholderResource.Get(name);
         }
 
         public override string GetString(string name, CultureInfo culture)
@@ -80,16 +121,21 @@ namespace IxvoTia.Wo5.GUITools.Properties
         {
         }
 
-        public override object GetObject(string name, CultureInfo culture)
+        protected override ResourceSet InternalGetResourceSet(CultureInfo culture, bool createIfNotExists, bool tryParents)
         {
             try
             {
-                return base.GetObject(name, culture);
+                return base.InternalGetResourceSet(culture, createIfNotExists, tryParents);
             }
             catch (MissingManifestResourceException)
             {
-                return PlaceholderResource.Get(name);
+                return PlaceholderResourceSet.Instance;
             }
+        }
+
+        public override object GetObject(string name, CultureInfo culture)
+        {
+            return base.GetObject(name, culture) ?? PlaceholderResource.Get(name);
         }
 
         public override void ApplyResources(object value, string objectName, CultureInfo culture)

@@ -1,0 +1,41 @@
+using System;
+using System.Data;
+
+namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
+{
+    public partial class ArtikelGridHelper
+    {
+        /// <summary>
+        /// Appends copies of the given rows (positions from another document or from an import) to
+        /// the article grid: each new row starts with the defaults of a new row and takes the
+        /// values of the columns of the same name; keys, computed and read-only columns keep their
+        /// own values.
+        /// </summary>
+        public void PasteCopiedRows(DataRow[] Rows)
+        {
+            if (Rows == null || DGVArtikel == null)
+                return;
+            foreach (DataRow source in Rows)
+            {
+                if (source.RowState == DataRowState.Deleted || source.RowState == DataRowState.Detached)
+                    continue;
+                DataRow row = DataTableInBindingSourceTools.CreateNewShownDataRow(DGVArtikel.DataSource);
+                if (row == null)
+                    return;
+                DGVArtikel_CopyDefaults(row);
+                DataColumn[] key = row.Table.PrimaryKey;
+                foreach (DataColumn column in row.Table.Columns)
+                {
+                    if (column.ReadOnly || column.AutoIncrement || column.Expression.Length > 0 || Array.IndexOf(key, column) >= 0)
+                        continue;
+                    if (!source.Table.Columns.Contains(column.ColumnName))
+                        continue;
+                    object value = source[column.ColumnName];
+                    if (value != DBNull.Value)
+                        row[column] = value;
+                }
+                row.Table.Rows.Add(row);
+            }
+        }
+    }
+}
