@@ -119,8 +119,8 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 			AttachContextInfos();
 
-			SetGridLayout(DGVMainInventurliste, Wo5MainWindow.GridAppearance.standard);
-			SetGridLayout(DGVDetailInventurlisteneintraege, Wo5MainWindow.GridAppearance.subGrid);
+			SetGridLayout(DGVMainInventurliste, Wo5MainWindow.GridAppearance.MasterReadOnly);
+			SetGridLayout(DGVDetailInventurlisteneintraege, Wo5MainWindow.GridAppearance.DetailReadOnly);
 
 			OkNavigatorContent.Selecting += OkNavigatorContent_Selecting;
 
@@ -336,7 +336,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// Inventurlisten is the only DataSet key this form defines. Any other key throws.
 				case DataSetKey_Inventur:
 				cdsli.AttachServices = DataSet_AttachServices;
-					cdsli.Mode = DataSetLoaderMode.Schema_AllDataOfOtherLoader_OnDemMaster;
+					cdsli.Mode = DataSetLoaderMode.RefreshService;
 					break;
 				default:
 					throw new Exception(
@@ -470,8 +470,8 @@ namespace IxvoTia.Wo5.Buchhaltung
 		{
 			if (!ModalPluginOpened)
 			{
-				OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Normal;
-				OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType ct = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.New;
+				OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Edit_NoResult;
+				OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType ct = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.NewWithSettings;
 				string CreationParamEntityId = string.Empty;
 				string Parameter2 = PrintCategory_Normal;
 
@@ -485,7 +485,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				{
 					if (sender == CmdNew)
 					{
-						ct = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.New;
+						ct = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.NewWithSettings;
 					}
 					else
 					{
@@ -494,19 +494,19 @@ namespace IxvoTia.Wo5.Buchhaltung
 				}
 				switch (ct)
 				{
-					case OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.New:
+					case OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.NewWithSettings:
 						CreationParamEntityId = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, "NeuVonTemplate", "+", Parameter2);
-						cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.InsertThisAsTemplate;
+						cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.TemplateNew_ResultingId;
 						break;
 
-					case OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.NewCopy:
+					case OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.NewAsCopy:
 						CreationParamEntityId = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, "NeuAlsKopie", "+", Parameter2);
-						cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.InsertThisAsCopy;
+						cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.FromExistingNew_ResultingId;
 						break;
 
 					case OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType.Edit:
 						CreationParamEntityId = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, "Bearbeiten", "+", Parameter2);
-						cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.EditThis;
+						cm = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Edit_NoResult;
 						break;
 					default:
 						return;
@@ -517,7 +517,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				DataTableInBindingSourceTools.CurrentRowSelector MCR = null;
 				// The row selector is only needed for New and Copy, to jump to the inserted row.
 				// Edit keeps the current row.
-				if (cm != OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.EditThis)
+				if (cm != OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Edit_NoResult)
 				{
 					MCR = new DataTableInBindingSourceTools.CurrentRowSelector(DGVMainInventurliste, PrimaryKey_Inventur);
 				}
@@ -530,12 +530,12 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// saved, so no reselection or detail refresh happens.
 				if (NewRow > 0)
 				{
-					if (cm != OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.EditThis)
+					if (cm != OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Edit_NoResult)
 					{
 						MCR.SelectCurrentRowByKey(NewRow);
 					}
 
-					base.UpdateOnDemandDetailDataHandler(TriggerTyp.Online, RefreshData.Inline, string.Empty);
+					base.UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
 				}
 			}
 		}
@@ -647,7 +647,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 						// HandlePrintJob reads PrintContext, so it is set under the lock right
 						// before PrintList and concurrent jobs cannot mix output types.
 						PrintContext = ct;
-						PrintList(Display, RootId, pt, PrintJob.Types.ListWithHeading);
+						PrintList(Display, RootId, pt, PrintJob.Types.ListWithHeading, null);
 					}
 				}
 			}
@@ -738,12 +738,12 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 				CreationParamEntityId = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, Parameter1, "+", PrintCategory_Normal);
 				NewRow = base.CmdNewEditRemote_FromGrid<TInventur>(DGVMainInventurliste, CreationParamEntityId,
-					OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.DistinctPrint,
+					OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Edit_NoResult,
 					MCR);
 
 				if (NewRow > 0)
 				{
-					base.UpdateOnDemandDetailDataHandler(TriggerTyp.Online, RefreshData.Inline, string.Empty);
+					base.UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
 
 					MCR.SelectCurrentRowByKey(NewRow);
 				}

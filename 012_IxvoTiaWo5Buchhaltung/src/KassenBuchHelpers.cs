@@ -268,7 +268,17 @@ namespace IxvoTia.Wo5.Buchhaltung
             switch ((string)Params[0])
             {
                 case KassenBuchHelpers.cGetKassenbuchInfo:
-                    throw new Exception("GetKassenbuchInfo ist noch nicht implementiert!");
+                    // Params: name, cash book type, months from now, own person (null: the owner
+                    // from the global settings). Success when that month's book exists.
+                    if (Params.Length < 3 || !(Params[1] is int) || !(Params[2] is int))
+                    {
+                        throw new ArgumentException("GetKassenbuchInfo erwartet Kassenbuchtyp und Monatsabstand!");
+                    }
+                    DataRow KassenbuchRow;
+                    return GetKassenbuchInfo(out KassenbuchRow, (int)Params[1], (DbManager)_ObjectBag.DataBaseManager, (int)Params[2],
+                        Params.Length > 3 ? Params[3] as int? : null)
+                        ? KitServiceResult.Success
+                        : KitServiceResult.NotExecuted;
                 case KassenBuchHelpers.cAddEntriesToActual:
                     object ok = (new ExtAddEntriesToActualInvoker(ExtAddEntriesToActual)).DynamicInvoke(Params);
                     // Only a Boolean result is accepted. True means the entries were posted in the

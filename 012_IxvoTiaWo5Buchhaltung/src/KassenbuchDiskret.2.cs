@@ -333,7 +333,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //BestandVormonat
             //
             this.BestandVormonat.Chars_Allowed = "";
-            this.BestandVormonat.Format = IxvoTia.Wo5.GUITools.FormatTyp.Währung;
+            this.BestandVormonat.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.BestandVormonat.Location = new System.Drawing.Point(132, 65);
             this.BestandVormonat.MarkTextOnEnter = true;
             this.BestandVormonat.Name = "BestandVormonat";
@@ -348,7 +348,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //
             this.AktuellerBestand.Anchor = (((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right))));
             this.AktuellerBestand.Chars_Allowed = "";
-            this.AktuellerBestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Währung;
+            this.AktuellerBestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.AktuellerBestand.Location = new System.Drawing.Point(715, 40);
             this.AktuellerBestand.MarkTextOnEnter = true;
             this.AktuellerBestand.Name = "AktuellerBestand";
@@ -365,7 +365,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //
             this.SummeEinnahmen.Anchor = (((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right))));
             this.SummeEinnahmen.Chars_Allowed = "";
-            this.SummeEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Währung;
+            this.SummeEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeEinnahmen.Location = new System.Drawing.Point(16, 40);
             this.SummeEinnahmen.MarkTextOnEnter = true;
             this.SummeEinnahmen.Name = "SummeEinnahmen";
@@ -382,7 +382,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //
             this.SummeAusgaben.Anchor = (((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right))));
             this.SummeAusgaben.Chars_Allowed = "";
-            this.SummeAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Währung;
+            this.SummeAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeAusgaben.Location = new System.Drawing.Point(178, 40);
             this.SummeAusgaben.MarkTextOnEnter = true;
             this.SummeAusgaben.Name = "SummeAusgaben";
@@ -399,7 +399,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //
             this.SummeMWStEinnahmen.Anchor = (((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right))));
             this.SummeMWStEinnahmen.Chars_Allowed = "";
-            this.SummeMWStEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Währung;
+            this.SummeMWStEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeMWStEinnahmen.Location = new System.Drawing.Point(366, 40);
             this.SummeMWStEinnahmen.MarkTextOnEnter = true;
             this.SummeMWStEinnahmen.Name = "SummeMWStEinnahmen";
@@ -416,7 +416,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //
             this.SummeMWStAusgaben.Anchor = (((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right))));
             this.SummeMWStAusgaben.Chars_Allowed = "";
-            this.SummeMWStAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Währung;
+            this.SummeMWStAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.SummeMWStAusgaben.Location = new System.Drawing.Point(528, 40);
             this.SummeMWStAusgaben.MarkTextOnEnter = true;
             this.SummeMWStAusgaben.Name = "SummeMWStAusgaben";
@@ -1045,7 +1045,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //
             //ownedSearchDefinitionExtender1
             //
-            this.ownedSearchDefinitionExtender1.Owner = ((IxvoTia.OfficeKit.Plugin.PluginInterfaces.IPlugin)(this));
+            this.ownedSearchDefinitionExtender1.Owner = ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IProvidePluginInitInfoDelegate)(this));
             //
             //KassenbuchDiskret
             //
@@ -1053,7 +1053,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             this.ClientSize = new System.Drawing.Size(1008, 730);
             this.ContentAreaFixedSize = false;
             this.CreateTabPagesMenu = false;
-            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.EditMode;
+            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Navigator;
             this.Name = "KassenbuchDiskret";
             this.Text = "WinOffice pro 5.3  -  Mandant: ";
             ((System.ComponentModel.ISupportInitialize)(this.OkNavigatorContent)).EndInit();

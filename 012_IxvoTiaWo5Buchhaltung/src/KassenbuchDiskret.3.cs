@@ -49,13 +49,13 @@ namespace IxvoTia.Wo5.Buchhaltung {
 			// rather than removed.
 			base.WorkingDataSetUsesGeloeschtFlag = true;
 			AttachContextInfos();
-			SetGridLayout(DGVPositionen, GridAppearance.EditOKStyle);
+			SetGridLayout(DGVPositionen, GridAppearance.MasterEditable);
 
 			DGVPositionen.EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
 			DGVPositionen.SelectionMode = DataGridViewSelectionMode.RowHeaderSelect;
 			DGVPositionen.ShowRowErrors = false;
 
-			SetGridLayout(DGVHistorie, GridAppearance.Browsing);
+			SetGridLayout(DGVHistorie, GridAppearance.DetailReadOnly);
 			DGVHistorie.NonSortableMode = true;
 
 			GUIHelpers.SetInputControlInfoStyle(SummeAusgaben, Wo5Colors.InfoBackColor, Wo5Colors.InfoForeColor);
@@ -170,7 +170,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
 		}
 
 		protected override void Initialize() {
-			KassenBuchSperrHelper.Initialize(ObjectBag.DataBaseManager);
+			KassenBuchSperrHelper.Initialize((DbManager)ObjectBag.DataBaseManager);
 
 			Local_ConfigIdP = base.ConfigIdP;
 			// "Grundeinstellung" edits the default settings, not a real cash book, so totals and
@@ -250,7 +250,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
 
 		private void InitExtraContextMenu() {
 			DGVPositionen.KitContextMenu.RegisterMenuPart(DGVPositionen.KitContextMenu.AvailableMenuNames.First(), ExtrasMenu);
-			DGVPositionen.KitContextMenu.AvailableMenuAccesses.First().ContextMenuShowing += new EventHandler(ExtrasMenuShowing);
+			DGVPositionen.KitContextMenu.AvailableMenuAccesses[0].ContextMenuShowing += new EventHandler(ExtrasMenuShowing);
 			this._ExtrasMenuEnabled = true;
 		}
 

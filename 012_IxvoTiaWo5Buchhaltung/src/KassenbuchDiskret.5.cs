@@ -409,7 +409,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             KassenbuchDiskretState State = new KassenbuchDiskretState();
             // While the grid is read-only, its state is not read, because that would overwrite the
             // sort order. The cached state is saved instead.
-            Memento Pos = DGVPositionen.ReadOnly ? DGVPositionenStateCache : DGVPositionen.GetState(); //Wenn readonly, dann darf der OKF Status nicht ausgelesen werden, da es die Sortierung überschreiben würde
+            Memento Pos = DGVPositionen.ReadOnly ? DGVPositionenStateCache : (Memento)DGVPositionen.GetState(); //Wenn readonly, dann darf der OKF Status nicht ausgelesen werden, da es die Sortierung überschreiben würde
             if (Pos == null)
             {
                 // A missing positions layout is an error, so no state without a grid configuration
@@ -418,7 +418,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             }
 
             State.PositionenGridState = Pos;
-            State.HistoryGridState = DGVHistorie.GetState();
+            State.HistoryGridState = (Memento)DGVHistorie.GetState();
             State.KassenbuchDiskretSearchStates = this.SearchConfig;
             State.UseExtraDescriptionValues = this.Beschreibung_AdditionalValues.Checked;
 

@@ -112,23 +112,23 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             base.HandleConfigIdPsOnInitialization();
 
-            WorkingDataSetType WorkingDSType = WorkingDataSetType.CreatedWithoutDS;
+            WorkingDataSetType WorkingDSType = WorkingDataSetType.Empty;
             switch (Local_ConfigIdP)
             {
                 case "NeuAlsKopie":
                     WorkingDSType = WorkingDataSetType.Copy;
                     break;
                 case "NeuVonTemplate":
-                    WorkingDSType = WorkingDataSetType.NewFromTemplate;
+                    WorkingDSType = WorkingDataSetType.Template;
                     break;
                 case "Print":
                 case "PrintAsPDF":
                 case "PrintAsEXCEL":
                 case "Bearbeiten":
-                    WorkingDSType = WorkingDataSetType.Normal;
+                    WorkingDSType = WorkingDataSetType.Real;
                     break;
                 case "Grundeinstellung":
-                    WorkingDSType = WorkingDataSetType.FromUserAcceptedTemplate;
+                    WorkingDSType = WorkingDataSetType.TemplateSetup;
                     ((DataGridView)DGVPositionen).AllowUserToAddRows = false;
                     IsGrundeinstellungen = true;
                     DGVPositionen.InfoGrid = string.Format("Voreinstellungen für neue Datenzeilen im:{0}- {1} -{0}{0}Die Einstellungen, die Sie in dieser Tabellenzeile vornehmen werden{0}bei jeder neuen Zeile {2} {1} als Voreinstellung verwendet."
@@ -136,7 +136,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     );
                     break;
                 case "VonSichSelbst":
-                    WorkingDSType = WorkingDataSetType.CreatedWithoutDS;
+                    WorkingDSType = WorkingDataSetType.Empty;
                     break;
             }
 
@@ -146,7 +146,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             AttachDetailHistory();
 
-            if (WorkingDSType == WorkingDataSetType.NewFromTemplate)
+            if (WorkingDSType == WorkingDataSetType.Template)
             {
                 // Sets the same type again on the final working set, because the data set created
                 // above is built from the template row and carries its type.
@@ -326,7 +326,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // evtl. kann man "Grundeinstellung" auch nur zum LoadingHint ==> in der Datenbank
             switch (DSType)
             {
-                case WorkingDataSetType.NewFromTemplate:
+                case WorkingDataSetType.Template:
                     // Puts the real book type back on a row that was built from the template.
                     // Without this, a new normal book would keep type 2 from its template instead
                     // of type 1.

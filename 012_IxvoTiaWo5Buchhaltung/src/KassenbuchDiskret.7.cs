@@ -172,7 +172,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			List<DataRow> detailRows_HistAdded = new List<DataRow>();
 
 			DataColumn colKBDInitial = dtDetails.Columns["KassenBuchDetailID_Initial"];
-			DataColumn colBenutzerID = dtDetails.Columns[this.FieldName_BenutzerID];
+			DataColumn colBenutzerID = dtDetails.Columns[FieldName_BenutzerID];
 			int currentBenutzerID = PrincipalAccess.CurrentIdentity.BenutzerID;
 
 			for (int i = 0; i < detailRows_modified.Length; i++)
@@ -474,54 +474,6 @@ namespace IxvoTia.Wo5.Buchhaltung
 			return result;
 		}
 
-		/// <summary>
-		/// Siehe Doku in BasisForm.
-		/// </summary>
-		protected override DataTableMatchRelation[] DataTableMatchRelations
-		{
-			get
-			{
-				// Relations aus den Workingdataset sind an der 0 ten stelle
-				DataTableMatchRelation rel1 = new DataTableMatchRelation(
-					this.Rel_Positionen, this.TableNames4Consideration[0],
-					this.CheckPos, new ChangeListener[] {
-						null, /* WorkingDataSet is Relation Table*/
-						TableChangeListeners[0],
-						null, /* needed for the Bugfix of DGV_Bestand.CurrentRow == null*/},
-					true,
-					"KassenBuchID");
-
-				// Relations aus den Workingdataset sind an der 0 ten stelle
-				DataTableMatchRelation rel2 = new DataTableMatchRelation(
-					this.Rel_Historie, this.TableNames4Consideration[0],
-					this.CheckHist, null,
-					true,
-					"KassenBuchID");
-
-				// The information relation is optional; without it only positions and history are
-				// matched.
-				if (this.Rel_Informationen == null)
-				{
-					return new DataTableMatchRelation[] {
-						rel1,
-						rel2};
-				}
-
-				// Relations aus den Workingdataset sind an der 0 ten stelle
-				DataTableMatchRelation rel3 = new DataTableMatchRelation(
-					this.Rel_Informationen, this.TableNames4Consideration[0],
-					this.CheckInfo, null,
-					true,
-					"KassenBuchID");
-
-				return new DataTableMatchRelation[] {
-					rel1,
-					rel2,
-					rel3};
-			}
-
-
-		}
 
 		#endregion None-Deterministic
 

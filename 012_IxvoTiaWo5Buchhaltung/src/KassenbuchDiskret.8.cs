@@ -51,7 +51,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // the running balance below only cover the rows that filter keeps.
                 if ( IsRemote )
                 {
-                    view.RowFilter = KassenbuchDetailHelper.GetHistoryRowFilter ( calculateAll : false );
+                    view.RowFilter = KassenbuchDetailHelper.GetHistoryRowFilter ( includeDeleted : false );
                 }
                 for ( Int32 i = 0; i < view.Count; i++ )
                 {
@@ -64,10 +64,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             // change, storing the intermediate balance per row; rows marked deleted are passed in
             // negated so they can be left out of the sum.
             decimal aktBestand = Calculations.AddPositionsStoringIntermediateValues (
-                initValue : (decimal) BestandVormonat.ValueText,
-                enumeratorBstAend : new Calculations.DataColumnValuesEnumerator<decimal,decimal> ( bestandsAenderung, view ),
-                enumeratorAktBst : new Calculations.DataColumnValuesEnumerator<decimal> ( aktuellerBestand, view ),
-                enumeratorIsGelöscht : new Calculations.DataColumnValuesEnumerator<bool,bool> ( isGeloescht, view, b => !b) );
+                offset : (decimal) BestandVormonat.ValueText,
+                ValueEnumerator : new Calculations.DataColumnValuesEnumerator<decimal,decimal> ( bestandsAenderung, view, null ),
+                ResultEnumerator : new Calculations.DataColumnValuesEnumerator<decimal> ( aktuellerBestand, view, null ),
+                ConditionEnumerator : new Calculations.DataColumnValuesEnumerator<bool,bool> ( isGeloescht, view, b => !b) );
             AktuellerBestand.ValueText = aktBestand;
 
             if ( TMWStGroups != null )
@@ -275,9 +275,9 @@ namespace IxvoTia.Wo5.Buchhaltung
             // The history columns are recalculated before the final balance so the save sees
             // consistent values; the form is disposed right after saving.
             KassenbuchDetailHelper.CalculateHistoryColumns ( WorkingDataSet.Tables[@"TKassenBuchDetail"],
-                colIDName : KBDID_calcInit,
-                colIsCurrent : KBD_iscurr,
-                startIndex : null );
+                KassenBuchDetailID_calcInit : KBDID_calcInit,
+                IsCurrent : KBD_iscurr,
+                KBD_numEditsAll : KBD_numEditsAll );
             this.Calculate ( -1 );
             OnSaveOnExit ( new FormClosingEventArgs ( CloseReason.UserClosing, false ) );
             this.Dispose ();
@@ -312,7 +312,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             String filterTemp = view.RowFilter;
             // Sorting runs over all history rows, not just the visible ones; the user's filter is
             // restored afterwards.
-            view.RowFilter = KassenbuchDetailHelper.GetHistoryRowFilter ( calculateAll: true );
+            view.RowFilter = KassenbuchDetailHelper.GetHistoryRowFilter ( includeDeleted: true );
             SortHelper.CalculateSorting ( Direction == ListSortDirection.Ascending ? "ASC" : "DESC" );
             view.RowFilter = filterTemp;
             SortHelper.BindingSourceToSort.ResumeListChangedEvents();
@@ -387,11 +387,12 @@ namespace IxvoTia.Wo5.Buchhaltung
                                     .Append ( primKey )
                                     .Append ( @"] FROM [" ).Append ( anyTable.Name ).Append ( @"] WHERE " );
                             SqlConditionObject<bool> whereCondition = GetTemplateCondition(anyTable);
+                            List<object> parameters = new List<object> ();
                             using ( IDbAccessHelpers access = DbManager.CreateMainDbAccess ( "KBD_dflts" ) )
                             {
-                                DbAccessHelpers.RenderSqlCondition ( access.GetDbType(), select, whereCondition ).Append ( ")" );
+                                DbAccessHelpers.RenderSqlCondition ( access.GetDbType(), select, whereCondition, parameters ).Append ( ")" );
                                 DataTable tableDefaults = new DataTable ( dataTable.TableName, dataTable.Namespace );
-                                access.FillTable ( tableDefaults, select.ToString() );
+                                access.FillTable ( tableDefaults, select.ToString(), parameters.ToArray () );
                                 _DefaultRows = tableDefaults.Select();
                             }
                         }
@@ -545,7 +546,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                         "Sie können mit der verbleibenden Auswahl die Löschung erneut versuchen.",
                         "Sperrung", MessageBoxButtons.OK, MessageBoxIcon.Asterisk );
                 }
-                else if ( ConfirmDeletion ( DGVPositionen, assumeSelected : true ) )
+                else if ( ConfirmDeletion ( DGVPositionen, WithNewRow : true ) )
                 {
                     GUIHelpers.DeleteRows ( DGVPositionen );
                     // After deleting, the running balance and the VAT totals are recalculated over

@@ -361,10 +361,6 @@ using static IxvoTia.OfficeKit.Shared.Calculations;
 			// as false.
 			bool KassenBuchWirdGesperrt = false;
 			bool BestandVormonatGesperrt = false;
-			// Shared bool-to-bool translator. As built here with the values true, false, true, it
-			// maps each value to itself.
-			static ValueTranslate<bool, bool> an = new ValueTranslate<bool, bool>(null,
-				new TrueFalseSubstitute<bool>(true, false, true));
 		}
 
 	#endregion

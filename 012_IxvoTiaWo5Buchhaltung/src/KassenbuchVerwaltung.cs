@@ -101,8 +101,8 @@ namespace IxvoTia.Wo5.Buchhaltung
             TabPagesMainMenuText = "&Kassenbuchtypen";
 
             AttachContextInfos();
-            SetGridLayout(DGVMainKassenbuch, Wo5MainWindow.GridAppearance.All);
-            SetGridLayout(DGVDetailKassenbucheintraege, Wo5MainWindow.GridAppearance.Detail);
+            SetGridLayout(DGVMainKassenbuch, Wo5MainWindow.GridAppearance.MasterReadOnly);
+            SetGridLayout(DGVDetailKassenbucheintraege, Wo5MainWindow.GridAppearance.DetailReadOnly);
             // The lock icon column is filled in virtual mode and has no sortable value.
             SperrungPic.SortMode = DataGridViewColumnSortMode.NotSortable;
 
@@ -222,11 +222,11 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Both pages share one data set key and the same grids. They differ only by the type
             // id in the page condition.
             Add_PageDefinition(PageName_KassenbuchNormal, new PageSource[] { new PageSource(DataSetKey_Kassenbuch,
-                String.Format(PageConditionFormat, (int)KassenbuchTyp.Monatskassenbuch)) },
+                String.Format(PageConditionFormat, (int)TKassenBuchTyp_FixedChoice.ID.Normal)) },
                 masterAndDetails);
 
             Add_PageDefinition(PageName_KassenbuchZusatz, new PageSource[] { new PageSource(DataSetKey_Kassenbuch,
-                String.Format(PageConditionFormat, (int)KassenbuchTyp.Zusatzkassenbuch)) },
+                String.Format(PageConditionFormat, (int)TKassenBuchTyp_FixedChoice.ID.Zusatz)) },
                 masterAndDetails);
 
 
@@ -369,7 +369,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     info.AttachServices = DataSet_AttachServices;
                     // ContinueSameOrFirst comes from the loader; it is set here only for the cash
                     // book key. Every other key throws.
-                    info.Mode = DataSetLoaderMode.ContinueSameOrFirst;
+                    info.Mode = DataSetLoaderMode.RefreshService;
 
                     break;
 
@@ -391,7 +391,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             DataSetURL = OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.MainConnString,
                                                         ((IPluginHelperHandling)this).GetPluginInfo(),
                                                         FilterConfigName,
-                                                        PluginTreeMainCategories.Allgemein);
+                                                        "Allgemein");
         }
 
         private void DataSet_AttachServices(string DataSetKey, DataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches, out DataTable[] TablesForChangeService, out FilteredDataSetManager.FilterableObjectInfo[] ObjectsWithFilterDropDown)
@@ -510,8 +510,8 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             #region Handle Sender + Bezeichner
 
-            var CM = CallMode.New;
-            CallType ct = CallType.New;
+            var CM = CallMode.EmptyNew_ResultingId;
+            CallType ct = CallType.NewWithSettings;
             string CreationId = String.Empty;
 
             var PageName = String.Empty;
@@ -522,7 +522,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Wenn der Sender ein Button ist
             else if (sender is OKCommand)
                 if (sender == CmdNew)
-                    ct = CallType.New;
+                    ct = CallType.NewWithSettings;
                 else
                     ct = CallType.Edit;
 
@@ -533,7 +533,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 case PageName_KassenbuchNormal:
                     PageName = PrintCategory_Normal;
-                    if (ct == CallType.NewAsCopy || ct == CallType.New)
+                    if (ct == CallType.NewAsCopy || ct == CallType.NewWithSettings)
                     {
                         var kneu = new KassenbuchNew();
                         // If the dialog is cancelled, the dialog is disposed and nothing is
@@ -597,23 +597,23 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 default:
                     return;
-                case CallType.New:
+                case CallType.NewWithSettings:
                     // For example, a new monthly book gives the id
                     // "KIT.KassenbuchDiskret.NeuVonTemplate+Normal".
                     CreationId = String.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, "NeuVonTemplate", "+", PageName);
-                    CM = CallMode.NewFromTemplate;
+                    CM = CallMode.TemplateNew_ResultingId;
                     break;
 
                 // Wenn der Sender ein NewAsCopy Button ist
                 case CallType.NewAsCopy:
                     CreationId = String.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, "NeuAlsKopie", "+", PageName);
-                    CM = CallMode.NewAsCopy;
+                    CM = CallMode.FromExistingNew_ResultingId;
                     break;
 
                 // Wenn der Sender ein Edit Button ist
                 case CallType.Edit:
                     CreationId = String.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, "Bearbeiten", "+", PageName);
-                    CM = CallMode.Edit;
+                    CM = CallMode.Edit_NoResult;
                     break;
             }
             #endregion Handle Sender + Bezeichner
@@ -623,7 +623,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             // Only new and copy calls pass a selector, so the base call can select the newly
             // created row.
-            if (CM != CallMode.Edit)
+            if (CM != CallMode.Edit_NoResult)
                 CRS = new CurrentRowSelector(DGVMainKassenbuch, Col_ColumnName_KassenbuchID);
 
             var LockInformationProvider = KitDialogResult.NoEntityManipulation;
@@ -631,7 +631,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Only a monthly cash book created through the start-month dialog gets its start date
             // passed as a property. A supplementary book has an empty FirstDayString and takes the
             // plain call.
-            if ((ct == CallType.NewAsCopy || ct == CallType.New) && FirstDayString.Length > 0)
+            if ((ct == CallType.NewAsCopy || ct == CallType.NewWithSettings) && FirstDayString.Length > 0)
             {
                 var props = new Dictionary<string, string>();
                 props.Add("StartDate", FirstDayString);
@@ -672,7 +672,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
                 if (existsingSelectedRowKey)
                 {
-                    var row = GetDataRow((BindingSource)DGVMainKassenbuch.DataSource, existsingSelectedRow);
+                    var row = DataTableInBindingSourceTools.GetDataRow((BindingSource)DGVMainKassenbuch.DataSource, existsingSelectedRow);
 
                     var StartDateColumn = DataColumnParser.FindColumn("Startdatum", row.Table);
                     var SperrDateColumn = DataColumnParser.FindColumn("Sperrdatum", row.Table);
@@ -733,7 +733,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                             // updated. Books outside the active filter or page are skipped.
                             if (upDate != null && CRS.TryGetDGVRowIndexByKey(kbid, out int index))
                             {
-                                var kbItem = GetDataRow((BindingSource)DGVMainKassenbuch.DataSource, index);
+                                var kbItem = DataTableInBindingSourceTools.GetDataRow((BindingSource)DGVMainKassenbuch.DataSource, index);
                                 // Writes only when the value differs, which avoids needless row
                                 // repaints.
                                 if (kbItem != null && !kbItem[SperrDateColumn].Equals(upDate.Value)) // Item gefunden
@@ -752,7 +752,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 CRS.SelectCurrentRowByKey(newItemID);
 
                 // Forces a reload of the detail entries, because saving may have changed them.
-                this.UpdateOnDemandDetailDataHandler(Wo5MasterDetailFiltered.TriggerTyp.Forced, Wo5MasterDetailFiltered.RefreshData.DetailsOnly, String.Empty);
+                this.UpdateOnDemandDetailDataHandler(Wo5MasterDetailFiltered.TriggerTyp.CurrentItemChanged, Wo5MasterDetailFiltered.RefreshData.Always, String.Empty);
             }
         }
 
@@ -794,7 +794,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 BindingSource bindingSource = DGVMainKassenbuch.DataSource;
                 // The checks only look at the row of the current cell. The delete call further
                 // down works on the rows that GetDataRowsToProceed returns.
-                DataRow row = GetDataRow(bindingSource, this.DGVMainKassenbuch.CurrentCell.RowIndex);
+                DataRow row = DataTableInBindingSourceTools.GetDataRow(bindingSource, this.DGVMainKassenbuch.CurrentCell.RowIndex);
 
                 object val = null;
                 var table = row.Table;
@@ -1121,13 +1121,13 @@ namespace IxvoTia.Wo5.Buchhaltung
             // "KIT.KassenbuchDiskret.PrintAsPDF+Zusatz".
             creationIdMaster = string.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, PD_PluginKey, "+", pageTypeToPrint);
             mainkeyID = CmdNewEditRemote_FromGrid<TKassenBuch>(DGVMainKassenbuch,
-                                  creationIdMaster, Wo5MainWindow.CallMode.Print_Distinct,
+                                  creationIdMaster, Wo5MainWindow.CallMode.Edit_NoResult,
                                   masterRowSelector);
             // A result above zero means the dialog was not cancelled. Only then are the details
             // reloaded and the row reselected.
             if (mainkeyID > 0)    // Nicht abgebrochen 
             {
-                this.UpdateOnDemandDetailDataHandler(Wo5MasterDetailFiltered.TriggerTyp.Forced, Wo5MasterDetailFiltered.RefreshData.DetailsOnly, String.Empty);
+                this.UpdateOnDemandDetailDataHandler(Wo5MasterDetailFiltered.TriggerTyp.CurrentItemChanged, Wo5MasterDetailFiltered.RefreshData.Always, String.Empty);
                 masterRowSelector.SelectCurrentRowByKey(mainkeyID);
             }
 
@@ -1175,7 +1175,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 if (e.RowIndex >= bindingSource.Count)
                     return;
 
-                DataRow row = GetDataRow(bindingSource, e.RowIndex);
+                DataRow row = DataTableInBindingSourceTools.GetDataRow(bindingSource, e.RowIndex);
 
                 object val = null;
                 var table = row.Table;
@@ -1216,7 +1216,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             if (DGVMainKassenbuch.Columns[e.ColumnIndex] == SperrungPic)
             {
                 BindingSource bindingSource = DGVMainKassenbuch.DataSource;
-                DataRow row = GetDataRow(bindingSource, e.RowIndex);
+                DataRow row = DataTableInBindingSourceTools.GetDataRow(bindingSource, e.RowIndex);
 
                 object val = null;
                 var table = row.Table;
@@ -1310,8 +1310,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                             DataColumnParser.FindColumn(FieldName_Datum, DataTable)
                         };
 
-                        SortingHelper.CalculateSorting(e.SortDirection == OKGrid.SortRequestEventArgs.SortDirectionEnum.Normal ? "ASC" : "DESC");
-                        e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == OKGrid.SortRequestEventArgs.SortDirectionEnum.Normal ? SortOrder.Ascending : SortOrder.Descending;
+                        SortingHelper.CalculateSorting(e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "ASC" : "DESC");
+                        e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending;
                     }
                     // Cancel stops the grid's own sort. Otherwise it would override the order the
                     // helper calculated.
@@ -1327,8 +1327,8 @@ namespace IxvoTia.Wo5.Buchhaltung
                             DataColumnParser.FindColumn(FieldName_LaufendeNummer, DataTable)
                         };
 
-                        SortingHelper.CalculateSorting(e.SortDirection == OKGrid.SortRequestEventArgs.SortDirectionEnum.Normal ? "ASC" : "DESC");
-                        e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == OKGrid.SortRequestEventArgs.SortDirectionEnum.Normal ? SortOrder.Ascending : SortOrder.Descending;
+                        SortingHelper.CalculateSorting(e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "ASC" : "DESC");
+                        e.ColumnToSort.HeaderCell.SortGlyphDirection = e.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending;
                     }
                     e.Cancel = true;
                     break;

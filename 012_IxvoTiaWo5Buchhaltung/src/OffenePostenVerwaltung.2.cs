@@ -118,9 +118,9 @@ namespace IxvoTia.Wo5.Buchhaltung {
             // The e-mail recipient is the other party of the current open item. If that column
             // holds no int (for example DBNull), no person key is passed.
             DataRow DR = DataTableInBindingSourceTools.GetDataRow(DGVMainOffenePosten.DataSource, DGVMainOffenePosten.CurrentCellAddress.Y);
-            DataColumn DC = DataColumnParser.FindColumn(Strings_ge_DataColNames.Person_Fremd, DR.Table);
+            DataColumn DC = DataColumnParser.FindColumn("Person(Fremd)", DR.Table);
             Object o = DR[DC];
-            base.SendAsEmail(SettingsManager.GetSettings(), o is int ? new TypedTableTypedKey<TPerson, int>((int)o) : null, Attachments);
+            base.SendAsEmail(SettingsManager.GetSettings(), o is int ? new TypedTableTypedKey<TPerson, int>((int)o) : null, Attachments, PrintDisplay_OffenePosten);
         }
 
         private bool Prepare_PrintJob(object sender, EventArgs e) {
@@ -166,7 +166,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     // cannot change the context in the middle of a job.
                     lock (PrintLock) {
                         PrintContext = ctAction;
-                        PrintList(PrintCategory, PrintDisplay_OffenePosten, Output, PrintJob.Types.PrintWindow);
+                        PrintList(PrintCategory, PrintDisplay_OffenePosten, Output, PrintJob.Types.PrintWindow, null);
                     }
                 }
 

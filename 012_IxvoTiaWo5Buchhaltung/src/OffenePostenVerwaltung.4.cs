@@ -580,7 +580,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			string ChildKeyColumn = BondedToVorgangRow.ChildColumns[0].ColumnName; //"VorgangID";
 
 			string ConstantColumn = ((AnyTable)new TVorgangDatumTyp_FixedChoice()).PrimaryKey;
-			int ForSorttingConst = (int)TVorgangDatumTyp_FixedChoice.ID.Buchung_Konoauszug;
+			int ForSorttingConst = (int)TVorgangDatumTyp_FixedChoice.ID.Buchungs_Datum;
 
 			// The key value is inserted unquoted into the Select expression, so this works as
 			// written for numeric keys such as the Vorgang ID; a text key would need quoting.

@@ -133,7 +133,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         protected override FilteredDataSetManager.FilterDisplayMode GetPageDisplayMode(string PageKey)
         {
-            return FilteredDataSetManager.FilterDisplayMode.Formular | FilteredDataSetManager.FilterDisplayMode.List | FilteredDataSetManager.FilterDisplayMode.PreselectBar;
+            return FilteredDataSetManager.FilterDisplayMode.FilterService | FilteredDataSetManager.FilterDisplayMode.SearchBar | FilteredDataSetManager.FilterDisplayMode.TabFiltering;
         }
 
         protected override DataSetLoaderInfos GetDataSetLoaderInfos(string DataSetKey)
@@ -144,7 +144,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 case DataSetKey_OffenePosten:
                     Infos.AttachServices = DataSet_AttachServices;
-                    Infos.Mode = DataSetLoaderMode.CalculatedPreselectionFilters;
+                    Infos.Mode = DataSetLoaderMode.RefreshService;
                     // Refreshes are additionally limited to open items regardless of the preset
                     // chosen.
                     Infos.ExtraRefreshWhereCondition = OffenePostenVerwaltung.CondOffenerPosten;

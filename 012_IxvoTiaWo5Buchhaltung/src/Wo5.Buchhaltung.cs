@@ -190,13 +190,13 @@ namespace IxvoTia.Wo5.Buchhaltung
             this.DatumBuchung.Date = DateTime.Today;
             this.AttachContextInfos();
             // explicitly set it here to be sure that it is FALSE
-            this.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.NavInputControl_Tree);
+            this.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.MasterReadOnly);
             this.DGVMainOffenePosten.AllowUserToAddRows = false;
             this.DGVMainOffenePosten.AllowUserToDeleteRows = false;
             this.DGVMainOffenePosten.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.DGVMainOffenePosten.ShowRowErrors = false;
 
-            this.SetGridLayout(this.DGVDetailMahnungsverlauf, GridAppearance.NavInputControl_GroupingList);
+            this.SetGridLayout(this.DGVDetailMahnungsverlauf, GridAppearance.DetailReadOnly);
             this.DGVDetailMahnungsverlauf.RowHeadersVisible = true;
 
             //indicates that this inputcontrol holds an info about money stuff

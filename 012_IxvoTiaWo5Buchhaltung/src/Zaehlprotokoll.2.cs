@@ -118,7 +118,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			this.fbSumme.Chars_Allowed = "";
 			// Currency format. The Text "0,00 €" below is the formatted form of ValueText 0, so
 			// both should be changed together.
-			this.fbSumme.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbSumme.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbSumme.Location = new System.Drawing.Point(137, 406);
 			this.fbSumme.MarkTextOnEnter = true;
 			this.fbSumme.Name = "fbSumme";
@@ -293,7 +293,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKassendifferenz.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKassendifferenz.Chars_Allowed = "";
-			this.fbKassendifferenz.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKassendifferenz.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKassendifferenz.Location = new System.Drawing.Point(75, 406);
 			this.fbKassendifferenz.MarkTextOnEnter = true;
 			this.fbKassendifferenz.Name = "fbKassendifferenz";
@@ -310,7 +310,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKassenbuchSoll.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKassenbuchSoll.Chars_Allowed = "";
-			this.fbKassenbuchSoll.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKassenbuchSoll.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKassenbuchSoll.Location = new System.Drawing.Point(13, 406);
 			this.fbKassenbuchSoll.MarkTextOnEnter = true;
 			this.fbKassenbuchSoll.Name = "fbKassenbuchSoll";
@@ -438,7 +438,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbBar2Kasse.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbBar2Kasse.Chars_Allowed = "";
-			this.fbBar2Kasse.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbBar2Kasse.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbBar2Kasse.Location = new System.Drawing.Point(137, 370);
 			this.fbBar2Kasse.MarkTextOnEnter = true;
 			this.fbBar2Kasse.Name = "fbBar2Kasse";
@@ -457,7 +457,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbPrivat2Kasse.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbPrivat2Kasse.Chars_Allowed = "";
-			this.fbPrivat2Kasse.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbPrivat2Kasse.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbPrivat2Kasse.Location = new System.Drawing.Point(137, 318);
 			this.fbPrivat2Kasse.MarkTextOnEnter = true;
 			this.fbPrivat2Kasse.Name = "fbPrivat2Kasse";
@@ -474,7 +474,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKasse2Bar.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKasse2Bar.Chars_Allowed = "";
-			this.fbKasse2Bar.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKasse2Bar.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKasse2Bar.Location = new System.Drawing.Point(137, 344);
 			this.fbKasse2Bar.MarkTextOnEnter = true;
 			this.fbKasse2Bar.Name = "fbKasse2Bar";
@@ -491,7 +491,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbBank2Kasse.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbBank2Kasse.Chars_Allowed = "";
-			this.fbBank2Kasse.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbBank2Kasse.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbBank2Kasse.Location = new System.Drawing.Point(137, 266);
 			this.fbBank2Kasse.MarkTextOnEnter = true;
 			this.fbBank2Kasse.Name = "fbBank2Kasse";
@@ -508,7 +508,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKasse2Privat.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKasse2Privat.Chars_Allowed = "";
-			this.fbKasse2Privat.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKasse2Privat.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKasse2Privat.Location = new System.Drawing.Point(137, 292);
 			this.fbKasse2Privat.MarkTextOnEnter = true;
 			this.fbKasse2Privat.Name = "fbKasse2Privat";
@@ -525,7 +525,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKasse2Bank.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKasse2Bank.Chars_Allowed = "";
-			this.fbKasse2Bank.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKasse2Bank.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKasse2Bank.Location = new System.Drawing.Point(137, 240);
 			this.fbKasse2Bank.MarkTextOnEnter = true;
 			this.fbKasse2Bank.Name = "fbKasse2Bank";
@@ -542,7 +542,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbSumBetrieblAusgaben.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbSumBetrieblAusgaben.Chars_Allowed = "";
-			this.fbSumBetrieblAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbSumBetrieblAusgaben.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbSumBetrieblAusgaben.Location = new System.Drawing.Point(137, 214);
 			this.fbSumBetrieblAusgaben.MarkTextOnEnter = true;
 			this.fbSumBetrieblAusgaben.Name = "fbSumBetrieblAusgaben";
@@ -559,7 +559,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbBarEinnahmen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbBarEinnahmen.Chars_Allowed = "";
-			this.fbBarEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbBarEinnahmen.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbBarEinnahmen.Location = new System.Drawing.Point(137, 401);
 			this.fbBarEinnahmen.MarkTextOnEnter = true;
 			this.fbBarEinnahmen.Name = "fbBarEinnahmen";
@@ -576,7 +576,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbTagesdifferenz.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbTagesdifferenz.Chars_Allowed = "";
-			this.fbTagesdifferenz.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbTagesdifferenz.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbTagesdifferenz.Location = new System.Drawing.Point(137, 78);
 			this.fbTagesdifferenz.MarkTextOnEnter = true;
 			this.fbTagesdifferenz.Name = "fbTagesdifferenz";
@@ -593,7 +593,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKassenanfangsbestand.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKassenanfangsbestand.Chars_Allowed = "";
-			this.fbKassenanfangsbestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKassenanfangsbestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKassenanfangsbestand.Location = new System.Drawing.Point(137, 52);
 			this.fbKassenanfangsbestand.MarkTextOnEnter = true;
 			this.fbKassenanfangsbestand.Name = "fbKassenanfangsbestand";
@@ -610,7 +610,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKassenbestandKassenbuch.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKassenbestandKassenbuch.Chars_Allowed = "";
-			this.fbKassenbestandKassenbuch.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKassenbestandKassenbuch.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKassenbestandKassenbuch.Location = new System.Drawing.Point(198, 26);
 			this.fbKassenbestandKassenbuch.MarkTextOnEnter = true;
 			this.fbKassenbestandKassenbuch.Name = "fbKassenbestandKassenbuch";
@@ -627,7 +627,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			// 
 			this.fbKassenendbestand.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.fbKassenendbestand.Chars_Allowed = "";
-			this.fbKassenendbestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Waehrung;
+			this.fbKassenendbestand.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
 			this.fbKassenendbestand.Location = new System.Drawing.Point(137, 26);
 			this.fbKassenendbestand.MarkTextOnEnter = true;
 			this.fbKassenendbestand.Name = "fbKassenendbestand";

@@ -226,7 +226,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             DataTable tKassenBuch = TKassenbericht.DataSet.Tables["TKassenBuch"].Copy();
             // The cash book copy is copied once more so the report data set owns a table not
             // shared with any other data set.
-            DataTable tKassenBuch_2 = tKassenBuch.CloneAndCopy(tKassenBuch.Select());
+            DataTable tKassenBuch_2 = DataSetHelpers.CloneAndCopy(tKassenBuch, tKassenBuch.Select());
             DataTable tKassenBuchTyp_FixedChoice = TKassenbericht.DataSet.Tables["TKassenBuchTyp_FixedChoice"].Copy();
             rapDS.Tables.AddRange(new DataTable[]{
                 tKassenbericht, tKassenBuchZaehlprotokoll, tKassenBuchZaehlprotokollZahlungsmittel_FixedChoice, tKassenBuchDetail, tKassenBuchDetailTyp_FixedChoice, tKassenBuch_2, tKassenBuchTyp_FixedChoice
@@ -240,7 +240,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 CreateRelation(tKassenBuch_2, tKassenbericht),
                 CreateRelation(tKassenBuchTyp_FixedChoice, tKassenBuch_2),
                 CreateRelation(tKassenBuchDetailTyp_FixedChoice, tKassenBuchDetail, colTyp),
-                CreateRelation(tKassenBuchZaehlprotokollZahlungsmittel_FixedChoice, tKassenBuchZaehlprotokoll, tKassenBuchZaehlprotokoll.Columns["Zahlungsmittel_FixedChoiceID"])
+                CreateRelation(tKassenBuchZaehlprotokollZahlungsmittel_FixedChoice, tKassenBuchZaehlprotokoll, tKassenBuchZaehlprotokoll.Columns[IxvoTia.Wo5.Constants.ZaehlprotokollColumnNames.Zahlungsmittel_FixedChoiceID])
             });
             return rapDS;
         }
@@ -343,10 +343,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                 OKNavigatorContent.Visible = false;
                 BtnForewardOK.Enabled = false;
                 sBInfo.Length = 0;
-                sBInfo.StartDoc(_Size.Font, RtfInfo.Font.Name.ToString());
-                sBInfo.AddSingleText("Achtung: Das gewählte Datum ist nicht gültig!", FontStyle.Regular, _Color.Color1);
-                sBInfo.AddParagraph(EmptyRendering.Zeilenvorschub);
-                sBInfo.EndDoc();
+                IDH.StartDoc(sBInfo, _Size.Font, RtfInfo.Font.Name.ToString());
+                IDH.AddSingleText(sBInfo, "Achtung: Das gewählte Datum ist nicht gültig!", FontStyle.Regular, _Color.Color1);
+                IDH.AddParagraph(sBInfo, EmptyRendering.Zeilenvorschub);
+                IDH.EndDoc(sBInfo);
                 RtfInfo.Rtf = sBInfo.ToString();
                 throw new InvalidProgramException("Ein ungültiges Datum, sollte eigentlich nicht möglich sein." + Environment.NewLine 
                     + "Bitte schließen Sie das Fenster und öffnen Sie es erneut, und" + Environment.NewLine

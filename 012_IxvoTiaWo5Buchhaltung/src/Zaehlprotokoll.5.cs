@@ -122,7 +122,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             drTKB[colDatum] = dtInit.Date;
             // The running number continues from the highest number of the year, starting at 1 when
             // none exists.
-            drTKB[colLaufendeNummer] = GetMaxLNum(dtInit.Date) + 1;
+            drTKB[colLaufendeNummer] = GetMaxLNum((DateTime)dtInit.Date) + 1;
             // The report is tied to the cash book in the first row of the first table.
             drTKB["KassenBuchID"] = DS.Tables[0].Rows[0]["KassenBuchID"];
             TKassenbericht.Rows.Add(drTKB);
@@ -433,7 +433,7 @@ sollten Sie diese anschließend händisch sperren!"
             int index = -1;
             // The state is checked for the start date only; without data it stays Vague and no
             // warning is shown.
-            if (GetData(dtInit.Date, out Data))
+            if (GetData((DateTime)dtInit.Date, out Data))
             {
                 index = GetKassenberichtIndex();
                 State = GetKassenberichtState(Data, index);

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.Plugin.SettingsManager;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;

@@ -1,0 +1,39 @@
+namespace IxvoTia.Wo5.Buchhaltung
+{
+	using IxvoTia.OfficeKit.GUIBase.BaseForms;
+	using IxvoTia.OfficeKit.Krypton.Toolkit;
+
+	public sealed partial class InventurlistenVerwaltung
+	{
+		/// <summary>
+		/// The status bar shows what this window is for until a control sends its own info.
+		/// </summary>
+		private void AttachContextInfos()
+		{
+			ContextInformation = "Verwalten Sie Ihre Inventurlisten.";
+		}
+
+		/// <summary>
+		/// Builds the print menu: the list of inventory lists to printer, PDF or Excel
+		/// (Prepare_PrintJob), and the selected inventory list itself (Print_Distinct).
+		/// </summary>
+		private void CreateCMI_MasterPrint()
+		{
+			OkButtonPrintSplit.KitContextMenuItems.Items.Clear();
+
+			KryptonContextMenuItems list = new KryptonContextMenuItems();
+			list.Items.Add(CMCHelper.CreateMenuHeading("Inventurlisten"));
+			list.Items.Add(CMCHelper.CreateItem("drucken", Properties.Resources.Print_16, Wo5MainWindow.CallType_PrintSend.Print, CmdPrint_Execute));
+			list.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Properties.Resources.Pdf_16, Wo5MainWindow.CallType_PrintSend.SaveAsPDF, CmdPrint_Execute));
+			list.Items.Add(CMCHelper.CreateItem("als EXCEL-Datei abspeichern", Properties.Resources.ExcelExport_16, Wo5MainWindow.CallType_PrintSend.SaveAsEXCEL, CmdPrint_Execute));
+			OkButtonPrintSplit.KitContextMenuItems.Items.Add(list);
+
+			KryptonContextMenuItems distinct = new KryptonContextMenuItems();
+			distinct.Items.Add(CMCHelper.CreateMenuHeading("Markierte Inventurliste"));
+			distinct.Items.Add(CMCHelper.CreateItem("drucken", Properties.Resources.Print_16, Wo5MainWindow.CallType_PrintSend.JustPrevideContextMenu, PrintMasterDistinct));
+			distinct.Items.Add(CMCHelper.CreateItem("als PDF abspeichern", Properties.Resources.Pdf_16, Wo5MainWindow.CallType_PrintSend.PrintDistinctAsPDF, PrintMasterDistinct));
+			distinct.Items.Add(CMCHelper.CreateItem("als EXCEL-Datei abspeichern", Properties.Resources.ExcelExport_16, Wo5MainWindow.CallType_PrintSend.PrintDistinctAsEXCEL, PrintMasterDistinct));
+			OkButtonPrintSplit.KitContextMenuItems.Items.Add(distinct);
+		}
+	}
+}
