@@ -7,8 +7,8 @@ namespace IxvoTia.Tests.Part005
 {
     /// <summary>
     /// A data database made as the first start makes it: 001's DataBaseWinOffice5.CreateDB, then its
-    /// CheckStructure through DbStructureUpdateUtil. 001 is a plug-in, loaded from the install folder
-    /// as the loader loads it.
+    /// CheckStructure through DbStructureUpdateUtil. 001 is a plug-in assembly, loaded from the install
+    /// folder as the loader loads it.
     /// </summary>
     public sealed class Wo5Database : IDisposable
     {
@@ -23,7 +23,7 @@ namespace IxvoTia.Tests.Part005
 
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "ixvotia_t5_" + Guid.NewGuid().ToString("N"));
         public readonly string Connection;
-        public readonly Assembly Part001 = Assembly.LoadFrom(Path.Combine(InstallDir, "Plugins", "001_IxvoTia", "IxvoTia.WinOfficePro5.DataBase.dll"));
+        public readonly Assembly Part001 = Assembly.LoadFrom(Directory.GetFiles(InstallDir, "IxvoTia.WinOfficePro5.DataBase.dll", SearchOption.AllDirectories)[0]);
 
         public Wo5Database()
         {

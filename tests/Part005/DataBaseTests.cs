@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.OfficeKit.Memento;
+using IxvoTia.OfficeKit.Data.Conditions.Sorting;
+using System.Text;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Compare;
+using IxvoTia.OfficeKit.Data.Conditions.Logic;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.DataBase;
+using Xunit;
+
+namespace IxvoTia.Tests.Part005
+{
+    /// <summary>
+    /// A database made by 001's schema code, used through the Jet stand-in and 005's DataBaseManager.
+    /// </summary>
+    [Collection("Wo5 database")]     // one database user at a time: the data-access statics are per process
+    public class DataBaseTests : IClassFixture<Wo5Database>
+    {
+        readonly Wo5Database Db;
+
+        public DataBaseTests(Wo5Database Db)
+        {
+            this.Db = Db;
+        }
+
+        [Fact]
+        public void SchemaCodeMakesTheDataDatabaseAndAgainFindsNothingToDo()
+        {
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                Assert.True(db.TestExistance("TVersion"));                    // the version row
+                Assert.Equal(1.95, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion] WHERE [CompanyId] = ?", new object[] { "KIT" })), 3);
+                Assert.Equal(VersionDerivatCompatibility.Ja, db.WorksWithCurrentSoftware("WinOffice"));
+                Assert.False((bool)Wo5Database.Static(Db.Type("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseWinOffice5"), "MustCheckStructure", db));
+                Assert.Single(db.GetColumns("TPerson").Select("COLUMN_NAME = 'PersonID'"));
+            }
+        }
+
+        [Fact]
+        public void JetStatementsOf001RunOnTheStandIn()
+        {
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                // DELETE with a field list (DataBaseWinOffice5: the wrong cash payment choice)
+                db.ExecuteQueryExt("DELETE FROM TVorgangZahlungsArt_FixedChoice WHERE VorgangZahlungsArt_FixedChoiceID IN (3, 903)");
+                db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung" }, new object[] { 3, "Bar" }, false);
+                db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung" }, new object[] { 903, "Bar" }, false);
+                Assert.Equal(1, db.ExecuteQueryExt("DELETE TVorgangZahlungsArt_FixedChoice.VorgangZahlungsArt_FixedChoiceID, TVorgangZahlungsArt_FixedChoice.Bezeichnung FROM TVorgangZahlungsArt_FixedChoice WHERE (((TVorgangZahlungsArt_FixedChoice.VorgangZahlungsArt_FixedChoiceID)=3) AND ((TVorgangZahlungsArt_FixedChoice.Bezeichnung)='Bar'));"));
+                Assert.False(db.TestExistance("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID" }, 3));
+                Assert.True(db.TestExistance("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID" }, 903));
+
+                // UPDATE ... INNER JOIN ... SET copying across the join (dunning level from the dunning detail choice)
+                db.InsertData("TVorgangMahnungDetail_FixedChoice", new[] { "VorgangMahnungDetail_FixedChoiceID", "VorgangMahnungStufe_FixedChoiceID" }, new object[] { 901, 2 }, false);
+                db.InsertData("TVorgangMahnung", new[] { "VorgangMahnungID", "VorgangMahnungDetail_FixedChoiceID", "VorgangMahnungStufe_FixedChoiceID" }, new object[] { 901, 901, 1 }, false);
+                db.InsertData("TVorgangMahnung", new[] { "VorgangMahnungID", "VorgangMahnungStufe_FixedChoiceID" }, new object[] { 902, 1 }, false);
+                db.ExecuteQueryExt("UPDATE TVorgangMahnung INNER JOIN TVorgangMahnungDetail_FixedChoice ON TVorgangMahnung.VorgangMahnungDetail_FixedChoiceID = TVorgangMahnungDetail_FixedChoice.VorgangMahnungDetail_FixedChoiceID SET TVorgangMahnung.VorgangMahnungStufe_FixedChoiceID = [TVorgangMahnungDetail_FixedChoice].[VorgangMahnungStufe_FixedChoiceID];");
+                Assert.Equal(2, Convert.ToInt32(db.ExecuteScalarExt("SELECT VorgangMahnungStufe_FixedChoiceID FROM TVorgangMahnung WHERE VorgangMahnungID = ?", 901)));
+                Assert.Equal(1, Convert.ToInt32(db.ExecuteScalarExt("SELECT VorgangMahnungStufe_FixedChoiceID FROM TVorgangMahnung WHERE VorgangMahnungID = ?", 902)));
+
+                // UPDATE ... INNER JOIN ... SET with True/False and a WHERE over both tables (templates are never deleted)
+                db.InsertData("TPersonTyp_FixedChoice", new[] { "PersonTyp_FixedChoiceID", "IsTemplate" }, new object[] { 901, true }, false);
+                db.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "Geloescht" }, new object[] { 901, 901, true }, false);
+                db.ExecuteQueryExt("UPDATE TPerson INNER JOIN TPersonTyp_FixedChoice ON TPerson.PersonTyp_FixedChoiceID = TPersonTyp_FixedChoice.PersonTyp_FixedChoiceID SET TPerson.Geloescht = False WHERE (((TPerson.Geloescht)=True) AND ((TPersonTyp_FixedChoice.IsTemplate)=True));");
+                Assert.False(Convert.ToBoolean(db.ExecuteScalarExt("SELECT Geloescht FROM TPerson WHERE PersonID = ?", 901)));
+            }
+        }
+
+        [Fact]
+        public void DataBaseManagerWritesAndReadsBackThroughRenderedConditions()
+        {
+            // the data database is chosen by a full connection string, so the manager runs no
+            // structure check of its own (that is the loader's CheckStructure service)
+            LogOn.As(Db.Connection, Db.Connection);
+            DataBaseManager manager = new DataBaseManager(Db.Connection);
+            Assert.Equal(1, manager.ExecuteQuery("INSERT INTO TVorgangZahlungsArt_FixedChoice (VorgangZahlungsArt_FixedChoiceID, Bezeichnung) VALUES (?, ?)", "test", null, 9901, "Öster'reich"));
+            Assert.Equal(1, manager.ExecuteQuery("INSERT INTO TVorgangZahlungsArt_FixedChoice (VorgangZahlungsArt_FixedChoiceID, Bezeichnung) VALUES (?, ?)", "test", null, 9902, "Schweiz"));
+
+            var condition = new AND(new MOREOREQUAL<int>(new DBFIELD<int>("VorgangZahlungsArt_FixedChoiceID"), new PARAMETER<int>(9900)),
+                new OR(new LIKE(new DBFIELD<string>("Bezeichnung"), new PARAMETER<string>("*reich")), new IN<int>(new DBFIELD<int>("VorgangZahlungsArt_FixedChoiceID"), new PARAMETER<int>(9902))));
+            List<object> p = new List<object>();
+            string where = DbAccessHelpers.RenderSqlCondition(DataBaseTypes.Access2000, new StringBuilder(), condition, p).ToString();
+            Assert.Equal(new[] { "Schweiz", "Öster'reich" }, Sorted(manager.LookUpString("Bezeichnung", "TVorgangZahlungsArt_FixedChoice", where, null, p.ToArray())));
+
+            where = DbAccessHelpers.RenderSqlCondition(DataBaseTypes.Access2000, new StringBuilder(), new NOT(condition), null).ToString();
+            Assert.DoesNotContain("Schweiz", manager.LookUpString("Bezeichnung", "TVorgangZahlungsArt_FixedChoice", where, null));
+            Assert.Empty(manager.LookUpValue("Bezeichnung", "TVorgangZahlungsArt_FixedChoice", "VorgangZahlungsArt_FixedChoiceID = ?", null, 9999));
+
+            // a failing lookup is reported to the callers' messages and gives an empty table
+            Assert.Equal(0, manager.LookUp("Bezeichnung", "TGibtEsNicht", null, null).Rows.Count);
+
+            // a data set by URI: its definition is a memento file below the install folder
+            string folder = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Part005Cfg");
+            Type setupType = typeof(DataBaseManagerBase).GetNestedType("DataSetFactoryBase", BindingFlags.NonPublic).GetNestedType("DataSetFactorySetup", BindingFlags.NonPublic);
+            Memento setup = (Memento)Activator.CreateInstance(setupType, true);
+            setupType.GetField("DataSetDefinition", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(setup, new[] { new DataBaseManagerBase.TableDefinition("TVorgangZahlungsArt_FixedChoice", null,
+                "SELECT [TVorgangZahlungsArt_FixedChoice].[VorgangZahlungsArt_FixedChoiceID],[TVorgangZahlungsArt_FixedChoice].[Bezeichnung] FROM [TVorgangZahlungsArt_FixedChoice]", null, 0) });
+            try
+            {
+                setup.SerializeToDisk(Path.Combine(folder, "KIT.Test.Zahlungsart.grid"));
+                const string uri = "grid://localhost/Part005Cfg/KIT.Test.Zahlungsart";
+                DataSet ds = manager.GetDataSet(uri, condition, new SORT(new DESC<int>(new DBFIELD<int>("VorgangZahlungsArt_FixedChoiceID"))), null);
+                DataTable t = ds.Tables[0];
+                Assert.Equal(2, t.Rows.Count);
+                Assert.Equal(new object[] { 9902, 9901 }, new object[] { Convert.ToInt32(t.Rows[0][0]), Convert.ToInt32(t.Rows[1][0]) });
+                t.Rows[1]["Bezeichnung"] = "Österreich";
+                t.Rows[0].Delete();
+                Assert.True(manager.UpdateDataSet(ds));
+                Assert.Equal(new object[] { "Österreich" }, manager.LookUpValue("Bezeichnung", "TVorgangZahlungsArt_FixedChoice", "VorgangZahlungsArt_FixedChoiceID >= ?", null, 9900));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        static string[] Sorted(string[] Values)
+        {
+            Array.Sort(Values, StringComparer.Ordinal);
+            return Values;
+        }
+    }
+}
