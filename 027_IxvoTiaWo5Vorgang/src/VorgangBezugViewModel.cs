@@ -199,7 +199,7 @@ namespace IxvoTia.Wo5.Vorgang
             DataTable table = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)DGVVorgaenge.DataSource);
 
 
-            okSearchBar1.Init(OKSearchBar.Mode.UsingAsterix, table, "_Search");
+            okSearchBar1.Init(OKSearchBar.Mode.DataColumnExpression, table, "_Search");
 
             okSearchBar1.ActualSearchFilter.SetActualDisplayNames(DGVVorgaenge.Columns);
 

@@ -288,11 +288,10 @@ namespace IxvoTia.Wo5.Vorgang
 						((SearchTrigger)sender).Owner.Searching = false;
 						if(e is SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)
 						{
-							((SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = CellNav_StandardAction.NextCell;
+							((SearchTrigger_DGVColumn.DGVSearchResultDataAvailableEventArgs)e).TriggerFinishingNavigation = CellNav_StandardAction.Right;
 						}
 					}
 					break;
-				case RequestedAction.HaveSelection:
 				case RequestedAction.DBSearchInstead:
 				case RequestedAction.SearchWithoutList:
 				case RequestedAction.SearchstringNotFound:

@@ -291,8 +291,8 @@ namespace IxvoTia.Wo5.Vorgang
                     return;
             }
             var State = new VorgangEingangState();
-            State.DetailGridState = DGVMWStDetails.GetState();
-            State.MaskSearchState = Lieferant.GetState();
+            State.DetailGridState = (Memento)DGVMWStDetails.GetState();
+            State.MaskSearchState = (Memento)Lieferant.GetState();
             State.VorgangEingangSearchStates = this.SearchConfig;
             State.BezugAufState = this.BezugAufState;
             this.SecureSaveState(null, State);
@@ -399,8 +399,9 @@ namespace IxvoTia.Wo5.Vorgang
                             DataTable ResultTable = DataSetHelpers.Clone(AttachedDataTable);
                             using (var DbAccess = DbManager.CreateMainDbAccess("VE_dflts"))
                             {
-                                var unused = DbAccessHelpers.RenderSqlCondition(DbAccess.GetDbType(), TotalQueryBuilder, condition).Append(")");
-                                DbAccess.FillTable(ResultTable, TotalQueryBuilder.ToString());
+                                var Parameters = new System.Collections.Generic.List<object>();
+                                var unused = DbAccessHelpers.RenderSqlCondition(DbAccess.GetDbType(), TotalQueryBuilder, condition, Parameters).Append(")");
+                                DbAccess.FillTable(ResultTable, TotalQueryBuilder.ToString(), Parameters.ToArray());
                             }
                             
                             // An empty result gives an empty array rather than null, so the query

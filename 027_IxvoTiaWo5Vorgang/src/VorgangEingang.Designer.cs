@@ -314,12 +314,12 @@ namespace IxvoTia.Wo5.Vorgang {
             this.Lieferant.Location = new global::System.Drawing.Point(15, 15);
             this.Lieferant.ManualInput = false;
             this.Lieferant.Name = "Lieferant";
-            this.Lieferant.OrientationMode = global::IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.Horizontal;
+            this.Lieferant.OrientationMode = global::IxvoTia.Wo5.GUITools.OKMaskSearch.Orientation.horizontal;
             this.Lieferant.PersonBewertung_FixedChoiceID = 0;
             this.Lieferant.PersonID = 0;
             this.Lieferant.PersonPreisGruppe_FixedChoiceID = 0;
-            this.Lieferant.SearchMode = global::IxvoTia.Wo5.GUITools.OKMaskSearch.Search.BothWay;
-            this.Lieferant.ShowMode = global::IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.BothWay;
+            this.Lieferant.SearchMode = global::IxvoTia.Wo5.GUITools.OKMaskSearch.Search.Lieferant;
+            this.Lieferant.ShowMode = global::IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Lieferant.Size = new global::System.Drawing.Size(446, 100);
             this.Lieferant.SuchNotiz = null;
             this.Lieferant.TabIndex = 0;
@@ -332,7 +332,7 @@ namespace IxvoTia.Wo5.Vorgang {
             this.GesamtbetragVorRabatt.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left)));
             this.GesamtbetragVorRabatt.Chars_Allowed = "";
             this.GesamtbetragVorRabatt.Enabled = false;
-            this.GesamtbetragVorRabatt.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Geldbetrag;
+            this.GesamtbetragVorRabatt.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.GesamtbetragVorRabatt.Location = new global::System.Drawing.Point(189, 271);
             this.GesamtbetragVorRabatt.MarkTextOnEnter = true;
             this.GesamtbetragVorRabatt.Name = "GesamtbetragVorRabatt";
@@ -365,7 +365,7 @@ namespace IxvoTia.Wo5.Vorgang {
             this.enthalteneMWSt.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left)));
             this.enthalteneMWSt.Chars_Allowed = "";
             this.enthalteneMWSt.Enabled = false;
-            this.enthalteneMWSt.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Geldbetrag;
+            this.enthalteneMWSt.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.enthalteneMWSt.Location = new global::System.Drawing.Point(189, 294);
             this.enthalteneMWSt.MarkTextOnEnter = true;
             this.enthalteneMWSt.Name = "enthalteneMWSt";
@@ -382,7 +382,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // 
             this.Rabatt.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left)));
             this.Rabatt.Chars_Allowed = "";
-            this.Rabatt.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Prozent;
+            this.Rabatt.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Percent;
             this.Rabatt.Location = new global::System.Drawing.Point(189, 343);
             this.Rabatt.MarkTextOnEnter = true;
             this.Rabatt.Name = "Rabatt";
@@ -398,7 +398,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // 
             this.Rabattbetrag.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left)));
             this.Rabattbetrag.Chars_Allowed = "";
-            this.Rabattbetrag.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Geldbetrag;
+            this.Rabattbetrag.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.Rabattbetrag.Location = new global::System.Drawing.Point(189, 366);
             this.Rabattbetrag.MarkTextOnEnter = true;
             this.Rabattbetrag.Name = "Rabattbetrag";
@@ -438,7 +438,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // Anzahlung
             // 
             this.Anzahlung.Chars_Allowed = "";
-            this.Anzahlung.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Geldbetrag;
+            this.Anzahlung.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.Anzahlung.Location = new global::System.Drawing.Point(158, 38);
             this.Anzahlung.MarkTextOnEnter = true;
             this.Anzahlung.Name = "Anzahlung";
@@ -454,7 +454,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // 
             this.Zahlbetrag.Chars_Allowed = "";
             this.Zahlbetrag.Enabled = false;
-            this.Zahlbetrag.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Geldbetrag;
+            this.Zahlbetrag.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.Zahlbetrag.Location = new global::System.Drawing.Point(158, 61);
             this.Zahlbetrag.MarkTextOnEnter = true;
             this.Zahlbetrag.Name = "Zahlbetrag";
@@ -693,7 +693,7 @@ namespace IxvoTia.Wo5.Vorgang {
             this.Netto.Anchor = ((global::System.Windows.Forms.AnchorStyles)((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left)));
             this.Netto.Chars_Allowed = "";
             this.Netto.Enabled = false;
-            this.Netto.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Geldbetrag;
+            this.Netto.Format = global::IxvoTia.Wo5.GUITools.FormatTyp.Currency;
             this.Netto.Location = new global::System.Drawing.Point(189, 317);
             this.Netto.MarkTextOnEnter = true;
             this.Netto.Name = "Netto";
@@ -1300,7 +1300,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // 
             this.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Inherit;
             this.ClientSize = new global::System.Drawing.Size(1008, 730);
-            this.MaskViewMode = global::IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Geteilt;
+            this.MaskViewMode = global::IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Panel;
             this.Name = "VorgangEingang";
             this.OptimizedResolution = new global::System.Drawing.Size(1360, 1030);
             this.Text = "WinOffice pro 5.3  -  Mandant: ";

@@ -338,23 +338,23 @@ namespace IxvoTia.Wo5.Vorgang
             base.HandleConfigIdPsOnInitialization();
 
             // Arbeitstyp bestimmen
-            WorkingDataSetType LocalWorkingDataSetType =  WorkingDataSetType.Create_Empty; 
+            WorkingDataSetType LocalWorkingDataSetType =  WorkingDataSetType.Empty; 
             switch (this.ConfigIdP)
             {
                 case "NeuAlsKopie":
-                    LocalWorkingDataSetType = WorkingDataSetType.Create_Copy;
+                    LocalWorkingDataSetType = WorkingDataSetType.Copy;
                     break;
 
                 case "NeuVonTemplate":
-                    LocalWorkingDataSetType = WorkingDataSetType.Create_ByTemplate;
+                    LocalWorkingDataSetType = WorkingDataSetType.Template;
                     break;
 
                 case "Bearbeiten":
-                    LocalWorkingDataSetType =  WorkingDataSetType.Update;
+                    LocalWorkingDataSetType =  WorkingDataSetType.Real;
                     break;
 
                 case "Grundeinstellung":
-                    LocalWorkingDataSetType =  WorkingDataSetType.Template;
+                    LocalWorkingDataSetType =  WorkingDataSetType.TemplateSetup;
                     break;
 
                 case "VonSichSelbst":
@@ -365,7 +365,7 @@ namespace IxvoTia.Wo5.Vorgang
             CostumBLId = "Allgemein";
 
             this.WorkingDataSet = this.CreatedBusinessLogic<TVorgangEingang>((TypedTableKey<TVorgangEingang>)CtorID, LocalWorkingDataSetType, typeof(BusinessClassBase), lateBinder1);
-            if (LocalWorkingDataSetType == WorkingDataSetType.Create_ByTemplate)
+            if (LocalWorkingDataSetType == WorkingDataSetType.Template)
             {
                 // A record created from a template takes this form's type id, not the id of the
                 // template row.

@@ -30,7 +30,7 @@ namespace IxvoTia.Wo5.Vorgang
                 #region Switch and set allowed Types
 
                 //Create Tag for Assigning ContextMenuItems
-                GUITools.GUIHelpers.BezugAuf_LCMI MenuType = GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_Vorschau;
+                GUITools.GUIHelpers.BezugAuf_LCMI MenuType = GUITools.GUIHelpers.BezugAuf_LCMI.Netto_Print;
                 // A sender that is not a Krypton context menu item keeps the default
                 // RechnungNetto_Vorschau, so it opens a net invoice for printing.
                 if (sender is OfficeKit.Krypton.Toolkit.KryptonContextMenuItem) MenuType = (GUITools.GUIHelpers.BezugAuf_LCMI)((OfficeKit.Krypton.Toolkit.KryptonContextMenuItem)sender).Tag;
@@ -40,20 +40,20 @@ namespace IxvoTia.Wo5.Vorgang
                 // an existing document. Types not listed keep "RechnungNetto".
                 switch (MenuType)
                 {
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto_Vorschau:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_Print:
                         ConfigPageName = "RechnungNetto";
                         break;
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto_Vorschau:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_Print:
                         ConfigPageName = "RechnungBrutto";
                         break;
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Vorschau:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
                         ConfigPageName = "Lieferschein";
                         break;
                 }
@@ -66,12 +66,12 @@ namespace IxvoTia.Wo5.Vorgang
                 //Switch needed Execution:
                 switch (MenuType)
                 {
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Vorschau:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
                         isMainTable = true;
                         brutClick = false;
                         isSorted = true;
@@ -80,10 +80,10 @@ namespace IxvoTia.Wo5.Vorgang
                     // The "AusBrutto" variants turn off sorting and set brutClick, which
                     // getBezugAufIDs and BezugAufRemote_FromGrid receive in place of the plain
                     // variants' values.
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto_Vorschau:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_Print:
                         isMainTable = true;
                         brutClick = true;
                         isSorted = false;
@@ -124,11 +124,11 @@ namespace IxvoTia.Wo5.Vorgang
                 switch (MenuType)
                 {
                     //"Non-Preview Rechnungen"
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
                         if (TargetRow == null || (int)((TableKey)TargetRow).Key == -1)
                         {
                             ConfigId1 = "NeuVonTemplate";
@@ -139,46 +139,46 @@ namespace IxvoTia.Wo5.Vorgang
                         }
                         break;
 
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Vorschau:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
                         ConfigId1 = "Print";
                         break;
 
                     default: throw (new Exception("Diesen Aufruftyp gibt es nicht!"));
                 }
 
-                Wo5MainWindow.CallMode CallModeStruct = Wo5MainWindow.CallMode.PluginWithLinksSideMenu;
+                Wo5MainWindow.CallMode CallModeStruct = Wo5MainWindow.CallMode.Edit_NoResult;
                 // Keep this decision in step with the ConfigId1 switch above. Creating opens the
                 // template tree, editing opens the plugin with the side menu, and printing opens
                 // only the details.
                 switch (MenuType)
                 {
                     //"Non-Preview Rechnungen"
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_OpenCreate:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate:
                         if (TargetRow == null || (int)((TableKey)TargetRow).Key == -1)
                         {
-                            CallModeStruct = Wo5MainWindow.CallMode.TemplateTreeMode;
+                            CallModeStruct = Wo5MainWindow.CallMode.TemplateNew_ResultingId;
                         }
                         else
                         {
-                            CallModeStruct = Wo5MainWindow.CallMode.PluginWithLinksSideMenu;
+                            CallModeStruct = Wo5MainWindow.CallMode.Edit_NoResult;
                         }
                         break;
 
 
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungNetto_AusBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.RechnungBrutto_AusBrutto_Vorschau:
-                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Vorschau:
-                        CallModeStruct = Wo5MainWindow.CallMode.PluginOnlyDetails;
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Netto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.NettoSammel_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.BruttoSammel_Print:
+                    case GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_Print:
+                        CallModeStruct = Wo5MainWindow.CallMode.Edit_NoResult;
                         break;
                 }
 
@@ -233,7 +233,7 @@ namespace IxvoTia.Wo5.Vorgang
                         // new key, since the refresh reloads the related rows.
                         CurRowSel1.SelectCurrentRowByKey(SelectID);
                     }
-                    UpdateOnDemandDetailDataHandler(TriggerTyp.OtherInFrame, RefreshData.RefreshRelatedData, string.Empty);
+                    UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
                     if (CurRowSel2 != null)
                     {
                         CurRowSel2.SelectCurrentRowByKey(ReferencedNewPKEY);
@@ -317,7 +317,7 @@ namespace IxvoTia.Wo5.Vorgang
         {
             // Double-click editing requires the CanSee right in the System scope. Header clicks
             // have RowIndex -1 and are ignored.
-            if (GUITools.GUIHelpers.HasUserRight(StandardScopes.System, Right.CanSee, true))
+            if (GUITools.GUIHelpers.HasUserRight(StandardScopes.System, IxvoTia.OfficeKit.UserAccessRights.Right.CanSee, true))
             {
                 if (e.RowIndex != -1)
                 {

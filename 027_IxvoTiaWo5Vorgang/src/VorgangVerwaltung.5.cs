@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase;
+using DataTableTyping = IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.Constants;
@@ -59,25 +60,25 @@ namespace IxvoTia.Wo5.Vorgang
                     // all-documents page shows all of them.
                     if (mainPageName == PageName_AlleVorgaenge || mainPageName == PageName_Angebot)
                     {
-                        // New entries call "NeuVonTemplate" with CallMode.Edit. Copy entries call
-                        // "NeuAlsKopie" with CallMode.NewAsCopy. Both pass the grid and the ID
+                        // New entries call "NeuVonTemplate" with CallMode.TemplateNew_ResultingId. Copy entries call
+                        // "NeuAlsKopie" with CallMode.FromExistingNew_ResultingId. Both pass the grid and the ID
                         // column name so the call can resolve the selected document.
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Angebot,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotNetto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
                         // The copy entry is added right after its new entry so that it sits
                         // directly beneath it. It carries the copy icon and the shortcut text of
                         // CmdNewAsCopy.
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.AngebotNetto) //Anbot wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Angebot_netto) //Anbot wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Angebot (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotNetto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -87,17 +88,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Kostenschaetzung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.KostenschaetzungNetto) //Kostenschätzung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto) //Kostenschätzung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Kostenschätzung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -107,17 +108,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Auftragsbestaetigung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.AuftragsbestätigungNetto) //Auftragsbestätigung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto) //Auftragsbestätigung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Auftragsbestätigung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -127,17 +128,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Rechnung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.RechnungNetto) //Rechnung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Rechnung_netto) //Rechnung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Rechnung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -150,19 +151,19 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             "Schlussrechnung",
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
                         // This copy entry depends only on the selected type, like the others.
                         // Selecting an ordinary invoice never offers a copy of a final invoice.
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.SchlussrechnungNetto) //Schlussrechnung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto) //Schlussrechnung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Schlussrechnung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -172,19 +173,19 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Gutschrift,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftNetto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
                         // The enum check is for a credit note, but the label of this copy entry
                         // reads "Korrekturrechnung". The key passed remains "GutschriftNetto".
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.GutschriftNetto) //Gutschrift wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto) //Gutschrift wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Korrekturrechnung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftNetto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -194,17 +195,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Bestellung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungNetto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungNetto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.BestellungNetto) //Bestellung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Bestellung_netto) //Bestellung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Bestellung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungNetto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungNetto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -227,20 +228,20 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Angebot,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotBrutto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AngebotBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
                         // The gross checks mirror the net ones against the gross enum members. A
                         // row can only match one of the two, so at most one copy entry per type
                         // appears.
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.AngebotBrutto) //Angebot wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Angebot_brutto) //Angebot wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Angebot (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotBrutto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AngebotBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -250,17 +251,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Kostenschaetzung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.KostenschaetzungBrutto) //Kostenschätzung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto) //Kostenschätzung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Kostenschätzung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "KostenschaetzungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -270,17 +271,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Auftragsbestaetigung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.AuftragsbestätigungBrutto) //Auftragsbestätigung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto) //Auftragsbestätigung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Auftragsbestätigung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "AuftragsbestätigungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -290,17 +291,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Rechnung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "RechnungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.RechnungBrutto) //Rechnung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Rechnung_brutto) //Rechnung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Rechnung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "RechnungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -310,17 +311,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             "Schlussrechnung",
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.SchlussrechnungBrutto) //Schlussrechnung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto) //Schlussrechnung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Schlussrechnung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "SchlussrechnungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -330,17 +331,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Gutschrift,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.GutschriftBrutto) //Gutschrift wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto) //Gutschrift wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Korrekturrechnung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "GutschriftBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -350,17 +351,17 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             PageName_Bestellung,
-                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungBrutto", Wo5MainWindow.CallMode.Edit,
+                            GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", "BestellungBrutto", Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
 
-                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.BestellungBrutto) //Bestellung wählen
+                        if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Bestellung_brutto) //Bestellung wählen
                         {
                             OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                                 "Bestellung (als Kopie)",
                                 CmdNewAsCopy.ShortcutKeyDisplayString,
                                 Resources.Copy_16,
-                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungBrutto", Wo5MainWindow.CallMode.NewAsCopy,
+                                     GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", "BestellungBrutto", Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                                 NewVorgang));
                         }
@@ -394,19 +395,19 @@ namespace IxvoTia.Wo5.Vorgang
                     // key. Renaming that constant also changes the key handed to GetPluginCall.
                     OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                         PageName_Lieferschein,
-                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", PageName_Lieferschein, Wo5MainWindow.CallMode.Edit,
+                        GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+", PageName_Lieferschein, Wo5MainWindow.CallMode.TemplateNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                         NewVorgang));
 
                     // Only the single neutral delivery-note type enables this copy entry. There is
                     // no net or gross variant.
-                    if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.Lieferschein) //Lieferschein wählen
+                    if (vorgangTypID == (int)DataTableTyping.TVorgangTyp_FixedChoice.ID.Lieferschein) //Lieferschein wählen
                     {
                         OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(
                             "Lieferschein (als Kopie)",
                             CmdNewAsCopy.ShortcutKeyDisplayString,
                             Resources.Copy_16,
-                                 GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", PageName_Lieferschein, Wo5MainWindow.CallMode.NewAsCopy,
+                                 GetPluginCall(CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", PageName_Lieferschein, Wo5MainWindow.CallMode.FromExistingNew_ResultingId,
                                                DGVMainVorgaenge, Col_ColumnName_VorgangID),
                             NewVorgang));
                     }

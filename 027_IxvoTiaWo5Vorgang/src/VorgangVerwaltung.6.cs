@@ -71,13 +71,13 @@ namespace IxvoTia.Wo5.Vorgang
 					sSenderID = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+",
 						sFragment);
 					NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID, sSenderID,
-						CallMode.ModalAppendList, true);
+						CallMode.TemplateNew_ResultingId, true);
 				}
 				else if (sender == this.CmdNewAsCopy)
 				{
 					sSenderID = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, "NeuAlsKopie", "+", sFragment);
 					NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID, sSenderID,
-						CallMode.ModelessAppendList, true);
+						CallMode.FromExistingNew_ResultingId, true);
 				}
 				else
 				{
@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.Vorgang
 					{
 						sSenderID = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, "Bearbeiten", "+", sFragment);
 						NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID, sSenderID,
-							CallMode.ModelessSelectCurrentRow, true);
+							CallMode.Edit_NoResult, true);
 					}
 					else
 					{
@@ -158,7 +158,7 @@ namespace IxvoTia.Wo5.Vorgang
 
 		private void CmdNewDetail_Execute(object sender, EventArgs e)
 		{
-			if (HasUserRight(StandardScopes.Vorgaenge, Right.Create))
+			if (HasUserRight(StandardScopes.Vorgaenge, IxvoTia.OfficeKit.UserAccessRights.Right.Create))
 			{
 				CreateCMI_DetailNew();
 			}
@@ -170,7 +170,7 @@ namespace IxvoTia.Wo5.Vorgang
 
 		private void CmdEditDetail_Execute(object sender, EventArgs e)
 		{
-			if (GUITools.GUIHelpers.HasUserRight(StandardScopes.Vorgaenge, Right.Create, true))
+			if (GUITools.GUIHelpers.HasUserRight(StandardScopes.Vorgaenge, IxvoTia.OfficeKit.UserAccessRights.Right.Create, true))
 			{
 				EditVorgang(sender, e);
 			}
@@ -182,7 +182,7 @@ namespace IxvoTia.Wo5.Vorgang
 
 		private void DGVDetailVorgaenge_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
 		{
-			if (GUITools.GUIHelpers.HasUserRight(StandardScopes.Vorgaenge, Right.Create, true))
+			if (GUITools.GUIHelpers.HasUserRight(StandardScopes.Vorgaenge, IxvoTia.OfficeKit.UserAccessRights.Right.Create, true))
 			{
 				if (e.RowIndex != -1)
 				{
@@ -210,7 +210,7 @@ namespace IxvoTia.Wo5.Vorgang
 			{
 				int iVorgangHistorieID = (int) GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory).Key;
 				int highestDependency = -1;
-				int dConfigIdFragmentCountIDX = (int) GUITools.GUIHelpers.VArt.Netto;
+				int dConfigIdFragmentCountIDX = (int) GUITools.GUIHelpers.VArt.netto;
 				int dCurrentVorgangTyp = -1;
 
 				DataColumnParser.ColumnMappingDictionary columnMappingDictionary;
@@ -237,35 +237,35 @@ namespace IxvoTia.Wo5.Vorgang
 				dtTemplates.Columns.Add("LocalMenuIdentifier", typeof (int));
 
 				//Angebot
-				dtTemplates.Rows.Add("Angebot - netto", 1, "AngebotNetto", 0, 3, GUITools.GUIHelpers.BezugAuf_LCMI.Netto);
-				dtTemplates.Rows.Add("Angebot - brutto", 2, "AngebotBrutto", 0, 5, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto);
+				dtTemplates.Rows.Add("Angebot - netto", 1, "AngebotNetto", 0, 3, GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate);
+				dtTemplates.Rows.Add("Angebot - brutto", 2, "AngebotBrutto", 0, 5, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate);
 
 				//Kostenschätzung
-				dtTemplates.Rows.Add("Kostenschätzung - netto", 1, "KostenschaetzungNetto", 0, 23, GUITools.GUIHelpers.BezugAuf_LCMI.Netto);
-				dtTemplates.Rows.Add("Kostenschätzung - brutto", 2, "KostenschaetzungBrutto", 0, 25, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto);
+				dtTemplates.Rows.Add("Kostenschätzung - netto", 1, "KostenschaetzungNetto", 0, 23, GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate);
+				dtTemplates.Rows.Add("Kostenschätzung - brutto", 2, "KostenschaetzungBrutto", 0, 25, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate);
 
 				//Auftragsbestätigung
 				dtTemplates.Rows.Add("Auftragsbestätigung - netto", 1, "AuftragsbestätigungNetto", 1, 7,
-					GUITools.GUIHelpers.BezugAuf_LCMI.Netto);
+					GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate);
 				dtTemplates.Rows.Add("Auftragsbestätigung - brutto", 2, "AuftragsbestätigungBrutto", 1, 9,
-					GUITools.GUIHelpers.BezugAuf_LCMI.Brutto);
+					GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate);
 
 				//Rechnung
-				dtTemplates.Rows.Add("Rechnung - netto", 1, "RechnungNetto", 2, 11, GUITools.GUIHelpers.BezugAuf_LCMI.Netto);
-				dtTemplates.Rows.Add("Rechnung - brutto", 2, "RechnungBrutto", 2, 13, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto);
+				dtTemplates.Rows.Add("Rechnung - netto", 1, "RechnungNetto", 2, 11, GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate);
+				dtTemplates.Rows.Add("Rechnung - brutto", 2, "RechnungBrutto", 2, 13, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate);
 
 				//Lieferschein
-				dtTemplates.Rows.Add(PageName_Lieferschein, 0, PageName_Lieferschein, 2, 1, GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein);
+				dtTemplates.Rows.Add(PageName_Lieferschein, 0, PageName_Lieferschein, 2, 1, GUITools.GUIHelpers.BezugAuf_LCMI.Lieferschein_OpenCreate);
 
 				//Gutschrift
 				dtTemplates.Rows.Add("Korrekturrechnung - netto", 1, "GutschriftNetto", 3, 15,
-					GUITools.GUIHelpers.BezugAuf_LCMI.Netto);
+					GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate);
 				dtTemplates.Rows.Add("Korrekturrechnung - brutto", 2, "GutschriftBrutto", 3, 17,
-					GUITools.GUIHelpers.BezugAuf_LCMI.Brutto);
+					GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate);
 
 				//Bestellung
-				dtTemplates.Rows.Add("Bestellung - netto", 1, "BestellungNetto", 3, 19, GUITools.GUIHelpers.BezugAuf_LCMI.Netto);
-				dtTemplates.Rows.Add("Bestellung - brutto", 2, "BestellungBrutto", 3, 21, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto);
+				dtTemplates.Rows.Add("Bestellung - netto", 1, "BestellungNetto", 3, 19, GUITools.GUIHelpers.BezugAuf_LCMI.Netto_OpenCreate);
+				dtTemplates.Rows.Add("Bestellung - brutto", 2, "BestellungBrutto", 3, 21, GUITools.GUIHelpers.BezugAuf_LCMI.Brutto_OpenCreate);
 
 				dtVorg = GUITools.DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource) DGVDetailVorgaenge.DataSource);
 				if (dtVorg != null && dtVorg.Rows.Count > 0)
@@ -316,7 +316,7 @@ namespace IxvoTia.Wo5.Vorgang
 							}
 
 							//Depending on previous Choices: Create default value (if no choice was made yet)...
-							if (dConfigIdFragmentCountIDX != (int) GUITools.GUIHelpers.VArt.Default && dCurrentVorgangTyp != 1)
+							if (dConfigIdFragmentCountIDX != (int) GUITools.GUIHelpers.VArt.neutral && dCurrentVorgangTyp != 1)
 							{
 								//Previous choice was "Netto"...
 								if (IsCurrentVorgangNetto(dCurrentVorgangTyp))
@@ -326,14 +326,14 @@ namespace IxvoTia.Wo5.Vorgang
 									{
 										// The current document is netto, so brutto templates are
 										// excluded.
-										sbFilter.Append(string.Format("AND (Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.Brutto));
+										sbFilter.Append(string.Format("AND (Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.brutto));
 									}
 									else
 									{
-										sbFilter.Append(string.Format("(Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.Brutto));
+										sbFilter.Append(string.Format("(Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.brutto));
 									}
 
-									dConfigIdFragmentCountIDX = (int) GUITools.GUIHelpers.VArt.Netto;
+									dConfigIdFragmentCountIDX = (int) GUITools.GUIHelpers.VArt.netto;
 								}
 									//...or with previous choice of "Brutto"
 								else
@@ -343,14 +343,14 @@ namespace IxvoTia.Wo5.Vorgang
 									{
 										// The current document is brutto, so netto templates are
 										// excluded.
-										sbFilter.Append(string.Format("AND (Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.Netto));
+										sbFilter.Append(string.Format("AND (Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.netto));
 									}
 									else
 									{
-										sbFilter.Append(string.Format("(Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.Netto));
+										sbFilter.Append(string.Format("(Art <> {0}) ", (int) GUITools.GUIHelpers.VArt.netto));
 									}
 
-									dConfigIdFragmentCountIDX = (int) GUITools.GUIHelpers.VArt.Brutto;
+									dConfigIdFragmentCountIDX = (int) GUITools.GUIHelpers.VArt.brutto;
 								}
 							}
 						} //for (int i = 0; i < drSelect_DisplayedVorgaenge.Length; i++)
@@ -390,7 +390,7 @@ namespace IxvoTia.Wo5.Vorgang
 								this.CMCHelper.CreateItem(singleMenuItem["Text"].ToString(),
 									GetPluginCall(CompanyID_PluginID_Vorgang, "NeuVonTemplate", "+",
 										singleMenuItem["ConfigIdFragment"].ToString(),
-										CallMode.ModalAppendList,
+										CallMode.TemplateNew_ResultingId,
 										DGVDetailVorgaenge, Col_ColumnName_VorgangID, (int) singleMenuItem["LocalMenuIdentifier"]),
 									NewBezugVorgangWith_RelatedID));
 						}
@@ -443,7 +443,7 @@ namespace IxvoTia.Wo5.Vorgang
 					rowSelector = new GUITools.DataTableInBindingSourceTools.CurrentRowSelector(DGVDetailVorgaenge, Col_ColumnName_VorgangID);
 
 					int currentVorgangID = base.CmdNewEditRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, pluginID,
-						CallMode.ModelessSelectCurrentRow,
+						CallMode.Edit_NoResult,
 						rowSelector);
 					// The history selection is captured before the edit and restored after it,
 					// because refreshing the grids can move the current row.
@@ -452,7 +452,7 @@ namespace IxvoTia.Wo5.Vorgang
 					{
 						// A positive ID means a Vorgang was saved. The detail data is reloaded,
 						// and then the edited row is selected again.
-						UpdateOnDemandDetailDataHandler(TriggerTyp.IDColumnChanged, RefreshData.Data,
+						UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always,
 							string.Empty);
 						rowSelector.SelectCurrentRowByKey(currentVorgangID);
 					}
@@ -530,7 +530,7 @@ namespace IxvoTia.Wo5.Vorgang
 				// selection of the new row.
 				if (iUseless > 0)
 				{
-					UpdateOnDemandDetailDataHandler(TriggerTyp.IDColumnChanged, RefreshData.Data,
+					UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always,
 						string.Empty);
 					cmrs.SelectCurrentRowByKey(iUseless);
 				}
@@ -612,7 +612,7 @@ namespace IxvoTia.Wo5.Vorgang
 		protected override void CmdDelete_Execute(object sender, EventArgs e)
 		{
 			bool result = false;
-			if (GUITools.GUIHelpers.HasUserRight(StandardScopes.Vorgaenge, Right.Delete, true))
+			if (GUITools.GUIHelpers.HasUserRight(StandardScopes.Vorgaenge, IxvoTia.OfficeKit.UserAccessRights.Right.Delete, true))
 			{
 				// Documents cannot be deleted from the history page. Only the Vorgänge grid
 				// supports deletion here.
@@ -681,7 +681,7 @@ namespace IxvoTia.Wo5.Vorgang
 
 									// The detail grids are refreshed for the selected detail page,
 									// because the deleted Vorgänge may have been shown there.
-									UpdateOnDemandDetailDataHandler(TriggerTyp.UnKnown, RefreshData.FilterColumns,
+									UpdateOnDemandDetailDataHandler(TriggerTyp.ActualDetailPage, RefreshData.Always,
 										((Control) OkNavigatorDetail.SelectedPage).Name);
 								}
 							}

@@ -40,7 +40,7 @@ namespace IxvoTia.Wo5.Vorgang
     private void CmdDeleteDetail_Execute(object sender, EventArgs e)
     {
       if (GUIHelpers.HasUserRight(StandardScopes.Mandant,
-                                  Right.Delete,
+                                  IxvoTia.OfficeKit.UserAccessRights.Right.Delete,
                                   true) &&
           DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVDetailVorgaenge.DataSource) &&
           ConfirmDeletion(DGVDetailVorgaenge,
@@ -285,7 +285,8 @@ namespace IxvoTia.Wo5.Vorgang
             this.PrintList(printSettingsID,
                            printSettingsKeyDisplay,
                            Target,
-                           HookupBeforePrint);
+                           HookupBeforePrint,
+                           null);
           }
         }
       }
@@ -518,7 +519,7 @@ namespace IxvoTia.Wo5.Vorgang
         GUITools.DataTableInBindingSourceTools.CurrentRowSelector rs2 = new DataTableInBindingSourceTools.CurrentRowSelector(ReferenceGrid, Col_ColumnName_VorgangID);
         recID = this.CmdNewEditRemote_FromGrid<TVorgang>(ReferenceGrid, // aktuell angezeigte Liste oder Detail
                                                          creationIDLocal, // zusammengesetzte CallID Master/Detail + Parameter-Teilen + TypKey
-                                                         CallMode._ModPrintSingle, // das von ViewDC unterschiedliche Ergebnis
+                                                         CallMode.Edit_NoResult, // das von ViewDC unterschiedliche Ergebnis
                                                          rs2); // Verweis auf die aktuelle Zeile
 
         if (!this.MainCall)
@@ -530,8 +531,8 @@ namespace IxvoTia.Wo5.Vorgang
         if (recID > 0)
         {
           // Daten der Detail-Gridcontrol werden nachgeholt, wenn wir nicht von oben gerufen wurden!
-          this.UpdateOnDemandDetailDataHandler(TriggerTyp.None,
-                                               RefreshData.Back,
+          this.UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged,
+                                               RefreshData.Always,
                                                String.Empty);
           // Cursor wieder an den Neueinträg setzen
           rs2.SelectCurrentRowByKey(recID);

@@ -114,15 +114,15 @@ namespace IxvoTia.Wo5.Vorgang
 			kcmis.Items.Add(this.CMCHelper.CreateMenuHeading("Vorgang"));
 			// Every entry calls PrintDetailDistinct. Only the call type constant decides between
 			// printing, PDF, Excel and mail.
-			kcmis.Items.Add(this.CMCHelper.CreateItem("drucken", IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSend, new System.EventHandler( PrintDetailDistinct )));
-			kcmis.Items.Add(this.CMCHelper.CreateItem("als PDF abspeichern", Properties.Resources.Pdf_16, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSaveAsPdf, new System.EventHandler( PrintDetailDistinct )));
+			kcmis.Items.Add(this.CMCHelper.CreateItem("drucken", IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSend._ostShow, new System.EventHandler( PrintDetailDistinct )));
+			kcmis.Items.Add(this.CMCHelper.CreateItem("als PDF abspeichern", Properties.Resources.Pdf_16, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSend._ostExport, new System.EventHandler( PrintDetailDistinct )));
 			// The Excel export is offered only to users holding the Individual03 right.
 			if (UserAccessRights.HasUserRight(UserAccessRights.StandardScopes.GlobalHost, UserAccessRights.Right.Individual03))
 			{
-				kcmis.Items.Add(this.CMCHelper.CreateItem("in EXCEL Datei abspeichern", Properties.Resources.ExcelExport_16, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSaveAsXls, new System.EventHandler( PrintDetailDistinct )));
+				kcmis.Items.Add(this.CMCHelper.CreateItem("in EXCEL Datei abspeichern", Properties.Resources.ExcelExport_16, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSend._ostExportKlaren, new System.EventHandler( PrintDetailDistinct )));
 			}
 			kcmis.Items.Add(this.CMCHelper.CreateSeparator());
-			kcmis.Items.Add(this.CMCHelper.CreateItem("als EMail senden", Properties.Resources.SendMail_16, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSaveAsMail, new System.EventHandler( PrintDetailDistinct )));
+			kcmis.Items.Add(this.CMCHelper.CreateItem("als EMail senden", Properties.Resources.SendMail_16, IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallType_PrintSend._ostSendKlaren, new System.EventHandler( PrintDetailDistinct )));
 			this.ContextMenuDetail.Items.Add(kcmis);
 			this.ContextMenuDetail.Show();
 		}

@@ -481,13 +481,17 @@ namespace IxvoTia.Jet
 				if (bracket) { if (c == ']') bracket = false; sb.Append(c); continue; }
 				if (c == '\'') quote = true;
 				else if (c == '[') bracket = true;
-				if (c == '?')
+				// As in Jet, a parameter name no given parameter carries (@param0) is a placeholder too.
+				Match placeholder = c == '@' ? ParameterName.Match(translated, i) : null;
+				if (c == '?' || (placeholder != null && placeholder.Success && !IsNamed(Parameters, unnamed, placeholder.Value)))
 				{
 					string name = "@__p" + positional.ToString(CultureInfo.InvariantCulture);
 					object value = positional < unnamed.Count ? unnamed[positional].Value : DBNull.Value;
 					s.Parameters.Add(MakeParameter(name, value));
 					positional++;
 					sb.Append(name);
+					if (c == '@')
+						i += placeholder.Length - 1;
 					continue;
 				}
 				sb.Append(c);
@@ -502,6 +506,16 @@ namespace IxvoTia.Jet
 			s.Sql = sb.ToString();
 			result.Add(s);
 			return result;
+		}
+
+		private static readonly Regex ParameterName = new Regex(@"\G@\w+");
+
+		private static bool IsNamed(DbParameterCollection Parameters, List<DbParameter> Unnamed, string Name)
+		{
+			foreach (DbParameter p in Parameters)
+				if (!Unnamed.Contains(p) && string.Equals("@" + p.ParameterName.TrimStart('@', ':'), Name, StringComparison.OrdinalIgnoreCase))
+					return true;
+			return false;
 		}
 
 		private static readonly Regex OtherFile = new Regex(@"\[(?<f>[^\]]*[\\/][^\]]*\.(?:lw|mdb))\]\.", RegexOptions.IgnoreCase);

@@ -24,8 +24,8 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
         /// </summary>
         private static TVorgangDetailTyp_FixedChoice.ID[] ArtikelTypen = new TVorgangDetailTyp_FixedChoice.ID[] {
             TVorgangDetailTyp_FixedChoice.ID.Artikel,
-            TVorgangDetailTyp_FixedChoice.ID.Materialien,
-            TVorgangDetailTyp_FixedChoice.ID.Lohnkosten
+            TVorgangDetailTyp_FixedChoice.ID.WarenPositionMaterial,
+            TVorgangDetailTyp_FixedChoice.ID.Dienstleistung
         };
 
         public ArtikelImportWorker(ArtikelImportSession Session)
@@ -66,7 +66,7 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                         // set, otherwise Anderes. With a mapped type, the type decides whether
                         // defaults apply, and any earlier result is replaced.
                         if (!Valid.ArtikelTypChecked) {
-                            NewRow[job.ArtikelTypColumn]=gesetzt? (int)TVorgangDetailTyp_FixedChoice.ID.Artikel:(int)TVorgangDetailTyp_FixedChoice.ID.Anderes;
+                            NewRow[job.ArtikelTypColumn]=gesetzt? (int)TVorgangDetailTyp_FixedChoice.ID.Artikel:(int)TVorgangDetailTyp_FixedChoice.ID.Freitext;
                         } else {
                             // The cast unboxes the stored int to the enum. This only works when
                             // the column holds a value, because ArtikelTypChecked is set only
@@ -177,7 +177,7 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                                 Item.Value=tempVal;
                             } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Percent, SettingsManager.GetSettings(), out tempVal)) {
                                 Item.Value=tempVal;
-                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Neutral, SettingsManager.GetSettings(), out tempVal)) {
+                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Text, SettingsManager.GetSettings(), out tempVal)) {
                                 Item.Value=tempVal;
                             }
                         }
@@ -191,7 +191,7 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                                 Item.Value=tempVal;
                             } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Percent, SettingsManager.GetSettings(), out tempVal)) {
                                 Item.Value=tempVal;
-                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Neutral, SettingsManager.GetSettings(), out tempVal)) {
+                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Text, SettingsManager.GetSettings(), out tempVal)) {
                                 Item.Value=tempVal;
                             }
                         }
@@ -220,9 +220,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                             decimal tempVal;
                             if (decimal.TryParse(Item.ValueString, out tempVal)) {
                                 Item.Value=tempVal;
-                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Decimal, SettingsManager.GetSettings(), out tempVal)) {
+                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Float, SettingsManager.GetSettings(), out tempVal)) {
                                 Item.Value=tempVal;
-                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Neutral, SettingsManager.GetSettings(), out tempVal)) {
+                            } else if (FloatFormatHelpers.TryParse<decimal>(Item.ValueString, FormatTyp.Text, SettingsManager.GetSettings(), out tempVal)) {
                                 Item.Value=tempVal;
                             }
                         }
@@ -237,7 +237,7 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
             /// </summary>
             private object GetBerechnungsGruppe(string valString, DataSet Set) {
                 if (String.IsNullOrEmpty(valString))
-                    return TBerechnungsGruppe_FixedChoice.ID.AT;
+                    return TBerechnungsGruppe_FixedChoice.ID.Neutral;
                 // The lookup table and column are cached per DataSet and fetched again when a
                 // different set is passed in.
                 if (T_BerechnungsGruppe==null || !Object.ReferenceEquals(T_BerechnungsGruppe.DataSet, Set)) {
@@ -257,7 +257,7 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                         return (int)rows[0][pks[0]];
                     }
                 }
-                return TBerechnungsGruppe_FixedChoice.ID.AT;
+                return TBerechnungsGruppe_FixedChoice.ID.Neutral;
             }
 
             /// <summary>

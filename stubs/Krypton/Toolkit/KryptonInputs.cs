@@ -219,6 +219,24 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         private readonly PaletteTriple _stateActive = new PaletteTriple();
         private readonly PaletteTriple _stateDisabled = new PaletteTriple();
 
+        static KryptonRichTextBox()
+        {
+            // Mono's text layout (Line.RecalculateLine) decides by the font of a line's first tag whether
+            // the font is in its static kerning table, but can drop an empty first tag while it wraps
+            // (RTF with several fonts) and then adds the next tag's font, which may be there already
+            // ("Item has already been added"). Where that table exists, a repeated entry is taken once.
+            var kerning = typeof(RichTextBox).Assembly.GetType("System.Windows.Forms.Line")?.GetField("kerning_fonts",
+                System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            if (kerning != null && kerning.FieldType == typeof(System.Collections.Hashtable))
+                kerning.SetValue(null, new KerningFonts((System.Collections.Hashtable)kerning.GetValue(null)));
+        }
+
+        private sealed class KerningFonts : System.Collections.Hashtable
+        {
+            internal KerningFonts(System.Collections.IDictionary known) : base(known ?? new System.Collections.Hashtable()) { }
+            public override void Add(object key, object value) { this[key] = value; }
+        }
+
         public KryptonRichTextBox()
         {
             _apply = new InputStates(this);
@@ -569,6 +587,10 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             _apply = new InputStates(this);
             PaletteMode = PaletteMode.Global;
         }
+
+        /// <summary>Shows the active state also without focus.</summary>
+        [DefaultValue(false)]
+        public bool AlwaysActive { get; set; }
 
         [DefaultValue(PaletteMode.Global)]
         public PaletteMode PaletteMode { get; set; }
