@@ -10,10 +10,8 @@ using IxvoTia.OfficeKit.GUIBase;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin.Communication;
-using IxvoTia.OfficeKit.Plugin.FormCollection;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
-using IxvoTia.OfficeKit.Plugin.ReportingEngine.TextHandling;
 using IxvoTia.OfficeKit;
 using static IxvoTia.OfficeKit.UserAccessRights;
 
