@@ -303,7 +303,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Breite.AllowButtonSpecToolTips = true;
             this.Breite.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcBreiteInfo});
-            this.Breite.Format = IxvoTia.Wo5.GUITools.FormatTyp.Ganzzahl;
+            this.Breite.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
             this.Breite.Location = new System.Drawing.Point(116, 249);
             this.Breite.MarkTextOnEnter = true;
             this.Breite.Name = "Breite";
@@ -318,7 +318,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Tiefe.AllowButtonSpecToolTips = true;
             this.Tiefe.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcTiefeInfo});
-            this.Tiefe.Format = IxvoTia.Wo5.GUITools.FormatTyp.Ganzzahl;
+            this.Tiefe.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
             this.Tiefe.Location = new System.Drawing.Point(116, 294);
             this.Tiefe.MarkTextOnEnter = true;
             this.Tiefe.Name = "Tiefe";
@@ -406,7 +406,7 @@ namespace IxvoTia.Wo5.Artikel
             0,
             0});
             this.Decimalplaces.Name = "Decimalplaces";
-            this.Decimalplaces.Size = new System.Drawing.Size(80, 21);
+            this.Decimalplaces.Size = new System.Drawing.Size(150, 21);
             this.Decimalplaces.TabIndex = 4;
             this.Decimalplaces.Value = new decimal(new int[] {
             2,

@@ -24,7 +24,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Hoehe.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcHoeheInfo});
             this.Hoehe.Chars_Allowed = "";
-            this.Hoehe.Format = IxvoTia.Wo5.GUITools.FormatTyp.Ganzzahl;
+            this.Hoehe.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
             this.Hoehe.Location = new System.Drawing.Point(116, 271);
             this.Hoehe.MarkTextOnEnter = true;
             this.Hoehe.Name = "Hoehe";
@@ -49,7 +49,7 @@ namespace IxvoTia.Wo5.Artikel
             // 
             this.BestandFrei.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.BestandFrei.Chars_Allowed = "";
-            this.BestandFrei.Format = IxvoTia.Wo5.GUITools.FormatTyp.Ganzzahl;
+            this.BestandFrei.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
             this.BestandFrei.Location = new System.Drawing.Point(108, 266);
             this.BestandFrei.MarkTextOnEnter = true;
             this.BestandFrei.Name = "BestandFrei";

@@ -370,7 +370,7 @@ namespace IxvoTia.Wo5.Artikel
                   // other users from then on is recorded.
                   DataBatch.DoRefresh += DataBatch.RememberDataSetCallback;
 
-                  DataSet ArtikelDS = DataBatch.RefreshService.GetDataSet();
+                  DataSet ArtikelDS = DataBatch.RefreshService.GetDataSet(null, null, null, null);
 
                   Dictionary<DataRow, DataColumn> UpdateCheck = new Dictionary<DataRow, DataColumn>();
 
@@ -429,7 +429,7 @@ namespace IxvoTia.Wo5.Artikel
               {
                 DataBatch.DoRefresh += DataBatch.RememberDataSetCallback;
 
-                DataSet ArtikelDS = DataBatch.RefreshService.GetDataSet();
+                DataSet ArtikelDS = DataBatch.RefreshService.GetDataSet(null, null, null, null);
 
                 Dictionary<DataRow, DataColumn> UpdateCheck = new Dictionary<DataRow, DataColumn>();
 

@@ -50,7 +50,7 @@ namespace IxvoTia.Wo5.Artikel
                     
                     Dictionary<TArtikelPreisGruppe_FixedChoice.ID, double> availableInfos = new Dictionary<TArtikelPreisGruppe_FixedChoice.ID, double>();
                     TArtikelPreisGruppe_FixedChoice.ID[] detailedPriceGroupIDs = f.PriceGroupsForCalculation;
-                    DataRow[] preisGruppen = AD.GetPreisGruppenInfos(detailedPriceGroupIDs, ds.Tables[TArtikelPreisGruppe_FixedChoice.TableName]);
+                    DataRow[] preisGruppen = AD.GetPreisGruppenInfos(detailedPriceGroupIDs, ds.Tables[new TArtikelPreisGruppe_FixedChoice().Name]);
                     double prozentR = 1;
                     // prozentR is reset to 1.0 for each group, so a group whose row has no
                     // readable percentage does not inherit the value of the previous group.
@@ -91,8 +91,8 @@ namespace IxvoTia.Wo5.Artikel
                             AD.ValidationCallback<decimal> valCallback
                                 = new AD.ValidationCallback<decimal>(valCallBackHandler.Callback);
 
-                            DataTable dt_pr = ds.Tables[TArtikelPreisVK.TableName];
-                            DataTable dt_ek = ds.Tables[TArtikelEinkauf.TableName];
+                            DataTable dt_pr = ds.Tables[new TArtikelPreisVK().Name];
+                            DataTable dt_ek = ds.Tables[new TArtikelEinkauf().Name];
                             DataColumn ek_fnr = SH.DataColumnParser.FindColumn(TArtikelEinkauf.Fields.Artikel, dt_ek);
                             DataColumn artikelMWSt = SH.DataColumnParser.FindColumn(TArtikel.Fields.ArtikelMWSt, ds.Tables[0]);
                             DataColumn decimalPlace = SH.DataColumnParser.FindColumn(TArtikel.Fields.DecimalPlace, ds.Tables[0]);
@@ -202,7 +202,7 @@ namespace IxvoTia.Wo5.Artikel
                     {
                         if (f.RbAufNettoVKsAnwenden.Checked || f.RbAufBruttoVKsAnwenden.Checked)
                         {
-                            DataTable dt_pr = ds.Tables[TArtikelPreisVK.TableName];
+                            DataTable dt_pr = ds.Tables[new TArtikelPreisVK().Name];
                             DataColumn tryPrIDColumn = SH.DataColumnParser.FindColumn(TArtikel.Fields.TouchDate, ds.Tables[0]);
                             DataColumn bruttoVKNetto;
                             DataColumn bruttoVKBrutto;
@@ -313,8 +313,8 @@ namespace IxvoTia.Wo5.Artikel
                         AD.ValidationCallback<decimal> valCallback
                             = new AD.ValidationCallback<decimal>(valCallBackHandler.Callback);
 
-                        DataTable dt_pr = ds.Tables[TArtikelPreisVK.TableName];
-                        DataTable dt_ek = ds.Tables[TArtikelEinkauf.TableName];
+                        DataTable dt_pr = ds.Tables[new TArtikelPreisVK().Name];
+                        DataTable dt_ek = ds.Tables[new TArtikelEinkauf().Name];
                         DataColumn ek_fnr = SH.DataColumnParser.FindColumn(TArtikelEinkauf.Fields.Artikel, dt_ek);
                         DataColumn artikelMWSt = SH.DataColumnParser.FindColumn(TArtikel.Fields.ArtikelMWSt, ds.Tables[0]);
                         DataColumn decimalPlace = SH.DataColumnParser.FindColumn(TArtikel.Fields.DecimalPlace, ds.Tables[0]);

@@ -6,5 +6,13 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
 /// </summary>
 [Serializable]
 public sealed class TArtikelEinkauf : INTHardDelNoRelTT {
+	/// <summary>
+	/// The mapped column names the callers look up with DataColumnParser.FindColumn.
+	/// </summary>
+	public static class Fields {
+		public const string Artikel = "Artikel";
+		public const string Marge = "Marge";
+		public const string Netto = "Netto";
+	}
 }
 }

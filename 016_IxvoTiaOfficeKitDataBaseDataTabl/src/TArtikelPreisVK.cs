@@ -6,5 +6,12 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
 /// </summary>
 [Serializable]
 public sealed class TArtikelPreisVK : INTHardDelNoRelTT {
+	/// <summary>
+	/// The mapped column names the callers look up with DataColumnParser.FindColumn.
+	/// </summary>
+	public static class Fields {
+		public const string Netto = "Netto";
+		public const string Brutto = "Brutto";
+	}
 }
 }

@@ -6,5 +6,9 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
 /// </summary>
 [Serializable]
 public sealed class TArtikelSetDetail : INTHardDelNoRelTT {
+	/// <summary>
+	/// The column holding the key of the combination's head article.
+	/// </summary>
+	public const string Col_ColumnName_ArtikelID_Kopf = "ArtikelID_Kopf";
 }
 }

@@ -6,5 +6,11 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping {
 /// </summary>
 [Serializable]
 public sealed class TArtikelZusaetze : INTHardDelNoRelTT {
+	/// <summary>
+	/// The mapped column names the callers look up with DataColumnParser.FindColumn.
+	/// </summary>
+	public static class Fields {
+		public const string MatchCode = "MatchCode";
+	}
 }
 }

@@ -17,6 +17,19 @@ namespace IxvoTia.Wo5.Artikel.Properties
 		{
 		}
 
+		/// <summary>
+		/// The one-argument forms, which under Mono do not go through the culture overloads.
+		/// </summary>
+		public override object GetObject(string Name)
+		{
+			return GetObject(Name, null);
+		}
+
+		public override string GetString(string Name)
+		{
+			return GetString(Name, null);
+		}
+
 		public override object GetObject(string Name, CultureInfo Culture)
 		{
 			try

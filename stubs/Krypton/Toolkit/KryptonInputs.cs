@@ -419,6 +419,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
     public class KryptonNumericUpDown : NumericUpDown, VisualControlBase
     {
         private readonly InputStates _apply;
+        private readonly ButtonSpecStrip<ButtonSpecAny> _specs;
         private readonly PaletteTripleRedirect _stateCommon = new PaletteTripleRedirect();
         private readonly PaletteTriple _stateNormal = new PaletteTriple();
         private readonly PaletteTriple _stateActive = new PaletteTriple();
@@ -427,12 +428,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         public KryptonNumericUpDown()
         {
             _apply = new InputStates(this);
+            _specs = new ButtonSpecStrip<ButtonSpecAny>(this);
             PaletteMode = PaletteMode.Global;
         }
 
-        /// <summary>Kept for the designer: this box has no button specifications.</summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public ButtonSpecCollection<ButtonSpecAny> ButtonSpecs { get { return _specs.Specs; } }
+
+        /// <summary>True: the button specifications show their tool tips.</summary>
         [DefaultValue(false)]
-        public bool AllowButtonSpecToolTips { get; set; }
+        public bool AllowButtonSpecToolTips
+        {
+            get { return _specs.AllowToolTips; }
+            set { _specs.AllowToolTips = value; }
+        }
 
         [DefaultValue(InputControlStyle.Standalone)]
         public InputControlStyle InputControlStyle { get; set; }
