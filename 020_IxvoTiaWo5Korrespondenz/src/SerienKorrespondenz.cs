@@ -321,7 +321,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     // Only the Serienbrief key gets this far, because any other key throws below.
                     // The preselection condition is used both as the extra refresh condition and
                     // as the WhereCondition.
-                    result.Mode = DataSetLoaderMode.ExtraRefreshWhereCondition;
+                    result.Mode = DataSetLoaderMode.RefreshService;
                     result.ExtraRefreshWhereCondition = this.OkPreselectBarMaster[DataSetKey];
                     break;
                 default:
@@ -515,7 +515,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                     return;
                 }
 
-                var openMode = CallMode.ViewEdit;
+                var openMode = CallMode.Edit_NoResult;
                 int personTyp = this.DGVMainPersonen.
                     GetGenericTyp_FixedChoiceID<TPersonTyp_FixedChoice>();
 
