@@ -1,0 +1,270 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Shared;
+using IxvoTia.Wo5.GUITools;
+using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
+using Xunit;
+using Typ = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangDetailTyp_FixedChoice.ID;
+using Gruppe = IxvoTia.OfficeKit.DataBase.DataTableTyping.TBerechnungsGruppe_FixedChoice.ID;
+
+namespace IxvoTia.Tests.Part019
+{
+    /// <summary>
+    /// 019's controls under Xvfb: date box shortcuts, search bar wildcard escaping, the article
+    /// calculation's reducing percentage and totals, and the grid's cell navigation.
+    /// </summary>
+    public class ControlTests : IDisposable
+    {
+        readonly CultureInfo Before = Thread.CurrentThread.CurrentCulture;
+
+        public ControlTests()
+        {
+            // the program is German: short dates are dd.MM.yyyy
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        }
+
+        public void Dispose()
+        {
+            Thread.CurrentThread.CurrentCulture = Before;
+        }
+
+        sealed class DateBox : OKDateBox
+        {
+            public void Key(Keys Key) { OnKeyDown(new KeyEventArgs(Key)); }
+            public bool Valid() { var e = new CancelEventArgs(); OnValidating(e); return !e.Cancel; }
+        }
+
+        [Fact]
+        public void DateBoxKeysStepTheDateAfterExpandingShortInput()
+        {
+            using (var box = new DateBox { DateReference = new DateTime(2024, 2, 10) })
+            {
+                box.Text = "29.2";                  // day.month of the reference year (a leap year)
+                box.Key(Keys.T);
+                Assert.Equal("01.03.2024", box.Text);
+                box.Key(Keys.M | Keys.Shift);
+                Assert.Equal("01.02.2024", box.Text);
+                box.Key(Keys.J);
+                Assert.Equal("01.02.2025", box.Text);
+                box.Key(Keys.H);
+                Assert.Equal(DateTime.Today, box.Date);
+
+                // a day the reference month does not have is left as typed
+                box.Text = "30";
+                box.Key(Keys.T);
+                Assert.Equal("30", box.Text);
+
+                // an empty field steps from today
+                box.Text = "";
+                box.Key(Keys.T | Keys.Shift);
+                Assert.Equal(DateTime.Today.AddDays(-1), box.Date);
+
+                box.ReadOnly = true;
+                box.Key(Keys.J);
+                Assert.Equal(DateTime.Today.AddDays(-1), box.Date);
+            }
+        }
+
+        [Fact]
+        public void DateBoxValidatingExpandsShortFormsAndReportsRealChangesOnly()
+        {
+            using (var box = new DateBox { DateReference = new DateTime(2023, 4, 20) })
+            {
+                int changes = 0;
+                box.DateChanged += (s, e) => changes++;
+                box.Text = "5.3";
+                Assert.True(box.Valid());
+                Assert.Equal("05.03.2023", box.Text);
+                box.Text = "7";
+                Assert.True(box.Valid());
+                Assert.Equal("07.04.2023", box.Text);
+                int afterTyping = changes;
+                // the same date written another way is no change
+                box.Text = "7.4.2023";
+                Assert.True(box.Valid());
+                Assert.Equal(afterTyping, changes);
+                Assert.Equal(new DateTime(2023, 4, 7), box.Date);
+                box.Date = new DateTime(1899, 12, 30);   // before the null border: empty
+                Assert.Equal("", box.Text);
+                Assert.Equal(afterTyping + 1, changes);
+            }
+        }
+
+        // a column the search bar offers, named as the program's grid definitions name it
+        static readonly string Name = new DataColumnParser.DataColumnParseResult("Name") { IsSearchBarVisible = true }.DataColumn;
+
+        static DataTable Names(params string[] Values)
+        {
+            var t = new DataTable("T");
+            t.Columns.Add(Name, typeof(string));
+            foreach (string v in Values)
+                t.Rows.Add(v);
+            return t;
+        }
+
+        [Fact]
+        public void SearchBarEscapesWildcardsForTheDatabaseAndKeepsBracketedOnes()
+        {
+            using (var form = new Form())
+            {
+                var bar = new OKSearchBar();
+                form.Controls.Add(bar);
+                ISearchFilter session = bar.Init(OKSearchBar.Mode.DataColumnExpression, Names("x"), "_Search");
+                session.ComboboxSearchColumn = "Name";
+                bar.Connected = true;
+                Assert.Equal(new object[] { "10[_][#]_%" }, Pattern(session, "10_#?*"));
+                Assert.Equal(new object[] { "[*]x[%]%" }, Pattern(session, "[*]x%"));
+                // alternatives each get their own trailing wildcard
+                Assert.Equal(new object[] { "Mei%", "M_ller%" }, Pattern(session, "Mei|M?ller|"));
+            }
+        }
+
+        static object[] Pattern(ISearchFilter Session, string Text)
+        {
+            SqlConditionObject<bool> e, not;
+            Session.SearchText = Text;
+            Session.GetSearchCondition(null, out e, out not);
+            var p = new System.Collections.Generic.List<object>();
+            DbAccessHelpers.RenderSqlCondition(DataBaseTypes.Access2000, new StringBuilder(), e, p);
+            return p.ToArray();
+        }
+
+        [Fact]
+        public void SearchBarFiltersRowsTakingPercentAndStarLiterally()
+        {
+            using (var form = new Form())
+            {
+                var bar = new OKSearchBar();
+                form.Controls.Add(bar);
+                DataTable t = Names("50% Rabatt", "500 Stück", "a*b", "ab", "Meier", "Müller");
+                ISearchFilter session = bar.Init(OKSearchBar.Mode.DataColumnExpression, t, "_Search");
+                session.ComboboxSearchColumn = "Name";
+                Assert.Equal(new[] { "50% Rabatt" }, Found(bar, session, t, "50%"));
+                Assert.Equal(new[] { "a*b" }, Found(bar, session, t, "a*b"));
+                Assert.Equal(new[] { "Meier", "Müller" }, Found(bar, session, t, "meier|MÜ"));
+                Assert.Equal(6, Found(bar, session, t, "").Length);
+            }
+        }
+
+        static string[] Found(OKSearchBar Bar, ISearchFilter Session, DataTable T, string Text)
+        {
+            Session.SearchText = Text;
+            Bar.RefreshSearchFilter();
+            return Array.ConvertAll(T.Select("[_Search] = True", Name), r => (string)r[Name]);
+        }
+
+        static DataRelation Vorgang(out DataRow Main)
+        {
+            var ds = new DataSet();
+            DataTable v = ds.Tables.Add("TVorgang");
+            v.Columns.Add("VorgangID", typeof(int));
+            DataTable d = ds.Tables.Add("TVorgangDetail");
+            d.PrimaryKey = new[] { d.Columns.Add("VorgangDetailID", typeof(int)) };
+            d.Columns["VorgangDetailID"].AutoIncrement = true;
+            foreach (string c in new[] { "VorgangID", "Typ", "Gruppe" })
+                d.Columns.Add(c, typeof(int));
+            foreach (string c in new[] { "Anzahl", "Preis", "MWSt", "Abzug" })
+                d.Columns.Add(c, typeof(decimal));
+            d.Columns.Add("Sichtbar", typeof(bool));
+            d.Columns.Add("Sorting", typeof(string));
+            Main = v.Rows.Add(1);
+            v.Rows.Add(2);
+            d.Rows.Add(null, 1, (int)Typ.Artikel, (int)Gruppe.Neutral, 2m, 50m, 0.19m, 0m, true, "0001");
+            d.Rows.Add(null, 1, (int)Typ.Artikel, (int)Gruppe.Neutral, 1m, 20m, 0.07m, 0.5m, true, "0002");
+            d.Rows.Add(null, 1, (int)Typ.Freitext, (int)Gruppe.Neutral, 1m, 999m, 0.19m, 0m, true, "0003");
+            d.Rows.Add(null, 1, (int)Typ.Artikel, (int)Gruppe.Neutral, 1m, 999m, 0.19m, 0m, false, "0004");
+            d.Rows.Add(null, 2, (int)Typ.Artikel, (int)Gruppe.Neutral, 1m, 999m, 0.19m, 0m, true, "0001");
+            return ds.Relations.Add(v.Columns[0], d.Columns["VorgangID"]);
+        }
+
+        [Fact]
+        public void CalculationReducesTheVisibleArticlesOfItsVorgangByTheTotalPercentage()
+        {
+            DataRow main;
+            DataRelation details = Vorgang(out main);
+            ArtikelCalculationManager.CalculationResultsAvailableEventArgs e;
+            Assert.True(ArtikelCalculationManager.Calculate(null, main, details, new SettingsManager.SettingsDictionaryContainer(null), false, 0.1m, 0m, out e));
+            decimal articles, percent, absolute, netto, brutto, mwst;
+            decimal? skontoNetto, skontoBrutto, skontoMWSt, paid;
+            ArtikelCalculationManager.InterpreteResults(false, e, out articles, out percent, out absolute, out netto, out brutto, out mwst,
+                out skontoNetto, out skontoBrutto, out skontoMWSt, out paid);
+            // 2 x 50 at 19 % and 1 x 20 less 50 % at 7 %; free text, hidden rows and the other Vorgang do not count
+            Assert.Equal(110m, articles);
+            Assert.Equal(99m, netto);
+            Assert.Equal(-11m, percent);
+            Assert.Equal(0m, absolute);
+            Assert.Equal(17.73m, mwst);
+            Assert.Equal(116.73m, brutto);
+            Assert.Null(skontoNetto);
+        }
+
+        [Fact]
+        public void ReducingPercentagesOfTheInvoiceCombineMultiplicatively()
+        {
+            var ds = new DataSet();
+            DataTable v = ds.Tables.Add("TVorgang");
+            v.Columns.Add("VorgangID", typeof(int));
+            DataTable z = ds.Tables.Add("TVorgangZuschlagAbzug");
+            z.Columns.Add("VorgangID", typeof(int));
+            z.Columns.Add("Prozent", typeof(decimal));
+            z.Columns.Add("VorgangZuschlagAbzugZeitpunkt", typeof(int));
+            DataRow main = v.Rows.Add(7);
+            v.Rows.Add(8);
+            z.Rows.Add(7, -0.1m, 1);
+            z.Rows.Add(7, 0.05m, 1);
+            z.Rows.Add(7, -0.5m, 2);     // at another point of the calculation
+            z.Rows.Add(8, -0.5m, 1);     // another Vorgang
+            DataRelation r = ds.Relations.Add(v.Columns[0], z.Columns[0]);
+            Assert.Equal(0.055m, ArtikelCalculationManager.GetReducingPercentage(main, r));
+
+            DataTable without = ds.Tables.Add("TOhneProzent");
+            without.Columns.Add("VorgangID", typeof(int));
+            Assert.Throws<DataException>(() => ArtikelCalculationManager.GetReducingPercentage(main, ds.Relations.Add(v.Columns[0], without.Columns[0])));
+        }
+
+        sealed class Grid : OKGridBase
+        {
+            public Point Target(int Row, CellNav_StandardAction Action)
+            {
+                return CalculateNavigationTargetCellAddress(new Point(1, Row), Action);
+            }
+        }
+
+        [Fact]
+        public void GridRowNavigationSkipsHiddenRowsAndStopsAtTheEnds()
+        {
+            using (var form = new Form())
+            {
+                var grid = new Grid { AllowUserToAddRows = false };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.ColumnCount = 2;
+                grid.RowCount = 5;
+                grid.Rows[0].Visible = false;
+                grid.Rows[2].Visible = false;
+
+                Assert.Equal(new Point(1, 3), grid.Target(1, OKGridBase.CellNav_StandardAction.Down));
+                Assert.Equal(new Point(1, 1), grid.Target(3, OKGridBase.CellNav_StandardAction.Up));
+                Assert.Equal(new Point(1, 1), grid.Target(1, OKGridBase.CellNav_StandardAction.Up));     // first visible row stays
+                Assert.Equal(new Point(1, 4), grid.Target(4, OKGridBase.CellNav_StandardAction.Down));   // last row stays
+                Assert.Equal(new Point(1, 1), grid.Target(4, OKGridBase.CellNav_StandardAction.Top));    // PageUp
+                Assert.Equal(new Point(1, 4), grid.Target(1, OKGridBase.CellNav_StandardAction.Bottom)); // PageDown
+                Assert.Equal(new Point(1, 3), grid.Target(3, OKGridBase.CellNav_StandardAction.None));   // Escape
+
+                // a handler may take over the navigation
+                grid.CalculateNavigationTarget += (s, e) => { if (e.Action == OKGridBase.CellNav_StandardAction.Down) { e.Target = new Point(0, 4); e.Handled = true; } };
+                Assert.Equal(new Point(0, 4), grid.Target(1, OKGridBase.CellNav_StandardAction.Down));
+                Assert.Equal(new Point(1, 1), grid.Target(3, OKGridBase.CellNav_StandardAction.Up));
+            }
+        }
+    }
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Sorting;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.OfficeKit.Memento;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Shared;
+using IxvoTia.Tests.Part005;
+using IxvoTia.Wo5.GUIBase.WindowHistory_Interfaces;
+using IxvoTia.Wo5.GUITools;
+using IxvoTia.Wo5.GUITools.Controls.OKRichTextEditor;
+using IxvoTia.Wo5.Tools;
+using Xunit;
+
+namespace IxvoTia.Tests.Part026
+{
+    /// <summary>
+    /// Part 026: the filter window's date presets, a database search as the search window runs it,
+    /// spelling with the Debian dictionaries, and the window history file with its lock.
+    /// </summary>
+    [Collection("Wo5 database")]     // one database user at a time: the data-access statics are per process
+    public class ToolsTests : IClassFixture<Wo5Database>, IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly Wo5Database Db;
+        readonly CultureInfo Before = Thread.CurrentThread.CurrentCulture;
+        readonly string Dir = Path.Combine(Path.GetTempPath(), "ixvotia_t26_" + Guid.NewGuid().ToString("N"));
+
+        public ToolsTests(Wo5Database Db)
+        {
+            this.Db = Db;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            Directory.CreateDirectory(Dir);
+        }
+
+        public void Dispose()
+        {
+            Thread.CurrentThread.CurrentCulture = Before;
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+
+        /// <summary>Clicks a preset button of the filter window's date page; gives the interval it sets.</summary>
+        static DateTime[] Preset(Filter Window, string Button)
+        {
+            var button = new OKButton { Name = Button };
+            typeof(Filter).GetMethod("CreateDateTimeIntervall", Any).Invoke(Window, new object[] { button, EventArgs.Empty });
+            return new[] { (DateTime)((OKDateBox)typeof(Filter).GetField("DateSelectorFirst", Any).GetValue(Window)).Date,
+                           (DateTime)((OKDateBox)typeof(Filter).GetField("DateSelectorLast", Any).GetValue(Window)).Date };
+        }
+
+        [Fact]
+        public void DatePresetsCoverWholeQuartersAndYearsAcrossTheYearEnd()
+        {
+            // Mono's BindingSource refuses the designer's Sort before a data source is set, so the window's
+            // InitializeComponent can't run here: the handler gets its two date boxes and the preset buttons only
+            var window = (Filter)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Filter));
+            typeof(Filter).GetField("DateSelectorFirst", Any).SetValue(window, new OKDateBox());
+            typeof(Filter).GetField("DateSelectorLast", Any).SetValue(window, new OKDateBox());
+            DateTime today = DateTime.Today;
+            var quarter = new DateTime(today.Year, (today.Month - 1) / 3 * 3 + 1, 1);
+            Assert.Equal(new[] { quarter, quarter.AddMonths(3).AddDays(-1) }, Preset(window, "DatumPreAktQuartal"));
+            // in the first quarter the last one is October to December of the year before
+            Assert.Equal(new[] { quarter.AddMonths(-3), quarter.AddDays(-1) }, Preset(window, "DatumPreLastQuartal"));
+            Assert.Equal(new[] { new DateTime(today.Year, 1, 1), new DateTime(today.Year, 12, 31) }, Preset(window, "DatumPreAktYear"));
+            Assert.Equal(new[] { new DateTime(today.Year - 1, 1, 1), new DateTime(today.Year - 1, 12, 31) }, Preset(window, "DatumPreLastYear"));
+            var month = new DateTime(today.Year, today.Month, 1);
+            Assert.Equal(new[] { month.AddMonths(-1), month.AddDays(-1) }, Preset(window, "DatumPreLastMonth"));
+            Assert.Equal(new[] { month, today }, Preset(window, "DatumPreAktMonth"));
+        }
+
+        [Fact]
+        public void DataBaseSearchFindsSeededRowsAndHandsTheChosenOneBack()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            var manager = new DataBaseManager(Db.Connection);
+            foreach (var row in new object[][] { new object[] { 9801, "Testbar" }, new object[] { 9802, "Testbarscheck" }, new object[] { 9803, "50% Testanzahlung" }, new object[] { 9804, "Testlastschrift" } })
+                manager.ExecuteQuery("INSERT INTO TVorgangZahlungsArt_FixedChoice (VorgangZahlungsArt_FixedChoiceID, Bezeichnung) VALUES (?, ?)", "test", null, row);
+
+            // the search definition: a memento file below the install folder, as the grid URIs name it
+            string folder = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Part026Cfg");
+            Type setupType = typeof(DataBaseManagerBase).GetNestedType("DataSetFactoryBase", BindingFlags.NonPublic).GetNestedType("DataSetFactorySetup", BindingFlags.NonPublic);
+            Memento setup = (Memento)Activator.CreateInstance(setupType, true);
+            setupType.GetField("DataSetDefinition", Any).SetValue(setup, new[] { new DataBaseManagerBase.TableDefinition("TVorgangZahlungsArt_FixedChoice", null,
+                "SELECT [TVorgangZahlungsArt_FixedChoice].[VorgangZahlungsArt_FixedChoiceID],[TVorgangZahlungsArt_FixedChoice].[Bezeichnung] AS [" + Bezeichnung + "] FROM [TVorgangZahlungsArt_FixedChoice]", null, 0) });
+            using (var form = new Form())
+                try
+                {
+                    setup.SerializeToDisk(Path.Combine(folder, "KIT.Test.Zahlungsart.grid"));
+                    var session = DbManager.CreateSearchSession(manager, "grid://localhost/Part026Cfg/KIT.Test.Zahlungsart", SORT.Empty);
+
+                    // joined as the search window (Suche) joins its search bar and DataBaseSearch
+                    var bar = new OKSearchBar();
+                    form.Controls.Add(bar);
+                    ISearchFilter barSession = null;
+                    var search = new DataBaseSearch(session, (DataSet ds, out string disp, out string name, out string type) =>
+                    {
+                        if (barSession == null) barSession = bar.Init(OKSearchBar.Mode.DataColumnExpression, ds.Tables[0], "_Search");
+                        else barSession.Init(OKSearchBar.Mode.DataColumnExpression, ds.Tables[0], "_Search");
+                        disp = "Disp"; name = "Nam"; type = "Tp";
+                        return barSession.SearchableColumnSource;
+                    });
+                    search.InitializeGetAll();
+                    Assert.Equal(4, search.SearchResultDisplay.Select("VorgangZahlungsArt_FixedChoiceID > 9800").Length);
+
+                    bar.Connected = true;
+                    barSession.ComboboxSearchColumn = "Bezeichnung";
+                    Assert.Equal(new[] { "Testbar", "Testbarscheck" }, Search(search, barSession, "testbar"));
+                    Assert.Equal(new[] { "50% Testanzahlung", "Testlastschrift" }, Search(search, barSession, "Testl|50"));
+                    Assert.Empty(Search(search, barSession, "scheck"));          // the text starts the value
+                    Assert.Equal(new[] { "Testbarscheck" }, Search(search, barSession, "*scheck"));
+
+                    Search(search, barSession, "Testbarsch");
+                    DataSet chosen = search.GetMinimizedDataSetForRow(search.SearchResultDisplay.Rows[0]);
+                    Assert.Equal(9802, Convert.ToInt32(chosen.Tables[0].Rows[0][0]));
+                    Assert.Single(chosen.Tables[0].Rows);
+                    Assert.Throws<ArgumentException>(() => search.GetMinimizedDataSetForRow(chosen.Tables[0].Rows[0]));
+                }
+                finally
+                {
+                    Directory.Delete(folder, true);
+                }
+        }
+
+        // the result column the search bar offers, named as the program's grid definitions name it
+        static readonly string Bezeichnung = new DataColumnParser.DataColumnParseResult("Bezeichnung") { IsSearchBarVisible = true }.DataColumn;
+
+        static string[] Search(DataBaseSearch Search, ISearchFilter BarSession, string Text)
+        {
+            SqlConditionObject<bool> found, not;
+            BarSession.SearchText = Text;
+            BarSession.GetSearchCondition(Search.GetAliasResolve(), out found, out not);
+            Search.DoSearch(found);
+            var names = new List<string>();
+            foreach (DataRow r in Search.SearchResultDisplay.Select(null, Bezeichnung))
+                names.Add((string)r[Bezeichnung]);
+            return names.ToArray();
+        }
+
+        [Fact]
+        public void SpellingServiceChecksAndSuggestsWithTheDictionariesOfTheSharedFolder()
+        {
+            // NHunspellInfo looks in <data folder>/SharedFiles/Spelling; Debian's dictionaries are put there
+            string spelling = Path.Combine(Dir, "SharedFiles", "Spelling");
+            Directory.CreateDirectory(spelling);
+            File.Copy("/usr/share/hunspell/de_DE.aff", Path.Combine(spelling, "de_DE.aff"));
+            File.Copy("/usr/share/hunspell/de_DE.dic", Path.Combine(spelling, "de_DE.dic"));
+            File.Copy("/usr/share/hyphen/hyph_de_DE.dic", Path.Combine(spelling, "hyph_de_DE.dic"));
+            File.WriteAllLines(Path.Combine(spelling, "user.dic"), new[] { "1", "Ixvotia" });
+            string connection = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(Dir, "Wo5_Daten.lw");
+            LogOn.As(connection, connection);
+
+            var speller = (ISpellingService)Activator.CreateInstance(typeof(Filter).Assembly.GetType("IxvoTia.Wo5.Tools.SpellingService", true), true);
+            Assert.Equal(new[] { true, false, true }, speller.SpellCheck(new[] { "Rechnung", "Rechnnung", "Ixvotia" }));
+            Assert.Contains("Rechnung", speller.SpellSuggest("Rechnnung"));
+            Assert.Contains("Straße", speller.SpellSuggest("Strase"));
+            Assert.Empty(speller.SpellCheck(new string[0]));
+        }
+
+        static IWindowHistoryPushService History(string Dir)
+        {
+            return (IWindowHistoryPushService)Activator.CreateInstance(typeof(Filter).Assembly.GetType("IxvoTia.Wo5.Tools.WindowHistoryService", true),
+                Any, null, new object[] { "KIT.Test", null, Dir }, null);
+        }
+
+        static string[] Entries(string Dir)
+        {
+            var names = new List<string>();
+            foreach (DataRow r in ((DataTable)((IWindowHistoryService)History(Dir)).GetHistory().WindowHistory.TWindowHistoryEntries).Select(null, "_Description"))
+                names.Add((string)r["_Description"]);
+            return names.ToArray();
+        }
+
+        [Fact]
+        public void HistoryWaitsOutAStaleLockFileThenRemovesItAndKeepsOneEntryPerRecord()
+        {
+            string lockFile = Path.Combine(Dir, "KIT.Test.WinHist.lock");
+            File.WriteAllText(lockFile, "");    // left behind by a process that ended
+            var watch = Stopwatch.StartNew();
+            Assert.True(History(Dir).Push(null, "KIT.Person", new object[] { new TableKey(5) }, "Meier"));
+            Assert.InRange(watch.Elapsed.TotalSeconds, 7.5, 30);
+            Assert.False(File.Exists(lockFile));
+
+            // a lock its holder gives up is waited for only as long as it lives
+            File.WriteAllText(lockFile, "");
+            ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(800); File.Delete(lockFile); });
+            watch.Restart();
+            History(Dir).Push(null, "KIT.Person", new object[] { new TableKey(6) }, "Müller");
+            Assert.InRange(watch.Elapsed.TotalSeconds, 0.5, 5);
+
+            // read back by a new service, as after a restart; the same record replaces its entry
+            History(Dir).Push(null, "KIT.Person", new object[] { new TableKey(5) }, "Meier GmbH");
+            Assert.Equal(new[] { "Meier GmbH", "Müller" }, Entries(Dir));
+            Assert.False(File.Exists(lockFile));
+        }
+    }
+}
