@@ -455,22 +455,21 @@ namespace IxvoTia.OfficeKit.DataBase
             DataTable ChildDataTable = ChildTableHelper.Table;
             string ChildColumnName = CurrSubTableDefinition.MyChildrensKeys[i];
             int ChildColumnOrdinal = CurrSubTableDefinition.MyChildrenKeysOrdinals[i];
-            // Both branches add the same parent-to-child relation, so the relation type affects
-            // only the isChoice marking.
+            string RelationName = CurrSubTableDefinition.ChildRelationNames[i];
+            // The tables have no columns before they are filled, so only the tree is linked here;
+            // the child's TableHelper.CreateRelations adds the DataRelation after its fill (a
+            // sharedDetail one from the child to this table, the others from this table to the child).
             CreateTreeConnection NewCreateTreeConnection = delegate()
             {
-                if (NeedsReversedRelation)
-                  ChildDataTable.ParentRelations.Add(
-                    new DataRelation("CHILD_" + ChildColumnName,
-                      CurrDataTable.Columns[ParentColumnOrdinal],
-                      ChildDataTable.Columns[ChildColumnOrdinal])
-                    );
-                else
-                  ChildDataTable.ParentRelations.Add(
-                    new DataRelation("CHILD_" + ChildColumnName,
-                      CurrDataTable.Columns[ParentColumnOrdinal],
-                      ChildDataTable.Columns[ChildColumnOrdinal])
-                    );
+                CurrTableHelper.Children.Add(ChildTableHelper);
+                ChildTableHelper.Parents.Add(CurrTableHelper);
+                ChildTableHelper.ParentRelationNames.Add(RelationName);
+                ChildTableHelper.RelationParentTables.Add(CurrTableHelper);
+                ChildTableHelper.NeedsReversedRelation.Add(NeedsReversedRelation);
+                ChildTableHelper.MyParentsKeys.Add(ParentColumnName);
+                ChildTableHelper.MyParentKeysOrdinal.Add(ParentColumnOrdinal);
+                ChildTableHelper.MyKeys.Add(ChildColumnName);
+                ChildTableHelper.MyKeysOrdinal.Add(ChildColumnOrdinal);
             };
             if (ChildTableHelper.Parents.Count > 0)
             {

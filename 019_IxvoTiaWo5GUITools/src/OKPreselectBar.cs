@@ -20,7 +20,7 @@ namespace IxvoTia.Wo5.GUITools
             public int SelectionIndex;
             public BindingList<Preselection> ConditionSource;
 
-            public SessionInfo(int SelectionIndex, Preselection[] ConditionSource)
+            public SessionInfo(int SelectionIndex, params Preselection[] ConditionSource)
             {
                 this.SelectionIndex = SelectionIndex;
                 this.ConditionSource = new BindingList<Preselection>(ConditionSource);

@@ -90,7 +90,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions
 		public readonly List<object> SubSelectInfos;
 
 		/// <summary>
-		/// Set while the pattern of a LIKE is rendered: '*' in strings becomes '%' in SQL.
+		/// Set while the pattern of a LIKE is rendered: '*' in strings becomes '%' in SQL; a bracketed "[*]" stays literal.
 		/// </summary>
 		public bool LikePattern;
 
@@ -123,7 +123,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions
 			if (Value is eBit)
 				Value = (eBit)Value == eBit._1;
 			if (LikePattern && !Expression && Value is string)
-				Value = ((string)Value).Replace('*', '%');
+				Value = System.Text.RegularExpressions.Regex.Replace((string)Value, @"(?<!\[)\*", "%");
 			if (!Expression && Parameters != null && PreferParameter && Value != null && !(Value is DBNull))
 			{
 				Parameters.Add(Value);
@@ -151,7 +151,7 @@ namespace IxvoTia.OfficeKit.Data.Conditions
 			if (Value is eBit)
 				Value = (eBit)Value == eBit._1;
 			if (LikePattern && !Expression && Value is string)
-				Value = ((string)Value).Replace('*', '%');
+				Value = System.Text.RegularExpressions.Regex.Replace((string)Value, @"(?<!\[)\*", "%");
 			if (Value is string || Value is char || Value is Guid)
 			{
 				Sb.Append('\'').Append(Value.ToString().Replace("'", "''")).Append('\'');

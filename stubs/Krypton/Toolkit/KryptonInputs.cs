@@ -237,6 +237,22 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             public override void Add(object key, object value) { this[key] = value; }
         }
 
+        /// <summary>
+        /// The content as RTF. Windows reads a set RTF text in the ANSI code page, Mono as ASCII (umlauts
+        /// become '?'): characters above 127 are handed on as RTF Unicode escapes.
+        /// </summary>
+        public new string Rtf
+        {
+            get { return base.Rtf; }
+            set
+            {
+                var rtf = new System.Text.StringBuilder();
+                foreach (char c in value ?? string.Empty)
+                    rtf.Append(c > 127 ? "\\u" + (short)c + "?" : c.ToString());
+                base.Rtf = value == null ? null : rtf.ToString();
+            }
+        }
+
         public KryptonRichTextBox()
         {
             _apply = new InputStates(this);

@@ -1127,12 +1127,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     default:
                         #region Keine Workingsettype gesetzt - Default OnlyMainRow
 
-                        // The row built here is not added. Rows.Add then appends a separate empty
-                        // row, so foreign key defaults set by GetNewMainRow or an override do not
-                        // reach the table.
-                        this.GetNewMainRow(MainTable);
-
-                        MainTable.Rows.Add(new object[0]);
+                        // The new main row carries the foreign key defaults set by GetNewMainRow or
+                        // an override.
+                        MainTable.Rows.Add(this.GetNewMainRow(MainTable));
                         this.MakeTemplateChildTables(MainTable);
                         break;
 

@@ -24,6 +24,16 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         {
             return item.Name;
         }
+        /// <summary>
+        /// Adds the items in their order (the form the designer writes for a whole list).
+        /// </summary>
+        public void AddRange(AccessType[] items)
+        {
+            foreach (AccessType item in items)
+            {
+                Add(item);
+            }
+        }
     }
     [Serializable]
     public class IPropertyAccessCollection : IAccessCollection<IPropertyAccess>
