@@ -47,7 +47,7 @@ namespace IxvoTia.OfficeKit
             bool valid = false;
             while (!valid && UserManagement.PasswordTryAllowed())
             {
-                string password = Owner.PasswordDialog.ShowDialog(user.Name, tries);
+                string password = Owner.PasswordDialog.ShowDialog(user.Name, tries + 1);
                 valid = UserManagement.ValidateUser(user.ID, password);
                 tries++;
             }

@@ -121,6 +121,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             // 
             // BtnAbbrechen
             // 
+            this.BtnAbbrechen.CausesValidation = false;
             this.BtnAbbrechen.DialogResult = DialogResult.Cancel;
             this.BtnAbbrechen.Location = new Point(309, 210);
             this.BtnAbbrechen.Name = "BtnAbbrechen";
