@@ -29,6 +29,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             base.Panel2.Controls.Add(_panel2);
         }
 
+        /// <summary>The toolkit takes 0 for a splitter that is not shown; a WinForms splitter is at least 1 wide.</summary>
+        public new int SplitterWidth
+        {
+            get { return base.SplitterWidth; }
+            set { base.SplitterWidth = Math.Max(1, value); }
+        }
+
         /// <summary>Left or top side.</summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public new KryptonSplitterPanel Panel1 { get { return _panel1; } }
