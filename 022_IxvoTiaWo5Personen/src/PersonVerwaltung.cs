@@ -157,11 +157,11 @@ namespace IxvoTia.Wo5.Personen
 
 		// These are static, so every open instance of this window shares the same column names, as
 		// it does the table names and query fields further down.
-		private static string Col_ColumnName_PersonID;
-		private static string Col_ColumnName_VorgangID;
-		private static string Col_ColumnName_KorrespondenzID;
-		private static string Col_ColumnName_PersonGruppe_FixedChoiceID;
-		private static string Col_ColumnName_PersonID_Related;
+		private static string Col_ColumnName_PersonID = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson().PrimaryKey;
+		private static string Col_ColumnName_VorgangID = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgang().PrimaryKey;
+		private static string Col_ColumnName_KorrespondenzID = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TKorrespondenz().PrimaryKey;
+		private static string Col_ColumnName_PersonGruppe_FixedChoiceID = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonGruppe_FixedChoice().PrimaryKey;
+		private static string Col_ColumnName_PersonID_Related = "PersonID_Related";
 
 		private bool FremdMappingDone;
 		private bool EigenMappingDone;
