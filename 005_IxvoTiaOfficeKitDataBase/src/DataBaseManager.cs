@@ -216,8 +216,8 @@ namespace IxvoTia.OfficeKit.DataBase
 
 		#region Services
 		/// <summary>
-		/// Returns null for any type name other than the refresh or filter service interface. Both
-		/// services come from the base singleton cache, so callers share one instance per type.
+		/// Returns null for any type name other than the refresh or filter service interface. Neither
+		/// service is marked as singleton, so each caller gets its own, made with this manager as owner.
 		/// </summary>
 		public override ObjRef GetService(string ServiceTypeFullName, object[] Parameters)
 		{

@@ -468,10 +468,9 @@ namespace IxvoTia.Wo5.Artikel
 
                     if (Length == 7 || Length == 12)
                     {
-                        // A computed check digit of 0 is reported here as an invalid code and no
-                        // digit is shown. Codes whose weighted sum is a multiple of ten therefore
-                        // never get the green EAN8/EAN13 label.
-                        if (Ergebnis > 0)
+                        // Every digit 0 to 9 is a check digit: a weighted sum that is a multiple
+                        // of ten gives 0, a valid check digit too.
+                        if (Ergebnis >= 0)
                         {
                             this.EANCodePruefziffer.Text = Ergebnis.ToString();
                             this.EANCodeErgebnisLbl.ForeColor = Color.Green;

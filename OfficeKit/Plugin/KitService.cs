@@ -130,33 +130,43 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
-        /// One instance per type and KitService; later requests get the first instance. A service
-        /// whose constructor takes the configuration id in front of the parameters gets this
-        /// plug-in's ConfigId there.
+        /// Creates the service of the given type. A type marked [KitSingletonService] is created once
+        /// per KitService and shared by later requests; any other (a [KitDisposableService] is disposed
+        /// by its requester) is created anew for each request. A service whose constructor takes the
+        /// configuration id and its providing KitService in front of the parameters gets this plug-in's
+        /// ConfigId and the plug-in itself there; one taking only the configuration id gets the ConfigId.
         /// </summary>
         protected MarshalByRefObject GetSingletonService(Type ServiceType, object[] Parameters)
         {
             const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
             object[] parameters = Parameters ?? new object[0];
+            bool singleton = Attribute.IsDefined(ServiceType, typeof(KitSingletonServiceAttribute), false);
             lock (SingletonServices)
             {
                 MarshalByRefObject service;
-                if (!SingletonServices.TryGetValue(ServiceType, out service))
+                if (!singleton || !SingletonServices.TryGetValue(ServiceType, out service))
                 {
                     object[] args = parameters;
                     foreach (System.Reflection.ConstructorInfo constructor in ServiceType.GetConstructors(flags))
                     {
                         System.Reflection.ParameterInfo[] infos = constructor.GetParameters();
+                        if (infos.Length == parameters.Length + 2 && infos[0].ParameterType == typeof(string) && infos[1].ParameterType.IsInstanceOfType(this))
+                        {
+                            args = new object[parameters.Length + 2];
+                            args[0] = ConfigId;
+                            args[1] = this;
+                            Array.Copy(parameters, 0, args, 2, parameters.Length);
+                            break;
+                        }
                         if (infos.Length == parameters.Length + 1 && infos[0].ParameterType == typeof(string))
                         {
                             args = new object[parameters.Length + 1];
                             args[0] = ConfigId;
                             Array.Copy(parameters, 0, args, 1, parameters.Length);
-                            break;
                         }
                     }
                     service = Activator.CreateInstance(ServiceType, flags, null, args, null) as MarshalByRefObject;
-                    SingletonServices.Add(ServiceType, service);
+                    if (singleton) SingletonServices.Add(ServiceType, service);
                 }
                 return service;
             }

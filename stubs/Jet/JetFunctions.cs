@@ -1,5 +1,5 @@
 // Stand-in for the built-in functions of the Microsoft Jet 4.0 engine that the program's SQL
-// calls (Now, Date, IIf, Nz, CStr, conversions, date parts), as SQLite functions.
+// calls (Now, Date, IIf, Nz, CStr, conversions, date parts, the aggregates First and Last), as SQLite functions.
 using System;
 using System.Globalization;
 using Mono.Data.Sqlite;
@@ -142,6 +142,26 @@ namespace IxvoTia.Jet
 		private sealed class Len : SqliteFunction
 		{
 			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToString(args[0], CultureInfo.InvariantCulture).Length; }
+		}
+
+		/// <summary>
+		/// Aggregate First: the value of the group's first row.
+		/// </summary>
+		[SqliteFunction(Name = "FIRST", Arguments = 1, FuncType = FunctionType.Aggregate)]
+		private sealed class First : SqliteFunction
+		{
+			public override void Step(object[] args, int stepNumber, ref object contextData) { if (contextData == null) contextData = args[0]; }
+			public override object Final(object contextData) { return contextData ?? DBNull.Value; }
+		}
+
+		/// <summary>
+		/// Aggregate Last: the value of the group's last row.
+		/// </summary>
+		[SqliteFunction(Name = "LAST", Arguments = 1, FuncType = FunctionType.Aggregate)]
+		private sealed class Last : SqliteFunction
+		{
+			public override void Step(object[] args, int stepNumber, ref object contextData) { contextData = args[0]; }
+			public override object Final(object contextData) { return contextData ?? DBNull.Value; }
 		}
 	}
 }

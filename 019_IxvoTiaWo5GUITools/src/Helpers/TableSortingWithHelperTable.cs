@@ -340,8 +340,8 @@ namespace IxvoTia.Wo5.GUITools.Helpers
         protected virtual string CreateSortValue4BindingSource(string SortDirection)
         {
             // Uses the SortString property, not the parameter; both hold the same value when
-            // called from CalculateSorting.
-            return string.Format("[{0}] {1}", _SortResultColumn.ColumnName, SortString);
+            // called from CalculateSorting. No brackets: Mono's BindingSource takes the name as written.
+            return string.Format("{0} {1}", _SortResultColumn.ColumnName, SortString);
         }
 
         /// <summary>

@@ -581,7 +581,7 @@ namespace IxvoTia.OfficeKit.Plugin
 				Callback = new CallbackMessages<DataSet>(this, OnRefresh);
 				DbManager m = (DbManager)Manager;
 				ObjRef service = m.GetService(typeof(IRefreshService).FullName,
-					new object[] { null, m, URI, new WrappedSqlConditionObject(Condition ?? CONST_LITERAL.TRUE_BOOL), Callback });
+					new object[] { URI, new WrappedSqlConditionObject(Condition ?? CONST_LITERAL.TRUE_BOOL), Callback });
 				if (service == null)
 					throw new InvalidOperationException("Der Datenbankmanager bietet keinen RefreshService.");
 				RefreshService = (IRefreshService)RemotingServices.Unmarshal(service);

@@ -156,10 +156,10 @@ namespace IxvoTia.WinOfficePro5.DataBase
                     this.TempFile_DBDaten = Path.GetTempFileName();
 
                     this.FileName_DBDaten_Backup = FileName_DBDaten_WithoutExt + ".lw.gz";
-                    // The safety copy name has the current date appended in the current culture's
-                    // short date format. For example, "Wo5_Daten.lw.gz." followed by the formatted
-                    // date. Several restores on the same day overwrite the same safety copy.
-                    string AFileName_DBDaten_BackupWithDate = FileName_DBDaten_WithoutExt + ".lw.gz." + DateTime.Today.ToShortDateString();
+                    // The safety copy name has the current date appended as day.month.year, which
+                    // holds no path separator in any culture. For example, "Wo5_Daten.lw.gz.14.12.2026".
+                    // Several restores on the same day overwrite the same safety copy.
+                    string AFileName_DBDaten_BackupWithDate = FileName_DBDaten_WithoutExt + ".lw.gz." + DateTime.Today.ToString("dd.MM.yyyy");
 
                     try
                     {

@@ -42,11 +42,10 @@ namespace IxvoTia.Wo5.PrintManager
                     if (PrintJobOwnerChanged)
                         GetDefaultSettings();
 
-                    // A conclusive EnsurePrintData result is returned as is. Only other results go
+                    // A failed EnsurePrintData result is returned as is. Success (data ready) goes
                     // on to the output path.
                     switch (Result = EnsurePrintData())
                     {
-                        case KitPrintJobResult.Success:
                         case KitPrintJobResult.LL_Error:
                         case KitPrintJobResult.NoData:
                         case KitPrintJobResult.CanceledByUser:

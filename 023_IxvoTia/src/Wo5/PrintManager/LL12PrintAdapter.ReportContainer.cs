@@ -368,7 +368,7 @@ namespace IxvoTia.Wo5.PrintManager
 			}
 		}
 
-		internal sealed class ReportContainerPack : NoInternalDataMemento
+		internal sealed class ReportContainerPack : NoInternalDataMemento, IOwnedDataSerializable
 		{
 			/// <summary>
 			/// Bit masks for BitVector32; each must be a distinct power of two.

@@ -1,0 +1,64 @@
+using System;
+using System.Data;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Xunit;
+using static IxvoTia.Tests.Part025.SortingTests;
+
+namespace IxvoTia.Tests.Part022
+{
+    /// <summary>
+    /// 022's addresses: the number editor's uniqueness check and the turnover columns of the
+    /// address list's detail page.
+    /// </summary>
+    public class PersonenTests
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        static readonly Assembly Personen = Plugin("IxvoTia.Wo5.Personen");
+
+        static bool Taken(string Number)
+        {
+            return Number == "K1001";
+        }
+
+        [Fact]
+        public void NumberEditorClosesOnlyOnANumberTheCheckAccepts()
+        {
+            Type editor = Personen.GetType("IxvoTia.Wo5.NumberGroup.NumberGroupEditor", true);
+            Delegate check = Delegate.CreateDelegate(editor.GetNestedType("CheckExistingHandler"), typeof(PersonenTests).GetMethod("Taken", BindingFlags.Static | BindingFlags.NonPublic));
+            using (var form = (Form)Activator.CreateInstance(editor, "K1001", "Kunde - Nummer editieren", check))
+            {
+                var box = (TextBox)editor.GetField("Nummer", Any).GetValue(form);
+                MethodInfo ok = editor.GetMethod("BtnOk_Click", Any);
+                ok.Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal(DialogResult.None, form.DialogResult);         // the number is taken: stays open
+                box.Text = " K1002 ";
+                ok.Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal("K1002", editor.GetProperty("Vorgangsnummer").GetValue(form));
+            }
+        }
+
+        [Fact]
+        public void TurnoverIsPositiveMinusNegativeByDocumentType()
+        {
+            var ds = new DataSet();
+            DataTable t = ds.Tables.Add("Umsaetze");
+            t.Columns.Add("Typ", typeof(int));
+            t.Columns.Add("Nettoerlös", typeof(decimal));
+            t.Columns.Add("Zahlungsbetrag", typeof(decimal));
+            t.Rows.Add(3, 1000m, 1190m);      // invoice
+            t.Rows.Add(5, 200m, 238m);
+            t.Rows.Add(17, -150m, 178.5m);    // credit note, either sign
+            t.Rows.Add(15, 50m, 59.5m);       // credit
+            Type list = Personen.GetType("IxvoTia.Wo5.Personen.PersonVerwaltung", true);
+            object window = FormatterServices.GetUninitializedObject(list);
+            list.GetMethod("AdjustDetailUmsaetzeDataSet", Any).Invoke(window, new object[] { ds });
+
+            Assert.Equal(1200m, t.Compute("SUM(_vecy_fs_ExprNettoerlösPositiv)", null));
+            Assert.Equal(200m, t.Compute("SUM(_vecy_fs_ExprNettoerlösNegativ)", null));
+            Assert.Equal(1190m, t.Compute("SUM(_iecy_fs_ExprZahlungsbetrag)", null));
+        }
+    }
+}
