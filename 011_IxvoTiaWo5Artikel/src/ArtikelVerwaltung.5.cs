@@ -28,7 +28,7 @@ namespace IxvoTia.Wo5.Artikel
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new Properties.PlaceholderComponentResourceManager(typeof(ArtikelVerwaltung));
+			System.ComponentModel.ComponentResourceManager resources = new IxvoTia.Wo5.GUITools.Properties.PlaceholderComponentResourceManager(typeof(ArtikelVerwaltung));
 			IxvoTia.Wo5.GUITools.OKGridBase.SortByColumnInfoProviderSetup sortByColumnInfoProviderSetup1 = new IxvoTia.Wo5.GUITools.OKGridBase.SortByColumnInfoProviderSetup();
 			this.DGVDetailEnthaltenIn = new IxvoTia.Wo5.GUITools.OKGrid();
 			this.DGVMainArtikel = new IxvoTia.Wo5.GUITools.OKGrid();

@@ -19,7 +19,7 @@ namespace IxvoTia.Wo5.Vorgang.Properties
             {
                 if (object.ReferenceEquals(resourceMan, null))
                 {
-                    global::System.Resources.ResourceManager temp = new global::IxvoTia.Wo5.Vorgang.Properties.PlaceholderResourceManager("IxvoTia.Wo5.Vorgang.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::IxvoTia.Wo5.GUITools.Properties.PlaceholderResourceManager("IxvoTia.Wo5.Vorgang.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

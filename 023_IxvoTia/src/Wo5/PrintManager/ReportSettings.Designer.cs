@@ -19,7 +19,7 @@ namespace IxvoTia.Wo5.PrintManager
 
       private void InitializeComponent()
       {
-         System.ComponentModel.ComponentResourceManager resources = new Properties.PlaceholderComponentResourceManager(typeof(ReportSettings));
+         System.ComponentModel.ComponentResourceManager resources = new IxvoTia.Wo5.GUITools.Properties.PlaceholderComponentResourceManager(typeof(ReportSettings));
          this.SplitContainer1 = new IxvoTia.Wo5.GUITools.OKSplitContainer();
          this.HGpEinstellungenInfo = new IxvoTia.Wo5.GUITools.OKHeaderGroupForMask();
          this.LblInfo1 = new System.Windows.Forms.Label();

@@ -72,7 +72,7 @@ namespace IxvoTia.Wo5.GUITools.Properties
     /// Resource manager of the strongly typed Resources class: looks in the assembly's resources,
     /// and falls back to placeholders when they are not there.
     /// </summary>
-    internal sealed class PlaceholderResourceManager : ResourceManager
+    public sealed class PlaceholderResourceManager : ResourceManager
     {
         public PlaceholderResourceManager(string baseName, Assembly assembly)
             : base(baseName, assembly)
@@ -114,7 +114,7 @@ namespace IxvoTia.Wo5.GUITools.Properties
     /// resources, and falls back to placeholders (or null, leaving the property unset) when they
     /// are not there.
     /// </summary>
-    internal sealed class PlaceholderComponentResourceManager : ComponentResourceManager
+    public sealed class PlaceholderComponentResourceManager : ComponentResourceManager
     {
         public PlaceholderComponentResourceManager(Type type)
             : base(type)

@@ -27,7 +27,7 @@ namespace IxvoTia.Wo5.PrintManager.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::IxvoTia.Wo5.PrintManager.Properties.PlaceholderResourceManager("IxvoTia.Wo5.PrintManager.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::IxvoTia.Wo5.GUITools.Properties.PlaceholderResourceManager("IxvoTia.Wo5.PrintManager.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
