@@ -256,6 +256,8 @@ namespace IxvoTia.OfficeKit.DataBase
 
           auj.CollectNetworkUpdateInfos = WantTouchDates;
           auj.Update(UpdateOrder);
+          if(!auj.UpdateHadErrors)
+            auj.TakeInsertedKeys(theDataSet);
 
           if((UpdateSucessfull = !auj.UpdateHadErrors) == false)
             if(Loader.PublicTrace.TraceWarning)

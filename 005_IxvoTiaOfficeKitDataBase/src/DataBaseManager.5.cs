@@ -150,8 +150,12 @@ namespace IxvoTia.OfficeKit.DataBase
                         if (String.IsNullOrEmpty(URI))
                         {
                         // An empty URI always loads with the service's own condition; the
-                        // Condition argument is only used on the delegating branch.
-                        DataSet retval = RefreshFactory.GetDataSet(ref RefreshTree, this.Condition, Sorting, true);
+                        // Condition argument is only used on the delegating branch. A refresh
+                        // pass (HandleRowsForRefreshImp) works on the same factory and tree under
+                        // RefreshSyncRoot, so the load takes it too.
+                        DataSet retval;
+                        lock (RefreshSyncRoot)
+                            retval = RefreshFactory.GetDataSet(ref RefreshTree, this.Condition, Sorting, true);
 
                         UpdateRequestedRefreshes(retval, true);
 

@@ -99,6 +99,33 @@ namespace IxvoTia.OfficeKit.DataBase
 				}
 			}
 
+			/// <summary>
+			/// The update runs on a change set of the caller's data set: its inserted rows, with the keys the
+			/// database gave them and their fixed-up foreign keys, go back into the caller's added rows.
+			/// </summary>
+			internal void TakeInsertedKeys(DataSet Target)
+			{
+				List<DataRow> Taken = new List<DataRow>();
+				foreach (List<PrimaryKeyChangeInfo> ChangeInfos in InsertedRows.Values)
+					foreach (PrimaryKeyChangeInfo ChangeInfo in ChangeInfos)
+					{
+						DataTable Sent = ChangeInfo.InsertedRow.Table, Own = Target.Tables[Sent.TableName];
+						if (Sent.DataSet == Target || Own == null || Own.PrimaryKey.Length != 1)
+							continue;
+						DataRow Row = Own.Rows.Find(ChangeInfo.oldPK);
+						if (Row == null || Row.RowState != DataRowState.Added)
+							continue;
+						foreach (DataColumn Column in Own.Columns)
+							if (Column != Own.PrimaryKey[0] && Column.Expression.Length == 0 && !Column.ReadOnly && Sent.Columns.Contains(Column.ColumnName))
+								Row[Column] = ChangeInfo.InsertedRow[Column.ColumnName];
+						// negated first, as in Update: two inserted keys may swap values
+						Row[Own.PrimaryKey[0]] = -ChangeInfo.newPK;
+						Taken.Add(Row);
+					}
+				foreach (DataRow Row in Taken)
+					Row[Row.Table.PrimaryKey[0]] = -(int)Row[Row.Table.PrimaryKey[0]];
+			}
+
 			internal void Update(TableUpdateInfo.TableUpdateInfoCollection TableUpdateInfos)
 			{
 				foreach (TableUpdateInfo TableUpdateInfo in TableUpdateInfos)
@@ -118,10 +145,12 @@ namespace IxvoTia.OfficeKit.DataBase
 								foreach (PrimaryKeyChangeInfo ChangeInfo in ChangeInfos)
 								{
 									// Matches on the temporary key the parent row had before it
-									// was saved, so this must run before this table is written.
+									// was saved, so this must run before this table is written;
+									// in a table related to the parent (the change set) the
+									// relation has cascaded the negated key into it.
 									// Only current rows are searched, so deleted rows keep their
 									// old foreign key value.
-									DataRow[] FKRowsToChange = Table.Select(String.Format("{0}={1}", Constraint.Value, ChangeInfo.oldPK), null, DataViewRowState.CurrentRows);
+									DataRow[] FKRowsToChange = Table.Select(String.Format("{0}={1} OR {0}={2}", Constraint.Value, ChangeInfo.oldPK, -ChangeInfo.oldPK), null, DataViewRowState.CurrentRows);
 									foreach (DataRow FKRowToChange in FKRowsToChange)
 									{
 										// Negated first so that two inserted keys that swap values

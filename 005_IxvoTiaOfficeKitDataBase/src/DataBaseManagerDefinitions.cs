@@ -451,14 +451,14 @@ namespace IxvoTia.OfficeKit.DataBase
             string ParentColumnName = CurrSubTableDefinition.MyKeys[i];
             int ParentColumnOrdinal = CurrSubTableDefinition.MyKeyOrdinals[i];
             TableHelper ChildTableHelper = TableNameToTableHelper[CurrSubTableDefinition.RelationChildTableNames[i]];
-            bool NeedsReversedRelation = CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.sharedDetail;
+            bool NeedsReversedRelation = CurrSubTableDefinition.RelationType[i] != TableDefinition.RelationTypes.privateDetail;
             DataTable ChildDataTable = ChildTableHelper.Table;
             string ChildColumnName = CurrSubTableDefinition.MyChildrensKeys[i];
             int ChildColumnOrdinal = CurrSubTableDefinition.MyChildrenKeysOrdinals[i];
             string RelationName = CurrSubTableDefinition.ChildRelationNames[i];
             // The tables have no columns before they are filled, so only the tree is linked here;
             // the child's TableHelper.CreateRelations adds the DataRelation after its fill (a
-            // sharedDetail one from the child to this table, the others from this table to the child).
+            // sharedDetail or Choice one from the child to this table, a privateDetail one from this table to the child).
             CreateTreeConnection NewCreateTreeConnection = delegate()
             {
                 CurrTableHelper.Children.Add(ChildTableHelper);

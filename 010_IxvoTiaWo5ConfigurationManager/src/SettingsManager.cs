@@ -390,6 +390,8 @@ namespace IxvoTia.Wo5.ConfigurationManager
 
         private void TimerCall(object state)
         {
+            // A timer thread of this domain does not carry the principal of the logon.
+            IxvoTia.OfficeKit.Logon.PrincipalAccess.CheckPrincipal();
             CheckForUpdateRequests();
         }
 

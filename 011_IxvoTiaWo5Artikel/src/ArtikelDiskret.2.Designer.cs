@@ -203,7 +203,7 @@ public sealed partial class ArtikelDiskret : global::IxvoTia.OfficeKit.GUIBase.B
 			GUIEventAccess26.Owner = this;
 			global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIEventAccess GUIEventAccess27 = new global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIEventAccess();
 			GUIEventAccess27.Event = "Load";
-			GUIEventAccess27.EventCategory = global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Event;
+			GUIEventAccess27.EventCategory = global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Initialization;
 			GUIEventAccess27.Name = "ArtikelDiskret.Load";
 			GUIEventAccess27.Owner = this;
 			global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIEventAccess GUIEventAccess28 = new global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.GUIEventAccess();

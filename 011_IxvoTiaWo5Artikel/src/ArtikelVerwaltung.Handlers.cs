@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.OfficeKit.Krypton.Navigator;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Printing;
 using IxvoTia.Wo5.GUITools;
@@ -72,6 +73,73 @@ namespace IxvoTia.Wo5.Artikel
             {
                 OkNavigatorContent.SelectedPage = OkNavigatorContent.Pages[StartPageMaster];
             }
+        }
+
+        /// <summary>
+        /// The first page shown is the start page of the menu entry.
+        /// </summary>
+        protected override KryptonPage GetFinishInitPage(string ConfigId, ref bool FoundPage)
+        {
+            return base.GetFinishInitPage(StartPageMaster, ref FoundPage);
+        }
+
+        /// <summary>
+        /// The on-demand detail pages follow the master page shown (its grid gives the article
+        /// the details are loaded for).
+        /// </summary>
+        protected override void CleanupPageContents_PostStoreSelections(KryptonPage ActualPage, KryptonPage PageToShow)
+        {
+            base.UpdateOnDemandDetailDataHandler(PageToShow.Name);
+            base.CleanupPageContents_PostStoreSelections(ActualPage, PageToShow);
+        }
+
+        /// <summary>
+        /// The article list loads through a refresh service; its tables are bound to the grids by
+        /// DataSet_AttachServices.
+        /// </summary>
+        protected override DataSetLoaderInfos GetDataSetLoaderInfos(string DataSetKey)
+        {
+            DataSetLoaderInfos infos = base.GetDataSetLoaderInfos(DataSetKey);
+            if (DataSetKey == DataSetKey_Artikel)
+            {
+                infos.AttachServices = DataSet_AttachServices;
+                infos.Mode = DataSetLoaderMode.RefreshService;
+            }
+            return infos;
+        }
+
+        /// <summary>
+        /// Binds each table that has a grid (by its name or its parent relation's name); the
+        /// master table gets the search bar and the filter drop-down of its grid and filter button.
+        /// </summary>
+        private void DataSet_AttachServices(string DataSetKey, DataSet Data, OKBindingSource[] Sources, ISearchFilter[] Searches,
+            out DataTable[] TablesForChangeService, out IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterableObjectInfo[] ObjectsWithFilterDropDown)
+        {
+            var tables = new List<DataTable>();
+            var filterable = new List<IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterableObjectInfo>();
+            for (int i = 0; i < Data.Tables.Count; i++)
+            {
+                DataTable table = Data.Tables[i];
+                BindingSourceToDataGridMapping mapping = GetBinding(DataSetKey, table.TableName);
+                for (int j = 0; j < table.ParentRelations.Count && mapping == null; j++)
+                    mapping = GetBinding(DataSetKey, table.ParentRelations[j].RelationName);
+                if (mapping == null)
+                    continue;
+                Sources[i] = mapping.BindToData(Data);
+                if (i == 0)
+                {
+                    Searches[i] = OkSearchBarMaster.CreateSession();
+                    var menus = new KitContextMenuProviderBase.MenuAccess[]
+                    {
+                        ((IKitContextMenuProvider)mapping.Grid).KitContextMenu.AvailableMenuAccesses[0],
+                        ((IKitContextMenuProvider)OkButtonFilterSplit).KitContextMenu.AvailableMenuAccesses[0]
+                    };
+                    filterable.Add(new IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager.FilterableObjectInfo(DataSetKey, "Artikel filtern", menus, table));
+                }
+                tables.Add(table);
+            }
+            TablesForChangeService = tables.ToArray();
+            ObjectsWithFilterDropDown = filterable.ToArray();
         }
 
         #endregion

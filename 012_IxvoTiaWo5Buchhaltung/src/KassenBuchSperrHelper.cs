@@ -48,7 +48,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 if (_KassenbuchDataAccessSession == null)
                 {
-                    _KassenbuchDataAccessSession = DbManager.CreateTopSession(DataBaseManager, "bo://localhost/Plugins/KIT_Buchhaltung/KIT.KassenbuchDiskret.Allgemein", new SORT(new DESC<DateTime>(new DBFIELD<DateTime>("DatumStart"))));
+                    _KassenbuchDataAccessSession = DbManager.CreateTopSession(DataBaseManager, IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetDataSetURI(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.DataSetTarget.BOOutputDataSetTarget, Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetCallerAssemblyFolder(), "KIT.KassenbuchDiskret.Allgemein")), new SORT(new DESC<DateTime>(new DBFIELD<DateTime>("DatumStart"))));
                 }
                 return _KassenbuchDataAccessSession;
             }
@@ -203,7 +203,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             // The detail history filter columns are set up only by this constructor. The DataSet
             // constructor leaves them null.
             if (IsDataSetLoaded)
+            {
                 KassenbuchDetailHelper.CreateHistoryFilterFramework(DS.Tables["TKassenBuchDetail"], out Relation_DetailHistorie, out KassenBuchDetailID_calcInit, out IsCurrent);
+                KassenbuchDetailHelper.CalculateHistoryColumns(DS.Tables["TKassenBuchDetail"], KassenBuchDetailID_calcInit, IsCurrent);
+            }
         }
 
         public KassenBuchSperrHelper(DataSet DS)

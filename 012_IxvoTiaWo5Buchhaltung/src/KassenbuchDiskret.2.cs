@@ -670,7 +670,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             //guieAOwnerLoadEventKassenbuchDiskret
             //
             guieAOwnerLoadEventKassenbuchDiskret.Event = "Load";
-            guieAOwnerLoadEventKassenbuchDiskret.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.LifeCycle;
+            guieAOwnerLoadEventKassenbuchDiskret.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Initialization;
             guieAOwnerLoadEventKassenbuchDiskret.Name = "KassenbuchDiskret.Load";
             guieAOwnerLoadEventKassenbuchDiskret.Owner = this;
             //
@@ -1053,7 +1053,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             this.ClientSize = new System.Drawing.Size(1008, 730);
             this.ContentAreaFixedSize = false;
             this.CreateTabPagesMenu = false;
-            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Navigator;
+            this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Panel;
             this.Name = "KassenbuchDiskret";
             this.Text = "WinOffice pro 5.3  -  Mandant: ";
             ((System.ComponentModel.ISupportInitialize)(this.OkNavigatorContent)).EndInit();

@@ -33,7 +33,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             base.HandleConfigIdFsOnInitialization();
 
-            DateOffset dFirstOfMonth = new DateOffset(TimeSpan.Zero, DateOffset.OffsetStartPoint.Tomorrow);
+            DateOffset dFirstOfMonth = new DateOffset(TimeSpan.Zero, DateOffset.OffsetStartPoint.FirstOfMonth);
 
             if (ConfigIdF == "Aktuell" || (dNewStartDate != DateTime.MinValue)) 
             { // Das ist aktuelles Kassenbuch per Menü gerufen bzw. per Tagging des KB-Datums
@@ -454,7 +454,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     //CC2.Focus() kassiert
 
                     int rowIndex = DGVPositionen.NewRowIndex;
-                    int colIndex = DGVPositionen.Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index;
+                    int colIndex = DGVPositionen.Columns.GetFirstColumn(DataGridViewElementStates.Visible)?.Index ?? -1;
                     // For a newly requested book the current cell is not set, because the focus
                     // would be lost again after Focus().
                     if (!newRequestedKassenbuch && rowIndex >= 0 && colIndex >= 0)

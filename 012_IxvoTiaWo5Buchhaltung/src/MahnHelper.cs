@@ -412,11 +412,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 
         private DateTime GetRechnungsOffset(DateTime Offset)
         {
-            if (!(MainRow[this.Col_RechnungFaelligkeit] is DBNull))
+            if (!(MainRow[this.Col_RechnungDatum] is DBNull))
             {
                 // An explicit "zahlbar bis" date wins. Otherwise the due date is invoice date plus
-                // the invoice Frist, e.g. invoice date plus Frist 30. If "zahlbar bis" is DBNull,
-                // the offset passed in (today) is returned unchanged.
+                // the invoice Frist, e.g. invoice date plus Frist 30. Without an invoice date the
+                // offset passed in (today) is returned unchanged.
                 Offset = MainRow[this.Col_RechnungFaelligkeit] is DateTime ? (DateTime)MainRow[this.Col_RechnungFaelligkeit]
                         : ((DateTime)MainRow[this.Col_RechnungDatum]).AddDays((int)MainRow[this.Col_RechungFrist]);
             }

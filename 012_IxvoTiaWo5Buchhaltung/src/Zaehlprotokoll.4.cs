@@ -385,7 +385,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     var remainingIDs = new List<int>(_cacheCurrentZahlungsmittelIDs);
                     var gridBS = DGVZaehlprotokoll.DataSource;
                     var gridTable = gridBS.GetAttachedDataTable();
-                    var gridColZM = DataColumnParser.FindColumn("Zahlungsmittel", gridTable);
+                    var gridColZM = gridTable.Columns[IxvoTia.Wo5.Constants.ZaehlprotokollColumnNames.Zahlungsmittel_FixedChoiceID];
                     for (int i = 0; i < gridBS.Count; i++)
                     {
                         if (gridBS[i] is DataRowView drv)

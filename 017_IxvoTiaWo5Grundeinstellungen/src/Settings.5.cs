@@ -86,9 +86,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             // Default condition for all other lists loads every row; only the two numbering pages
             // are limited to the current customer.
             var condition = CONST_LITERAL.TRUE_BOOL as SqlConditionObject<bool>;
-            // Number records are stored per customer, so the current customer id from the global
-            // settings limits the rows loaded.
-            var idOfCustomer = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.SYS_IDOFCURRENTCUSTOMER];
+            // Number records are stored per own person (the company the program runs for, PersonEigen
+            // creates its ranges), so the chosen own person from the global settings limits the rows loaded.
+            var idOfCustomer = (int)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.StandardEigenPerson];
             switch (ConfigId)
             {
                 case "Vorgang_Vorgangsnummern":

@@ -5,17 +5,11 @@ using System.Runtime.InteropServices;
 namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
-    /// Thin wrapper over the Win32 private profile API for one INI file.
+    /// Thin wrapper over the private profile functions (IniFile.PrivateProfile.cs) for one INI file.
     /// </summary>
-    public class IniFile
+    public partial class IniFile
     {
         public string path;
-
-        [DllImport("kernel32", EntryPoint = "WritePrivateProfileString")]
-        private static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
-
-        [DllImport("kernel32", EntryPoint = "GetPrivateProfileString")]
-        private static extern int GetPrivateProfileString(string section, string key, string def, System.Text.StringBuilder retVal, int size, string filePath);
 
         public IniFile(string INIPath)
         {

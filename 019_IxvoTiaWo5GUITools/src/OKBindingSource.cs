@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
+using System.Data;
 using System.Reflection;
 using System.Security.Permissions;
 using System.Security;
@@ -60,6 +61,83 @@ namespace IxvoTia.Wo5.GUITools {
       return base.Add(value);
     }
 
+    /// <summary>
+    /// The AddingNew handlers (DataTableInBindingSourceTools.AddingNewHandler) hand back a row view the DataView
+    /// itself added; Mono's BindingSource.AddNew adds that object to the list once more, which a DataView refuses.
+    /// </summary>
+    public override object AddNew() {
+      DataView view = List as DataView;
+      if (view == null)
+        return base.AddNew();
+      EndEdit();
+      AddingNewEventArgs e = new AddingNewEventArgs();
+      OnAddingNew(e);
+      DataRowView row = e.NewObject as DataRowView ?? view.AddNew();
+      Position = IndexOf(row);
+      return row;
+    }
+
+    /// <summary>
+    /// Mono's BindingSource takes no bracketed column names ("[Bezeichnung]") in a sort: ArgumentException "value".
+    /// Nor a sort while its list can't sort (a relation's list before the parent has a current row): as .NET's
+    /// BindingSource it is kept for the list that comes (set on its Reset).
+    /// </summary>
+    public new string Sort {
+      get { return base.Sort; }
+      set {
+        string Columns = value == null ? null : value.Replace("[", "").Replace("]", "");
+        IBindingList Sortable = List as IBindingList;
+        PendingSort = Columns == null || (Sortable != null && Sortable.SupportsSorting) ? null : Columns;
+        if (PendingSort == null)
+          base.Sort = Columns;
+      }
+    }
+    private string PendingSort;
+
+    /// <summary>
+    /// Mono: a relation's list (DataSource a BindingSource, DataMember a relation) whose parent has no current row
+    /// yet is a placeholder, its items' properties the DataView's; .NET gives an empty view of the child table.
+    /// </summary>
+    public override PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors) {
+      if ((listAccessors == null || listAccessors.Length == 0) && DataSource is BindingSource && !(List is ITypedList)) {
+        DataTable Child = this.GetAttachedDataTable();
+        if (Child != null)
+          return ((ITypedList)Child.DefaultView).GetItemProperties(null);
+      }
+      return base.GetItemProperties(listAccessors);
+    }
+
+    /// <summary>
+    /// Mono: such a placeholder list is taken again only on a Reset of the parent; .NET follows the parent's
+    /// current row, as here once the parent has one.
+    /// </summary>
+    protected override void OnDataSourceChanged(EventArgs e) {
+      BindingSource Parent = DataSource as BindingSource;
+      if (Parent != null && Parent != FollowedParent) {
+        FollowedParent = Parent;
+        EventHandler Follow = delegate {
+          if (!Following && DataSource == Parent && !(List is ITypedList) && Parent.Current != null) {
+            Following = true;
+            try {
+              string Member = DataMember, Sorting = PendingSort;
+              PendingSort = null;
+              DataMember = string.Empty;
+              DataMember = Member;
+              if (Sorting != null)
+                Sort = Sorting;
+            } finally {
+              Following = false;
+            }
+          }
+        };
+        Parent.CurrentChanged += Follow;
+        Parent.ListChanged += delegate { Follow(Parent, EventArgs.Empty); };
+      }
+      base.OnDataSourceChanged(e);
+    }
+    private BindingSource FollowedParent;
+    private bool Following;
+
     protected override void OnCurrentChanged(EventArgs e) {
       if (!IsEventSuspended) {
         base.OnCurrentChanged(e);
@@ -79,6 +157,9 @@ namespace IxvoTia.Wo5.GUITools {
         // FilterChanged is checked only on a Reset. It fires once per distinct Filter, compared
         // with the value seen at the previous Reset.
         if (e.ListChangedType == ListChangedType.Reset) {
+          if (PendingSort != null && List is IBindingList && ((IBindingList)List).SupportsSorting) {
+            this.Sort = PendingSort;
+          }
           if (!string.Equals(LastFilter, this.Filter)) {
             OnFilterChanged(EventArgs.Empty);
             LastFilter = this.Filter;

@@ -1422,7 +1422,10 @@ namespace IxvoTia.Wo5.GUITools
                 var dt = GetSourceDataTable();
                 if (dt == null)
                 {
-                    return null;
+                    // bound before its data (the source has no table yet): the column stays, hidden, for the
+                    // code that reads its cells
+                    Column.Visible = false;
+                    return Column;
                 }
                 System.Data.DataRelation ds = null;
                 foreach (System.Data.DataRelation drel in dt.ParentRelations)

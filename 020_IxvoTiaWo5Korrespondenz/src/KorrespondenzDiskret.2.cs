@@ -247,9 +247,11 @@ namespace IxvoTia.Wo5.Korrespondenz
            
             // Everything added to PJ.ExtraSettings above must be in place before this call, which
             // runs the actual output; the follow-up steps below run only when it reports Success.
-            var result = base.PerformPrintJob(PA, PJ, Data);
+            // The letter itself is the document the adapter prints, exports or mails (COM.Email,
+            // attachments): it is not handed on as attachment of a new e-mail window.
+            var result = PrintHandling.PerformPrintJob(PA, PJ, Data, null);
 
-            if (result == KitPrintJobResult.Success)
+            if (result >= KitPrintJobResult.Success && result < KitPrintJobResult.Cancel)
             {
                 if (this.ConfigIdF == "EMail")
                 {

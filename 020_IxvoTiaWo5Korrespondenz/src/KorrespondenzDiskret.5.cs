@@ -1050,7 +1050,7 @@ namespace IxvoTia.Wo5.Korrespondenz
             // lateBinder1
             // 
             eventLoad.Event = "Load";
-            eventLoad.EventCategory = EventAccessCategory.ComponentEvent;
+            eventLoad.EventCategory = EventAccessCategory.Initialization;
             eventLoad.Name = "KorrespondenzDiskret.Load";
             eventLoad.Owner = this;
             eventKundePersonIDChanged.EventCategory = EventAccessCategory.PropertyChanged;

@@ -100,7 +100,10 @@ namespace IxvoTia.Wo5.Korrespondenz
             configIdF = EnumProperties<KorrespondenzTyp>.GetDisplay(SerialCallTyp);
             configIdP = EnumProperties<KorrespondenzTyp>.GetDescription(SerialCallTyp);
             PrintOwner = (string)EnumProperties<KorrespondenzTyp>.GetDefaultValue(SerialCallTyp);
-            Initialize(null, ObjectBag);
+            // the window is made by the serial letter, not by the loader: it gets the start settings of the
+            // print service of its kind (KIT.KorrespondenzDiskret.<action>+<kind>), as the loader would give them
+            Initialize(new IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo.PluginInitInfo("KIT", "KorrespondenzDiskret", configIdP + "+" + configIdF,
+                new IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo.GuiInfo(configIdF, string.Empty, string.Empty, "#0F5090")), ObjectBag);
             // The serial path never shows the form, so OnLoad is called directly to run the same
             // loading steps a displayed window would run.
             OnLoad(EventArgs.Empty);

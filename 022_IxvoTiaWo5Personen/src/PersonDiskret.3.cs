@@ -130,9 +130,9 @@ namespace IxvoTia.Wo5.Personen
         protected override System.Data.DataRow GetNewMainRow(System.Data.DataTable MainTable)
         {
             var Result = base.GetNewMainRow(MainTable);
-            // The same offset as in GetTemplateCondition: a new row gets the even id of the pair
-            // in every mode.
-            Result[PersonTyp_FixedChoiceID] = PersonTypeID + (ConfigIdP == "Grundeinstellung" ? 0 : 1);
+            // A new row gets the window's own type: the odd id of the pair for a record, the even
+            // (template) id under Grundeinstellung.
+            Result[PersonTyp_FixedChoiceID] = PersonTypeID;
             return Result;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools;
 
@@ -606,6 +607,63 @@ namespace IxvoTia.Wo5.Personen
             this.DB_MandatsrefNr.ColumnName = "MandatsrefNr";
             this.DB_MandatsrefNr.Owner = this.ZahlungsverkehrKontoToControlBinder;
             this.ZahlungsverkehrKontoToControlBinder.ExposedBindingDetails.Add(this.DB_MandatsrefNr);
+            // 
+            // lateBinder1
+            // 
+            this.lateBinder1.BindingEvents.Add(new GUIEventAccess { Event = "Load", EventCategory = EventAccessCategory.Initialization, Name = "PersonDiskret.Load", Owner = this });
+            this.lateBinder1.BindingProperties.AddRange(new IPropertyAccess[] {
+                new GUIPropertyAccess { Name = "Stammdaten._Anrede.Text", Owner = this.Stammdaten._Anrede, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Titel.Text", Owner = this.Stammdaten._Titel, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Vorname.Text", Owner = this.Stammdaten._Vorname, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Nachname.Text", Owner = this.Stammdaten._Nachname, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Firma.Text", Owner = this.Stammdaten._Firma, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Zusatz1.Text", Owner = this.Stammdaten._Zusatz1, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Zusatz2.Text", Owner = this.Stammdaten._Zusatz2, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Strasse.Text", Owner = this.Stammdaten._Strasse, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._PLZ.Text", Owner = this.Stammdaten._PLZ, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Ort.Text", Owner = this.Stammdaten._Ort, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Land.Text", Owner = this.Stammdaten._Land, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._UStId.Text", Owner = this.Stammdaten._UStId, Property = "Text" },
+                new GUIPropertyAccess { Name = "Briefanrede.Text", Owner = this.Briefanrede, Property = "Text" },
+                new GUIPropertyAccess { Name = "PersonKommunikationsDatenToControlBinder.DataSource", Owner = this.PersonKommunikationsDatenToControlBinder, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "DB_Telefon1.ValueObject", Owner = this.DB_Telefon1, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Telefon1.Text", Owner = this.Telefon1, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Telefon2.ValueObject", Owner = this.DB_Telefon2, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Telefon2.Text", Owner = this.Telefon2, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Fax.ValueObject", Owner = this.DB_Fax, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Fax.Text", Owner = this.Fax, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Mobil.ValueObject", Owner = this.DB_Mobil, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Mobil.Text", Owner = this.Mobil, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Email.ValueObject", Owner = this.DB_Email, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "EMail.Text", Owner = this.EMail, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_WWW.ValueObject", Owner = this.DB_WWW, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Www.Text", Owner = this.Www, Property = "Text" },
+                new GUIPropertyAccess { Name = "PersonFremdZusätzeToControlBinder.DataSource", Owner = this.PersonFremdZusätzeToControlBinder, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "DB_Nummer.ValueObject", Owner = this.DB_Nummer, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Stammdaten._Kundennummer.Text", Owner = this.Stammdaten._Kundennummer, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_SuchNotiz.ValueObject", Owner = this.DB_SuchNotiz, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Suchnotiz.Text", Owner = this.Suchnotiz, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Bemerkung.ValueObject", Owner = this.DB_Bemerkung, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Bemerkung.Text", Owner = this.Bemerkung, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_NummerBeiPerson.ValueObject", Owner = this.DB_NummerBeiPerson, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "MeineKundennummerDort.Text", Owner = this.MeineKundennummerDort, Property = "Text" },
+                new GUIPropertyAccess { Name = "ZahlungsverkehrKontoToControlBinder.DataSource", Owner = this.ZahlungsverkehrKontoToControlBinder, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "DB_KontoBeschreibung.ValueObject", Owner = this.DB_KontoBeschreibung, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._Beschreibung.Text", Owner = this.Konto._Beschreibung, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_KontoInhaber.ValueObject", Owner = this.DB_KontoInhaber, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._Inhaber.Text", Owner = this.Konto._Inhaber, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Bank.ValueObject", Owner = this.DB_Bank, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._Bank.Text", Owner = this.Konto._Bank, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_BLZ.ValueObject", Owner = this.DB_BLZ, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._BLZ.Text", Owner = this.Konto._BLZ, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Konto.ValueObject", Owner = this.DB_Konto, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._Kontonummer.Text", Owner = this.Konto._Kontonummer, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_IBAN.ValueObject", Owner = this.DB_IBAN, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._IBAN.Text", Owner = this.Konto._IBAN, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_BIC.ValueObject", Owner = this.DB_BIC, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._BIC.Text", Owner = this.Konto._BIC, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_MandatsrefNr.ValueObject", Owner = this.DB_MandatsrefNr, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Konto._MandatsrefNr.Text", Owner = this.Konto._MandatsrefNr, Property = "Text" } });
             // 
             // PersonDiskret
             // 

@@ -317,9 +317,9 @@ namespace IxvoTia.Wo5.Personen
         protected override DataRow GetNewMainRow(DataTable MainTable)
         {
             DataRow tRow = base.GetNewMainRow(MainTable);
-            // This uses the same arithmetic as GetTemplateCondition, so every new main row gets
-            // person type 8 whichever ConfigIdP is active. Keep the two expressions in step.
-            tRow[PersonTyp_FixedChoiceID] = PersonTypeID + (base.ConfigIdP == CofigIdValues.CShownPage_Grundeinstellung ? 0 : 1);
+            // A new row gets the window's own type: 7 for own data, 8 for the template under
+            // Grundeinstellung (as a template copy gets PersonTypeID above).
+            tRow[PersonTyp_FixedChoiceID] = PersonTypeID;
             return tRow;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.Wo5.GUITools;
 
@@ -590,6 +591,9 @@ namespace IxvoTia.Wo5.Personen
             // Logo_DPI
             // 
             this.Logo_DPI.Location = new System.Drawing.Point(155, 224);
+            this.Logo_DPI.Maximum = new decimal(new int[] { 2400, 0, 0, 0 });
+            this.Logo_DPI.Minimum = new decimal(new int[] { 72, 0, 0, 0 });
+            this.Logo_DPI.Value = new decimal(new int[] { 300, 0, 0, 0 });
             this.Logo_DPI.Name = "Logo_DPI";
             this.Logo_DPI.Size = new System.Drawing.Size(285, 20);
             this.Logo_DPI.TabIndex = 5;
@@ -1029,6 +1033,66 @@ namespace IxvoTia.Wo5.Personen
             this.DB_PopSSL.ColumnName = "PopSSL";
             this.DB_PopSSL.Owner = this.EMailSettingsToControlBinder;
             this.EMailSettingsToControlBinder.ExposedBindingDetails.Add(this.DB_PopSSL);
+            // 
+            // lateBinder1
+            // 
+            this.lateBinder1.BindingEvents.Add(new GUIEventAccess { Event = "Load", EventCategory = EventAccessCategory.Initialization, Name = "PersonEigen.Load", Owner = this });
+            this.lateBinder1.BindingProperties.AddRange(new IPropertyAccess[] {
+                new GUIPropertyAccess { Name = "Stammdaten._Anrede.Text", Owner = this.Stammdaten._Anrede, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Titel.Text", Owner = this.Stammdaten._Titel, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Vorname.Text", Owner = this.Stammdaten._Vorname, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Nachname.Text", Owner = this.Stammdaten._Nachname, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Firma.Text", Owner = this.Stammdaten._Firma, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Zusatz1.Text", Owner = this.Stammdaten._Zusatz1, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Zusatz2.Text", Owner = this.Stammdaten._Zusatz2, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Strasse.Text", Owner = this.Stammdaten._Strasse, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._PLZ.Text", Owner = this.Stammdaten._PLZ, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Ort.Text", Owner = this.Stammdaten._Ort, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Land.Text", Owner = this.Stammdaten._Land, Property = "Text" },
+                new GUIPropertyAccess { Name = "UStIdNr.Text", Owner = this.UStIdNr, Property = "Text" },
+                new GUIPropertyAccess { Name = "PersonKommunikationsDatenToControlBinder.DataSource", Owner = this.PersonKommunikationsDatenToControlBinder, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "DB_Telefon1.ValueObject", Owner = this.DB_Telefon1, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Telefon1.Text", Owner = this.Telefon1, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Telefon2.ValueObject", Owner = this.DB_Telefon2, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Telefon2.Text", Owner = this.Telefon2, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Fax.ValueObject", Owner = this.DB_Fax, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Fax.Text", Owner = this.Fax, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Mobil.ValueObject", Owner = this.DB_Mobil, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Mobil.Text", Owner = this.Mobil, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Email.ValueObject", Owner = this.DB_Email, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "EMail.Text", Owner = this.EMail, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_WWW.ValueObject", Owner = this.DB_WWW, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Www.Text", Owner = this.Www, Property = "Text" },
+                new GUIPropertyAccess { Name = "EigenZusätzeToControlBinder.DataSource", Owner = this.EigenZusätzeToControlBinder, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "DB_FusszeilenText1.ValueObject", Owner = this.DB_FusszeilenText1, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Fusszeile1.Text", Owner = this.Fusszeile1, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_FusszeilenText2.ValueObject", Owner = this.DB_FusszeilenText2, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Fusszeile2.Text", Owner = this.Fusszeile2, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_FusszeilenText3.ValueObject", Owner = this.DB_FusszeilenText3, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Fusszeile3.Text", Owner = this.Fusszeile3, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_FusszeilenText4.ValueObject", Owner = this.DB_FusszeilenText4, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Fusszeile4.Text", Owner = this.Fusszeile4, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Signatur.ValueObject", Owner = this.DB_Signatur, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "UnterschriftFloskel.Text", Owner = this.UnterschriftFloskel, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_AnschriftAbsenderKurz.ValueObject", Owner = this.DB_AnschriftAbsenderKurz, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "EigeneAnschriftInAdr.Text", Owner = this.EigeneAnschriftInAdr, Property = "Text" },
+                new GUIPropertyAccess { Name = "EMailSettingsToControlBinder.DataSource", Owner = this.EMailSettingsToControlBinder, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "DB_SenderEmail.ValueObject", Owner = this.DB_SenderEmail, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "EMail1.Text", Owner = this.EMail1, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_SenderAnzeigeName.ValueObject", Owner = this.DB_SenderAnzeigeName, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "EMailAnzeigeName.Text", Owner = this.EMailAnzeigeName, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_SmtpServer.ValueObject", Owner = this.DB_SmtpServer, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "SmtpServer.Text", Owner = this.SmtpServer, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_SmtpPort.ValueObject", Owner = this.DB_SmtpPort, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "SmtpPort.Text", Owner = this.SmtpPort, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_SmtpUser.ValueObject", Owner = this.DB_SmtpUser, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "SmtpUser.Text", Owner = this.SmtpUser, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_PopServer.ValueObject", Owner = this.DB_PopServer, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "PopServer.Text", Owner = this.PopServer, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_PopPort.ValueObject", Owner = this.DB_PopPort, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "PopPort.Text", Owner = this.PopPort, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_PopUser.ValueObject", Owner = this.DB_PopUser, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "PopUser.Text", Owner = this.PopUser, Property = "Text" } });
             // 
             // PersonEigen
             // 

@@ -282,13 +282,13 @@ namespace IxvoTia.Wo5.Personen
 
 		#region ... Table- and Columnnames ...
 
-		private static string TableName_Vorgang;
-		private static string TableName_Person;
+		private static string TableName_Vorgang = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgang().Name;
+		private static string TableName_Person = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson().Name;
 		private static string TableName_Artikel;
-		private static string TableName_Korrespondenz;
-		private static string TableName_ZahlungsverkehrKonto;
-		private static string TableName_PersonGruppenZuordnung;
-		private static string TableName_PersonRelationZuPerson;
+		private static string TableName_Korrespondenz = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TKorrespondenz().Name;
+		private static string TableName_ZahlungsverkehrKonto = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TZahlungsverkehrKonto().Name;
+		private static string TableName_PersonGruppenZuordnung = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonGruppenZuordnung().Name;
+		private static string TableName_PersonRelationZuPerson = new IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonRelationZuPerson().Name;
 
 		// Held per instance, unlike the static fields and conditions further down.
 		private SqlConditionObject<bool> PersonID_FremdDetailGleichMaster;
@@ -314,8 +314,8 @@ namespace IxvoTia.Wo5.Personen
 		// them are per instance, so each window runs its detail queries in its own session.
 		private static FULLYQUALIFIEDFIELD<int> VorgangNummer;
 		private static FULLYQUALIFIEDFIELD<int> NachName;
-		private static FULLYQUALIFIEDFIELD<int> PersonID_FremdDetailVorgang;
-		private static FULLYQUALIFIEDFIELD<int> PersonID_Related;
+		private static FULLYQUALIFIEDFIELD<int> PersonID_FremdDetailVorgang = new FULLYQUALIFIEDFIELD<int>(TableName_Vorgang, "PersonID_Fremd");
+		private static FULLYQUALIFIEDFIELD<int> PersonID_Related = new FULLYQUALIFIEDFIELD<int>(TableName_PersonRelationZuPerson, Col_ColumnName_PersonID_Related);
 
 		private static SORT VorgaengeEinesKundenSorting;
 		private DbManager.ISession _SessionVorgaengeEinesKunden;
@@ -326,7 +326,7 @@ namespace IxvoTia.Wo5.Personen
 		private static FULLYQUALIFIEDFIELD<DateTime> Datum;
 		private static FULLYQUALIFIEDFIELD<string> Betreff;
 		private static SORT KorrespondenzEinesKundenSorting;
-		private static FULLYQUALIFIEDFIELD<int> PersonID_FremdDetailKorrespondenz;
+		private static FULLYQUALIFIEDFIELD<int> PersonID_FremdDetailKorrespondenz = new FULLYQUALIFIEDFIELD<int>(TableName_Korrespondenz, "PersonID_Fremd");
 		private DbManager.ISession _SessionKorrespondenzEinesKunden;
 		#endregion
 
@@ -353,9 +353,9 @@ namespace IxvoTia.Wo5.Personen
 
 		#region ... Gruppenzuordnung ...
 
-		private static FULLYQUALIFIEDFIELD<int> Gruppe;
-		private static SqlConditionObject<bool> NoPersonen;
-		private static SqlConditionObject<bool> AllePersonen;
+		private static FULLYQUALIFIEDFIELD<int> Gruppe = new FULLYQUALIFIEDFIELD<int>(TableName_PersonGruppenZuordnung, Col_ColumnName_PersonGruppe_FixedChoiceID);
+		private static SqlConditionObject<bool> NoPersonen = CONST_LITERAL.FALSE_BOOL;
+		private static SqlConditionObject<bool> AllePersonen = CONST_LITERAL.TRUE_BOOL;
 		#endregion
 
 		#region Properties

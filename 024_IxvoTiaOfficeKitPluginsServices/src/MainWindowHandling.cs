@@ -569,7 +569,15 @@ namespace IxvoTia.OfficeKit.Plugins.Services
             return ret;
         }
 
-        [DllImport("User32.dll", CharSet = CharSet.Auto)]
-        private static extern bool ReleaseCapture();
+        /// <summary>
+        /// Releases the mouse capture of the active window through WinForms (Mono has no user32).
+        /// </summary>
+        private static bool ReleaseCapture()
+        {
+            Form Active = Form.ActiveForm;
+            if (Active != null)
+                Active.Capture = false;
+            return true;
+        }
     }
 }

@@ -63,7 +63,7 @@ namespace IxvoTia.Wo5.Sonstiges
 		private const string DataSetKey_FreieBerechnungsliste = "FB";
 
 		private const string DataSet_FreieBerchnungslisteMain = "TFreieBerechnungsListe";
-		private const string PrimaryKey_FreieBerchnungslisteMain = "FreieBerchnungslisteMainID";
+		private const string PrimaryKey_FreieBerchnungslisteMain = "FreieBerechnungsListeID";
 		/// <summary>
 		/// The detail binding is keyed by this relation name, which ties the detail rows to the
 		/// selected list.

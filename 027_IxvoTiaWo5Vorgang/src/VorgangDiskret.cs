@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Printing;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.Wo5.GUITools.ArtikelGridHelpers;
@@ -134,14 +136,15 @@ namespace IxvoTia.Wo5.Vorgang
     {
         #region Felder
 
-        private const string FieldName_PersonID_Fremd = "PersonID_Fremd";
-        private const string FieldName_PersonID_Eigen = "PersonID_Eigen";
-        private const string FieldName_VorgangTyp = "VorgangTyp_FixedChoiceID";
+        private const string FieldName_PersonID_Fremd = "Person(Fremd)";
+        private const string FieldName_PersonID_Eigen = "Person(Eigen)";
+        private const string FieldName_VorgangTyp = "VorgangTyp";
         private const string FieldName_VorgangNummer = "VorgangNummer";
         private const string FieldName_Datum = "Datum";
         private const string FieldName_BetragGesamt = "BetragGesamt";
         private const string FieldName_BetragZahlung = "BetragZahlung";
         private const string FieldName_TouchDate = "TouchDate";
+        private const string FieldName_NettoErloes = "NettoErloes";
 
         /// <summary>
         /// Document type id of each config id fragment (the reverse of PCHelpers.GetConfigIdFragment_VorgangTyp).
@@ -303,6 +306,7 @@ namespace IxvoTia.Wo5.Vorgang
 
             WorkingDataSetUsesGeloeschtFlag = true;
             WorkingDataSet = GetWorkingDataSet<TVorgang>(CtorID, workingType);
+            RemoveInitCreatedDetailRows();
             MainTable = WorkingDataSet.Tables[0];
             DataRow row = MainTable.Rows[0];
 
@@ -367,7 +371,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 DetailRelation.ChildTable.ColumnChanged += new DataColumnChangeEventHandler(this.Detail_Changed);
                 DetailRelation.ChildTable.RowDeleted += new DataRowChangeEventHandler(this.Detail_RowDeleted);
-                DetailRelation.ChildTable.TableNewRow += new DataTableNewRowEventHandler(this.Detail_NewRow);
+                DetailRelation.ChildTable.RowChanged += new DataRowChangeEventHandler(this.Detail_RowChanged);
             }
 
             CalculateTotals();
@@ -382,12 +386,26 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 if (id == null)
                     continue;
-                DataSet source = GetDataSet(new EQUAL<int>(
-                    new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgang().PrimaryKey),
-                    new LITERAL<int>(id.TypedKey)));
+                // its own service: GetDataSet answers with the working set's condition once that is loaded
+                DataSet source;
+                using (var refresh = new CallbackMessages<DataSet>(this, (sender, message) => { }))
+                using (var service = KitService.GetService<IRefreshService>((DbManager)ObjectBag.DataBaseManager, GetDataSetURI(),
+                    new WrappedSqlConditionObject(new EQUAL<int>(
+                        new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgang().PrimaryKey),
+                        new LITERAL<int>(id.TypedKey))), refresh.Marshalled))
+                {
+                    source = service.GetDataSet(null, null, null, null);
+                }
                 if (source == null || !source.Tables.Contains(DetailRelation.ChildTable.TableName))
                     continue;
                 AGH.PasteCopiedRows(source.Tables[DetailRelation.ChildTable.TableName].Select());
+            }
+            foreach (DataRow position in DetailRelation.ChildTable.Select(null, null, DataViewRowState.Added))
+            {
+                if (position[DetailRelation.ChildColumns[0]] == DBNull.Value)
+                {
+                    position.SetParentRow(MainTable.Rows[0], DetailRelation);
+                }
             }
         }
 
@@ -408,6 +426,34 @@ namespace IxvoTia.Wo5.Vorgang
 
         #endregion
 
+        #region Drucken
+
+        /// <summary>
+        /// The print prefixes (the list prints a document without showing it, VorgangVerwaltung.PrintDistincs_GetPrintItem):
+        /// the document is loaded as on opening and printed through the print manager.
+        /// </summary>
+        protected override KitPrintJobResult InvokeRemotePrinting(bool performPrint = true)
+        {
+            OnLoad(EventArgs.Empty);
+
+            PrintJob.Targets PrintTarget;
+            switch (ConfigIdP)
+            {
+                case "PrintAsPDF":
+                    PrintTarget = PrintJob.Targets.PdfDocument;
+                    break;
+                case "PrintAsEXCEL":
+                    PrintTarget = PrintJob.Targets.Excel;
+                    break;
+                default:
+                    PrintTarget = PrintJob.Targets.SynchronizedPrinter;
+                    break;
+            }
+            return Print(PrintOwner, ConfigIdF, PrintTarget, PrintJob.Types.DocumentPrint, performPrint);
+        }
+
+        #endregion
+
         #region Summen
 
         private void Detail_Changed(object sender, DataColumnChangeEventArgs e)
@@ -420,9 +466,12 @@ namespace IxvoTia.Wo5.Vorgang
             CalculateTotals();
         }
 
-        private void Detail_NewRow(object sender, DataTableNewRowEventArgs e)
+        private void Detail_RowChanged(object sender, DataRowChangeEventArgs e)
         {
-            CalculateTotals();
+            if (e.Action == DataRowAction.Add)
+            {
+                CalculateTotals();
+            }
         }
 
         /// <summary>
@@ -449,6 +498,7 @@ namespace IxvoTia.Wo5.Vorgang
 
                 SummenLbl.Text = string.Format("Netto: {0:N2}   MwSt: {1:N2}   Brutto: {2:N2}", netto, mwst, brutto);
                 SetValue(row, FieldName_BetragGesamt, brutto);
+                SetValue(row, FieldName_NettoErloes, netto);
                 SetValue(row, FieldName_BetragZahlung, brutto - (abschlag ?? 0m));
             }
             finally
@@ -468,6 +518,18 @@ namespace IxvoTia.Wo5.Vorgang
 
             if (!e.Cancel && DialogResult == DialogResult.OK && MainTable != null && MainTable.Rows.Count > 0)
             {
+                // the grid's empty new line is no position
+                if (DetailRelation != null)
+                {
+                    foreach (DataRow position in DetailRelation.ChildTable.Select(null, null, DataViewRowState.Added))
+                    {
+                        if (!(GetValue(position, "Typ") is int))
+                        {
+                            position.Delete();
+                        }
+                    }
+                }
+
                 DataRow row = MainTable.Rows[0];
                 if (Person.PersonID > 0)
                 {
@@ -490,18 +552,21 @@ namespace IxvoTia.Wo5.Vorgang
             if (!e.Cancel && DialogResult == DialogResult.OK && WorkingDataSet != null && WorkingDataSet.HasChanges())
             {
                 CalculateTotals();
+                if (LastResults != null && WorkingDataSet.Tables.Contains(new TVorgangSummen().Name))
+                {
+                    ArtikelCalculationManager.RefreshVorgangSummen(new TypedTableTypedKey<TVorgang, int>((int)MainTable.Rows[0][MainTable.PrimaryKey[0]]),
+                        WorkingDataSet.Tables[new TVorgangSummen().Name], LastResults, false);
+                }
                 e.Cancel = !SaveDataSet();
             }
 
             if (!e.Cancel)
             {
-                if (DialogResult == DialogResult.OK && MainTable != null && MainTable.Rows.Count > 0)
+                // the refresh after the update brings the saved document back under its key
+                MainTable = WorkingDataSet.Tables[0];
+                if (DialogResult == DialogResult.OK && MainTable.Rows.Count > 0)
                 {
                     var key = new TypedTableTypedKey<TVorgang, int>((int)MainTable.Rows[0][MainTable.PrimaryKey[0]]);
-                    if (LastResults != null && WorkingDataSet.Tables.Contains(new TVorgangSummen().Name))
-                    {
-                        ArtikelCalculationManager.RefreshVorgangSummen(key, WorkingDataSet.Tables[new TVorgangSummen().Name], LastResults, false);
-                    }
                     if (BezugAuf_History != null)
                     {
                         AddToHistory(BezugAuf_History.TypedKey, key.TypedKey);
@@ -525,7 +590,7 @@ namespace IxvoTia.Wo5.Vorgang
             ApplyTouchDate(FieldName_TouchDate);
             try
             {
-                success = WorkingDataSet_RefreshService != null && WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.Acceptable);
+                success = WorkingDataSet_RefreshService != null && WorkingDataSet_RefreshService.UpdateDataSet(WorkingDataSet, null, RefreshType.OnlyCurrent);
             }
             finally
             {

@@ -643,7 +643,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             this.CmdKontoSearch.TextLine1 = "";
             this.CmdKontoSearch.TextLine2 = "";
             guiEventAccess1.Event = "Load";
-            guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.UiEventSingleExec;
+            guiEventAccess1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Initialization;
             guiEventAccess1.Name = "ZahlungsVorgangDiskret.Load";
             guiEventAccess1.Owner = this;
             controlTextGuiea1.EventCategory = IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.UiEventOnValueChanged;

@@ -15,8 +15,9 @@ namespace IxvoTia.OfficeKit.Plugin
     /// TConfigData into one table (columns of TConfigData plus AccessString, SecurityLevel and
     /// UserID of the row's access string and level key), compares versions, changes the table in
     /// memory and writes the changes back in one step. Deployed rows are those on level Deploy.
+    /// The host creates it as IDisposableModalServicePlugin (its PluginType).
     /// </summary>
-    public abstract class ConfigDeploymentManager : KitService
+    public abstract class ConfigDeploymentManager : KitService, PluginInterfaces.IDisposableModalServicePlugin
     {
         /// <summary>
         /// How a version compares with another (the first with the second: MajorVersionUpGrade

@@ -173,15 +173,14 @@ namespace IxvoTia.OfficeKit.Plugin
         }
 
         /// <summary>
-        /// Marshals a service for a remote caller, as the requested interface when it is known.
+        /// Marshals a service for a remote caller, as what it is: a singleton service is asked for
+        /// under several of its interfaces (024 MainWindowHandling as IMainWindowHandlingInit by the
+        /// menu, as IMainWindowHandling by the windows), and an object marshalled once keeps the type
+        /// it was first marshalled as (Mono), so a proxy typed as one interface would not cast to the other.
         /// </summary>
         public static ObjRef ServiceToObjRef(Type ServiceType, MarshalByRefObject Service)
         {
             if (Service == null) return null;
-            if (ServiceType != null && ServiceType.IsInstanceOfType(Service))
-            {
-                return RemotingServices.Marshal(Service, null, ServiceType);
-            }
             return RemotingServices.Marshal(Service);
         }
 

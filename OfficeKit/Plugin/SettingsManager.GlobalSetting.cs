@@ -233,7 +233,7 @@ namespace IxvoTia.OfficeKit.Plugin
             [DefaultValue(1000)]
             MaxDataSearchCount = 92,
 
-            [DefaultValue(1000)]
+            [DefaultValue(5000)]
             MaxDataWindowCount = 93,
 
             [DefaultValue(1000)]

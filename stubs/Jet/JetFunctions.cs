@@ -1,7 +1,9 @@
 // Stand-in for the built-in functions of the Microsoft Jet 4.0 engine that the program's SQL
-// calls (Now, Date, IIf, Nz, CStr, conversions, date parts, the aggregates First and Last), as SQLite functions.
+// calls (Now, Date, IIf, Nz, CStr, conversions, date parts, the aggregates First and Last) and its LIKE, as SQLite functions.
 using System;
 using System.Globalization;
+using System.Text;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace IxvoTia.Jet
@@ -142,6 +144,51 @@ namespace IxvoTia.Jet
 		private sealed class Len : SqliteFunction
 		{
 			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToString(args[0], CultureInfo.InvariantCulture).Length; }
+		}
+
+		/// <summary>
+		/// The operator LIKE as Jet (ANSI-92 through OLE DB) means it: % and _ as wildcards, a
+		/// bracket a character list ([%], [_], [#] and [*] the character itself, [!a-c] none of
+		/// them), case-insensitive. SQLite calls like(pattern, value) for "value LIKE pattern".
+		/// </summary>
+		[SqliteFunction(Name = "LIKE", Arguments = 2, FuncType = FunctionType.Scalar)]
+		private sealed class Like : SqliteFunction
+		{
+			public override object Invoke(object[] args)
+			{
+				if (args[0] == null || args[0] is DBNull || args[1] == null || args[1] is DBNull)
+					return DBNull.Value;
+				string pattern = Convert.ToString(args[0], CultureInfo.InvariantCulture);
+				StringBuilder sb = new StringBuilder("^");
+				for (int i = 0; i < pattern.Length; i++)
+				{
+					char c = pattern[i];
+					int end = c == '[' ? pattern.IndexOf(']', i + 2) : -1;
+					if (c == '%')
+						sb.Append(".*");
+					else if (c == '_')
+						sb.Append('.');
+					else if (end < 0)
+						sb.Append(Regex.Escape(c.ToString()));
+					else
+					{
+						sb.Append('[');
+						int start = i + 1;
+						if (pattern[start] == '!')
+						{
+							sb.Append('^');
+							start++;
+						}
+						for (int j = start; j < end; j++)
+							sb.Append(pattern[j] == '\\' || pattern[j] == '^' || pattern[j] == '[' ? "\\" + pattern[j] : pattern[j].ToString());
+						sb.Append(']');
+						i = end;
+					}
+				}
+				sb.Append('$');
+				return Regex.IsMatch(Convert.ToString(args[1], CultureInfo.InvariantCulture), sb.ToString(),
+					RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline) ? 1 : 0;
+			}
 		}
 
 		/// <summary>

@@ -2,6 +2,14 @@
 // uses for its Access (.lw) databases. The engine cannot be had here, so this provider keeps each
 // database in one SQLite file (through Mono.Data.Sqlite) at the path the connection string names
 // as Data Source, and translates the Jet SQL the program sends (see JetSql.cs).
+// Jet locks records, so two connections of one program may write the same file at once (016
+// NumberGroupBase: one connection updates a number range in its open transaction, a second one
+// writes and clears the lock stamp); SQLite lets one writer in at a time. The stand-in approximates
+// Jet's record locking so: the connections one thread of an AppDomain opens to the same file share
+// one SQLite connection (counted, closed with the last of them), and their transactions nest on it:
+// the real COMMIT comes when the last of them commits, a ROLLBACK by any of them rolls the whole back.
+// Other threads, domains and processes have their own SQLite connection and wait for the write lock
+// (busy timeout).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -69,6 +77,22 @@ namespace IxvoTia.Jet
 	{
 		private string _ConnectionString = string.Empty;
 		internal SqliteConnection Inner;
+		private SharedConnection Sharing;
+
+		/// <summary>
+		/// An open SQLite connection and the number of JetConnections on it.
+		/// </summary>
+		private sealed class SharedConnection
+		{
+			internal string Key;
+			internal SqliteConnection Connection;
+			internal int Users;
+		}
+
+		/// <summary>
+		/// The shared SQLite connections by thread and file.
+		/// </summary>
+		private static readonly Dictionary<string, SharedConnection> Shared = new Dictionary<string, SharedConnection>();
 
 		public JetConnection()
 		{
@@ -146,16 +170,43 @@ namespace IxvoTia.Jet
 			string file = DataSource;
 			if (string.IsNullOrEmpty(file))
 				throw new JetException("Die Verbindungszeichenfolge nennt keine Datenbankdatei.");
+			JetFunctions.Register();
+			if (Directory.Exists(file))
+			{
+				// the text driver: the folder's files as tables (JetText)
+				Inner = new SqliteConnection("Data Source=:memory:;Version=3;");
+				Inner.Open();
+				JetText.Load(Inner, file, _ConnectionString);
+				return;
+			}
 			if (!File.Exists(file))
 				throw new JetException("Die Datenbankdatei '" + file + "' wurde nicht gefunden.");
-			JetFunctions.Register();
-			Inner = new SqliteConnection("Data Source=" + file + ";Version=3;");
-			Inner.Open();
-			JetSql.EnsureCatalog(Inner);
+			string key = System.Threading.Thread.CurrentThread.ManagedThreadId + "|" + Path.GetFullPath(file);
+			lock (Shared)
+			{
+				if (!Shared.TryGetValue(key, out Sharing))
+				{
+					Sharing = new SharedConnection { Key = key, Connection = new SqliteConnection("Data Source=" + file + ";Version=3;") };
+					Sharing.Connection.Open();
+					JetSql.EnsureCatalog(Sharing.Connection);
+					Shared[key] = Sharing;
+				}
+				Sharing.Users++;
+				Inner = Sharing.Connection;
+			}
 		}
 
 		public override void Close()
 		{
+			if (Sharing != null)
+				lock (Shared)
+				{
+					if (--Sharing.Users == 0)
+						Shared.Remove(Sharing.Key);
+					else
+						Inner = null;
+					Sharing = null;
+				}
 			if (Inner != null)
 			{
 				Inner.Close();
@@ -168,7 +219,7 @@ namespace IxvoTia.Jet
 		{
 			if (State != ConnectionState.Open)
 				throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
-			return new JetTransaction(this, Inner.BeginTransaction());
+			return new JetTransaction(this);
 		}
 
 		protected override DbCommand CreateDbCommand()
@@ -212,25 +263,35 @@ namespace IxvoTia.Jet
 		}
 	}
 
+	/// <summary>
+	/// A Jet transaction: reading in it takes no lock, so a reading transaction of one connection
+	/// does not hold off a writer on another. The SQLite transaction (a deferred one) begins with
+	/// the first writing statement; on a shared SQLite connection it nests in the one already begun.
+	/// </summary>
 	internal sealed class JetTransaction : DbTransaction
 	{
 		private readonly JetConnection Owner;
-		internal readonly SqliteTransaction Inner;
+		internal SqliteTransaction Inner;
 
-		public JetTransaction(JetConnection Owner, SqliteTransaction Inner)
+		public JetTransaction(JetConnection Owner)
 		{
 			this.Owner = Owner;
-			this.Inner = Inner;
+		}
+
+		internal void Begin()
+		{
+			if (Inner == null)
+				Inner = Owner.Inner.BeginTransaction(IsolationLevel.ReadCommitted);
 		}
 
 		protected override DbConnection DbConnection { get { return Owner; } }
-		public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
-		public override void Commit() { Inner.Commit(); }
-		public override void Rollback() { Inner.Rollback(); }
+		public override IsolationLevel IsolationLevel { get { return IsolationLevel.ReadCommitted; } }
+		public override void Commit() { if (Inner != null) Inner.Commit(); }
+		public override void Rollback() { if (Inner != null) Inner.Rollback(); }
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
+			if (disposing && Inner != null)
 				Inner.Dispose();
 			base.Dispose(disposing);
 		}
@@ -297,6 +358,9 @@ namespace IxvoTia.Jet
 				throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
 			SqliteConnection conn = _Connection.Inner;
 			List<JetSql.Statement> statements = JetSql.Translate(conn, _CommandText, Inner.Parameters);
+			JetSql.Statement last = statements[statements.Count - 1];
+			if (_Transaction != null && (last.Action != null || !Regex.IsMatch(last.Sql, @"^\s*SELECT\b", RegexOptions.IgnoreCase)))
+				_Transaction.Begin();
 			T result = default(T);
 			for (int i = 0; i < statements.Count; i++)
 			{
@@ -429,11 +493,50 @@ namespace IxvoTia.Jet
 		public override short GetInt16(int ordinal) { return Convert.ToInt16(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
 		public override int GetInt32(int ordinal) { return Convert.ToInt32(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
 		public override long GetInt64(int ordinal) { return Convert.ToInt64(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
-		public override string GetName(int ordinal) { return Inner.GetName(ordinal); }
-		public override int GetOrdinal(string name) { return Inner.GetOrdinal(name); }
+		public override string GetName(int ordinal) { return Names()[ordinal]; }
+		public override int GetOrdinal(string name) { int i = Array.IndexOf(Names(), name); return i >= 0 ? i : Inner.GetOrdinal(name); }
+
+		private string[] names;
+
+		/// <summary>
+		/// The field names of the result as Jet gives them: a name that stands twice is written with
+		/// its table ("TTagesDruckliste.PersonID_Fremd").
+		/// </summary>
+		private string[] Names()
+		{
+			if (names == null)
+			{
+				string[] n = new string[Inner.FieldCount];
+				for (int i = 0; i < n.Length; i++)
+					n[i] = Inner.GetName(i);
+				DataTable schema = null;
+				for (int i = 0; i < n.Length; i++)
+				{
+					if (Array.FindAll(n, x => string.Equals(x, n[i], StringComparison.OrdinalIgnoreCase)).Length < 2)
+						continue;
+					schema = schema ?? Inner.GetSchemaTable();
+					// the key columns a KeyInfo read adds (hidden) are no fields of the result
+					int i2 = i, fields = 0;
+					for (int j = 0; j < n.Length; j++)
+						if (!Hidden(schema, j) && string.Equals(Inner.GetName(j), Inner.GetName(i2), StringComparison.OrdinalIgnoreCase))
+							fields++;
+					if (Hidden(schema, i) || fields < 2)
+						continue;
+					string table = schema != null && schema.Columns.Contains("BaseTableName") ? schema.Rows[i]["BaseTableName"] as string : null;
+					if (!string.IsNullOrEmpty(table))
+						n[i] = table + "." + n[i];
+				}
+				names = n;
+			}
+			return names;
+		}
+		private static bool Hidden(DataTable schema, int i)
+		{
+			return schema != null && schema.Columns.Contains("IsHidden") && schema.Rows[i]["IsHidden"] is bool && (bool)schema.Rows[i]["IsHidden"];
+		}
 		public override string GetString(int ordinal) { return Convert.ToString(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
 		public override bool IsDBNull(int ordinal) { return Inner.IsDBNull(ordinal); }
-		public override bool NextResult() { return Inner.NextResult(); }
+		public override bool NextResult() { names = null; return Inner.NextResult(); }
 		public override bool Read() { return Inner.Read(); }
 		public override void Close() { Inner.Close(); }
 
@@ -467,6 +570,9 @@ namespace IxvoTia.Jet
 				foreach (DataRow r in t.Rows)
 					if (r["DataType"] as Type == typeof(long))
 						r["DataType"] = typeof(int);
+				if (t.Columns.Contains("ColumnName") && t.Rows.Count == FieldCount)
+					for (int i = 0; i < t.Rows.Count; i++)
+						t.Rows[i]["ColumnName"] = GetName(i);
 			}
 			return t;
 		}

@@ -503,9 +503,31 @@ namespace IxvoTia.Jet
 				string name = p.ParameterName.StartsWith("@") || p.ParameterName.StartsWith(":") ? p.ParameterName : "@" + p.ParameterName;
 				s.Parameters.Add(MakeParameter(name, p.Value));
 			}
-			s.Sql = sb.ToString();
+			s.Sql = NullBitsAsNo(Conn, sb.ToString());
 			result.Add(s);
 			return result;
+		}
+
+		private static readonly Regex InsertValues = new Regex(@"^\s*INSERT\s+INTO\s+(?<t>" + Ident + @")\s*\((?<c>[^)]*)\)\s*VALUES\s*\((?<v>.*)\)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+		/// <summary>
+		/// Jet's Yes/No fields hold no Null: an insert giving Null (an unset DataRow column) stores No.
+		/// </summary>
+		private static string NullBitsAsNo(SqliteConnection Conn, string Sql)
+		{
+			Match m = InsertValues.Match(Sql);
+			if (!m.Success || Conn == null)
+				return Sql;
+			HashSet<string> bits = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			foreach (DataRow r in Query(Conn, null, "PRAGMA table_info([" + Unbracket(m.Groups["t"].Value) + "])").Rows)
+				if (string.Equals(r["type"] as string, "bit", StringComparison.OrdinalIgnoreCase))
+					bits.Add((string)r["name"]);
+			List<string> columns = SplitTopLevel(m.Groups["c"].Value), values = SplitTopLevel(m.Groups["v"].Value);
+			if (bits.Count == 0 || columns.Count != values.Count)
+				return Sql;
+			for (int i = 0; i < values.Count; i++)
+				values[i] = bits.Contains(Unbracket(columns[i].Trim())) ? "IFNULL(" + values[i].Trim() + ", 0)" : values[i].Trim();
+			return Sql.Substring(0, m.Groups["v"].Index) + string.Join(", ", values.ToArray()) + Sql.Substring(m.Groups["v"].Index + m.Groups["v"].Length);
 		}
 
 		private static readonly Regex ParameterName = new Regex(@"\G@\w+");
@@ -545,7 +567,7 @@ namespace IxvoTia.Jet
 
 		private static readonly Regex DateLiteral = new Regex(@"#(?<d>[^#\r\n]+)#");
 		private static readonly Regex UpdateJoin = new Regex(@"^\s*UPDATE\s+(?<from>.+?)\s+SET\s+(?<set>.+?)(?:\s+WHERE\s+(?<where>.*))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-		private static readonly Regex DeleteFields = new Regex(@"^\s*DELETE\s+(?:DISTINCTROW\s+)?(?<fields>.+?)\s+FROM\s+(?<from>.+?)(?:\s+WHERE\s+(?<where>.*))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+		private static readonly Regex DeleteFields = new Regex(@"^\s*DELETE\s+(?:DISTINCTROW\s+)?(?<fields>(?!FROM\s).+?)\s+FROM\s+(?<from>.+?)(?:\s+WHERE\s+(?<where>.*))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex SelectInto = new Regex(@"^\s*SELECT\s+(?<list>.+?)\s+INTO\s+(?<t>" + Ident + @")\s+(?<rest>FROM\s.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		private static readonly Regex FirstTable = new Regex(@"^[\s(]*(?<t>" + Ident + @")(?:\s+(?:AS\s+)?(?<a>(?!INNER\b|LEFT\b|RIGHT\b|ON\b)" + Ident + "))?", RegexOptions.IgnoreCase);
 

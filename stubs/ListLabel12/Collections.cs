@@ -52,13 +52,13 @@ namespace combit.ListLabel12
             AddFromDataRow(row, prefix, handler, ref progress);
         }
 
-        /// <summary>Adds every column of the row as prefix.column; a handler may rename, change or suppress each.</summary>
+        /// <summary>Adds every column of the row as prefix.column (a relation chain "Parent@Child:" takes the column directly); a handler may rename, change or suppress each.</summary>
         public void AddFromDataRow(DataRow row, string prefix, AutoDefineElementHandler handler, ref int progressPercent)
         {
             if (row == null) return;
             foreach (DataColumn column in row.Table.Columns)
             {
-                string name = string.IsNullOrEmpty(prefix) ? column.ColumnName : prefix + "." + column.ColumnName;
+                string name = string.IsNullOrEmpty(prefix) ? column.ColumnName : prefix + (prefix.EndsWith(":") ? "" : ".") + column.ColumnName;
                 object value = row.RowState == DataRowState.Deleted ? null : row[column];
                 if (handler != null)
                 {

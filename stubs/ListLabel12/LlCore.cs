@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace combit.ListLabel12
@@ -35,6 +36,9 @@ namespace combit.ListLabel12
         private readonly Dictionary<string, string> tableRelations = new Dictionary<string, string>();
         private readonly Dictionary<string, List<string>> sortOrders = new Dictionary<string, List<string>>();
         private int currentTable;
+        private readonly Dictionary<string, string> tableParents = new Dictionary<string, string>();
+        // the sub-tables being printed for the current row: the table and its siblings still to come
+        private readonly Stack<KeyValuePair<string, Queue<string>>> subTables = new Stack<KeyValuePair<string, Queue<string>>>();
 
         private bool printing;
         private LlPrintMode printMode;
@@ -74,7 +78,25 @@ namespace combit.ListLabel12
         public void LlJobClose() { printing = false; }
         public void LlSetDebug(LlDebug debug) { }
         public void LlSetDlgboxMode(int flags) { }
-        public void LlSetNotificationCallback(LlCallbackHandler callback) { }
+        public void LlSetNotificationCallback(LlCallbackHandler callback) { notification = callback; }
+        private LlCallbackHandler notification;
+
+        /// <summary>Hands a notification with its structure to the registered callback, as the engine does while it draws.</summary>
+        private void Notify(short message, object data)
+        {
+            if (notification == null) return;
+            IntPtr p = Marshal.AllocHGlobal(Marshal.SizeOf(data));
+            try
+            {
+                Marshal.StructureToPtr(data, p, false);
+                notification(message, p, 0);
+            }
+            finally
+            {
+                // the callback writes the structure back (freeing what it replaces), so only the block is freed here
+                Marshal.FreeHGlobal(p);
+            }
+        }
 
         public void LlSetOption(LlOption option, int value) { options[option] = value; }
         public void LlSetOption(int option, int value) { options[(LlOption)option] = value; }
@@ -157,16 +179,22 @@ namespace combit.ListLabel12
         #endregion
 
         #region designer and dialogs: nothing visible
+        /// <summary>The designer saves the project (a missing one as an empty project) with its sketch file.</summary>
         public void LlDefineLayout(IntPtr parent, string title, LlProject project, string file)
         {
-            if (!string.IsNullOrEmpty(file) && !File.Exists(file)) LlCreateSketch(project, file);
+            LlCreateSketch(project, file);
         }
+        /// <summary>
+        /// Writes the project's sketch (preview) file, the project's name with 'v' as last letter (x.lst: x.lsv);
+        /// a missing project is written as an empty one first.
+        /// </summary>
         public void LlCreateSketch(LlProject project, string file)
         {
             if (string.IsNullOrEmpty(file)) return;
             string dir = Path.GetDirectoryName(file);
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             if (!File.Exists(file)) File.WriteAllText(file, "List & Label stand-in project " + project + Environment.NewLine);
+            File.WriteAllText(file.Substring(0, file.Length - 1) + "v", "List & Label stand-in sketch of " + Path.GetFileName(file) + Environment.NewLine);
         }
         public void LlSelectFileDlgTitleEx(IntPtr parent, string title, LlProject project, ref string file) { }
         public void LlPrintOptionsDialog(IntPtr parent, string title) { }
@@ -201,10 +229,10 @@ namespace combit.ListLabel12
 
         public void LlDbAddTable(string table)
         {
-            if (table == null) { rootTables.Clear(); tableRelations.Clear(); sortOrders.Clear(); return; }
+            if (table == null) { rootTables.Clear(); tableRelations.Clear(); tableParents.Clear(); sortOrders.Clear(); return; }
             if (!rootTables.Contains(table)) rootTables.Add(table);
         }
-        public void LlDbAddTableRelation(string child, string parent, string relation) { tableRelations[child] = relation; }
+        public void LlDbAddTableRelation(string child, string parent, string relation) { tableRelations[child] = relation; tableParents[child] = parent; }
         public void LlDbAddTableSortOrder(string table, string sortOrder, string displayName)
         {
             List<string> list;
@@ -218,6 +246,7 @@ namespace combit.ListLabel12
         public string LlPrintDbGetCurrentTable() { return LlPrintDbGetCurrentTable(false); }
         public string LlPrintDbGetCurrentTable(bool withPath)
         {
+            if (subTables.Count > 0) return subTables.Peek().Key;
             var tables = PrintedTables.ToList();
             return currentTable < tables.Count ? tables[currentTable] : string.Empty;
         }
@@ -261,6 +290,7 @@ namespace combit.ListLabel12
             rows.Clear();
             rowHeader = null;
             currentTable = 0;
+            subTables.Clear();
             printOptions[LlPrintOption.Page] = 1;
         }
 
@@ -269,26 +299,42 @@ namespace combit.ListLabel12
         {
             if (!printing) throw new LL_Not_Yet_Printing_Exception("Not yet printing");
             pages.Add(new Dictionary<string, string>(Variables));
+            // the page's object is drawn (LL_CMND_DRAW_OBJECT)
+            Notify(20, new LlObject());
             return true;
         }
 
-        /// <summary>Takes one table line of the current fields.</summary>
+        /// <summary>Takes one table line of the current fields; a table with related tables asks for their rows (-996).</summary>
         public int LlPrintFields()
         {
             if (!printing) throw new LL_Not_Yet_Printing_Exception("Not yet printing");
             if (rowHeader == null) rowHeader = FieldOrder.ToArray();
             rows.Add(rowHeader.Select(f => { string v; return Fields.TryGetValue(f, out v) ? v : string.Empty; }).ToArray());
-            return 0;
+            string table = LlPrintDbGetCurrentTable();
+            var children = new Queue<string>(rootTables.Where(t => { string p; return tableParents.TryGetValue(t, out p) && p == table; }));
+            if (children.Count == 0) return 0;
+            subTables.Push(new KeyValuePair<string, Queue<string>>(children.Dequeue(), children));
+            return -996;
         }
 
-        /// <summary>Ends the current table; the next root table follows (-996) while there is one.</summary>
+        /// <summary>
+        /// Ends the current table: a sub-table hands on to its next sibling (-996) or back to its parent's rows;
+        /// the next root table follows (-996) while there is one.
+        /// </summary>
         public int LlPrintFieldsEnd()
         {
+            if (subTables.Count > 0)
+            {
+                Queue<string> siblings = subTables.Pop().Value;
+                if (siblings.Count == 0) return 0;
+                subTables.Push(new KeyValuePair<string, Queue<string>>(siblings.Dequeue(), siblings));
+                return -996;
+            }
             currentTable++;
             return currentTable < LlPrintDbGetRootTableCount() ? -996 : 0;
         }
 
-        public void LlPrintResetProjectState() { currentTable = 0; }
+        public void LlPrintResetProjectState() { currentTable = 0; subTables.Clear(); }
         public void LlPrintDeclareChartRow(LlDeclareChartRow row) { }
 
         public void LlPrintEnd() { LlPrintEnd(0); }

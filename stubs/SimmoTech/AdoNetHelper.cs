@@ -16,14 +16,43 @@ namespace SimmoTech.Utils.Data
     {
         public static void SerializeDataSet(DataSet dataSet, SerializationWriter writer)
         {
-            using (StringWriter schema = new StringWriter())
-            using (StringWriter data = new StringWriter())
+            // Tables in XML namespaces (a typed table's namespace names its type) would be written
+            // as one schema fragment per namespace, which ReadXmlSchema does not read back in table
+            // order: schema and data are written without them, the namespaces follow.
+            string[] namespaces = SetNamespaces(dataSet, null);
+            try
             {
-                dataSet.WriteXmlSchema(schema);
-                dataSet.WriteXml(data, XmlWriteMode.DiffGram);
-                writer.WriteOptimized(schema.ToString());
-                writer.WriteOptimized(data.ToString());
+                using (StringWriter schema = new StringWriter())
+                using (StringWriter data = new StringWriter())
+                {
+                    dataSet.WriteXmlSchema(schema);
+                    dataSet.WriteXml(data, XmlWriteMode.DiffGram);
+                    writer.WriteOptimized(schema.ToString());
+                    writer.WriteOptimized(data.ToString());
+                }
             }
+            finally
+            {
+                SetNamespaces(dataSet, namespaces);
+            }
+            writer.WriteOptimized(namespaces);
+        }
+
+        /// <summary>
+        /// Sets the namespaces of the DataSet and its tables (in table order) to Values, or to none
+        /// when Values is null; returns the ones they had.
+        /// </summary>
+        private static string[] SetNamespaces(DataSet dataSet, string[] Values)
+        {
+            string[] old = new string[dataSet.Tables.Count + 1];
+            old[0] = dataSet.Namespace;
+            dataSet.Namespace = Values == null ? string.Empty : Values[0];
+            for (int i = 0; i < dataSet.Tables.Count; i++)
+            {
+                old[i + 1] = dataSet.Tables[i].Namespace;
+                dataSet.Tables[i].Namespace = Values == null ? string.Empty : Values[i + 1];
+            }
+            return old;
         }
 
         /// <summary>
@@ -34,6 +63,9 @@ namespace SimmoTech.Utils.Data
         {
             string schema = reader.ReadOptimizedString();
             string data = reader.ReadOptimizedString();
+            string[] namespaces = reader.ReadOptimizedStringArray();
+            // the tables of a typed DataSet read the data without their namespaces, as written
+            string[] own = SetNamespaces(dataSet, null);
             if (dataSet.Tables.Count == 0)
                 using (StringReader schemaReader = new StringReader(schema))
                     dataSet.ReadXmlSchema(schemaReader);
@@ -42,6 +74,7 @@ namespace SimmoTech.Utils.Data
             using (StringReader dataReader = new StringReader(data))
                 dataSet.ReadXml(dataReader, XmlReadMode.DiffGram);
             dataSet.EnforceConstraints = enforce;
+            SetNamespaces(dataSet, namespaces.Length == dataSet.Tables.Count + 1 ? namespaces : own);
             return dataSet;
         }
 

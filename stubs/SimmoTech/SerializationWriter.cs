@@ -294,7 +294,8 @@ namespace SimmoTech.Utils.Serialization
             {
                 base.Write((byte)SerializedType.Formatted);
                 BinaryFormatter formatter = new BinaryFormatter();
-                formatter.SurrogateSelector = SurrogateSelector;
+                // marshal-by-reference objects inside the value travel as remoting references, as across domains
+                formatter.SurrogateSelector = SurrogateSelector ?? new System.Runtime.Remoting.Messaging.RemotingSurrogateSelector();
                 using (MemoryStream buffer = new MemoryStream())
                 {
                     formatter.Serialize(buffer, value);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Security.Principal;
 using System.Threading;
 using IxvoTia.OfficeKit.Data;
@@ -8,6 +10,7 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Logon;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
 using Xunit;
 using static IxvoTia.OfficeKit.Helpers.OperationThread;
 using static IxvoTia.Tests.Part005.Wo5Database;
@@ -16,7 +19,7 @@ namespace IxvoTia.Tests.Part001
 {
     /// <summary>
     /// 001's database tools on the two databases its first start makes (UserRequestHandlers.CreateNewUserDB
-    /// and CreateNewDatenDB): version rows, DbTools' backup and restore file work, the structure check.
+    /// and CreateNewDatenDB): version rows, DbTools' backup, restore and reorganize buttons, the structure check.
     /// </summary>
     [Collection("Wo5 database")]     // one database user at a time: the data-access statics are per process
     public class DbToolsTests : IDisposable
@@ -32,6 +35,10 @@ namespace IxvoTia.Tests.Part001
             DataFile = Path.Combine(Dir, "Wo5_Daten.lw");
             UserConnection = (string)Static(handlers, "CreateNewUserDB", null, Path.Combine(Dir, "Wo5_Benutzer.lw"), DataBaseTypes.Access2000, "");
             DataConnection = (string)Static(handlers, "CreateNewDatenDB", null, DataFile, DataBaseTypes.Access2000, "");
+            // FirstStart.FinishBenutzerDbActions: the data database enters the user database as "Standard"
+            using (IDbAccessHelpers db = Open(UserConnection))
+                Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseWinOffice5Benutzer", true), "UpdateStandardDataBase",
+                       db, "Standard", DataConnection, "Access2000", new byte[16], false, false);
         }
 
         public void Dispose()
@@ -82,48 +89,48 @@ namespace IxvoTia.Tests.Part001
             Assert.True(Convert.ToBoolean(Scalar(DataConnection, "SELECT [IsTemplate] FROM [TPersonTyp_FixedChoice] WHERE [PersonTyp_FixedChoiceID] = ?", 2)));
         }
 
-        /// <summary>DbTools' own file work (CreateBackup, RestoreBackup) on a DbTools, in the steps of its Backup/Restore buttons.</summary>
+        /// <summary>
+        /// The DbTools window KIT.DbTools.&lt;Config&gt;, created and initialized by the loader with the presets the
+        /// menu entry's restart passes (FirstStartTools.CallDataBaseAdminstrationTools), driven by its buttons.
+        /// </summary>
         sealed class Window
         {
-            readonly object Tools = Activator.CreateInstance(DbToolsTests.Tools.GetType("IxvoTia.WinOfficePro5.DataBase.DbTools", true));
-            public readonly string Main, Aktuell, Letzte;
+            readonly object Tools;
 
-            public Window(string Main)
+            public Window(string Config, string UserConnection)
             {
-                this.Main = Main;
-                Aktuell = Path.Combine(Main, "Aktuell", "Wo5_Daten.lw.gz");
-                Letzte = Path.Combine(Main, "Letzte", "Wo5_Daten.lw.gz");
+                Loader loader = Loader.GetLocalLoader();
+                PluginHostInfo info = loader.Load(DbToolsTests.Tools.Location).PluginInfo.Find(p => p.InitInfo.PluginCreationId == "KIT.DbTools." + Config);
+                var presets = new Dictionary<string, string> { { "ConStr_DBBenutzer", UserConnection }, { "DBName_DBDaten", "Standard" } };
+                Tools = RemotingServices.Unmarshal(loader.GetPlugin(new CreationParams(info, new ParamContainer(presets))));
             }
 
-            bool Call(string Method, string Source, string Destination)
+            public System.Windows.Forms.Control Control(string Field)
             {
-                return (bool)DbToolsTests.Call(Tools, Method, Source, Destination);
+                return (System.Windows.Forms.Control)Tools.GetType().GetField(Field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Tools);
             }
 
-            /// <summary>BtnDB_Backup_Click: the newest copy moves to Letzte, a gzip of a temp copy of the data file goes to Aktuell.</summary>
-            public void Backup(string DataFile)
+            /// <summary>A click on the button; the user answers each message box it shows with Yes (or OK).</summary>
+            public Window Click(string Button)
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(Aktuell));
-                Directory.CreateDirectory(Path.GetDirectoryName(Letzte));
-                string temp = Path.GetTempFileName();
-                File.Copy(DataFile, temp, true);
-                if (File.Exists(Aktuell))
-                    File.Copy(Aktuell, Letzte, true);
-                Assert.True(Call("CreateBackup", temp, Aktuell));
-                File.Delete(temp);
+                using (var answer = new System.Windows.Forms.Timer { Interval = 200 })
+                {
+                    answer.Tick += (s, e) =>
+                    {
+                        foreach (System.Windows.Forms.Form f in new System.Collections.ArrayList(System.Windows.Forms.Application.OpenForms))
+                            if (f.Modal)
+                                f.DialogResult = System.Windows.Forms.DialogResult.Yes;
+                    };
+                    answer.Start();
+                    Call(Tools, Button + "_Click", null, EventArgs.Empty);
+                }
+                return this;
             }
 
-            /// <summary>BtnDB_RestoreBackup_Click: a dated safety copy into Restore, then the chosen backup over the data file.</summary>
-            public void Restore(string Backup, string DataFile)
+            public Window Restore(string Option)
             {
-                Assert.False(File.Exists(Path.ChangeExtension(DataFile, ".ldb")));
-                string restore = Path.Combine(Main, "Restore");
-                Directory.CreateDirectory(restore);
-                string temp = Path.GetTempFileName();
-                File.Copy(DataFile, temp, true);
-                Assert.True(Call("CreateBackup", temp, Path.Combine(restore, "Wo5_Daten.lw.gz." + DateTime.Today.ToString("dd.MM.yyyy"))));
-                File.Delete(temp);
-                Assert.True(Call("RestoreBackup", Backup, DataFile));
+                ((System.Windows.Forms.RadioButton)Control(Option)).Checked = true;
+                return Click("BtnDB_RestoreBackup");
             }
         }
 
@@ -143,21 +150,40 @@ namespace IxvoTia.Tests.Part001
         {
             using (IDbAccessHelpers db = Open(DataConnection))
                 db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung" }, new object[] { 9901, "erste" }, false);
-            var window = new Window(Path.Combine(Dir, "Backup"));
-            window.Backup(DataFile);
-            Assert.False(File.Exists(window.Letzte));
+            string aktuell = Path.Combine(Dir, "Backup", "Aktuell", "Wo5_Daten.lw.gz"), letzte = Path.Combine(Dir, "Backup", "Letzte", "Wo5_Daten.lw.gz");
+            new Window("DB_Backup", UserConnection).Click("BtnDB_Backup");
+            Assert.False(File.Exists(letzte));
             SetBezeichnung("zweite");
-            window.Backup(DataFile);
-            Assert.True(File.Exists(window.Letzte));
-            Assert.Equal(0x1f, File.ReadAllBytes(window.Aktuell)[0]);      // gzip
+            new Window("DB_Backup", UserConnection).Click("BtnDB_Backup");
+            Assert.True(File.Exists(letzte));
+            Assert.Equal(0x1f, File.ReadAllBytes(aktuell)[0]);      // gzip
 
             SetBezeichnung("geändert");
-            window.Restore(window.Letzte, DataFile);
+            new Window("DB_RestoreBackup", UserConnection).Restore("OptionLetzte");
             Assert.Equal("erste", Bezeichnung());
-            window.Restore(window.Aktuell, DataFile);
+            Assert.Contains("Gesicherte Daten wurden eingelesen.", new Window("DB_RestoreBackup", UserConnection).Restore("OptionAktuell").Control("RtfRestoreBackup_After").Text);
             Assert.Equal("zweite", Bezeichnung());
             // the data as it was before each restore is kept in Restore
-            Assert.Single(Directory.GetFiles(Path.Combine(window.Main, "Restore")));
+            Assert.Single(Directory.GetFiles(Path.Combine(Dir, "Backup", "Restore")));
+        }
+
+        [Fact]
+        public void ReorganizeRemovesSoftDeletedRowsButKeepsTemplatesAndClearsTheirReferences()
+        {
+            string[] person = { "PersonID", "PersonTyp_FixedChoiceID", "Geloescht" };
+            using (IDbAccessHelpers db = Open(DataConnection))
+            {
+                db.InsertData("TPerson", person, new object[] { 901, 1, true }, false);       // a deleted customer
+                db.InsertData("TPerson", person, new object[] { 902, 1, false }, false);
+                db.InsertData("TPerson", person, new object[] { 903, 2, true }, false);       // a deleted template
+                db.InsertData("TVorgang", new[] { "VorgangID", "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Geloescht" }, new object[] { 901, 1, 901, false }, false);
+            }
+
+            Assert.Contains("Die Daten-Datenbank konnte reorganisiert werden.",
+                new Window("DB_Reorganize", UserConnection).Click("BtnDB_Reorganize").Control("RtfDbReorganize_After").Text);
+            Assert.Equal(0, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TPerson] WHERE [PersonID] = ?", 901)));
+            Assert.Equal(2, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TPerson] WHERE [PersonID] IN (902, 903)")));
+            Assert.Equal(DBNull.Value, Scalar(DataConnection, "SELECT [PersonID_Fremd] FROM [TVorgang] WHERE [VorgangID] = ?", 901));
         }
 
         sealed class Logon : PrincipalAccess
@@ -170,7 +196,7 @@ namespace IxvoTia.Tests.Part001
         }
 
         [Fact]
-        public void StructureCheckReportsAMissingTableAndTheCheckServiceRecreatesIt()
+        public void StructureCheckReportsAMissingTableAndColumnAndTheCheckServiceRecreatesThem()
         {
             Type wo5 = Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseWinOffice5", true);
             object verify = Activator.CreateInstance(Tools.GetType("IxvoTia.WinOfficePro5.DataBase.DbVerifyUtil", true), true);
@@ -179,9 +205,19 @@ namespace IxvoTia.Tests.Part001
                 using (IDbAccessHelpers db = Open(DataConnection))
                     return (bool)Call(verify, "CheckTable", db, "TLizenzComputer");
             };
+            // a missing column takes the check's other branch (ALTER TABLE ... ADD)
+            Func<bool> columnVerified = () =>
+            {
+                using (IDbAccessHelpers db = Open(DataConnection))
+                    return (bool)verify.GetType().GetMethod("CheckColumn", new[] { typeof(IDbAccessHelpers), typeof(string), typeof(string), typeof(string) })
+                        .Invoke(verify, new object[] { db, "TPerson", "OrtsTeil", "nvarchar(50)" });
+            };
             Assert.True(verified());
+            Assert.True(columnVerified());
             using (IDbAccessHelpers db = Open(DataConnection))
             {
+                db.InsertData("TPerson", new[] { "PersonID", "Ort" }, new object[] { 901, "Berlin" }, false);
+                db.ExecuteQueryExt("ALTER TABLE [TPerson] DROP COLUMN [OrtsTeil]");
                 db.ExecuteQueryExt("DROP TABLE [TLizenzComputer]");
                 // a verifying check reports and changes nothing, not even the version row
                 db.ExecuteQueryExt("UPDATE [TVersion] SET [Version] = 1.9");
@@ -189,6 +225,7 @@ namespace IxvoTia.Tests.Part001
                 Assert.Equal(1.9, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion]")), 3);
             }
             Assert.False(verified());
+            Assert.False(columnVerified());
 
             // the loader's KIT.DbAdminTools.CheckStructure on the logged-on databases
             IPrincipal before = Thread.CurrentPrincipal;
@@ -203,9 +240,11 @@ namespace IxvoTia.Tests.Part001
                 Thread.CurrentPrincipal = before;
             }
             Assert.True(verified());
+            Assert.True(columnVerified());
             using (IDbAccessHelpers db = Open(DataConnection))
             {
                 Assert.Single(db.GetColumns("TLizenzComputer").Select("COLUMN_NAME = 'ComputerUID'"));
+                Assert.Equal("Berlin", db.ExecuteScalarExt("SELECT [Ort] FROM [TPerson] WHERE [PersonID] = ?", 901));
                 Assert.Equal(1.95, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion]")), 3);
                 Assert.False((bool)Static(wo5, "MustCheckStructure", db));
             }

@@ -13,6 +13,8 @@ using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Logic;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.Wo5.Tools;
 using Xunit;
 
 namespace IxvoTia.Tests.Part005
@@ -111,12 +113,67 @@ namespace IxvoTia.Tests.Part005
                 Assert.Equal(new object[] { 9902, 9901 }, new object[] { Convert.ToInt32(t.Rows[0][0]), Convert.ToInt32(t.Rows[1][0]) });
                 t.Rows[1]["Bezeichnung"] = "Österreich";
                 t.Rows[0].Delete();
-                Assert.True(manager.UpdateDataSet(ds));
+                // a background refresh (005 HandleRowsForRefresh) holds its reading transaction open while the window saves
+                using (IDbAccessHelpers refresh = Db.Open())
+                {
+                    refresh.OpenRegisterTransaction();
+                    Assert.Equal(2, Convert.ToInt32(refresh.ExecuteScalarExt("SELECT COUNT(*) FROM TVorgangZahlungsArt_FixedChoice WHERE VorgangZahlungsArt_FixedChoiceID >= ?", 9900)));
+                    Assert.True(manager.UpdateDataSet(ds));
+                    refresh.CloseUnregisterTransaction(true);
+                }
                 Assert.Equal(new object[] { "Österreich" }, manager.LookUpValue("Bezeichnung", "TVorgangZahlungsArt_FixedChoice", "VorgangZahlungsArt_FixedChoiceID >= ?", null, 9900));
             }
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void SearchForTypedWildcardCharactersFindsOnlyThem()
+        {
+            // a database search escapes a typed _ % # as [_] [%] [#] (019 OKSearchBar, 009 config access strings)
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung" }, new object[] { 8801, "2_3% #1" }, false);
+                db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung" }, new object[] { 8802, "2x3x 91" }, false);
+                Func<string, int> found = pattern =>
+                {
+                    List<object> p = new List<object>();
+                    string where = DbAccessHelpers.RenderSqlCondition(DataBaseTypes.Access2000, new StringBuilder(),
+                        new AND(new IN<int>(new DBFIELD<int>("VorgangZahlungsArt_FixedChoiceID"), new PARAMETER<int>(8801), new PARAMETER<int>(8802)),
+                                new LIKE(new DBFIELD<string>("Bezeichnung"), new PARAMETER<string>(pattern))), p).ToString();
+                    return Convert.ToInt32(db.ExecuteScalarExt("SELECT COUNT(*) FROM TVorgangZahlungsArt_FixedChoice WHERE " + where, p.ToArray()));
+                };
+                Assert.Equal(2, found("2_3% %1"));
+                Assert.Equal(1, found("2[_]3[%] [#]1"));
+                Assert.Equal(1, found("%[#]%"));
+                db.ExecuteQueryExt("DELETE FROM TVorgangZahlungsArt_FixedChoice WHERE VorgangZahlungsArt_FixedChoiceID IN (8801, 8802)");
+            }
+        }
+
+        [Fact]
+        public void NumberRangeGivesItsNextNumbersOneAfterAnother()
+        {
+            // 016 NumberGroupBase advances the range row in one connection's open transaction while a second connection
+            // writes and clears the lock stamp (TNummerLocking); the range stored as 017's number-range page stores it
+            LogOn.As(Db.Connection, Db.Connection);
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                db.InsertData("TVorgangNummer", new[] { "PersonID", "VorgangTyp_FixedChoiceID", "NummerKodierungTyp_FixedChoiceID", "Start", "Aktuell", "Maximum", "IncrementValue", "PraeFix", "DateFormat", "NummerFormat", "Editierbar" },
+                    new object[] { 2, 11, 2, 0, 4711, 100000, (byte)1, "RE-", "yy/MM", "00", false }, false);
+                Func<bool, string> next = undo =>
+                {
+                    using (NumberGroupBase n = NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.Rechnung, new TypedTableTypedKey<TPerson, int>(2), null, null))
+                    {
+                        n.UndoOnDispose = undo;
+                        return n.Number;
+                    }
+                };
+                Assert.Equal("RE-4712", next(false));
+                Assert.Equal("RE-4713", next(true));      // not used: given back
+                Assert.Equal("RE-4713", next(false));
+                Assert.Equal(4713, Convert.ToInt32(db.ExecuteScalarExt("SELECT Aktuell FROM TVorgangNummer WHERE VorgangTyp_FixedChoiceID = ?", 11)));
             }
         }
 

@@ -73,6 +73,8 @@ namespace IxvoTia.Tests.Part006
         {
             if (PluginHost.Found.Count > 0)
                 PluginHost.Call(PluginHost.Manager, PluginHost.Components, "UnloadAllDomains");
+            // the process's local loader no longer asks the host's component manager (later tests run without a host)
+            typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
     }
 }

@@ -1,9 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.OfficeKit.ImportFramework;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.Tests.Part005;
 using Xunit;
 
 namespace IxvoTia.Tests.Part011
@@ -65,6 +73,172 @@ namespace IxvoTia.Tests.Part011
             job.GetType().GetProperty("UseEmptyMWSt").SetValue(job, true);
             Assert.Equal(1, read(""));
             Assert.Throws<NullReferenceException>(() => read(null));
+        }
+    }
+
+    /// <summary>
+    /// 015's import sessions and workers on 001's database, joined as the import framework joins them: the file through
+    /// 003's CSV reader (Jet text driver), the target through TargetAccess_Wo5Db on a session of the data-base manager,
+    /// the user's mapping as the mapping file gives it, then the worker's Import.
+    /// </summary>
+    [Collection("Wo5 database")]
+    public class ImportDataBaseTests : IClassFixture<Wo5Database>
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        const string Uri = "grid://localhost/Plugins/015_IxvoTia/KIT.ArtikelImport.Allgemein";
+        static readonly Assembly Part015 = Load();
+        readonly Wo5Database Db;
+        readonly DataBaseManager Manager;
+
+        public ImportDataBaseTests(Wo5Database Db)
+        {
+            this.Db = Db;
+            LogOn.As(Db.Connection, Db.Connection);
+            Manager = new DataBaseManager(Db.Connection);
+            // what the user has set up before importing: the group of all articles, a unit
+            if (Query("SELECT * FROM TArtikelGruppe_FixedChoice").Rows.Count == 0)
+            {
+                Manager.ExecuteQuery("INSERT INTO TArtikelGruppe_FixedChoice (Bezeichnung, Geloescht, Visible) VALUES (?, ?, ?)", "test", null, "Alle Artikel", false, true);
+                Manager.ExecuteQuery("INSERT INTO TArtikelEinheit_FixedChoice (Bezeichnung, Geloescht) VALUES (?, ?)", "test", null, "Stück", false);
+                Manager.ExecuteQuery("INSERT INTO TArtikelMWSt_FixedChoice (Bezeichnung, Wert, Geloescht) VALUES (?, ?, ?)", "test", null, "19%", 0.19, false);
+            }
+        }
+
+        /// <summary>015 with its data set definitions below the framework's folder, where the URIs resolve.</summary>
+        static Assembly Load()
+        {
+            string from = Path.Combine(Wo5Database.InstallDir, "Plugins", "015_IxvoTia");
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "015_IxvoTia");
+            Directory.CreateDirectory(to);
+            foreach (string f in Directory.GetFiles(from))
+                File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+            return Assembly.LoadFrom(Path.Combine(to, "IxvoTia.Wo5.Datenpflege.dll"));
+        }
+
+        /// <summary>The file the user picked in the reader's file dialog.</summary>
+        sealed class Picked : ImportDataSetReader
+        {
+            readonly ImportDataSetReader Reader; readonly string File;
+            public Picked(ImportDataSetReader Reader, string File) { this.Reader = Reader; this.File = File; }
+            public override DataSet GetDataSet(string file, bool UseHeaders, ref string Sheetname) { return Reader.GetDataSet(file, UseHeaders, ref Sheetname); }
+            protected override string GetImportFilePath_Imp(out string DisplaySource) { return DisplaySource = File; }
+        }
+
+        ImportSession Session(string Type, string Csv, string Schema, bool Header, params string[] Mapping)
+        {
+            var access = new TargetAccess_Wo5Db(DbManager.CreateSession(Manager, Uri, null), Manager);
+            Type t = Part015.GetType(Type, true);
+            var settings = new SettingsManager.SettingsDictionaryContainer(new Dictionary<SettingsManager.GlobalSetting, object> { { SettingsManager.GlobalSetting.ANZAHL_NACHKOMMASTELLEN, 2 } });
+            var session = (ImportSession)(t.GetConstructors(Any)[0].GetParameters().Length == 2
+                ? Activator.CreateInstance(t, access, settings) : Activator.CreateInstance(t, Any, null, new object[] { access }, null));
+            string dir = Path.Combine(Db.Dir, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "artikel.csv");
+            File.WriteAllText(file, Csv, System.Text.Encoding.GetEncoding(0));
+            session.FirstRowContainsFieldlNames = Header;
+            var reader = Schema == null ? new ImportDataSetReader_CSV(dir, CSVFormat.SemiColonDelimited) : new ImportDataSetReader_CSV(dir, new Definitions(Schema));
+            session.LoadImportData(new Picked(reader, file));
+            session.LoadImportMapping(Mapping);
+            session.SynchronizationMode = ImportSyncType.AddAndSync;
+            t.GetProperty("SelectedGroupIDs").SetValue(session, new int[0]);
+            if (t.GetProperty("Einheit") != null) { t.GetProperty("Einheit").SetValue(session, 1); t.GetProperty("MWSt").SetValue(session, 1); }
+            return session;
+        }
+
+        sealed class Definitions : IImportDefinitions
+        {
+            readonly string Schema;
+            public Definitions(string Schema) { this.Schema = Schema; }
+            public string GetSchemaIni() { return Schema; }
+            public string GetName() { return "DATANORM"; }
+            public string[] GetImportMappingLines() { return null; }
+        }
+
+        /// <summary>The worker's Import; its closing message box is confirmed as the user would.</summary>
+        static bool Import(string Worker, ImportSession Session)
+        {
+            object worker = Activator.CreateInstance(Part015.GetType(Worker, true), Any, null, new object[] { Session }, null);
+            var ok = new System.Windows.Forms.Timer { Interval = 300 };
+            ok.Tick += (s, e) => { foreach (Form f in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms))) if (f.Modal) f.DialogResult = DialogResult.OK; };
+            ok.Start();
+            try { return ((ImportWorker)worker).Import(new OperationThread.OperationFeedback(null)); }
+            finally { ok.Stop(); }
+        }
+
+        DataTable Query(string Sql, params object[] Values)
+        {
+            using (IDbAccessHelpers db = Db.Open())
+                return db.DbQueryTable(Sql, Values);
+        }
+
+        static void Set(object Target, string Property, string EnumValue)
+        {
+            PropertyInfo p = Target.GetType().GetProperty(Property, Any);
+            p.SetValue(Target, Enum.Parse(p.PropertyType, EnumValue));
+        }
+
+        [Fact]
+        public void CsvArticlesAreImportedWithPurchaseAndSalePricesAndUpdatedByNumber()
+        {
+            string[] mapping = { "WINOFFICE PRO 5.1 - IMPORTMAPPING ARTIKEL", "", "", "*\"Nr\" -> \"Artikelnummer\"", "\"Text\" -> \"Bezeichnung\"",
+                "\"EK\" -> \"EK.Netto\"", "\"VK\" -> \"VK.Netto1\"", "\"MwSt\" -> \"MWSt\"" };
+            ImportSession s = Session("IxvoTia.Wo5.Datenpflege.ArtikelImport.ArtikelImportSession",
+                "Nr;Text;EK;VK;MwSt\r\nC-100;Schraube M4;0.10;0.25;19%\r\nC-200;Mutter M4;0.05;0.15;7%\r\n", null, true, mapping);
+            Assert.True(Import("IxvoTia.Wo5.Datenpflege.ArtikelImport.ArtikelImportWorker", s));
+            DataTable t = Query("SELECT a.Nummer, a.Bezeichnung, e.Netto, v.Netto, m.Wert FROM ((TArtikel a INNER JOIN TArtikelEinkauf e ON e.ArtikelID = a.ArtikelID) INNER JOIN TArtikelPreisVK v ON v.ArtikelID = a.ArtikelID) INNER JOIN TArtikelMWSt_FixedChoice m ON m.ArtikelMWSt_FixedChoiceID = a.ArtikelMWSt_FixedChoiceID WHERE v.ArtikelPreisGruppe_FixedChoiceID = 1 ORDER BY a.Nummer");
+            Assert.Equal(2, t.Rows.Count);
+            Assert.Equal(new object[] { "C-100", "Schraube M4", 0.10m, 0.25m, 0.19 }, Normal(t.Rows[0].ItemArray));
+            Assert.Equal(new object[] { "C-200", "Mutter M4", 0.05m, 0.15m, 0.07 }, Normal(t.Rows[1].ItemArray));
+
+            // the same number again updates the article instead of adding one
+            s = Session("IxvoTia.Wo5.Datenpflege.ArtikelImport.ArtikelImportSession", "Nr;Text;EK;VK;MwSt\r\nC-100;Schraube M4 verzinkt;0.12;0.30;19%\r\n", null, true, mapping);
+            Assert.True(Import("IxvoTia.Wo5.Datenpflege.ArtikelImport.ArtikelImportWorker", s));
+            Assert.Equal(1, Query("SELECT ArtikelID FROM TArtikel WHERE Nummer = ?", "C-100").Rows.Count);
+            Assert.Equal(new object[] { "Schraube M4 verzinkt", 0.12m }, Normal(Query("SELECT a.Bezeichnung, e.Netto FROM TArtikel a INNER JOIN TArtikelEinkauf e ON e.ArtikelID = a.ArtikelID WHERE a.Nummer = ?", "C-100").Rows[0].ItemArray));
+        }
+
+        static object[] Normal(object[] Row)
+        {
+            for (int i = 0; i < Row.Length; i++)
+                if (Row[i] is double && i < 4) Row[i] = Math.Round((decimal)(double)Row[i], 2);
+                else if (Row[i] is decimal) Row[i] = Math.Round((decimal)Row[i], 2);
+                else if (Row[i] is double) Row[i] = Math.Round((double)Row[i], 4);
+            return Row;
+        }
+
+        [Fact]
+        public void DatanormArticleRecordsAreImported()
+        {
+            // DATANORM 4: semicolon records without a header line; A records carry number, short texts, price
+            const string Schema = "[import.csv]\r\nFormat=Delimited(;)\r\nColNameHeader=False\r\nDecimalSymbol=,\r\nCharacterSet=ANSI\r\n";
+            ImportSession s = Session("IxvoTia.Wo5.Datenpflege.DATANORMImport.ArtikelDATANORMSession",
+                "V;040;Grosshandel Muster;;EUR\r\nA;N;D-4711;Kupferrohr 15mm;5m Stange;1;0;M;12,40;\r\nA;N;D-4712;Kupferbogen 15mm;90 Grad;1;0;ST;1,85;\r\n",
+                Schema, false, "WINOFFICE PRO 5.1 - IMPORTMAPPING ARTIKEL", "", "", "*\"F3\" -> \"Artikelnummer\"", "\"F4\" -> \"Bezeichnung\"", "\"F9\" -> \"EK.Netto\"");
+            s.CustomSourceFilter = "[F1] = 'A'";
+            Assert.True(Import("IxvoTia.Wo5.Datenpflege.DATANORMImport.ArtikelDATANORMWorker", s));
+            DataTable t = Query("SELECT a.Nummer, a.Bezeichnung, e.Netto FROM TArtikel a INNER JOIN TArtikelEinkauf e ON e.ArtikelID = a.ArtikelID WHERE a.Nummer LIKE 'D-%' ORDER BY a.Nummer");
+            Assert.Equal(2, t.Rows.Count);
+            Assert.Equal(new object[] { "D-4711", "Kupferrohr 15mm", 12.40m }, Normal(t.Rows[0].ItemArray));
+            Assert.Equal(new object[] { "D-4712", "Kupferbogen 15mm", 1.85m }, Normal(t.Rows[1].ItemArray));
+        }
+
+        [Theory]
+        [InlineData("Verrechnen", 17.0)]
+        [InlineData("Setzen", 5.0)]
+        public void StockImportAddsToOrSetsTheStock(string Mode, double Expected)
+        {
+            string number = "B-" + Mode;
+            Manager.ExecuteQuery("INSERT INTO TArtikel (Nummer, Bezeichnung, ArtikelTyp_FixedChoiceID) VALUES (?, ?, ?)", "test", null, number, "Lagerartikel", 1);
+            object id = Query("SELECT ArtikelID FROM TArtikel WHERE Nummer = ?", number).Rows[0][0];
+            Manager.ExecuteQuery("INSERT INTO TArtikelBestand (ArtikelID, BestandFrei) VALUES (?, ?)", "test", null, id, 12.0);
+            ImportSession s = Session("IxvoTia.Wo5.Datenpflege.ArtikelBestandImportSession", "Nummer;Bestand\r\n" + number + ";5\r\n", null, true,
+                "WINOFFICE PRO 5.2 - IMPORTMAPPING ARTIKELBESTAND", "", "", "*\"Nummer\" -> \"Artikelnummer\"", "\"Bestand\" -> \"BestandFrei\"");
+            Set(s, "ValueMode", Mode);
+            s.SynchronizationMode = ImportSyncType.SynchronizeMatchedData;
+            Assert.True(Import("IxvoTia.Wo5.Datenpflege.ArtikelBestandImportWorker", s));
+            DataTable t = Query("SELECT BestandFrei FROM TArtikelBestand WHERE ArtikelID = ?", id);
+            Assert.Equal(1, t.Rows.Count);
+            Assert.Equal(Expected, Convert.ToDouble(t.Rows[0][0]));
         }
     }
 }

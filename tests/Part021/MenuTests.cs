@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Remoting;
 using System.Security.Principal;
 using System.Threading;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.RemoteLoader;
 using IxvoTia.Tests.Part006;
 using IxvoTia.Wo5.Constants;
@@ -117,6 +119,19 @@ namespace IxvoTia.Tests.Part021
 
             // without a logged-on principal only entries open to all are listed
             Assert.All(EntriesFor(new GenericPrincipal(new GenericIdentity("x"), null)), e => Assert.Equal(Rights.Right.NoAccess, e.MinimalRight));
+        }
+
+        [Fact]
+        public void AWindowOpenedFromTheMenuGetsTheWindowHandlingOfTheMenusDomain()
+        {
+            // 024's windowing services live in the framework's plug-in domain with the menu; the menu
+            // asks them for IMainWindowHandlingInit, every window it opens (from another domain) for
+            // IMainWindowHandling, which the one singleton service is too
+            var services = (KitService)RemotingServices.Unmarshal((ObjRef)PluginHost.Call(PluginHost.Manager, PluginHost.Components,
+                                                                                          "CreatePlugin", "KIT.WindowingServices.Default", new ParamContainer()));
+            Assert.True(RemotingServices.IsTransparentProxy(services));
+            Assert.NotNull(KitService.GetService<IxvoTia.OfficeKit.GUIBase.IMainWindowHandlingInit>(services));
+            Assert.NotNull(KitService.GetService<IxvoTia.OfficeKit.GUIBase.IMainWindowHandling>(services));
         }
     }
 }

@@ -9,8 +9,8 @@ using static IxvoTia.Tests.Part025.SortingTests;
 namespace IxvoTia.Tests.Part022
 {
     /// <summary>
-    /// 022's addresses: the number editor's uniqueness check and the turnover columns of the
-    /// address list's detail page.
+    /// 022's addresses: the number editor's uniqueness check, the address editor's required name and
+    /// the turnover columns of the address list's detail page.
     /// </summary>
     public class PersonenTests
     {
@@ -37,6 +37,69 @@ namespace IxvoTia.Tests.Part022
                 ok.Invoke(form, new object[] { null, EventArgs.Empty });
                 Assert.Equal(DialogResult.OK, form.DialogResult);
                 Assert.Equal("K1002", editor.GetProperty("Vorgangsnummer").GetValue(form));
+            }
+        }
+
+        static object Field(Type t, object o, string name)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any);
+                if (f != null) return f.GetValue(o);
+            }
+            return null;
+        }
+
+        static void SetField(Type t, object o, string name, object value)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any);
+                if (f != null) { f.SetValue(o, value); return; }
+            }
+        }
+
+        [Fact]
+        public void AddressEditorRefusesOkWithoutSurnameAndCompany()
+        {
+            Type editor = Personen.GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
+            using (var form = (Form)Activator.CreateInstance(editor))
+            {
+                SetField(editor, form, "configIdP", "VonSichSelbst");   // a new customer
+                SetField(editor, form, "_PluginTitle", "Kunde");
+                form.DialogResult = DialogResult.OK;
+                object masks = Field(editor, form, "Stammdaten");
+                var surname = (Control)Field(masks.GetType(), masks, "_Nachname");
+                var company = (Control)Field(masks.GetType(), masks, "_Firma");
+                MethodInfo validate = editor.GetMethod("OnValidateOnExit", Any);
+                string shown = null;
+                // the window's own message box, confirmed as a user would
+                var confirm = new Timer { Interval = 200 };
+                confirm.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms)
+                        if (box != form)
+                        {
+                            foreach (FieldInfo f in box.GetType().GetFields(Any))
+                                if (f.FieldType == typeof(string)) shown += f.GetValue(box) + "|";
+                            box.Close(); confirm.Stop(); return;
+                        }
+                };
+                confirm.Start();
+                var refused = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                validate.Invoke(form, new object[] { refused });
+                confirm.Stop();
+                Assert.True(refused.Cancel);
+                Assert.Contains("mindestens der Nachname oder die Firmenbezeichnung", shown);
+
+                surname.Text = "Muster";
+                var named = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                validate.Invoke(form, new object[] { named });
+                Assert.False(named.Cancel);
+                surname.Text = "";
+                company.Text = "Muster GmbH";
+                validate.Invoke(form, new object[] { named });
+                Assert.False(named.Cancel);
             }
         }
 

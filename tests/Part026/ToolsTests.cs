@@ -15,6 +15,7 @@ using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Helpers;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Shared;
 using IxvoTia.Tests.Part005;
 using IxvoTia.Wo5.GUIBase.WindowHistory_Interfaces;
@@ -59,24 +60,59 @@ namespace IxvoTia.Tests.Part026
                            (DateTime)((OKDateBox)typeof(Filter).GetField("DateSelectorLast", Any).GetValue(Window)).Date };
         }
 
+        /// <summary>A list of three persons and the filter window on it, joined as 018's list windows join them.</summary>
+        static Filter OpenFilter(out DataTable List)
+        {
+            var data = new DataSet();
+            List = data.Tables.Add("TPerson");
+            List.Columns.Add("PersonID", typeof(int));
+            List.Columns.Add("Ort", typeof(string));
+            List.Columns.Add("Datum", typeof(DateTime));
+            List.Rows.Add(1, "Berlin", DateTime.Today);
+            List.Rows.Add(2, "Hamburg", DateTime.Today);
+            List.Rows.Add(3, "Berlin", DateTime.Today);
+            var service = new FilterService_DataTable(List, "_FilterService");
+            return new Filter(service, data, "TPerson", new CallbackMessages(service, (sender, name) => service.ApplyFilter(name)));
+        }
+
         [Fact]
         public void DatePresetsCoverWholeQuartersAndYearsAcrossTheYearEnd()
         {
-            // Mono's BindingSource refuses the designer's Sort before a data source is set, so the window's
-            // InitializeComponent can't run here: the handler gets its two date boxes and the preset buttons only
-            var window = (Filter)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Filter));
-            typeof(Filter).GetField("DateSelectorFirst", Any).SetValue(window, new OKDateBox());
-            typeof(Filter).GetField("DateSelectorLast", Any).SetValue(window, new OKDateBox());
-            DateTime today = DateTime.Today;
-            var quarter = new DateTime(today.Year, (today.Month - 1) / 3 * 3 + 1, 1);
-            Assert.Equal(new[] { quarter, quarter.AddMonths(3).AddDays(-1) }, Preset(window, "DatumPreAktQuartal"));
-            // in the first quarter the last one is October to December of the year before
-            Assert.Equal(new[] { quarter.AddMonths(-3), quarter.AddDays(-1) }, Preset(window, "DatumPreLastQuartal"));
-            Assert.Equal(new[] { new DateTime(today.Year, 1, 1), new DateTime(today.Year, 12, 31) }, Preset(window, "DatumPreAktYear"));
-            Assert.Equal(new[] { new DateTime(today.Year - 1, 1, 1), new DateTime(today.Year - 1, 12, 31) }, Preset(window, "DatumPreLastYear"));
-            var month = new DateTime(today.Year, today.Month, 1);
-            Assert.Equal(new[] { month.AddMonths(-1), month.AddDays(-1) }, Preset(window, "DatumPreLastMonth"));
-            Assert.Equal(new[] { month, today }, Preset(window, "DatumPreAktMonth"));
+            DataTable list;
+            using (Filter window = OpenFilter(out list))
+            {
+                DateTime today = DateTime.Today;
+                var quarter = new DateTime(today.Year, (today.Month - 1) / 3 * 3 + 1, 1);
+                Assert.Equal(new[] { quarter, quarter.AddMonths(3).AddDays(-1) }, Preset(window, "DatumPreAktQuartal"));
+                // in the first quarter the last one is October to December of the year before
+                Assert.Equal(new[] { quarter.AddMonths(-3), quarter.AddDays(-1) }, Preset(window, "DatumPreLastQuartal"));
+                Assert.Equal(new[] { new DateTime(today.Year, 1, 1), new DateTime(today.Year, 12, 31) }, Preset(window, "DatumPreAktYear"));
+                Assert.Equal(new[] { new DateTime(today.Year - 1, 1, 1), new DateTime(today.Year - 1, 12, 31) }, Preset(window, "DatumPreLastYear"));
+                var month = new DateTime(today.Year, today.Month, 1);
+                Assert.Equal(new[] { month.AddMonths(-1), month.AddDays(-1) }, Preset(window, "DatumPreLastMonth"));
+                Assert.Equal(new[] { month, today }, Preset(window, "DatumPreAktMonth"));
+            }
+        }
+
+        [Fact]
+        public void FilterWindowMarksTheListRowsOfItsCriterion()
+        {
+            DataTable list;
+            using (Filter window = OpenFilter(out list))
+            {
+                // the window opens on its extended page with the empty criteria rows to fill in
+                var session = (FilterSession)typeof(Filter).GetField("FilterEditorSession", Any).GetValue(window);
+                Assert.Equal(5, session.FilterParts.Count);
+                FilterPart part = session.FilterParts[0];
+                part.FilterField = (SqlConditionObject)session.FilterFields.Select("[Disp] = 'Ort'")[0]["DBF"];
+                part.Operation = typeof(IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<>);
+                part.Value = "Berlin";
+                typeof(Filter).GetMethod("CmdExecute_Execute", Any).Invoke(window, new object[] { null, EventArgs.Empty });
+                var shown = new List<int>();
+                foreach (DataRow r in list.Select("[_FilterService]", "PersonID"))
+                    shown.Add((int)r["PersonID"]);
+                Assert.Equal(new[] { 1, 3 }, shown);
+            }
         }
 
         [Fact]
@@ -130,6 +166,19 @@ namespace IxvoTia.Tests.Part026
                 {
                     Directory.Delete(folder, true);
                 }
+        }
+
+        [Fact]
+        public void SearchWindowsOkReachesTheMaskSearchAsTheChosenRow()
+        {
+            // the answer the search window packs on OK (Suche.SendResult), unpacked as the mask search reads it
+            var chosen = new DataSet();
+            chosen.Tables.Add("TPerson").Columns.Add("PersonID", typeof(int));
+            chosen.Tables[0].Rows.Add(7);
+            var sent = new DataBaseSearch.SearchResultInfos { ResultSet = chosen, Action = DataBaseSearch.RequestedAction.SingleRecordSelect };
+            DataBaseSearch.SearchResultInfos back = DataBaseSearch.UnpackResult(DataBaseSearch.PackResult(sent));
+            Assert.Equal(DataBaseSearch.RequestedAction.ContinueOperation, back.Action);   // OKMaskSearch copies the person only then
+            Assert.Equal(7, back.ResultSet.Tables["TPerson"].Rows[0]["PersonID"]);
         }
 
         // the result column the search bar offers, named as the program's grid definitions name it

@@ -151,7 +151,7 @@ namespace IxvoTia.OfficeKit.ImportFramework
             using (var Security = new OfficeKitHelpers.AllUsersRWFile(ImportPath, true, true))
                 CopyFileToEncoding(file, ImportPath);
 
-            using (System.Data.OleDb.OleDbConnection cn = new System.Data.OleDb.OleDbConnection())
+            using (IxvoTia.Jet.JetConnection cn = new IxvoTia.Jet.JetConnection())
             {
                 // Data Source is the folder, not the file.
                 cn.ConnectionString = "Data Source=\"" + CSVImportPath + "\";Provider=Microsoft.Jet.OLEDB.4.0;";
@@ -167,7 +167,7 @@ namespace IxvoTia.OfficeKit.ImportFramework
                 {
                     String tableName = SheetName;
                     string sql = "SELECT * FROM [" + tableName + "]";
-                    System.Data.OleDb.OleDbDataAdapter da = new System.Data.OleDb.OleDbDataAdapter(sql, cn);
+                    IxvoTia.Jet.JetDataAdapter da = new IxvoTia.Jet.JetDataAdapter { SelectCommand = new IxvoTia.Jet.JetCommand { CommandText = sql, Connection = cn } };
                     da.Fill(ds, tableName);
                     SheetName = tableName;
                 }

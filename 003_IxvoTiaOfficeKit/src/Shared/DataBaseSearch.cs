@@ -61,7 +61,7 @@ namespace IxvoTia.OfficeKit.Shared
 					// The session call object is marshalled as a remoting reference, so the
 					// receiving side gets a proxy that calls back into this process rather than a
 					// copy.
-					System.Runtime.Remoting.ObjRef rref = System.Runtime.Remoting.RemotingServices.Marshal(Result.RemoteCall, null, typeof(RemoteSearchSessionCall));
+					System.Runtime.Remoting.ObjRef rref = Result.RemoteCall == null ? null : System.Runtime.Remoting.RemotingServices.Marshal(Result.RemoteCall, null, typeof(RemoteSearchSessionCall));
 					writer.WriteObject(rref);
 				}
 				if (packed[SR_HasAction])
@@ -1802,10 +1802,10 @@ namespace IxvoTia.OfficeKit.Shared
 		{
 			None, New, Edit, Delete, Ok, Cancel,
 			// Names the search window and its callers use for the same answers.
-			SingleRecordSelect = Ok, SelectionMade = Ok, Select = Ok, HaveSelection = Ok, Fertig = Ok, ReturnResult = Ok,
+			SingleRecordSelect = Ok, SelectionMade = Ok, Select = Ok, HaveSelection = Ok, Fertig = Ok, ReturnResult = Ok, ContinueOperation = Ok,
 			CreateNewRecord = New, EditRecord = Edit, DeleteRecord = Delete, Abort = Cancel,
 			// Further answers of particular searches.
-			Search, ContinueOperation, Preview, Export, Ignore_AlreadyExists, CancelAutoAssignment,
+			Search, Preview, Export, Ignore_AlreadyExists, CancelAutoAssignment,
 			NoResult, ReturnBoolean, ReturnDBValue, ReturnList, ExecutedByTrigger,
 			SearchstringNotFound, SearchstringGoToList, SearchWithoutList, SearchLoad, SearchExcact, SearchCall,
 			LoadFullDataSet, DBSearchInstead, Autosearch
@@ -2376,11 +2376,11 @@ namespace IxvoTia.OfficeKit.Shared
 					foreach (System.Data.DataRelation relation in dt.ParentRelations)
 						pruneRelations.Push(relation);
 					while (pruneRelations.Count > 0)
-						ResultDataSet.Relations.Remove(pruneRelations.Pop());
+						RemoveRelation(ResultDataSet, pruneRelations.Pop());
 					foreach (System.Data.DataRelation relation in dt.ChildRelations)
 						pruneRelations.Push(relation);
 					while (pruneRelations.Count > 0)
-						ResultDataSet.Relations.Remove(pruneRelations.Pop());
+						RemoveRelation(ResultDataSet, pruneRelations.Pop());
 
 					ResultDataSet.Tables.Remove(dt);
 				}
@@ -2388,6 +2388,17 @@ namespace IxvoTia.OfficeKit.Shared
 			#endregion
 			ResultDataSet.EnforceConstraints = SourceDataSet.EnforceConstraints;
 			return ResultDataSet;
+		}
+		/// <summary>
+		/// Removes the relation together with its foreign key constraint, as .NET's Relations.Remove does
+		/// (Mono's keeps the constraint, which then stops the table's removal).
+		/// </summary>
+		private static void RemoveRelation(System.Data.DataSet Set, System.Data.DataRelation Relation)
+		{
+			System.Data.ForeignKeyConstraint constraint = Relation.ChildKeyConstraint;
+			Set.Relations.Remove(Relation);
+			if (constraint != null && Relation.ChildTable.Constraints.Contains(constraint.ConstraintName))
+				Relation.ChildTable.Constraints.Remove(constraint);
 		}
 		private static bool ChildrenContainTable(System.Data.DataRelationCollection ChildRelations, System.Data.DataTable MainTable) { return ChildrenContainTable(ChildRelations, MainTable, new List<DataRelation>()); }
 		private static bool ChildrenContainTable(System.Data.DataRelationCollection ChildRelations, System.Data.DataTable MainTable, System.Collections.Generic.List<System.Data.DataRelation> AlreadyChecked)

@@ -477,6 +477,8 @@ namespace IxvoTia.OfficeKit.Shared
                // columns matching the history table in order.
                object[] vAlt = new object[values.Length - 1];
                Array.Copy(values, vAlt, values.Length - 1);
+               // the first column is the person's (still empty) history link: the new history row's key comes from its auto increment
+               vAlt[0] = null;
                DataRow dr = DSNew.Tables[0].LoadDataRow(vAlt,false);
                                using (IDbAccessHelpers DAHL = DbManager.CreateMainDbAccess("PersHist"))
                 {

@@ -26,7 +26,7 @@ namespace IxvoTia.Wo5.Buchhaltung.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("IxvoTia.Wo5.Buchhaltung.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::IxvoTia.Wo5.GUITools.Properties.PlaceholderResourceManager("IxvoTia.Wo5.Buchhaltung.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -128,12 +128,20 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 		}
 
 		/// <summary>
-		/// Deletion of the main document tables: their rows are kept with the deleted mark set,
-		/// so documents that refer to them stay readable.
+		/// Deletion of the main document tables: where the table has the deleted mark (the schema
+		/// of the data database), rows are kept with it set, so documents that refer to them stay
+		/// readable; tables without it (TArtikel, ...) have their rows removed.
 		/// </summary>
 		protected DataSet GetDeleteDataSet_Configured<PrimaryKeyType>(TableKey[] KeysForDelete) where PrimaryKeyType : struct
 		{
-			return GetDeleteDataSet_DeletingByMarking<PrimaryKeyType>(KeysForDelete);
+			bool marking;
+			using (IxvoTia.OfficeKit.Data.IDbAccessHelpers db = DbManager.CreateMainDbAccess("AnyTable"))
+			{
+				bool close = db.Open();
+				try { marking = db.DbQueryTable("SELECT * FROM [" + Name + "] WHERE 1 = 0").Columns.Contains(DeletedMarkColumn); }
+				finally { db.Close(close); }
+			}
+			return marking ? GetDeleteDataSet_DeletingByMarking<PrimaryKeyType>(KeysForDelete) : GetDeleteDataSet_HardDeleting<PrimaryKeyType>(KeysForDelete);
 		}
 
 		/// <summary>

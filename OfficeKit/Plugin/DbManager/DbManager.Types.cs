@@ -247,12 +247,17 @@ namespace IxvoTia.OfficeKit.Plugin
 		}
 
 		/// <summary>
-		/// Brings the target data set to the rows of the source: rows are matched by primary key;
-		/// matching rows take the source values, missing rows are added. Columns marked with
-		/// <see cref="SyncAndMergeColumnOptions"/> are left out as marked.
+		/// Brings the rows of the target data set (new rows of an import) onto the records of the source (the
+		/// database rows they match). A source row marked in its RowError with
+		/// &lt;PrimaryKeyChange old="import key" new="database key" /&gt; (003 ImportWorker.SetPrimaryKeyChange) takes
+		/// over the target row with the old key: the row gets the database key and the database values as its
+		/// original version, then the values of the target's own columns again; columns marked with
+		/// <see cref="SyncAndMergeColumnOptions"/> (not mapped by the import) keep the database values. So the
+		/// row is written as an update of the record. Unmarked source rows change nothing.
 		/// </summary>
 		public static void SyncDataSet(DataSet Source, DataSet Target, JobBreak Break, IOperationFeedback Feedback)
 		{
+			System.Text.RegularExpressions.Regex change = new System.Text.RegularExpressions.Regex("<PrimaryKeyChange old=\"(?<old>-?\\d+)\" new=\"(?<new>-?\\d+)\" />");
 			foreach (DataTable source in Source.Tables)
 			{
 				if (Break != null && Break())
@@ -265,34 +270,27 @@ namespace IxvoTia.OfficeKit.Plugin
 				DataColumn[] key = EnsurePrimaryKey(target);
 				foreach (DataRow row in source.Rows)
 				{
-					if (row.RowState == DataRowState.Deleted)
+					System.Text.RegularExpressions.Match m = row.RowState == DataRowState.Deleted ? null : change.Match(row.RowError);
+					DataRow existing = m != null && m.Success ? target.Rows.Find(int.Parse(m.Groups["old"].Value)) : null;
+					if (existing == null)
 						continue;
-					object[] keyValues = new object[key.Length];
-					for (int i = 0; i < key.Length; i++)
-					{
-						DataColumn sc = source.Columns[key[i].ColumnName];
-						keyValues[i] = sc == null ? null : row[sc];
-					}
-					DataRow existing = Array.IndexOf(keyValues, null) < 0 ? target.Rows.Find(keyValues) : null;
-					bool isNew = existing == null;
-					if (isNew)
-						existing = target.NewRow();
+					Dictionary<DataColumn, object> own = new Dictionary<DataColumn, object>();
+					foreach (DataColumn tc in target.Columns)
+						if (tc.Expression.Length == 0 && !tc.ReadOnly && !(tc.ExtendedProperties[SyncAndMergeColumnOptions.NotUpdateable] is SyncAndMergeColumnOptions))
+							own[tc] = existing[tc];
+					string error = existing.RowError;
+					existing[key[0]] = int.Parse(m.Groups["new"].Value);
 					foreach (DataColumn tc in target.Columns)
 					{
-						if (tc.Expression.Length > 0 || tc.ReadOnly)
-							continue;
-						object opt = tc.ExtendedProperties[SyncAndMergeColumnOptions.NotUpdateable];
-						SyncAndMergeColumnOptions options = opt is SyncAndMergeColumnOptions ? (SyncAndMergeColumnOptions)opt : SyncAndMergeColumnOptions.None;
-						if ((options & SyncAndMergeColumnOptions.NotWriteable) != 0 && !(isNew && Array.IndexOf(key, tc) >= 0))
-							continue;
-						if (!isNew && (options & SyncAndMergeColumnOptions.NotUpdateable) != 0)
-							continue;
 						DataColumn sc = source.Columns[tc.ColumnName];
-						if (sc != null && !object.Equals(existing[tc], row[sc]))
+						if (sc != null && tc.Expression.Length == 0 && !tc.ReadOnly && !object.Equals(existing[tc], row[sc]))
 							existing[tc] = row[sc];
 					}
-					if (isNew)
-						target.Rows.Add(existing);
+					existing.AcceptChanges();
+					foreach (KeyValuePair<DataColumn, object> value in own)
+						if (Array.IndexOf(key, value.Key) < 0 && !object.Equals(existing[value.Key], value.Value))
+							existing[value.Key] = value.Value;
+					existing.RowError = error;
 				}
 			}
 		}

@@ -329,6 +329,8 @@ namespace IxvoTia.OfficeKit.Plugin
 		/// Merges the rows of a refresh set (as a refresh service sends it) into a loaded data set:
 		/// rows are matched by primary key; unchanged rows take the new values, new rows are added
 		/// unchanged; rows with local changes stay as they are while an update of the data set runs.
+		/// The refresh of a successful update of the data set itself ("UpdSuccess") brings the new
+		/// rows it wrote under their database keys: the local added rows of its tables are dropped.
 		/// True when a row was changed or added.
 		/// </summary>
 		public static bool RefreshDataSet(DataSet Target, DataSet RefreshSet, bool InsideDbUpdate, JobBreak Break)
@@ -336,6 +338,7 @@ namespace IxvoTia.OfficeKit.Plugin
 			if (Target == null || RefreshSet == null)
 				return false;
 			bool changed = false;
+			bool written = InsideDbUpdate && RefreshSet.ExtendedProperties["UpdSuccess"] is bool && (bool)RefreshSet.ExtendedProperties["UpdSuccess"];
 			bool enforce = Target.EnforceConstraints;
 			Target.EnforceConstraints = false;
 			try
@@ -347,6 +350,9 @@ namespace IxvoTia.OfficeKit.Plugin
 					DataTable target = Target.Tables[source.TableName];
 					if (target == null)
 						continue;
+					if (written)
+						foreach (DataRow added in target.Select(null, null, DataViewRowState.Added))
+							added.RejectChanges();
 					DataColumn[] key = EnsurePrimaryKey(target);
 					target.BeginLoadData();
 					try
@@ -427,7 +433,9 @@ namespace IxvoTia.OfficeKit.Plugin
 		{
 			if (Feedback != null)
 				Feedback.SendMessage(new KitMessage("Daten werden geladen", URI, KitMessageType.Wait));
-			DataSet ds = Service.GetDataSet(URI, null, Sorting, CallbackHandler);
+			// without a URI the service loads its own data set with its own condition (a URI would
+			// load past the service, by a condition of the caller)
+			DataSet ds = Service.GetDataSet(null, null, Sorting, CallbackHandler);
 			if (ds != null && Manager != null)
 				Manager.ProvideDataSetForRefresh(ds, Service);
 			return ds;

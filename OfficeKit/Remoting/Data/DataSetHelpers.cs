@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 
 namespace IxvoTia.OfficeKit.Remoting.Data
 {
@@ -19,6 +20,16 @@ namespace IxvoTia.OfficeKit.Remoting.Data
             DataSet.EnforceConstraints = false;
             DataSet.Clear();
             DataSet.Relations.Clear();
+            // Mono keeps a relation's foreign key after Relations.Clear: the foreign keys go first,
+            // else the unique constraints they refer to cannot be removed.
+            foreach (DataTable table in DataSet.Tables)
+            {
+                foreach (Constraint constraint in new List<Constraint>(table.Constraints.Cast<Constraint>()))
+                {
+                    if (constraint is ForeignKeyConstraint)
+                        table.Constraints.Remove(constraint);
+                }
+            }
             foreach (DataTable table in DataSet.Tables)
             {
                 table.Constraints.Clear();

@@ -156,6 +156,8 @@ namespace IxvoTia.Wo5.Menu
             foreach (DataGridViewColumn Column in this.MenuEntriesGrid.Columns)
             {
                 Column.Visible = Column.Name == DisplayText_ColumnName;
+                // Mono shares the width among hidden columns too: only the shown one fills
+                Column.AutoSizeMode = Column.Visible ? DataGridViewAutoSizeColumnMode.Fill : DataGridViewAutoSizeColumnMode.None;
             }
         }
 

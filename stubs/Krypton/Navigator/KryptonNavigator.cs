@@ -437,13 +437,13 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
             set { Select(value); }
         }
 
-        /// <summary>Index of the shown page in Pages, or -1.</summary>
+        /// <summary>Index of the shown page in Pages, or -1; an index outside Pages leaves the shown page.</summary>
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public int SelectedIndex
         {
             get { return _selectedPage == null ? -1 : _pages.IndexOf(_selectedPage); }
-            set { Select(value >= 0 && value < _pages.Count ? _pages[value] : null); }
+            set { if (value >= 0 && value < _pages.Count) Select(_pages[value]); }
         }
 
         public void BeginInit()

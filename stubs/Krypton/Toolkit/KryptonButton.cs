@@ -177,7 +177,10 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             _settingText = true;
             try
             {
-                base.Text = _values.Shown;
+                // a command's texts win over texts the designer puts into the values after it
+                base.Text = _command != null && (_command.Text.Length > 0 || _command.ExtraText.Length > 0)
+                    ? new ButtonValues(delegate { }) { Text = _command.Text, ExtraText = _command.ExtraText }.Shown
+                    : _values.Shown;
                 Image = _values.Image;
                 if (Image != null)
                 {

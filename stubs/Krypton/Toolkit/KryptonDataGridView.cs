@@ -1,6 +1,10 @@
 // Stand-in for the Krypton toolkit (IxvoTia.OfficeKit.Krypton.Toolkit): the data grid and its columns and cells
 // on the plain WinForms DataGridView. Grid styles are kept as values; back and text colours set in the states
-// are taken over into the WinForms cell styles.
+// are taken over into the WinForms cell styles. Under Mono a bound combo box cell neither shows the display
+// member of its value nor commits the value member of the chosen entry: the grid gives its plain combo box
+// columns a cell that maps both ways, as WinForms does.
+using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -133,6 +137,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             ApplyStates();
         }
 
+        protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
+        {
+            var combo = e.Column as DataGridViewComboBoxColumn;
+            if (combo != null && combo.CellTemplate != null && combo.CellTemplate.GetType() == typeof(DataGridViewComboBoxCell))
+            {
+                var old = (DataGridViewComboBoxCell)combo.CellTemplate;
+                combo.CellTemplate = new ValueMemberComboBoxCell { DataSource = old.DataSource, ValueMember = old.ValueMember, DisplayMember = old.DisplayMember };
+            }
+            base.OnColumnAdded(e);
+        }
+
         /// <summary>Takes the colours set in the states into the WinForms styles.</summary>
         private void ApplyStates()
         {
@@ -149,6 +164,39 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             if (!selBack.IsEmpty) DefaultCellStyle.SelectionBackColor = selBack;
             var selFore = _stateSelected.DataCell.Content.TextColor(Color.Empty);
             if (!selFore.IsEmpty) DefaultCellStyle.SelectionForeColor = selFore;
+        }
+    }
+
+    /// <summary>A combo box cell bound to a list: shows the DisplayMember of the entry whose ValueMember is the
+    /// cell's value, and commits the ValueMember of the entry whose DisplayMember was chosen.</summary>
+    internal class ValueMemberComboBoxCell : DataGridViewComboBoxCell
+    {
+        private object Find(Func<object, bool> match)
+        {
+            var list = ListBindingHelper.GetList(DataSource) as IList;
+            if (list != null)
+                foreach (object entry in list)
+                    if (match(entry)) return entry;
+            return null;
+        }
+
+        private object Member(object entry, string member)
+        {
+            if (string.IsNullOrEmpty(member)) return entry;
+            PropertyDescriptor p = ListBindingHelper.GetListItemProperties(DataSource).Find(member, true);
+            return p == null ? entry : p.GetValue(entry);
+        }
+
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            object entry = Find(o => Equals(Convert.ToString(Member(o, DisplayMember)), formattedValue));
+            return entry != null ? Member(entry, ValueMember) : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            object entry = value == null || value is DBNull ? null : Find(o => Equals(Member(o, ValueMember), value));
+            return entry != null ? Convert.ToString(Member(entry, DisplayMember)) : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
         }
     }
 

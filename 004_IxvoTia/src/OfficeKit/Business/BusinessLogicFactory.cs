@@ -649,7 +649,8 @@ namespace IxvoTia.OfficeKit.Business
 
             if (ConfigPath.StartsWith("file:///"))
             {
-                ConfigPath = ConfigPath.Substring(8);
+                // "file:///C:/..." on Windows, "file:///usr/..." (the path keeps its leading slash) elsewhere
+                ConfigPath = ConfigPath.Substring(Path.DirectorySeparatorChar == '\\' ? 8 : 7);
             }
 
             String AppDir = Application.StartupPath.Replace('\\', '/');

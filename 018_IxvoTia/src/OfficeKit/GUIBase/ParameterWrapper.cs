@@ -22,7 +22,7 @@ namespace IxvoTia.OfficeKit.GUIBase
 	/// proxy.
 	/// </summary>
 	[OfficeKit.LifetimeServices.KitDisposableService]
-	public class WindowParameters : WindowsParameterCallBackProxy, IWindowParameters
+	public class WindowParameters : WindowsParameterCallBackProxy, IWindowParameters, Shared.ISuppressUnFocusRendering, IWin32Window
     {
         protected IWindowParameters window;
 

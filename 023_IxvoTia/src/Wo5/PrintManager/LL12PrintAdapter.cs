@@ -202,8 +202,7 @@ namespace IxvoTia.Wo5.PrintManager
                 // The owner file is only used when both the owner and the file exist; otherwise
                 // the default search below applies.
                 string TestFile = GetOwnerSetupMementoPath();
-                if (File.Exists(TestFile))
-                    _Setup = Memento.Deserializer.FromDisk(TestFile, false) as PrintSetup;
+                _Setup = File.Exists(TestFile) ? Memento.Deserializer.FromDisk(TestFile, false) as PrintSetup : null;
             }
 
             if (_Setup == null)
@@ -223,7 +222,16 @@ namespace IxvoTia.Wo5.PrintManager
                 }
 
                 if (_Setup == null)
+                {
                     _Setup = new PrintSetup();
+                    // Without a stored setup the output is the one the job names and the report the one
+                    // named like the job (the name a new report is offered, GetNewReportName).
+                    if (PrintJobInfos != null)
+                    {
+                        PrintSetupDialog.TakeTarget(_Setup, PrintJobInfos.OutputTarget);
+                        _Setup.ReportName = PrintJobInfos.PrintJobOwnerDisplay;
+                    }
+                }
             }
 
             // This re-applies the externally supplied parts, so a reload from disk never discards

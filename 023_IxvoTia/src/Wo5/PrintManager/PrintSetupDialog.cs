@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using combit.ListLabel12;
+using IxvoTia.OfficeKit.Printing;
 
 namespace IxvoTia.Wo5.PrintManager
 {
@@ -40,6 +41,24 @@ namespace IxvoTia.Wo5.PrintManager
 			new Target("Excel", LlPrintMode.Export, "XLS"),
 			new Target("E-Mail", LlPrintMode.Export, "EMAIL"),
 		};
+
+		/// <summary>
+		/// Sets the output a job's target names (Excel before PDF: the address list's Excel export names both).
+		/// </summary>
+		internal static void TakeTarget(LL12PrintAdapter.PrintSetup Setup, PrintJob.Targets JobTarget)
+		{
+			Target target = Targets[0];
+			if ((JobTarget & PrintJob.Targets.Mail) == PrintJob.Targets.Mail)
+				target = Targets[4];
+			else if ((JobTarget & PrintJob.Targets.Excel) == PrintJob.Targets.Excel)
+				target = Targets[3];
+			else if ((JobTarget & PrintJob.Targets.PDF) == PrintJob.Targets.PDF)
+				target = Targets[2];
+			else if ((JobTarget & PrintJob.Targets.Preview) == PrintJob.Targets.Preview)
+				target = Targets[1];
+			Setup.PrintMode = target.Mode;
+			Setup.ExportPlugin = target.ExportPlugin;
+		}
 
 		private readonly LL12PrintAdapter Adapter;
 		private readonly ComboBox ReportBox = new ComboBox();

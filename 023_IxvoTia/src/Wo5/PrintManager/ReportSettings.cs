@@ -86,7 +86,7 @@ namespace IxvoTia.Wo5.PrintManager
          CBxBerichtstypen.DropDownWidth = CBxBerichtstypen.Width;
          // The initial value is set before the handler is attached, so no event fires. The handler
          // is then called once by hand to load the first paper.
-         CBxBerichtstypen.SelectedValue = BerichtsTypen.ListTypes;
+         CBxBerichtstypen.SelectedValue = (int)BerichtsTypen.ListTypes;
          CBxBerichtstypen.SelectedValueChanged += new EventHandler(CBxBerichtstypen_SelectedValueChanged);
          CBxBerichtstypen_SelectedValueChanged(null, null);
          // The type selector stays hidden, so only ListTypes is ever selected from this form.
@@ -257,7 +257,7 @@ namespace IxvoTia.Wo5.PrintManager
       {
          DataTable res = new System.Data.DataTable("Berichtstypen");
          res.Columns.AddRange(new DataColumn[] {new DataColumn(Col_Display, typeof(string)),
-                                                new DataColumn(Col_Value, typeof(BerichtsTypen)),
+                                                new DataColumn(Col_Value, typeof(int)),
                                                 new DataColumn(Col_ConfigKey, typeof(string)) });
          EnumProperties<BerichtsTypen>[] AllReportTypes = EnumProperties<BerichtsTypen>.GetAll();
 

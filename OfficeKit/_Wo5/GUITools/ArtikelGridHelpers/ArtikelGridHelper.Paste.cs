@@ -9,7 +9,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         /// Appends copies of the given rows (positions from another document or from an import) to
         /// the article grid: each new row starts with the defaults of a new row and takes the
         /// values of the columns of the same name; keys, computed and read-only columns keep their
-        /// own values.
+        /// own values, as does the key of the document the rows go to.
         /// </summary>
         public void PasteCopiedRows(DataRow[] Rows)
         {
@@ -26,7 +26,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 DataColumn[] key = row.Table.PrimaryKey;
                 foreach (DataColumn column in row.Table.Columns)
                 {
-                    if (column.ReadOnly || column.AutoIncrement || column.Expression.Length > 0 || Array.IndexOf(key, column) >= 0)
+                    if (column.ReadOnly || column.AutoIncrement || column.Expression.Length > 0 || Array.IndexOf(key, column) >= 0 || IsParentKey(column))
                         continue;
                     if (!source.Table.Columns.Contains(column.ColumnName))
                         continue;
@@ -36,6 +36,15 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 }
                 row.Table.Rows.Add(row);
             }
+        }
+
+        // the key of the document the row belongs to stays the target's
+        private static bool IsParentKey(DataColumn Column)
+        {
+            foreach (DataRelation relation in Column.Table.ParentRelations)
+                if (Array.IndexOf(relation.ChildColumns, Column) >= 0)
+                    return true;
+            return false;
         }
     }
 }

@@ -86,6 +86,51 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     Db.InsertData(table.Name, columns.ToArray(), values.ToArray(), false);
                 }
             }
+
+            // The categories of 017 Settings (CallID = KIT.Settings.<ConfigId>; editor type 1 = choice list,
+            // 3 = own page): DataSetKey gives its view KIT.Settings_<DataSetKey>.Allgemein.
+            if (DataBaseUtils.ExistTable(Db, "TSettingsMapping") && GetCount(Db, new DataTable(), new StringBuilder(), "TSettingsMapping", "SettingsMappingID") == 0)
+                foreach (string[] m in SettingsMappings)
+                    Db.InsertData("TSettingsMapping", new string[] { "CallID", "SettingsEditorTyp_FixedChoiceID", "DataSetKey_Name", "GUI_Name", "Table_Name", "SortField_Name", "Config_Name" },
+                        new object[] { "KIT.Settings." + m[0], int.Parse(m[1]), m[2], m[3], m[4], m[5], m[0] }, false);
+            // Settings hides row 1 of a look-up or choice list (row 2 too of the surcharges): those rows are reserved
+            foreach (string[] m in SettingsMappings)
+                for (int id = 1; id <= (m[4] == "TVorgangZuschlagAbzugArt_LookUp" ? 2 : 1); id++)
+                    if ((m[4].EndsWith("_LookUp") || m[4].EndsWith("_Choice")) && DataBaseUtils.ExistTable(Db, m[4])
+                        && !Db.TestExistance(m[4], new string[] { m[4].Substring(1) + "ID" }, new object[] { id }))
+                        Db.InsertData(m[4], new string[] { m[4].Substring(1) + "ID" }, new object[] { id }, false);
         }
+
+        private static readonly string[][] SettingsMappings =
+        {
+            new[] { "Person_Anrede", "1", "Person_Anrede", "Anrede", "TPersonAnrede_LookUp", "Bezeichnung" },
+            new[] { "Person_Titel", "1", "Person_Titel", "Titel", "TPersonTitel_LookUp", "Bezeichnung" },
+            new[] { "Person_Land", "1", "Person_Land", "Land", "TPersonLand_LookUp", "Bezeichnung" },
+            new[] { "Person_Gruppen", "1", "Person_Gruppe", "Adressgruppen", "TPersonGruppe_FixedChoice", "Bezeichnung" },
+            new[] { "Vorgang_Versandart", "1", "Vorgang_VersandArt", "Versandart", "TVorgangVersandArt_FixedChoice", "Bezeichnung" },
+            new[] { "Vorgang_Bestellart", "1", "Vorgang_BestellArt", "Bestellart", "TVorgangBestellArt_FixedChoice", "Bezeichnung" },
+            new[] { "Vorgang_Zahlungsart", "1", "Vorgang_ZahlungsArt", "Zahlungsart", "TVorgangZahlungsArt_FixedChoice", "Bezeichnung" },
+            new[] { "Vorgang_Kopftext", "1", "Vorgang_KopfText", "Kopftexte", "TVorgangKopfText_LookUp", "TextSort" },
+            new[] { "Vorgang_Fusstext", "1", "Vorgang_FussText", "Fußtexte", "TVorgangFussText_LookUp", "TextSort" },
+            new[] { "Vorgang_Zahlungsziel", "1", "Vorgang_ZahlungsZiel", "Zahlungsziele", "TVorgangZahlungsZiel_Choice", "Bezeichnung" },
+            new[] { "Vorgang_Skonto", "1", "Vorgang_Skonto", "Skonto", "TVorgangSkonto_Choice", "Bezeichnung" },
+            new[] { "Vorgang_ZuschlagAbzugVRB", "1", "Vorgang_ZuschlagAbzugArtVRB", "Zuschläge/Abzüge vor Rechnungsbetrag", "TVorgangZuschlagAbzugArt_LookUp", "Bezeichnung" },
+            new[] { "Vorgang_ZuschlagAbzugNRB", "1", "Vorgang_ZuschlagAbzugArtNRB", "Zuschläge/Abzüge nach Rechnungsbetrag", "TVorgangZuschlagAbzugArt_LookUp", "Bezeichnung" },
+            new[] { "Vorgang_EingangRG", "1", "Vorgang_EingangGegenstand", "Eingangsrechnung Gegenstand", "TVorgangEingangGegenstand_LookUp", "Bezeichnung" },
+            new[] { "Vorgang_EingangKonto", "1", "Vorgang_EingangKonto", "Eingangsrechnung Konto", "TVorgangEingangKonto_FixedChoice", "Bezeichnung" },
+            new[] { "Kassenbuch_Verwendungszweck", "1", "Kassenbuch_Verwendung", "Kassenbuch Verwendungszweck", "TKassenBuchVerwendung_LookUp", "Bezeichnung" },
+            new[] { "Kassenbuch_Konto", "1", "Kassenbuch_Konto", "Kassenbuch Konto", "TKassenBuchKonto_LookUp", "Bezeichnung" },
+            new[] { "Artikel_MWSt", "1", "Artikel_MWSt", "Mehrwertsteuer", "TArtikelMWSt_FixedChoice", "Bezeichnung" },
+            new[] { "Artikel_Einheit", "1", "Artikel_Einheit", "Einheiten", "TArtikelEinheit_FixedChoice", "Bezeichnung" },
+            new[] { "Artikel_Gruppen", "1", "Artikel_Gruppe", "Artikelgruppen", "TArtikelGruppe_FixedChoice", "Bezeichnung" },
+            new[] { "Artikel_Lagerort", "1", "Artikel_LagerOrt", "Lagerorte", "TLagerOrt_FixedChoice", "Bezeichnung" },
+            new[] { "Vorgang_Vorgangsnummern", "3", "Vorgang_Nummern", "Auftragsnummern", "TVorgangNummer", "VorgangTyp_FixedChoiceID" },
+            new[] { "Vorgang_Typ", "3", "Vorgang_Typ", "Auftragstypen", "TVorgangTyp_FixedChoice", "VorgangTyp_FixedChoiceID" },
+            new[] { "Artikel_Preisgruppen", "3", "Artikel_PreisGruppe", "Preisgruppen", "TArtikelPreisGruppe_FixedChoice", "ArtikelPreisGruppe_FixedChoiceID" },
+            new[] { "Person_Kundennummern", "3", "Person_Nummern", "Kundennummern", "TPersonNummer", "PersonTyp_FixedChoiceID" },
+            new[] { "Vorgang_Waehrung", "3", "Vorgang_Waehrung", "Währung", "TWaehrung_FixedChoice", "Bezeichnung" },
+            new[] { "Netzwerk", "3", "", "Netzwerk", "", "" },
+            new[] { "Sucheinstellungen", "3", "", "Sucheinstellungen", "", "" },
+        };
     }
 }

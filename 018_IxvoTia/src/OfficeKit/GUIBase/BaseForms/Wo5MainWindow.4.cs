@@ -188,21 +188,23 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
         protected virtual void CmdOK_Execute(object sender, EventArgs e)
         {
+            // A modal window closes through its DialogResult (Mono raises FormClosing when it is set);
+            // a second Close() would run the closing checks again after they refused.
             DialogResult = DialogResult.OK;
-            ClosePlugin(sender, e);
+            if (!Modal) ClosePlugin(sender, e);
         }
 
         protected virtual void CmdClose_Execute(object sender, EventArgs e)
         {
             // Close also reports OK, the same as CmdOK.
             DialogResult = DialogResult.OK;
-            ClosePlugin(sender, e);
+            if (!Modal) ClosePlugin(sender, e);
         }
 
         protected virtual void CmdCancel_Execute(object sender, EventArgs e)
         {
             DialogResult = DialogResult.Cancel;
-            ClosePlugin(sender, e);
+            if (!Modal) ClosePlugin(sender, e);
         }
 
         private void ShowHandbuch(object sender, EventArgs e)

@@ -1861,9 +1861,6 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     table.AcceptChanges();
             }
             this.InitAddedDetailRows.Clear();
-            // The stack is set to null afterwards. Any later HandleDetailInit or a second call
-            // here throws NullReferenceException.
-            this.InitAddedDetailRows = null;
         }
 
         /// <summary>

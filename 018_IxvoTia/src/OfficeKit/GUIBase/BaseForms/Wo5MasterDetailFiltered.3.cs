@@ -218,7 +218,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         }
         protected virtual FilteredDataSetManager.FilterDisplayMode GetPageDisplayMode(string PageKey)
         {
-            return FilteredDataSetManager.FilterDisplayMode.NoChange;
+            return FilteredDataSetManager.FilterDisplayMode.SearchBar | FilteredDataSetManager.FilterDisplayMode.FilterService | FilteredDataSetManager.FilterDisplayMode.TabFiltering;
         }
         /// <summary>
         /// Macht eine Seite sichtbar.

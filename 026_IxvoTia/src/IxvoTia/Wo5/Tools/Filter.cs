@@ -792,7 +792,6 @@ namespace IxvoTia.Wo5.Tools
             // AvailableTemplatesSource
             // 
             this.AvailableTemplatesSource.Filter = "[IsTemplate] OR [IsFreeFilter]";
-            this.AvailableTemplatesSource.Sort = "[IsFreeFilter]";
             // 
             // OkRBtnAnyCriteria
             // 
@@ -1147,6 +1146,7 @@ namespace IxvoTia.Wo5.Tools
 
               this.AvailableFiltersSource.DataSource = this.AvailableFiltersTable;
               this.AvailableTemplatesSource.DataSource = this.AvailableFiltersTable;
+              this.AvailableTemplatesSource.Sort = "IsFreeFilter";
 
               this.TemplateSelector.DisplayMember = @"Display";
               this.TemplateSelector.ValueMember = @"Filter";
@@ -1161,6 +1161,7 @@ namespace IxvoTia.Wo5.Tools
           // Runs the clear command once so the extended page starts from "_ShowAll_" with at least
           // EmptyFilterRowCount editor rows. It also sends "_ShowAll_" to the caller, so the shown
           // data is reset when the window opens.
+          this.OKNavigatorFilter.SelectedPage = this.PageExtended;
           this.CmdClearFilter.PerformExecute();
 
 

@@ -71,7 +71,7 @@ namespace IxvoTia.Wo5.Tools
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Suche));
+            System.ComponentModel.ComponentResourceManager resources = new IxvoTia.Wo5.GUITools.Properties.PlaceholderComponentResourceManager(typeof(Suche));
             this.ButtonContainer = new OKPanel();
             this.OkButtonNew = new OKButton();
             this.CmdNew = new OKCommand();

@@ -1556,8 +1556,10 @@ namespace IxvoTia.Wo5.Tools
                     if (column == null)
                         column = SearchDataGridView.Columns.
                             GetFirstColumn(DataGridViewElementStates.Visible);
-                    // There must be at least one visible column here. Otherwise column is null and
-                    // this line throws.
+                    // Mono's GetFirstColumn finds no column at all: the first visible one in display order
+                    if (column == null)
+                        foreach (DataGridViewColumn c in SearchDataGridView.Columns)
+                            if (c.Visible && (column == null || c.DisplayIndex < column.DisplayIndex)) column = c;
                     ColumnIndex = column.Index;
                 }
 

@@ -288,12 +288,14 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 
             void IEventConnector.Connect(Object Owner)
             {
-                EI.AddEventHandler(Owner, Handler);
+                // the add/remove method itself, as .NET's AddEventHandler calls it: Mono's builds a
+                // delegate from it, which the business objects' own EventInfos cannot give
+                EI.GetAddMethod(true).Invoke(Owner, new object[] { Handler });
             }
 
             void IEventConnector.Disconnect(Object Owner)
             {
-                EI.RemoveEventHandler(Owner, Handler);
+                EI.GetRemoveMethod(true).Invoke(Owner, new object[] { Handler });
             }
 
             IEventConnector IEventConnector.CreateCopyForNewHandler(Delegate Handler)

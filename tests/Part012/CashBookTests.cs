@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using IxvoTia.OfficeKit.DataBase;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Helpers;
+using IxvoTia.Tests.Part005;
+using IxvoTia.Wo5.GUITools;
+using Xunit;
+
+namespace IxvoTia.Tests.Part012
+{
+    /// <summary>
+    /// 012 through its own classes: the cash book window's number and entry checks (KassenbuchDiskret on its
+    /// entries grid), the dunning letter's amount and due date (MahnHelper), and on a test database the
+    /// balance carried into a new month (KassenBuchHelpers) and the locked days (KassenBuchSperrHelper).
+    /// </summary>
+    public class CashBookTests
+    {
+        [Fact]
+        public void NextRunningNumberFollowsTheHighestLeadingNumber()
+        {
+            object w = P.Window(P.Entries(
+                P.Entry(1, "3", 10m, null), P.Entry(2, "12a", 5m, null), P.Entry(2, "7", null, 4m), P.Entry(3, "Kasse", 1m, null)));
+            Assert.Equal(13L, P.Call(w, "GenerateNextLfdNrINT", new object[] { null }));
+            Assert.Equal(42L, P.Call(w, "GenerateNextLfdNrINT", "41"));
+            Assert.Equal(1L, P.Call(P.Window(P.Entries()), "GenerateNextLfdNrINT", new object[] { null }));
+        }
+
+        [Fact]
+        public void EntrySequenceCheckRefusesGapsRepeatsAndLinesWithIncomeAndExpense()
+        {
+            Assert.Equal(new object[] { true, null }, P.Check(new DateTime(2026, 3, 31),
+                P.Entry(1, "1", 10m, null), P.Entry(2, "2", null, 4m), P.Entry(2, "2a", 1m, 0m), P.Entry(3, "3", 1m, null)));
+            Assert.Equal(new object[] { false, "Laufende Nr 4 folgt auf 2!" }, P.Check(new DateTime(2026, 3, 31),
+                P.Entry(1, "1", 10m, null), P.Entry(2, "2", null, 4m), P.Entry(3, "4", 1m, null)));
+            // entries after the report date are not checked
+            Assert.Equal(new object[] { true, null }, P.Check(new DateTime(2026, 3, 2),
+                P.Entry(1, "1", 10m, null), P.Entry(2, "2", null, 4m), P.Entry(3, "4", 1m, null)));
+            Assert.Equal(new object[] { false, "Laufende Nr 2 existiert bereits in Zeile 1!" }, P.Check(new DateTime(2026, 3, 31),
+                P.Entry(1, "1", 10m, null), P.Entry(2, "2", null, 4m), P.Entry(3, "2", 1m, null)));
+            Assert.Equal(new object[] { false, "Eine Zeile darf nicht gleichzeitig Einnahmen und Ausgaben enthalten!" }, P.Check(new DateTime(2026, 3, 31),
+                P.Entry(1, "1", 10m, null), P.Entry(2, "2", 3m, 4m)));
+        }
+
+        [Fact]
+        public void DunningAddsTheSurchargeAndCountsTheTermFromTheInvoiceDueDate()
+        {
+            DateTime zahlbarBis = DateTime.Today.AddDays(3);
+            Dictionary<string, object> print;
+            DataRow mahnung = P.Mahnung(zahlbarBis, 200m, 50m, 2, out print);
+            Assert.Equal(zahlbarBis.AddDays(14), mahnung["Fällig"]);
+            Assert.Equal(205m, mahnung["Betrag Zahlung"]);
+            Assert.Equal(5m, mahnung["Aufschlag"]);
+            Assert.Equal(50m, mahnung["Betrag gezahlt"]);
+            Assert.Equal(3, mahnung["VorgangMahnungStufe_FixedChoiceID"]);
+            Assert.Equal(new object[] { zahlbarBis.AddDays(14), 14, 205m, 200m, "Bitte zahlen" },
+                new[] { print["Faelligkeit"], print["Frist"], print["Zahlbetrag"], print["ZahlbetragRechnung"], print["TextOben"] });
+
+            // the reminder (detail 1: no surcharge, 7 days) of an invoice without a due date counts from the invoice date plus its term
+            DataRow erinnerung = P.Mahnung(null, 80m, null, 1, out print);
+            Assert.Equal(DateTime.Today.AddDays(30 + 7), erinnerung["Fällig"]);
+            Assert.Equal(80m, erinnerung["Betrag Zahlung"]);
+            Assert.Equal(2, erinnerung["VorgangMahnungStufe_FixedChoiceID"]);
+        }
+    }
+
+    /// <summary>On 001's database: cash books of persons 1 and 2 written with parameters, read by 012's helpers.</summary>
+    [Collection("Wo5 database")]
+    public class CashBookDataBaseTests : IClassFixture<Wo5Database>
+    {
+        readonly DataBaseManager Manager;
+        static readonly DateTime Month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+
+        public CashBookDataBaseTests(Wo5Database Db)
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            Manager = new DataBaseManager(Db.Connection);
+        }
+
+        int Book(int Person, DateTime Start, decimal Anfang, decimal Ende, int Typ = 1)
+        {
+            Manager.ExecuteQuery("INSERT INTO TKassenBuch (PersonID, KassenBuchTyp_FixedChoiceID, DatumStart, BestandAnfang, BestandEnde, Geloescht) VALUES (?, ?, ?, ?, ?, ?)",
+                "test", null, Person, Typ, Start, Anfang, Ende, false);
+            return Convert.ToInt32(Manager.LookUpValue("KassenBuchID", "TKassenBuch", "PersonID = ? AND DatumStart = ? AND KassenBuchTyp_FixedChoiceID = ?", null, Person, Start, Typ)[0]);
+        }
+
+        void Entry(int Book, int Day, string LfdNr, object Gesperrt)
+        {
+            Manager.ExecuteQuery("INSERT INTO TKassenBuchDetail (KassenBuchID, Datum, LaufendeNummer, Einnahme, KassenBuchDetailTyp_FixedChoiceID, Geloescht, DatumSperrung) VALUES (?, ?, ?, ?, ?, ?, ?)",
+                "test", null, Book, Month.AddDays(Day - 1), LfdNr, 10m, 2, false, Gesperrt ?? DBNull.Value);
+        }
+
+        [Fact]
+        public void ANewMonthStartsWithTheEndBalanceOfThePreviousBook()
+        {
+            Book(2, Month.AddMonths(-3), 0m, 40m);
+            Book(2, Month.AddMonths(-1), 40m, 150.25m);
+            Book(2, Month.AddMonths(-1), 0m, 999m, 3);
+            object[] found = P.KassenbuchInfo(Manager, 0);
+            Assert.Equal(false, found[0]);
+            Assert.Equal(150.25m, ((DataRow)found[1])["BestandEnde"]);
+            Assert.Equal(true, P.KassenbuchInfo(Manager, -1)[0]);
+        }
+
+        [Fact]
+        public void ANewBookFromTheTemplateTakesTheKeyTheDatabaseGaveIt()
+        {
+            // KassenbuchDiskret (NeuVonTemplate via Aktuell): the template book's row marked added, stored at once, saved again later
+            int template = Book(1, Month.AddMonths(1), 0m, 0m, 2);
+            Assert.NotNull(P.Plugin); // 012 and its data set definitions below the installation
+            DataSet ds = Manager.GetDataSet("view://localhost/Plugins/012_IxvoTiaWo5Buchhaltung/KIT.KassenbuchDiskret.Allgemein",
+                new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>("TKassenBuch", "KassenBuchID"),
+                    new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(template)), null, null);
+            DataRow book = ds.Tables["TKassenBuch"].Rows[0];
+            book.SetAdded();
+            book["KassenBuchTyp_FixedChoiceID"] = 1;
+            Assert.True(Manager.UpdateDataSet(ds));
+            object stored = Manager.LookUpValue("KassenBuchID", "TKassenBuch", "DatumStart = ? AND KassenBuchTyp_FixedChoiceID = ?", null, Month.AddMonths(1), 1)[0];
+            Assert.NotEqual(template, Convert.ToInt32(stored));
+            Assert.Equal(stored, book["KassenBuchID"]);
+        }
+
+        [Fact]
+        public void PostingSkipsTheLockedDaysUpToTheNextUnlockedOne()
+        {
+            int book = Book(1, Month, 0m, 0m);
+            Entry(book, 1, "1", Month);
+            Entry(book, 3, "2", Month.AddDays(2));
+            Entry(book, 5, "3", null);
+            Func<int, bool> gesperrt = P.SperrHelper(Manager, Month.AddDays(4));
+            Assert.Equal(new[] { true, true, true, false, false, false }, new[] { gesperrt(1), gesperrt(2), gesperrt(3), gesperrt(4), gesperrt(5), gesperrt(6) });
+        }
+    }
+
+    static class P
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        /// <summary>012 as the loader finds it, copied with its data set definitions below the framework's folder
+        /// (data set URIs name the plug-in's folder relative to the installation).</summary>
+        static readonly Assembly Part012 = Load();
+
+        static Assembly Load()
+        {
+            string from = Path.Combine(Wo5Database.InstallDir, "Plugins", "012_IxvoTiaWo5Buchhaltung");
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "012_IxvoTiaWo5Buchhaltung");
+            Directory.CreateDirectory(to);
+            foreach (string f in Directory.GetFiles(from))
+                File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+            return Assembly.LoadFrom(Path.Combine(to, "IxvoTia.Wo5.Buchhaltung.dll"));
+        }
+
+        public static Assembly Plugin { get { return Part012; } }
+        static Type T(string Name) { return Part012.GetType("IxvoTia.Wo5.Buchhaltung." + Name, true); }
+
+        public static object Call(object Target, string Method, params object[] Args)
+        {
+            Type owner = Target as Type ?? Target.GetType();
+            try { return owner.GetMethod(Method, Any).Invoke(Target is Type ? null : Target, Args); }
+            catch (TargetInvocationException x) { throw x.InnerException; }
+        }
+
+        static void Set(object Target, string Field, object Value) { Target.GetType().GetField(Field, Any).SetValue(Target, Value); }
+
+        /// <summary>Entries as KIT.KassenbuchDiskret.Allgemein names them.</summary>
+        public static DataTable Entries(params object[][] Rows)
+        {
+            var t = new DataTable("TKassenBuchDetail");
+            t.Columns.Add("KassenBuchDetailID", typeof(int));
+            t.Columns.Add("_vwdt_Datum", typeof(DateTime));
+            t.Columns.Add("_vw_lfd Nummer", typeof(string));
+            t.Columns.Add("_vwcy_Einnahme", typeof(decimal));
+            t.Columns.Add("_vwcy_Ausgabe", typeof(decimal));
+            t.Columns.Add("Typ_FixedChoiceID", typeof(int));
+            t.Columns.Add("Geloescht", typeof(bool));
+            t.Columns.Add("DatumSperrung", typeof(DateTime));
+            for (int i = 0; i < Rows.Length; i++)
+                t.Rows.Add(i + 1, Rows[i][0], Rows[i][1], Rows[i][2], Rows[i][3], 2, false, DBNull.Value);
+            return t;
+        }
+
+        public static object[] Entry(int Day, string LfdNr, decimal? Ein, decimal? Aus)
+        {
+            return new object[] { new DateTime(2026, 3, Day), LfdNr, (object)Ein ?? DBNull.Value, (object)Aus ?? DBNull.Value };
+        }
+
+        /// <summary>A KassenbuchDiskret holding only its entries grid (with the row-types helper it builds on it).</summary>
+        public static object Window(DataTable Entries)
+        {
+            object w = FormatterServices.GetUninitializedObject(T("KassenbuchDiskret"));
+            GC.SuppressFinalize(w);
+            var grid = new OKGrid();
+            grid.DataSource = new OKBindingSource(Entries, null);
+            Set(w, "DGVPositionen", grid);
+            Set(w, "RTH", Activator.CreateInstance(T("KassenbuchDetail_RowTypesHelper"), Any, null, new object[] { w, grid, null }, null));
+            Set(w, "ColEin", Entries.Columns["_vwcy_Einnahme"]);
+            Set(w, "ColAus", Entries.Columns["_vwcy_Ausgabe"]);
+            return w;
+        }
+
+        public static object[] Check(DateTime Bis, params object[][] Rows)
+        {
+            object[] args = { Bis, 0, null, null };
+            object w = Window(Entries(Rows));
+            object ok;
+            try { ok = w.GetType().GetMethod("AreKassenbuchEntriesCorrectUntil", Any).Invoke(w, args); }
+            catch (TargetInvocationException x) { throw x.InnerException; }
+            return new[] { ok, args[3] };
+        }
+
+        /// <summary>MahnHelper.PrepareNew on an invoice (Frist 30 days from today's invoice date) with the
+        /// reminder settings 1 (7 days, no surcharge) and 2 (14 days from the invoice due date, 5.00).</summary>
+        public static DataRow Mahnung(DateTime? ZahlbarBis, decimal Betrag, decimal? Gezahlt, int Detail, out Dictionary<string, object> Print)
+        {
+            var set = new DataSet();
+            DataTable vorgang = set.Tables.Add("TVorgang");
+            foreach (string c in new[] { "VorgangID", "Frist", "PersonID_Eigen" })
+                vorgang.Columns.Add(c, typeof(int));
+            vorgang.Columns.Add("Datum", typeof(DateTime));
+            vorgang.Columns.Add("_vdt_zahlbar bis", typeof(DateTime));
+            vorgang.Columns.Add("BetragZahlung", typeof(decimal));
+            vorgang.Columns.Add("BetragGezahlt", typeof(decimal));
+            vorgang.Rows.Add(7, 30, 1, DateTime.Today, (object)ZahlbarBis ?? DBNull.Value, Betrag, (object)Gezahlt ?? DBNull.Value);
+            DataTable mahnung = set.Tables.Add("TVorgangMahnung");
+            foreach (string c in new[] { "VorgangMahnungID", "VorgangID", "VorgangMahnungDetail_FixedChoiceID", "VorgangMahnungStufe_FixedChoiceID", "PersonEigenHistorieID" })
+                mahnung.Columns.Add(c, typeof(int));
+            mahnung.Columns.Add("Datum", typeof(DateTime));
+            mahnung.Columns.Add("Fällig", typeof(DateTime));
+            mahnung.Columns.Add("Betrag Zahlung", typeof(decimal));
+            mahnung.Columns.Add("Betrag gezahlt", typeof(decimal));
+            mahnung.Columns.Add("Aufschlag", typeof(decimal));
+
+            var settings = new DataSet();
+            DataTable details = settings.Tables.Add("TVorgangMahnungDetail_FixedChoice");
+            foreach (string c in new[] { "VorgangMahnungDetail_FixedChoiceID", "Frist", "VorgangMahnungVorgehen_FixedChoiceID" })
+                details.Columns.Add(c, typeof(int));
+            details.Columns.Add("Aufschlag", typeof(decimal));
+            details.Columns.Add("TextOben", typeof(string));
+            details.Columns.Add("TextUnten", typeof(string));
+            details.PrimaryKey = new[] { details.Columns[0] };
+            details.Rows.Add(1, 7, 1, DBNull.Value, "Erinnerung", "");
+            details.Rows.Add(2, 14, 1, 5m, "Bitte zahlen", "Danke");
+
+            object helper = Activator.CreateInstance(T("MahnHelper"), Any, null, new object[] { set, new OKBindingSource(details, null), null }, null);
+            Assert.Equal(true, Call(helper, "PrepareNew", 7, Detail == 1 ? TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung : TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung));
+            Print = (Dictionary<string, object>)helper.GetType().GetField("extraPrintSettings").GetValue(helper);
+            return mahnung.Rows[0];
+        }
+
+        /// <summary>KassenBuchHelpers.GetKassenbuchInfo for the normal cash book of person 2: { found, row }.</summary>
+        public static object[] KassenbuchInfo(DataBaseManager Manager, int MonthFromNow)
+        {
+            object[] args = { null, 1, Manager, MonthFromNow, 2 };
+            object helper = Activator.CreateInstance(T("KassenBuchHelpers"));
+            return new[] { Call(helper, "GetKassenbuchInfo", args), args[0] };
+        }
+
+        /// <summary>KassenBuchSperrHelper for the normal book of person 1 on a day: whether a day of its month is locked.</summary>
+        public static Func<int, bool> SperrHelper(DataBaseManager Manager, DateTime Day)
+        {
+            Type t = T("KassenBuchSperrHelper");
+            Call(t, "Initialize", Manager);
+            object h = t.GetConstructor(Any, null, new[] { typeof(DateTime), typeof(int), typeof(TKassenBuchTyp_FixedChoice.ID) }, null)
+                .Invoke(new object[] { Day, 1, TKassenBuchTyp_FixedChoice.ID.Normal });
+            DateTime month = new DateTime(Day.Year, Day.Month, 1);
+            return d => (bool)Call(h, "IsGesperrt", month.AddDays(d - 1));
+        }
+    }
+}

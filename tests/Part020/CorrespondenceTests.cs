@@ -1,0 +1,169 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Remoting;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Part005;
+using IxvoTia.Wo5.GUITools;
+using Xunit;
+
+namespace IxvoTia.Tests.Part020
+{
+    /// <summary>
+    /// 020's letter window KorrespondenzDiskret, made as the loader makes it (its own plug-in assembly from the install):
+    /// the short letter's enclosure/request boxes become the bit mask PNr (CalculatePNr), and the recipient search
+    /// ("an Empfänger...") is limited to the chosen customer's letters or starts from the customer's surname.
+    /// </summary>
+    [Collection("Wo5 database")]     // one database user at a time: the data-access statics are per process
+    public class CorrespondenceTests : IClassFixture<Wo5Database>, IDisposable
+    {
+        readonly Wo5Database Db;
+
+        /// <summary>The process's settings manager goes with the test, as it goes when the program ends.</summary>
+        public void Dispose()
+        {
+            SettingsManager.SetInstance(null);
+        }
+
+        /// <summary>
+        /// Logged on to the fixture's database; the window's customer search asks the loader for KIT.DataBaseManager.Default,
+        /// which the host's handler creates from the registered plug-ins (as the host's component manager does).
+        /// </summary>
+        public CorrespondenceTests(Wo5Database Db)
+        {
+            this.Db = Db;
+            // the data-set definitions the window loads by URI, where the program looks for them (below its base folder)
+            foreach (string folder in new[] { "KIT_Shared", "020_IxvoTiaWo5Korrespondenz" })
+            {
+                string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                Directory.CreateDirectory(to);
+                foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)).Where(f => f.EndsWith(".grid") || f.EndsWith(".view") || f.EndsWith(".BL")))
+                    File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+            }
+            LogOn.As(Db.Connection, Db.Connection);
+            Loader loader = Loader.GetLocalLoader();
+            var infos = new List<PluginHostInfo>();
+            foreach (string dll in new[] { typeof(Loader).Assembly.Location, Db.Part001.Location })
+                infos.AddRange(loader.Load(dll).PluginInfo);
+            var handler = typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler);
+            handler.GetField("CallToLocalErrorHandler", Any | BindingFlags.Static).SetValue(null, null);
+            handler.GetEvent("CallToLocalErrorHandler").AddEventHandler(null, new RequestPluginHandler((id, p) =>
+            {
+                PluginHostInfo info = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
+                return info == null ? null : loader.GetPlugin(new CreationParams(info, p));
+            }));
+            // the required components, as the host creates them before any window
+            var bag = new FrameworksGlobalObjects();
+            loader.ObjectBag = bag;
+            bag.DataBaseManager = (IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager)loader.CreatePluginInstance("KIT.DataBaseManager.Default", new object[] { PrincipalAccess.SelectedDataBase });
+            bag.ConfiguratonManager = (IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager)loader.CreatePluginInstance("KIT.SettingsManager.Default");
+            bag.DataBaseManager.Initialize(null, bag);
+            bag.ConfiguratonManager.Initialize(null, bag);
+            SettingsManager.SetInstance(bag.ConfiguratonManager);
+        }
+
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        static readonly Type Window = Assembly.LoadFrom(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "020_IxvoTiaWo5Korrespondenz", "IxvoTia.Wo5.Korrespondenz.dll"))
+            .GetType("IxvoTia.Wo5.Korrespondenz.KorrespondenzDiskret", true);
+
+        static object F(object o, string n)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(n, Any);
+                if (f != null) return f.GetValue(o);
+                PropertyInfo p = t.GetProperty(n, Any);
+                if (p != null) return p.GetValue(o, null);
+            }
+            throw new MissingMemberException(o.GetType().Name, n);
+        }
+        static object Call(object o, string n, params object[] a)
+        {
+            try { return o.GetType().GetMethod(n, Any).Invoke(o, a); }
+            catch (TargetInvocationException x) { throw x.InnerException; }
+        }
+
+        [Fact]
+        public void TickedBoxesMakeTheShortLettersBitMask()
+        {
+            using (var form = (Form)Activator.CreateInstance(Window))
+            {
+                int changes = 0;
+                Window.GetEvent("PNrChanged").AddEventHandler(form, new EventHandler((s, e) => changes++));
+                // the user ticks "Original" and "CD" (enclosures) and "Rücksprache" (request), one click each
+                foreach (string box in new[] { "Original", "CD", "Ruecksprache" })
+                {
+                    ((CheckBox)F(form, box)).Checked = true;
+                    Call(form, "CheckBox_Click", F(form, box), EventArgs.Empty);
+                }
+                Assert.Equal(0x2 | 0x100 | 0x1000, Window.GetProperty("PNr").GetValue(form, null));
+                Assert.Equal(6, changes);               // each click with a new mask reports twice
+
+                // unticking gives the bit back; a click that leaves the mask as it is still reports once
+                ((CheckBox)F(form, "CD")).Checked = false;
+                Call(form, "CheckBox_Click", F(form, "CD"), EventArgs.Empty);
+                Call(form, "CheckBox_Click", F(form, "CD"), EventArgs.Empty);
+                Assert.Equal(0x2 | 0x1000, Window.GetProperty("PNr").GetValue(form, null));
+                Assert.Equal(9, changes);
+
+                // and back: a stored mask ticks the boxes of its bits only
+                Window.GetProperty("PNr").SetValue(form, 0x1 | 0x4 | 0x01000000, null);
+                Call(form, "SetCheckBoxes");
+                foreach (string box in new[] { "Zeichnung", "Kopie", "MitBitteExtra" })
+                    Assert.True(((CheckBox)F(form, box)).Checked, box);
+                foreach (string box in new[] { "Original", "Ruecksprache", "CD" })
+                    Assert.False(((CheckBox)F(form, box)).Checked, box);
+            }
+        }
+
+        [Fact]
+        public void TheRecipientSearchFindsTheChosenCustomersLettersOrStartsFromTheSurname()
+        {
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                string[] letter = { "KorrespondenzTyp_FixedChoiceID", "PersonID_Fremd", "Betreff", "Geloescht" };
+                db.InsertData("TKorrespondenz", letter, new object[] { 1, 1, "Angebot", false }, true);
+                db.InsertData("TKorrespondenz", letter, new object[] { 1, 2, "Mahnung", false }, true);
+                db.InsertData("TKorrespondenz", letter, new object[] { 3, 1, "Rechnung", false }, true);
+            }
+            using (var form = (Form)Activator.CreateInstance(Window))
+            {
+                object kunde = F(form, "Kunde");
+                object trigger = F(form, "searchTrigger_AnEmpfaenger");
+                object settings = F(F(trigger, "Owner"), "Settings");
+
+                // with the customer chosen ("an Empfänger..."): his letters, no search text
+                kunde.GetType().GetProperty("PersonID").SetValue(kunde, 1, null);
+                var cancel = new CancelEventArgs();
+                Call(form, "searchTrigger_AnEmpfaenger_BeforeSearchCall", trigger, cancel);
+                Assert.False(cancel.Cancel);
+                Assert.Equal("Nachname,Betreff", F(trigger, "SearchColumn"));
+                Assert.Null(F(trigger, "_InitialSearchText"));
+                var preselect = (SqlConditionObject)F(settings, "Preselect");
+                Assert.Equal("([TKorrespondenz].[PersonID_fremd] = 1)", preselect.Render<WHERE_RenderingAttribute>(new StringBuilder(), new List<object>(), null).ToString());
+                DataTable letters;
+                using (IDbAccessHelpers db = Db.Open())
+                    letters = db.DbQueryTable("SELECT KorrespondenzID, PersonID_Fremd, Betreff FROM TKorrespondenz");
+                string expression = preselect.Render<EXPRESSION_RenderingAttribute>(new StringBuilder(), new List<object>(), null).ToString().Replace("[TKorrespondenz].", "");
+                Assert.Equal(new[] { "Angebot", "Rechnung" }, letters.Select(expression, "Betreff").Select(r => (string)r["Betreff"]).ToArray());
+
+                // without a customer: every letter, the search starts from the surname typed into the customer field
+                kunde.GetType().GetProperty("PersonID").SetValue(kunde, 0, null);
+                kunde.GetType().GetProperty("Nachname").SetValue(kunde, "Mustermann", null);
+                Call(form, "searchTrigger_AnEmpfaenger_BeforeSearchCall", trigger, new CancelEventArgs());
+                Assert.Null(F(settings, "Preselect"));
+                Assert.Equal("Mustermann", F(trigger, "_InitialSearchText"));
+            }
+        }
+    }
+}

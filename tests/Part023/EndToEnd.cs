@@ -1,0 +1,194 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions.Compare;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.Printing;
+using IxvoTia.OfficeKit.RemoteLoader;
+using Xunit;
+
+namespace IxvoTia.Tests.Part023
+{
+    public sealed partial class PrintManagerTests
+    {
+        public sealed partial class Inside
+        {
+            /// <summary>
+            /// Behind the licence gate: a database by 001's code with two customers and the own company, the local
+            /// loader with the framework, 001 and 023 registered, the data-base and settings managers created through
+            /// it (as the host does), the own company chosen as the start's CheckSettings chooses it, and a stored
+            /// letterhead (as the letterhead window stores it). Then the address list's data set printed as a list
+            /// window prints: PrintHandling.PrintList -> print manager (KIT.PrintManager.Default) -> LL12PrintAdapter
+            /// -> the List &amp; Label stand-in, into Folder. Returns the print result and the files written.
+            /// </summary>
+            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool ShippedLetterhead = false)
+            {
+                // data set URIs name folders below the installation: the definitions the print reads, beside the framework
+                foreach (string folder in new[] { "KIT_Shared", "022_IxvoTiaWo5Personen" })
+                {
+                    string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(to);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Install, "Plugins", folder), "*.grid"))
+                        File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+                }
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    string[] person = { "PersonTyp_FixedChoiceID", "Anrede", "VorName", "NachName", "Firma", "PLZ", "Strasse", "Ort", "Land", "Geloescht" };
+                    h.InsertData("TPerson", person, new object[] { 1, "Herr", "Klaus", "Mustermann", "Mustermann GmbH", "10115", "Hauptstr. 1", "Berlin", "DE", false }, true);
+                    h.InsertData("TPerson", person, new object[] { 1, "Frau", "Erika", "Musterfrau", "Musterfrau KG", "20095", "Alsterweg 5", "Hamburg", "DE", false }, true);
+                    h.InsertData("TPerson", person, new object[] { 7, "Herr", "Otto", "Eigner", "Eigner Software GmbH", "80331", "Marienplatz 2", "München", "DE", false }, true);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 1, "K-1001" }, true);
+                    h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "FusszeilenText1", "Print_Fusszeilen" }, new object[] { 3, "Amtsgericht München HRB 1", true }, true);
+                    h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 3, "info@eigner.example" }, true);
+                }
+                Part005.LogOn.As("Part023", db.Connection);
+
+                Loader loader = Loader.GetLocalLoader();
+                var infos = new List<PluginHostInfo>();
+                foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location, Part.Location })
+                    infos.AddRange(loader.Load(dll).PluginInfo);
+                Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
+                object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
+                RequestPluginHandler create = (id, p) =>
+                {
+                    // the host's own answers ("#Internal...") come from its component manager
+                    if (id.StartsWith("#"))
+                        return (ObjRef)Call(host, "RemoteLoader_PluginCreationRequested", id, p);
+                    PluginHostInfo info = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
+                    return info == null ? null : loader.GetPlugin(new CreationParams(info, p));
+                };
+                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
+                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
+                var bag = new FrameworksGlobalObjects();
+                loader.ObjectBag = bag;
+                var dbm = (IDataBaseManager)RemotingServices.Unmarshal(create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { PrincipalAccess.SelectedDataBase })));
+                var sm = (ISettingsManager)RemotingServices.Unmarshal(create("KIT.SettingsManager.Default", new ParamContainer(new object[0])));
+                bag.ConfiguratonManager = sm;
+                bag.DataBaseManager = dbm;
+                loader.ObjectBag = bag;
+                dbm.Initialize(null, bag);
+                sm.Initialize(null, bag);
+                SettingsManager.SetInstance(sm);
+                DataSet own = IxvoTia.OfficeKit.Shared.PrintJobPersonEigenFremdHandling.GetFirstPersonEigenOnDemand((DbManager)dbm);
+                sm.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, (int)own.Tables[0].Rows[0]["PersonID"]);
+
+                if (ShippedLetterhead)
+                {
+                    // a fresh installation: the start's config deployment (013) stores the letterhead the build ships
+                    // as 023's ConfigPack; the pack and its assembly lie below the installation as the build lays them out
+                    string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "023_IxvoTia");
+                    Directory.CreateDirectory(to);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Install, "Plugins", "023_IxvoTia"), "IxvoTia.Wo5.PrintManager.*"))
+                        File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+                    foreach (string pack in Directory.GetFiles(to, "*.ConfigPack"))
+                        File.Delete(pack.Replace(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase)) + ".done");
+                    using (var messages = new IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages(null, (sender, message) => { }))
+                        Assert.Equal(IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.ServiceSuccesfull, new IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager().InvokeService(messages));
+                }
+                else
+                {
+                    object page = New("LL12PrintAdapter+ReportContainer");
+                    Set(page, "ReportFile", System.Text.Encoding.UTF8.GetBytes("List & Label stand-in project List\r\n"));
+                    System.Reflection.MethodInfo store = T("LL12PrintAdapter").GetMethod("SetPageReport", Any);
+                    store.Invoke(null, new[] { Enum.Parse(store.GetParameters()[0].ParameterType, "List"), page });
+                }
+
+                // the address list's own data set (022 PersonVerwaltung, page "Kunde")
+                DataSet data = DbManager.CreateSession((DbManager)dbm, "grid://localhost/Plugins/022_IxvoTiaWo5Personen/KIT.PersonVerwaltung_Fremdadressen.Allgemein", null)
+                    .GetDataSet(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TPerson].[PersonTyp_FixedChoiceID]"), new LITERAL<int>(1)));
+
+                KitPrintJobResult result = PrintHandling.PrintList(IntPtr.Zero, "KIT.PersonVerwaltung.Adressen", "Adressen", Target, PrintJob.Types.CustomLayout, null,
+                    (pa, pj, perform) =>
+                    {
+                        // the window presets the job: written quietly into the given folder
+                        pj.AllowSelectAllOrSelected = true;
+                        pj.ExtraSettings["Export.Path"] = Folder;
+                        pj.ExtraSettings["Export.File"] = "Adressen" + (Target == PrintJob.Targets.Excel ? ".csv" : ".pdf");
+                        pj.ExtraSettings["Export.Quiet"] = true;
+                        // the list's layout, as the designer stores it at the owner's first print (the user pack)
+                        pa.PrintJobInfos = pj;
+                        object layout = New("LL12PrintAdapter+ReportContainer");
+                        Set(layout, "DisplayName", "Adressen");
+                        Set(layout, "ReportFile", System.Text.Encoding.UTF8.GetBytes("List & Label stand-in project List\r\n"));
+                        Set(layout, "PreviewFile", new byte[] { 1 });
+                        Call(pa, "AddReport", layout);
+                        return PrintHandling.HandlePrintJob(pa, pj, perform, (pa2, pj2, d) => PrintHandling.PerformPrintJob(pa2, pj2, data, null));
+                    });
+                return new[] { result.ToString() }.Concat(Directory.GetFiles(Folder).Select(f => Path.GetFileName(f) + "\n" + File.ReadAllText(f))).ToArray();
+            }
+        }
+
+        [Fact]
+        public void TheAddressListPrintsThroughTheAdapterIntoAPdfHoldingItsRowsAndTheLetterhead()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string[] r = In.PrintAddressList(PrintJob.Targets.PDF, folder);
+                Assert.Equal("Printed", r[0]);
+                string pdf = Assert.Single(r.Skip(1));
+                Assert.StartsWith("Adressen.pdf\n", pdf);
+                // both customers of the page, the own company (looked up through KIT.PersonEigen.OnDemand) and its footer
+                Assert.Contains("Mustermann GmbH", pdf);
+                Assert.Contains("Musterfrau KG", pdf);
+                Assert.Contains("K-1001", pdf);
+                Assert.Contains("Eigner Software GmbH", pdf);
+                Assert.Contains("Amtsgericht München HRB 1", pdf);
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void APrintOnAFreshDatabaseFindsTheLetterheadTheBuildShips()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // without it the print stops with "Zuerst Briefpapier erstellen, dann drucken!"
+                string[] r = In.PrintAddressList(PrintJob.Targets.PDF, folder, true);
+                Assert.Equal("Printed", r[0]);
+                Assert.Contains("Mustermann GmbH", Assert.Single(r.Skip(1)));
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void TheExcelTargetWritesTheListRowsAsCsv()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string[] r = In.PrintAddressList(PrintJob.Targets.Excel, folder);
+                Assert.Equal("Printed", r[0]);
+                string[] csv = Assert.Single(r.Skip(1)).Replace("\r", "").Split('\n');
+                Assert.Equal("Adressen.csv", csv[0]);
+                // a header line of the list's fields and one quoted line per customer
+                Assert.Contains("\"TPerson.Firma\"", csv[1]);
+                Assert.Contains(csv, l => l.Contains("\"Mustermann GmbH\";") && l.Contains("\"K-1001\""));
+                Assert.Contains(csv, l => l.Contains("\"Musterfrau KG\";"));
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+    }
+}
