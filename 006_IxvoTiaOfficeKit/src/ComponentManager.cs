@@ -347,21 +347,20 @@ namespace IxvoTia.OfficeKit
                         {
                             object[] prms = (object[])CtorParams;
                             // Two parameters are (text, timeout); three are (text, text, timeout);
-                            // any other count is rejected. Marshalled as the form, so that the proxy
-                            // in the plug-in domain is also the IPlugin the local loader returns.
+                            // any other count is rejected.
                             if (prms.Length == 2)
                             {
                                 OperationFeedbackForm opFB = new OperationFeedbackForm((string)prms[0], (TimeSpan)prms[1]);
                                 return RemotingServices.Marshal(
                                     opFB,
-                                    null, typeof(OperationFeedbackForm));
+                                    null, typeof(OperationThread.IOperationFeedback));
                             }
                             if (prms.Length == 3)
                             {
                                 OperationFeedbackForm opFB = new OperationFeedbackForm((string)prms[0],(string)prms[1],(TimeSpan)prms[2]);
                                 return RemotingServices.Marshal(
                                     opFB, 
-                                    null, typeof(OperationFeedbackForm));
+                                    null, typeof(OperationThread.IOperationFeedback));
                             }
                             else throw new NotSupportedException("Kein Ctor für die Anzahl der Parameter unterstützt!");
                         }

@@ -309,8 +309,9 @@ namespace combit.ListLabel12
         {
             if (!printing) throw new LL_Not_Yet_Printing_Exception("Not yet printing");
             if (rowHeader == null) rowHeader = FieldOrder.ToArray();
-            rows.Add(rowHeader.Select(f => { string v; return Fields.TryGetValue(f, out v) ? v : string.Empty; }).ToArray());
             string table = LlPrintDbGetCurrentTable();
+            // a line holds its own table's fields; other tables' fields stay empty
+            rows.Add(rowHeader.Select(f => { string v; return (!rootTables.Contains(f.Split('.')[0]) || f.StartsWith(table + ".")) && Fields.TryGetValue(f, out v) ? v : string.Empty; }).ToArray());
             var children = new Queue<string>(rootTables.Where(t => { string p; return tableParents.TryGetValue(t, out p) && p == table; }));
             if (children.Count == 0) return 0;
             subTables.Push(new KeyValuePair<string, Queue<string>>(children.Dequeue(), children));

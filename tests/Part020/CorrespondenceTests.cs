@@ -29,10 +29,11 @@ namespace IxvoTia.Tests.Part020
     {
         readonly Wo5Database Db;
 
-        /// <summary>The process's settings manager goes with the test, as it goes when the program ends.</summary>
+        /// <summary>The process's settings manager and the loader's handler go with the test, as they go when the program ends.</summary>
         public void Dispose()
         {
             SettingsManager.SetInstance(null);
+            typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         /// <summary>

@@ -153,7 +153,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             OKBindingSource dSBindingSource = new OKBindingSource();
             // The grid's current layout is captured only when it already had a data source; a
             // first attach has nothing to keep and falls back to SetLastState below.
-            IMemento state = (okDetailGrid.DataSource.DataSource != null) ? okDetailGrid.GetState() : null;
+            IMemento state = (okDetailGrid.DataSource != null && okDetailGrid.DataSource.DataSource != null) ? okDetailGrid.GetState() : null;
             okDetailGrid.SuspendPaint();
             dSBindingSource.SuspendBinding();
             dSBindingSource.SuspendListChangedEvents();
