@@ -57,60 +57,35 @@ namespace IxvoTia.OfficeKit.DataSets
 				return 2;
 			}
 			string SourceFolder = Path.GetFullPath(args[0]);
-			foreach (string Source in Directory.GetFiles(SourceFolder, "*.dataset", SearchOption.AllDirectories))
+			string Installation = args[1];
+			bool Written =
+				WriteEach(SourceFolder, ".dataset", Target => Write(Read(Target.Source), Path.Combine(Installation, Target.Path))) &&
+				WriteEach(SourceFolder, ".BL.tasks", Target => WriteBusinessLogic(Target.Source, Path.Combine(Installation, Target.Path + ".BL"))) &&
+				WriteEach(SourceFolder, ".mem.columns", Target => WriteGridState(Target.Source, Path.Combine(Installation, Target.Path + ".mem"), Installation)) &&
+				WriteEach(SourceFolder, ".ConfigPack.configs", Target => WriteConfigPack(Target.Source, Target.Path + ".dll", Installation));
+			return Written ? 0 : 1;
+		}
+
+		/// <summary>
+		/// Writes every source below SourceFolder ending in Extension; the target gets the source's path below the
+		/// folder without that extension. Stops at the first source that fails and reports it.
+		/// </summary>
+		private static bool WriteEach(string SourceFolder, string Extension, Action<(string Source, string Path)> Write)
+		{
+			foreach (string Source in Directory.GetFiles(SourceFolder, "*" + Extension, SearchOption.AllDirectories))
 			{
-				string RelativePath = Source.Substring(SourceFolder.Length).TrimStart(Path.DirectorySeparatorChar);
-				string Target = Path.Combine(args[1], RelativePath.Substring(0, RelativePath.Length - ".dataset".Length));
+				string RelativePath = Source.Substring(SourceFolder.Length).TrimStart(System.IO.Path.DirectorySeparatorChar);
 				try
 				{
-					Write(Read(Source), Target);
+					Write((Source, RelativePath.Substring(0, RelativePath.Length - Extension.Length)));
 				}
 				catch (Exception e)
 				{
 					Console.Error.WriteLine("{0}: error: {1}", Source, e.Message);
-					return 1;
+					return false;
 				}
 			}
-			foreach (string Source in Directory.GetFiles(SourceFolder, "*.BL.tasks", SearchOption.AllDirectories))
-			{
-				string RelativePath = Source.Substring(SourceFolder.Length).TrimStart(Path.DirectorySeparatorChar);
-				try
-				{
-					WriteBusinessLogic(Source, Path.Combine(args[1], RelativePath.Substring(0, RelativePath.Length - ".tasks".Length)));
-				}
-				catch (Exception e)
-				{
-					Console.Error.WriteLine("{0}: error: {1}", Source, e.Message);
-					return 1;
-				}
-			}
-			foreach (string Source in Directory.GetFiles(SourceFolder, "*.mem.columns", SearchOption.AllDirectories))
-			{
-				string RelativePath = Source.Substring(SourceFolder.Length).TrimStart(Path.DirectorySeparatorChar);
-				try
-				{
-					WriteGridState(Source, Path.Combine(args[1], RelativePath.Substring(0, RelativePath.Length - ".columns".Length)), args[1]);
-				}
-				catch (Exception e)
-				{
-					Console.Error.WriteLine("{0}: error: {1}", Source, e.Message);
-					return 1;
-				}
-			}
-			foreach (string Source in Directory.GetFiles(SourceFolder, "*.ConfigPack.configs", SearchOption.AllDirectories))
-			{
-				string RelativePath = Source.Substring(SourceFolder.Length).TrimStart(Path.DirectorySeparatorChar);
-				try
-				{
-					WriteConfigPack(Source, RelativePath.Substring(0, RelativePath.Length - ".ConfigPack.configs".Length) + ".dll", args[1]);
-				}
-				catch (Exception e)
-				{
-					Console.Error.WriteLine("{0}: error: {1}", Source, e.Message);
-					return 1;
-				}
-			}
-			return 0;
+			return true;
 		}
 
 		/// <summary>
