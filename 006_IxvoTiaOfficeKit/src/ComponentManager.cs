@@ -347,20 +347,21 @@ namespace IxvoTia.OfficeKit
                         {
                             object[] prms = (object[])CtorParams;
                             // Two parameters are (text, timeout); three are (text, text, timeout);
-                            // any other count is rejected.
+                            // any other count is rejected. Marshalled as the form: the local loader
+                            // hands out an IPlugin, which a proxy typed IOperationFeedback is not.
                             if (prms.Length == 2)
                             {
                                 OperationFeedbackForm opFB = new OperationFeedbackForm((string)prms[0], (TimeSpan)prms[1]);
                                 return RemotingServices.Marshal(
                                     opFB,
-                                    null, typeof(OperationThread.IOperationFeedback));
+                                    null, typeof(OperationFeedbackForm));
                             }
                             if (prms.Length == 3)
                             {
                                 OperationFeedbackForm opFB = new OperationFeedbackForm((string)prms[0],(string)prms[1],(TimeSpan)prms[2]);
                                 return RemotingServices.Marshal(
                                     opFB, 
-                                    null, typeof(OperationThread.IOperationFeedback));
+                                    null, typeof(OperationFeedbackForm));
                             }
                             else throw new NotSupportedException("Kein Ctor für die Anzahl der Parameter unterstützt!");
                         }

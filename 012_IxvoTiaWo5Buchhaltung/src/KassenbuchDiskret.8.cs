@@ -302,6 +302,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             if ( SortHelper == null ) 
             {
                 SortHelper = new KassenbuchDetailSorting();
+                SortHelper.Resorted += SortHelper_Sorted;
                 SortHelper.BindingSourceToSort = DGVPositionen.DataSource;
             }
             SortHelper.SortColumns = Columns;

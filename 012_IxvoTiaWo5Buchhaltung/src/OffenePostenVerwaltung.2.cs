@@ -85,7 +85,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     PrintJobPersonEigenFremdHandling.AddEigenDatenDic2PrintJob(AlternativeBetreff, SerialLetterID, PJ, sdic);
                     KPJR = base.PerformPrintJob(PA, PJ, MahndetailInfoSet);
 
-                    if (KPJR == KitPrintJobResult.Success &&  PJ.OutputTarget != PrintJob.Targets.EMail) {
+                    if (KPJR == KitPrintJobResult.Printed &&  PJ.OutputTarget != PrintJob.Targets.EMail) {
                         // Both rows get the same timestamp value, so the reminder and its open
                         // item show an identical change time.
                         DataRow MahnRow = MahndetailInfoSet.Tables[0].Rows[0];

@@ -283,6 +283,14 @@ namespace IxvoTia.Wo5.GUITools
                     }
 
                 }
+                // the display text of the stored key, as .NET's combo box cell gives it (Mono's shows the key)
+                if (value is int && this.DataSource is BindingSource && !string.IsNullOrEmpty(this.DisplayMember))
+                {
+                    DataTable dt = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataSource);
+                    DataRow[] rows = dt == null ? new DataRow[0] : dt.Select(string.Format("[{0}]={1}", this.ValueMember, value));
+                    if (rows.Length == 1)
+                        return rows[0][this.DisplayMember].ToString();
+                }
 
                 return base.GetFormattedValue(value, rowIndex,
                          ref cellStyle,

@@ -42,7 +42,7 @@ namespace IxvoTia.Wo5.Korrespondenz
         #region AttachmentSource
 
         /// <summary>
-        /// The attachments of an e-mail (table TKorrespondenzAnhang), bound by the business logic
+        /// The attachments of an e-mail (table TAttachment), bound by the business logic
         /// through the late binder. Setting it shows the attachment buttons of the new source.
         /// </summary>
         [Category("KIT.BusinessLogic")]

@@ -207,7 +207,7 @@ namespace IxvoTia.Wo5.Personen
                 case CofigIdValues.CShownPage_AktuelleEigeneDaten_Konten:
                 case CofigIdValues.CShownPage_AktuelleEigeneDaten_EMail:
                     // All "current own data" entries ignore any passed key and always open the
-                    // contact of the logged-in user.
+                    // current own company's record.
                     CtorID = new TypedTableTypedKey<TPerson, int>((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.loggedInBenutzerKontakt_ID));
                     // Only the plain current-data value is remapped to EigeneDaten. The Konten and
                     // EMail variants keep their value so that OnShown can still select their

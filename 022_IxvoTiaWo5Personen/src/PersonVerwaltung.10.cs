@@ -405,9 +405,12 @@ namespace IxvoTia.Wo5.Personen
                 if (ActualDetailPage != null)
                 {
                     // Restores the remembered detail tab and reloads its data as a page-change
-                    // trigger, with both the where condition and the data refreshed.
+                    // trigger, with both the where condition and the data refreshed. While
+                    // Initialize still runs (a start page other than the first) the data sets wait
+                    // for its end: the tab is loaded when FinishInit shows the page again.
                     OkNavigatorDetail.ResumeSelect(ActualDetailPage);
-                    base.UpdateOnDemandDetailDataHandler((TriggerTyp.ActualDetailPage), RefreshData.Always, ActualDetailPage.Name);
+                    if (Wo5MasterDetailFiltered_Created == null)
+                        base.UpdateOnDemandDetailDataHandler((TriggerTyp.ActualDetailPage), RefreshData.Always, ActualDetailPage.Name);
                 }
                 else
                 {

@@ -140,7 +140,7 @@ namespace IxvoTia.Wo5.Personen
 		#region ... File ...
 
 		// The regex is static and shared by all instances, while the line array is per instance.
-		private static Regex rgxLines;
+		private static Regex rgxLines = new IxvoTia.RegularExpression.FindLineBreakesParser();
 		private string[] sLines;
 		#endregion
 

@@ -146,6 +146,7 @@ namespace IxvoTia.Wo5.Sonstiges
 
 			WorkingDataSetUsesGeloeschtFlag = true;
 			WorkingDataSet = GetWorkingDataSet<TFreieBerechnungsListe>(CtorID, workingType);
+			RemoveInitCreatedDetailRows();
 
 			MainTable = WorkingDataSet.Tables[0];
 			DataRelation detailRelation = null;

@@ -557,6 +557,7 @@ namespace IxvoTia.Wo5.Vorgang
                     ArtikelCalculationManager.RefreshVorgangSummen(new TypedTableTypedKey<TVorgang, int>((int)MainTable.Rows[0][MainTable.PrimaryKey[0]]),
                         WorkingDataSet.Tables[new TVorgangSummen().Name], LastResults, false);
                 }
+                TakeNextNumber(MainTable.Rows[0]);
                 e.Cancel = !SaveDataSet();
             }
 
@@ -602,6 +603,35 @@ namespace IxvoTia.Wo5.Vorgang
                 WorkingDataSet_IsInsideUpdate = false;
             }
             return success;
+        }
+
+        /// <summary>
+        /// A new document without a number takes the next number of its type's range (TVorgangNummer of the
+        /// document's own company, 017's Vorgang_Vorgangsnummern); none while no own company is chosen (-1).
+        /// The type ids go in fours from Angebot on (netto, template, brutto, template) in the order of
+        /// NumberGroupIdentifer; Schlussrechnung counts as Rechnung. The range's transaction is closed
+        /// before the data-base manager writes the document.
+        /// </summary>
+        private static void TakeNextNumber(DataRow Row)
+        {
+            object eigen = GetValue(Row, FieldName_PersonID_Eigen);
+            object typ = GetValue(Row, FieldName_VorgangTyp);
+            if (Row.RowState != DataRowState.Added || !string.IsNullOrEmpty(GetValue(Row, FieldName_VorgangNummer) as string) || !(eigen is int) || (int)eigen < 0 || !(typ is int))
+            {
+                return;
+            }
+            var gruppe = (Wo5.Tools.NumberGroupBase.NumberGroupIdentifer)(((int)typ + 1) / 4);
+            if ((int)gruppe == 7)
+            {
+                gruppe = Wo5.Tools.NumberGroupBase.NumberGroupIdentifer.Rechnung;
+            }
+            using (Wo5.Tools.NumberGroupBase number = Wo5.Tools.NumberGroupBase.CreateNumberGroupBase(gruppe, new TypedTableTypedKey<TPerson, int>((int)eigen), null, null))
+            {
+                if (number != null)
+                {
+                    SetValue(Row, FieldName_VorgangNummer, number.Number);
+                }
+            }
         }
 
         /// <summary>

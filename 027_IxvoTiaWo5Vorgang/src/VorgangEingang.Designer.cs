@@ -942,7 +942,7 @@ namespace IxvoTia.Wo5.Vorgang {
             // lateBinder1
             // 
             @__OfficeKit_Business_TypeDescription_AccessObjects_GUIEventAccess1.Event = "Load";
-            @__OfficeKit_Business_TypeDescription_AccessObjects_GUIEventAccess1.EventCategory = global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Normal;
+            @__OfficeKit_Business_TypeDescription_AccessObjects_GUIEventAccess1.EventCategory = global::IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects.EventAccessCategory.Initialization;
             @__OfficeKit_Business_TypeDescription_AccessObjects_GUIEventAccess1.Name = "VorgangEingang.Load";
             @__OfficeKit_Business_TypeDescription_AccessObjects_GUIEventAccess1.Owner = this;
             @__OfficeKit_Business_TypeDescription_AccessObjects_GUIEventAccess2.Event = "Shown";

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Memento;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
@@ -97,6 +98,32 @@ namespace IxvoTia.Wo5.Vorgang
                 this.WorkingDataSet.Tables["TVorgangEingangDetail"].ColumnChanged -= tDetail_ColumnChanged;
                 this.WorkingDataSet.Tables["TVorgangEingangDetail"].ColumnChanged += tDetail_ColumnChanged;
             }
+        }
+
+        /// <summary>
+        /// The VAT lines show the contained VAT beside gross and net ("enth. MWSt", read by
+        /// tDetail_ColumnChanged and CalculateGridSumme); TVorgangEingangDetail stores only gross
+        /// and net, so the column is added here, holding gross minus net of each stored line. Its
+        /// select does not name it, so it is not written back.
+        /// </summary>
+        protected override DataSet PostAdjustWorkingDataSet(WorkingDataSetType DSType, DataSet WorkingSet, SqlConditionObject<bool> Condition)
+        {
+            DataTable Details = WorkingSet.Tables["TVorgangEingangDetail"];
+            if (Details != null && DataColumnParser.FindColumn("enth. MWSt", Details) == null)
+            {
+                DataColumn Brutto = DataColumnParser.FindColumn("Brutto", Details), Netto = DataColumnParser.FindColumn("Netto", Details);
+                DataColumn EnthMWSt = Details.Columns.Add("_vwcy2_enth. MWSt", typeof(decimal));
+                foreach (DataRow Row in Details.Rows)
+                {
+                    if (Row.RowState == DataRowState.Deleted || !(Row[Brutto] is decimal) || !(Row[Netto] is decimal))
+                        continue;
+                    bool Unchanged = Row.RowState == DataRowState.Unchanged;
+                    Row[EnthMWSt] = (decimal)Row[Brutto] - (decimal)Row[Netto];
+                    if (Unchanged)
+                        Row.AcceptChanges();
+                }
+            }
+            return base.PostAdjustWorkingDataSet(DSType, WorkingSet, Condition);
         }
 
         #endregion

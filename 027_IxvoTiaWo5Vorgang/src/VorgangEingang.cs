@@ -427,7 +427,7 @@ namespace IxvoTia.Wo5.Vorgang
                     var Map = DataColumnParser.GetMappingDictionary(Table);
                     var Settings = PersistedGlobalSettings.Settings;
                     // A new template is preset to the own company and a running number of 0.
-                    Table.Rows[0][Map[FieldName_PersonID_Eigen]] = (int)Settings[SettingsManager.GlobalSetting.Company_ID];
+                    Table.Rows[0][FieldName_PersonID_Eigen] = (int)Settings[SettingsManager.GlobalSetting.Company_ID];
                     Table.Rows[0][Map["LaufendeNummer"]] = 0;
 
                     break;

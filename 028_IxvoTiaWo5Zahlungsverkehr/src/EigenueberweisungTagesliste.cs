@@ -288,6 +288,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             {
                 this.DGVMain.CurrentCell = DGVMain[CheckColumnName, i];
                 this.DGVMain.CurrentCell.Value = checkBoxChecked;
+                // The cell is in edit mode; Mono writes its editing value back into the row when the current cell moves on.
+                ((IDataGridViewEditingCell)this.DGVMain.CurrentCell).EditingCellFormattedValue = checkBoxChecked;
                 this.DGVMain.NotifyCurrentCellDirty(true);
             }
             this.DGVMain.CurrentCell = dataGridViewCell;
@@ -419,10 +421,10 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                             firstrun = false;
                             // Only the first ticked row starts the serial print job, carrying the
                             // account data, the print flags and the settings. Any result other
-                            // than FinishedSuccessfull ends the method before further rows are
-                            // handled.
+                            // than Printed (the adapter's result of a real print) ends the method
+                            // before further rows are handled.
                             if ((printResult = ueberweisung.SerialCallFirstPrintWithInitData(
-                                this.Handle, this.ObjectBag, null, myZahlungsverkehrTyp, PrintObjects, SettingsManager.GetSettings(), rowDetail)) != KitPrintJobResult.FinishedSuccessfull)
+                                this.Handle, this.ObjectBag, null, myZahlungsverkehrTyp, PrintObjects, SettingsManager.GetSettings(), rowDetail)) != KitPrintJobResult.Printed)
                             {
                                 return printResult;
                             }
@@ -430,12 +432,12 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                         else
                         {
                             // Each following row continues the job that was started above.
-                            // FinishedSuccessfull moves on to the next row. Every other result,
+                            // Printed moves on to the next row. Every other result,
                             // whichever case matches, leaves the switch and is returned at once,
                             // so the remaining rows are not printed.
                             switch (printResult = ueberweisung.SerialCallFollowUpPrintWithInitData(rowDetail))
                             {
-                                case KitPrintJobResult.FinishedSuccessfull:
+                                case KitPrintJobResult.Printed:
                                     continue;
                                 case KitPrintJobResult.CallbackErrorCancel:
                                     break;

@@ -222,7 +222,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
       Result = base.PerformPrintJob(PA, PJ, Data);
 
-      if (Result == KitPrintJobResult.Succes)
+      if (Result == KitPrintJobResult.Printed)
       {
         SuccesFullPrinted = true;
         // After a successful first print the stored number becomes the printed one plus one. For

@@ -293,7 +293,8 @@ namespace IxvoTia.OfficeKit.Business
 			}
 			if (Table == null)
 				return null;
-			return DataColumnParser.FindColumn(ColumnName, Table);
+			// the raw name (OKFixedSizeDetailBindingList binds e.g. "_vwcy_Netto") or the clear name ("Netto")
+			return Table.Columns.Contains(ColumnName) ? Table.Columns[ColumnName] : DataColumnParser.FindColumn(ColumnName, Table);
 		}
 
 		/// <summary>

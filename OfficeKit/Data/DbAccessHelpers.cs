@@ -733,10 +733,8 @@ namespace IxvoTia.OfficeKit.Data
 			DataColumn keyColumn = Table.PrimaryKey.Length > 0 ? Table.PrimaryKey[0] : null;
 			if (keyColumn == null && info.Table.Length > 1)
 				keyColumn = Table.Columns[info.Table.Substring(1) + "ID"];
-			if (keyColumn == null)
-				throw new InvalidOperationException("Tabelle " + Table.TableName + " hat keinen Primärschlüssel für die Aktualisierung.");
 			int keyIndex = columns.IndexOf(keyColumn);
-			string keyField = keyIndex >= 0 ? fields[keyIndex] : keyColumn.ColumnName;
+			string keyField = keyIndex >= 0 ? fields[keyIndex] : keyColumn == null ? null : keyColumn.ColumnName;
 
 			bool opened = EnsureOpen();
 			int count = 0;
@@ -754,6 +752,9 @@ namespace IxvoTia.OfficeKit.Data
 						case DataRowState.Deleted: type = StatementType.Delete; break;
 						default: continue;
 					}
+					// an added row needs no key; a changed or deleted one is found by it
+					if (keyColumn == null && type != StatementType.Insert)
+						throw new InvalidOperationException("Tabelle " + Table.TableName + " hat keinen Primärschlüssel für die Aktualisierung.");
 					DbCommand cmd = BuildRowCommand(type, row, info.Table, columns, fields, keyColumn, keyField);
 					RowUpdatedEventArgs args = new RowUpdatedEventArgs(row, cmd, type, null);
 					object newKey = null;
@@ -781,7 +782,7 @@ namespace IxvoTia.OfficeKit.Data
 					switch (args.Status)
 					{
 						case UpdateStatus.Continue:
-							if (type == StatementType.Insert && newKey != null && !(newKey is DBNull) && !keyColumn.ReadOnly)
+							if (type == StatementType.Insert && newKey != null && !(newKey is DBNull) && keyColumn != null && !keyColumn.ReadOnly)
 								row[keyColumn] = System.Convert.ChangeType(newKey, keyColumn.DataType, CultureInfo.InvariantCulture);
 							row.AcceptChanges();
 							break;

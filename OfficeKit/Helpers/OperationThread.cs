@@ -310,6 +310,13 @@ namespace IxvoTia.OfficeKit.Helpers
                     }
                     Application.DoEvents();
                 }
+                // Mono keeps one message queue per AppDomain: the close that Finished posted to a
+                // feedback window of another domain runs only when that domain pumps it.
+                if (OwnFeedback != null)
+                {
+                    try { OwnFeedback.Idle(); }
+                    catch (Exception) { }
+                }
             }
             else
             {

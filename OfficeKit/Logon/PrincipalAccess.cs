@@ -106,7 +106,7 @@ namespace IxvoTia.OfficeKit.Logon
         }
 
         /// <summary>
-        /// Folder for files all users of the data database share, beside the data database.
+        /// Folder for files all users of the data database share, beside the data database (made when missing).
         /// </summary>
         public static string SharedFileFolderPath
         {
@@ -115,7 +115,9 @@ namespace IxvoTia.OfficeKit.Logon
                 OfficeKitPrincipal principal = Current;
                 if (principal == null)
                     throw new InvalidOperationException("Es ist kein Benutzer angemeldet.");
-                return Path.Combine(OfficeKitHelpers.GetDbDirFromConnString(principal.Connection), "SharedFiles");
+                string path = Path.Combine(OfficeKitHelpers.GetDbDirFromConnString(principal.Connection), "SharedFiles");
+                Directory.CreateDirectory(path);
+                return path;
             }
         }
 

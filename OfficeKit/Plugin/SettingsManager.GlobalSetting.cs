@@ -78,9 +78,7 @@ namespace IxvoTia.OfficeKit.Plugin
             PersonID_DirectPrint = StandardEigenPerson,
             AktuelleWo5EigenPersonChoice = StandardEigenPerson,
             CompanyData_OwnCompany_RefNr = StandardEigenPerson,
-
-            [DefaultValue(-1)]
-            loggedInBenutzerKontakt_ID = 21,
+            loggedInBenutzerKontakt_ID = StandardEigenPerson,
 
             [DefaultValue(-1)]
             SYS_IDOFCURRENTCUSTOMER = 22,

@@ -23,7 +23,6 @@ namespace IxvoTia.OfficeKit.Printing
         Success = 100,
         Successful,
         Succeeded,
-        Succes,
         OK,
         Done,
         Printed,

@@ -68,6 +68,21 @@ namespace IxvoTia.Tests.Part012
         }
     }
 
+    /// <summary>Zaehlprotokoll's print (cmdPrint_Execute) on a count sheet and its cash book.</summary>
+    public class CountProtocolTests
+    {
+        [Fact]
+        public void TheCountProtocolPrintsOnlyWhenTheCountEqualsTheBalance()
+        {
+            // count 300.00 against a balance of 345.20: refused with the code's message, before anything else
+            Assert.Equal(new[] { "Kasse ausgleichen", "Das Kasse (Zählprotokoll <> Kasse) muss ausgeglichen werden, bevor gedruckt werden kann!" },
+                P.PrintCountProtocol(-45.20m));
+            // count equal to the balance: the print goes on to check the book's entries up to the report day
+            // (here a line with income and expense, so it stops at that check instead of printing)
+            Assert.Equal("Kassenbuch korrigieren", P.PrintCountProtocol(0m)[0]);
+        }
+    }
+
     /// <summary>On 001's database: cash books of persons 1 and 2 written with parameters, read by 012's helpers.</summary>
     [Collection("Wo5 database")]
     public class CashBookDataBaseTests : IClassFixture<Wo5Database>
@@ -122,6 +137,22 @@ namespace IxvoTia.Tests.Part012
             object stored = Manager.LookUpValue("KassenBuchID", "TKassenBuch", "DatumStart = ? AND KassenBuchTyp_FixedChoiceID = ?", null, Month.AddMonths(1), 1)[0];
             Assert.NotEqual(template, Convert.ToInt32(stored));
             Assert.Equal(stored, book["KassenBuchID"]);
+        }
+
+        [Fact]
+        public void AFirstDunningOnAFreshDatabaseTakesTheDefaultPeriodFromTheInvoiceDueDate()
+        {
+            // the dunning settings as OffenePostenVerwaltung loads them with its list (no settings entered)
+            Assert.NotNull(P.Plugin);
+            DataSet list = Manager.GetDataSet("grid://localhost/Plugins/012_IxvoTiaWo5Buchhaltung/KIT.OffenePosten_Offeneposten.Allgemein",
+                IxvoTia.OfficeKit.Data.Conditions.Objects.CONST_LITERAL.FALSE_BOOL, null, null);
+            DateTime zahlbarBis = DateTime.Today.AddDays(3);
+            Dictionary<string, object> print;
+            DataRow mahnung = P.Mahnung(zahlbarBis, 200m, null, 2, out print, list);
+            Assert.Equal(zahlbarBis.AddDays(14), mahnung["Fällig"]);
+            Assert.Equal(200m, mahnung["Betrag Zahlung"]);
+            Assert.Equal(3, mahnung["VorgangMahnungStufe_FixedChoiceID"]);
+            Assert.Equal(new object[] { zahlbarBis.AddDays(14), 14, 200m }, new[] { print["Faelligkeit"], print["Frist"], print["Zahlbetrag"] });
         }
 
         [Fact]
@@ -214,7 +245,7 @@ namespace IxvoTia.Tests.Part012
 
         /// <summary>MahnHelper.PrepareNew on an invoice (Frist 30 days from today's invoice date) with the
         /// reminder settings 1 (7 days, no surcharge) and 2 (14 days from the invoice due date, 5.00).</summary>
-        public static DataRow Mahnung(DateTime? ZahlbarBis, decimal Betrag, decimal? Gezahlt, int Detail, out Dictionary<string, object> Print)
+        public static DataRow Mahnung(DateTime? ZahlbarBis, decimal Betrag, decimal? Gezahlt, int Detail, out Dictionary<string, object> Print, DataSet Settings = null)
         {
             var set = new DataSet();
             DataTable vorgang = set.Tables.Add("TVorgang");
@@ -234,21 +265,53 @@ namespace IxvoTia.Tests.Part012
             mahnung.Columns.Add("Betrag gezahlt", typeof(decimal));
             mahnung.Columns.Add("Aufschlag", typeof(decimal));
 
-            var settings = new DataSet();
-            DataTable details = settings.Tables.Add("TVorgangMahnungDetail_FixedChoice");
-            foreach (string c in new[] { "VorgangMahnungDetail_FixedChoiceID", "Frist", "VorgangMahnungVorgehen_FixedChoiceID" })
-                details.Columns.Add(c, typeof(int));
-            details.Columns.Add("Aufschlag", typeof(decimal));
-            details.Columns.Add("TextOben", typeof(string));
-            details.Columns.Add("TextUnten", typeof(string));
-            details.PrimaryKey = new[] { details.Columns[0] };
-            details.Rows.Add(1, 7, 1, DBNull.Value, "Erinnerung", "");
-            details.Rows.Add(2, 14, 1, 5m, "Bitte zahlen", "Danke");
+            DataSet settings = Settings ?? new DataSet();
+            DataTable details = Settings != null ? settings.Tables["TVorgangMahnungDetail_FixedChoice"] : settings.Tables.Add("TVorgangMahnungDetail_FixedChoice");
+            if (Settings == null)
+            {
+                foreach (string c in new[] { "VorgangMahnungDetail_FixedChoiceID", "Frist", "VorgangMahnungVorgehen_FixedChoiceID" })
+                    details.Columns.Add(c, typeof(int));
+                details.Columns.Add("Aufschlag", typeof(decimal));
+                details.Columns.Add("TextOben", typeof(string));
+                details.Columns.Add("TextUnten", typeof(string));
+                details.PrimaryKey = new[] { details.Columns[0] };
+                details.Rows.Add(1, 7, 1, DBNull.Value, "Erinnerung", "");
+                details.Rows.Add(2, 14, 1, 5m, "Bitte zahlen", "Danke");
+            }
 
             object helper = Activator.CreateInstance(T("MahnHelper"), Any, null, new object[] { set, new OKBindingSource(details, null), null }, null);
             Assert.Equal(true, Call(helper, "PrepareNew", 7, Detail == 1 ? TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung : TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung));
             Print = (Dictionary<string, object>)helper.GetType().GetField("extraPrintSettings").GetValue(helper);
             return mahnung.Rows[0];
+        }
+
+        /// <summary>Zaehlprotokoll.cmdPrint_Execute with the given difference between count and cash book (a
+        /// line with income and expense in the book, its Owner): the caption and text of the message it shows.</summary>
+        public static string[] PrintCountProtocol(decimal Difference)
+        {
+            object w = FormatterServices.GetUninitializedObject(T("Zaehlprotokoll"));
+            GC.SuppressFinalize(w);
+            Set(w, "fbKassendifferenz", new OKFormatBox { ValueText = Difference });
+            Set(w, "OKNavigatorContent", new OKNavigator());
+            Set(w, "InitDatum", new DateTime(2026, 3, 31));
+            typeof(System.Windows.Forms.Form).GetField("owner", Any).SetValue(w, Window(Entries(Entry(1, "1", 10m, 4m))));
+            string[] shown = null;
+            // the user reads the message and confirms it
+            var user = new System.Windows.Forms.Timer { Interval = 200 };
+            user.Tick += (s, e) =>
+            {
+                foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        shown = new[] { f.Text, (string)f.GetType().GetField("msgbox_text", Any).GetValue(f) };
+                        f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                        break;
+                    }
+            };
+            user.Start();
+            try { Call(w, "cmdPrint_Execute", null, EventArgs.Empty); }
+            finally { user.Dispose(); }
+            return shown;
         }
 
         /// <summary>KassenBuchHelpers.GetKassenbuchInfo for the normal cash book of person 2: { found, row }.</summary>

@@ -11,9 +11,9 @@ using static IxvoTia.Tests.Part025.SortingTests;
 namespace IxvoTia.Tests.Part017
 {
     /// <summary>
-    /// 017's choice-list editor as another window opens it for one list (the salutation list, with the calling record's
-    /// TableKey and a callback): a new entry through Neu/Übernehmen, an entry that stands already, the group name 'Alle',
-    /// and the chosen entry's key sent back to the caller.
+    /// Rules of 017's choice-list editor as another window opens it for one list (with the calling record's TableKey and
+    /// a callback), on the list's view table: an entry that stands already is not added again, the group name 'Alle' is
+    /// refused. The service job itself (stored entry, key to the caller): BehindTheGateTests.
     /// </summary>
     public class SettingsTests
     {
@@ -67,10 +67,9 @@ namespace IxvoTia.Tests.Part017
         }
 
         [Fact]
-        public void ServiceCallAddsANewSalutationAndSendsTheChosenKeyToTheCaller()
+        public void AnEntryThatStandsAlreadyIsNotAddedTwice()
         {
-            TypedTableTypedKey<TPersonAnrede_LookUp, int> received = null;
-            var callback = new CallbackMessages<TypedTableTypedKey<TPersonAnrede_LookUp, int>>(new object(), (s, k) => received = k);
+            var callback = new CallbackMessages<TypedTableTypedKey<TPersonAnrede_LookUp, int>>(new object(), (s, k) => { });
             using (var w = (Form)Activator.CreateInstance(Settings, new TableKey(7), callback))
             {
                 DataTable t = Open(w, "Person_Anrede", "TPersonAnrede_LookUp", "Herr", "Frau");
@@ -78,11 +77,6 @@ namespace IxvoTia.Tests.Part017
                 Enter(w, "Herr");                          // stands already: no second row
                 Assert.Equal(new[] { "Herr", "Frau", "Frau Dr." }, Array.ConvertAll(t.Select("", "PersonAnrede_LookUpID DESC"), r => (string)r["_v_Bezeichnung"]));
                 Assert.Single(t.GetChanges().Rows);
-
-                // on OK the editor sends the chosen entry's key through the caller's callback (OnSaveOnExit)
-                ((TypedKeyCallback<int>)F(w, "PrimaryKeyCallback")).SendMessage((int)t.Select("_v_Bezeichnung = 'Frau Dr.'")[0]["PersonAnrede_LookUpID"]);
-                Assert.Equal(-3, received.TypedKey);
-                Assert.Equal(7, ((TableKey)F(w, "CallingPrimaryKey")).Key);
             }
         }
 

@@ -123,5 +123,55 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal(200m, t.Compute("SUM(_vecy_fs_ExprNettoerlösNegativ)", null));
             Assert.Equal(1190m, t.Compute("SUM(_iecy_fs_ExprZahlungsbetrag)", null));
         }
+
+        [Fact]
+        public void OwnAddressLabelsRepeatEachAddressTenTimesNumberedByRow()
+        {
+            // the address list on its own-data page, two own addresses listed in its grid, printed through the print manager's adapter
+            Type list = Personen.GetType("IxvoTia.Wo5.Personen.PersonVerwaltung", true);
+            object window = FormatterServices.GetUninitializedObject(list);
+            GC.SuppressFinalize(window);
+            SetField(list, window, "_MainCall", true);
+            SetField(list, window, "EigenMappingDone", true);      // the list mapped its columns when it loaded
+            var nav = new IxvoTia.Wo5.GUITools.OKNavigator();
+            var page = new IxvoTia.Wo5.GUITools.OKPage { Name = "EigeneDaten" };
+            nav.Pages.Add(page);
+            nav.SelectedPage = page;
+            SetField(list, window, "OkNavigatorContent", nav);
+
+            var data = new DataSet();
+            DataTable own = data.Tables.Add("TPerson");
+            own.Columns.Add("PersonID", typeof(int));
+            own.Columns.Add("Firma", typeof(string));
+            own.PrimaryKey = new[] { own.Columns[0] };
+            own.Rows.Add(7, "Eigen GmbH");
+            own.Rows.Add(9, "Zweig AG");
+            own.AcceptChanges();
+            var sets = new IxvoTia.Wo5.GUIBase.Helpers.FilteredDataSetManager();
+            ((System.Collections.Generic.Dictionary<string, DataSet>)Field(sets.GetType(), sets, "DataSets"))["Eigeneadressen"] = data;
+            SetField(list, window, "filteredDataSetManager", sets);
+            var grid = new IxvoTia.Wo5.GUITools.OKGrid { AllowUserToAddRows = false };
+            var rows = new IxvoTia.Wo5.GUITools.OKBindingSource { DataSource = data, DataMember = "TPerson" };
+            var host = new Form();
+            host.Controls.Add(grid);
+            grid.DataSource = rows;
+            host.Show();
+            Application.DoEvents();
+            rows.ResetBindings(false);          // the rows come with the list's reset, as the window's ResumePaint gives it
+            Application.DoEvents();
+            SetField(list, window, "DGVMainPersonenEigen", grid);
+
+            var job = new IxvoTia.OfficeKit.Printing.PrintJob("KIT.PersonVerwaltung.Allgemein+EigeneDaten", "Visitenkarten", null);
+            object result = list.GetMethod("PerformPrintJob", Any).Invoke(window, new object[] { new Part028.Adapter(IxvoTia.OfficeKit.Printing.KitPrintJobResult.Printed), job, null });
+            host.Dispose();
+            Assert.Equal(IxvoTia.OfficeKit.Printing.KitPrintJobResult.Printed, result);
+            DataTable labels = job.Data.Tables["TPerson"];
+            Assert.Equal(20, labels.Rows.Count);
+            for (int i = 0; i < 20; i++)
+            {
+                Assert.Equal((i / 10 + 1) * 10 + i % 10, labels.Rows[i]["PersonID"]);   // 10..19 for the first address, 20..29 for the second
+                Assert.Equal(i < 10 ? "Eigen GmbH" : "Zweig AG", labels.Rows[i]["Firma"]);
+            }
+        }
     }
 }

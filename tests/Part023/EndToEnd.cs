@@ -43,12 +43,12 @@ namespace IxvoTia.Tests.Part023
                 using (IDbAccessHelpers h = db.Open())
                 {
                     string[] person = { "PersonTyp_FixedChoiceID", "Anrede", "VorName", "NachName", "Firma", "PLZ", "Strasse", "Ort", "Land", "Geloescht" };
-                    h.InsertData("TPerson", person, new object[] { 1, "Herr", "Klaus", "Mustermann", "Mustermann GmbH", "10115", "Hauptstr. 1", "Berlin", "DE", false }, true);
+                    object customer = h.InsertData("TPerson", person, new object[] { 1, "Herr", "Klaus", "Mustermann", "Mustermann GmbH", "10115", "Hauptstr. 1", "Berlin", "DE", false }, true);
                     h.InsertData("TPerson", person, new object[] { 1, "Frau", "Erika", "Musterfrau", "Musterfrau KG", "20095", "Alsterweg 5", "Hamburg", "DE", false }, true);
-                    h.InsertData("TPerson", person, new object[] { 7, "Herr", "Otto", "Eigner", "Eigner Software GmbH", "80331", "Marienplatz 2", "München", "DE", false }, true);
-                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 1, "K-1001" }, true);
-                    h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "FusszeilenText1", "Print_Fusszeilen" }, new object[] { 3, "Amtsgericht München HRB 1", true }, true);
-                    h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 3, "info@eigner.example" }, true);
+                    object owner = h.InsertData("TPerson", person, new object[] { 7, "Herr", "Otto", "Eigner", "Eigner Software GmbH", "80331", "Marienplatz 2", "München", "DE", false }, true);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { customer, "K-1001" }, true);
+                    h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "FusszeilenText1", "Print_Fusszeilen" }, new object[] { owner, "Amtsgericht München HRB 1", true }, true);
+                    h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { owner, "info@eigner.example" }, true);
                 }
                 Part005.LogOn.As("Part023", db.Connection);
 

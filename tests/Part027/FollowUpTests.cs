@@ -20,9 +20,10 @@ using Xunit;
 namespace IxvoTia.Tests.Part027
 {
     /// <summary>
-    /// A follow-up document (027 VorgangDiskret) behind the licence gate, in a domain of its own: created as a list
-    /// creates it (Wo5MainWindow.BezugAufRemote_FromGrid: callback, person, documents referred to, history), it takes
-    /// over the positions of the offer, computes its totals and is saved on OK.
+    /// 027's document windows behind the licence gate, each test in a domain of its own. A follow-up document
+    /// (VorgangDiskret), created as a list creates it (Wo5MainWindow.BezugAufRemote_FromGrid: callback, person, documents
+    /// referred to, history), takes over the positions of the offer, computes its totals and is saved on OK. An incoming
+    /// invoice (VorgangEingang) taken against an own order books the ordered quantities into the articles' stock.
     /// </summary>
     public sealed class FollowUpTests : IDisposable
     {
@@ -43,36 +44,45 @@ namespace IxvoTia.Tests.Part027
                 "2 1 A-100 10 2.5 0.19", "2 2 A-200 4 12 0.19" }, In.OfferToInvoice());
         }
 
+        [Fact]
+        public void AnIncomingInvoiceAgainstAnOwnOrderBooksTheStock()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] {
+                "B-1001", "71.40 € 60.00 € 11.40 €",
+                "1 1 True 2 RE-77 71.4", "71.4 60 0.19", "1 30", "2 5" }, In.IncomingInvoice());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const string Folder = "027_IxvoTiaWo5Vorgang";
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-            public string[] OfferToInvoice()
+            /// <summary>The plug-in and the shared searches where data set URIs look for their definitions (below the
+            /// installation base).</summary>
+            static string Install()
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-                // the plug-in where data set URIs look for its definitions (below the installation base)
-                string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder);
-                Directory.CreateDirectory(to);
-                foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", Folder)))
-                    File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
-                var db = new Part005.Wo5Database();
-                using (IDbAccessHelpers h = db.Open())
+                foreach (string folder in new[] { Folder, "KIT_Shared" })
                 {
-                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
-                    // the offer (Angebot netto) with two articles
-                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, 1, DateTime.Today, false }, true);
-                    h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
-                                 new object[] { 1, "1", "1", true, 1, 1, 1, "A-100", "Schraube M6", 10d, 2.5m, 0.19d, 0d }, true);
-                    h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
-                                 new object[] { 1, "2", "2", true, 2, 1, 1, "A-200", "Winkel 40mm", 4d, 12m, 0.19d, 0d }, true);
+                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
                 }
+                return Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder);
+            }
+
+            /// <summary>Logs on and creates the data-base and settings managers as the host does.</summary>
+            static Loader Start(Part005.Wo5Database db, string to)
+            {
                 Part005.LogOn.As("Part027", db.Connection);
 
-                // the managers as the host creates them, through the local loader
+                // the managers as the host creates them, through the local loader (with the tasks of the windows' business logic)
                 Loader loader = Loader.GetLocalLoader();
                 var infos = new List<PluginHostInfo>();
-                foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location, Path.Combine(to, "IxvoTia.Wo5.Vorgang.dll") })
+                foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location, Path.Combine(to, "IxvoTia.Wo5.Vorgang.dll"),
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") })
                     infos.AddRange(loader.Load(dll).PluginInfo);
                 Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
                 object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
@@ -94,6 +104,115 @@ namespace IxvoTia.Tests.Part027
                 loader.ObjectBag = bag;
                 dbm.Initialize(null, bag);
                 sm.Initialize(null, bag);
+
+                return loader;
+            }
+
+            static object Field(object o, string Name)
+            {
+                for (Type t = o.GetType(); t != null; t = t.BaseType)
+                {
+                    FieldInfo f = t.GetField(Name, Any);
+                    if (f != null) return f.GetValue(o);
+                }
+                throw new MissingFieldException(Name);
+            }
+
+            static string[] Rows(IDbAccessHelpers h, string Sql)
+            {
+                var t = new DataTable();
+                h.FillTable(t, Sql);
+                return t.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray.Select(x => Convert.ToString(x, System.Globalization.CultureInfo.InvariantCulture)))).ToArray();
+            }
+
+            public string[] IncomingInvoice()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    // two articles, the first with 10 in stock; the supplier and our order (Bestellung netto) of 20 and 5
+                    h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "A-100", "Schraube M6" }, true);
+                    h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "A-200", "Winkel 40mm" }, true);
+                    h.InsertData("TArtikelBestand", new[] { "ArtikelID", "BestandFrei" }, new object[] { 1, 10d }, true);
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 3, "Huber", "Huber Eisenwaren KG", false }, true);
+                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "VorgangNummer", "Datum", "BetragGesamt", "BetragZahlung", "Geloescht" },
+                                 new object[] { 19, 2, "B-1001", DateTime.Today, 71.4m, 71.4m, false }, true);
+                    h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
+                                 new object[] { 1, "1", "1", true, 1, "A-100", "Schraube M6", 20d, 1.5m, 0.19d }, true);
+                    h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
+                                 new object[] { 1, "2", "2", true, 2, "A-200", "Winkel 40mm", 5d, 6m, 0.19d }, true);
+                    h.InsertData("TVorgangSummen", new[] { "VorgangID", "MWSt", "Netto", "Brutto" }, new object[] { 1, 0.19d, 60m, 71.4m }, true);
+                }
+                Loader loader = Start(db, to);
+
+                var result = new List<string>();
+                // the menu entry "Eingangsrechnung (neu)": the user picks the supplier, the order ("auf Bestellung beziehen..."
+                // and the order in the search list), ticks "book stock automatically", types the invoice number and closes with OK
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangEingang.NeuVonTemplate+Standard");
+                int step = 0;
+                Form f = null, search = null;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    switch (step)
+                    {
+                        case 0:
+                            f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangEingang");
+                            if (f == null || !f.Visible) return;
+                            object supplier = Field(f, "Lieferant");
+                            supplier.GetType().GetProperty("PersonID").SetValue(supplier, 2);
+                            ((Button)Field(f, "AufVorgangBeziehen")).PerformClick();
+                            break;
+                        case 1:
+                            search = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "Suche");
+                            var list = search == null ? null : (DataGridView)Field(search, "SearchDataGridView");
+                            if (list == null || list.Rows.Count == 0) return;
+                            list.CurrentCell = list.Rows[0].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                            object ok = Field(search, "CmdOk");
+                            ok.GetType().GetMethod("PerformExecute").Invoke(ok, null);
+                            break;
+                        case 2:
+                            result.Add(((Control)Field(f, "EigeneBestellung_VorgangNummer")).Text);
+                            result.Add(string.Join(" ", new[] { "GesamtbetragVorRabatt", "Netto", "enthalteneMWSt" }.Select(n => ((Control)Field(f, n)).Text)));
+                            var extras = (CheckedListBox)Field(f, "Zusaetze");
+                            extras.SetItemChecked(0, true);
+                            ((Control)Field(f, "RechnungsNummer")).Text = "RE-77";
+                            break;
+                        default:
+                            user.Stop();
+                            ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                            break;
+                    }
+                    step++;
+                };
+                user.Start();
+                window.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    result.AddRange(Rows(h, "SELECT VorgangID, VorgangEingangTyp_FixedChoiceID, BestandGebucht, PersonID_Fremd, RechnungsNummer, BetragGesamtVorRabatt FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
+                    result.AddRange(Rows(h, "SELECT Brutto_Betrag, Netto_Betrag, MWSt FROM TVorgangEingangDetail"));
+                    result.AddRange(Rows(h, "SELECT ArtikelID, BestandFrei FROM TArtikelBestand ORDER BY ArtikelID"));
+                }
+                return result.ToArray();
+            }
+
+            public string[] OfferToInvoice()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                    // the offer (Angebot netto) with two articles
+                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, 1, DateTime.Today, false }, true);
+                    h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
+                                 new object[] { 1, "1", "1", true, 1, 1, 1, "A-100", "Schraube M6", 10d, 2.5m, 0.19d, 0d }, true);
+                    h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
+                                 new object[] { 1, "2", "2", true, 2, 1, 1, "A-200", "Winkel 40mm", 4d, 12m, 0.19d, 0d }, true);
+                }
+                Loader loader = Start(db, to);
 
                 var result = new List<string>();
                 int invoice = 0;

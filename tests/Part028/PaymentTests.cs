@@ -16,6 +16,23 @@ namespace IxvoTia.Tests.Part028
         [Fact] public void OcrLinesPadEachFieldAndWriteTheAmountInCents() { Part011.Isolated.Run(P.Ocr); }
         [Fact] public void PrintJobHandsOnTheTextKeyOfTheTransferType() { Part011.Isolated.Run(P.Keys); }
         [Fact] public void CalculateNettoTakesTheCashDiscountAsAFraction() { Part011.Isolated.Run(P.Netto); }
+        [Fact] public void AFormTheAdapterReportsPrintedIsMarkedPrinted() { Part011.Isolated.Run(P.PrintedMark); }
+        [Fact] public void TheDayListPrintsTheEntriesTickedInItsGrid() { Part011.Isolated.Run(P.DayListTicks); }
+    }
+
+    /// <summary>The print adapter's answer to a job (what the List &amp; Label adapter reports).</summary>
+    sealed class Adapter : IPrintAdapter
+    {
+        readonly KitPrintJobResult Result;
+        public Adapter(KitPrintJobResult Result) { this.Result = Result; }
+        public byte[] ProviderSpecificPrintSetup { get; set; }
+        public byte[] GetProviderSpecificPrintSetupParts(PrintSetupParts PartsToGet) { return null; }
+        public void SetProviderSpecificPrintSetupParts(PrintSetupParts PartsToSet, byte[] SetupData) { }
+        public PrintJob PrintJobInfos { get; set; }
+        public IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitDialogResult ShowSetupDialog() { return default(IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitDialogResult); }
+        public KitPrintJobResult PerformPrintJob() { return Result; }
+        public KitPrintJobResult PerformVirtualPrintJob(out byte[] OutputData) { OutputData = null; return Result; }
+        public IxvoTia.OfficeKit.Helpers.OperationThread PerformBackgroundPrintJob(IxvoTia.OfficeKit.Helpers.OperationThread.IOperationFeedback Feedback) { return null; }
     }
 
     static class P
@@ -82,6 +99,82 @@ namespace IxvoTia.Tests.Part028
             try { Call(w, "PerformPrintJob", null, job, null); } catch (Exception) { }
             var special = (Dictionary<string, object>)job.ExtraSettings["Dokument.Spezialdaten"];
             Assert.Equal(Key, special["Textschlüssel"]);
+        }
+
+        public static void PrintedMark()
+        {
+            // a real print (Printed) marks the day list's own transfer printed before it is stored; a preview does not
+            Assert.Equal("True", Printed(KitPrintJobResult.Printed));
+            Assert.Equal("", Printed(KitPrintJobResult.NoErrorInfoSinceRemoting));
+        }
+
+        static string Printed(KitPrintJobResult Result)
+        {
+            object w = Window();
+            Type form = Diskret;
+            while (form.GetField("configIdF", Any) == null)
+                form = form.BaseType;
+            form.GetField("configIdF", Any).SetValue(w, "SEPA-Eigenüberweisung");
+            var data = new DataSet();
+            data.Tables.Add("TZahlungsverkehrVorgang");
+            Diskret.GetField("WorkingDataSet", Any).SetValue(w, data);
+            object settings = FormatterServices.GetUninitializedObject(Diskret.GetField("PersistedGlobalSettings", Any).FieldType);
+            GC.SuppressFinalize(settings);
+            Diskret.GetField("PersistedGlobalSettings", Any).SetValue(w, settings);
+            FieldInfo typ = Diskret.GetField("SerialCallTyp", Any);
+            typ.SetValue(w, Enum.Parse(typ.FieldType, "EigenUeberweisungTagesListe"));
+            var gedruckt = (System.Windows.Forms.Control)Activator.CreateInstance(Diskret.GetField("Gedruckt", Any).FieldType);
+            Diskret.GetField("Gedruckt", Any).SetValue(w, gedruckt);
+            // the store after the print needs the opened window; the mark comes before it
+            try { Call(w, "PerformPrintJob", new Adapter(Result), new PrintJob("KIT.ZahlungsVorgangDiskret.Print+EigenüberweisungTagesListe", "Eigenüberweisung", null), data); } catch (Exception) { }
+            return gedruckt.Text;
+        }
+
+        public static void DayListTicks()
+        {
+            // the day list's grid as the window shows it: its rows with the in-memory tick column, a search filter on the list
+            Type day = Part028.GetType("IxvoTia.Wo5.Zahlungsverkehr.EigenueberweisungTagesliste", true);
+            object w = FormatterServices.GetUninitializedObject(day);
+            GC.SuppressFinalize(w);
+            var t = new DataTable("TTagesDruckliste");
+            t.Columns.Add("_v_fs_RechnungsNr", typeof(string));
+            t.Columns.Add("_vw_f_X", typeof(bool));
+            foreach (string n in new[] { "RE-1001", "RE-1002", "RE-1003" })
+                t.Rows.Add(n);
+            t.AcceptChanges();
+            var grid = new IxvoTia.Wo5.GUITools.OKGrid { EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter, AllowUserToAddRows = false, Dock = System.Windows.Forms.DockStyle.Fill };
+            var list = new IxvoTia.Wo5.GUITools.OKBindingSource { DataSource = new DataSet { Tables = { t } }, DataMember = "TTagesDruckliste", Filter = "(True)" };
+            using (var f = new System.Windows.Forms.Form())
+            {
+                f.Controls.Add(grid);
+                grid.DataSource = list;
+                f.Show();
+                System.Windows.Forms.Application.DoEvents();
+                list.ResetBindings(false);          // the rows come with the list's reset, as the window's ResumePaint gives it
+                System.Windows.Forms.Application.DoEvents();
+                day.GetField("DGVMain", Any).SetValue(w, grid);
+                Type main = day;
+                while (main.GetField("OkButtonClose", Any) == null)
+                    main = main.BaseType;
+                main.GetField("OkButtonClose", Any).SetValue(w, new IxvoTia.Wo5.GUITools.OKButton());
+                MethodInfo proceed = main.GetMethod("GetDataRowsToProceed", Any, null, new[] { typeof(IxvoTia.Wo5.GUITools.OKGrid), typeof(string) }, null);
+                Func<string> ticked = () => string.Join(",", Array.ConvertAll((DataRow[])proceed.Invoke(w, new object[] { grid, "[_vw_f_X]" }), r => (string)r[0]));
+
+                // "Häkchen setzen": every entry is printed (the print's own row choice: the ticked rows of the list)
+                day.GetMethod("CmdHaeckchenSetzen_Execute", Any).Invoke(w, new object[] { null, EventArgs.Empty });
+                Assert.Equal("RE-1001,RE-1002,RE-1003", ticked());
+                day.GetMethod("CmdHaeckchenEntfernen_Execute", Any).Invoke(w, new object[] { null, EventArgs.Empty });
+                Assert.Equal("", ticked());
+
+                // a tick the user set in the second entry is still the edit of the list's current row when the print runs
+                // (Mono's grid does not end it when the print button takes the focus)
+                list.Position = 1;
+                var current = (DataRowView)list.Current;
+                current.BeginEdit();
+                current["_vw_f_X"] = true;
+                Assert.Equal("RE-1002", ticked());
+                f.Close();
+            }
         }
 
         public static void Netto()

@@ -54,7 +54,29 @@ namespace IxvoTia.OfficeKit.Remoting.Data
         /// </summary>
         public static DataTable Clone(DataTable Table)
         {
-            return Table.Clone();
+            if (!Table.Columns.Cast<DataColumn>().Any(c => c.Expression.Length > 0))
+                return Table.Clone();
+            // a computed column may name a relation of the table's data set, which binds in no other table:
+            // computed columns become plain columns of their type (rows imported bring their computed values)
+            DataTable clone = new DataTable(Table.TableName, Table.Namespace) { Locale = Table.Locale, CaseSensitive = Table.CaseSensitive };
+            foreach (System.Collections.DictionaryEntry p in Table.ExtendedProperties)
+                clone.ExtendedProperties[p.Key] = p.Value;
+            foreach (DataColumn c in Table.Columns)
+            {
+                DataColumn n = clone.Columns.Add(c.ColumnName, c.DataType);
+                n.Caption = c.Caption;
+                n.AllowDBNull = c.AllowDBNull;
+                n.MaxLength = c.MaxLength;
+                if (c.Expression.Length == 0)
+                {
+                    n.DefaultValue = c.DefaultValue;
+                    n.ReadOnly = c.ReadOnly;
+                }
+                foreach (System.Collections.DictionaryEntry p in c.ExtendedProperties)
+                    n.ExtendedProperties[p.Key] = p.Value;
+            }
+            clone.PrimaryKey = Array.ConvertAll(Table.PrimaryKey, c => clone.Columns[c.ColumnName]);
+            return clone;
         }
 
         /// <summary>

@@ -169,6 +169,9 @@ namespace IxvoTia.Wo5.Menu
         {
             if (e.RowIndex >= 0)
             {
+                // The window opens in its plug-in's domain while the button is still down: the grid
+                // lets the mouse go first, else (Mono: one X connection per domain) it keeps every click.
+                this.MenuEntriesGrid.Capture = false;
                 this.RequestPlugin(e.RowIndex);
             }
         }

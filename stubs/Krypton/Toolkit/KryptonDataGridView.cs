@@ -148,6 +148,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             base.OnColumnAdded(e);
         }
 
+        /// <summary>Mono's grid asks its data source for a new item whenever the current cell lands on the row for
+        /// new records, also when it moves there by itself: the untouched items of an unfocused grid (binding, a reset
+        /// of the list) were committed by the next EndEdit, and while a reset of the list is worked off (the grid's rows
+        /// no longer those of the list) the item it asked for threw. Such an item is not asked for.</summary>
+        protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
+        {
+            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            if (ContainsFocus && (list == null || list.Count == Rows.Count - 1))
+                base.OnUserAddedRow(e);
+        }
+
         /// <summary>Takes the colours set in the states into the WinForms styles.</summary>
         private void ApplyStates()
         {

@@ -61,6 +61,7 @@ namespace IxvoTia.OfficeKit.Business
 
             public void Dispose()
             {
+                this.BusinessLogic.SuspendEvents();
             }
 
 

@@ -87,6 +87,40 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 }
             }
 
+            // The coins and notes of 012's count protocol (Zaehlprotokoll lists every one, value Wert_EURO), only into an empty table
+            if (DataBaseUtils.ExistTable(Db, "TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice")
+                && GetCount(Db, new DataTable(), new StringBuilder(), "TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice", "KassenBuchZaehlprotokollZahlungsmittel_FixedChoiceID") == 0)
+                foreach (decimal value in new decimal[] { 0.01m, 0.02m, 0.05m, 0.10m, 0.20m, 0.50m, 1m, 2m, 5m, 10m, 20m, 50m, 100m, 200m, 500m })
+                    Db.InsertData("TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice", new string[] { "Bezeichnung", "Wert_EURO", "Geloescht" },
+                        new object[] { value < 1m ? (value * 100m).ToString("0") + " Cent" : value.ToString("0") + " Euro", value, false }, false);
+            // The dunning settings of each detail row (012 MahnHelper: Frist, Aufschlag, Vorgehen; detail n is stage n + 1):
+            // 14 days from the invoice's due date, no surcharge, where no period is set yet
+            if (DataBaseUtils.ExistTable(Db, "TVorgangMahnungDetail_FixedChoice"))
+                foreach (int id in Enum.GetValues(typeof(TVorgangMahnungDetail_FixedChoice.ID)))
+                    Db.UpdateData("TVorgangMahnungDetail_FixedChoice", "WHERE [VorgangMahnungDetail_FixedChoiceID] = @_Id AND [Frist] IS NULL",
+                        new string[] { "VorgangMahnungStufe_FixedChoiceID", "Frist", "Aufschlag", "VorgangMahnungVorgehen_FixedChoiceID" },
+                        new object[] { id + 1, 14, 0m, (int)TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum }, Db.CreateParameter(id, "_Id"));
+
+            // The templates of new articles and free texts (011 ArtikelDiskret: NeuVonTemplate loads, Grundeinstellung
+            // edits the article of type Artikel_Template / Freitext_Template): one empty article each, where none is
+            if (DataBaseUtils.ExistTable(Db, "TArtikel"))
+                foreach (TArtikelTyp_FixedChoice.ID type in new[] { TArtikelTyp_FixedChoice.ID.Artikel_Template, TArtikelTyp_FixedChoice.ID.Freitext_Template })
+                    if (!Db.TestExistance("TArtikel", new string[] { "ArtikelTyp_FixedChoiceID" }, new object[] { (int)type }))
+                        Db.InsertData("TArtikel", new string[] { "ArtikelTyp_FixedChoiceID" }, new object[] { (int)type }, false);
+            // The template of new incoming invoices (027 VorgangEingang: NeuVonTemplate loads, Grundeinstellung edits the
+            // invoice of type Standard_Template), where none is
+            if (DataBaseUtils.ExistTable(Db, "TVorgangEingang") && !Db.TestExistance("TVorgangEingang", new string[] { "VorgangEingangTyp_FixedChoiceID" },
+                    new object[] { (int)TVorgangEingangTyp_FixedChoice.ID.Standard_Template }))
+                Db.InsertData("TVorgangEingang", new string[] { "VorgangEingangTyp_FixedChoiceID", "LaufendeNummer", "BestandGebucht", "Geloescht" },
+                    new object[] { (int)TVorgangEingangTyp_FixedChoice.ID.Standard_Template, 0, false, false }, false);
+            // The templates of new customers, suppliers, agents and own data (022 PersonDiskret/PersonEigen: NeuVonTemplate
+            // loads, Grundeinstellung edits the person of type *_Template): one empty person each, where none is
+            if (DataBaseUtils.ExistTable(Db, "TPerson"))
+                foreach (TPersonTyp_FixedChoice.ID type in new[] { TPersonTyp_FixedChoice.ID.Kunde_Template, TPersonTyp_FixedChoice.ID.Lieferant_Template,
+                        TPersonTyp_FixedChoice.ID.Vertreter_Template, TPersonTyp_FixedChoice.ID.Eigen_Template })
+                    if (!Db.TestExistance("TPerson", new string[] { "PersonTyp_FixedChoiceID" }, new object[] { (int)type }))
+                        Db.InsertData("TPerson", new string[] { "PersonTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, false);
+
             // The categories of 017 Settings (CallID = KIT.Settings.<ConfigId>; editor type 1 = choice list,
             // 3 = own page): DataSetKey gives its view KIT.Settings_<DataSetKey>.Allgemein.
             if (DataBaseUtils.ExistTable(Db, "TSettingsMapping") && GetCount(Db, new DataTable(), new StringBuilder(), "TSettingsMapping", "SettingsMappingID") == 0)

@@ -376,6 +376,9 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 return Choices[RelationIndex];
             DataRelation DR = _DataTable.ParentRelations[RelationIndex];
             ChoiceBusinessObject CBO = new ChoiceBusinessObject(PropertyName, this, DR);
+            // the new object's list reset may already have asked for (and cached) this choice
+            if (Choices.ContainsKey(RelationIndex))
+                return Choices[RelationIndex];
             Choices.Add(RelationIndex, CBO);
             return CBO;
         }

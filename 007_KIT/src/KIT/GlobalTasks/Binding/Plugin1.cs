@@ -141,11 +141,14 @@ namespace KIT.GlobalTasks.Binding
                         // no change anymore -> done
                         return FlowDescision.NoFlowAction;
                     }
-                    // A null val with a value-type target falls through to val.GetType() and
-                    // throws NullReferenceException.
-                    if ((val == null && ! targetType.IsValueType)|| (targetType.IsAssignableFrom(val.GetType()))) 
+                    // A null val with a value-type target gets the type's default, as for Target2.
+                    if ((val == null && ! targetType.IsValueType)|| (val != null && targetType.IsAssignableFrom(val.GetType()))) 
                     {
                         BL_DEBUG.SetValue(Access1, val);
+                    }
+                    else if (val == null)
+                    {
+                        BL_DEBUG.SetValue(Access1, Activator.CreateInstance(targetType));
                     }
                     else if (val is IConvertible )
                     {
@@ -268,7 +271,8 @@ namespace KIT.GlobalTasks.Binding
             RecursionLocked = true;
             try
             {
-                if (EventArgs.EventCategory == EventAccessCategory.ProvideValueEvent)
+                // the list's own change comes as the window's Binder/UiEventOnValueChanged event, not as ProvideValueEvent
+                if (EventArgs.EventCategory == EventAccessCategory.ProvideValueEvent || object.Equals(EventArgs.ParentPropertyAccess, ComboBoxTarget))
                 {
                     IPropertyAccessGetValue ParentProperty = EventArgs.ParentPropertyAccess as IPropertyAccessGetValue;
                     object ProvidedValue = null;

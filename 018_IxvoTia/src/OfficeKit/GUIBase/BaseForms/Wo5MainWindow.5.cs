@@ -520,6 +520,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             NewFilterExpression = string.Format("({0}) AND ({1})", BSDefaultFilterExpression, ExtraFilterExpression);
 
             DataTable BaseTable = DataTableInBindingSourceTools.GetAttachedDataTable(BS);
+            // The row last edited in the grid is committed first: Mono's grid leaves it in edit when the grid is left
+            // (.NET commits it on row validation), and Select reads only the rows' current values.
+            BS.EndEdit();
             // Rows are returned in the grid's current sort order and only in their current
             // versions, so deleted rows are excluded.
             return BaseTable.Select(NewFilterExpression, BS.Sort, DataViewRowState.CurrentRows);

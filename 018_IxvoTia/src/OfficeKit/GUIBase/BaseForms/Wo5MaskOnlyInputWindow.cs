@@ -888,6 +888,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             this.AdjustWorkingDataSet(WorkingDataSetType.Copy, this.WorkingDataSet, "kopieren der alten Daten");
 
             this.CreatedBusinessLogic(this.WorkingDataSet, BusinessClassType, LateBinder);
+            this.RemoveInitCreatedDetailRows();
             this.BL.InitTrigger();
         }
 

@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.Printing;
+using IxvoTia.OfficeKit.RemoteLoader;
+using IxvoTia.Tests.Part005;
+using Xunit;
+
+namespace IxvoTia.Tests.Part020
+{
+    /// <summary>
+    /// 020's jobs behind the licence gate, driven as a user drives the windows: the e-mail window, as another window hands it a
+    /// document (receiver, subject, attachment), is printed as e-mail (the first print creates the layout) and sent in the mail
+    /// dialog: the List &amp; Label stand-in's mail goes as .eml with the attachment into the outbox, the window stores the letter with
+    /// its send date and attachment. The serial letter window prints one letter per address of the chosen group.
+    /// </summary>
+    [Collection("Wo5 database")]
+    public class JobTests : IDisposable
+    {
+        readonly AppDomain Domain;
+        readonly Inside In;
+
+        /// <summary>The job runs in a domain of its own (loader, print manager, statics), as 023's tests do.</summary>
+        public JobTests()
+        {
+            Domain = AppDomain.CreateDomain("Part020", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+        }
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void AnEmailWithAnAttachmentGoesAsMailFileWithTheAttachmentIntoTheOutbox()
+        {
+            string[] r = In.SendMail();
+            Assert.Equal("Printed", r[0]);
+            Assert.Contains("From: buero@eigner.example", r[1]);
+            Assert.Contains("To: klaus@mustermann.example", r[1]);
+            Assert.Contains("filename=Angebot.txt", r[1]);
+            // the letter is stored with its recipient, send date and attachment
+            Assert.Equal(new[] { "1", DateTime.Today.ToShortDateString(), "Angebot.txt" }, r.Skip(2).ToArray());
+        }
+
+        [Fact]
+        public void ASerialLetterGoesToEveryAddressOfTheGroup()
+        {
+            string[] r = In.SerialLetter();
+            // the group's two customers are listed, and each gets a letter of its own
+            Assert.Equal(new[] { "1,3", "1 Einladung Hausmesse", "3 Einladung Hausmesse" }, r);
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        public Inside()
+        {
+            // the stand-ins (combit.ListLabel12) are in the install folder
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string file = Path.Combine(Wo5Database.InstallDir, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
+        }
+
+        static object F(object o, string n)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(n, Any | BindingFlags.DeclaredOnly);
+                if (f != null) return f.GetValue(o);
+                PropertyInfo p = t.GetProperty(n, Any | BindingFlags.DeclaredOnly);
+                if (p != null) return p.GetValue(o, null);
+            }
+            throw new MissingMemberException(o.GetType().Name, n);
+        }
+
+        static void Step(int ms, Action a)
+        {
+            var t = new Timer { Interval = ms };
+            t.Tick += (s, e) => { t.Stop(); a(); };
+            t.Start();
+        }
+
+        Wo5Database Db;
+        RequestPluginHandler create;
+
+        /// <summary>
+        /// Behind the licence gate: a database by 001's code with two customers (1, 3) and the own company (2), the loader with the
+        /// framework, 001, the business-logic tasks, 023 and 020, the data-base and settings managers created through it (as the host
+        /// does), the own company chosen as the start's CheckSettings chooses it, and a stored letterhead.
+        /// </summary>
+        void Start()
+        {
+            Db = new Wo5Database();
+            using (IDbAccessHelpers h = Db.Open())
+            {
+                string[] person = { "PersonTyp_FixedChoiceID", "Anrede", "VorName", "NachName", "Firma", "Geloescht" };
+                h.InsertData("TPerson", person, new object[] { 1, "Herr", "Klaus", "Mustermann", "Mustermann GmbH", false }, true);
+                h.InsertData("TPerson", person, new object[] { 7, "Herr", "Otto", "Eigner", "Eigner Software GmbH", false }, true);
+                h.InsertData("TPerson", person, new object[] { 1, "Frau", "Erika", "Musterfrau", "Musterfrau KG", false }, true);
+                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 1, "K-1001" }, true);
+                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 3, "K-1002" }, true);
+                h.InsertData("TPersonEigenZusaetze", new[] { "PersonID" }, new object[] { 2 }, true);
+                h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 1, "klaus@mustermann.example" }, true);
+                h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 2, "buero@eigner.example" }, true);
+            }
+            // the plug-ins of the job with the definitions and business logic they read, below the program's base folder (their data
+            // set addresses are relative to it)
+            string plugins = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins");
+            foreach (string folder in new[] { "KIT_Shared", "020_IxvoTiaWo5Korrespondenz", "023_IxvoTia" })
+            {
+                Directory.CreateDirectory(Path.Combine(plugins, folder));
+                foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)).Where(f => !f.EndsWith(".ConfigPack")))
+                    File.Copy(f, Path.Combine(plugins, folder, Path.GetFileName(f)), true);
+            }
+            File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll"), Path.Combine(plugins, "KIT.GlobalTasks.dll"), true);
+            LogOn.As(Db.Connection, Db.Connection);
+            // the print's recipient/own-company sessions are made once per process, for the database then selected
+            foreach (string s in new[] { "_PersonFremdSession", "_PersonEigenSession", "_PersonEigenHistorieSession" })
+                typeof(IxvoTia.OfficeKit.Shared.PrintJobPersonEigenFremdHandling).GetField(s, Any).SetValue(null, null);
+
+            // the loader with the plug-ins of the job, the required components created through it, as the host does
+            Loader loader = Loader.GetLocalLoader();
+            var infos = new List<PluginHostInfo>();
+            foreach (string dll in new[] { typeof(Loader).Assembly.Location, Db.Part001.Location, Path.Combine(plugins, "KIT.GlobalTasks.dll"),
+                Path.Combine(plugins, "023_IxvoTia", "IxvoTia.Wo5.PrintManager.dll"), Path.Combine(plugins, "020_IxvoTiaWo5Korrespondenz", "IxvoTia.Wo5.Korrespondenz.dll") })
+                infos.AddRange(loader.Load(dll).PluginInfo);
+            object host = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true).GetMethod("GetInstance", Any).Invoke(null, null);
+            ObjRef dbmRef = null;
+            create = (id, p) =>
+            {
+                if (id.StartsWith("#"))
+                    return (ObjRef)host.GetType().GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { id, p });
+                if (id == "KIT.DataBaseManager.Default" && dbmRef != null)
+                    return dbmRef;
+                PluginHostInfo info = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
+                return info == null ? null : loader.GetPlugin(new CreationParams(info, p));
+            };
+            typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
+            typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
+            var bag = new FrameworksGlobalObjects();
+            loader.ObjectBag = bag;
+            dbmRef = create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { IxvoTia.OfficeKit.Logon.PrincipalAccess.SelectedDataBase }));
+            bag.DataBaseManager = (IDataBaseManager)RemotingServices.Unmarshal(dbmRef);
+            bag.ConfiguratonManager = (ISettingsManager)RemotingServices.Unmarshal(create("KIT.SettingsManager.Default", new ParamContainer(new object[0])));
+            bag.DataBaseManager.Initialize(null, bag);
+            bag.ConfiguratonManager.Initialize(null, bag);
+            SettingsManager.SetInstance(bag.ConfiguratonManager);
+            bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, 2);
+            // a stored letterhead, as the letterhead window stores it
+            Type adapter = AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == "IxvoTia.Wo5.PrintManager").GetType("IxvoTia.Wo5.PrintManager.LL12PrintAdapter", true);
+            object page = Activator.CreateInstance(adapter.GetNestedType("ReportContainer", Any), true);
+            page.GetType().GetField("ReportFile", Any).SetValue(page, System.Text.Encoding.UTF8.GetBytes("List & Label stand-in project List\r\n"));
+            MethodInfo store = adapter.GetMethod("SetPageReport", Any);
+            store.Invoke(null, new[] { Enum.Parse(store.GetParameters()[0].ParameterType, "List"), page });
+
+        }
+
+        /// <summary>The user answers: Yes to a question (create the layout), OK to any notice or name, "Senden" in the mail dialog.</summary>
+        static Timer User()
+        {
+            var user = new Timer { Interval = 500 };
+            user.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!f.Visible || !f.Modal || f is IPlugin) continue;
+                    if (f.GetType().Name == "EmailDialog")
+                        f.Controls.OfType<Button>().First(b => b.Text == "Senden").PerformClick();
+                    else
+                    {
+                        FieldInfo text = f.GetType().GetField("msgbox_text", Any);
+                        f.DialogResult = text != null && ("" + text.GetValue(f)).Contains("?") ? DialogResult.Yes : DialogResult.OK;
+                    }
+                }
+            };
+            user.Start();
+            // a test that goes wrong must not wait for ever
+            Step(120000, () => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close(); });
+            return user;
+        }
+
+        public string[] SendMail()
+        {
+            Start();
+            string outbox = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase), "Postausgang");
+            DateTime start = DateTime.Now.AddSeconds(-1);
+
+            var results = new List<object>();
+            Timer user = User();
+            // the window as another window hands it a document to send
+            var window = (Form)RemotingServices.Unmarshal(create("KIT.KorrespondenzDiskret.NeuVonTemplate+EMail", new ParamContainer(new object[] {
+                new TypedTableTypedKey<TPerson, int>(1), "Angebot Gartenmöbel", new Dictionary<string, byte[]> { { "Angebot.txt", System.Text.Encoding.UTF8.GetBytes("Angebot 4711: 12 Gartenstühle") } }, null })));
+            MethodInfo print = window.GetType().GetMethods(Any).First(m => m.Name == "Print" && m.GetParameters().Length == 5);
+            Action mail = () => window.BeginInvoke((Action)(() => results.Add(print.Invoke(window, new object[] { F(window, "PrintOwner"), F(window, "ConfigIdF"), PrintJob.Targets.Mail, PrintJob.Types.LaserSlot13, true }))));
+            Step(4000, () =>
+            {
+                mail();
+                Step(6000, () => { mail(); Step(8000, () => window.Close()); });
+            });
+            ((IModalDialogUIHandling)window).OpenModal();
+            user.Stop();
+
+            var r = new List<string> { "" + results.Last() };
+            r.Add(File.ReadAllText(Directory.GetFiles(outbox, "*.eml").Single(f => File.GetLastWriteTime(f) >= start)));
+            using (IDbAccessHelpers h = Db.Open())
+            {
+                DataTable sent = h.DbQueryTable("SELECT K.PersonID_Fremd, Z.DatumVersand, A.Beschreibung FROM (TKorrespondenz K LEFT JOIN TKorrespondenzZusaetze Z ON K.KorrespondenzID = Z.KorrespondenzID) LEFT JOIN TAttachment A ON K.KorrespondenzID = A.KorrespondenzID");
+                foreach (DataRow row in sent.Rows)
+                    r.AddRange(new[] { "" + row[0], row[1] is DateTime ? ((DateTime)row[1]).ToShortDateString() : "" + row[1], "" + row[2] });
+            }
+            Db.Dispose();
+            return r.ToArray();
+        }
+
+        public string[] SerialLetter()
+        {
+            Start();
+            using (IDbAccessHelpers h = Db.Open())
+            {
+                // the group "Stammkunden" holds both customers (the own company is in no group)
+                var groups = new DataTable();
+                h.FillTable(groups, "SELECT PersonGruppe_FixedChoiceID, Bezeichnung FROM TPersonGruppe_FixedChoice");
+                if (groups.Rows.Count == 0)
+                    h.InsertData("TPersonGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht", "Visible" }, new object[] { "Alle", false, true }, true);
+                h.InsertData("TPersonGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht", "Visible" }, new object[] { "Stammkunden", false, true }, true);
+                int stamm = Convert.ToInt32(h.DbQueryTable("SELECT PersonGruppe_FixedChoiceID FROM TPersonGruppe_FixedChoice WHERE Bezeichnung = 'Stammkunden'").Rows[0][0]);
+                foreach (int person in new[] { 1, 3 })
+                    h.InsertData("TPersonGruppenZuordnung", new[] { "PersonID", "PersonGruppe_FixedChoiceID" }, new object[] { person, stamm }, true);
+            }
+            Timer user = User();
+            var window = (Form)RemotingServices.Unmarshal(create("KIT.SerienKorrespondenz.Allgemein", new ParamContainer(new object[0])));
+            var r = new List<string>();
+            Step(8000, () =>
+            {
+                // the user chooses the group in the preselection, ticks its addresses, writes subject and text and prints
+                object bar = F(window, "OkPreselectBarMaster");
+                var list = (System.Collections.IList)F(F(bar, "SessionState"), "ConditionSource");
+                var combo = (ComboBox)F(bar, "OkComboBoxPreselect");
+                combo.SelectedIndex = Enumerable.Range(0, list.Count).First(i => ("" + F(list[i], "DisplayText")).EndsWith("Stammkunden"));
+                bar.GetType().GetMethod("OkComboBoxPreselect_SelectionChangeCommitted", Any).Invoke(bar, new object[] { combo, EventArgs.Empty });
+                Step(4000, () =>
+                {
+                    var rows = ((DataSet)window.GetType().GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null).Invoke(window, new object[] { "Serienbrief" })).Tables[0].Rows;
+                    r.Add(string.Join(",", rows.Cast<DataRow>().Select(x => "" + x["PersonID"])));
+                    foreach (DataRow row in rows)
+                        row["_vw_f_X"] = true;
+                    ((Control)F(window, "Betreff")).Text = "Einladung Hausmesse";
+                    ((Control)F(F(window, "Editor"), "RtfBox")).Text = "wir laden Sie herzlich zu unserer Hausmesse ein.";
+                    MethodInfo print = window.GetType().GetMethod("CmdPrint_Execute", Any);
+                    // the first print creates the layout, the second prints a letter per address
+                    window.BeginInvoke((Action)(() => print.Invoke(window, new object[] { null, EventArgs.Empty })));
+                    Step(8000, () =>
+                    {
+                        window.BeginInvoke((Action)(() => print.Invoke(window, new object[] { null, EventArgs.Empty })));
+                        Step(15000, () => window.Close());
+                    });
+                });
+            });
+            ((IModalDialogUIHandling)window).OpenModal();
+            user.Stop();
+            using (IDbAccessHelpers h = Db.Open())
+                foreach (DataRow row in h.DbQueryTable("SELECT PersonID_Fremd, Betreff FROM TKorrespondenz ORDER BY PersonID_Fremd").Rows)
+                    r.Add(row[0] + " " + row[1]);
+            Db.Dispose();
+            return r.ToArray();
+        }
+        }
+    }
+}
