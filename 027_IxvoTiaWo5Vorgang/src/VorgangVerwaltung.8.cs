@@ -47,6 +47,7 @@ namespace IxvoTia.Wo5.Vorgang
 			KitPrintJobResult initset = printitem.Plugin.InvokeRemotePrinting(false);
 			switch (initset)
 			{
+				case KitPrintJobResult.Uncalled:
 				case KitPrintJobResult.RequiresSetup:
 					byte[] jobinfoserialized;
 					using (SerializationWriter writer = new SerializationWriter()) { ((IPrintAdapter)printitem.Plugin).PrintJobInfos.SerializeOwnedData(writer, null); jobinfoserialized = writer.ToArray(); }
@@ -74,7 +75,7 @@ namespace IxvoTia.Wo5.Vorgang
 		private static KitPrintJobResult PrintDistincs_PerformPrint(PluginContainer<IPrintRemoter> printitem)
 		{
 			KitPrintJobResult ret = printitem.Plugin.InvokeRemotePrinting_performPrinting();
-			return ret;
+			return ret == KitPrintJobResult.Printed ? KitPrintJobResult.Success : ret;
 		}
 
 		private void OkButtonPrintSplit_GotFocus(object sender, System.EventArgs e)

@@ -25,7 +25,7 @@ namespace IxvoTia.Wo5.Vorgang
             public volatile int CurrentlyPrinting = -1;
             public volatile int CurrentlyPrepared = -1;
             public volatile int Printed = -1;
-            public volatile KitPrintJobResult CurrentPrintState = KitPrintJobResult.OK;
+            public volatile KitPrintJobResult CurrentPrintState = KitPrintJobResult.Success;
             public Object Settings = null;
 
             /// <summary>

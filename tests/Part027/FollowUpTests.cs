@@ -60,7 +60,7 @@ namespace IxvoTia.Tests.Part027
 
             /// <summary>The plug-in and the shared searches where data set URIs look for their definitions (below the
             /// installation base).</summary>
-            static string Install()
+            internal static string Install()
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 foreach (string folder in new[] { Folder, "KIT_Shared" })
@@ -74,7 +74,7 @@ namespace IxvoTia.Tests.Part027
             }
 
             /// <summary>Logs on and creates the data-base and settings managers as the host does.</summary>
-            static Loader Start(Part005.Wo5Database db, string to)
+            internal static Loader Start(Part005.Wo5Database db, string to, params string[] More)
             {
                 Part005.LogOn.As("Part027", db.Connection);
 
@@ -82,7 +82,7 @@ namespace IxvoTia.Tests.Part027
                 Loader loader = Loader.GetLocalLoader();
                 var infos = new List<PluginHostInfo>();
                 foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location, Path.Combine(to, "IxvoTia.Wo5.Vorgang.dll"),
-                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") })
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }.Concat(More))
                     infos.AddRange(loader.Load(dll).PluginInfo);
                 Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
                 object host = components.GetMethod("GetInstance", Any).Invoke(null, null);

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
+using Xunit;
+
+namespace IxvoTia.Tests.Part027
+{
+    /// <summary>
+    /// Batch printing of the document list (VorgangVerwaltung.Print_Distincts, the "Yes" of "Sollen alle ausgewählten
+    /// Datensätze ausgedruckt werden?"): every selected document is printed by its own VorgangDiskret through the print
+    /// manager (023) into the List &amp; Label stand-in, here as PDF (the user names each file in the save dialog).
+    /// </summary>
+    public sealed class BatchPrintTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part027b", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void TwoSelectedInvoicesArePrintedEachIntoItsOwnPdf()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+                // the first batch of a fresh install creates the invoices' report (the designer) and prints nothing;
+                // the second prints both documents, each with its own number and position
+                Assert.Equal(new[] { "Success", "Success", "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder));
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            static readonly string PrintManager = Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "023_IxvoTia", "IxvoTia.Wo5.PrintManager.dll");
+
+            public string[] PrintTwoInvoices(string Folder)
+            {
+                // the List & Label stand-in lies in the install folder
+                AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+                {
+                    string file = Path.Combine(Part005.Wo5Database.InstallDir, new AssemblyName(e.Name).Name + ".dll");
+                    return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+                };
+                string to = FollowUpTests.Inside.Install();
+                var db = new Part005.Wo5Database();
+                object customer;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    customer = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 1, "Kunde", "Mustermann GmbH", false }, true);
+                    // two invoices (Rechnung netto), one position each
+                    string[] vorgang = { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "VorgangNummer", "Datum", "BetragGesamt", "NettoErloes", "Geloescht" };
+                    string[] detail = { "VorgangID", "PositionIntern", "Position", "Sichtbar", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" };
+                    object first = h.InsertData("TVorgang", vorgang, new object[] { 11, customer, "RE-1001", DateTime.Today, 29.75m, 25m, false }, true);
+                    h.InsertData("TVorgangDetail", detail, new object[] { first, "1", "1", true, 1, 1, "A-100", "Schraube M6", 10d, 2.5m, 0.19d, 0d }, true);
+                    object second = h.InsertData("TVorgang", vorgang, new object[] { 11, customer, "RE-1002", DateTime.Today, 57.12m, 48m, false }, true);
+                    h.InsertData("TVorgangDetail", detail, new object[] { second, "1", "1", true, 1, 1, "A-200", "Winkel 40mm", 4d, 12m, 0.19d, 0d }, true);
+                }
+                Loader loader = FollowUpTests.Inside.Start(db, to, PrintManager);
+                // the letterhead, as the letterhead window stores it
+                Assembly p023 = Assembly.LoadFrom(PrintManager);
+                object page = Activator.CreateInstance(p023.GetType("IxvoTia.Wo5.PrintManager.LL12PrintAdapter+ReportContainer", true), Any, null, new object[0], null);
+                page.GetType().GetField("ReportFile", Any).SetValue(page, System.Text.Encoding.UTF8.GetBytes("List & Label stand-in project List\r\n"));
+                MethodInfo store = p023.GetType("IxvoTia.Wo5.PrintManager.LL12PrintAdapter", true).GetMethod("SetPageReport", Any);
+                store.Invoke(null, new[] { Enum.Parse(store.GetParameters()[0].ParameterType, "List"), page });
+
+                var result = new List<string>();
+                int saved = 0;
+                // the user: creates the missing report (Yes, its name OK) and names each PDF in the save dialog
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form g in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        var all = new List<Control>();
+                        for (var open = new Queue<Control>(new[] { g }); open.Count > 0; )
+                            foreach (Control c in open.Dequeue().Controls) { all.Add(c); open.Enqueue(c); }
+                        if (g.GetType().FullName.Contains("DialogForm"))
+                        {
+                            all.OfType<ComboBox>().Last(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(Folder, "Rechnung" + ++saved + ".pdf");
+                            all.OfType<Button>().First(c => c.Text.Contains("Save") || c.Text.Contains("Speichern")).PerformClick();
+                        }
+                        else if (g.GetType().Name == "GetNewNameDialog")
+                            all.OfType<Button>().First(c => c.Text == "OK").PerformClick();
+                        else if (g.GetType().Name.Contains("MessageBox"))
+                            g.DialogResult = DialogResult.Yes;
+                    }
+                };
+                var list = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge");
+                var steps = new Timer { Interval = 500 };
+                steps.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangVerwaltung");
+                    if (f == null || !f.Visible) return;
+                    // the invoice page, once the list is loaded; both invoices selected
+                    object nav = f.GetType().GetField("OkNavigatorContent", Any).GetValue(f);
+                    nav.GetType().GetProperty("SelectedPage").SetValue(nav, ((System.Collections.IEnumerable)nav.GetType().GetProperty("Pages").GetValue(nav)).Cast<Control>().First(p => p.Name == "Rechnung"));
+                    var grid = (DataGridView)f.GetType().GetField("DGVMainVorgaenge", Any).GetValue(f);
+                    if (grid.Rows.Count < 2) return;
+                    steps.Stop();
+                    foreach (DataGridViewRow r in grid.Rows) r.Selected = true;
+                    user.Start();
+                    // as Print_Distinct calls it for "als PDF abspeichern" on the invoice page
+                    for (int run = 0; run < 2; run++)
+                        result.Add(f.GetType().GetMethod("Print_Distincts", Any).Invoke(f, new object[] { grid, "KIT.VorgangDiskret.PrintAsPDF+RechnungNetto", "Vorgänge" }).ToString());
+                    user.Stop();
+                    f.Close();
+                };
+                steps.Start();
+                list.OpenModal();
+                foreach (string file in Directory.GetFiles(Folder).OrderBy(x => x))
+                {
+                    string text = File.ReadAllText(file);
+                    result.Add(string.Join(" ", new[] { Path.GetFileName(file), "RE-1001", "RE-1002", "Schraube M6", "Winkel 40mm" }.Where(w => w.EndsWith(".pdf") || text.Contains(w))));
+                }
+                return result.ToArray();
+            }
+        }
+    }
+}
