@@ -13,7 +13,8 @@ using Xunit;
 namespace IxvoTia.Tests.Part027
 {
     /// <summary>
-    /// Batch printing of the document list (VorgangVerwaltung.Print_Distincts, the "Yes" of "Sollen alle ausgewählten
+    /// Batch printing of the document list (its Drucken menu "Vorgang" / "als PDF abspeichern": PrintMasterDistinct,
+    /// Print_Distinct, Print_Distincts on the "Yes" of "Sollen alle ausgewählten
     /// Datensätze ausgedruckt werden?"): every selected document is printed by its own VorgangDiskret through the print
     /// manager (023) into the List &amp; Label stand-in, here as PDF (the user names each file in the save dialog).
     /// </summary>
@@ -36,7 +37,7 @@ namespace IxvoTia.Tests.Part027
                 var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
                 // the first batch of a fresh install creates the invoices' report (the designer) and prints nothing;
                 // the second prints both documents, each with its own number and position
-                Assert.Equal(new[] { "Success", "Success", "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder));
+                Assert.Equal(new[] { "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder));
             }
             finally
             {
@@ -115,9 +116,14 @@ namespace IxvoTia.Tests.Part027
                     steps.Stop();
                     foreach (DataGridViewRow r in grid.Rows) r.Selected = true;
                     user.Start();
-                    // as Print_Distinct calls it for "als PDF abspeichern" on the invoice page
+                    // the Drucken menu as its drop-down builds it: "Vorgang" / "als PDF abspeichern" (PrintMasterDistinct), "Yes" to all selected
+                    f.GetType().GetMethod("CreateCMI_MasterPrint", Any).Invoke(f, null);
+                    object menu = f.GetType().GetField("OkButtonPrintSplit", Any).GetValue(f);
+                    Func<object, System.Collections.IEnumerable> items = o => (System.Collections.IEnumerable)o.GetType().GetProperty("Items").GetValue(o);
+                    object pdf = items(items(menu.GetType().GetProperty("KitContextMenuItems").GetValue(menu)).Cast<object>().Last()).Cast<object>()
+                        .First(i => (string)i.GetType().GetProperty("Text").GetValue(i) == "als PDF abspeichern");
                     for (int run = 0; run < 2; run++)
-                        result.Add(f.GetType().GetMethod("Print_Distincts", Any).Invoke(f, new object[] { grid, "KIT.VorgangDiskret.PrintAsPDF+RechnungNetto", "Vorgänge" }).ToString());
+                        pdf.GetType().GetMethod("PerformClick").Invoke(pdf, null);
                     user.Stop();
                     f.Close();
                 };
