@@ -169,33 +169,8 @@ namespace IxvoTia.Tests.Part017
                     Seed(h);
                 Part005.LogOn.As("Part017", db.Connection);
 
-                // the managers as the host creates them, through the local loader
-                Loader loader = Loader.GetLocalLoader();
-                var infos = new List<PluginHostInfo>();
-                foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location }.Concat(plugins))
-                    infos.AddRange(loader.Load(dll).PluginInfo);
-                Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
-                object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
-                RequestPluginHandler create = (id, p) =>
-                {
-                    if (id.StartsWith("#"))
-                        return (ObjRef)components.GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { id, p });
-                    PluginHostInfo found = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
-                    return found == null ? null : loader.GetPlugin(new CreationParams(found, p));
-                };
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
-                var bag = new FrameworksGlobalObjects();
-                loader.ObjectBag = bag;
-                var dbm = (IDataBaseManager)RemotingServices.Unmarshal(create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { PrincipalAccess.SelectedDataBase })));
-                var sm = (ISettingsManager)RemotingServices.Unmarshal(create("KIT.SettingsManager.Default", null));
-                bag.DataBaseManager = dbm;
-                bag.ConfiguratonManager = sm;
-                loader.ObjectBag = bag;
-                dbm.Initialize(null, bag);
-                sm.Initialize(null, bag);
-                Settings = sm;
-                return loader;
+                IDataBaseManager dbm;
+                return Part006.OwnDomainHost.Start(db, plugins, out dbm, out Settings);
             }
         }
     }

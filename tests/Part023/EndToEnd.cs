@@ -52,31 +52,9 @@ namespace IxvoTia.Tests.Part023
                 }
                 Part005.LogOn.As("Part023", db.Connection);
 
-                Loader loader = Loader.GetLocalLoader();
-                var infos = new List<PluginHostInfo>();
-                foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location, Part.Location })
-                    infos.AddRange(loader.Load(dll).PluginInfo);
-                Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
-                object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
-                RequestPluginHandler create = (id, p) =>
-                {
-                    // the host's own answers ("#Internal...") come from its component manager
-                    if (id.StartsWith("#"))
-                        return (ObjRef)Call(host, "RemoteLoader_PluginCreationRequested", id, p);
-                    PluginHostInfo info = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
-                    return info == null ? null : loader.GetPlugin(new CreationParams(info, p));
-                };
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
-                var bag = new FrameworksGlobalObjects();
-                loader.ObjectBag = bag;
-                var dbm = (IDataBaseManager)RemotingServices.Unmarshal(create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { PrincipalAccess.SelectedDataBase })));
-                var sm = (ISettingsManager)RemotingServices.Unmarshal(create("KIT.SettingsManager.Default", new ParamContainer(new object[0])));
-                bag.ConfiguratonManager = sm;
-                bag.DataBaseManager = dbm;
-                loader.ObjectBag = bag;
-                dbm.Initialize(null, bag);
-                sm.Initialize(null, bag);
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Part.Location }, out dbm, out sm);
                 SettingsManager.SetInstance(sm);
                 DataSet own = IxvoTia.OfficeKit.Shared.PrintJobPersonEigenFremdHandling.GetFirstPersonEigenOnDemand((DbManager)dbm);
                 sm.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, (int)own.Tables[0].Rows[0]["PersonID"]);

@@ -79,33 +79,10 @@ namespace IxvoTia.Tests.Part027
                 Part005.LogOn.As("Part027", db.Connection);
 
                 // the managers as the host creates them, through the local loader (with the tasks of the windows' business logic)
-                Loader loader = Loader.GetLocalLoader();
-                var infos = new List<PluginHostInfo>();
-                foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location, Path.Combine(to, "IxvoTia.Wo5.Vorgang.dll"),
-                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }.Concat(More))
-                    infos.AddRange(loader.Load(dll).PluginInfo);
-                Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
-                object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
-                RequestPluginHandler create = (id, p) =>
-                {
-                    if (id.StartsWith("#"))
-                        return (ObjRef)components.GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { id, p });
-                    PluginHostInfo found = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
-                    return found == null ? null : loader.GetPlugin(new CreationParams(found, p));
-                };
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
-                var bag = new FrameworksGlobalObjects();
-                loader.ObjectBag = bag;
-                var dbm = (IDataBaseManager)RemotingServices.Unmarshal(create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { PrincipalAccess.SelectedDataBase })));
-                var sm = (ISettingsManager)RemotingServices.Unmarshal(create("KIT.SettingsManager.Default", null));
-                bag.DataBaseManager = dbm;
-                bag.ConfiguratonManager = sm;
-                loader.ObjectBag = bag;
-                dbm.Initialize(null, bag);
-                sm.Initialize(null, bag);
-
-                return loader;
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                return Part006.OwnDomainHost.Start(db, new[] { Path.Combine(to, "IxvoTia.Wo5.Vorgang.dll"),
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }.Concat(More), out dbm, out sm);
             }
 
             static object Field(object o, string Name)

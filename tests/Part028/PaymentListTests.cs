@@ -62,28 +62,9 @@ namespace IxvoTia.Tests.Part028
                 Part005.LogOn.As("Part028", db.Connection);
 
                 // the data-base manager as the host creates it, through the local loader
-                Loader loader = Loader.GetLocalLoader();
-                var infos = new List<PluginHostInfo>();
-                foreach (string dll in new[] { typeof(Loader).Assembly.Location, db.Part001.Location })
-                    infos.AddRange(loader.Load(dll).PluginInfo);
-                const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-                Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
-                object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
-                RequestPluginHandler create = (id, p) =>
-                {
-                    // the host's own answers ("#Internal...") come from its component manager
-                    if (id.StartsWith("#"))
-                        return (ObjRef)components.GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { id, p });
-                    PluginHostInfo found = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
-                    return found == null ? null : loader.GetPlugin(new CreationParams(found, p));
-                };
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
-                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
-                var bag = new FrameworksGlobalObjects();
-                loader.ObjectBag = bag;
-                var dbm = (IDataBaseManager)RemotingServices.Unmarshal(create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { PrincipalAccess.SelectedDataBase })));
-                bag.DataBaseManager = dbm;
-                dbm.Initialize(null, bag);
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                Part006.OwnDomainHost.Start(db, new string[0], out dbm, out sm);
 
                 var result = new List<string>();
                 DataSet listed = List(dbm);

@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Logon;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
+
+namespace IxvoTia.Tests.Part006
+{
+    /// <summary>
+    /// The host's start in a test's own domain, after the logon: the framework, 001 and the given plug-ins registered in
+    /// the local loader, its requests answered as the host answers them (the host's own "#Internal..." ones by its
+    /// component manager), and the data-base and settings managers created through it and initialised.
+    /// </summary>
+    public static class OwnDomainHost
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        public static Loader Start(Part005.Wo5Database Db, IEnumerable<string> Plugins, out IDataBaseManager DataBase, out ISettingsManager Settings)
+        {
+            Loader loader = Loader.GetLocalLoader();
+            var infos = new List<PluginHostInfo>();
+            foreach (string dll in new[] { typeof(Loader).Assembly.Location, Db.Part001.Location }.Concat(Plugins))
+                infos.AddRange(loader.Load(dll).PluginInfo);
+            Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
+            object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
+            RequestPluginHandler create = (id, p) =>
+            {
+                if (id.StartsWith("#"))
+                    return (ObjRef)components.GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { id, p });
+                PluginHostInfo found = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
+                return found == null ? null : loader.GetPlugin(new CreationParams(found, p));
+            };
+            typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
+            typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
+            var bag = new FrameworksGlobalObjects();
+            loader.ObjectBag = bag;
+            DataBase = (IDataBaseManager)RemotingServices.Unmarshal(create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { PrincipalAccess.SelectedDataBase })));
+            Settings = (ISettingsManager)RemotingServices.Unmarshal(create("KIT.SettingsManager.Default", null));
+            bag.DataBaseManager = DataBase;
+            bag.ConfiguratonManager = Settings;
+            loader.ObjectBag = bag;
+            DataBase.Initialize(null, bag);
+            Settings.Initialize(null, bag);
+            return loader;
+        }
+    }
+}
