@@ -76,6 +76,14 @@ namespace IxvoTia.Wo5.Artikel
         }
 
         /// <summary>
+        /// Legt fest, im welcher Reihenfolge der Tabulator springt
+        /// </summary>
+        protected override void InitializeNavigation()
+        {
+            InitializeNavigation(OkPanelButtonBar, OkButtonClose, null, null, null, OkButtonNewSplit, OkButtonEdit, OkButtonDelete, BtnGemeinsam, null, OkButtonPrintSplit, null, OkButtonSortSplit, OkButtonFilterSplit);
+        }
+
+        /// <summary>
         /// The first page shown is the start page of the menu entry.
         /// </summary>
         protected override KryptonPage GetFinishInitPage(string ConfigId, ref bool FoundPage)
