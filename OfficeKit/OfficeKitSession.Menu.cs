@@ -19,6 +19,13 @@ namespace IxvoTia.OfficeKit
             int menuIndex = (int)e.GetEventArg("PluginId");
             PluginHostInfo PHI = Managers.Components.GetPluginInfoFromMenuIndex(menuIndex);
             string creationId = PHI.InitInfo.PluginCreationId;
+            // Internal entries (e.g. #Internal.DbAdminTools.DB_Backup) are the host's own requests:
+            // right check, restart question and restart, as a plug-in asking for them gets.
+            if (creationId.StartsWith("#"))
+            {
+                Managers.Components.RemoteLoader_PluginCreationRequested(creationId, new ParamContainer());
+                return;
+            }
 
             IPlugin plugin = Managers.Components.CreatePlugin<IPlugin>(creationId);
             if (plugin == null)

@@ -249,5 +249,75 @@ namespace IxvoTia.Tests.Part001
                 Assert.False((bool)Static(wo5, "MustCheckStructure", db));
             }
         }
+
+        [Fact]
+        public void UserManagementRefusesAnEmptyNameAndStoresANewLoginWithLimitedRights()
+        {
+            byte[] companyKey = new byte[16];       // the key the first start salted the logins with (above)
+            PluginHostInfo info = Loader.GetLocalLoader().Load(Tools.Location).PluginInfo.Find(p => p.InitInfo.PluginCreationId == "KIT.BenutzerVerwaltung.Allgemein+Benutzer");
+            // created and initialized as FirstStartTools.CallDataBaseAdminstrationTools does on the restart's arguments
+            var tool = (IModalUIPlugin)RemotingServices.Unmarshal(Loader.GetLocalLoader().GetPlugin(new CreationParams(info,
+                new ParamContainer(UserConnection, "Standard", 1, new byte[20], companyKey, 3, 1))));
+            tool.Initialize(null, new IxvoTia.OfficeKit.Plugin.FrameworksGlobalObjects());
+            var seen = new List<string>();
+            System.Windows.Forms.Form top = null;
+            using (var user = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                Func<object, string, object> field = (o, f) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+                user.Tick += (s, e) =>
+                {
+                    // the window on top, once each time it comes up
+                    System.Windows.Forms.Form f = System.Linq.Enumerable.LastOrDefault(System.Linq.Enumerable.OfType<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms), o => o.Modal && o.Visible);
+                    if (f != null && f != top)
+                    {
+                        top = f;
+                        seen.Add(f.GetType().Name + f.Text);
+                        System.Windows.Forms.Form form = f;
+                        switch (seen.Count)
+                        {
+                            case 1:     // the list of logins: new
+                                f.BeginInvoke(new Action(() => ((System.Windows.Forms.Button)field(form, "BtnNew")).PerformClick()));
+                                break;
+                            case 2:     // OK without a name
+                                f.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.OK));
+                                break;
+                            case 3:     // the dialog's own answer
+                                f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                                break;
+                            case 4:     // the login dialog again: name, password, user, client; rights from "Bearbeiten" down
+                                ((System.Windows.Forms.Control)field(f, "Anmeldenamen")).Text = "Erika";
+                                ((System.Windows.Forms.Control)field(f, "Kennwort")).Text = "ab";
+                                ((System.Windows.Forms.Control)field(f, "Kennwort2")).Text = "ab";
+                                ((System.Windows.Forms.Control)field(f, "Vorname")).Text = "Erika";
+                                ((System.Windows.Forms.Control)field(f, "Nachname")).Text = "Muster";
+                                ((System.Windows.Forms.CheckedListBox)field(f, "CheckListMandanten")).SetItemChecked(0, true);
+                                ((System.Windows.Forms.CheckedListBox)field(f, "CheckListRechte")).SetItemChecked(1, false);
+                                f.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.OK));
+                                break;
+                            default:    // the list: close
+                                f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                                break;
+                        }
+                    }
+                };
+                user.Start();
+                tool.OpenModal();
+            }
+            Assert.Equal(new[] { "BenutzerVerwaltungBenutzerverwaltung", "BenutzerDiskretBenutzer Einstellungen", "MessageBoxFormWinOffice pro 5.3", "BenutzerDiskretBenutzer Einstellungen", "BenutzerVerwaltungBenutzerverwaltung" }, seen);
+
+            int login = Convert.ToInt32(Scalar(UserConnection, "SELECT [AuthentifizierungID] FROM [TAuthentifizierung] WHERE [NickName] = ?", "Erika"));
+            // the password as the logon checks it (UserManagement.ValidateUser)
+            Assert.Equal(IxvoTia.OfficeKit.Security.CryptingHelpers.CreateSHAHash("ab", companyKey), Scalar(UserConnection, "SELECT [PWDHash] FROM [TAuthentifizierung] WHERE [AuthentifizierungID] = ?", login));
+            Assert.Equal("Muster", Scalar(UserConnection, "SELECT [NachName] FROM [TBenutzer] INNER JOIN [TAuthentifizierung] ON [TBenutzer].[BenutzerID] = [TAuthentifizierung].[BenutzerID] WHERE [AuthentifizierungID] = ? AND [Geloescht] = False", login));
+            Assert.Equal(1, Convert.ToInt32(Scalar(UserConnection, "SELECT COUNT(*) FROM [TDataBasesForAuthentifizierung] WHERE [AuthentifizierungID] = ? AND [DataBaseID] = 1", login)));
+            using (IDbAccessHelpers db = Open(UserConnection))
+            {
+                var rights = IxvoTia.OfficeKit.UserAccessRights.FillRightsDictionary(db, login, 0, 1);
+                var held = rights.GetRights(IxvoTia.OfficeKit.UserAccessRights.StandardScopesDb.Global);
+                Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.All, held);
+                Assert.Equal(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held & IxvoTia.OfficeKit.UserAccessRights.Right.Read);
+                Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held);
+            }
+        }
     }
 }

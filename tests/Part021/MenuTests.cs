@@ -133,5 +133,86 @@ namespace IxvoTia.Tests.Part021
             Assert.NotNull(KitService.GetService<IxvoTia.OfficeKit.GUIBase.IMainWindowHandlingInit>(services));
             Assert.NotNull(KitService.GetService<IxvoTia.OfficeKit.GUIBase.IMainWindowHandling>(services));
         }
+
+        /// <summary>The title of each modal box the action shows; the user answers it with No.</summary>
+        static List<string> AnsweredNo(Action Action)
+        {
+            var titles = new List<string>();
+            using (var answer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                answer.Tick += (s, e) =>
+                {
+                    foreach (System.Windows.Forms.Form f in new System.Collections.ArrayList(System.Windows.Forms.Application.OpenForms))
+                        if (f.Modal)
+                        {
+                            titles.Add(f.Text);
+                            f.DialogResult = System.Windows.Forms.DialogResult.No;
+                        }
+                };
+                answer.Start();
+                Action();
+            }
+            return titles;
+        }
+
+        [Fact]
+        public void TheMainMenuShowsTheFileMenuWhoseUserManagementAsksForTheRestartIntoTheTool()
+        {
+            object host = PluginHost.Components;       // it answers the internal requests of its own domain
+            IPrincipal before = Thread.CurrentPrincipal;
+            Thread.CurrentPrincipal = Gate.User(Rights.StandardScopes.Global, Rights.Right.All);
+            try
+            {
+                using (var menu = new MainMenu(null))
+                {
+                    ((IxvoTia.OfficeKit.Plugin.PluginInterfaces.IPlugin)menu).Initialize(PluginHost.Registered["KIT.MainMenu.Default"].InitInfo, new FrameworksGlobalObjects());
+                    Assert.True(menu.DateiMenu.Available);
+                    var shown = menu.DateiMenu.DropDownItems.OfType<IxvoTia.Wo5.GUITools.OKToolStripMenuItem>().Where(i => i.Available).ToDictionary(i => i.Text);
+                    foreach (string command in new[] { "Neuen Mandanten anlegen...", "Mandant öffnen...", "WinOffice 4.x Daten importieren...", "Datenbank reorganisieren und reparieren...",
+                                                       "Datenbank Struktur testen...", "Datensicherung erzeugen...", "Datensicherung einlesen...", "Benutzerverwaltung..." })
+                        Assert.True(shown.ContainsKey(command), command);
+                    // the host's user management request: its right check, then the question before the restart
+                    Assert.Equal(new[] { "Sicherheits-Rückfrage" }, AnsweredNo(() => shown["Benutzerverwaltung..."].PerformClick()));
+                }
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = before;
+            }
+            // the restart's tool is a plug-in of 001
+            Assert.True(PluginHost.Registered.ContainsKey("KIT.BenutzerVerwaltung.Allgemein+Benutzer"));
+        }
+
+        [Fact]
+        public void TheBackupEntryOfTheMenuGoesToTheHostsRestartQuestion()
+        {
+            IPrincipal admin = Gate.User(Rights.StandardScopes.Global, Rights.Right.All);
+            MenuEntryInfo[] entries = EntriesFor(admin);
+            int index = Array.FindIndex(entries, e => e.DisplayText == "Datensicherung erzeugen...");
+            Type session = typeof(PrincipalAccess).Assembly.GetType("IxvoTia.OfficeKit.OfficeKitSession", true);
+            typeof(PrincipalAccess).Assembly.GetType("IxvoTia.OfficeKit.Managers", true).GetField("Components", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PluginHost.Components);
+            IPrincipal before = Thread.CurrentPrincipal;
+            Thread.CurrentPrincipal = admin;
+            try
+            {
+                // the click the main menu transmits to the session: the index of the entry
+                var click = new Clicked(index);
+                Assert.Equal(new[] { "Sicherheits-Rückfrage" }, AnsweredNo(() =>
+                    PluginHost.Call(session, System.Runtime.Serialization.FormatterServices.GetUninitializedObject(session), "PluginMenuClick_Transmitter", null, click)));
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = before;
+            }
+        }
+
+        sealed class Clicked : IEventArgsWrapped
+        {
+            readonly int Index;
+            public Clicked(int Index) { this.Index = Index; }
+            public EventArgs GetEventArgs() { return new IxvoTia.OfficeKit.Plugin.PluginInterfaces.PluginIdEventArgs(Index); }
+            public object GetEventArg(string Name) { return Index; }
+            public void SetEventArg(string Name, object Value) { }
+        }
     }
 }

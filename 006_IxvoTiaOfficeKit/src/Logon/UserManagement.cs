@@ -1404,7 +1404,7 @@ namespace IxvoTia.OfficeKit.Logon
             String user = callargs[1];   // true, false or force
             String returnMachine = callargs[2].ToString();   // in this case the right tool is chosen
             String idProtection1 = FrameworkSecurity.SecurityCodeNumbers.ToString(I.ComputerIdentity);   // for use of tool, a verification will take place
-            String idProtection2 = FrameworkSecurity.SecurityCodeNumbers.ToString(CryptingHelpers.CreateSHAHash(I.CompanyKey));   // for use of tool, a verification will take place
+            String idProtection2 = FrameworkSecurity.SecurityCodeNumbers.ToString(I.CompanyKey);   // for use of tool, a verification will take place (against the logins' KeyHash), as FirstStartTools hands it
             Int32 count = I.MainLicense.UserCount;
             Int32 count2 = ((License_52)I.MainLicense).MandantenCount;
 

@@ -2,11 +2,13 @@ namespace IxvoTia.OfficeKit.Plugin.HandlingInterfaces
 {
     /// <summary>
     /// Result of IInvokeServiceHandling.InvokeService. Members of the same meaning share one value.
+    /// The data-base manager hands a service's result on as its own number (UpdateDataBase): 0 is
+    /// success, a negative number a check it did not run.
     /// </summary>
     public enum KitServiceResult
     {
-        NotExecuted = 0,
-        Success = 1,
+        NotExecuted = -1,
+        Success = 0,
         Ok = Success,
         OK = Success,
         Executed = Success,

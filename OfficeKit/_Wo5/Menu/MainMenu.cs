@@ -34,6 +34,29 @@ namespace IxvoTia.Wo5.Menu
             : base(MenuEntries)
         {
             this.InitializeComponent();
+            this.ShowFileMenu();
+        }
+
+        /// <summary>
+        /// The window base hides the file menu and its client, import and user management commands
+        /// for every window; the main menu is where they belong, so it shows them again. The licence
+        /// entry keeps what the base's Initialize decides for it.
+        /// </summary>
+        private void ShowFileMenu()
+        {
+            this.DateiMenu.Visible = true;
+            foreach (ToolStripItem Item in this.DateiMenu.DropDownItems)
+            {
+                OKToolStripMenuItem MenuItem = Item as OKToolStripMenuItem;
+                if (MenuItem != null && MenuItem.OKCommand != null)
+                {
+                    MenuItem.OKCommand.Visible = true;
+                }
+                else
+                {
+                    Item.Visible = true;
+                }
+            }
         }
 
         private void InitializeComponent()

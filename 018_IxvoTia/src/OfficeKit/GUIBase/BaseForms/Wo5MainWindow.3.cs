@@ -290,7 +290,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 		// user manager
         private void CmdBenutzerverwaltung_Execute(object sender, EventArgs e)
         {
-			Loader.GetLocalLoader().CreatePluginInstance("#Internal.UserManagement.Default");
+			Loader.GetLocalLoader().CreatePluginInstance("#Internal.UserManagement.Allgemein+Benutzer");
         }
 		#endregion Sonstiges / WORT
 
