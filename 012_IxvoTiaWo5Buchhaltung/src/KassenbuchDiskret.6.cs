@@ -181,20 +181,16 @@ namespace IxvoTia.Wo5.Buchhaltung
 
             TKassenBuchTyp_FixedChoice T_KassenbuchTyp = new TKassenBuchTyp_FixedChoice();
 
-            // An empty main table is returned without added columns, relations or the CellLeave
-            // handler, so later code must not rely on them in that case.
-            if (DS.Tables[0].Rows.Count == 0)
-            {
-                return DS; // bei Fehler von Add_Condition_Constant (=== new obj UDT in basedialog) etwa durch mißratenen Serialisierungsinput! 
-            }
-            else
+            // An empty main table (no template book yet: the user goes on with a new book without
+            // it) gets the added columns, relations and the CellLeave handler all the same; only a
+            // loaded row is checked against the book type.
             {
                 // Grundeinstellungs-dialog bei 25 7 2011 eigentlich einfach von der übergebenen condition ableiten 
                 // statt die "exakten" condition ==> wird bei bei deren Ausdruck (WDS_Adjust) nachgearbeitet auf  KassenbuchTypeID
-                bool sameTypeID = false;
+                bool sameTypeID = DS.Tables[0].Rows.Count == 0;
                 foreach (DataRelation lz in DS.Tables[T_KassenbuchTyp.Name].ChildRelations)
                 {
-                    if (lz.ChildTable == DS.Tables[0])
+                    if (lz.ChildTable == DS.Tables[0] && !sameTypeID)
                     {
                         int ChildID = (int)lz.ChildTable.Rows[0][T_KassenbuchTyp.PrimaryKey];
 

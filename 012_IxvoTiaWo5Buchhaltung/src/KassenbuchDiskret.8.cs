@@ -419,8 +419,8 @@ namespace IxvoTia.Wo5.Buchhaltung
             Boolean result = false;
             Boolean justOneRow = testTable.Rows.Count == 1;
             // With justTestTemplateRow set, only a table holding exactly one row can count as the
-            // template row; otherwise the result is false.
-            if ( ! justTestTemplateRow || justOneRow )
+            // template row; otherwise the result is false. Without a template row nothing is one.
+            if ( ( ! justTestTemplateRow || justOneRow ) && DefaultRows != null && DefaultRows.Length > 0 )
             {
                 if ( this.ColLfdNummer == null )
                 {
@@ -456,7 +456,8 @@ namespace IxvoTia.Wo5.Buchhaltung
         private void KassenbuchDetail_TableNewRow ( object sender, DataTableNewRowEventArgs e )
         {
             DataColumn primKey = DbManager.EnsurePrimaryKey ( e.Row.Table )[0];
-            DataRow templateRow = DefaultRows[0];
+            // Without a template book (no template row) a new row only gets its number.
+            DataRow templateRow = DefaultRows != null && DefaultRows.Length > 0 ? DefaultRows[0] : e.Row;
             DataColumn lfdNrCol = DataColumnParser.FindColumn ( FieldName_LaufendeNummer, templateRow.Table );
             foreach ( DataColumn column in templateRow.Table.Columns )
             {

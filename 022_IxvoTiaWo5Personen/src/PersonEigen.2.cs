@@ -175,6 +175,14 @@ namespace IxvoTia.Wo5.Personen
         {
             base.OnLoad(e);
             CustomPluginTitle(null, EventArgs.Empty);
+            // The accounts list shows the own person's accounts; its filter gives a new account
+            // (BtnKontoNew_Click, CreateNewShownDataRow) the person.
+            DataTable PersonTable = WorkingDataSet.Tables[0];
+            Konten.DisplayMember = ColumnName_Bezeichnung;
+            Konten.DataSource = new BindingSource(WorkingDataSet, new TZahlungsverkehrKonto().Name)
+            {
+                Filter = string.Format("[PersonID] = {0}", PersonTable.Rows[0][PersonTable.PrimaryKey[0]])
+            };
             // Null sender and null args are passed so that the account detail controls follow the
             // initially selected account before the form is shown.
             Konten_SelectedIndexChanged(null, null);

@@ -101,12 +101,66 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         new string[] { "VorgangMahnungStufe_FixedChoiceID", "Frist", "Aufschlag", "VorgangMahnungVorgehen_FixedChoiceID" },
                         new object[] { id + 1, 14, 0m, (int)TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum }, Db.CreateParameter(id, "_Id"));
 
+            // The VAT rates and units of articles, only into an empty list. Row 1 is the "- ohne -" entry: Settings hides
+            // row 1 of a choice list, moves the articles of a deleted rate to '- ohne -' (else 1) and of a deleted unit
+            // to 1, the structure check sets unknown rates and units to 1. Wert is the rate as a fraction (0.19 = 19 %),
+            // the text as the imports write it ("0.##%").
+            if (DataBaseUtils.ExistTable(Db, "TArtikelMWSt_FixedChoice")
+                && GetCount(Db, new DataTable(), new StringBuilder(), "TArtikelMWSt_FixedChoice", "ArtikelMWSt_FixedChoiceID") == 0)
+                foreach (object[] rate in new object[][] { new object[] { 1, "- ohne -", 0.0 }, new object[] { 2, "19%", 0.19 }, new object[] { 3, "7%", 0.07 } })
+                    Db.InsertData("TArtikelMWSt_FixedChoice", new string[] { "ArtikelMWSt_FixedChoiceID", "Bezeichnung", "Wert", "Geloescht" },
+                        new object[] { rate[0], rate[1], rate[2], false }, false);
+            if (DataBaseUtils.ExistTable(Db, "TArtikelEinheit_FixedChoice")
+                && GetCount(Db, new DataTable(), new StringBuilder(), "TArtikelEinheit_FixedChoice", "ArtikelEinheit_FixedChoiceID") == 0)
+            {
+                string[] units = { "- ohne -", "Stück", "Stunde", "Pauschal", "kg", "m" };
+                for (int id = 1; id <= units.Length; id++)
+                    Db.InsertData("TArtikelEinheit_FixedChoice", new string[] { "ArtikelEinheit_FixedChoiceID", "Bezeichnung", "Geloescht" },
+                        new object[] { id, units[id - 1], false }, false);
+            }
+
             // The templates of new articles and free texts (011 ArtikelDiskret: NeuVonTemplate loads, Grundeinstellung
-            // edits the article of type Artikel_Template / Freitext_Template): one empty article each, where none is
+            // edits the article of type Artikel_Template / Freitext_Template): one empty article each, where none is;
+            // a new article starts with 19 % and "Stück", a free text with 19 % and no unit
             if (DataBaseUtils.ExistTable(Db, "TArtikel"))
                 foreach (TArtikelTyp_FixedChoice.ID type in new[] { TArtikelTyp_FixedChoice.ID.Artikel_Template, TArtikelTyp_FixedChoice.ID.Freitext_Template })
+                {
                     if (!Db.TestExistance("TArtikel", new string[] { "ArtikelTyp_FixedChoiceID" }, new object[] { (int)type }))
                         Db.InsertData("TArtikel", new string[] { "ArtikelTyp_FixedChoiceID" }, new object[] { (int)type }, false);
+                    Db.UpdateData("TArtikel", "WHERE [ArtikelTyp_FixedChoiceID] = @_Typ AND [ArtikelMWSt_FixedChoiceID] IS NULL AND [ArtikelEinheit_FixedChoiceID] IS NULL",
+                        new string[] { "ArtikelMWSt_FixedChoiceID", "ArtikelEinheit_FixedChoiceID" },
+                        new object[] { 2, type == TArtikelTyp_FixedChoice.ID.Artikel_Template ? 2 : 1 }, Db.CreateParameter((int)type, "_Typ"));
+                }
+
+            // The currencies (006 RequiredComponentsManager sets currency 1 as the Euro when no standard currency is
+            // set; Settings' currency page lists them and keeps row 1 editable), only into an empty list
+            if (DataBaseUtils.ExistTable(Db, "TWaehrung_FixedChoice")
+                && GetCount(Db, new DataTable(), new StringBuilder(), "TWaehrung_FixedChoice", "Waehrung_FixedChoiceID") == 0)
+                foreach (object[] currency in new object[][] { new object[] { 1, "Euro", "EUR", "€", true }, new object[] { 2, "US-Dollar", "USD", "$", false },
+                        new object[] { 3, "Schweizer Franken", "CHF", "Fr.", false }, new object[] { 4, "Britisches Pfund", "GBP", "£", false } })
+                    Db.InsertData("TWaehrung_FixedChoice", new string[] { "Waehrung_FixedChoiceID", "Bezeichnung", "Kuerzel", "Symbol", "Basic", "Geloescht" },
+                        new object[] { currency[0], currency[1], currency[2], currency[3], currency[4], false }, false);
+
+            // The templates of new letters, faxes, short letters and e-mails (020 KorrespondenzDiskret: NeuVonTemplate loads,
+            // Grundeinstellung edits the letter of the even type following the document type): one empty letter each
+            if (DataBaseUtils.ExistTable(Db, "TKorrespondenz"))
+                foreach (TKorrespondenzTyp_FixedChoice.ID type in new[] { TKorrespondenzTyp_FixedChoice.ID.Brief_Template, TKorrespondenzTyp_FixedChoice.ID.Fax_Template,
+                        TKorrespondenzTyp_FixedChoice.ID.Kurzbrief_Template, TKorrespondenzTyp_FixedChoice.ID.EMail_Template })
+                    if (!Db.TestExistance("TKorrespondenz", new string[] { "KorrespondenzTyp_FixedChoiceID" }, new object[] { (int)type }))
+                        Db.InsertData("TKorrespondenz", new string[] { "KorrespondenzTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, false);
+
+            // The template books of the cash book and the additional cash book (012 KassenbuchDiskret: a new book is
+            // made from the book of type Normal_Template / Zusatz_Template, Grundeinstellung edits it), in euro, each
+            // with its one detail row that every new line of a book starts from (DefaultRows): cash, 19 %
+            if (DataBaseUtils.ExistTable(Db, "TKassenBuch") && DataBaseUtils.ExistTable(Db, "TKassenBuchDetail"))
+                foreach (TKassenBuchTyp_FixedChoice.ID type in new[] { TKassenBuchTyp_FixedChoice.ID.Normal_Template, TKassenBuchTyp_FixedChoice.ID.Zusatz_Template })
+                    if (!Db.TestExistance("TKassenBuch", new string[] { "KassenBuchTyp_FixedChoiceID" }, new object[] { (int)type }))
+                    {
+                        object bookId = Db.InsertData("TKassenBuch", new string[] { "KassenBuchTyp_FixedChoiceID", "Waehrung_FixedChoiceID", "BestandAnfang", "Geloescht" },
+                            new object[] { (int)type, 1, 0m, false }, true);
+                        Db.InsertData("TKassenBuchDetail", new string[] { "KassenBuchID", "KassenBuchDetailTyp_FixedChoiceID", "MWSt", "Geloescht" },
+                            new object[] { Convert.ToInt32(bookId), (int)TKassenBuchDetailTyp_FixedChoice.ID.Bar, 0.19, false }, false);
+                    }
             // The template of new incoming invoices (027 VorgangEingang: NeuVonTemplate loads, Grundeinstellung edits the
             // invoice of type Standard_Template), where none is
             if (DataBaseUtils.ExistTable(Db, "TVorgangEingang") && !Db.TestExistance("TVorgangEingang", new string[] { "VorgangEingangTyp_FixedChoiceID" },
