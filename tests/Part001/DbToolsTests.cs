@@ -87,6 +87,16 @@ namespace IxvoTia.Tests.Part001
             Assert.Equal(Enum.GetValues(typeof(TPersonTyp_FixedChoice.ID)).Length,
                          Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TPersonTyp_FixedChoice]")));
             Assert.True(Convert.ToBoolean(Scalar(DataConnection, "SELECT [IsTemplate] FROM [TPersonTyp_FixedChoice] WHERE [PersonTyp_FixedChoiceID] = ?", 2)));
+
+            // what the windows of a new database read: the new article's VAT rate and unit, the standard currency
+            // (006 sets 1), the templates of letters and of both cash books with the detail row new lines start from
+            Assert.Equal(0.19, Convert.ToDouble(Scalar(DataConnection, "SELECT m.[Wert] FROM [TArtikel] a INNER JOIN [TArtikelMWSt_FixedChoice] m ON m.[ArtikelMWSt_FixedChoiceID] = a.[ArtikelMWSt_FixedChoiceID] WHERE a.[ArtikelTyp_FixedChoiceID] = ?", (int)TArtikelTyp_FixedChoice.ID.Artikel_Template)), 3);
+            Assert.Equal("Stück", Scalar(DataConnection, "SELECT e.[Bezeichnung] FROM [TArtikel] a INNER JOIN [TArtikelEinheit_FixedChoice] e ON e.[ArtikelEinheit_FixedChoiceID] = a.[ArtikelEinheit_FixedChoiceID] WHERE a.[ArtikelTyp_FixedChoiceID] = ?", (int)TArtikelTyp_FixedChoice.ID.Artikel_Template));
+            Assert.Equal("€", Scalar(DataConnection, "SELECT [Symbol] FROM [TWaehrung_FixedChoice] WHERE [Waehrung_FixedChoiceID] = ?", 1));
+            foreach (TKorrespondenzTyp_FixedChoice.ID type in new[] { TKorrespondenzTyp_FixedChoice.ID.Brief_Template, TKorrespondenzTyp_FixedChoice.ID.EMail_Template })
+                Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = ?", (int)type)));
+            foreach (TKassenBuchTyp_FixedChoice.ID type in new[] { TKassenBuchTyp_FixedChoice.ID.Normal_Template, TKassenBuchTyp_FixedChoice.ID.Zusatz_Template })
+                Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKassenBuch] b INNER JOIN [TKassenBuchDetail] d ON d.[KassenBuchID] = b.[KassenBuchID] WHERE b.[KassenBuchTyp_FixedChoiceID] = ?", (int)type)));
         }
 
         /// <summary>
