@@ -219,7 +219,7 @@ namespace IxvoTia.Tests.Part020
             r.Add(File.ReadAllText(Directory.GetFiles(outbox, "*.eml").Single(f => File.GetLastWriteTime(f) >= start)));
             using (IDbAccessHelpers h = Db.Open())
             {
-                DataTable sent = h.DbQueryTable("SELECT K.PersonID_Fremd, Z.DatumVersand, A.Beschreibung FROM (TKorrespondenz K LEFT JOIN TKorrespondenzZusaetze Z ON K.KorrespondenzID = Z.KorrespondenzID) LEFT JOIN TAttachment A ON K.KorrespondenzID = A.KorrespondenzID");
+                DataTable sent = h.DbQueryTable("SELECT K.PersonID_Fremd, Z.DatumVersand, A.Beschreibung FROM (TKorrespondenz K LEFT JOIN TKorrespondenzZusaetze Z ON K.KorrespondenzID = Z.KorrespondenzID) LEFT JOIN TAttachment A ON K.KorrespondenzID = A.KorrespondenzID WHERE K.KorrespondenzTyp_FixedChoiceID IN (1, 3, 5, 7)");
                 foreach (DataRow row in sent.Rows)
                     r.AddRange(new[] { "" + row[0], row[1] is DateTime ? ((DateTime)row[1]).ToShortDateString() : "" + row[1], "" + row[2] });
             }
@@ -274,7 +274,7 @@ namespace IxvoTia.Tests.Part020
             ((IModalDialogUIHandling)window).OpenModal();
             user.Stop();
             using (IDbAccessHelpers h = Db.Open())
-                foreach (DataRow row in h.DbQueryTable("SELECT PersonID_Fremd, Betreff FROM TKorrespondenz ORDER BY PersonID_Fremd").Rows)
+                foreach (DataRow row in h.DbQueryTable("SELECT PersonID_Fremd, Betreff FROM TKorrespondenz WHERE KorrespondenzTyp_FixedChoiceID IN (1, 3, 5, 7) ORDER BY PersonID_Fremd").Rows)
                     r.Add(row[0] + " " + row[1]);
             Db.Dispose();
             return r.ToArray();
