@@ -1,6 +1,8 @@
 // Stand-in for the SimmoTech fast serialization library (SimmoTech.Utils.Data), which cannot be had here.
 // Own code written from the callers in this tree.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.IO.Compression;
@@ -16,6 +18,9 @@ namespace SimmoTech.Utils.Data
     {
         public static void SerializeDataSet(DataSet dataSet, SerializationWriter writer)
         {
+            // Values the writer writes as null (IFastSerializeAsNull: caches of the writing domain,
+            // such as a row's business object) are no data to send: their columns are left out.
+            dataSet = WithoutAsNullColumns(dataSet);
             // Tables in XML namespaces (a typed table's namespace names its type) would be written
             // as one schema fragment per namespace, which ReadXmlSchema does not read back in table
             // order: schema and data are written without them, the namespaces follow.
@@ -36,6 +41,56 @@ namespace SimmoTech.Utils.Data
                 SetNamespaces(dataSet, namespaces);
             }
             writer.WriteOptimized(namespaces);
+            // ReadXmlSchema does not keep the order of the relations, which callers index by
+            // position (DataTable.ChildRelations): their names follow in the data set's order.
+            string[] relations = new string[dataSet.Relations.Count];
+            for (int i = 0; i < relations.Length; i++)
+                relations[i] = dataSet.Relations[i].RelationName;
+            writer.WriteOptimized(relations);
+            // The schema gives the data set's own extended properties back as text: those of a
+            // simple type follow with their type.
+            List<DictionaryEntry> properties = new List<DictionaryEntry>();
+            foreach (DictionaryEntry property in dataSet.ExtendedProperties)
+                if (property.Key is string && property.Value != null && Type.GetTypeCode(property.Value.GetType()) != TypeCode.Object)
+                    properties.Add(property);
+            writer.WriteOptimized(properties.Count);
+            foreach (DictionaryEntry property in properties)
+            {
+                writer.WriteObject(property.Key);
+                writer.WriteObject(property.Value);
+            }
+        }
+
+        /// <summary>
+        /// The data set itself, or a copy of it without the columns whose type is IFastSerializeAsNull.
+        /// </summary>
+        private static DataSet WithoutAsNullColumns(DataSet dataSet)
+        {
+            DataSet copy = null;
+            for (int i = 0; i < dataSet.Tables.Count; i++)
+                foreach (DataColumn column in dataSet.Tables[i].Columns)
+                    if (typeof(IFastSerializeAsNull).IsAssignableFrom(column.DataType))
+                    {
+                        if (copy == null)
+                            copy = dataSet.Copy();
+                        copy.Tables[i].Columns.Remove(column.ColumnName);
+                    }
+            return copy ?? dataSet;
+        }
+
+        /// <summary>
+        /// Adds the relations of dataSet again in the order of Names.
+        /// </summary>
+        private static void SetRelationOrder(DataSet dataSet, string[] Names)
+        {
+            DataRelation[] relations = new DataRelation[Names.Length];
+            for (int i = 0; i < Names.Length; i++)
+                relations[i] = dataSet.Relations[Names[i]];
+            if (Array.IndexOf(relations, null) >= 0 || relations.Length != dataSet.Relations.Count)
+                return;
+            foreach (DataRelation relation in relations)
+                dataSet.Relations.Remove(relation);
+            dataSet.Relations.AddRange(relations);
         }
 
         /// <summary>
@@ -64,17 +119,26 @@ namespace SimmoTech.Utils.Data
             string schema = reader.ReadOptimizedString();
             string data = reader.ReadOptimizedString();
             string[] namespaces = reader.ReadOptimizedStringArray();
+            string[] relations = reader.ReadOptimizedStringArray();
+            DictionaryEntry[] properties = new DictionaryEntry[reader.ReadOptimizedInt32()];
+            for (int i = 0; i < properties.Length; i++)
+                properties[i] = new DictionaryEntry(reader.ReadObject(), reader.ReadObject());
             // the tables of a typed DataSet read the data without their namespaces, as written
             string[] own = SetNamespaces(dataSet, null);
             if (dataSet.Tables.Count == 0)
+            {
                 using (StringReader schemaReader = new StringReader(schema))
                     dataSet.ReadXmlSchema(schemaReader);
+                SetRelationOrder(dataSet, relations);
+            }
             bool enforce = dataSet.EnforceConstraints;
             dataSet.EnforceConstraints = false;
             using (StringReader dataReader = new StringReader(data))
                 dataSet.ReadXml(dataReader, XmlReadMode.DiffGram);
             dataSet.EnforceConstraints = enforce;
             SetNamespaces(dataSet, namespaces.Length == dataSet.Tables.Count + 1 ? namespaces : own);
+            foreach (DictionaryEntry property in properties)
+                dataSet.ExtendedProperties[property.Key] = property.Value;
             return dataSet;
         }
 

@@ -1,0 +1,130 @@
+using System;
+using System.Data;
+using System.IO;
+using IxvoTia.OfficeKit.Business.BusinessObjects;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.Communication;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using Xunit;
+
+namespace IxvoTia.Tests.Part005
+{
+    /// <summary>
+    /// A window's working data set across the domains: the data-base manager in a domain of its own (as the host makes
+    /// it), the window's side in the test's domain getting its refresh service from it. The data set holds business
+    /// objects (the hidden per-row cache of 004's BusinessClassCollection) when it goes to the refresh service's update,
+    /// and the update's refresh comes back into it.
+    /// </summary>
+    [Collection("Wo5 database")]
+    public sealed class RefreshServiceTests : IDisposable
+    {
+        const string Folder = "017_IxvoTiaWo5Grundeinstellungen";
+        const string Uri = "view://localhost/Plugins/" + Folder + "/KIT.Settings_Artikel_MWSt.Allgemein";
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part005Db", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void AWorkingDataSetWithBusinessObjectsIsWrittenAndTheRefreshBringsItsKeysBack()
+        {
+            var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);
+            try
+            {
+                Run(server);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        void Run(Server server)
+        {
+            IDataBaseManager dbm = server.Start();
+            LogOn.As("Part005", server.Connection);
+
+            DataSet refreshed = null;
+            var callback = new CallbackMessages<DataSet>(this, (s, m) => refreshed = m);
+            using (var rs = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), callback.Marshalled))
+            {
+                DataSet ds = rs.GetDataSet(null, null, null, null);
+                DataTable t = ds.Tables["TArtikelMWSt_FixedChoice"];
+                Assert.Equal(new[] { "ArtikelMWSt_FixedChoiceID", "_v_Bezeichnung", "_vprc_Wert", "_Geloescht" }, Array.ConvertAll(Columns(t), c => c.ColumnName));
+
+                // a row edited through its business object, which the list caches in the row
+                var list = new BusinessClassCollection(BusinessClassBase.BusinessClassTypeFactory(ds, t.TableName, typeof(BusinessClassBase)), ds) { DataSource = ds, DataMember = t.TableName };
+                Assert.NotNull(((IBOList)list)[0]);
+                Assert.True(t.Columns.Contains(BusinessClassBase.ROWSBO));
+                t.Rows[0]["_v_Bezeichnung"] = "19 % MwSt";
+                DataRow added = t.Rows.Add(null, "7 %", 0.07, false);
+
+                Assert.True(rs.UpdateDataSet(ds, null, RefreshType.Default));
+                Assert.Equal(new[] { "1 19 % MwSt", "2 7 %" }, server.Rows());
+                Assert.True(t.Rows[0][BusinessClassBase.ROWSBO] is BusinessClassBase);      // the cache stays in its own domain
+
+                // the update's refresh: the written rows under their keys in the data base
+                Assert.NotNull(refreshed);
+                DbManager.RefreshDataSet(ds, refreshed, true, null);
+                Assert.Equal(DataRowState.Detached, added.RowState);
+                Assert.Equal("7 %", t.Rows.Find(2)["_v_Bezeichnung"]);
+            }
+        }
+
+        static DataColumn[] Columns(DataTable Table)
+        {
+            var c = new DataColumn[Table.Columns.Count];
+            Table.Columns.CopyTo(c, 0);
+            return c;
+        }
+
+        public sealed class Server : MarshalByRefObject
+        {
+            Wo5Database Db;
+
+            public string Connection { get { return Db.Connection; } }
+
+            public IDataBaseManager Start()
+            {
+                // the definition where data set URIs look for it (below the installation base)
+                string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder);
+                Directory.CreateDirectory(to);
+                foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", Folder), "*.view"))
+                    File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+                Db = new Wo5Database();
+                using (IDbAccessHelpers h = Db.Open())
+                    h.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 %", 0.19, false }, true);
+                LogOn.As("Part005", Db.Connection);
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                Part006.OwnDomainHost.Start(Db, new string[0], out dbm, out sm);
+                return dbm;
+            }
+
+            public string[] Rows()
+            {
+                using (IDbAccessHelpers h = Db.Open())
+                {
+                    var t = new DataTable();
+                    h.FillTable(t, "SELECT ArtikelMWSt_FixedChoiceID, Bezeichnung FROM TArtikelMWSt_FixedChoice ORDER BY ArtikelMWSt_FixedChoiceID");
+                    return Array.ConvertAll(t.Select(), r => r[0] + " " + r[1]);
+                }
+            }
+
+            public void Stop()
+            {
+                Db?.Dispose();
+            }
+
+            public override object InitializeLifetimeService()
+            {
+                return null;
+            }
+        }
+    }
+}
