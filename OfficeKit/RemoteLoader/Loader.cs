@@ -75,6 +75,8 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         private static readonly Dictionary<AppDomain, IRemoteLoader> RemoteLoaders = new Dictionary<AppDomain, IRemoteLoader>();
         private static Loader LocalInstance;
         private static bool TraceHandled;
+        private static DomainPumps PumpRegistry;
+        private static DomainPump OwnPump;
 
         public static TraceSwitch PublicTrace
         {
@@ -115,6 +117,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                 loader = (Loader)Domain.CreateInstanceFromAndUnwrap(typeof(Loader).Assembly.Location, typeof(Loader).FullName);
             }
             loader.SetDbServerAccessSetter(SetDbServerAccess);
+            loader.JoinPumps(GetPumpRegistry());
             lock (RemoteLoaders)
             {
                 RemoteLoaders[Domain] = loader;
@@ -208,6 +211,27 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         private void SetDbServerAccessSetter(DbServerAccessSetter Setter)
         {
             DbServerAccessSetter = Setter;
+        }
+
+        private static DomainPumps GetPumpRegistry()
+        {
+            if (PumpRegistry == null) PumpRegistry = new DomainPumps();
+            return PumpRegistry;
+        }
+
+        private void JoinPumps(DomainPumps Registry)
+        {
+            PumpRegistry = Registry;
+        }
+
+        /// <summary>
+        /// Under Mono a domain's windows are served only by its own message loop (see DomainPumps): a domain
+        /// that creates a window lets the loops on this thread serve the other domains' windows too.
+        /// </summary>
+        private static void StartPump()
+        {
+            if (OwnPump == null) OwnPump = new DomainPump(GetPumpRegistry());
+            OwnPump.Start();
         }
 
         public void ConnectPluginRequests(IPluginRequester Requester)
@@ -380,6 +404,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                             throw new TargetInvocationException(ex);
                         }
                     }
+                    if (plugin is System.Windows.Forms.Control) StartPump();
                     if (singleton) Singletons.Add(creationId, plugin);
                 }
             }

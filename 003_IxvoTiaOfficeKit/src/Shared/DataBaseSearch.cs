@@ -1311,7 +1311,8 @@ namespace IxvoTia.OfficeKit.Shared
 								TextBoxSelectionStartChangedHandler(null, System.EventArgs.Empty);
 								while (this.PC.Plugin.PluginState == OfficeKit.Plugin.HandlingInterfaces.State.Running)
 								{
-									System.Windows.Forms.Application.DoEvents();
+									using (new OfficeKit.WinForms.DoEventsKeyPreview(this.SearchTextBox))
+										System.Windows.Forms.Application.DoEvents();
 
 									// The 100 ms pause keeps the polling loop from running a full
 									// CPU core while the plugin is active.

@@ -173,7 +173,9 @@ namespace IxvoTia.OfficeKit.Plugin
 
 		/// <summary>
 		/// The primary key of a loaded table; without one, the column named after the table
-		/// (the typed table name without its leading T, plus ID) becomes the key.
+		/// (the typed table name without its leading T, plus ID) becomes the key. A table without
+		/// such a column (a grouped look-up such as 019's PLZ) keeps an empty key, which callers
+		/// check for (003 DataBaseSearch.GetMinimizedDataSetForRow).
 		/// </summary>
 		public static DataColumn[] EnsurePrimaryKey(DataTable Table)
 		{
@@ -188,7 +190,7 @@ namespace IxvoTia.OfficeKit.Plugin
 			if (key == null && Table.TableName.Length > 1)
 				key = Table.Columns[Table.TableName.Substring(1) + "ID"];
 			if (key == null)
-				throw new InvalidOperationException("Die Tabelle " + Table.TableName + " hat keinen Primärschlüssel.");
+				return Table.PrimaryKey;
 			Table.PrimaryKey = new DataColumn[] { key };
 			return Table.PrimaryKey;
 		}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace IxvoTia.OfficeKit.RemoteLoader
+{
+    /// <summary>
+    /// Mono keeps one message queue (and X connection) per AppDomain, where Windows has one per thread: a
+    /// message loop of one plug-in domain (a modal window, a drop-down search's DoEvents loop) serves only
+    /// that domain's windows, and the windows of the other domains on the same thread neither draw nor take
+    /// input. Each domain with windows keeps a timer in its loops that lets the other domains handle their
+    /// pending messages, as the one loop of a thread does under Windows.
+    /// </summary>
+    public sealed class DomainPumps : MarshalByRefObject
+    {
+        private readonly List<DomainPump> Pumps = new List<DomainPump>();
+
+        public override object InitializeLifetimeService()
+        {
+            // Lives as long as the host.
+            return null;
+        }
+
+        public void Add(DomainPump Pump)
+        {
+            lock (Pumps)
+            {
+                Pumps.Add(Pump);
+            }
+        }
+
+        /// <summary>Lets every domain but the caller's handle its pending messages.</summary>
+        public void PumpOthers(DomainPump Caller)
+        {
+            DomainPump[] pumps;
+            lock (Pumps)
+            {
+                pumps = Pumps.ToArray();
+            }
+            foreach (DomainPump pump in pumps)
+            {
+                if (object.ReferenceEquals(pump, Caller)) continue;
+                try
+                {
+                    pump.Pump();
+                }
+                catch (AppDomainUnloadedException)
+                {
+                    lock (Pumps) Pumps.Remove(pump);
+                }
+                catch (System.Runtime.Remoting.RemotingException)
+                {
+                    lock (Pumps) Pumps.Remove(pump);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The pump of one domain (see DomainPumps).
+    /// </summary>
+    public sealed class DomainPump : MarshalByRefObject
+    {
+        private readonly DomainPumps Registry;
+        private Timer PumpTimer;
+        private bool Pumping;
+
+        internal DomainPump(DomainPumps Registry)
+        {
+            this.Registry = Registry;
+            Registry.Add(this);
+        }
+
+        public override object InitializeLifetimeService()
+        {
+            // Lives as long as its domain.
+            return null;
+        }
+
+        /// <summary>
+        /// Starts the timer on the calling (window) thread, once.
+        /// </summary>
+        internal void Start()
+        {
+            if (PumpTimer != null || System.Threading.Thread.CurrentThread.GetApartmentState() != System.Threading.ApartmentState.STA) return;
+            PumpTimer = new Timer();
+            PumpTimer.Interval = 50;
+            PumpTimer.Tick += new EventHandler(PumpTimer_Tick);
+            PumpTimer.Start();
+        }
+
+        private void PumpTimer_Tick(object sender, EventArgs e)
+        {
+            if (Pumping) return;
+            Pumping = true;
+            try
+            {
+                Registry.PumpOthers(this);
+            }
+            catch (AppDomainUnloadedException) { }
+            catch (System.Runtime.Remoting.RemotingException) { }
+            finally
+            {
+                Pumping = false;
+            }
+        }
+
+        /// <summary>Handles this domain's pending messages, unless it is already doing so further up.</summary>
+        public void Pump()
+        {
+            if (Pumping || Application.OpenForms.Count == 0) return;
+            Pumping = true;
+            try
+            {
+                Application.DoEvents();
+            }
+            finally
+            {
+                Pumping = false;
+            }
+        }
+    }
+}
