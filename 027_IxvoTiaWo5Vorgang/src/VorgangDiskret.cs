@@ -668,6 +668,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.BSDetail = new IxvoTia.Wo5.GUITools.OKBindingSource(this.components);
             this.Calculation = new IxvoTia.Wo5.GUITools.ArtikelGridHelpers.ArtikelCalculationManager(this.components);
             this.AGH = new IxvoTia.Wo5.GUITools.ArtikelGridHelpers.ArtikelGridHelper();
+            ((System.ComponentModel.ISupportInitialize)(this.Person)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.DGVArtikel)).BeginInit();
             this.PanelKopf.SuspendLayout();
             this.PanelSummen.SuspendLayout();
@@ -765,6 +766,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Panel;
             this.Name = "VorgangDiskret";
             this.Text = "Vorgang";
+            ((System.ComponentModel.ISupportInitialize)(this.Person)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.DGVArtikel)).EndInit();
             this.PanelKopf.ResumeLayout(false);
             this.PanelKopf.PerformLayout();

@@ -641,7 +641,7 @@ namespace IxvoTia.Wo5.Tools
                         else if (IsDropDownLayout && (currentRow == -1 && !newCategory || 
                             (Settings.DropDown_NewButtonText == null && currentRow == -1)))
                         {
-                            nextSelection = new Point(SearchDataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index, FirstPossibleRow);
+                            nextSelection = new Point(SearchDataGridView.Columns.FirstColumn(DataGridViewElementStates.Visible).Index, FirstPossibleRow);
                             newCategory = false;
                         }
                         else
@@ -664,7 +664,7 @@ namespace IxvoTia.Wo5.Tools
                         else if (IsDropDownLayout && (currentRow == -1 && newCategory != false ||
                             (Settings.DropDown_NewButtonText == null && currentRow == -1)))
                         {
-                            nextSelection = new Point(SearchDataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible).Index, LastPossibleRow);
+                            nextSelection = new Point(SearchDataGridView.Columns.FirstColumn(DataGridViewElementStates.Visible).Index, LastPossibleRow);
                             newCategory = false;
                         }
                         else
@@ -688,11 +688,11 @@ namespace IxvoTia.Wo5.Tools
                     case Keys.Left | Keys.Control:
                         {
                             DataGridViewColumn firstCol = SearchDataGridView.Columns.
-                                GetPreviousColumn(SearchDataGridView.Columns.
-                                GetFirstColumn(DataGridViewElementStates.Displayed),
+                                PreviousColumn(SearchDataGridView.Columns.
+                                FirstColumn(DataGridViewElementStates.Displayed),
                                 DataGridViewElementStates.Visible, DataGridViewElementStates.None);
                             if (firstCol == null)
-                                firstCol = SearchDataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+                                firstCol = SearchDataGridView.Columns.FirstColumn(DataGridViewElementStates.Visible);
                             SearchDataGridView.FirstDisplayedCell = SearchDataGridView[firstCol.Index, SearchDataGridView.FirstDisplayedScrollingRowIndex];
                         }
                         exclusive = false;
@@ -700,11 +700,11 @@ namespace IxvoTia.Wo5.Tools
                     case Keys.Right | Keys.Control:
                         {
                             DataGridViewColumn lastCol = SearchDataGridView.Columns.
-                                GetNextColumn(SearchDataGridView.Columns.
-                                GetFirstColumn(DataGridViewElementStates.Displayed),
+                                NextColumn(SearchDataGridView.Columns.
+                                FirstColumn(DataGridViewElementStates.Displayed),
                                 DataGridViewElementStates.Visible, DataGridViewElementStates.None);
                             if (lastCol == null)
-                                lastCol = SearchDataGridView.Columns.GetLastColumn(DataGridViewElementStates.Visible,
+                                lastCol = SearchDataGridView.Columns.LastColumn(DataGridViewElementStates.Visible,
                                     DataGridViewElementStates.None);
                             SearchDataGridView.FirstDisplayedCell = SearchDataGridView[lastCol.Index, SearchDataGridView.FirstDisplayedScrollingRowIndex];
                         }
@@ -728,7 +728,7 @@ namespace IxvoTia.Wo5.Tools
                         //No current column: use the first displayed one
                         if (nextSelection.X == -1 && nextSelection.Y != -1)
                         {
-                            DataGridViewColumn column = SearchDataGridView.Columns.GetFirstColumn(
+                            DataGridViewColumn column = SearchDataGridView.Columns.FirstColumn(
                                                             DataGridViewElementStates.Displayed | DataGridViewElementStates.Visible);
                             if (column != null)
                                 nextSelection.X = column.Index;
@@ -1054,7 +1054,7 @@ namespace IxvoTia.Wo5.Tools
             // Column headers are shown only with more than one visible column; a single column
             // needs no header.
             SearchDataGridView.ColumnHeadersVisible =
-                SearchDataGridView.Columns.GetColumnCount(DataGridViewElementStates.Visible) > 1;
+                SearchDataGridView.Columns.ColumnCount(DataGridViewElementStates.Visible) > 1;
 
             int rowHeight = SearchDataGridView.RowTemplate.Height + SearchDataGridView.RowTemplate.DividerHeight;
             int TotalDataHeight = rowHeight * ItemCount;
@@ -1091,7 +1091,7 @@ namespace IxvoTia.Wo5.Tools
                 else
                 {
                     //Fixed
-                    int ColWidth = SearchDataGridView.Columns.GetColumnsWidth(
+                    int ColWidth = SearchDataGridView.Columns.ColumnsWidth(
                         DataGridViewElementStates.Visible) +
                         SearchDGVBorderWidth * 2 + 1; //last 1: RowBorder
                     MaxDropDownSize.Width = ((IsToHighWithTheStandardHeight ?
@@ -1293,8 +1293,8 @@ namespace IxvoTia.Wo5.Tools
                 SearchDataGridView.SetState(RuntimeGridMemento);
                 RefreshLayout();
 
-                if (SearchDataGridView.Columns.GetColumnCount(DataGridViewElementStates.Visible) == 1)
-                    SearchDataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible).AutoSizeMode =
+                if (SearchDataGridView.Columns.ColumnCount(DataGridViewElementStates.Visible) == 1)
+                    SearchDataGridView.Columns.FirstColumn(DataGridViewElementStates.Visible).AutoSizeMode =
                         DataGridViewAutoSizeColumnMode.Fill;
 
                 foreach (string columnName in highlightedColumnNames)
@@ -1343,8 +1343,8 @@ namespace IxvoTia.Wo5.Tools
                 SearchDataGridView.SetState(RuntimeGridMemento);
                 RefreshLayout();
 
-                if (SearchDataGridView.Columns.GetColumnCount(DataGridViewElementStates.Visible) == 1)
-                    SearchDataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible).AutoSizeMode =
+                if (SearchDataGridView.Columns.ColumnCount(DataGridViewElementStates.Visible) == 1)
+                    SearchDataGridView.Columns.FirstColumn(DataGridViewElementStates.Visible).AutoSizeMode =
                         DataGridViewAutoSizeColumnMode.Fill;
 
                 foreach (string columnName in hilightedColumnNames)
@@ -1552,14 +1552,10 @@ namespace IxvoTia.Wo5.Tools
                 if (ColumnIndex == -1)
                 {
                     DataGridViewColumn column = SearchDataGridView.Columns.
-                        GetFirstColumn(DataGridViewElementStates.Displayed);
+                        FirstColumn(DataGridViewElementStates.Displayed);
                     if (column == null)
                         column = SearchDataGridView.Columns.
-                            GetFirstColumn(DataGridViewElementStates.Visible);
-                    // Mono's GetFirstColumn finds no column at all: the first visible one in display order
-                    if (column == null)
-                        foreach (DataGridViewColumn c in SearchDataGridView.Columns)
-                            if (c.Visible && (column == null || c.DisplayIndex < column.DisplayIndex)) column = c;
+                            FirstColumn(DataGridViewElementStates.Visible);
                     ColumnIndex = column.Index;
                 }
 
@@ -2350,9 +2346,9 @@ namespace IxvoTia.Wo5.Tools
                     // is chosen. Making the cut-off column current would scroll the grid sideways
                     // under the mouse.
                     bool ScrollBarVisible = SearchDataGridView.DisplayRectangle.Width <
-                        (SearchDataGridView.Columns.GetColumnsWidth(DataGridViewElementStates.Displayed) -
+                        (SearchDataGridView.Columns.ColumnsWidth(DataGridViewElementStates.Displayed) -
                          SearchDataGridView.FirstDisplayedScrollingColumnHiddenWidth);
-                    bool CurrentCellIsLast = SearchDataGridView.Columns.GetLastColumn(DataGridViewElementStates.Displayed,
+                    bool CurrentCellIsLast = SearchDataGridView.Columns.LastColumn(DataGridViewElementStates.Displayed,
                         DataGridViewElementStates.None).Index == point.X;
 
                     SearchDataGridView.SuspendLayout();
@@ -2361,8 +2357,8 @@ namespace IxvoTia.Wo5.Tools
                         int changedX;
                         if (ScrollBarVisible && CurrentCellIsLast)
                         {
-                            DataGridViewColumn first = SearchDataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Displayed);
-                            DataGridViewColumn previous = SearchDataGridView.Columns.GetPreviousColumn
+                            DataGridViewColumn first = SearchDataGridView.Columns.FirstColumn(DataGridViewElementStates.Displayed);
+                            DataGridViewColumn previous = SearchDataGridView.Columns.PreviousColumn
                                 (SearchDataGridView.Columns[point.X], DataGridViewElementStates.Visible, DataGridViewElementStates.None);
                             if (first != null)
                             {
