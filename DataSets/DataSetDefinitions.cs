@@ -133,6 +133,8 @@ namespace IxvoTia.OfficeKit.DataSets
 		/// in the built assembly's version. Lines (empty lines and lines starting with # are skipped):
 		///   CONFIG &lt;access string&gt; &lt;memento type&gt;    a config: a memento of the assembly's type (nested types with '+')
 		///   &lt;member&gt; &lt;value&gt;                        a field or property of it: a number, True/False or text (byte[]: the text's bytes)
+		///   ITEM &lt;array member&gt; &lt;memento type&gt;      a new element of an array member of the CONFIG (e.g. a report of
+		///                                             a report pack); the member lines after it are the element's
 		/// </summary>
 		private static void WriteConfigPack(string Source, string AssemblyFile, string Installation)
 		{
@@ -146,6 +148,7 @@ namespace IxvoTia.OfficeKit.DataSets
 			List<string> AccessStrings = new List<string>();
 			List<byte[]> Data = new List<byte[]>();
 			Memento.Memento Config = null;
+			object Target = null;
 			foreach (string RawLine in File.ReadAllLines(Source, Encoding.UTF8))
 			{
 				string Line = RawLine.Trim();
@@ -159,20 +162,34 @@ namespace IxvoTia.OfficeKit.DataSets
 						Data.Add(Config.SerializeToBuffer());
 					string[] Names = Value.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 					AccessStrings.Add(Names[0]);
-					Config = (Memento.Memento)Activator.CreateInstance(Owner.GetType(Names[1], true), true);
+					Target = Config = (Memento.Memento)Activator.CreateInstance(Owner.GetType(Names[1], true), true);
 					continue;
 				}
-				FieldInfo Field = Config == null ? null : Config.GetType().GetField(Parts[0], Any);
-				PropertyInfo Property = Config == null || Field != null ? null : Config.GetType().GetProperty(Parts[0], Any);
+				if (Parts[0] == "ITEM")
+				{
+					string[] Names = Value.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+					FieldInfo Items = Config == null ? null : Config.GetType().GetField(Names[0], Any);
+					if (Items == null || !Items.FieldType.IsArray)
+						throw new FormatException("not an array member of the CONFIG before: " + Line);
+					Array Before = (Array)Items.GetValue(Config) ?? Array.CreateInstance(Items.FieldType.GetElementType(), 0);
+					Array After = Array.CreateInstance(Items.FieldType.GetElementType(), Before.Length + 1);
+					Before.CopyTo(After, 0);
+					Target = Activator.CreateInstance(Owner.GetType(Names[1], true), true);
+					After.SetValue(Target, Before.Length);
+					Items.SetValue(Config, After);
+					continue;
+				}
+				FieldInfo Field = Target == null ? null : Target.GetType().GetField(Parts[0], Any);
+				PropertyInfo Property = Target == null || Field != null ? null : Target.GetType().GetProperty(Parts[0], Any);
 				if (Field == null && Property == null)
-					throw new FormatException("not a member of the CONFIG before: " + Line);
+					throw new FormatException("not a member of the CONFIG or ITEM before: " + Line);
 				Type MemberType = Field != null ? Field.FieldType : Property.PropertyType;
 				object Member = MemberType == typeof(byte[]) ? Encoding.UTF8.GetBytes(Value + Environment.NewLine)
 					: Convert.ChangeType(Value, MemberType, System.Globalization.CultureInfo.InvariantCulture);
 				if (Field != null)
-					Field.SetValue(Config, Member);
+					Field.SetValue(Target, Member);
 				else
-					Property.SetValue(Config, Member, null);
+					Property.SetValue(Target, Member, null);
 			}
 			if (Config == null)
 				throw new FormatException("no CONFIG");

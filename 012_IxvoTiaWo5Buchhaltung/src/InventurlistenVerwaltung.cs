@@ -127,6 +127,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 			DGVMainInventurliste.CellDoubleClick += DGVMainInventurliste_CellDoubleClick;
 			this.DGVMainInventurliste.KeyDown += new System.Windows.Forms.KeyEventHandler(this.DGVMainInventurliste_KeyDown);
 			this.OkButtonPrintSplit.GotFocus += new System.EventHandler(this.OkButtonPrintSplit_GotFocus);
+			this.OkButtonPrintSplit.DropDown += new EventHandler<ContextPositionMenuArgs>(this.OkButtonPrintSplit_DropDown);
 		}
 
 		/// <summary>
@@ -753,6 +754,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 		}
 
 		private void OkButtonPrintSplit_GotFocus(object sender, EventArgs e)
+		{
+			CreateCMI_MasterPrint();
+		}
+
+		private void OkButtonPrintSplit_DropDown(object sender, ContextPositionMenuArgs e)
 		{
 			CreateCMI_MasterPrint();
 		}

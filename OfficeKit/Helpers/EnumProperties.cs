@@ -71,6 +71,10 @@ namespace IxvoTia.OfficeKit.Helpers
         private static A GetAttribute<A>(T value) where A : Attribute
         {
             FieldInfo fi = typeof(T).GetField(value.ToString());
+            // Mono names a value that several members share (aliases of a [Flags] enum) by all of them joined with
+            // commas: then the first member of that value is the one asked for
+            if (fi == null)
+                fi = Array.Find(typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static), f => value.Equals(f.GetValue(null)));
             if (fi == null)
                 return null;
             object[] attributes = fi.GetCustomAttributes(typeof(A), false);

@@ -90,7 +90,7 @@ namespace combit.ListLabel12
         {
             if (dictionary == null) return;
             foreach (DictionaryEntry entry in dictionary)
-                Add(string.IsNullOrEmpty(prefix) ? entry.Key.ToString() : prefix + "." + entry.Key, entry.Value);
+                Add(string.IsNullOrEmpty(prefix) ? entry.Key.ToString() : prefix + (prefix.EndsWith(".") ? "" : ".") + entry.Key, entry.Value);
         }
 
         public void Clear() { values.Clear(); }

@@ -1,6 +1,7 @@
 // Stand-in for the List & Label 12 engine (combit): LlCore keeps the job's options, variables, fields and tables and,
 // at LlPrintEnd, writes what was printed as a plain document into the output file (text for print and preview, a file
-// with the PDF name for PDF, CSV for Excel, an .eml file for mail). The designer and the dialogs do nothing visible.
+// with the PDF name for PDF, CSV for Excel, an .eml file for mail; a print on the printer as text into the stand-in
+// printer's folder, ~/ListLabel12 printer). The designer and the dialogs do nothing visible.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,7 @@ namespace combit.ListLabel12
         private bool printing;
         private LlPrintMode printMode;
         private string projectFile;
+        private string printTitle;
         private string previewTempPath = string.Empty;
         private readonly List<Dictionary<string, string>> pages = new List<Dictionary<string, string>>();
         private readonly List<string[]> rows = new List<string[]>();
@@ -68,6 +70,12 @@ namespace combit.ListLabel12
 
         /// <summary>A print job is running (between LlPrintWithBoxStart and LlPrintEnd).</summary>
         public bool IsPrinting { get { return printing; } }
+
+        /// <summary>The folder of the stand-in printer ("Stand-in printer" on FILE:): ~/ListLabel12 printer.</summary>
+        public static string PrinterFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer"); }
+        }
 
         /// <summary>The file the last print job wrote.</summary>
         public string LastOutputFile { get; private set; }
@@ -286,6 +294,7 @@ namespace combit.ListLabel12
             printing = true;
             printMode = mode;
             projectFile = file;
+            printTitle = title;
             pages.Clear();
             rows.Clear();
             rowHeader = null;
@@ -353,6 +362,15 @@ namespace combit.ListLabel12
             string name = Path.GetFileNameWithoutExtension(string.IsNullOrEmpty(projectFile) ? "Druck" : projectFile);
             string path = LlXGetParameter(LlExtensionType.Export, target, "Export.Path");
             string file = LlXGetParameter(LlExtensionType.Export, target, "Export.File");
+            if (printMode == LlPrintMode.Normal && string.IsNullOrEmpty(path))
+            {
+                // printed on the stand-in printer: the document stays in the printer's folder, named after the job's title
+                path = PrinterFolder;
+                string title = string.Join("_", (string.IsNullOrEmpty(printTitle) ? name : printTitle).Split(Path.GetInvalidFileNameChars().Concat(new[] { ':' }).ToArray()));
+                name = title;
+                for (int n = 2; File.Exists(Path.Combine(path, name + ".txt")); n++)
+                    name = title + " (" + n + ")";
+            }
             if (string.IsNullOrEmpty(path)) path = previewTempPath.Length > 0 ? previewTempPath : (string.IsNullOrEmpty(projectFile) ? Path.GetTempPath() : Path.GetDirectoryName(Path.GetFullPath(projectFile)));
             string upper = target.ToUpperInvariant();
             if (string.IsNullOrEmpty(file))

@@ -25,11 +25,12 @@ namespace IxvoTia.Tests.Part023
             /// Behind the licence gate: a database by 001's code with two customers and the own company, the local
             /// loader with the framework, 001 and 023 registered, the data-base and settings managers created through
             /// it (as the host does), the own company chosen as the start's CheckSettings chooses it, and a stored
-            /// letterhead (as the letterhead window stores it). Then the address list's data set printed as a list
+            /// letterhead and list layout (as the letterhead window and the designer store them), or on a new installation
+            /// the letterhead and report projects the build ships. Then the address list's data set printed as a list
             /// window prints: PrintHandling.PrintList -> print manager (KIT.PrintManager.Default) -> LL12PrintAdapter
             /// -> the List &amp; Label stand-in, into Folder. Returns the print result and the files written.
             /// </summary>
-            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool ShippedLetterhead = false)
+            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false)
             {
                 // data set URIs name folders below the installation: the definitions the print reads, beside the framework
                 foreach (string folder in new[] { "KIT_Shared", "022_IxvoTiaWo5Personen" })
@@ -59,10 +60,10 @@ namespace IxvoTia.Tests.Part023
                 DataSet own = IxvoTia.OfficeKit.Shared.PrintJobPersonEigenFremdHandling.GetFirstPersonEigenOnDemand((DbManager)dbm);
                 sm.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, (int)own.Tables[0].Rows[0]["PersonID"]);
 
-                if (ShippedLetterhead)
+                if (NewInstallation)
                 {
-                    // a fresh installation: the start's config deployment (013) stores the letterhead the build ships
-                    // as 023's ConfigPack; the pack and its assembly lie below the installation as the build lays them out
+                    // a new installation: the start's config deployment (013) stores the letterhead and the report projects
+                    // the build ships as 023's ConfigPack; the pack and its assembly lie below the installation as the build lays them out
                     string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "023_IxvoTia");
                     Directory.CreateDirectory(to);
                     foreach (string f in Directory.GetFiles(Path.Combine(Install, "Plugins", "023_IxvoTia"), "IxvoTia.Wo5.PrintManager.*"))
@@ -84,6 +85,14 @@ namespace IxvoTia.Tests.Part023
                 DataSet data = DbManager.CreateSession((DbManager)dbm, "grid://localhost/Plugins/022_IxvoTiaWo5Personen/KIT.PersonVerwaltung_Fremdadressen.Allgemein", null)
                     .GetDataSet(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TPerson].[PersonTyp_FixedChoiceID]"), new LITERAL<int>(1)));
 
+                // a question (e.g. whether to create a missing report) is answered No, so a print that asks ends
+                var user = new System.Windows.Forms.Timer { Interval = 500 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                        if (f.GetType().Name.Contains("MessageBox")) f.DialogResult = System.Windows.Forms.DialogResult.No;
+                };
+                user.Start();
                 KitPrintJobResult result = PrintHandling.PrintList(IntPtr.Zero, "KIT.PersonVerwaltung.Adressen", "Adressen", Target, PrintJob.Types.CustomLayout, null,
                     (pa, pj, perform) =>
                     {
@@ -92,15 +101,19 @@ namespace IxvoTia.Tests.Part023
                         pj.ExtraSettings["Export.Path"] = Folder;
                         pj.ExtraSettings["Export.File"] = "Adressen" + (Target == PrintJob.Targets.Excel ? ".csv" : ".pdf");
                         pj.ExtraSettings["Export.Quiet"] = true;
-                        // the list's layout, as the designer stores it at the owner's first print (the user pack)
                         pa.PrintJobInfos = pj;
-                        object layout = New("LL12PrintAdapter+ReportContainer");
-                        Set(layout, "DisplayName", "Adressen");
-                        Set(layout, "ReportFile", System.Text.Encoding.UTF8.GetBytes("List & Label stand-in project List\r\n"));
-                        Set(layout, "PreviewFile", new byte[] { 1 });
-                        Call(pa, "AddReport", layout);
+                        if (!NewInstallation)
+                        {
+                            // the list's layout, as the designer stores it at the owner's first print (the user pack)
+                            object layout = New("LL12PrintAdapter+ReportContainer");
+                            Set(layout, "DisplayName", "Adressen");
+                            Set(layout, "ReportFile", System.Text.Encoding.UTF8.GetBytes("List & Label stand-in project List\r\n"));
+                            Set(layout, "PreviewFile", new byte[] { 1 });
+                            Call(pa, "AddReport", layout);
+                        }
                         return PrintHandling.HandlePrintJob(pa, pj, perform, (pa2, pj2, d) => PrintHandling.PerformPrintJob(pa2, pj2, data, null));
                     });
+                user.Stop();
                 return new[] { result.ToString() }.Concat(Directory.GetFiles(Folder).Select(f => Path.GetFileName(f) + "\n" + File.ReadAllText(f))).ToArray();
             }
         }
@@ -130,16 +143,20 @@ namespace IxvoTia.Tests.Part023
         }
 
         [Fact]
-        public void APrintOnAFreshDatabaseFindsTheLetterheadTheBuildShips()
+        public void APrintOnANewInstallationWritesItsOutput()
         {
             string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                // without it the print stops with "Zuerst Briefpapier erstellen, dann drucken!"
+                // without the shipped letterhead the print stops with "Zuerst Briefpapier erstellen, dann drucken!",
+                // without the shipped report project it asks whether to create one
                 string[] r = In.PrintAddressList(PrintJob.Targets.PDF, folder, true);
                 Assert.Equal("Printed", r[0]);
-                Assert.Contains("Mustermann GmbH", Assert.Single(r.Skip(1)));
+                string pdf = Assert.Single(r.Skip(1));
+                Assert.Contains("Mustermann GmbH", pdf);
+                // the letterhead's left margin, under the name the report projects read
+                Assert.Contains("Global.Einstellungen.Document_Padding_Left_Min: 25", pdf);
             }
             finally
             {

@@ -32,7 +32,7 @@ namespace IxvoTia.Wo5.PrintManager
                     // fails the job.
                     if (Owner != null && !((LL12PrintManager)Owner).PagesValid)
                     {
-                        if (DialogResult.No == MessageBox.Show(this, string.Format("Ihr Briefpapier muss migriert werden!{0}Die Ausgabe könnte fehlerhaft oder nicht möglich sein!{0}{0}Wollen Sie es trotzdem versuchen?", Environment.NewLine), "Briefpapier - Warnung",  MessageBoxButtons.YesNo,  MessageBoxIcon.Warning))
+                        if (DialogResult.No == MessageBox.Show(DialogOwner, string.Format("Ihr Briefpapier muss migriert werden!{0}Die Ausgabe könnte fehlerhaft oder nicht möglich sein!{0}{0}Wollen Sie es trotzdem versuchen?", Environment.NewLine), "Briefpapier - Warnung",  MessageBoxButtons.YesNo,  MessageBoxIcon.Warning))
                             return KitPrintJobResult.PrintFailed;
                     }
 
@@ -342,7 +342,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                                             // dialog and the attachment bookkeeping.
                                                                             if (!Quiet || !Dial.TrySend())
                                                                             {
-                                                                                switch (Dial.ShowDialog(this))
+                                                                                switch (Dial.ShowDialog(DialogOwner))
                                                                                 {
                                                                                     case DialogResult.OK:
                                                                                         // Attachments are compared by array reference, not
@@ -377,7 +377,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                                         // loop runs the send again, otherwise it aborts. No
                                                                         // aborts the print as a user cancel. Any other
                                                                         // answer leaves the loop without sending.
-                                                                        switch (MessageBox.Show(this, "Wollen Sie jetzt die Email-Versandeinstellungen editieren?", "Email-Versand", MessageBoxButtons.YesNo))
+                                                                        switch (MessageBox.Show(DialogOwner, "Wollen Sie jetzt die Email-Versandeinstellungen editieren?", "Email-Versand", MessageBoxButtons.YesNo))
                                                                         {
                                                                             case DialogResult.OK:
                                                                             case DialogResult.Yes:
@@ -473,7 +473,7 @@ namespace IxvoTia.Wo5.PrintManager
                                                 // handler.
                                                 if (PrinterSettings.InstalledPrinters.Count == 0)
                                                 {
-                                                    MessageBox.Show(this, "Vorschau, Druck, PDF und Email sind nur verfügbar," + Environment.NewLine + "wenn Ihr System über mindestens einen installierten Drucker verfügt.", "Berichtsausgabe: Kein Drucker", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                                    MessageBox.Show(DialogOwner, "Vorschau, Druck, PDF und Email sind nur verfügbar," + Environment.NewLine + "wenn Ihr System über mindestens einen installierten Drucker verfügt.", "Berichtsausgabe: Kein Drucker", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                                 }
                                                 else
                                                     throw;
@@ -560,7 +560,7 @@ namespace IxvoTia.Wo5.PrintManager
                     // pick another report.
                     if (Owner != null && !((LL12PrintManager)Owner).PagesValid)
                     {
-                        if (DialogResult.Retry == MessageBox.Show(this, string.Format("Die Ausgabe mit dem gewählten Druckbericht{0}ist ohne Migration des Briefpapiers nicht möglich!{0}{0}Wollen Sie es mit einem anderen Druckbericht erneut versuchen?", Environment.NewLine), "Briefpapier - Fehler",  MessageBoxButtons.RetryCancel,  MessageBoxIcon.Error))
+                        if (DialogResult.Retry == MessageBox.Show(DialogOwner, string.Format("Die Ausgabe mit dem gewählten Druckbericht{0}ist ohne Migration des Briefpapiers nicht möglich!{0}{0}Wollen Sie es mit einem anderen Druckbericht erneut versuchen?", Environment.NewLine), "Briefpapier - Fehler",  MessageBoxButtons.RetryCancel,  MessageBoxIcon.Error))
                             return KitPrintJobResult.NoErrorInfoSinceRemoting;
 
                         return KitPrintJobResult.PrintFailed;
@@ -610,7 +610,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
             else
             {
-                MessageBox.Show(this, "Bearbeitung der Eigen-Daten konnte nicht geöffnet werden!", "Eigen-Daten");
+                MessageBox.Show(DialogOwner, "Bearbeitung der Eigen-Daten konnte nicht geöffnet werden!", "Eigen-Daten");
                 return KitDialogResult.NoChanges;
             }
         }

@@ -348,7 +348,7 @@ namespace IxvoTia.Wo5.PrintManager
 					// In every mode except design, the user must agree to create the missing
 					// report; declining aborts the job.
 					default:
-						DialogResult Result = MessageBox.Show(this, "Angeforderter Bericht existiert nicht. Soll er erstellt werden?", "Druckbericht Fehler", MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
+						DialogResult Result = MessageBox.Show(DialogOwner, "Angeforderter Bericht existiert nicht. Soll er erstellt werden?", "Druckbericht Fehler", MessageBoxButtons.YesNo, MessageBoxIcon.Hand);
 						if(Result != DialogResult.Yes)
 							throw new ErrorHandler.AbortException();
 						break;

@@ -142,7 +142,7 @@ namespace IxvoTia.Wo5.PrintManager
                                         saveFileDialog.Filter = "PDF-Dateien|*.pdf";
                                         while (true)
                                         {
-                                            var res = saveFileDialog.ShowDialog(this);
+                                            var res = saveFileDialog.ShowDialog(DialogOwner);
                                             if (res == DialogResult.OK || res == DialogResult.Yes)
                                             {
                                                 try
@@ -268,7 +268,7 @@ namespace IxvoTia.Wo5.PrintManager
                                         saveFileDialog.Filter = "Excel-Dateien|*.xls";
                                         while (true)
                                         {
-                                            var res = saveFileDialog.ShowDialog(this);
+                                            var res = saveFileDialog.ShowDialog(DialogOwner);
                                             if (res == DialogResult.OK || res == DialogResult.Yes)
                                             {
                                                 try

@@ -172,6 +172,15 @@ namespace IxvoTia.Wo5.PrintManager
             get { return this.Handle; }
         }
 
+        /// <summary>
+        /// The owner of the session's dialogs: the window of Handle where it lives in this AppDomain, else none
+        /// (the printing window lives in its plug-in's domain, whose handle no dialog here can take as owner).
+        /// </summary>
+        private IWin32Window DialogOwner
+        {
+            get { return Control.FromHandle(Handle); }
+        }
+
         private string GetDialogTitle(PrintJob printJob)
         {
             var settingsFile = string.IsNullOrEmpty(Setup.ReportName) ? string.Empty : Path.GetFileName(OfficeKitHelpers.ReplaceInvalidPathCharacters(Setup.ReportName, false));
@@ -712,7 +721,7 @@ namespace IxvoTia.Wo5.PrintManager
             ReportContainer stored = reports.Find(delegate(ReportContainer Testee) { return Testee.DisplayName.Equals(Report.DisplayName); });
             if (stored == null)
             {
-                MessageBox.Show(this, string.Format("Der Bericht {1} kann nicht gespeichert werden!", Environment.NewLine, Report.DisplayName), "Bericht speichern");
+                MessageBox.Show(DialogOwner, string.Format("Der Bericht {1} kann nicht gespeichert werden!", Environment.NewLine, Report.DisplayName), "Bericht speichern");
                 return null;
             }
             // The settings are copied by a serialize/deserialize round trip into the stored
@@ -736,7 +745,7 @@ namespace IxvoTia.Wo5.PrintManager
             ReportContainer stored = reports.Find(delegate(ReportContainer Testee) { return Testee.DisplayName.Equals(Report.DisplayName); });
             if (stored == null)
             {
-                MessageBox.Show(this, string.Format("Der Bericht {1} kann nicht umbenannt werden!", Environment.NewLine, Report.DisplayName), "Bericht umbenennen");
+                MessageBox.Show(DialogOwner, string.Format("Der Bericht {1} kann nicht umbenannt werden!", Environment.NewLine, Report.DisplayName), "Bericht umbenennen");
                 return null;
             }
             // For a rename, the layout's own current name is left out of the names already in use,
@@ -756,7 +765,7 @@ namespace IxvoTia.Wo5.PrintManager
             ReportContainerPack userPack = GetReports()[0];
             if (userPack == null)
             {
-                MessageBox.Show(this, string.Format("Der Bericht \"{1}\" kann nicht gelöscht werden, da er mit zum System gehört!", Environment.NewLine, Report.DisplayName));
+                MessageBox.Show(DialogOwner, string.Format("Der Bericht \"{1}\" kann nicht gelöscht werden, da er mit zum System gehört!", Environment.NewLine, Report.DisplayName));
                 return;
             }
             List<ReportContainer> reports = new List<ReportContainer>(userPack.Reports);

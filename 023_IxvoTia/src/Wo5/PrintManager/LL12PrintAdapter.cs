@@ -266,7 +266,7 @@ namespace IxvoTia.Wo5.PrintManager
                 }
                 catch (Exception Ex)
                 {
-                    MessageBox.Show(this, string.Format("Speichern der Druckeinstellungen als Standard ist fehlgeschlagen:{0}{1}",
+                    MessageBox.Show(DialogOwner, string.Format("Speichern der Druckeinstellungen als Standard ist fehlgeschlagen:{0}{1}",
                         Environment.NewLine, Ex.Message), "Standard Druckeinstellungen speichern");
                 }
 
@@ -275,7 +275,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
             else
             {
-                MessageBox.Show(this, "Speichern der Druckeinstellungen als Standard ist nicht möglich. Es fehlen Informationen.",
+                MessageBox.Show(DialogOwner, "Speichern der Druckeinstellungen als Standard ist nicht möglich. Es fehlen Informationen.",
                     "Standard Druckeinstellungen speichern");
             }
         }
@@ -317,7 +317,7 @@ namespace IxvoTia.Wo5.PrintManager
 
                 using (PrintSetupDialog PSD = new PrintSetupDialog(this))
                 {
-                    DialogResult Ret = PSD.ShowDialogWithShortCut(this);
+                    DialogResult Ret = PSD.ShowDialogWithShortCut(DialogOwner);
                     switch (Ret)
                     {
                         case DialogResult.Abort:
