@@ -113,7 +113,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.EMailAdresseLbl.Location = new System.Drawing.Point(12, 18);
             this.EMailAdresseLbl.Name = "EMailAdresseLbl";
-            this.EMailAdresseLbl.Size = new System.Drawing.Size(158, 13);
+            this.EMailAdresseLbl.Size = new System.Drawing.Size(158, 19);
             this.EMailAdresseLbl.Text = "EMail-Adresse:";
             // 
             // EMailAdresse
@@ -127,7 +127,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.EMailAnzeigeNameLbl.Location = new System.Drawing.Point(12, 44);
             this.EMailAnzeigeNameLbl.Name = "EMailAnzeigeNameLbl";
-            this.EMailAnzeigeNameLbl.Size = new System.Drawing.Size(158, 13);
+            this.EMailAnzeigeNameLbl.Size = new System.Drawing.Size(158, 19);
             this.EMailAnzeigeNameLbl.Text = "Anzeigename:";
             // 
             // EMailAnzeigeName
@@ -141,7 +141,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpServerLbl.Location = new System.Drawing.Point(12, 70);
             this.SmtpServerLbl.Name = "SmtpServerLbl";
-            this.SmtpServerLbl.Size = new System.Drawing.Size(158, 13);
+            this.SmtpServerLbl.Size = new System.Drawing.Size(158, 19);
             this.SmtpServerLbl.Text = "Postausgangsserver (SMTP):";
             // 
             // SmtpServer
@@ -155,7 +155,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpPortLbl.Location = new System.Drawing.Point(12, 96);
             this.SmtpPortLbl.Name = "SmtpPortLbl";
-            this.SmtpPortLbl.Size = new System.Drawing.Size(158, 13);
+            this.SmtpPortLbl.Size = new System.Drawing.Size(158, 19);
             this.SmtpPortLbl.Text = "Port (SMTP):";
             // 
             // SmtpPort
@@ -169,7 +169,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpUserLbl.Location = new System.Drawing.Point(12, 122);
             this.SmtpUserLbl.Name = "SmtpUserLbl";
-            this.SmtpUserLbl.Size = new System.Drawing.Size(158, 13);
+            this.SmtpUserLbl.Size = new System.Drawing.Size(158, 19);
             this.SmtpUserLbl.Text = "Benutzername:";
             // 
             // SmtpUser
@@ -183,7 +183,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpPasswordLbl.Location = new System.Drawing.Point(12, 148);
             this.SmtpPasswordLbl.Name = "SmtpPasswordLbl";
-            this.SmtpPasswordLbl.Size = new System.Drawing.Size(158, 13);
+            this.SmtpPasswordLbl.Size = new System.Drawing.Size(158, 19);
             this.SmtpPasswordLbl.Text = "Kennwort:";
             // 
             // SmtpPassword
@@ -214,7 +214,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopServerLbl.Location = new System.Drawing.Point(12, 222);
             this.PopServerLbl.Name = "PopServerLbl";
-            this.PopServerLbl.Size = new System.Drawing.Size(158, 13);
+            this.PopServerLbl.Size = new System.Drawing.Size(158, 19);
             this.PopServerLbl.Text = "Posteingangsserver (POP3):";
             // 
             // PopServer
@@ -228,7 +228,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopPortLbl.Location = new System.Drawing.Point(12, 248);
             this.PopPortLbl.Name = "PopPortLbl";
-            this.PopPortLbl.Size = new System.Drawing.Size(158, 13);
+            this.PopPortLbl.Size = new System.Drawing.Size(158, 19);
             this.PopPortLbl.Text = "Port (POP3):";
             // 
             // PopPort
@@ -250,7 +250,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopUserLbl.Location = new System.Drawing.Point(12, 298);
             this.PopUserLbl.Name = "PopUserLbl";
-            this.PopUserLbl.Size = new System.Drawing.Size(158, 13);
+            this.PopUserLbl.Size = new System.Drawing.Size(158, 19);
             this.PopUserLbl.Text = "Benutzername (POP3):";
             // 
             // PopUser
@@ -264,7 +264,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopPasswordLbl.Location = new System.Drawing.Point(12, 324);
             this.PopPasswordLbl.Name = "PopPasswordLbl";
-            this.PopPasswordLbl.Size = new System.Drawing.Size(158, 13);
+            this.PopPasswordLbl.Size = new System.Drawing.Size(158, 19);
             this.PopPasswordLbl.Text = "Kennwort (POP3):";
             // 
             // PopPassword

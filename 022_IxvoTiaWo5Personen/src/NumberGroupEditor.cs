@@ -74,7 +74,7 @@ namespace IxvoTia.Wo5.NumberGroup
             // 
             this.NummerLbl.Location = new System.Drawing.Point(12, 18);
             this.NummerLbl.Name = "NummerLbl";
-            this.NummerLbl.Size = new System.Drawing.Size(68, 13);
+            this.NummerLbl.Size = new System.Drawing.Size(68, 19);
             this.NummerLbl.Text = "Nummer:";
             // 
             // Nummer

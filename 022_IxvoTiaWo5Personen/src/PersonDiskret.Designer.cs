@@ -108,12 +108,18 @@ namespace IxvoTia.Wo5.Personen
             this.DB_StandardWährung = new OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_MandatsrefNr = new OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.lateBinder1 = new OfficeKit.Business.LateBinder();
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Lieferanschrift)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Konto)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Vertreter)).BeginInit();
             this.SuspendLayout();
             // 
             // Stammdaten
             // 
             this.Stammdaten.Location = new System.Drawing.Point(10, 8);
             this.Stammdaten.Name = "Stammdaten";
+            this.Stammdaten.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.input;
+            this.Stammdaten.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Stammdaten;
             this.Stammdaten.Size = new System.Drawing.Size(440, 230);
             this.Stammdaten.TabIndex = 0;
             // 
@@ -121,7 +127,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.BriefanredeLbl.Location = new System.Drawing.Point(10, 247);
             this.BriefanredeLbl.Name = "BriefanredeLbl";
-            this.BriefanredeLbl.Size = new System.Drawing.Size(140, 13);
+            this.BriefanredeLbl.Size = new System.Drawing.Size(140, 19);
             this.BriefanredeLbl.Text = "Briefanrede:";
             // 
             // Briefanrede
@@ -145,7 +151,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Telefon1Lbl.Location = new System.Drawing.Point(10, 11);
             this.Telefon1Lbl.Name = "Telefon1Lbl";
-            this.Telefon1Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Telefon1Lbl.Size = new System.Drawing.Size(140, 19);
             this.Telefon1Lbl.Text = "Telefon 1:";
             // 
             // Telefon1
@@ -159,7 +165,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Telefon2Lbl.Location = new System.Drawing.Point(10, 37);
             this.Telefon2Lbl.Name = "Telefon2Lbl";
-            this.Telefon2Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Telefon2Lbl.Size = new System.Drawing.Size(140, 19);
             this.Telefon2Lbl.Text = "Telefon 2:";
             // 
             // Telefon2
@@ -173,7 +179,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.MobilLbl.Location = new System.Drawing.Point(10, 63);
             this.MobilLbl.Name = "MobilLbl";
-            this.MobilLbl.Size = new System.Drawing.Size(140, 13);
+            this.MobilLbl.Size = new System.Drawing.Size(140, 19);
             this.MobilLbl.Text = "Mobil:";
             // 
             // Mobil
@@ -187,7 +193,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.FaxLbl.Location = new System.Drawing.Point(10, 89);
             this.FaxLbl.Name = "FaxLbl";
-            this.FaxLbl.Size = new System.Drawing.Size(140, 13);
+            this.FaxLbl.Size = new System.Drawing.Size(140, 19);
             this.FaxLbl.Text = "Fax:";
             // 
             // Fax
@@ -201,7 +207,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.EMailLbl.Location = new System.Drawing.Point(10, 115);
             this.EMailLbl.Name = "EMailLbl";
-            this.EMailLbl.Size = new System.Drawing.Size(140, 13);
+            this.EMailLbl.Size = new System.Drawing.Size(140, 19);
             this.EMailLbl.Text = "EMail:";
             // 
             // EMail
@@ -215,7 +221,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.WwwLbl.Location = new System.Drawing.Point(10, 141);
             this.WwwLbl.Name = "WwwLbl";
-            this.WwwLbl.Size = new System.Drawing.Size(140, 13);
+            this.WwwLbl.Size = new System.Drawing.Size(140, 19);
             this.WwwLbl.Text = "Internet:";
             // 
             // Www
@@ -229,7 +235,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.MeineKundennummerDortLbl.Location = new System.Drawing.Point(10, 167);
             this.MeineKundennummerDortLbl.Name = "MeineKundennummerDortLbl";
-            this.MeineKundennummerDortLbl.Size = new System.Drawing.Size(140, 13);
+            this.MeineKundennummerDortLbl.Size = new System.Drawing.Size(140, 19);
             this.MeineKundennummerDortLbl.Text = "Meine Kundennummer dort:";
             // 
             // MeineKundennummerDort
@@ -264,7 +270,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SuchnotizLbl.Location = new System.Drawing.Point(10, 11);
             this.SuchnotizLbl.Name = "SuchnotizLbl";
-            this.SuchnotizLbl.Size = new System.Drawing.Size(140, 13);
+            this.SuchnotizLbl.Size = new System.Drawing.Size(140, 19);
             this.SuchnotizLbl.Text = "Suchnotiz:";
             // 
             // Suchnotiz
@@ -278,14 +284,14 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SuchnotizInfoLbl.Location = new System.Drawing.Point(10, 37);
             this.SuchnotizInfoLbl.Name = "SuchnotizInfoLbl";
-            this.SuchnotizInfoLbl.Size = new System.Drawing.Size(430, 13);
+            this.SuchnotizInfoLbl.Size = new System.Drawing.Size(430, 19);
             this.SuchnotizInfoLbl.Text = "Die Suchnotiz wird bei der Suche nach Adressen mit durchsucht.";
             // 
             // BemerkungLbl
             // 
             this.BemerkungLbl.Location = new System.Drawing.Point(10, 59);
             this.BemerkungLbl.Name = "BemerkungLbl";
-            this.BemerkungLbl.Size = new System.Drawing.Size(140, 13);
+            this.BemerkungLbl.Size = new System.Drawing.Size(140, 19);
             this.BemerkungLbl.Text = "Bemerkung:";
             // 
             // Bemerkung
@@ -299,7 +305,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PreisgruppeLbl.Location = new System.Drawing.Point(10, 85);
             this.PreisgruppeLbl.Name = "PreisgruppeLbl";
-            this.PreisgruppeLbl.Size = new System.Drawing.Size(140, 13);
+            this.PreisgruppeLbl.Size = new System.Drawing.Size(140, 19);
             this.PreisgruppeLbl.Text = "Preisgruppe:";
             // 
             // Preisgruppe
@@ -313,7 +319,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.BewertungLbl.Location = new System.Drawing.Point(10, 111);
             this.BewertungLbl.Name = "BewertungLbl";
-            this.BewertungLbl.Size = new System.Drawing.Size(140, 13);
+            this.BewertungLbl.Size = new System.Drawing.Size(140, 19);
             this.BewertungLbl.Text = "Bewertung:";
             // 
             // Bewertung
@@ -334,7 +340,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.GruppenLbl.Location = new System.Drawing.Point(10, 159);
             this.GruppenLbl.Name = "GruppenLbl";
-            this.GruppenLbl.Size = new System.Drawing.Size(430, 13);
+            this.GruppenLbl.Size = new System.Drawing.Size(430, 19);
             this.GruppenLbl.Text = "Gruppen:";
             // 
             // Gruppen
@@ -386,6 +392,8 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Lieferanschrift.Location = new System.Drawing.Point(10, 8);
             this.Lieferanschrift.Name = "Lieferanschrift";
+            this.Lieferanschrift.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.input;
+            this.Lieferanschrift.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.LieferAnschrift;
             this.Lieferanschrift.Size = new System.Drawing.Size(440, 230);
             this.Lieferanschrift.TabIndex = 0;
             // 
@@ -417,7 +425,9 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Konto.Location = new System.Drawing.Point(10, 8);
             this.Konto.Name = "Konto";
-            this.Konto.Size = new System.Drawing.Size(440, 200);
+            this.Konto.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.input;
+            this.Konto.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Konto;
+            this.Konto.Size = new System.Drawing.Size(440, 230);
             this.Konto.TabIndex = 0;
             // 
             // HGrpKonto
@@ -425,20 +435,23 @@ namespace IxvoTia.Wo5.Personen
             this.HGrpKonto.Panel.Controls.Add(this.Konto);
             this.HGrpKonto.Location = new System.Drawing.Point(0, 0);
             this.HGrpKonto.Name = "HGrpKonto";
-            this.HGrpKonto.Size = new System.Drawing.Size(460, 254);
+            this.HGrpKonto.Size = new System.Drawing.Size(460, 274);
             this.HGrpKonto.ValuesPrimary.Heading = "Bankverbindung";
             // 
             // Vertreter
             // 
             this.Vertreter.Location = new System.Drawing.Point(10, 8);
             this.Vertreter.Name = "Vertreter";
+            this.Vertreter.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.Vertreter;
+            this.Vertreter.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_not_editable_with_clearbutton;
+            this.Vertreter.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Info;
             this.Vertreter.Size = new System.Drawing.Size(440, 120);
             this.Vertreter.TabIndex = 0;
             // 
             // HGrpVertreter
             // 
             this.HGrpVertreter.Panel.Controls.Add(this.Vertreter);
-            this.HGrpVertreter.Location = new System.Drawing.Point(0, 260);
+            this.HGrpVertreter.Location = new System.Drawing.Point(0, 280);
             this.HGrpVertreter.Name = "HGrpVertreter";
             this.HGrpVertreter.Size = new System.Drawing.Size(460, 174);
             this.HGrpVertreter.ValuesPrimary.Heading = "Vertreter";
@@ -449,7 +462,7 @@ namespace IxvoTia.Wo5.Personen
             this.PageKontoUndVertreter.Controls.Add(this.HGrpVertreter);
             this.PageKontoUndVertreter.AutoScroll = true;
             this.PageKontoUndVertreter.Name = "PageKontoUndVertreter";
-            this.PageKontoUndVertreter.Size = new System.Drawing.Size(470, 440);
+            this.PageKontoUndVertreter.Size = new System.Drawing.Size(470, 460);
             this.PageKontoUndVertreter.Text = "Konto und Vertreter";
             // 
             // DatenAusRechnungsanschrift
@@ -672,6 +685,10 @@ namespace IxvoTia.Wo5.Personen
             this.OkNavigatorContent.Pages.Add(this.PageKontoUndVertreter);
             this.Name = "PersonDiskret";
             this.Text = "Adresse";
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Lieferanschrift)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Konto)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.Vertreter)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -168,12 +168,15 @@ namespace IxvoTia.Wo5.Personen
             this.DB_PopPassword = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_PopSSL = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.lateBinder1 = new IxvoTia.OfficeKit.Business.LateBinder();
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).BeginInit();
             this.SuspendLayout();
             // 
             // Stammdaten
             // 
             this.Stammdaten.Location = new System.Drawing.Point(10, 8);
             this.Stammdaten.Name = "Stammdaten";
+            this.Stammdaten.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.input;
+            this.Stammdaten.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.StammdatenEigen;
             this.Stammdaten.Size = new System.Drawing.Size(440, 230);
             this.Stammdaten.TabIndex = 0;
             // 
@@ -181,7 +184,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.UStIdLbl.Location = new System.Drawing.Point(10, 247);
             this.UStIdLbl.Name = "UStIdLbl";
-            this.UStIdLbl.Size = new System.Drawing.Size(140, 13);
+            this.UStIdLbl.Size = new System.Drawing.Size(140, 19);
             this.UStIdLbl.Text = "USt-IdNr.:";
             // 
             // UStIdNr
@@ -205,7 +208,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Telefon1Lbl.Location = new System.Drawing.Point(10, 11);
             this.Telefon1Lbl.Name = "Telefon1Lbl";
-            this.Telefon1Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Telefon1Lbl.Size = new System.Drawing.Size(140, 19);
             this.Telefon1Lbl.Text = "Telefon 1:";
             // 
             // Telefon1
@@ -219,7 +222,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Telefon2Lbl.Location = new System.Drawing.Point(10, 37);
             this.Telefon2Lbl.Name = "Telefon2Lbl";
-            this.Telefon2Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Telefon2Lbl.Size = new System.Drawing.Size(140, 19);
             this.Telefon2Lbl.Text = "Telefon 2:";
             // 
             // Telefon2
@@ -233,7 +236,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.MobilLbl.Location = new System.Drawing.Point(10, 63);
             this.MobilLbl.Name = "MobilLbl";
-            this.MobilLbl.Size = new System.Drawing.Size(140, 13);
+            this.MobilLbl.Size = new System.Drawing.Size(140, 19);
             this.MobilLbl.Text = "Mobil:";
             // 
             // Mobil
@@ -247,7 +250,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.FaxLbl.Location = new System.Drawing.Point(10, 89);
             this.FaxLbl.Name = "FaxLbl";
-            this.FaxLbl.Size = new System.Drawing.Size(140, 13);
+            this.FaxLbl.Size = new System.Drawing.Size(140, 19);
             this.FaxLbl.Text = "Fax:";
             // 
             // Fax
@@ -261,7 +264,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.EMailLbl.Location = new System.Drawing.Point(10, 115);
             this.EMailLbl.Name = "EMailLbl";
-            this.EMailLbl.Size = new System.Drawing.Size(140, 13);
+            this.EMailLbl.Size = new System.Drawing.Size(140, 19);
             this.EMailLbl.Text = "EMail:";
             // 
             // EMail
@@ -275,7 +278,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.WwwLbl.Location = new System.Drawing.Point(10, 141);
             this.WwwLbl.Name = "WwwLbl";
-            this.WwwLbl.Size = new System.Drawing.Size(140, 13);
+            this.WwwLbl.Size = new System.Drawing.Size(140, 19);
             this.WwwLbl.Text = "Internet:";
             // 
             // Www
@@ -308,7 +311,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.EigeneAnschriftInAdrLbl.Location = new System.Drawing.Point(10, 11);
             this.EigeneAnschriftInAdrLbl.Name = "EigeneAnschriftInAdrLbl";
-            this.EigeneAnschriftInAdrLbl.Size = new System.Drawing.Size(140, 13);
+            this.EigeneAnschriftInAdrLbl.Size = new System.Drawing.Size(140, 19);
             this.EigeneAnschriftInAdrLbl.Text = "Absender im Adressfeld:";
             // 
             // EigeneAnschriftInAdr
@@ -322,7 +325,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.UnterschriftFloskelLbl.Location = new System.Drawing.Point(10, 37);
             this.UnterschriftFloskelLbl.Name = "UnterschriftFloskelLbl";
-            this.UnterschriftFloskelLbl.Size = new System.Drawing.Size(140, 13);
+            this.UnterschriftFloskelLbl.Size = new System.Drawing.Size(140, 19);
             this.UnterschriftFloskelLbl.Text = "Unterschrift:";
             // 
             // UnterschriftFloskel
@@ -336,7 +339,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Fusszeile1Lbl.Location = new System.Drawing.Point(10, 63);
             this.Fusszeile1Lbl.Name = "Fusszeile1Lbl";
-            this.Fusszeile1Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Fusszeile1Lbl.Size = new System.Drawing.Size(140, 19);
             this.Fusszeile1Lbl.Text = "Fußzeile 1:";
             // 
             // Fusszeile1
@@ -350,7 +353,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Fusszeile2Lbl.Location = new System.Drawing.Point(10, 89);
             this.Fusszeile2Lbl.Name = "Fusszeile2Lbl";
-            this.Fusszeile2Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Fusszeile2Lbl.Size = new System.Drawing.Size(140, 19);
             this.Fusszeile2Lbl.Text = "Fußzeile 2:";
             // 
             // Fusszeile2
@@ -364,7 +367,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Fusszeile3Lbl.Location = new System.Drawing.Point(10, 115);
             this.Fusszeile3Lbl.Name = "Fusszeile3Lbl";
-            this.Fusszeile3Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Fusszeile3Lbl.Size = new System.Drawing.Size(140, 19);
             this.Fusszeile3Lbl.Text = "Fußzeile 3:";
             // 
             // Fusszeile3
@@ -378,7 +381,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Fusszeile4Lbl.Location = new System.Drawing.Point(10, 141);
             this.Fusszeile4Lbl.Name = "Fusszeile4Lbl";
-            this.Fusszeile4Lbl.Size = new System.Drawing.Size(140, 13);
+            this.Fusszeile4Lbl.Size = new System.Drawing.Size(140, 19);
             this.Fusszeile4Lbl.Text = "Fußzeile 4:";
             // 
             // Fusszeile4
@@ -466,7 +469,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.KontenBeschreibungLbl.Location = new System.Drawing.Point(10, 11);
             this.KontenBeschreibungLbl.Name = "KontenBeschreibungLbl";
-            this.KontenBeschreibungLbl.Size = new System.Drawing.Size(430, 13);
+            this.KontenBeschreibungLbl.Size = new System.Drawing.Size(430, 19);
             this.KontenBeschreibungLbl.Text = "Ihre Bankverbindungen:";
             // 
             // Konten
@@ -585,7 +588,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Logo_DPILbl.Location = new System.Drawing.Point(10, 227);
             this.Logo_DPILbl.Name = "Logo_DPILbl";
-            this.Logo_DPILbl.Size = new System.Drawing.Size(140, 13);
+            this.Logo_DPILbl.Size = new System.Drawing.Size(140, 19);
             this.Logo_DPILbl.Text = "Auflösung (DPI):";
             // 
             // Logo_DPI
@@ -602,7 +605,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Logo_DruckBreiteLbl.Location = new System.Drawing.Point(10, 253);
             this.Logo_DruckBreiteLbl.Name = "Logo_DruckBreiteLbl";
-            this.Logo_DruckBreiteLbl.Size = new System.Drawing.Size(140, 13);
+            this.Logo_DruckBreiteLbl.Size = new System.Drawing.Size(140, 19);
             this.Logo_DruckBreiteLbl.Text = "Druckbreite (cm):";
             // 
             // Logo_DruckBreite
@@ -616,7 +619,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.Logo_DruckHoeheLbl.Location = new System.Drawing.Point(10, 279);
             this.Logo_DruckHoeheLbl.Name = "Logo_DruckHoeheLbl";
-            this.Logo_DruckHoeheLbl.Size = new System.Drawing.Size(140, 13);
+            this.Logo_DruckHoeheLbl.Size = new System.Drawing.Size(140, 19);
             this.Logo_DruckHoeheLbl.Text = "Druckhöhe (cm):";
             // 
             // Logo_DruckHoehe
@@ -630,7 +633,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.LblFesteGroesseInfo.Location = new System.Drawing.Point(10, 305);
             this.LblFesteGroesseInfo.Name = "LblFesteGroesseInfo";
-            this.LblFesteGroesseInfo.Size = new System.Drawing.Size(430, 13);
+            this.LblFesteGroesseInfo.Size = new System.Drawing.Size(430, 19);
             this.LblFesteGroesseInfo.Text = "Das Logo wird in fester Größe gedruckt.";
             // 
             // BtnTestdruck
@@ -673,7 +676,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.EMailLbl1.Location = new System.Drawing.Point(10, 11);
             this.EMailLbl1.Name = "EMailLbl1";
-            this.EMailLbl1.Size = new System.Drawing.Size(140, 13);
+            this.EMailLbl1.Size = new System.Drawing.Size(140, 19);
             this.EMailLbl1.Text = "EMail-Adresse:";
             // 
             // EMail1
@@ -687,7 +690,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.LblEMailAnzeigeName.Location = new System.Drawing.Point(10, 37);
             this.LblEMailAnzeigeName.Name = "LblEMailAnzeigeName";
-            this.LblEMailAnzeigeName.Size = new System.Drawing.Size(140, 13);
+            this.LblEMailAnzeigeName.Size = new System.Drawing.Size(140, 19);
             this.LblEMailAnzeigeName.Text = "Anzeigename:";
             // 
             // EMailAnzeigeName
@@ -701,7 +704,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpServerLbl.Location = new System.Drawing.Point(10, 63);
             this.SmtpServerLbl.Name = "SmtpServerLbl";
-            this.SmtpServerLbl.Size = new System.Drawing.Size(140, 13);
+            this.SmtpServerLbl.Size = new System.Drawing.Size(140, 19);
             this.SmtpServerLbl.Text = "Server:";
             // 
             // SmtpServer
@@ -715,7 +718,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpPortLbl.Location = new System.Drawing.Point(10, 89);
             this.SmtpPortLbl.Name = "SmtpPortLbl";
-            this.SmtpPortLbl.Size = new System.Drawing.Size(140, 13);
+            this.SmtpPortLbl.Size = new System.Drawing.Size(140, 19);
             this.SmtpPortLbl.Text = "Port:";
             // 
             // SmtpPort
@@ -729,7 +732,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpUserLbl.Location = new System.Drawing.Point(10, 115);
             this.SmtpUserLbl.Name = "SmtpUserLbl";
-            this.SmtpUserLbl.Size = new System.Drawing.Size(140, 13);
+            this.SmtpUserLbl.Size = new System.Drawing.Size(140, 19);
             this.SmtpUserLbl.Text = "Benutzername:";
             // 
             // SmtpUser
@@ -743,7 +746,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.SmtpPasswordLbl.Location = new System.Drawing.Point(10, 141);
             this.SmtpPasswordLbl.Name = "SmtpPasswordLbl";
-            this.SmtpPasswordLbl.Size = new System.Drawing.Size(140, 13);
+            this.SmtpPasswordLbl.Size = new System.Drawing.Size(140, 19);
             this.SmtpPasswordLbl.Text = "Kennwort:";
             // 
             // SmtpPassword
@@ -794,7 +797,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopServerLbl.Location = new System.Drawing.Point(10, 11);
             this.PopServerLbl.Name = "PopServerLbl";
-            this.PopServerLbl.Size = new System.Drawing.Size(140, 13);
+            this.PopServerLbl.Size = new System.Drawing.Size(140, 19);
             this.PopServerLbl.Text = "Server:";
             // 
             // PopServer
@@ -808,7 +811,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopPortLbl.Location = new System.Drawing.Point(10, 37);
             this.PopPortLbl.Name = "PopPortLbl";
-            this.PopPortLbl.Size = new System.Drawing.Size(140, 13);
+            this.PopPortLbl.Size = new System.Drawing.Size(140, 19);
             this.PopPortLbl.Text = "Port:";
             // 
             // PopPort
@@ -822,7 +825,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopUserLbl.Location = new System.Drawing.Point(10, 63);
             this.PopUserLbl.Name = "PopUserLbl";
-            this.PopUserLbl.Size = new System.Drawing.Size(140, 13);
+            this.PopUserLbl.Size = new System.Drawing.Size(140, 19);
             this.PopUserLbl.Text = "Benutzername:";
             // 
             // PopUser
@@ -836,7 +839,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.PopPasswordLbl.Location = new System.Drawing.Point(10, 89);
             this.PopPasswordLbl.Name = "PopPasswordLbl";
-            this.PopPasswordLbl.Size = new System.Drawing.Size(140, 13);
+            this.PopPasswordLbl.Size = new System.Drawing.Size(140, 19);
             this.PopPasswordLbl.Text = "Kennwort:";
             // 
             // PopPassword
@@ -890,7 +893,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.LblInternetzugangEinrichten.Location = new System.Drawing.Point(20, 20);
             this.LblInternetzugangEinrichten.Name = "LblInternetzugangEinrichten";
-            this.LblInternetzugangEinrichten.Size = new System.Drawing.Size(400, 13);
+            this.LblInternetzugangEinrichten.Size = new System.Drawing.Size(400, 19);
             this.LblInternetzugangEinrichten.Text = "Für den Versand von EMails ist noch kein Internetzugang eingerichtet.";
             // 
             // BtnInternetzugang
@@ -1116,6 +1119,7 @@ namespace IxvoTia.Wo5.Personen
             this.OkNavigatorContent.SelectedPageChanged += new System.EventHandler(this.OkNavigatorContent_SelectedPageChanged);
             this.Name = "PersonEigen";
             this.Text = "Eigene Daten";
+            ((System.ComponentModel.ISupportInitialize)(this.Stammdaten)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }

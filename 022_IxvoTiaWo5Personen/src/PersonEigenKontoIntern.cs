@@ -144,7 +144,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtBeschreibungLbl.Location = new System.Drawing.Point(12, 18);
             this.TxtBeschreibungLbl.Name = "TxtBeschreibungLbl";
-            this.TxtBeschreibungLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtBeschreibungLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtBeschreibungLbl.Text = "Bezeichnung:";
             // 
             // TxtBeschreibung
@@ -158,7 +158,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtInhaberLbl.Location = new System.Drawing.Point(12, 44);
             this.TxtInhaberLbl.Name = "TxtInhaberLbl";
-            this.TxtInhaberLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtInhaberLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtInhaberLbl.Text = "Kontoinhaber:";
             // 
             // TxtInhaber
@@ -172,7 +172,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtBankLbl.Location = new System.Drawing.Point(12, 70);
             this.TxtBankLbl.Name = "TxtBankLbl";
-            this.TxtBankLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtBankLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtBankLbl.Text = "Bank:";
             // 
             // TxtBank
@@ -186,7 +186,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtBLZLbl.Location = new System.Drawing.Point(12, 96);
             this.TxtBLZLbl.Name = "TxtBLZLbl";
-            this.TxtBLZLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtBLZLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtBLZLbl.Text = "BLZ:";
             // 
             // TxtBLZ
@@ -200,7 +200,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtKontonummerLbl.Location = new System.Drawing.Point(12, 122);
             this.TxtKontonummerLbl.Name = "TxtKontonummerLbl";
-            this.TxtKontonummerLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtKontonummerLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtKontonummerLbl.Text = "Kontonummer:";
             // 
             // TxtKontonummer
@@ -214,7 +214,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtIBANLbl.Location = new System.Drawing.Point(12, 148);
             this.TxtIBANLbl.Name = "TxtIBANLbl";
-            this.TxtIBANLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtIBANLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtIBANLbl.Text = "IBAN:";
             // 
             // TxtIBAN
@@ -228,7 +228,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtBICLbl.Location = new System.Drawing.Point(12, 174);
             this.TxtBICLbl.Name = "TxtBICLbl";
-            this.TxtBICLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtBICLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtBICLbl.Text = "BIC:";
             // 
             // TxtBIC
@@ -242,7 +242,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtVSchecknummerLbl.Location = new System.Drawing.Point(12, 200);
             this.TxtVSchecknummerLbl.Name = "TxtVSchecknummerLbl";
-            this.TxtVSchecknummerLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtVSchecknummerLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtVSchecknummerLbl.Text = "VScheck-Nummer:";
             // 
             // TxtVSchecknummer
@@ -256,7 +256,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.TxtScheckeinreicherTextSchluesselLbl.Location = new System.Drawing.Point(12, 226);
             this.TxtScheckeinreicherTextSchluesselLbl.Name = "TxtScheckeinreicherTextSchluesselLbl";
-            this.TxtScheckeinreicherTextSchluesselLbl.Size = new System.Drawing.Size(178, 13);
+            this.TxtScheckeinreicherTextSchluesselLbl.Size = new System.Drawing.Size(178, 19);
             this.TxtScheckeinreicherTextSchluesselLbl.Text = "Textschlüssel Scheckeinreicher:";
             // 
             // TxtScheckeinreicherTextSchluessel

@@ -45,20 +45,20 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.lblAlterNameInfoCaption.Location = new System.Drawing.Point(12, 18);
             this.lblAlterNameInfoCaption.Name = "lblAlterNameInfoCaption";
-            this.lblAlterNameInfoCaption.Size = new System.Drawing.Size(108, 13);
+            this.lblAlterNameInfoCaption.Size = new System.Drawing.Size(108, 19);
             this.lblAlterNameInfoCaption.Text = "Bisheriger Name:";
             // 
             // lblAlterNameInfo
             // 
             this.lblAlterNameInfo.Location = new System.Drawing.Point(126, 18);
             this.lblAlterNameInfo.Name = "lblAlterNameInfo";
-            this.lblAlterNameInfo.Size = new System.Drawing.Size(282, 13);
+            this.lblAlterNameInfo.Size = new System.Drawing.Size(282, 19);
             // 
             // NeuerNameLbl
             // 
             this.NeuerNameLbl.Location = new System.Drawing.Point(12, 44);
             this.NeuerNameLbl.Name = "NeuerNameLbl";
-            this.NeuerNameLbl.Size = new System.Drawing.Size(108, 13);
+            this.NeuerNameLbl.Size = new System.Drawing.Size(108, 19);
             this.NeuerNameLbl.Text = "Neuer Name:";
             // 
             // NeuerName

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -60,46 +64,113 @@ namespace IxvoTia.Tests.Part022
         }
 
         [Fact]
-        public void AddressEditorRefusesOkWithoutSurnameAndCompany()
+        public void ANewCustomerIsRefusedWithoutANameAndStoredAsTyped()
         {
-            Type editor = Personen.GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
-            using (var form = (Form)Activator.CreateInstance(editor))
+            AppDomain domain = AppDomain.CreateDomain("Part022", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
             {
-                SetField(editor, form, "configIdP", "VonSichSelbst");   // a new customer
-                SetField(editor, form, "_PluginTitle", "Kunde");
-                form.DialogResult = DialogResult.OK;
-                object masks = Field(editor, form, "Stammdaten");
-                var surname = (Control)Field(masks.GetType(), masks, "_Nachname");
-                var company = (Control)Field(masks.GetType(), masks, "_Firma");
-                MethodInfo validate = editor.GetMethod("OnValidateOnExit", Any);
-                string shown = null;
-                // the window's own message box, confirmed as a user would
-                var confirm = new Timer { Interval = 200 };
-                confirm.Tick += (s, e) =>
-                {
-                    foreach (Form box in Application.OpenForms)
-                        if (box != form)
-                        {
-                            foreach (FieldInfo f in box.GetType().GetFields(Any))
-                                if (f.FieldType == typeof(string)) shown += f.GetValue(box) + "|";
-                            box.Close(); confirm.Stop(); return;
-                        }
-                };
-                confirm.Start();
-                var refused = new FormClosingEventArgs(CloseReason.UserClosing, false);
-                validate.Invoke(form, new object[] { refused });
-                confirm.Stop();
-                Assert.True(refused.Cancel);
-                Assert.Contains("mindestens der Nachname oder die Firmenbezeichnung", shown);
+                var In = (NewCustomer)domain.CreateInstanceAndUnwrap(typeof(NewCustomer).Assembly.FullName, typeof(NewCustomer).FullName);
+                Assert.Equal(new[] {
+                    "shown: _Vorname _Nachname _Firma _Strasse _PLZ _Ort",
+                    "refused: mindestens der Nachname oder die Firmenbezeichnung",
+                    "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de" }, In.Enter());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
 
-                surname.Text = "Muster";
-                var named = new FormClosingEventArgs(CloseReason.UserClosing, false);
-                validate.Invoke(form, new object[] { named });
-                Assert.False(named.Cancel);
-                surname.Text = "";
-                company.Text = "Muster GmbH";
-                validate.Invoke(form, new object[] { named });
-                Assert.False(named.Cancel);
+        /// <summary>
+        /// The menu entry "Kunde (neu)" behind the licence gate, in a domain of its own: the window as the loader creates it,
+        /// the address fields of its embedded address mask inside the mask's shown height, OK refused without a name, then
+        /// the fields typed and the window closed with OK.
+        /// </summary>
+        public sealed class NewCustomer : MarshalByRefObject
+        {
+            static object Field(Type t, object o, string name)
+            {
+                for (; t != null; t = t.BaseType)
+                {
+                    FieldInfo f = t.GetField(name, Any);
+                    if (f != null) return f.GetValue(o);
+                }
+                return null;
+            }
+
+            public string[] Enter()
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+                foreach (string folder in new[] { "022_IxvoTiaWo5Personen", "KIT_Shared" })
+                {
+                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+                }
+                var db = new Part005.Wo5Database();
+                Part005.LogOn.As("Part022", db.Connection);
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
+                string dll = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "022_IxvoTiaWo5Personen", "IxvoTia.Wo5.Personen.dll");
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader = Part006.OwnDomainHost.Start(db, new[] { dll,
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+
+                var result = new List<string>();
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonDiskret.NeuVonTemplate+Kunde");
+                Type editor = Assembly.LoadFrom(dll).GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
+                Form form = null;
+                Control mask = null;
+                int step = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    switch (step)
+                    {
+                        case 0:
+                            form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType() == editor);
+                            if (form == null || !form.Visible) return;
+                            mask = (Control)Field(editor, form, "Stammdaten");
+                            result.Add("shown:" + string.Concat(new[] { "_Vorname", "_Nachname", "_Firma", "_Strasse", "_PLZ", "_Ort" }.Where(n =>
+                            {
+                                var c = (Control)Field(mask.GetType(), mask, n);
+                                Rectangle r = mask.RectangleToClient(c.RectangleToScreen(c.ClientRectangle));
+                                return c.Visible && r.Top >= 0 && r.Bottom <= mask.Height;
+                            }).Select(n => " " + n)));
+                            form.BeginInvoke((Action)((Button)Field(editor, form, "OkButtonOK")).PerformClick);     // the refusal's box opens after this tick
+                            break;
+                        case 1:
+                            Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x != form && x.Visible);
+                            if (box == null) return;
+                            string shown = string.Concat(box.GetType().GetFields(Any).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(box)));
+                            result.Add("refused: " + (shown.Contains("mindestens der Nachname oder die Firmenbezeichnung") ? "mindestens der Nachname oder die Firmenbezeichnung" : shown));
+                            box.Close();
+                            break;
+                        case 2:
+                            foreach (var typed in new[] { new[] { "_Nachname", "Muster" }, new[] { "_Firma", "Muster GmbH" }, new[] { "_Strasse", "Hauptstr. 5" },
+                                                         new[] { "_PLZ", "10115" }, new[] { "_Ort", "Berlin" } })
+                                ((Control)Field(mask.GetType(), mask, typed[0])).Text = typed[1];
+                            ((Control)Field(editor, form, "Telefon1")).Text = "030 123";
+                            ((Control)Field(editor, form, "EMail")).Text = "max@muster.de";
+                            break;
+                        default:
+                            user.Stop();
+                            ((Button)Field(editor, form, "OkButtonOK")).PerformClick();
+                            break;
+                    }
+                    step++;
+                };
+                user.Start();
+                window.OpenModal();
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+                {
+                    var person = new DataTable();
+                    h.FillTable(person, "SELECT NachName, Firma, Strasse, PLZ, Ort FROM TPerson WHERE NachName = 'Muster'");
+                    var talk = new DataTable();
+                    h.FillTable(talk, "SELECT Telefon1, Email FROM TPersonKommunikationsDaten");
+                    result.AddRange(person.Rows.Cast<DataRow>().Concat(talk.Rows.Cast<DataRow>()).Select(r => string.Join(" ", r.ItemArray)));
+                }
+                return result.ToArray();
             }
         }
 

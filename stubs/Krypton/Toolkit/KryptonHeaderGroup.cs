@@ -301,6 +301,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             base.OnCreateControl();
         }
 
+        /// <summary>
+        /// The headers and the inner panel follow the group's size at once, also while its layout is suspended
+        /// (designer code sizes the group before it places the panel's children), so that the panel's bottom- and
+        /// right-anchored children keep their distances to the panel's edges.
+        /// </summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            LayoutEngine.Layout(this, new LayoutEventArgs(this, "Bounds"));
+            base.OnSizeChanged(e);
+        }
+
         protected override void OnLayout(LayoutEventArgs levent)
         {
             var back = PaletteBack.Pick(Color.Empty, (Enabled ? _stateNormal : _stateDisabled).Back, _stateCommon.Back);

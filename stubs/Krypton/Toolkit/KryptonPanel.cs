@@ -180,6 +180,13 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             PaletteDraw.DrawBorder(e.Graphics, ClientRectangle, first.Border, _stateCommon.Border, border);
         }
 
+        /// <summary>The inner panel follows the group's size at once, as in the header group.</summary>
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            LayoutEngine.Layout(this, new LayoutEventArgs(this, "Bounds"));
+            base.OnSizeChanged(e);
+        }
+
         protected override void OnLayout(LayoutEventArgs levent)
         {
             // Inner panel paints its own back: let it show the group's back colour.
