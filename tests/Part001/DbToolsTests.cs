@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting;
 using System.Security.Principal;
@@ -317,6 +318,63 @@ namespace IxvoTia.Tests.Part001
                 Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.All, held);
                 Assert.Equal(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held & IxvoTia.OfficeKit.UserAccessRights.Right.Read);
                 Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held);
+            }
+        }
+
+        [Fact]
+        public void TheStructureCheckOfTheFileMenuGetsTheCheckServicesSuccessAsTheWindowReadsIt()
+        {
+            IPrincipal before = Thread.CurrentPrincipal;
+            try
+            {
+                Logon.As(DataConnection, UserConnection);
+                IDataBaseManager manager;
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager settings;
+                using (var db = new Part005.Wo5Database())
+                    Part006.OwnDomainHost.Start(db, new string[0], out manager, out settings);
+                // Wo5MainWindow.DBStructTest: 0 is "tested and completed"
+                Assert.Equal(0, manager.UpdateDataBase(null));
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = before;
+                // the managers of this logon (the loader's singletons) go with the test, as they go when the program ends
+                var singletons = (Dictionary<string, MarshalByRefObject>)typeof(Loader).GetField("Singletons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Loader.GetLocalLoader());
+                lock (singletons)
+                {
+                    singletons.Remove("KIT.DataBaseManager.Default");
+                    singletons.Remove("KIT.SettingsManager.Default");
+                }
+            }
+        }
+
+        [Fact]
+        public void TheTakeoverOfA5xDataFileKeepsItsRowsAndBringsItsStructureUpToDate()
+        {
+            // an older data file of this program: two customers and an article, a table and a column of the current schema missing
+            using (IDbAccessHelpers db = Open(DataConnection))
+            {
+                db.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName" }, new object[] { 901, 1, "Meier" }, false);
+                db.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName" }, new object[] { 902, 1, "Schulze" }, false);
+                db.InsertData("TArtikel", new[] { "ArtikelID", "ArtikelTyp_FixedChoiceID", "Nummer" }, new object[] { 901, 1, "A-100" }, false);
+                db.ExecuteQueryExt("ALTER TABLE [TPerson] DROP COLUMN [OrtsTeil]");
+                db.ExecuteQueryExt("DROP TABLE [TLizenzComputer]");
+                db.ExecuteQueryExt("UPDATE [TVersion] SET [Version] = 1.9");
+            }
+            string taken = Path.Combine(Dir, "Uebernommen", "Wo5_Daten.lw");
+            Directory.CreateDirectory(Path.GetDirectoryName(taken));
+            string connection;
+            Assert.True((bool)Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Migration.Import", true), "WinOffice5ToWinOffice51",
+                                     new OperationFeedback(null), DataFile, taken, null));
+            connection = (string)Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess", true), "GetConnectionString", taken, "",
+                                        Enum.Parse(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess+DbVersions", true), "Access2000"), false);
+            using (IDbAccessHelpers db = Open(connection))
+            {
+                Assert.Equal("Meier Schulze", string.Join(" ", db.DbQueryTable("SELECT [NachName] FROM [TPerson] WHERE [PersonID] IN (901, 902) ORDER BY [PersonID]").Rows.Cast<System.Data.DataRow>().Select(r => r[0])));
+                Assert.Equal("A-100", db.ExecuteScalarExt("SELECT [Nummer] FROM [TArtikel] WHERE [ArtikelID] = ?", 901));
+                Assert.Single(db.GetColumns("TPerson").Select("COLUMN_NAME = 'OrtsTeil'"));
+                Assert.Single(db.GetColumns("TLizenzComputer").Select("COLUMN_NAME = 'ComputerUID'"));
+                Assert.Equal(1.95, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion]")), 3);
             }
         }
     }
