@@ -140,6 +140,34 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
+        public void ANewBookStoredFromTheWindowsDomainGetsItsKeyThroughTheRefreshOfTheUpdate()
+        {
+            // the window's data set reaches the host as a copy; the key comes back in the refresh set of the update,
+            // which crosses the domains as a serialized copy (its extended properties as strings)
+            int template = Book(1, Month.AddMonths(2), 0m, 0m, 2);
+            DataSet ds = Manager.GetDataSet("view://localhost/Plugins/012_IxvoTiaWo5Buchhaltung/KIT.KassenbuchDiskret.Allgemein",
+                new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>("TKassenBuch", "KassenBuchID"),
+                    new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(template)), null, null);
+            ds.Tables["TKassenBuch"].Rows[0].SetAdded();
+            ds.Tables["TKassenBuch"].Rows[0]["KassenBuchTyp_FixedChoiceID"] = 1;
+            DataSet window = ds.Copy(), host = ds.Copy();
+            Assert.True(Manager.UpdateDataSet(host));
+            DataSet refresh = host.Copy();
+            refresh.ExtendedProperties["UpdSuccess"] = true;
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, refresh);
+                stream.Position = 0;
+                refresh = (DataSet)formatter.Deserialize(stream);
+            }
+            IxvoTia.OfficeKit.Plugin.DbManager.RefreshDataSet(window, refresh, true, null);
+            Assert.Equal(1, window.Tables["TKassenBuch"].Rows.Count);
+            Assert.Equal(host.Tables["TKassenBuch"].Rows[0]["KassenBuchID"], window.Tables["TKassenBuch"].Rows[0]["KassenBuchID"]);
+            Assert.NotEqual(template, window.Tables["TKassenBuch"].Rows[0]["KassenBuchID"]);
+        }
+
+        [Fact]
         public void AFirstDunningOnAFreshDatabaseTakesTheDefaultPeriodFromTheInvoiceDueDate()
         {
             // the dunning settings as OffenePostenVerwaltung loads them with its list (no settings entered)

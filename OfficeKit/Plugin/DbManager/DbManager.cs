@@ -338,7 +338,8 @@ namespace IxvoTia.OfficeKit.Plugin
 			if (Target == null || RefreshSet == null)
 				return false;
 			bool changed = false;
-			bool written = InsideDbUpdate && RefreshSet.ExtendedProperties["UpdSuccess"] is bool && (bool)RefreshSet.ExtendedProperties["UpdSuccess"];
+			// (a data set from another domain brings its extended properties as strings)
+			bool written = InsideDbUpdate && System.Convert.ToString(RefreshSet.ExtendedProperties["UpdSuccess"]) == bool.TrueString;
 			bool enforce = Target.EnforceConstraints;
 			Target.EnforceConstraints = false;
 			try

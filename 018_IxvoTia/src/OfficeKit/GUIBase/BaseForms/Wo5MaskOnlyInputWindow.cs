@@ -1476,6 +1476,10 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 // This assumes the first primary key column is an int. Any other type throws
                 // InvalidCastException here.
                 int key = (int)this.WorkingDataSet.Tables[0].Rows[0][keys[0]];
+                // The refresh of a successful update of a new main row brings that row under the key the
+                // database gave it (written in another domain, the key does not come back otherwise).
+                bool OwnInsert = this.WorkingDataSet_IsInsideUpdate && this.WorkingDataSet.Tables[0].Rows[0].RowState == DataRowState.Added
+                    && Convert.ToString(RefreshSet.ExtendedProperties["UpdSuccess"]) == bool.TrueString;
 
                 var Stack = new Stack<DataRow>();
                 /// Alle RefreshDaten, die der vorhandenen ID nicht entsprechen, zuerst rauswerfen
@@ -1495,7 +1499,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                             // Rows for other keys are discarded. So are Unchanged rows for the
                             // same key while the local main row is still Added, because the server
                             // copy would overwrite the unsaved new record.
-                            if (key != rowKey || (row.RowState == DataRowState.Unchanged && this.WorkingDataSet.Tables[0].Rows[0].RowState == DataRowState.Added))
+                            if ((key != rowKey && !(OwnInsert && row.RowState == DataRowState.Added)) || (row.RowState == DataRowState.Unchanged && this.WorkingDataSet.Tables[0].Rows[0].RowState == DataRowState.Added))
                                 Stack.Push(row);
                             continue;
                         // Deleted and Detached rows always go to the removal stack.
