@@ -386,8 +386,10 @@ namespace IxvoTia.Wo5.Buchhaltung
                     else
                     {
                         // After a successful insert the row counts as unchanged, so the next save
-                        // does not insert it a second time.
+                        // does not insert it a second time. The detail rows the refresh of the insert
+                        // brought get their history columns, as after a save.
                         WorkingDataSet.AcceptChanges();
+                        KassenbuchDetailHelper.CalculateHistoryColumns(WorkingDataSet.Tables["TKassenBuchDetail"], KBDID_calcInit, KBD_iscurr, KBD_numEditsAll);
                     }
                 }
                 finally  // Auch bei Ausnahme wiederherstellen
