@@ -354,8 +354,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 BSDetail.DataSource = BSMain;
                 BSDetail.DataMember = DetailRelation.RelationName;
-                DGVArtikel.DataSource = BSDetail;
-
+                ((System.ComponentModel.ISupportInitialize)AGH).BeginInit();
                 AGH.Owner = this;
                 AGH.WorkingDataSet = WorkingDataSet;
                 AGH.PersistedGlobalSettings = PersistedGlobalSettings;
@@ -363,6 +362,15 @@ namespace IxvoTia.Wo5.Vorgang
                 AGH.IsNetto = !IsBrutto;
                 AGH.Calculation = Calculation;
                 AGH.DGVArtikel = DGVArtikel;
+                // the values a new position starts from: an article line of the neutral group, shown, one piece
+                DataRow standardPosition = DetailRelation.ChildTable.Clone().NewRow();
+                SetValue(standardPosition, "Typ", (int)AGH.StandardVorgangDetailTyp);
+                SetValue(standardPosition, "Gruppe", (int)TBerechnungsGruppe_FixedChoice.ID.Neutral);
+                SetValue(standardPosition, "Sichtbar", true);
+                SetValue(standardPosition, "Anzahl", 1);
+                AGH.DGVArtikel_DefaultRows = new DataRow[] { standardPosition };
+                ((System.ComponentModel.ISupportInitialize)AGH).EndInit();
+                DGVArtikel.DataSource = BSDetail;
 
                 if (workingType == WorkingDataSetType.Empty && BezugAuf_ImportIDs != null)
                 {
@@ -737,6 +745,10 @@ namespace IxvoTia.Wo5.Vorgang
             this.DGVArtikel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.DGVArtikel.Name = "DGVArtikel";
             this.DGVArtikel.TabIndex = 3;
+            // 
+            // AGH
+            // 
+            this.AGH.StandardVorgangDetailTyp = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel;
             // 
             // PanelSummen
             // 

@@ -71,19 +71,6 @@ namespace IxvoTia.Wo5.GUITools
     }
 
     /// <summary>
-    /// The search a grid column starts while the user types in it.
-    /// </summary>
-    public interface IColumnSearchTrigger
-    {
-        bool Searching { get; }
-
-        /// <summary>
-        /// Starts the search if the current cell belongs to the trigger; true when started.
-        /// </summary>
-        bool TryTriggerSearch();
-    }
-
-    /// <summary>
     /// Marks a component whose searches need the plugin that owns it, supplied through an
     /// OwnedSearchDefinitionExtender of the form.
     /// </summary>

@@ -2,7 +2,9 @@
 // on the plain WinForms DataGridView. Grid styles are kept as values; back and text colours set in the states
 // are taken over into the WinForms cell styles. Under Mono a bound combo box cell neither shows the display
 // member of its value nor commits the value member of the chosen entry: the grid gives its plain combo box
-// columns a cell that maps both ways, as WinForms does.
+// columns a cell that maps both ways, as WinForms does. Where Mono's grid handles the row for new records otherwise
+// than WinForms (the column of the current cell, the values of the current new row, the move after its edit), the grid
+// and its cells do as WinForms does. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -151,12 +153,62 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// <summary>Mono's grid asks its data source for a new item whenever the current cell lands on the row for
         /// new records, also when it moves there by itself: the untouched items of an unfocused grid (binding, a reset
         /// of the list) were committed by the next EndEdit, and while a reset of the list is worked off (the grid's rows
-        /// no longer those of the list) the item it asked for threw. Such an item is not asked for.</summary>
+        /// no longer those of the list) the item it asked for threw. Such an item is not asked for. When it swaps the row
+        /// for new records for the list's new item, Mono's grid puts the current cell into the first column; WinForms
+        /// keeps the column that was clicked or moved to.</summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
             var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
             if (ContainsFocus && (list == null || list.Count == Rows.Count - 1))
+            {
+                Point wanted = CurrentCellAddress;
                 base.OnUserAddedRow(e);
+                if (wanted.X >= 0 && wanted.X < ColumnCount && Columns[wanted.X].Visible && CurrentCellAddress.Y == wanted.Y && CurrentCellAddress.X != wanted.X)
+                    CurrentCell = this[wanted.X, wanted.Y];
+            }
+        }
+
+        /// <summary>Mono's grid reads the cells of the row for new records as empty (null) also while that row is the
+        /// current one and the list's new item stands behind it; WinForms reads the current row from its item (DBNull
+        /// for a new data row). Gives the item's value for such a cell.</summary>
+        internal static bool TryGetCurrentNewRowValue(DataGridViewCell cell, int rowIndex, out object value)
+        {
+            value = null;
+            DataGridView grid = cell.DataGridView;
+            if (grid == null || rowIndex < 0 || rowIndex != grid.NewRowIndex || rowIndex != grid.CurrentCellAddress.Y
+                || cell.OwningColumn == null || string.IsNullOrEmpty(cell.OwningColumn.DataPropertyName))
+                return false;
+            object item = grid.Rows[rowIndex].DataBoundItem;
+            if (item == null)
+                return false;
+            PropertyDescriptor property = TypeDescriptor.GetProperties(item).Find(cell.OwningColumn.DataPropertyName, true);
+            if (property == null)
+                return false;
+            value = property.GetValue(item);
+            return true;
+        }
+
+        /// <summary>Row of new records whose edit Mono's grid is just ending, or -1.</summary>
+        private int _endingNewRowEdit = -1;
+
+        /// <summary>When an edit in the row for new records ends, Mono's grid adds the next row for new records and
+        /// moves the current cell down into it (which asks the list for yet another item while the first is still
+        /// being added). WinForms keeps the current cell in the edited row: Tab, Return or a click then move on from
+        /// there. That move is not made.</summary>
+        protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
+        {
+            _endingNewRowEdit = AllowUserToAddRows && e.RowIndex >= 0 && e.RowIndex == NewRowIndex ? e.RowIndex : -1;
+            base.OnCellEndEdit(e);
+        }
+
+        protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+        {
+            bool endingNewRowEdit = _endingNewRowEdit >= 0 && rowIndex == _endingNewRowEdit + 1 && rowIndex == NewRowIndex
+                && columnIndex == CurrentCellAddress.X && CurrentCellAddress.Y == _endingNewRowEdit;
+            _endingNewRowEdit = -1;
+            if (endingNewRowEdit)
+                return false;
+            return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
         }
 
         /// <summary>Takes the colours set in the states into the WinForms styles.</summary>
@@ -182,6 +234,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
     /// cell's value, and commits the ValueMember of the entry whose DisplayMember was chosen.</summary>
     internal class ValueMemberComboBoxCell : DataGridViewComboBoxCell
     {
+        protected override object GetValue(int rowIndex)
+        {
+            object value;
+            return KryptonDataGridView.TryGetCurrentNewRowValue(this, rowIndex, out value) ? value : base.GetValue(rowIndex);
+        }
+
         private object Find(Func<object, bool> match)
         {
             var list = ListBindingHelper.GetList(DataSource) as IList;
@@ -211,31 +269,86 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         }
     }
 
-    /// <summary>A text column.</summary>
-    public class KryptonDataGridViewTextBoxColumn : DataGridViewTextBoxColumn
+    /// <summary>A text column; with IsDropDownSearch its cells offer the search of its SearchTrigger.</summary>
+    public class KryptonDataGridViewTextBoxColumn : DataGridViewTextBoxColumn, IxvoTia.Wo5.GUITools.IColumnSearchDropDownHandling
     {
         public KryptonDataGridViewTextBoxColumn()
         {
             CellTemplate = new KryptonDataGridViewTextBoxCell();
         }
 
-        /// <summary>Designer value: plain Krypton columns offer no drop-down search.</summary>
         [DefaultValue(false)]
         public bool IsDropDownSearch { get; set; }
 
-        /// <summary>Designer value: search trigger of the column (none for plain Krypton columns).</summary>
         [DefaultValue(null)]
-        public object SearchTrigger { get; set; }
+        public IxvoTia.Wo5.GUITools.IColumnSearchTrigger SearchTrigger { get; set; }
+
+        public override object Clone()
+        {
+            var c = (KryptonDataGridViewTextBoxColumn)base.Clone();
+            c.IsDropDownSearch = IsDropDownSearch;
+            c.SearchTrigger = SearchTrigger;
+            return c;
+        }
     }
 
-    /// <summary>A text cell.</summary>
+    /// <summary>A text cell. In a column with drop-down search, the cell of the current row shows the search button
+    /// at its right edge (a square of at most 20 pixels) and its editor leaves that room.</summary>
     public class KryptonDataGridViewTextBoxCell : DataGridViewTextBoxCell
     {
+        protected override object GetValue(int rowIndex)
+        {
+            object value;
+            return KryptonDataGridView.TryGetCurrentNewRowValue(this, rowIndex, out value) ? value : base.GetValue(rowIndex);
+        }
+
+        private static int SearchButtonWidth(Rectangle cellBounds)
+        {
+            return Math.Min(cellBounds.Height, Math.Min(cellBounds.Width, 20));
+        }
+
+        private bool ShowsSearchButton(int rowIndex)
+        {
+            var search = OwningColumn as IxvoTia.Wo5.GUITools.IColumnSearchDropDownHandling;
+            return search != null && search.IsDropDownSearch && !ReadOnly && DataGridView != null && rowIndex >= 0
+                && rowIndex == DataGridView.CurrentCellAddress.Y;
+        }
+
+        protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates cellState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
+        {
+            base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
+            if (ShowsSearchButton(rowIndex) && (paintParts & DataGridViewPaintParts.ContentForeground) != 0)
+            {
+                int w = SearchButtonWidth(cellBounds);
+                ControlPaint.DrawComboButton(graphics, new Rectangle(cellBounds.Right - w, cellBounds.Top, w, cellBounds.Height - 1), ButtonState.Normal);
+            }
+        }
+
+        public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle, bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
+        {
+            if (ShowsSearchButton(RowIndex))
+                cellBounds.Width -= SearchButtonWidth(cellBounds);
+            base.PositionEditingControl(setLocation, setSize, cellBounds, cellClip, cellStyle, singleVerticalBorderAdded, singleHorizontalBorderAdded, isFirstDisplayedColumn, isFirstDisplayedRow);
+        }
     }
 
     /// <summary>A check box column.</summary>
     public class KryptonDataGridViewCheckBoxColumn : DataGridViewCheckBoxColumn
     {
+        public KryptonDataGridViewCheckBoxColumn()
+        {
+            CellTemplate = new KryptonDataGridViewCheckBoxCell();
+        }
+    }
+
+    /// <summary>A check box cell.</summary>
+    public class KryptonDataGridViewCheckBoxCell : DataGridViewCheckBoxCell
+    {
+        protected override object GetValue(int rowIndex)
+        {
+            object value;
+            return KryptonDataGridView.TryGetCurrentNewRowValue(this, rowIndex, out value) ? value : base.GetValue(rowIndex);
+        }
     }
 
     /// <summary>A button column.</summary>

@@ -15,8 +15,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
     public partial class ArtikelGridHelper
     {
         /// <summary>
-        /// After the designer set the helper up: the column searches work on the article grid,
-        /// and the plugin owned search definitions belong to the owning plugin.
+        /// After the designer set the helper up: the column searches work on the article grid (their
+        /// triggers connected to it), and the plugin owned search definitions belong to the owning plugin.
         /// </summary>
         private void ExtraInit()
         {
@@ -28,6 +28,15 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 {
                     if (trigger != null && trigger.ColumnOwner == null)
                         trigger.ColumnOwner = DGVArtikel;
+                }
+                // the searches belong to the window and connect their triggers to the grid they now have
+                foreach (OKDataBaseSearch search in new OKDataBaseSearch[] { DataBaseSearchArtikel, DataBaseSearch_ArtikelPreis, Lookup_MWSt, Lokup_Einheit })
+                {
+                    if (search == null)
+                        continue;
+                    if (search.Owner == null)
+                        search.Owner = Owner;
+                    search.EndInit();
                 }
             }
 

@@ -19,6 +19,17 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
     {
         private IContainer components;
 
+        public ArtikelGridHelper()
+        {
+            InitializeComponent();
+        }
+
+        public ArtikelGridHelper(IContainer container)
+        {
+            container.Add(this);
+            InitializeComponent();
+        }
+
         #region events
 
         private ArtikelCalculationManager.CalculationResultsAvailableHandler ei;
