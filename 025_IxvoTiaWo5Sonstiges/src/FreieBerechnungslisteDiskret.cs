@@ -185,6 +185,7 @@ namespace IxvoTia.Wo5.Sonstiges
 				DGVDetail.DataSource = BSDetail;
 				DetailTable.ColumnChanged += new DataColumnChangeEventHandler(this.DetailTable_ColumnChanged);
 				DetailTable.RowDeleted += new DataRowChangeEventHandler(this.DetailTable_RowDeleted);
+				DetailTable.RowChanged += new DataRowChangeEventHandler(this.DetailTable_RowChanged);
 			}
 
 			LoadOperators();
@@ -322,6 +323,19 @@ namespace IxvoTia.Wo5.Sonstiges
 
 		private void DetailTable_RowDeleted(object sender, DataRowChangeEventArgs e)
 		{
+			CalculateTotal();
+		}
+
+		/// <summary>
+		/// An entry typed into the grid's new row is detached while it is edited; it is calculated when it is added.
+		/// </summary>
+		private void DetailTable_RowChanged(object sender, DataRowChangeEventArgs e)
+		{
+			if (InCalculation || e.Action != DataRowAction.Add)
+			{
+				return;
+			}
+			CalculateRow(e.Row);
 			CalculateTotal();
 		}
 

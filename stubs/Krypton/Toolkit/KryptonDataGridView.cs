@@ -153,15 +153,18 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// <summary>Mono's grid asks its data source for a new item whenever the current cell lands on the row for
         /// new records, also when it moves there by itself: the untouched items of an unfocused grid (binding, a reset
         /// of the list) were committed by the next EndEdit, and while a reset of the list is worked off (the grid's rows
-        /// no longer those of the list) the item it asked for threw. Such an item is not asked for. When it swaps the row
-        /// for new records for the list's new item, Mono's grid puts the current cell into the first column; WinForms
-        /// keeps the column that was clicked or moved to.</summary>
+        /// no longer those of the list) the item it asked for threw. Such an item is not asked for. Before it asks, the
+        /// item of the row left is committed, as WinForms does on leaving a row (else Mono's grid cancels it as the
+        /// untouched new item and loses its current cell). When it swaps the row for new records for the list's new item,
+        /// Mono's grid puts the current cell into the first column; WinForms keeps the column that was clicked or moved to.</summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
             var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
             if (ContainsFocus && (list == null || list.Count == Rows.Count - 1))
             {
                 Point wanted = CurrentCellAddress;
+                if (list != null)
+                    list.EndCurrentEdit();
                 base.OnUserAddedRow(e);
                 if (wanted.X >= 0 && wanted.X < ColumnCount && Columns[wanted.X].Visible && CurrentCellAddress.Y == wanted.Y && CurrentCellAddress.X != wanted.X)
                     CurrentCell = this[wanted.X, wanted.Y];
