@@ -282,10 +282,42 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             SuspendLayout();
         }
 
+        /// <summary>The designer adds the children to the panel before it gives the group its size; Mono anchors them to
+        /// the panel as it is then (the group's default size), so children anchored to the bottom or right would move by
+        /// the whole growth. The panel takes its place in the sized group and its children are anchored there, at the
+        /// bounds the designer gave them.</summary>
         public virtual void EndInit()
         {
             UpdateHeaders();
+            var children = new Control[_panel.Controls.Count];
+            var bounds = new Rectangle[children.Length];
+            for (int i = 0; i < children.Length; i++)
+            {
+                children[i] = _panel.Controls[i];
+                bounds[i] = children[i].Bounds;
+            }
+            _panel.Bounds = PanelBounds();
+            for (int i = 0; i < children.Length; i++)
+            {
+                children[i].Bounds = bounds[i];
+                _panel.LayoutEngine.InitLayout(children[i], BoundsSpecified.All);
+            }
             ResumeLayout(true);
+        }
+
+        /// <summary>Where the docked panel lies: the group's inside less the shown headers.</summary>
+        private Rectangle PanelBounds()
+        {
+            Rectangle r = DisplayRectangle;
+            if (_headerVisiblePrimary)
+            {
+                if (_primary.Dock == DockStyle.Top)
+                    r.Y += _primary.Height;
+                r.Height -= _primary.Height;
+            }
+            if (_headerVisibleSecondary)
+                r.Height -= _secondary.Height;
+            return r;
         }
 
         private void UpdateHeaders()
