@@ -445,6 +445,9 @@ namespace IxvoTia.Wo5.Vorgang
                 case "PrintAsEXCEL":
                     PrintTarget = PrintJob.Targets.Excel;
                     break;
+                case "SendAsEMail":
+                    PrintTarget = PrintJob.Targets.Email;
+                    break;
                 default:
                     PrintTarget = PrintJob.Targets.SynchronizedPrinter;
                     break;

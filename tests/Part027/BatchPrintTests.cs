@@ -37,7 +37,25 @@ namespace IxvoTia.Tests.Part027
                 var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
                 // the first batch of a fresh install creates the invoices' report (the designer) and prints nothing;
                 // the second prints both documents, each with its own number and position
-                Assert.Equal(new[] { "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder));
+                Assert.Equal(new[] { "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder, "als PDF abspeichern"));
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void TwoSelectedInvoicesAreSentEachAsItsOwnMail()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+                // "Vorgang" / "als EMail senden": each document goes as its own .eml into the outbox (the user sends each
+                // from the mail dialog), not to the printer
+                Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder, "als EMail senden").Select(m => m.Substring(m.IndexOf(' ') + 1)).OrderBy(m => m));
             }
             finally
             {
@@ -50,7 +68,7 @@ namespace IxvoTia.Tests.Part027
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
             static readonly string PrintManager = Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "023_IxvoTia", "IxvoTia.Wo5.PrintManager.dll");
 
-            public string[] PrintTwoInvoices(string Folder)
+            public string[] PrintTwoInvoices(string Folder, string Entry)
             {
                 // the List & Label stand-in lies in the install folder
                 AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
@@ -96,12 +114,20 @@ namespace IxvoTia.Tests.Part027
                             all.OfType<ComboBox>().Last(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(Folder, "Rechnung" + ++saved + ".pdf");
                             all.OfType<Button>().First(c => c.Text.Contains("Save") || c.Text.Contains("Speichern")).PerformClick();
                         }
+                        else if (g.GetType().Name == "EmailDialog")
+                        {
+                            TextBox[] boxes = all.OfType<TextBox>().ToArray();
+                            boxes[0].Text = "info@eigner.example";
+                            boxes[1].Text = "kunde@mustermann.example";
+                            all.OfType<Button>().First(c => c.Text == "Senden").PerformClick();
+                        }
                         else if (g.GetType().Name == "GetNewNameDialog")
                             all.OfType<Button>().First(c => c.Text == "OK").PerformClick();
                         else if (g.GetType().Name.Contains("MessageBox"))
                             g.DialogResult = DialogResult.Yes;
                     }
                 };
+                DateTime started = DateTime.Now.AddSeconds(-1);
                 var list = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge");
                 var steps = new Timer { Interval = 500 };
                 steps.Tick += (s, e) =>
@@ -121,7 +147,7 @@ namespace IxvoTia.Tests.Part027
                     object menu = f.GetType().GetField("OkButtonPrintSplit", Any).GetValue(f);
                     Func<object, System.Collections.IEnumerable> items = o => (System.Collections.IEnumerable)o.GetType().GetProperty("Items").GetValue(o);
                     object pdf = items(items(menu.GetType().GetProperty("KitContextMenuItems").GetValue(menu)).Cast<object>().Last()).Cast<object>()
-                        .First(i => (string)i.GetType().GetProperty("Text").GetValue(i) == "als PDF abspeichern");
+                        .First(i => (string)i.GetType().GetProperty("Text").GetValue(i) == Entry);
                     for (int run = 0; run < 2; run++)
                         pdf.GetType().GetMethod("PerformClick").Invoke(pdf, null);
                     user.Stop();
@@ -129,10 +155,16 @@ namespace IxvoTia.Tests.Part027
                 };
                 steps.Start();
                 list.OpenModal();
-                foreach (string file in Directory.GetFiles(Folder).OrderBy(x => x))
+                // a mail lands in the outbox (the mail dialog's pickup folder), its text base64-encoded below the headers
+                string outbox = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase), "Postausgang");
+                bool mail = Entry.Contains("EMail");
+                string[] files = !mail ? Directory.GetFiles(Folder) : Directory.Exists(outbox) ? Directory.GetFiles(outbox, "*.eml").Where(f => File.GetLastWriteTime(f) >= started).ToArray() : new string[0];
+                foreach (string file in files.OrderBy(x => x))
                 {
                     string text = File.ReadAllText(file);
-                    result.Add(string.Join(" ", new[] { Path.GetFileName(file), "RE-1001", "RE-1002", "Schraube M6", "Winkel 40mm" }.Where(w => w.EndsWith(".pdf") || text.Contains(w))));
+                    if (mail)
+                        text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(text.Substring(text.IndexOf("\r\n\r\n") + 4).Replace("\r\n", "")));
+                    result.Add(string.Join(" ", new[] { Path.GetFileName(file), "RE-1001", "RE-1002", "Schraube M6", "Winkel 40mm" }.Where(w => w.EndsWith(".pdf") || w.EndsWith(".eml") || text.Contains(w))));
                 }
                 return result.ToArray();
             }
