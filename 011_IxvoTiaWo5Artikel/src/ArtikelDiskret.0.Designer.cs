@@ -186,7 +186,8 @@ namespace IxvoTia.Wo5.Artikel
             // 
             // Bezeichnung
             // 
-            this.Bezeichnung.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            this.Bezeichnung.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+                        | System.Windows.Forms.AnchorStyles.Left)
                         | System.Windows.Forms.AnchorStyles.Right)));
             this.Bezeichnung.Location = new System.Drawing.Point(108, 48);
             this.Bezeichnung.Multiline = true;
@@ -197,6 +198,7 @@ namespace IxvoTia.Wo5.Artikel
             // Einheit
             // 
             this.Einheit.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.Einheit.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.Einheit.Location = new System.Drawing.Point(108, 236);
             this.Einheit.Name = "Einheit";
             this.Einheit.Size = new System.Drawing.Size(114, 21);
@@ -204,16 +206,18 @@ namespace IxvoTia.Wo5.Artikel
             // 
             // MWSt
             // 
+            this.MWSt.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.MWSt.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.MWSt.Location = new System.Drawing.Point(300, 236);
+            this.MWSt.Location = new System.Drawing.Point(58, 429);
             this.MWSt.Name = "MWSt";
-            this.MWSt.Size = new System.Drawing.Size(100, 21);
+            this.MWSt.Size = new System.Drawing.Size(81, 21);
             this.MWSt.TabIndex = 5;
             // 
             // MWStWert
             // 
+            this.MWStWert.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.MWStWert.BackColor = System.Drawing.Color.Transparent;
-            this.MWStWert.Location = new System.Drawing.Point(405, 237);
+            this.MWStWert.Location = new System.Drawing.Point(140, 430);
             this.MWStWert.Name = "MWStWert";
             this.MWStWert.Size = new System.Drawing.Size(60, 19);
             this.MWStWert.TabIndex = 0;
@@ -222,6 +226,7 @@ namespace IxvoTia.Wo5.Artikel
             // Lagerort
             // 
             this.Lagerort.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.Lagerort.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.Lagerort.Location = new System.Drawing.Point(108, 290);
             this.Lagerort.Name = "Lagerort";
             this.Lagerort.Size = new System.Drawing.Size(114, 21);
@@ -230,6 +235,7 @@ namespace IxvoTia.Wo5.Artikel
             // EK
             // 
             this.EK.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
+            this.EK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.EK.Location = new System.Drawing.Point(58, 351);
             this.EK.MarkTextOnEnter = true;
             this.EK.Name = "EK";
@@ -243,6 +249,7 @@ namespace IxvoTia.Wo5.Artikel
             // NettoVK1
             // 
             this.NettoVK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
+            this.NettoVK1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.NettoVK1.Location = new System.Drawing.Point(58, 406);
             this.NettoVK1.MarkTextOnEnter = true;
             this.NettoVK1.Name = "NettoVK1";
@@ -255,6 +262,7 @@ namespace IxvoTia.Wo5.Artikel
             // BruttoVK1
             // 
             this.BruttoVK1.Format = IxvoTia.Wo5.GUITools.FormatTyp.Currency;
+            this.BruttoVK1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.BruttoVK1.Location = new System.Drawing.Point(58, 452);
             this.BruttoVK1.MarkTextOnEnter = true;
             this.BruttoVK1.Name = "BruttoVK1";
@@ -289,6 +297,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Gewicht.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcInfo});
             this.Gewicht.Format = IxvoTia.Wo5.GUITools.FormatTyp.Weight_Kg;
+            this.Gewicht.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.Gewicht.Location = new System.Drawing.Point(116, 218);
             this.Gewicht.MarkTextOnEnter = true;
             this.Gewicht.Name = "Gewicht";
@@ -304,6 +313,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Breite.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcBreiteInfo});
             this.Breite.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
+            this.Breite.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.Breite.Location = new System.Drawing.Point(116, 249);
             this.Breite.MarkTextOnEnter = true;
             this.Breite.Name = "Breite";
@@ -319,6 +329,7 @@ namespace IxvoTia.Wo5.Artikel
             this.Tiefe.ButtonSpecs.AddRange(new IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpecAny[] {
             this.BtnSpcTiefeInfo});
             this.Tiefe.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
+            this.Tiefe.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.Tiefe.Location = new System.Drawing.Point(116, 294);
             this.Tiefe.MarkTextOnEnter = true;
             this.Tiefe.Name = "Tiefe";
@@ -470,6 +481,9 @@ namespace IxvoTia.Wo5.Artikel
             // 
             this.Lieferant.Location = new System.Drawing.Point(15, 15);
             this.Lieferant.Name = "Lieferant";
+            this.Lieferant.SearchMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Search.Lieferant;
+            this.Lieferant.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_not_editable_with_clearbutton;
+            this.Lieferant.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Info;
             this.Lieferant.Size = new System.Drawing.Size(450, 105);
             this.Lieferant.TabIndex = 0;
             // 

@@ -446,14 +446,20 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
             set { if (value >= 0 && value < _pages.Count) Select(_pages[value]); }
         }
 
+        /// <summary>
+        /// Also holds the pages at the sizes the designer code gives them until EndInit, so that the pages' anchored
+        /// children keep their distances to those sizes.
+        /// </summary>
         public void BeginInit()
         {
             SuspendLayout();
+            _content.SuspendLayout();
         }
 
         public void EndInit()
         {
             UpdateBar();
+            _content.ResumeLayout(false);
             ResumeLayout(true);
         }
 
