@@ -1318,6 +1318,19 @@ namespace IxvoTia.Wo5.GUITools
                                         ((OKPercentColumn)ResultCol).DefaultCellStyle.Format = fnp;
                                     }
                                     break;
+                                case ColumnTypes.Float:
+                                    ResultCol = new KryptonDataGridViewTextBoxColumn() { ValueType = Column.ValueType };
+                                    align = DataGridViewContentAlignment.MiddleRight;
+                                    if (Column.ValueType == typeof(decimal) ||
+                                        Column.ValueType == typeof(float) || Column.ValueType == typeof(double))
+                                    {
+                                        var fnf = FloatFormatHelpers.GetFloatFormat(Result.TypeNumParameter, Settings);
+                                        if (fnf != null)
+                                        {
+                                            ((KryptonDataGridViewTextBoxColumn)ResultCol).DefaultCellStyle.Format = fnf;
+                                        }
+                                    }
+                                    break;
                                 case ColumnTypes.Weight_Kg:
                                     ResultCol = new KryptonDataGridViewTextBoxColumn() { ValueType = Column.ValueType };
                                     if (Column.ValueType == typeof(string))

@@ -231,6 +231,29 @@ namespace IxvoTia.Tests.Part019
             Assert.Throws<DataException>(() => ArtikelCalculationManager.GetReducingPercentage(main, ds.Relations.Add(v.Columns[0], without.Columns[0])));
         }
 
+        [Fact]
+        public void AFloatColumnOfAListWithoutRowsShowsItsNameAndNumberFormat()
+        {
+            // the free calculation list's detail grid: its column names carry the grid prefixes
+            var t = new DataTable("TFreieBerechnungsListeDetail");
+            t.Columns.Add("_vedt_Datum", typeof(DateTime));
+            t.Columns.Add("_veflt2_Anzahl", typeof(double));
+            using (var form = new Form())
+            {
+                var grid = new OKGrid { Dock = DockStyle.Fill, Settings = new SettingsManager.SettingsDictionaryContainer(null) };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new OKBindingSource { DataSource = t };
+                Application.DoEvents();
+                DataGridViewColumn count = null;
+                foreach (DataGridViewColumn c in grid.Columns)
+                    if (c.DataPropertyName == "_veflt2_Anzahl") count = c;
+                Assert.Equal("Anzahl", count.HeaderText);
+                Assert.Equal(FloatFormatHelpers.GetFloatFormat(2, grid.Settings), count.DefaultCellStyle.Format);
+                Assert.Equal(DataGridViewContentAlignment.MiddleRight, count.CellTemplate.Style.Alignment);
+            }
+        }
+
         sealed class Grid : OKGridBase
         {
             public Point Target(int Row, CellNav_StandardAction Action)
