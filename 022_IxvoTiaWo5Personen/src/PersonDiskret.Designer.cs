@@ -235,7 +235,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             this.MeineKundennummerDortLbl.Location = new System.Drawing.Point(10, 167);
             this.MeineKundennummerDortLbl.Name = "MeineKundennummerDortLbl";
-            this.MeineKundennummerDortLbl.Size = new System.Drawing.Size(140, 19);
+            this.MeineKundennummerDortLbl.Size = new System.Drawing.Size(140, 30);
             this.MeineKundennummerDortLbl.Text = "Meine Kundennummer dort:";
             // 
             // MeineKundennummerDort
