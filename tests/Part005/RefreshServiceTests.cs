@@ -65,14 +65,16 @@ namespace IxvoTia.Tests.Part005
                 DataRow added = t.Rows.Add(null, "7 %", 0.07, false);
 
                 Assert.True(rs.UpdateDataSet(ds, null, RefreshType.Default));
-                Assert.Equal(new[] { "1 19 % MwSt", "2 7 %" }, server.Rows());
+                string[] rows = server.Rows();                                                // the new data base's rates and the added one
+                Assert.Equal("1 19 % MwSt", rows[0]);
+                Assert.Equal(rows.Length + " 7 %", rows[rows.Length - 1]);
                 Assert.True(t.Rows[0][BusinessClassBase.ROWSBO] is BusinessClassBase);      // the cache stays in its own domain
 
                 // the update's refresh: the written rows under their keys in the data base
                 Assert.NotNull(refreshed);
                 DbManager.RefreshDataSet(ds, refreshed, true, null);
                 Assert.Equal(DataRowState.Detached, added.RowState);
-                Assert.Equal("7 %", t.Rows.Find(2)["_v_Bezeichnung"]);
+                Assert.Equal("7 %", t.Rows.Find(rows.Length)["_v_Bezeichnung"]);
             }
         }
 
@@ -97,8 +99,6 @@ namespace IxvoTia.Tests.Part005
                 foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", Folder), "*.view"))
                     File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
                 Db = new Wo5Database();
-                using (IDbAccessHelpers h = Db.Open())
-                    h.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19 %", 0.19, false }, true);
                 LogOn.As("Part005", Db.Connection);
                 IDataBaseManager dbm;
                 ISettingsManager sm;
