@@ -49,32 +49,55 @@ namespace IxvoTia.Tests.Part004
         [Fact]
         public void PersonDiskretsConfigBindsThePersonToItsControlsThroughTheDetailBinders()
         {
-            Assembly.LoadFrom(Path.Combine(BusinessLogicTests.Plugins, "KIT.GlobalTasks.dll"));
-            Type window = Assembly.LoadFrom(Path.Combine(BusinessLogicTests.Plugins, "022_IxvoTiaWo5Personen", "IxvoTia.Wo5.Personen.dll")).GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
-            using (var form = (Form)Activator.CreateInstance(window))
+            // the window's address masks search through the data-base manager: the host runs in a domain of its own
+            AppDomain domain = AppDomain.CreateDomain("Part004", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
             {
-                Func<string, Control> control = n => { object o = form; foreach (string f in n.Split('.')) o = o.GetType().GetField(f, Any).GetValue(o); return (Control)o; };
-                var late = (LateBinder)window.GetField("lateBinder1", Any).GetValue(form);
-                DataSet ds = Person();
-                BusinessLogicFactory.CreateBusinessLogic((IPlugin)form, late.BindingProperties, late.BindingEvents, ds, typeof(BusinessClassBase), "KIT.PersonDiskret.Allgemein");
-                // the window's Load event (category Initialization) starts the bindings
-                ((EventAccess)late.BindingEvents["PersonDiskret.Load"]).EventReceiver(form, EventArgs.Empty);
+                var In = (Inside)domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+                Assert.Equal(new object[] { "Mustermann", "030 555", "", "Musterfrau", "030 1234567", 7, "Stammkunde", "Klara" }, In.Bind());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
 
-                Assert.Equal("Mustermann", control("Stammdaten._Nachname").Text);
-                Assert.Equal("030 555", control("Telefon1").Text);             // detail row, through the binder
-                Assert.Equal("", control("Bemerkung").Text);                   // no detail row yet
+        public sealed class Inside : MarshalByRefObject
+        {
+            public object[] Bind()
+            {
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                string dll = Part022.AddressHost.Start(out db, out loader);
+                Type window = Assembly.LoadFrom(dll).GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
+                var seen = new System.Collections.Generic.List<object>();
+                using (var form = (Form)Activator.CreateInstance(window))
+                {
+                    Func<string, Control> control = n => { object o = form; foreach (string f in n.Split('.')) o = o.GetType().GetField(f, Any).GetValue(o); return (Control)o; };
+                    var late = (LateBinder)window.GetField("lateBinder1", Any).GetValue(form);
+                    DataSet ds = Person();
+                    BusinessLogicFactory.CreateBusinessLogic((IPlugin)form, late.BindingProperties, late.BindingEvents, ds, typeof(BusinessClassBase), "KIT.PersonDiskret.Allgemein");
+                    // the window's Load event (category Initialization) starts the bindings
+                    ((EventAccess)late.BindingEvents["PersonDiskret.Load"]).EventReceiver(form, EventArgs.Empty);
 
-                control("Stammdaten._Nachname").Text = "Musterfrau";
-                control("Telefon1").Text = "030 1234567";
-                control("Bemerkung").Text = "Stammkunde";
-                Assert.Equal("Musterfrau", ds.Tables["TPerson"].Rows[0]["NachName"]);
-                Assert.Equal("030 1234567", ds.Tables["TPersonKommunikationsDaten"].Rows.Cast<DataRow>().Single()["Telefon1"]);
-                DataRow added = ds.Tables["TPersonFremdZusaetze"].Rows.Cast<DataRow>().Single();   // created by the binder
-                Assert.Equal(new object[] { 7, "Stammkunde" }, new[] { added["PersonID"], added["Bemerkung"] });
+                    seen.Add(control("Stammdaten._Nachname").Text);
+                    seen.Add(control("Telefon1").Text);             // detail row, through the binder
+                    seen.Add(control("Bemerkung").Text);            // no detail row yet
 
-                // and back: a business property changed in code shows in its control
-                ds.Tables["TPerson"].Rows[0]["VorName"] = "Klara";
-                Assert.Equal("Klara", control("Stammdaten._Vorname").Text);
+                    control("Stammdaten._Nachname").Text = "Musterfrau";
+                    control("Telefon1").Text = "030 1234567";
+                    control("Bemerkung").Text = "Stammkunde";
+                    seen.Add(ds.Tables["TPerson"].Rows[0]["NachName"]);
+                    seen.Add(ds.Tables["TPersonKommunikationsDaten"].Rows.Cast<DataRow>().Single()["Telefon1"]);
+                    DataRow added = ds.Tables["TPersonFremdZusaetze"].Rows.Cast<DataRow>().Single();   // created by the binder
+                    seen.Add(added["PersonID"]);
+                    seen.Add(added["Bemerkung"]);
+
+                    // and back: a business property changed in code shows in its control
+                    ds.Tables["TPerson"].Rows[0]["VorName"] = "Klara";
+                    seen.Add(control("Stammdaten._Vorname").Text);
+                }
+                return seen.ToArray();
             }
         }
     }

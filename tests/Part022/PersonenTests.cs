@@ -100,21 +100,9 @@ namespace IxvoTia.Tests.Part022
 
             public string[] Enter()
             {
-                System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-                foreach (string folder in new[] { "022_IxvoTiaWo5Personen", "KIT_Shared" })
-                {
-                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
-                    Directory.CreateDirectory(into);
-                    foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
-                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
-                }
-                var db = new Part005.Wo5Database();
-                Part005.LogOn.As("Part022", db.Connection);
-                IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
-                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
-                string dll = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "022_IxvoTiaWo5Personen", "IxvoTia.Wo5.Personen.dll");
-                IxvoTia.OfficeKit.RemoteLoader.Loader loader = Part006.OwnDomainHost.Start(db, new[] { dll,
-                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                string dll = AddressHost.Start(out db, out loader);
 
                 var result = new List<string>();
                 var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonDiskret.NeuVonTemplate+Kunde");
@@ -243,6 +231,33 @@ namespace IxvoTia.Tests.Part022
                 Assert.Equal((i / 10 + 1) * 10 + i % 10, labels.Rows[i]["PersonID"]);   // 10..19 for the first address, 20..29 for the second
                 Assert.Equal(i < 10 ? "Eigen GmbH" : "Zweig AG", labels.Rows[i]["Firma"]);
             }
+        }
+    }
+
+    /// <summary>
+    /// The address part behind the licence gate in the calling (own) domain: 022's plug-in folder and the shared searches
+    /// below the installation base, where data-set URIs look for their definitions, a new data database, the logon and the
+    /// host's start with 022 and the global tasks. Returns the path of 022's assembly.
+    /// </summary>
+    static class AddressHost
+    {
+        internal static string Start(out Part005.Wo5Database Db, out IxvoTia.OfficeKit.RemoteLoader.Loader Loader)
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            foreach (string folder in new[] { "022_IxvoTiaWo5Personen", "KIT_Shared" })
+            {
+                string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                Directory.CreateDirectory(into);
+                foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
+                    File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+            }
+            Db = new Part005.Wo5Database();
+            Part005.LogOn.As("Part022", Db.Connection);
+            IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
+            IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
+            string dll = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "022_IxvoTiaWo5Personen", "IxvoTia.Wo5.Personen.dll");
+            Loader = Part006.OwnDomainHost.Start(Db, new[] { dll, Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+            return dll;
         }
     }
 }
