@@ -30,11 +30,12 @@ namespace IxvoTia.Tests.Part006
             Assert.Contains("KIT.DataBaseManager.Default", registered.Keys);
             Assert.Contains("KIT.SettingsManager.Default", registered.Keys);
             Assert.Contains("KIT.MainMenu.Default", registered.Keys);
-            // every library of every folder is scanned; 015's shared library holds no plug-in
+            // every library of every folder is scanned; 015's library holds the imports of the Datenpflege menu
             Assert.Equal(Directory.GetFiles(Path.Combine(PluginHost.Install, "Plugins"), "*.dll", SearchOption.AllDirectories).Length
                          + Directory.GetFiles(Path.Combine(PluginHost.Install, "Tools"), "*.dll", SearchOption.AllDirectories).Length - 1,
                          PluginHost.Found.Count);
-            Assert.Empty(PluginHost.Found.Single(a => a.AssemblyName == "IxvoTia.Wo5.Datenpflege").PluginInfo);
+            Assert.Equal(new[] { "KIT.DatenImport.Artikel", "KIT.DatenImport.DATANORM", "KIT.DatenImport.ArtikelBestand" },
+                         PluginHost.Found.Single(a => a.AssemblyName == "IxvoTia.Wo5.Datenpflege").PluginInfo.Select(p => p.InitInfo.PluginCreationId).OrderBy(id => id.Length));
             Assert.Contains(registered.Values, p => p.AssemblyName == "IxvoTia.Wo5.Grundeinstellungen");
 
             // every plug-in found is registered under its Company.PluginId.ConfigId, none twice
