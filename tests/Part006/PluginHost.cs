@@ -24,7 +24,15 @@ namespace IxvoTia.Tests.Part006
 
         public static object Components
         {
-            get { return Scanned.Value; }
+            get
+            {
+                object manager = Scanned.Value;
+                // the host answers the requests of its own domain, as its constructor subscribes it; tests of other
+                // collections put their own handler there (or none)
+                typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null,
+                    Delegate.CreateDelegate(typeof(RequestPluginHandler), manager, Manager.GetMethod("RemoteLoader_PluginCreationRequested", Any)));
+                return manager;
+            }
         }
 
         static object Scan()
