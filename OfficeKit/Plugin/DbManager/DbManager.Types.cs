@@ -175,6 +175,21 @@ namespace IxvoTia.OfficeKit.Plugin
 			}
 
 			/// <summary>
+			/// Read back on the other side of a domain border (without the columns).
+			/// </summary>
+			protected OKConstraintException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+				: base(info, context)
+			{
+				RelationName = info.GetString("RelationName");
+			}
+
+			public override void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			{
+				base.GetObjectData(info, context);
+				info.AddValue("RelationName", RelationName);
+			}
+
+			/// <summary>
 			/// New (not yet added) parent rows for each key the child rows use that no parent row has.
 			/// </summary>
 			public DataRow[] CreateNeededParentRows()

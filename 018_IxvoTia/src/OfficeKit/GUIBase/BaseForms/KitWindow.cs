@@ -267,17 +267,25 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 		/// BeforeClosing runs.
 		/// </summary>
 		protected override void OnFormClosing(FormClosingEventArgs e) {
-			OnValidateOnExit(e);
-			if (!e.Cancel) {
-				base.OnFormClosing(e);
-				// The save step may still cancel. Whether BeforeClosing is raised after such a
-				// cancel depends on EndDockingOnClosedOnly.
-				OnSaveOnExit(e);
-				if (!e.Cancel || (!EndDockingOnClosedOnly)) {
-					if (_BeforeClosing != null) {
-						_BeforeClosing(this, this);
+			try {
+				OnValidateOnExit(e);
+				if (!e.Cancel) {
+					base.OnFormClosing(e);
+					// The save step may still cancel. Whether BeforeClosing is raised after such a
+					// cancel depends on EndDockingOnClosedOnly.
+					OnSaveOnExit(e);
+					if (!e.Cancel || (!EndDockingOnClosedOnly)) {
+						if (_BeforeClosing != null) {
+							_BeforeClosing(this, this);
+						}
 					}
 				}
+			} catch (Exception ex) {
+				// Mono keeps a form whose closing handler threw marked as closing and ignores every
+				// later close: the close is cancelled and the exception goes to the thread's
+				// exception handler, as one of the message loop does.
+				e.Cancel = true;
+				Application.OnThreadException(ex);
 			}
 		}
 

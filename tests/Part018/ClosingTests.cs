@@ -1,0 +1,78 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.ErrorHandling;
+using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using Xunit;
+
+namespace IxvoTia.Tests.Part018
+{
+    /// <summary>
+    /// 018's window closing (KitWindow.OnFormClosing) with a save step that fails with an exception, as a data-base
+    /// write that fails does: the program's error box reports it, the window stays open and can still be cancelled.
+    /// </summary>
+    public class ClosingTests
+    {
+        sealed class Window : KitWindow
+        {
+            public bool Fail = true;
+
+            protected override void OnSaveOnExit(FormClosingEventArgs e)
+            {
+                base.OnSaveOnExit(e);
+                if (Fail)
+                    throw new InvalidOperationException("database is locked");
+            }
+        }
+
+        [Fact]
+        public void AWindowWhoseSaveFailedCanStillBeCancelled()
+        {
+            FieldInfo host = typeof(ErrorHandler).GetField("CallToLocalErrorHandler", BindingFlags.NonPublic | BindingFlags.Static);
+            string shown = null;
+            host.SetValue(null, null);
+            // the host's error box, answered with "Nochmal probieren"
+            ErrorHandler.CallToLocalErrorHandler += (id, p) =>
+            {
+                if (id != "#Internal.ShowError")
+                    return null;
+                shown = (string)((object[])p)[2];
+                throw new ErrorHandler.TryToHandleException();
+            };
+            try
+            {
+                using (var w = new Window())
+                {
+                    // the window runs modal, as the host opens it; Schließen, then Abbrechen
+                    bool openAfterFailure = false;
+                    int ticks = 0;
+                    var timer = new Timer { Interval = 200 };
+                    timer.Tick += (s, e) =>
+                    {
+                        if (++ticks == 1)
+                            w.DialogResult = DialogResult.OK;
+                        else if (ticks == 2)
+                        {
+                            openAfterFailure = w.Visible;
+                            w.Fail = false;
+                            w.DialogResult = DialogResult.Cancel;
+                        }
+                        else if (ticks == 10)
+                            w.Hide();                   // not closed: end the test's modal loop
+                    };
+                    timer.Start();
+                    DialogResult result = w.ShowDialog();
+                    timer.Stop();
+                    Assert.Contains("database is locked", shown);
+                    Assert.True(openAfterFailure);
+                    Assert.Equal(2, ticks);
+                    Assert.Equal(DialogResult.Cancel, result);
+                }
+            }
+            finally
+            {
+                host.SetValue(null, null);
+            }
+        }
+    }
+}
