@@ -191,6 +191,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             return true;
         }
 
+        /// <summary>WinForms commits the current row to its item when the grid is validated (it loses the focus, the
+        /// window closes); Mono's grid keeps the row in edit, so a changed row was not among the data set's changes.
+        /// An untouched row for new records is left as it is.</summary>
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            base.OnValidating(e);
+            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            if (e.Cancel || list == null || CurrentCellAddress.Y < 0 || (CurrentCellAddress.Y == NewRowIndex && !IsCurrentRowDirty))
+                return;
+            if (IsCurrentCellInEditMode && !EndEdit())
+                return;
+            list.EndCurrentEdit();
+        }
+
         /// <summary>Row of new records whose edit Mono's grid is just ending, or -1.</summary>
         private int _endingNewRowEdit = -1;
 
