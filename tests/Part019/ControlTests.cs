@@ -231,6 +231,33 @@ namespace IxvoTia.Tests.Part019
             Assert.Throws<DataException>(() => ArtikelCalculationManager.GetReducingPercentage(main, ds.Relations.Add(v.Columns[0], without.Columns[0])));
         }
 
+        [Fact]
+        public void CurrencyCellOfTheNewRowStartsItsEditorFromTheNewItemAndTakesTheAmount()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TVorgangEingangDetail");
+                table.Columns.Add("_vwcy2_Brutto", typeof(decimal));
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                grid.Columns.Add(new OKCurrencyColumn(new SettingsManager.SettingsDictionaryContainer(null)) { DataPropertyName = "_vwcy2_Brutto" });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                // the row for new records: its item is asked for, its cell edits from the item's empty value
+                grid.CurrentCell = grid[0, grid.NewRowIndex];
+                Assert.True(grid.BeginEdit(true));
+                Assert.Equal(string.Empty, grid.EditingControl.Text);
+
+                grid.EditingControl.Text = (119.5m).ToString(CultureInfo.CurrentCulture);
+                Assert.True(grid.EndEdit());
+                grid.BindingContext[grid.DataSource].EndCurrentEdit();
+                Assert.Equal(119.5m, table.Rows[0][0]);
+            }
+        }
+
         sealed class Grid : OKGridBase
         {
             public Point Target(int Row, CellNav_StandardAction Action)
