@@ -338,6 +338,7 @@ namespace IxvoTia.OfficeKit.ErrorHandling
         private static ErrorHandlingResults ShowErrorDialog(string Title, string Source, string Message, string SupportDetails)
         {
             WriteMessageFileToLog("Fehler.err", Title + Environment.NewLine + Message + Environment.NewLine + SupportDetails, (int)LogMessageType.Fail);
+            ReleaseMouseCapture();
             try
             {
                 Loader.GetLocalLoader().CreatePluginInstance("#Internal.ShowError", Title, Source ?? string.Empty, Message ?? string.Empty, SupportDetails ?? string.Empty, true);
@@ -368,6 +369,28 @@ namespace IxvoTia.OfficeKit.ErrorHandling
                         return ErrorHandlingResults.Abort;
                 }
             }
+        }
+
+        /// <summary>
+        /// The error may come from a control's mouse handler while that control still holds the mouse (a grid
+        /// between button down and up). Windows takes the capture away when the modal box opens; under Mono the
+        /// control kept every click and the box could not be answered. The controls of this domain let the mouse go.
+        /// </summary>
+        private static void ReleaseMouseCapture()
+        {
+            var forms = new System.Collections.Generic.List<Form>();
+            foreach (Form form in Application.OpenForms)
+                forms.Add(form);
+            foreach (Form form in forms)
+                ReleaseMouseCapture(form);
+        }
+
+        private static void ReleaseMouseCapture(Control Control)
+        {
+            if (Control.Capture)
+                Control.Capture = false;
+            foreach (Control child in Control.Controls)
+                ReleaseMouseCapture(child);
         }
 
         #endregion
