@@ -193,12 +193,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
         /// <summary>WinForms commits the current row to its item when the grid is validated (it loses the focus, the
         /// window closes); Mono's grid keeps the row in edit, so a changed row was not among the data set's changes.
-        /// An untouched row for new records is left as it is.</summary>
+        /// The row for new records is left to Mono's own handling of it.</summary>
         protected override void OnValidating(CancelEventArgs e)
         {
             base.OnValidating(e);
             var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
-            if (e.Cancel || list == null || CurrentCellAddress.Y < 0 || (CurrentCellAddress.Y == NewRowIndex && !IsCurrentRowDirty))
+            if (e.Cancel || list == null || CurrentCellAddress.Y < 0 || CurrentCellAddress.Y == NewRowIndex)
                 return;
             if (IsCurrentCellInEditMode && !EndEdit())
                 return;
