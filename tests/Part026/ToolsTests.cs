@@ -169,6 +169,38 @@ namespace IxvoTia.Tests.Part026
         }
 
         [Fact]
+        public void PostcodeLookupOffersTheStoredAddressesAndHandsTheChosenOneBack()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            var manager = new DataBaseManager(Db.Connection);
+            manager.ExecuteQuery("INSERT INTO TPerson (PersonTyp_FixedChoiceID, NachName, Strasse, PLZ, Ort, Geloescht) VALUES (?, ?, ?, ?, ?, ?)", "test", null, 1, "Muster", "Hauptstr. 1", "10115", "Berlin", false);
+            // 019's PLZ drop-down (OKMaskSearch: Lookup_PLZ_Definition, DataSetKey PLZ) with its shipped definition
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "KIT_Shared");
+            Directory.CreateDirectory(to);
+            File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT_Shared", "KIT.LookupSession.PLZ.grid"), Path.Combine(to, "KIT.LookupSession.PLZ.grid"), true);
+            using (var form = new Form())
+            {
+                // joined as the search window (Suche) joins its search bar and DataBaseSearch
+                var bar = new OKSearchBar();
+                form.Controls.Add(bar);
+                ISearchFilter barSession = null;
+                var search = new DataBaseSearch(DbManager.CreateSearchSession(manager, "grid://localhost/Plugins/KIT_Shared/KIT.LookupSession.PLZ", SORT.Empty), (DataSet ds, out string disp, out string name, out string type) =>
+                {
+                    if (barSession == null) barSession = bar.Init(OKSearchBar.Mode.DataColumnExpression, ds.Tables[0], "_Search");
+                    else barSession.Init(OKSearchBar.Mode.DataColumnExpression, ds.Tables[0], "_Search");
+                    disp = "Disp"; name = "Nam"; type = "Tp";
+                    return barSession.SearchableColumnSource;
+                });
+                search.InitializeGetAll();
+                DataRow found = search.SearchResultDisplay.Select("[_v_fs_PLZ] LIKE '101*'")[0];
+
+                // OK in the drop-down: the chosen address goes back to the mask (the look-up has no key column of its own)
+                DataSet chosen = search.GetMinimizedDataSetForRow(found);
+                Assert.Equal("10115 Berlin Hauptstr. 1", string.Join(" ", chosen.Tables[0].Rows[0]["_v_fs_PLZ"], chosen.Tables[0].Rows[0]["_v_fs_Ort"], chosen.Tables[0].Rows[0]["_v_fs_Strasse"]));
+            }
+        }
+
+        [Fact]
         public void SearchWindowsOkReachesTheMaskSearchAsTheChosenRow()
         {
             // the answer the search window packs on OK (Suche.SendResult), unpacked as the mask search reads it

@@ -53,6 +53,13 @@ namespace IxvoTia.Tests.Part027
                 "1 1 True 2 RE-77 71.4", "71.4 60 0.19", "1 30", "2 5" }, In.IncomingInvoice());
         }
 
+        [Fact]
+        public void ANewDocumentFindsItsCustomerByName()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "Firma (Nachname),PLZ", "PersonAll_FastSearch_NachnamePLZ" }, In.CustomerByName());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const string Folder = "027_IxvoTiaWo5Vorgang";
@@ -171,6 +178,38 @@ namespace IxvoTia.Tests.Part027
                     result.AddRange(Rows(h, "SELECT VorgangID, VorgangEingangTyp_FixedChoiceID, BestandGebucht, PersonID_Fremd, RechnungsNummer, BetragGesamtVorRabatt FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
                     result.AddRange(Rows(h, "SELECT Brutto_Betrag, Netto_Betrag, MWSt FROM TVorgangEingangDetail"));
                     result.AddRange(Rows(h, "SELECT ArtikelID, BestandFrei FROM TArtikelBestand ORDER BY ArtikelID"));
+                }
+                return result.ToArray();
+            }
+
+            /// <summary>A new invoice (the list's Neu): what its address search offers to search in ("in Feld") and the search
+            /// a name typed there runs (the trigger's fast search definition, set before each search).</summary>
+            public string[] CustomerByName()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                Loader loader = Start(db, to);
+                var result = new List<string>();
+                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
+                {
+                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
+                    var user = new Timer { Interval = 500 };
+                    user.Tick += (s, e) =>
+                    {
+                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                        if (f == null || !f.Visible) return;
+                        user.Stop();
+                        object person = Field(f, "Person");
+                        result.Add(((Control)Field(person, "SucheInFeld")).Text);
+                        var fast = person.GetType().GetMethod("GetFastSearchDefinition", Any).Invoke(person, null);
+                        result.Add(fast == null ? "none" : (string)fast.GetType().GetProperty("GlobalSearchSessionName").GetValue(fast));
+                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
+                        ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                    };
+                    user.Start();
+                    window.OpenModal();
                 }
                 return result.ToArray();
             }
