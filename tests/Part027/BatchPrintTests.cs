@@ -46,6 +46,23 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void TwoSelectedInvoicesArePrintedEachOnThePrinter()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+                // "Vorgang" / "drucken": the second document prints with the first one's settings, on the printer too
+                Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder, "drucken").Select(m => m.Substring(m.IndexOf(".txt ") + 5)).OrderBy(m => m));
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
         public void TwoSelectedInvoicesAreSentEachAsItsOwnMail()
         {
             string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
@@ -158,13 +175,16 @@ namespace IxvoTia.Tests.Part027
                 // a mail lands in the outbox (the mail dialog's pickup folder), its text base64-encoded below the headers
                 string outbox = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase), "Postausgang");
                 bool mail = Entry.Contains("EMail");
-                string[] files = !mail ? Directory.GetFiles(Folder) : Directory.Exists(outbox) ? Directory.GetFiles(outbox, "*.eml").Where(f => File.GetLastWriteTime(f) >= started).ToArray() : new string[0];
+                // a print lands in the List & Label stand-in's printer folder
+                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+                string from = mail ? outbox : Entry == "drucken" ? printer : Folder;
+                string[] files = Directory.Exists(from) ? Directory.GetFiles(from).Where(f => from == Folder || File.GetLastWriteTime(f) >= started).ToArray() : new string[0];
                 foreach (string file in files.OrderBy(x => x))
                 {
                     string text = File.ReadAllText(file);
                     if (mail)
                         text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(text.Substring(text.IndexOf("\r\n\r\n") + 4).Replace("\r\n", "")));
-                    result.Add(string.Join(" ", new[] { Path.GetFileName(file), "RE-1001", "RE-1002", "Schraube M6", "Winkel 40mm" }.Where(w => w.EndsWith(".pdf") || w.EndsWith(".eml") || text.Contains(w))));
+                    result.Add(string.Join(" ", new[] { Path.GetFileName(file), "RE-1001", "RE-1002", "Schraube M6", "Winkel 40mm" }.Where(w => w.EndsWith(".pdf") || w.EndsWith(".eml") || w.EndsWith(".txt") || text.Contains(w))));
                 }
                 return result.ToArray();
             }

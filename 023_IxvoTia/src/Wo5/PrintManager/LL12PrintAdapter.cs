@@ -156,6 +156,10 @@ namespace IxvoTia.Wo5.PrintManager
                 // is no setup to serialize.
                 if (_Setup == null)
                     return null;
+                // A new job's owner takes its default settings first (as the setup dialog does), so the parts
+                // handed on are those the job prints with.
+                if (PrintJobOwnerChanged)
+                    GetDefaultSettings();
 
                 _Setup.SerializeOwnedData(Writer, PartsToGet);
                 return Writer.ToArray();
