@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using IxvoTia.OfficeKit.DataBase;
@@ -44,6 +45,21 @@ namespace IxvoTia.Tests.Part012
                 P.Entry(1, "1", 10m, null), P.Entry(2, "2", null, 4m), P.Entry(3, "2", 1m, null)));
             Assert.Equal(new object[] { false, "Eine Zeile darf nicht gleichzeitig Einnahmen und Ausgaben enthalten!" }, P.Check(new DateTime(2026, 3, 31),
                 P.Entry(1, "1", 10m, null), P.Entry(2, "2", 3m, 4m)));
+        }
+
+        [Fact]
+        public void TheInventoryListsPrintButtonOpensItsMenu()
+        {
+            // Drucken (a drop button) of Inventurlisten (verwalten): its menu is built as it drops down
+            var w = (System.Windows.Forms.Form)Activator.CreateInstance(P.Plugin.GetType("IxvoTia.Wo5.Buchhaltung.InventurlistenVerwaltung", true));
+            try
+            {
+                var button = (OKSplitButton)P.Field(w, "OkButtonPrintSplit");
+                P.Call(button, "ShowDropDown");
+                Assert.Equal(new[] { "Inventurlisten", "Markierte Inventurliste" }, button.KitContextMenuItems.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems>()
+                    .Select(g => g.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuHeading>().First().Text));
+            }
+            finally { w.Dispose(); }
         }
 
         [Fact]
@@ -196,6 +212,7 @@ namespace IxvoTia.Tests.Part012
         }
 
         static void Set(object Target, string Field, object Value) { Target.GetType().GetField(Field, Any).SetValue(Target, Value); }
+        public static object Field(object Target, string Field) { return Target.GetType().GetField(Field, Any).GetValue(Target); }
 
         /// <summary>Entries as KIT.KassenbuchDiskret.Allgemein names them.</summary>
         public static DataTable Entries(params object[][] Rows)
