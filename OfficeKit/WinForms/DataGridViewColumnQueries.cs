@@ -12,7 +12,10 @@ namespace IxvoTia.OfficeKit.WinForms
     {
         private static bool Matches(DataGridViewColumn Column, DataGridViewElementStates Include, DataGridViewElementStates Exclude)
         {
-            return (Column.State & Include) == Include && (Column.State & Exclude) == 0;
+            // Mono's column state keeps the Visible flag of a hidden column: it is taken from Visible
+            DataGridViewElementStates state = Column.Visible ? Column.State | DataGridViewElementStates.Visible
+                : Column.State & ~(DataGridViewElementStates.Visible | DataGridViewElementStates.Displayed);
+            return (state & Include) == Include && (state & Exclude) == 0;
         }
 
         public static int ColumnCount(this DataGridViewColumnCollection Columns, DataGridViewElementStates Include)
