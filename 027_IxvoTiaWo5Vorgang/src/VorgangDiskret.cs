@@ -453,6 +453,9 @@ namespace IxvoTia.Wo5.Vorgang
                 case "PrintAsEXCEL":
                     PrintTarget = PrintJob.Targets.Excel;
                     break;
+                case "SendAsEMail":
+                    PrintTarget = PrintJob.Targets.Email;
+                    break;
                 default:
                     PrintTarget = PrintJob.Targets.SynchronizedPrinter;
                     break;
@@ -676,6 +679,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.BSDetail = new IxvoTia.Wo5.GUITools.OKBindingSource(this.components);
             this.Calculation = new IxvoTia.Wo5.GUITools.ArtikelGridHelpers.ArtikelCalculationManager(this.components);
             this.AGH = new IxvoTia.Wo5.GUITools.ArtikelGridHelpers.ArtikelGridHelper();
+            ((System.ComponentModel.ISupportInitialize)(this.Person)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.DGVArtikel)).BeginInit();
             this.PanelKopf.SuspendLayout();
             this.PanelSummen.SuspendLayout();
@@ -777,6 +781,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.MaskViewMode = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow.ViewMode.Panel;
             this.Name = "VorgangDiskret";
             this.Text = "Vorgang";
+            ((System.ComponentModel.ISupportInitialize)(this.Person)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.DGVArtikel)).EndInit();
             this.PanelKopf.ResumeLayout(false);
             this.PanelKopf.PerformLayout();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting;
 using System.Security.Principal;
@@ -87,6 +88,16 @@ namespace IxvoTia.Tests.Part001
             Assert.Equal(Enum.GetValues(typeof(TPersonTyp_FixedChoice.ID)).Length,
                          Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TPersonTyp_FixedChoice]")));
             Assert.True(Convert.ToBoolean(Scalar(DataConnection, "SELECT [IsTemplate] FROM [TPersonTyp_FixedChoice] WHERE [PersonTyp_FixedChoiceID] = ?", 2)));
+
+            // what the windows of a new database read: the new article's VAT rate and unit, the standard currency
+            // (006 sets 1), the templates of letters and of both cash books with the detail row new lines start from
+            Assert.Equal(0.19, Convert.ToDouble(Scalar(DataConnection, "SELECT m.[Wert] FROM [TArtikel] a INNER JOIN [TArtikelMWSt_FixedChoice] m ON m.[ArtikelMWSt_FixedChoiceID] = a.[ArtikelMWSt_FixedChoiceID] WHERE a.[ArtikelTyp_FixedChoiceID] = ?", (int)TArtikelTyp_FixedChoice.ID.Artikel_Template)), 3);
+            Assert.Equal("Stück", Scalar(DataConnection, "SELECT e.[Bezeichnung] FROM [TArtikel] a INNER JOIN [TArtikelEinheit_FixedChoice] e ON e.[ArtikelEinheit_FixedChoiceID] = a.[ArtikelEinheit_FixedChoiceID] WHERE a.[ArtikelTyp_FixedChoiceID] = ?", (int)TArtikelTyp_FixedChoice.ID.Artikel_Template));
+            Assert.Equal("€", Scalar(DataConnection, "SELECT [Symbol] FROM [TWaehrung_FixedChoice] WHERE [Waehrung_FixedChoiceID] = ?", 1));
+            foreach (TKorrespondenzTyp_FixedChoice.ID type in new[] { TKorrespondenzTyp_FixedChoice.ID.Brief_Template, TKorrespondenzTyp_FixedChoice.ID.EMail_Template })
+                Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = ?", (int)type)));
+            foreach (TKassenBuchTyp_FixedChoice.ID type in new[] { TKassenBuchTyp_FixedChoice.ID.Normal_Template, TKassenBuchTyp_FixedChoice.ID.Zusatz_Template })
+                Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKassenBuch] b INNER JOIN [TKassenBuchDetail] d ON d.[KassenBuchID] = b.[KassenBuchID] WHERE b.[KassenBuchTyp_FixedChoiceID] = ?", (int)type)));
         }
 
         /// <summary>
@@ -247,6 +258,133 @@ namespace IxvoTia.Tests.Part001
                 Assert.Equal("Berlin", db.ExecuteScalarExt("SELECT [Ort] FROM [TPerson] WHERE [PersonID] = ?", 901));
                 Assert.Equal(1.95, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion]")), 3);
                 Assert.False((bool)Static(wo5, "MustCheckStructure", db));
+            }
+        }
+
+        [Fact]
+        public void UserManagementRefusesAnEmptyNameAndStoresANewLoginWithLimitedRights()
+        {
+            byte[] companyKey = new byte[16];       // the key the first start salted the logins with (above)
+            PluginHostInfo info = Loader.GetLocalLoader().Load(Tools.Location).PluginInfo.Find(p => p.InitInfo.PluginCreationId == "KIT.BenutzerVerwaltung.Allgemein+Benutzer");
+            // created and initialized as FirstStartTools.CallDataBaseAdminstrationTools does on the restart's arguments
+            var tool = (IModalUIPlugin)RemotingServices.Unmarshal(Loader.GetLocalLoader().GetPlugin(new CreationParams(info,
+                new ParamContainer(UserConnection, "Standard", 1, new byte[20], companyKey, 3, 1))));
+            tool.Initialize(null, new IxvoTia.OfficeKit.Plugin.FrameworksGlobalObjects());
+            var seen = new List<string>();
+            System.Windows.Forms.Form top = null;
+            using (var user = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                Func<object, string, object> field = (o, f) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+                user.Tick += (s, e) =>
+                {
+                    // the window on top, once each time it comes up
+                    System.Windows.Forms.Form f = System.Linq.Enumerable.LastOrDefault(System.Linq.Enumerable.OfType<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms), o => o.Modal && o.Visible);
+                    if (f != null && f != top)
+                    {
+                        top = f;
+                        seen.Add(f.GetType().Name + f.Text);
+                        System.Windows.Forms.Form form = f;
+                        switch (seen.Count)
+                        {
+                            case 1:     // the list of logins: new
+                                f.BeginInvoke(new Action(() => ((System.Windows.Forms.Button)field(form, "BtnNew")).PerformClick()));
+                                break;
+                            case 2:     // OK without a name
+                                f.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.OK));
+                                break;
+                            case 3:     // the dialog's own answer
+                                f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                                break;
+                            case 4:     // the login dialog again: name, password, user, client; rights from "Bearbeiten" down
+                                ((System.Windows.Forms.Control)field(f, "Anmeldenamen")).Text = "Erika";
+                                ((System.Windows.Forms.Control)field(f, "Kennwort")).Text = "ab";
+                                ((System.Windows.Forms.Control)field(f, "Kennwort2")).Text = "ab";
+                                ((System.Windows.Forms.Control)field(f, "Vorname")).Text = "Erika";
+                                ((System.Windows.Forms.Control)field(f, "Nachname")).Text = "Muster";
+                                ((System.Windows.Forms.CheckedListBox)field(f, "CheckListMandanten")).SetItemChecked(0, true);
+                                ((System.Windows.Forms.CheckedListBox)field(f, "CheckListRechte")).SetItemChecked(1, false);
+                                f.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.OK));
+                                break;
+                            default:    // the list: close
+                                f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                                break;
+                        }
+                    }
+                };
+                user.Start();
+                tool.OpenModal();
+            }
+            Assert.Equal(new[] { "BenutzerVerwaltungBenutzerverwaltung", "BenutzerDiskretBenutzer Einstellungen", "MessageBoxFormWinOffice pro 5.3", "BenutzerDiskretBenutzer Einstellungen", "BenutzerVerwaltungBenutzerverwaltung" }, seen);
+
+            int login = Convert.ToInt32(Scalar(UserConnection, "SELECT [AuthentifizierungID] FROM [TAuthentifizierung] WHERE [NickName] = ?", "Erika"));
+            // the password as the logon checks it (UserManagement.ValidateUser)
+            Assert.Equal(IxvoTia.OfficeKit.Security.CryptingHelpers.CreateSHAHash("ab", companyKey), Scalar(UserConnection, "SELECT [PWDHash] FROM [TAuthentifizierung] WHERE [AuthentifizierungID] = ?", login));
+            Assert.Equal("Muster", Scalar(UserConnection, "SELECT [NachName] FROM [TBenutzer] INNER JOIN [TAuthentifizierung] ON [TBenutzer].[BenutzerID] = [TAuthentifizierung].[BenutzerID] WHERE [AuthentifizierungID] = ? AND [Geloescht] = False", login));
+            Assert.Equal(1, Convert.ToInt32(Scalar(UserConnection, "SELECT COUNT(*) FROM [TDataBasesForAuthentifizierung] WHERE [AuthentifizierungID] = ? AND [DataBaseID] = 1", login)));
+            using (IDbAccessHelpers db = Open(UserConnection))
+            {
+                var rights = IxvoTia.OfficeKit.UserAccessRights.FillRightsDictionary(db, login, 0, 1);
+                var held = rights.GetRights(IxvoTia.OfficeKit.UserAccessRights.StandardScopesDb.Global);
+                Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.All, held);
+                Assert.Equal(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held & IxvoTia.OfficeKit.UserAccessRights.Right.Read);
+                Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held);
+            }
+        }
+
+        [Fact]
+        public void TheStructureCheckOfTheFileMenuGetsTheCheckServicesSuccessAsTheWindowReadsIt()
+        {
+            IPrincipal before = Thread.CurrentPrincipal;
+            try
+            {
+                Logon.As(DataConnection, UserConnection);
+                IDataBaseManager manager;
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager settings;
+                using (var db = new Part005.Wo5Database())
+                    Part006.OwnDomainHost.Start(db, new string[0], out manager, out settings);
+                // Wo5MainWindow.DBStructTest: 0 is "tested and completed"
+                Assert.Equal(0, manager.UpdateDataBase(null));
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = before;
+                // the managers of this logon (the loader's singletons) go with the test, as they go when the program ends
+                var singletons = (Dictionary<string, MarshalByRefObject>)typeof(Loader).GetField("Singletons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Loader.GetLocalLoader());
+                lock (singletons)
+                {
+                    singletons.Remove("KIT.DataBaseManager.Default");
+                    singletons.Remove("KIT.SettingsManager.Default");
+                }
+            }
+        }
+
+        [Fact]
+        public void TheTakeoverOfA5xDataFileKeepsItsRowsAndBringsItsStructureUpToDate()
+        {
+            // an older data file of this program: two customers and an article, a table and a column of the current schema missing
+            using (IDbAccessHelpers db = Open(DataConnection))
+            {
+                db.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName" }, new object[] { 901, 1, "Meier" }, false);
+                db.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName" }, new object[] { 902, 1, "Schulze" }, false);
+                db.InsertData("TArtikel", new[] { "ArtikelID", "ArtikelTyp_FixedChoiceID", "Nummer" }, new object[] { 901, 1, "A-100" }, false);
+                db.ExecuteQueryExt("ALTER TABLE [TPerson] DROP COLUMN [OrtsTeil]");
+                db.ExecuteQueryExt("DROP TABLE [TLizenzComputer]");
+                db.ExecuteQueryExt("UPDATE [TVersion] SET [Version] = 1.9");
+            }
+            string taken = Path.Combine(Dir, "Uebernommen", "Wo5_Daten.lw");
+            Directory.CreateDirectory(Path.GetDirectoryName(taken));
+            string connection;
+            Assert.True((bool)Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Migration.Import", true), "WinOffice5ToWinOffice51",
+                                     new OperationFeedback(null), DataFile, taken, null));
+            connection = (string)Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess", true), "GetConnectionString", taken, "",
+                                        Enum.Parse(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess+DbVersions", true), "Access2000"), false);
+            using (IDbAccessHelpers db = Open(connection))
+            {
+                Assert.Equal("Meier Schulze", string.Join(" ", db.DbQueryTable("SELECT [NachName] FROM [TPerson] WHERE [PersonID] IN (901, 902) ORDER BY [PersonID]").Rows.Cast<System.Data.DataRow>().Select(r => r[0])));
+                Assert.Equal("A-100", db.ExecuteScalarExt("SELECT [Nummer] FROM [TArtikel] WHERE [ArtikelID] = ?", 901));
+                Assert.Single(db.GetColumns("TPerson").Select("COLUMN_NAME = 'OrtsTeil'"));
+                Assert.Single(db.GetColumns("TLizenzComputer").Select("COLUMN_NAME = 'ComputerUID'"));
+                Assert.Equal(1.95, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion]")), 3);
             }
         }
     }

@@ -173,7 +173,9 @@ namespace IxvoTia.OfficeKit.Plugin
 
 		/// <summary>
 		/// The primary key of a loaded table; without one, the column named after the table
-		/// (the typed table name without its leading T, plus ID) becomes the key.
+		/// (the typed table name without its leading T, plus ID) becomes the key. A table without
+		/// such a column (a grouped look-up such as 019's PLZ) keeps an empty key, which callers
+		/// check for (003 DataBaseSearch.GetMinimizedDataSetForRow).
 		/// </summary>
 		public static DataColumn[] EnsurePrimaryKey(DataTable Table)
 		{
@@ -188,7 +190,7 @@ namespace IxvoTia.OfficeKit.Plugin
 			if (key == null && Table.TableName.Length > 1)
 				key = Table.Columns[Table.TableName.Substring(1) + "ID"];
 			if (key == null)
-				throw new InvalidOperationException("Die Tabelle " + Table.TableName + " hat keinen Primärschlüssel.");
+				return Table.PrimaryKey;
 			Table.PrimaryKey = new DataColumn[] { key };
 			return Table.PrimaryKey;
 		}
@@ -338,7 +340,8 @@ namespace IxvoTia.OfficeKit.Plugin
 			if (Target == null || RefreshSet == null)
 				return false;
 			bool changed = false;
-			bool written = InsideDbUpdate && RefreshSet.ExtendedProperties["UpdSuccess"] is bool && (bool)RefreshSet.ExtendedProperties["UpdSuccess"];
+			// (a data set from another domain brings its extended properties as strings)
+			bool written = InsideDbUpdate && System.Convert.ToString(RefreshSet.ExtendedProperties["UpdSuccess"]) == bool.TrueString;
 			bool enforce = Target.EnforceConstraints;
 			Target.EnforceConstraints = false;
 			try
