@@ -387,5 +387,47 @@ namespace IxvoTia.Tests.Part001
                 Assert.Equal(1.95, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion]")), 3);
             }
         }
+
+        [Fact]
+        public void TheTakeoverOfA4xDataFileKeepsTheOldFileAndSetsTheIniFilesCountryAndCustomerNumbering()
+        {
+            // an old data file with one table and the ini file's system parameters, as the wizard hands them on
+            string old = Path.Combine(Dir, "WOPRO", "Wo4dat.lw"), ini = Path.Combine(Dir, "WOPRO", "Wo4.ini");
+            Directory.CreateDirectory(Path.GetDirectoryName(old));
+            File.WriteAllBytes(old, new byte[0]);
+            File.WriteAllText(ini, "[TSysParameter]\r\nLAND=SCHWEIZ\r\nKNr_automatisch=NEIN\r\n");
+            string oldConnection = (string)Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess", true), "GetConnectionString", old, "",
+                                                  Enum.Parse(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess+DbVersions", true), "Access2000"), false);
+            using (IDbAccessHelpers db = Open(oldConnection))
+            {
+                db.ExecuteQueryExt("CREATE TABLE [TAdressen] ([AdrNr] int, [Name] nvarchar(100))");
+                db.InsertData("TAdressen", new[] { "AdrNr", "Name" }, new object[] { 1, "Muster AG" }, false);
+            }
+            IPrincipal before = Thread.CurrentPrincipal;
+            try
+            {
+                Logon.As(DataConnection, UserConnection);
+                IDataBaseManager manager;
+                ISettingsManager settings;
+                using (var db = new Part005.Wo5Database())
+                    Part006.OwnDomainHost.Start(db, new string[0], out manager, out settings);
+                Assert.True((bool)Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Migration.Import", true), "WinOffice4xToMSAccess2000",
+                                         new OperationFeedback(null), old, Path.Combine(Dir, "Neu", "Wo5_Daten.lw"), "", null, ini, null));
+                Assert.True(File.Exists(old));
+                Assert.Equal(2, settings.Settings[IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.CompanyData_System_Region]);
+                Assert.Equal("CHF", settings.Settings[IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.BasicSettings_Costs_Currency_Money]);
+                Assert.Equal(false, settings.Settings[IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.DocumentData_Filenames_AutomaticNumbers_Use]);
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = before;
+                var singletons = (Dictionary<string, MarshalByRefObject>)typeof(Loader).GetField("Singletons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Loader.GetLocalLoader());
+                lock (singletons)
+                {
+                    singletons.Remove("KIT.DataBaseManager.Default");
+                    singletons.Remove("KIT.SettingsManager.Default");
+                }
+            }
+        }
     }
 }

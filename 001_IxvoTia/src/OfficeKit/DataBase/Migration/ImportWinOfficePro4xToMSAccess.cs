@@ -205,7 +205,7 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
             // deleted only if it exists, so a missing file is not an error.
             string Wo4TempFileName = System.IO.Path.ChangeExtension(_Wo4FilePath, ".new");
             string Wo4OldFileName = System.IO.Path.ChangeExtension(_Wo4FilePath, ".old");
-            string Wo4LockFileName = System.IO.Path.ChangeExtension(_Wo4FilePath, ".lw");
+            string Wo4LockFileName = System.IO.Path.ChangeExtension(_Wo4FilePath, ".ldb");
 
             if (System.IO.File.Exists(Wo4TempFileName))
                 System.IO.File.Delete(Wo4TempFileName);
