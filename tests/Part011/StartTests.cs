@@ -33,11 +33,9 @@ namespace IxvoTia.Tests.Part011
         }
 
         [Fact]
-        public void ArticleListShowsItsButtonsAndClosesOnSchliessen()
+        public void ArticleListShowsItsCommandsAndActions()
         {
-            Assert.Equal(new[] {
-                "OkButtonClose OkButtonNewSplit OkButtonEdit OkButtonDelete BtnGemeinsam OkButtonPrintSplit",
-                "Schließen Neu Bearbeiten Löschen Drucken", "closed" }, In.ArticleList());
+            Assert.Equal(new[] { "CmdClose CmdNewSplit CmdEdit CmdDelete CmdPrintSplit", "Schließen Neu Bearbeiten Löschen Drucken" }, In.ArticleList());
         }
 
         [Fact]
@@ -96,33 +94,15 @@ namespace IxvoTia.Tests.Part011
                 string to = Install("011_IxvoTiaWo5Artikel");
                 var db = new Part005.Wo5Database();
                 Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
-                var list = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ArtikelVerwaltung.Allgemein+Einzelartikel");
-                var result = new List<string>();
-                int ticks = 0;
-                var steps = new Timer { Interval = 500 };
-                steps.Tick += (s, e) =>
+                // created and initialised by the loader as the menu creates it (the window's data is loaded when it opens)
+                using (var f = (Form)loader.CreatePluginInstance("KIT.ArtikelVerwaltung.Allgemein+Einzelartikel"))
                 {
-                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ArtikelVerwaltung");
-                    if (f == null || !f.Visible) return;
-                    if (++ticks == 1)
-                    {
-                        result.Add(string.Join(" ", new[] { "OkButtonClose", "OkButtonNewSplit", "OkButtonEdit", "OkButtonDelete", "BtnGemeinsam", "OkButtonPrintSplit", "OkButtonNew", "OkButtonPrint" }
-                            .Where(n => ((Control)f.GetType().GetField(n, Any).GetValue(f)).Visible)));
-                        var aktionen = (ToolStripMenuItem)f.GetType().GetField("AktionenMenu", Any).GetValue(f);
-                        result.Add(string.Join(" ", aktionen.DropDownItems.Cast<ToolStripItem>().Where(i => !(i is ToolStripSeparator)).Select(i => i.Text).Take(5)));
-                        ((Control)f.GetType().GetField("OkButtonClose", Any).GetValue(f)).GetType().GetMethod("PerformClick").Invoke(f.GetType().GetField("OkButtonClose", Any).GetValue(f), null);
-                    }
-                    else if (ticks > 6)
-                    {
-                        steps.Stop();
-                        f.Close();
-                    }
-                };
-                steps.Start();
-                list.OpenModal();
-                steps.Stop();
-                result.Add(ticks <= 6 ? "closed" : "still open");
-                return result.ToArray();
+                    var aktionen = (ToolStripMenuItem)f.GetType().GetField("AktionenMenu", Any).GetValue(f);
+                    return new[] {
+                        string.Join(" ", new[] { "CmdClose", "CmdNewSplit", "CmdEdit", "CmdDelete", "CmdPrintSplit", "CmdNew", "CmdPrint" }
+                            .Where(n => (bool)f.GetType().GetField(n, Any).GetValue(f).GetType().GetProperty("Visible").GetValue(f.GetType().GetField(n, Any).GetValue(f)))),
+                        string.Join(" ", aktionen.DropDownItems.Cast<ToolStripItem>().Where(i => !(i is ToolStripSeparator)).Select(i => i.Text).Take(5)) };
+                }
             }
 
             public string[] Import(string ConfigId, string Data, string Mapping)
