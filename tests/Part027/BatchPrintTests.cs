@@ -144,7 +144,10 @@ namespace IxvoTia.Tests.Part027
                             g.DialogResult = DialogResult.Yes;
                     }
                 };
-                DateTime started = DateTime.Now.AddSeconds(-1);
+                // the files already in the outbox and the printer's folder are not this run's
+                string outbox = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase), "Postausgang");
+                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+                var before = new[] { outbox, printer }.Where(Directory.Exists).SelectMany(Directory.GetFiles).ToList();
                 var list = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge");
                 var steps = new Timer { Interval = 500 };
                 steps.Tick += (s, e) =>
@@ -172,13 +175,11 @@ namespace IxvoTia.Tests.Part027
                 };
                 steps.Start();
                 list.OpenModal();
-                // a mail lands in the outbox (the mail dialog's pickup folder), its text base64-encoded below the headers
-                string outbox = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase), "Postausgang");
+                // a mail lands in the outbox (the mail dialog's pickup folder), its text base64-encoded below the headers;
+                // a print in the List & Label stand-in's printer folder
                 bool mail = Entry.Contains("EMail");
-                // a print lands in the List & Label stand-in's printer folder
-                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
                 string from = mail ? outbox : Entry == "drucken" ? printer : Folder;
-                string[] files = Directory.Exists(from) ? Directory.GetFiles(from).Where(f => from == Folder || File.GetLastWriteTime(f) >= started).ToArray() : new string[0];
+                string[] files = Directory.Exists(from) ? Directory.GetFiles(from).Except(before).Where(f => !mail || File.ReadAllText(f).Contains("To: kunde@mustermann.example")).ToArray() : new string[0];
                 foreach (string file in files.OrderBy(x => x))
                 {
                     string text = File.ReadAllText(file);
