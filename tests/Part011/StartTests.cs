@@ -50,8 +50,9 @@ namespace IxvoTia.Tests.Part011
         [Fact]
         public void DatanormFileImportedFromTheMenuStoresItsArticleRecords()
         {
-            // the installed DATANORM definitions read the file and map its A records; the V record is no article
-            Assert.Equal(new[] { "D-4711 Kupferrohr 15mm 12.4 0.19", "D-4712 Kupferbogen 15mm 1.85 0.19" }, In.Import("DATANORM",
+            // the installed DATANORM definitions read the file and map its A records; the V record is no article; the VAT
+            // rate is the dialog's default, the first of a new data base ("- ohne -")
+            Assert.Equal(new[] { "D-4711 Kupferrohr 15mm 12.4 0", "D-4712 Kupferbogen 15mm 1.85 0" }, In.Import("DATANORM",
                 "V;040;Grosshandel Muster;;EUR\r\nA;N;D-4711;Kupferrohr 15mm;5m Stange;1;0;M;12,40;\r\nA;N;D-4712;Kupferbogen 15mm;90 Grad;1;0;ST;1,85;\r\n", null));
         }
 
@@ -109,13 +110,7 @@ namespace IxvoTia.Tests.Part011
             {
                 string to = Install("015_IxvoTia");
                 var db = new Part005.Wo5Database();
-                using (IDbAccessHelpers h = db.Open())
-                {
-                    // what the user has set up before importing: the group of all articles, a unit, a VAT rate
-                    h.InsertData("TArtikelGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht", "Visible" }, new object[] { "Alle Artikel", false, true }, true);
-                    h.InsertData("TArtikelEinheit_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Stück", false }, true);
-                    h.InsertData("TArtikelMWSt_FixedChoice", new[] { "Bezeichnung", "Wert", "Geloescht" }, new object[] { "19%", 0.19, false }, true);
-                }
+                // a new data base: the group of all articles, its units and VAT rates
                 Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Datenpflege.dll"));
                 var files = new Queue<string>();
                 foreach (var file in new[] { new { Name = "import.dat", Text = Data }, new { Name = "import.mapping", Text = Mapping } }.Where(x => x.Text != null))

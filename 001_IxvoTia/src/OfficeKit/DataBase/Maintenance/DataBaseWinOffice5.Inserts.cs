@@ -119,6 +119,13 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         new object[] { id, units[id - 1], false }, false);
             }
 
+            // The group of all articles (003 StdALLEGroupHandler gives every imported article group 1, the "all" group),
+            // only into an empty list
+            if (DataBaseUtils.ExistTable(Db, "TArtikelGruppe_FixedChoice")
+                && GetCount(Db, new DataTable(), new StringBuilder(), "TArtikelGruppe_FixedChoice", "ArtikelGruppe_FixedChoiceID") == 0)
+                Db.InsertData("TArtikelGruppe_FixedChoice", new string[] { "ArtikelGruppe_FixedChoiceID", "Bezeichnung", "Geloescht", "Visible" },
+                    new object[] { 1, "Alle Artikel", false, true }, false);
+
             // The templates of new articles and free texts (011 ArtikelDiskret: NeuVonTemplate loads, Grundeinstellung
             // edits the article of type Artikel_Template / Freitext_Template): one empty article each, where none is;
             // a new article starts with 19 % and "Stück", a free text with 19 % and no unit
