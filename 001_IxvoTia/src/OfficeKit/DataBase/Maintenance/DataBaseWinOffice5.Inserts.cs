@@ -174,6 +174,13 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         TPersonTyp_FixedChoice.ID.Vertreter_Template, TPersonTyp_FixedChoice.ID.Eigen_Template })
                     if (!Db.TestExistance("TPerson", new string[] { "PersonTyp_FixedChoiceID" }, new object[] { (int)type }))
                         Db.InsertData("TPerson", new string[] { "PersonTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, false);
+            // The templates of new payments (028 ZahlungsVorgangDiskret: NeuVonTemplate loads, Grundeinstellung edits the
+            // payment of the even type following the payment kind): one empty payment each, where none is
+            if (DataBaseUtils.ExistTable(Db, "TZahlungsverkehrVorgang"))
+                foreach (TZahlungsverkehrVorgangTyp_FixedChoice.ID type in Enum.GetValues(typeof(TZahlungsverkehrVorgangTyp_FixedChoice.ID)))
+                    if (type.ToString().EndsWith("_Template") && !Db.TestExistance("TZahlungsverkehrVorgang", new string[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID" }, new object[] { (int)type }))
+                        Db.InsertData("TZahlungsverkehrVorgang", new string[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "Geloescht", "Gedruckt" },
+                            new object[] { (int)type, false, false }, false);
 
             // The categories of 017 Settings (CallID = KIT.Settings.<ConfigId>; editor type 1 = choice list,
             // 3 = own page): DataSetKey gives its view KIT.Settings_<DataSetKey>.Allgemein.
