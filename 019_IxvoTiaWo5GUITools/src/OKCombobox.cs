@@ -48,9 +48,8 @@ namespace IxvoTia.Wo5.GUITools
             this._EditButton.Style = PaletteButtonStyle.Gallery;
             this.ButtonSpecs.Add(this._EditButton);
 
-            // This wires the control's own Click event, so a click anywhere on the control raises
-            // EditButtonClick, not only a click on the button spec.
-            this.Click += new EventHandler(this.OnEditButtonClick);
+            // A click on the edit button raises EditButtonClick; a click on the box drops its list.
+            this._EditButton.Click += new EventHandler(this.OnEditButtonClick);
         }
 
         /***************************************************/
