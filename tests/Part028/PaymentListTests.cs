@@ -55,9 +55,9 @@ namespace IxvoTia.Tests.Part028
                 var db = new Part005.Wo5Database();
                 using (IDbAccessHelpers h = db.Open())
                 {
-                    h.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "FFirma", "FIBAN", "FBIC", "Datum", "Betrag", "Geloescht", "Gedruckt" },
+                    object id = h.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "FFirma", "FIBAN", "FBIC", "Datum", "Betrag", "Geloescht", "Gedruckt" },
                                  new object[] { 11, "Lieferant AG", "DE89370400440532013000", "COBADEFFXXX", DateTime.Today, 123.45m, false, false }, true);
-                    h.InsertData("TZahlungsverkehrVorgangDetail", new[] { "ZahlungsverkehrVorgangID", "ZeilenNummer", "VerwendungsZweck" }, new object[] { 1, 1, "Rechnung 4711" }, true);
+                    h.InsertData("TZahlungsverkehrVorgangDetail", new[] { "ZahlungsverkehrVorgangID", "ZeilenNummer", "VerwendungsZweck" }, new object[] { Convert.ToInt32(id), 1, "Rechnung 4711" }, true);
                 }
                 Part005.LogOn.As("Part028", db.Connection);
 
@@ -83,7 +83,7 @@ namespace IxvoTia.Tests.Part028
                 using (IDbAccessHelpers h = db.Open())
                 {
                     var t = new DataTable();
-                    h.FillTable(t, "SELECT Geloescht FROM TZahlungsverkehrVorgang");
+                    h.FillTable(t, "SELECT Geloescht FROM TZahlungsverkehrVorgang WHERE ZahlungsverkehrVorgangTyp_FixedChoiceID = 11");
                     result.Add(t.Rows[0][0].ToString());
                 }
                 return result.ToArray();
