@@ -235,6 +235,47 @@ namespace IxvoTia.Tests.Part022
     }
 
     /// <summary>
+    /// The address list's letter page behind the licence gate, in a domain of its own: a stored short letter listed through the
+    /// page's data set and grid, and the window its double click (EditKorrespondenz) opens, named by the letter's type.
+    /// </summary>
+    public sealed class LetterPageTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part022Letters", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void AStoredLetterOpensInTheWindowOfItsType()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal("KIT.KorrespondenzDiskret.Bearbeiten+Kurzbrief", In.Open());
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            public string Open()
+            {
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                AddressHost.Start(out db, out loader);
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+                    h.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "PersonID_Fremd", "Betreff", "Geloescht" }, new object[] { 5, 1, "Termin", false }, true);
+                DataSet letters = IxvoTia.OfficeKit.Plugin.DbManager.CreateSession((IxvoTia.OfficeKit.Plugin.DbManager)loader.ObjectBag.DataBaseManager,
+                        "grid://localhost/Plugins/022_IxvoTiaWo5Personen/KIT.PersonVerwaltung_Korrespondenz.Allgemein", null)
+                    .GetDataSet(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>("[TKorrespondenz].[PersonID_Fremd]"),
+                        new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(1)));
+                var grid = new IxvoTia.Wo5.GUITools.OKGrid { AllowUserToAddRows = false };
+                grid.DataSource = new IxvoTia.Wo5.GUITools.OKBindingSource(letters, "TKorrespondenz");
+                return string.Format("KIT.KorrespondenzDiskret.{0}+{1}", "Bearbeiten", IxvoTia.Wo5.Constants.PCHelpers.GetConfigIdFragment_KorrespondenzTyp(
+                    IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<IxvoTia.OfficeKit.DataBase.DataTableTyping.TKorrespondenzTyp_FixedChoice>(grid)));
+            }
+        }
+    }
+
+    /// <summary>
     /// The address part behind the licence gate in the calling (own) domain: 022's plug-in folder and the shared searches
     /// below the installation base, where data-set URIs look for their definitions, a new data database, the logon and the
     /// host's start with 022 and the global tasks. Returns the path of 022's assembly.
