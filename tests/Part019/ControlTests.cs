@@ -281,6 +281,34 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        [Fact]
+        public void DateCellEditsInItsDateBoxAndTypingMarksTheCellDirty()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                table.Columns.Add("Datum", typeof(DateTime));
+                table.Rows.Add(new DateTime(2026, 12, 1));
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                grid.Columns.Add(new OKDateColumn { DataPropertyName = "Datum" });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                grid.CurrentCell = grid[0, 0];
+                Assert.True(grid.BeginEdit(true));
+                Assert.IsType<OKDateEditingControl>(grid.EditingControl);
+
+                grid.EditingControl.Text = new DateTime(2026, 12, 3).ToShortDateString();
+                Assert.True(grid.IsCurrentCellDirty);
+                Assert.True(grid.EndEdit());
+                grid.BindingContext[grid.DataSource].EndCurrentEdit();
+                Assert.Equal(new DateTime(2026, 12, 3), table.Rows[0][0]);
+            }
+        }
+
         sealed class Grid : OKGridBase
         {
             public Point Target(int Row, CellNav_StandardAction Action)

@@ -4,7 +4,8 @@
 // member of its value nor commits the value member of the chosen entry: the grid gives its plain combo box
 // columns a cell that maps both ways, as WinForms does. Where Mono's grid handles the row for new records otherwise
 // than WinForms (the column of the current cell, the values of the current new row, the move after its edit), the grid
-// and its cells do as WinForms does. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
+// and its cells do as WinForms does. Text cells keep the editing control of their EditType, and the grid keeps the
+// dirty state of its current cell (typed text marks it), as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -215,6 +216,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
         {
             _endingNewRowEdit = AllowUserToAddRows && e.RowIndex >= 0 && e.RowIndex == NewRowIndex ? e.RowIndex : -1;
+            SetCurrentCellDirty(false);
             base.OnCellEndEdit(e);
         }
 
@@ -226,6 +228,44 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             if (endingNewRowEdit)
                 return false;
             return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+        }
+
+        /// <summary>Mono's grid never marks its current cell dirty: NotifyCurrentCellDirty only repaints the cell,
+        /// IsCurrentCellDirty stays false and CurrentCellDirtyStateChanged is never raised. The grid keeps the state as
+        /// WinForms does: set here, set when the text of the editing control changes during an edit (WinForms' editors
+        /// notify the grid; Mono's text box editor does not, and the notice of an own editor lands in Mono's method),
+        /// cleared when the edit ends.</summary>
+        public new void NotifyCurrentCellDirty(bool dirty)
+        {
+            SetCurrentCellDirty(dirty);
+            base.NotifyCurrentCellDirty(dirty);
+        }
+
+        private static readonly System.Reflection.FieldInfo _isCurrentCellDirty = typeof(DataGridView).GetField("isCurrentCellDirty",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        private void SetCurrentCellDirty(bool dirty)
+        {
+            if (_isCurrentCellDirty == null || IsCurrentCellDirty == dirty || (dirty && CurrentCell == null))
+                return;
+            _isCurrentCellDirty.SetValue(this, dirty);
+            OnCurrentCellDirtyStateChanged(System.EventArgs.Empty);
+        }
+
+        protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
+        {
+            if (!(e.Control is ComboBox))
+            {
+                e.Control.TextChanged -= EditingTextChanged;
+                e.Control.TextChanged += EditingTextChanged;
+            }
+            base.OnEditingControlShowing(e);
+        }
+
+        private void EditingTextChanged(object sender, System.EventArgs e)
+        {
+            if (sender == EditingControl && IsCurrentCellInEditMode)
+                SetCurrentCellDirty(true);
         }
 
         /// <summary>Takes the colours set in the states into the WinForms styles.</summary>
@@ -338,6 +378,31 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             {
                 int w = SearchButtonWidth(cellBounds);
                 ControlPaint.DrawComboButton(graphics, new Rectangle(cellBounds.Right - w, cellBounds.Top, w, cellBounds.Height - 1), ButtonState.Normal);
+            }
+        }
+
+        /// <summary>Mono's text cell puts its own plain text box in place of the grid's editing control, also when the
+        /// cell's EditType names another one (a date box): WinForms keeps the editing control the grid made for the
+        /// EditType, tells it its grid and row first, and gives a text box its text and input length.</summary>
+        public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+        {
+            Control control = DataGridView == null ? null : DataGridView.EditingControl;
+            if (control == null || control is DataGridViewTextBoxEditingControl || EditType == typeof(DataGridViewTextBoxEditingControl))
+            {
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                return;
+            }
+            var editing = control as IDataGridViewEditingControl;
+            if (editing != null)
+            {
+                editing.EditingControlDataGridView = DataGridView;
+                editing.EditingControlRowIndex = rowIndex;
+            }
+            var textBox = control as TextBoxBase;
+            if (textBox != null)
+            {
+                textBox.MaxLength = MaxInputLength;
+                textBox.Text = initialFormattedValue as string ?? string.Empty;
             }
         }
 
