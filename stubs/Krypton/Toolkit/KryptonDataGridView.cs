@@ -5,7 +5,7 @@
 // columns a cell that maps both ways, as WinForms does. Where Mono's grid handles the row for new records otherwise
 // than WinForms (the column of the current cell, the values of the current new row, the move after its edit), the grid
 // and its cells do as WinForms does. Text cells keep the editing control of their EditType, and the grid keeps the
-// dirty state of its current cell (typed text marks it), as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
+// dirty state of its current cell (typed text marks it) and stores an edited value before CellValidated, as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -266,6 +266,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         {
             if (sender == EditingControl && IsCurrentCellInEditMode)
                 SetCurrentCellDirty(true);
+        }
+
+        /// <summary>Mono's CommitEdit raises CellValidated before it stores the edited value in the cell; WinForms stores
+        /// it first, so handlers of CellValidated (totals) read the new value. The value of a changed cell is stored before.</summary>
+        protected override void OnCellValidated(DataGridViewCellEventArgs e)
+        {
+            DataGridViewCell cell = CurrentCell;
+            if (cell != null && IsCurrentCellInEditMode && IsCurrentCellDirty && cell.ColumnIndex == e.ColumnIndex && cell.RowIndex == e.RowIndex)
+            {
+                object value = cell.ParseFormattedValue(cell.EditedFormattedValue, cell.InheritedStyle, null, null);
+                if (!Equals(value, cell.Value))
+                    cell.Value = value;
+            }
+            base.OnCellValidated(e);
         }
 
         /// <summary>Takes the colours set in the states into the WinForms styles.</summary>
