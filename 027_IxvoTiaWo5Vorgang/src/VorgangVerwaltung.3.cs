@@ -139,7 +139,7 @@ namespace IxvoTia.Wo5.Vorgang
             {
                 case DataSetKey_Vorgaenge:
                     Result.AttachServices = DataSet_AttachServices;
-                    Result.Mode = DataSetLoaderMode.Standard;
+                    Result.Mode = DataSetLoaderMode.RefreshService;
                     // Preset filter: a Vorgang is listed when any one of the conditions holds,
                     // either the number is still "Neu" or the type id is one of the listed
                     // literals. Changing the list changes which Vorgänge the preset offers.
@@ -189,7 +189,7 @@ namespace IxvoTia.Wo5.Vorgang
                     break;
                 case "Historie":
                     Result.AttachServices = DataSet_AttachServices;
-                    Result.Mode = DataSetLoaderMode.Standard;
+                    Result.Mode = DataSetLoaderMode.RefreshService;
                     // This is the mirror of the rule above: Historie is deferred unless its own
                     // page is the active one.
                     if (base.ActualPageName != "Historie")

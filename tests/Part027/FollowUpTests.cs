@@ -54,6 +54,14 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void AnOfferSavedFromTheOpenDocumentListIsListed()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // the list holds one offer; a new offer saved while it is open (its Neu) comes into it
+            Assert.Equal(new[] { 1, 2 }, In.ListAfterNewOffer());
+        }
+
+        [Fact]
         public void ANewDocumentFindsItsCustomerByName()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -211,6 +219,53 @@ namespace IxvoTia.Tests.Part027
                     user.Start();
                     window.OpenModal();
                 }
+                return result.ToArray();
+            }
+
+            public int[] ListAfterNewOffer()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, 1, DateTime.Today, false }, true);
+                }
+                Loader loader = Start(db, to);
+                var result = new List<int>();
+                var list = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge");
+                var steps = new Timer { Interval = 500 };
+                steps.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangVerwaltung");
+                    if (f == null || !f.Visible) return;
+                    var grid = (DataGridView)f.GetType().GetField("DGVMainVorgaenge", Any).GetValue(f);
+                    if (grid.Rows.Count < 1) return;
+                    steps.Stop();
+                    result.Add(grid.Rows.Count);
+                    using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (c, k) => { }))
+                    {
+                        var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+AngebotNetto", cb);
+                        var user = new Timer { Interval = 500 };
+                        user.Tick += (c, a) =>
+                        {
+                            Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                            if (d == null || !d.Visible) return;
+                            user.Stop();
+                            object person = Field(d, "Person");
+                            person.GetType().GetProperty("PersonID").SetValue(person, 1);
+                            ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(d)).PerformClick();
+                        };
+                        user.Start();
+                        window.OpenModal();
+                    }
+                    // the list's refresh comes in the background
+                    for (int wait = 0; wait < 100 && grid.Rows.Count < 2; wait++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    result.Add(grid.Rows.Count);
+                    f.Close();
+                };
+                steps.Start();
+                list.OpenModal();
                 return result.ToArray();
             }
 
