@@ -299,7 +299,8 @@ namespace IxvoTia.OfficeKit.Helpers
         /// </summary>
         public void WaitForResult()
         {
-            if (Application.MessageLoop)
+            // a modal window shown in a plug-in's domain runs no Application.Run there: its thread pumps too
+            if (Application.MessageLoop || (Application.OpenForms.Count > 0 && !Application.OpenForms[0].InvokeRequired))
             {
                 while (!Done.WaitOne(50))
                 {
