@@ -73,8 +73,9 @@ namespace IxvoTia.Tests.Part005
                 // the update's refresh: the written rows under their keys in the data base
                 Assert.NotNull(refreshed);
                 DbManager.RefreshDataSet(ds, refreshed, true, null);
-                Assert.Equal(DataRowState.Detached, added.RowState);
-                Assert.Equal("7 %", t.Rows.Find(rows.Length)["_v_Bezeichnung"]);
+                Assert.Same(added, t.Rows.Find(rows.Length));                              // the added row (bound in a window) takes the key
+                Assert.Equal(DataRowState.Unchanged, added.RowState);
+                Assert.Equal("7 %", added["_v_Bezeichnung"]);
             }
         }
 

@@ -332,7 +332,8 @@ namespace IxvoTia.OfficeKit.Plugin
 		/// rows are matched by primary key; unchanged rows take the new values, new rows are added
 		/// unchanged; rows with local changes stay as they are while an update of the data set runs.
 		/// The refresh of a successful update of the data set itself ("UpdSuccess") brings the new
-		/// rows it wrote under their database keys: the local added rows of its tables are dropped.
+		/// rows it wrote under their database keys: each takes the place of a local added row of its
+		/// table (which keeps its row and gets the key), added rows left over are dropped.
 		/// True when a row was changed or added.
 		/// </summary>
 		public static bool RefreshDataSet(DataSet Target, DataSet RefreshSet, bool InsideDbUpdate, JobBreak Break)
@@ -353,9 +354,9 @@ namespace IxvoTia.OfficeKit.Plugin
 					DataTable target = Target.Tables[source.TableName];
 					if (target == null)
 						continue;
+					List<DataRow> addedRows = new List<DataRow>();
 					if (written)
-						foreach (DataRow added in target.Select(null, null, DataViewRowState.Added))
-							added.RejectChanges();
+						addedRows.AddRange(target.Select(null, null, DataViewRowState.Added));
 					DataColumn[] key = EnsurePrimaryKey(target);
 					target.BeginLoadData();
 					try
@@ -379,11 +380,17 @@ namespace IxvoTia.OfficeKit.Plugin
 							if (!valid)
 								continue;
 							DataRow existing = target.Rows.Find(keyValues);
-							if (existing != null && existing.RowState != DataRowState.Unchanged && InsideDbUpdate)
+							bool taken = row.RowState == DataRowState.Added && addedRows.Count > 0 && (existing == null || addedRows.Remove(existing));
+							if (taken && existing == null)
+							{
+								existing = addedRows[0];
+								addedRows.RemoveAt(0);
+							}
+							if (!taken && existing != null && existing.RowState != DataRowState.Unchanged && InsideDbUpdate)
 								continue;
 							if (existing == null)
 								existing = target.NewRow();
-							else if (existing.RowState != DataRowState.Unchanged)
+							else if (!taken && existing.RowState != DataRowState.Unchanged)
 								existing.RejectChanges();
 							foreach (DataColumn tc in target.Columns)
 							{
@@ -401,6 +408,8 @@ namespace IxvoTia.OfficeKit.Plugin
 								changed = true;
 							}
 						}
+						foreach (DataRow added in addedRows)
+							added.RejectChanges();
 					}
 					finally
 					{
