@@ -3,7 +3,7 @@
 // are taken over into the WinForms cell styles. Under Mono a bound combo box cell neither shows the display
 // member of its value nor commits the value member of the chosen entry: the grid gives its plain combo box
 // columns a cell that maps both ways, as WinForms does. Where Mono's grid handles the row for new records otherwise
-// than WinForms (the column of the current cell, the values of the current new row, the move after its edit), the grid
+// than WinForms (the column of the current cell, the values of the current new row, the move after its edit, leaving a row), the grid
 // and its cells do as WinForms does. Text cells keep the editing control of their EditType, and the grid keeps the
 // dirty state of its current cell (typed text marks it) and stores an edited value before CellValidated, as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
 using System;
@@ -212,7 +212,10 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// <summary>When an edit in the row for new records ends, Mono's grid adds the next row for new records and
         /// moves the current cell down into it (which asks the list for yet another item while the first is still
         /// being added). WinForms keeps the current cell in the edited row: Tab, Return or a click then move on from
-        /// there. That move is not made.</summary>
+        /// there. That move is not made. Mono's grid also takes the cell it moves to before it leaves the current row;
+        /// where leaving commits the row's item and the list rebuilds the rows (a book that sorts and adds up its
+        /// lines), it enters a cell of a row no longer in the grid. WinForms finds the cell by its address after the
+        /// row was left: the edit is ended and the row's item committed before the move.</summary>
         protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
         {
             _endingNewRowEdit = AllowUserToAddRows && e.RowIndex >= 0 && e.RowIndex == NewRowIndex ? e.RowIndex : -1;
@@ -227,6 +230,15 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             _endingNewRowEdit = -1;
             if (endingNewRowEdit)
                 return false;
+            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            if (list != null && rowIndex >= 0 && CurrentCellAddress.Y >= 0 && rowIndex != CurrentCellAddress.Y)
+            {
+                if ((IsCurrentCellInEditMode && !EndEdit()) || rowIndex >= Rows.Count)
+                    return false;
+                list.EndCurrentEdit();
+                if (columnIndex >= ColumnCount || rowIndex >= Rows.Count)
+                    return false;
+            }
             return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
         }
 
