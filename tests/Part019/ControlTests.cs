@@ -282,6 +282,33 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void ClickingAnotherRowAfterTypingANewLineIntoASortedListEntersThatRow()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                table.Columns.Add("Einnahme", typeof(decimal));
+                table.Rows.Add(119m);
+                table.AcceptChanges();
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                grid.Columns.Add(new OKCurrencyColumn(new SettingsManager.SettingsDictionaryContainer(null)) { DataPropertyName = "Einnahme" });
+                form.Controls.Add(grid);
+                form.Show();
+                var source = new BindingSource(table, null) { Sort = "Einnahme" };
+                grid.DataSource = source;
+                grid.Focus();
+                Application.DoEvents();
+
+                grid.CurrentCell = grid[0, grid.NewRowIndex];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = (50m).ToString(CultureInfo.CurrentCulture);
+                grid.CurrentCell = grid[0, 0];
+                Assert.Equal(0, grid.CurrentCellAddress.Y);
+                Assert.Equal(2, table.Rows.Count);
+            }
+        }
+
+        [Fact]
         public void DateCellEditsInItsDateBoxAndTypingMarksTheCellDirty()
         {
             using (var form = new Form())
