@@ -350,14 +350,19 @@ namespace IxvoTia.Tests.Part001
             }
             finally
             {
-                Thread.CurrentPrincipal = before;
-                // the managers of this logon (the loader's singletons) go with the test, as they go when the program ends
-                var singletons = (Dictionary<string, MarshalByRefObject>)typeof(Loader).GetField("Singletons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Loader.GetLocalLoader());
-                lock (singletons)
-                {
-                    singletons.Remove("KIT.DataBaseManager.Default");
-                    singletons.Remove("KIT.SettingsManager.Default");
-                }
+                Logoff(before);
+            }
+        }
+
+        /// <summary>The managers of this logon (the loader's singletons) go with the test, as they go when the program ends.</summary>
+        static void Logoff(IPrincipal Before)
+        {
+            Thread.CurrentPrincipal = Before;
+            var singletons = (Dictionary<string, MarshalByRefObject>)typeof(Loader).GetField("Singletons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Loader.GetLocalLoader());
+            lock (singletons)
+            {
+                singletons.Remove("KIT.DataBaseManager.Default");
+                singletons.Remove("KIT.SettingsManager.Default");
             }
         }
 
@@ -423,13 +428,7 @@ namespace IxvoTia.Tests.Part001
             }
             finally
             {
-                Thread.CurrentPrincipal = before;
-                var singletons = (Dictionary<string, MarshalByRefObject>)typeof(Loader).GetField("Singletons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Loader.GetLocalLoader());
-                lock (singletons)
-                {
-                    singletons.Remove("KIT.DataBaseManager.Default");
-                    singletons.Remove("KIT.SettingsManager.Default");
-                }
+                Logoff(before);
             }
         }
     }
