@@ -27,57 +27,41 @@ namespace IxvoTia.Tests.Part027
             AppDomain.Unload(Domain);
         }
 
-        [Fact]
-        public void TwoSelectedInvoicesArePrintedEachIntoItsOwnPdf()
+        /// <summary>The list's print entry for two selected invoices, in the test's own domain, output into a folder of its own.</summary>
+        string[] PrintTwoInvoices(string Entry)
         {
             string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-                // the first batch of a fresh install creates the invoices' report (the designer) and prints nothing;
-                // the second prints both documents, each with its own number and position
-                Assert.Equal(new[] { "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder, "als PDF abspeichern"));
+                return ((Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).PrintTwoInvoices(folder, Entry);
             }
             finally
             {
                 try { Directory.Delete(folder, true); } catch (IOException) { }
             }
+        }
+
+        [Fact]
+        public void TwoSelectedInvoicesArePrintedEachIntoItsOwnPdf()
+        {
+            // the batch prints both documents, each with its own number and position (the invoices' report ships with 023)
+            Assert.Equal(new[] { "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, PrintTwoInvoices("als PDF abspeichern"));
         }
 
         [Fact]
         public void TwoSelectedInvoicesArePrintedEachOnThePrinter()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-                // "Vorgang" / "drucken": the second document prints with the first one's settings, on the printer too
-                Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder, "drucken").Select(m => m.Substring(m.IndexOf(".txt ") + 5)).OrderBy(m => m));
-            }
-            finally
-            {
-                try { Directory.Delete(folder, true); } catch (IOException) { }
-            }
+            // "Vorgang" / "drucken": the second document prints with the first one's settings, on the printer too
+            Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, PrintTwoInvoices("drucken").Select(m => m.Substring(m.IndexOf(".txt ") + 5)).OrderBy(m => m));
         }
 
         [Fact]
         public void TwoSelectedInvoicesAreSentEachAsItsOwnMail()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            try
-            {
-                var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-                // "Vorgang" / "als EMail senden": each document goes as its own .eml into the outbox (the user sends each
-                // from the mail dialog), not to the printer
-                Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, In.PrintTwoInvoices(folder, "als EMail senden").Select(m => m.Substring(m.IndexOf(' ') + 1)).OrderBy(m => m));
-            }
-            finally
-            {
-                try { Directory.Delete(folder, true); } catch (IOException) { }
-            }
+            // "Vorgang" / "als EMail senden": each document goes as its own .eml into the outbox (the user sends each
+            // from the mail dialog), not to the printer
+            Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, PrintTwoInvoices("als EMail senden").Select(m => m.Substring(m.IndexOf(' ') + 1)).OrderBy(m => m));
         }
 
         public sealed class Inside : MarshalByRefObject
