@@ -37,6 +37,8 @@ namespace combit.ListLabel12
         private readonly Dictionary<string, string> tableRelations = new Dictionary<string, string>();
         private readonly Dictionary<string, List<string>> sortOrders = new Dictionary<string, List<string>>();
         private int currentTable;
+        // the master table (AutoMasterMode AsVariables): its rows come as variables, one report part each; its sub-tables are the printed tables
+        private string masterTable;
         private readonly Dictionary<string, string> tableParents = new Dictionary<string, string>();
         // the sub-tables being printed for the current row: the table and its siblings still to come
         private readonly Stack<KeyValuePair<string, Queue<string>>> subTables = new Stack<KeyValuePair<string, Queue<string>>>();
@@ -237,7 +239,7 @@ namespace combit.ListLabel12
 
         public void LlDbAddTable(string table)
         {
-            if (table == null) { rootTables.Clear(); tableRelations.Clear(); tableParents.Clear(); sortOrders.Clear(); return; }
+            if (table == null) { rootTables.Clear(); tableRelations.Clear(); tableParents.Clear(); sortOrders.Clear(); masterTable = null; return; }
             if (!rootTables.Contains(table)) rootTables.Add(table);
         }
         public void LlDbAddTableRelation(string child, string parent, string relation) { tableRelations[child] = relation; tableParents[child] = parent; }
@@ -247,9 +249,17 @@ namespace combit.ListLabel12
             if (!sortOrders.TryGetValue(table, out list)) sortOrders[table] = list = new List<string>();
             list.Add(sortOrder);
         }
-        public void LlDbSetMasterTable(string table) { }
+        public void LlDbSetMasterTable(string table) { masterTable = table; }
 
-        private IEnumerable<string> PrintedTables { get { return rootTables.Where(t => !tableRelations.ContainsKey(t)); } }
+        /// <summary>The tables without relation; with a master table, the master's sub-tables (the master's rows are the variables).</summary>
+        private IEnumerable<string> PrintedTables
+        {
+            get
+            {
+                string parent;
+                return rootTables.Where(t => masterTable == null ? !tableRelations.ContainsKey(t) : tableParents.TryGetValue(t, out parent) && parent == masterTable);
+            }
+        }
         public int LlPrintDbGetRootTableCount() { return PrintedTables.Count(); }
         public string LlPrintDbGetCurrentTable() { return LlPrintDbGetCurrentTable(false); }
         public string LlPrintDbGetCurrentTable(bool withPath)
@@ -404,12 +414,19 @@ namespace combit.ListLabel12
         {
             var sb = new StringBuilder();
             Func<string, string> q = s => "\"" + (s ?? string.Empty).Replace("\"", "\"\"") + "\"";
+            if (masterTable != null && pages.Count > 0)
+            {
+                // one line per master row: the variables of its report part
+                string[] names = pages[0].Keys.ToArray();
+                sb.AppendLine(string.Join(";", names.Select(q)));
+                foreach (var page in pages) sb.AppendLine(string.Join(";", names.Select(n => { string v; return q(page.TryGetValue(n, out v) ? v : string.Empty); })));
+            }
             if (rowHeader != null)
             {
                 sb.AppendLine(string.Join(";", rowHeader.Select(q)));
                 foreach (var row in rows) sb.AppendLine(string.Join(";", row.Select(q)));
             }
-            else if (pages.Count > 0)
+            else if (pages.Count > 0 && masterTable == null)
                 foreach (var kv in pages[pages.Count - 1]) sb.AppendLine(q(kv.Key) + ";" + q(kv.Value));
             return sb.ToString();
         }

@@ -177,8 +177,9 @@ namespace IxvoTia.Tests.Part023
                 Assert.Equal("Adressen.csv", csv[0]);
                 // a header line of the list's fields and one quoted line per customer
                 Assert.Contains("\"TPerson.Firma\"", csv[1]);
-                Assert.Contains(csv, l => l.Contains("\"Mustermann GmbH\";") && l.Contains("\"K-1001\""));
-                Assert.Contains(csv, l => l.Contains("\"Musterfrau KG\";"));
+                // each customer once (the master rows of a list come as one report part each)
+                Assert.Single(csv, l => l.Contains("\"Mustermann GmbH\";") && l.Contains("\"K-1001\""));
+                Assert.Single(csv, l => l.Contains("\"Musterfrau KG\";"));
             }
             finally
             {
