@@ -165,6 +165,30 @@ namespace IxvoTia.Wo5.Buchhaltung
 			}
 		}
 
+		/// <summary>
+		/// The print services of one list (Print, PrintAsPDF, PrintAsEXCEL): the window is not shown, so the list is
+		/// loaded here, then printed through the print manager under the window's print owner.
+		/// </summary>
+		protected override KitPrintJobResult InvokeRemotePrinting(bool performPrint = true)
+		{
+			OnLoad(EventArgs.Empty);
+
+			PrintJob.Targets PrintTarget;
+			switch (ConfigIdP)
+			{
+				case "PrintAsPDF":
+					PrintTarget = PrintJob.Targets.PdfDocument;
+					break;
+				case "PrintAsEXCEL":
+					PrintTarget = PrintJob.Targets.Excel;
+					break;
+				default:
+					PrintTarget = PrintJob.Targets.SynchronizedPrinter;
+					break;
+			}
+			return Print(PrintOwner, ConfigIdF, PrintTarget, PrintJob.Types.OnlyMask, performPrint);
+		}
+
 		private bool SaveDataSet()
 		{
 			bool success = false;

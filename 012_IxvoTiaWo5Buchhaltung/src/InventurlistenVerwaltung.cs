@@ -739,7 +739,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 				CreationParamEntityId = string.Format(CreationIdFormat, CompanyID_PluginID_Inventurliste, Parameter1, "+", PrintCategory_Normal);
 				NewRow = base.CmdNewEditRemote_FromGrid<TInventur>(DGVMainInventurliste, CreationParamEntityId,
-					OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Edit_NoResult,
+					OfficeKit.GUIBase.BaseForms.Wo5MainWindow.CallMode.Remoting_NoResult,
 					MCR);
 
 				if (NewRow > 0)

@@ -519,7 +519,7 @@ namespace IxvoTia.Wo5.Vorgang
         GUITools.DataTableInBindingSourceTools.CurrentRowSelector rs2 = new DataTableInBindingSourceTools.CurrentRowSelector(ReferenceGrid, Col_ColumnName_VorgangID);
         recID = this.CmdNewEditRemote_FromGrid<TVorgang>(ReferenceGrid, // aktuell angezeigte Liste oder Detail
                                                          creationIDLocal, // zusammengesetzte CallID Master/Detail + Parameter-Teilen + TypKey
-                                                         CallMode.Edit_NoResult, // das von ViewDC unterschiedliche Ergebnis
+                                                         CallMode.Remoting_NoResult, // das von ViewDC unterschiedliche Ergebnis
                                                          rs2); // Verweis auf die aktuelle Zeile
 
         if (!this.MainCall)

@@ -28,13 +28,13 @@ namespace IxvoTia.Tests.Part027
         }
 
         /// <summary>The list's print entry for two selected invoices, in the test's own domain, output into a folder of its own.</summary>
-        string[] PrintTwoInvoices(string Entry)
+        string[] PrintTwoInvoices(string Entry, int Selected = 2)
         {
             string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t27_batch_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                return ((Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).PrintTwoInvoices(folder, Entry);
+                return ((Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).PrintTwoInvoices(folder, Entry, Selected);
             }
             finally
             {
@@ -64,12 +64,20 @@ namespace IxvoTia.Tests.Part027
             Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, PrintTwoInvoices("als EMail senden").Select(m => m.Substring(m.IndexOf(' ') + 1)).OrderBy(m => m));
         }
 
+        [Fact]
+        public void OneMarkedInvoiceIsPrintedOnThePrinter()
+        {
+            // one row marked, "Vorgang" / "drucken" (twice: the first creates the missing report): its VorgangDiskret
+            // prints as the print service it is registered as
+            Assert.Equal(new[] { "RE-1001 Schraube M6" }, PrintTwoInvoices("drucken", 1).Select(m => m.Substring(m.IndexOf(".txt ") + 5)));
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
             static readonly string PrintManager = Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "023_IxvoTia", "IxvoTia.Wo5.PrintManager.dll");
 
-            public string[] PrintTwoInvoices(string Folder, string Entry)
+            public string[] PrintTwoInvoices(string Folder, string Entry, int Selected)
             {
                 // the List & Label stand-in lies in the install folder
                 AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
@@ -144,7 +152,7 @@ namespace IxvoTia.Tests.Part027
                     var grid = (DataGridView)f.GetType().GetField("DGVMainVorgaenge", Any).GetValue(f);
                     if (grid.Rows.Count < 2) return;
                     steps.Stop();
-                    foreach (DataGridViewRow r in grid.Rows) r.Selected = true;
+                    foreach (DataGridViewRow r in grid.Rows) r.Selected = r.Index < Selected;
                     user.Start();
                     // the Drucken menu as its drop-down builds it: "Vorgang" / "als PDF abspeichern" (PrintMasterDistinct), "Yes" to all selected
                     f.GetType().GetMethod("CreateCMI_MasterPrint", Any).Invoke(f, null);

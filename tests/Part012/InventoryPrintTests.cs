@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit;
+using IxvoTia.OfficeKit.Plugin;
+using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
+using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
+using IxvoTia.OfficeKit.RemoteLoader;
+using Xunit;
+
+namespace IxvoTia.Tests.Part012
+{
+    /// <summary>
+    /// Inventurlisten (verwalten), Drucken's "Markierte Inventurliste" / "drucken" (PrintMasterDistinct, Print_Distinct):
+    /// the marked list is printed by InventurlisteDiskret as the print service "Print+Normal" through the print manager
+    /// (023) with the report its pack ships, onto the List &amp; Label stand-in's printer.
+    /// </summary>
+    public sealed class InventoryPrintTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part012i", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void TheMarkedInventoryListIsPrintedOnThePrinter()
+        {
+            string printed = ((Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).PrintMarkedList();
+            Assert.Contains("Lager Januar", printed);
+            Assert.Contains("Schraube M6", printed);
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+            public string PrintMarkedList()
+            {
+                AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+                {
+                    string file = Path.Combine(Part005.Wo5Database.InstallDir, new AssemblyName(e.Name).Name + ".dll");
+                    return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+                };
+                // the plug-ins with their data sets and the print manager with its pack, below the installation as the build lays them out
+                foreach (string folder in new[] { "012_IxvoTiaWo5Buchhaltung", "023_IxvoTia", "KIT_Shared" })
+                {
+                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+                }
+                string plugins = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins");
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    object list = h.InsertData("TInventur", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Lager Januar", false }, true);
+                    h.InsertData("TInventurDetail", new[] { "InventurID", "Nummer", "Bezeichnung", "PreisEKNetto", "BestandLagerCalculated", "BestandLagerVerified" },
+                        new object[] { list, "A-100", "Schraube M6", 0.1m, 100d, 98d }, true);
+                }
+                Part005.LogOn.As("Part012", db.Connection);
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(plugins, "012_IxvoTiaWo5Buchhaltung", "IxvoTia.Wo5.Buchhaltung.dll"),
+                    Path.Combine(plugins, "023_IxvoTia", "IxvoTia.Wo5.PrintManager.dll"), Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                // a new installation: the start's config deployment stores the letterhead and the shipped report projects
+                foreach (string pack in Directory.GetFiles(Path.Combine(plugins, "023_IxvoTia"), "*.ConfigPack"))
+                    File.Delete(pack.Replace(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase)) + ".done");
+                using (var messages = new IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages(null, (sender, message) => { }))
+                    new IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager().InvokeService(messages);
+
+                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+                var before = Directory.Exists(printer) ? Directory.GetFiles(printer).ToList() : new List<string>();
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.InventurlistenVerwaltung.Allgemein");
+                var steps = new Timer { Interval = 500 };
+                steps.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "InventurlistenVerwaltung");
+                    if (f == null || !f.Visible) return;
+                    var grid = (DataGridView)f.GetType().GetField("DGVMainInventurliste", Any).GetValue(f);
+                    if (grid.Rows.Count < 1) return;
+                    steps.Stop();
+                    grid.Rows[0].Selected = true;
+                    // Drucken's menu as its drop-down builds it: "Markierte Inventurliste" / "drucken"
+                    f.GetType().GetMethod("CreateCMI_MasterPrint", Any).Invoke(f, null);
+                    object menu = f.GetType().GetField("OkButtonPrintSplit", Any).GetValue(f);
+                    Func<object, System.Collections.IEnumerable> items = o => (System.Collections.IEnumerable)o.GetType().GetProperty("Items").GetValue(o);
+                    object print = items(items(menu.GetType().GetProperty("KitContextMenuItems").GetValue(menu)).Cast<object>().Last()).Cast<object>()
+                        .First(i => i.GetType().GetProperty("Text") != null && (string)i.GetType().GetProperty("Text").GetValue(i) == "drucken");
+                    print.GetType().GetMethod("PerformClick").Invoke(print, null);
+                    f.Close();
+                };
+                steps.Start();
+                window.OpenModal();
+                string[] files = Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).ToArray() : new string[0];
+                return string.Join("\n", files.Select(File.ReadAllText));
+            }
+        }
+    }
+}
