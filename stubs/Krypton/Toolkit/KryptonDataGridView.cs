@@ -77,6 +77,33 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             PaletteMode = PaletteMode.Global;
             BackgroundColor = SystemColors.Window;
             BorderStyle = BorderStyle.FixedSingle;
+            HorizontalScrollBar.Scroll += (s, e) => ShowColumnAtOffset(e.NewValue);
+        }
+
+        private static readonly System.Reflection.FieldInfo MonoFirstColumn = typeof(DataGridView).GetField("first_col_index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+        /// <summary>Mono's grid finds the first column its horizontal scroll bar's value shows over all columns, hidden
+        /// ones too, so it scrolled into hidden columns and showed no move (and never to the last columns); as in
+        /// WinForms, the offset runs over the visible columns.</summary>
+        private void ShowColumnAtOffset(int offset)
+        {
+            if (MonoFirstColumn == null) return;
+            var columns = new System.Collections.Generic.List<DataGridViewColumn>(Columns.Count);
+            foreach (DataGridViewColumn c in Columns) columns.Add(c);
+            columns.Sort((a, b) => a.DisplayIndex.CompareTo(b.DisplayIndex));
+            // Mono's grid shows whole columns: the first one starting at the offset or after it, so that at the bar's
+            // end the last column is in view
+            int left = 0, last = -1;
+            for (int i = 0; i < columns.Count; i++)
+            {
+                if (!columns[i].Visible) continue;
+                last = i;
+                if (left >= offset) break;
+                left += columns[i].Width;
+            }
+            if (last < 0) return;
+            MonoFirstColumn.SetValue(this, last);
+            Invalidate();
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
