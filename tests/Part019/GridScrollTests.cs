@@ -29,7 +29,8 @@ namespace IxvoTia.Tests.Part019
                 for (int i = 0; i < 10; i++) t.Columns.Add("_v_c" + i, typeof(string));
                 t.Columns.Add("_vw_f_X", typeof(bool));
                 t.Rows.Add("a");
-                var grid = new OKGrid { Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                t.Rows.Add("b");
+                var grid = new OKGrid { Dock = DockStyle.Fill, AllowUserToAddRows = false, EditMode = DataGridViewEditMode.EditOnEnter };
                 var list = new OKBindingSource { DataSource = new DataSet { Tables = { t } }, DataMember = "T" };
                 form.Controls.Add(grid);
                 form.Show();
@@ -52,11 +53,14 @@ namespace IxvoTia.Tests.Part019
                 int shown = right();
                 Assert.InRange(shown, tick.Width, grid.ClientSize.Width);
 
-                // and clicks the tick: the columns stay where they are
+                // and clicks the tick of both rows where the bar brought them: the columns stay where they are
                 System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(tick.Index, 0, false);
-                Click(grid, new System.Drawing.Point(cell.Left + cell.Width / 2, cell.Top + cell.Height / 2));
-                Assert.Equal(tick.Index, grid.CurrentCell.ColumnIndex);
-                Application.DoEvents();
+                for (int row = 0; row < 2; row++)
+                {
+                    Click(grid, new System.Drawing.Point(cell.Left + cell.Width / 2, cell.Top + row * cell.Height + cell.Height / 2));
+                    Application.DoEvents();
+                }
+                Assert.Equal(new[] { tick.Index, 1 }, new[] { grid.CurrentCell.ColumnIndex, grid.CurrentCell.RowIndex });
                 Assert.Equal(shown, right());
             }
         }

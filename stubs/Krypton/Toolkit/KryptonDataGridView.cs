@@ -102,7 +102,41 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 left += columns[i].Width;
             }
             if (last < 0) return;
+            _firstShown = last;
             MonoFirstColumn.SetValue(this, last);
+            Invalidate();
+        }
+
+        // the first column shown (its place in display order), as last set here
+        private int _firstShown;
+
+        /// <summary>Mono's grid makes the column of a new current cell the first one shown, also when it was in view
+        /// (after a click on the tick of the last column the next row's tick was no longer under the mouse); as in
+        /// WinForms, the columns scroll only as far as the current cell needs to be in view.</summary>
+        protected override void OnCurrentCellChanged(System.EventArgs e)
+        {
+            base.OnCurrentCellChanged(e);
+            if (MonoFirstColumn == null || CurrentCell == null) return;
+            var columns = new System.Collections.Generic.List<DataGridViewColumn>(Columns.Count);
+            foreach (DataGridViewColumn c in Columns) columns.Add(c);
+            columns.Sort((a, b) => a.DisplayIndex.CompareTo(b.DisplayIndex));
+            int target = columns.IndexOf(CurrentCell.OwningColumn);
+            int first = Math.Min(_firstShown, target);
+            int room = ClientSize.Width - (RowHeadersVisible ? RowHeadersWidth : 0) - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 0);
+            for (; first < target; first++)
+            {
+                int width = 0;
+                for (int i = first; i <= target; i++)
+                    if (columns[i].Visible) width += columns[i].Width;
+                if (width <= room) break;
+            }
+            _firstShown = first;
+            MonoFirstColumn.SetValue(this, first);
+            int offset = 0;
+            for (int i = 0; i < first; i++)
+                if (columns[i].Visible) offset += columns[i].Width;
+            ScrollBar bar = HorizontalScrollBar;
+            if (bar.Visible) bar.Value = Math.Max(bar.Minimum, Math.Min(offset, bar.Maximum - bar.LargeChange + 1));
             Invalidate();
         }
 
