@@ -79,6 +79,36 @@ namespace IxvoTia.Tests.Part005
             }
         }
 
+        [Fact]
+        public void AnUpdateTheDataBaseRefusesBreaksAndWritesNothing()
+        {
+            var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);
+            try
+            {
+                IDataBaseManager dbm = server.Start();
+                LogOn.As("Part005", server.Connection);
+                int before = server.Rows().Length;
+                using (var rs = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), null))
+                using (IDbAccessHelpers other = DbAccessHelpers.New("Part005Lock", server.Connection, DataBaseTypes.Access2000))
+                {
+                    DataSet ds = rs.GetDataSet(null, null, null, null);
+                    ds.Tables["TArtikelMWSt_FixedChoice"].Rows.Add(null, "7 %", 0.07, false);
+
+                    // another user holds the write lock: the insert is refused (busy), which breaks the update, and
+                    // the window's save gets the error instead of a success
+                    other.OpenTransaction();
+                    other.ExecuteQueryExt("UPDATE TArtikelMWSt_FixedChoice SET Wert = Wert");
+                    Assert.ThrowsAny<Exception>(() => rs.UpdateDataSet(ds, null, RefreshType.Default));
+                    other.CloseTransaction(false);
+                }
+                Assert.Equal(before, server.Rows().Length);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
         static DataColumn[] Columns(DataTable Table)
         {
             var c = new DataColumn[Table.Columns.Count];

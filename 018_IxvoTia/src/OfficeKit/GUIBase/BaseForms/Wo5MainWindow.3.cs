@@ -482,6 +482,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 					if (DGV != null)
 					{
 						Cursor.Current = Cursors.WaitCursor;
+						// A double-click opens the window in its plug-in's domain while the grid still holds the
+						// mouse (Mono: one X connection per domain): the grid lets it go, else it keeps every click.
+						DGV.Capture = false;
 
 						object[] PluginParams = null;
 
