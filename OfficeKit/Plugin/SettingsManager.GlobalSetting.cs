@@ -171,7 +171,7 @@ namespace IxvoTia.OfficeKit.Plugin
             [DefaultValue("#,##0.00")]
             AllgemeinesFloatFormat = 60,
 
-            [DefaultValue("#,##0.00")]
+            [DefaultValue("#,##0.00 %")]
             AllgemeinesPercentFormat = 61,
             prozent_format = AllgemeinesPercentFormat,
 

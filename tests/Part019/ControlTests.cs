@@ -371,5 +371,18 @@ namespace IxvoTia.Tests.Part019
                 Assert.Equal(new Point(1, 1), grid.Target(3, OKGridBase.CellNav_StandardAction.Up));
             }
         }
+
+        [Fact]
+        public void APercentBoxGivesBackTheRateItShows()
+        {
+            // as the choice-list editor (017) fills its Wert box from a stored VAT rate and reads it back on OK,
+            // the user having typed the value as the box shows it
+            var box = new OKFormatBox { Format = FormatTyp.Percent };
+            box.ValueText = 0.07m.ToString();
+            string shown = box.Text;
+            box.Text = string.Empty;
+            box.Text = shown;
+            Assert.Equal(0.07m, box.ValueText);
+        }
     }
 }
