@@ -67,10 +67,11 @@ namespace IxvoTia.Wo5.GUITools
         {
             switch ((WM)m.Msg)
             {
-                // Each key-down message is either handled here in full or, when the control does
-                // not want the key, swallowed; it never reaches base.WndProc, so no WM_CHAR
-                // follows and text is only inserted through SelectedText below.
-                case WM.KEYFIRST:
+                // Each key-down message sent to the control itself (the grid hands it the key that
+                // starts an edit) is either handled here in full or, when the control does not want
+                // the key, swallowed; text is then only inserted through SelectedText below. Keys
+                // typed into its text box go the text box's own way (OnKeyDown, OnKeyPress, the grid).
+                case WM.KEYFIRST when m.HWnd != this.TextBox.Handle:
 
                     // The modifier state is OR'd in so that Shift+J and plain J are told apart.
                     // For example, J with Shift becomes Keys.J | Keys.Shift.

@@ -264,6 +264,19 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             OnCurrentCellDirtyStateChanged(System.EventArgs.Empty);
         }
 
+        /// <summary>Mono's grid asks its editing control whether it wants a key the grid handles itself while editing
+        /// (Tab, Escape, arrows, page keys) with dataGridViewWantsInputKey false; WinForms tells it true for these, so
+        /// an editing control that leaves the grid's keys to the grid (a date box) is left with Tab and Escape.</summary>
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            var editing = EditingControl as IDataGridViewEditingControl;
+            Keys key = (Keys)(int)m.WParam | ModifierKeys;
+            if (m.Msg == 0x100 && editing != null && (key == Keys.Tab || key == Keys.Escape || (key >= Keys.Prior && key <= Keys.Down && key != Keys.End && key != Keys.Home))
+                && !editing.EditingControlWantsInputKey(key, true))
+                return ProcessDataGridViewKey(new KeyEventArgs(key));
+            return base.ProcessKeyPreview(ref m);
+        }
+
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
         {
             if (!(e.Control is ComboBox))
