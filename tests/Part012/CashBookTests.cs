@@ -184,6 +184,24 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
+        public void ALineTypedIntoTheBookIsKeptWhenTheRefreshOfItsStoredRowsArrives()
+        {
+            // the book stored when the window opened; its refresh service sends the stored rows later, while the user types
+            int book = Book(1, Month.AddMonths(3), 0m, 0m);
+            Entry(book, 1, "", null);
+            DataSet window = Manager.GetDataSet("view://localhost/Plugins/012_IxvoTiaWo5Buchhaltung/KIT.KassenbuchDiskret.Allgemein",
+                new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>("TKassenBuch", "KassenBuchID"),
+                    new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(book)), null, null);
+            DataSet refresh = window.Copy();
+            DataTable lines = window.Tables["TKassenBuchDetail"];
+            DataColumn einnahme = IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn("Einnahme", lines);
+            lines.Rows[0][einnahme] = 169m;
+            IxvoTia.OfficeKit.Plugin.DbManager.RefreshDataSet(window, refresh, false, null);
+            Assert.Equal(169m, lines.Rows[0][einnahme]);
+            Assert.Equal(DataRowState.Modified, lines.Rows[0].RowState);
+        }
+
+        [Fact]
         public void AFirstDunningOnAFreshDatabaseTakesTheDefaultPeriodFromTheInvoiceDueDate()
         {
             // the dunning settings as OffenePostenVerwaltung loads them with its list (no settings entered)

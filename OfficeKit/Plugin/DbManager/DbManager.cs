@@ -330,7 +330,7 @@ namespace IxvoTia.OfficeKit.Plugin
 		/// <summary>
 		/// Merges the rows of a refresh set (as a refresh service sends it) into a loaded data set:
 		/// rows are matched by primary key; unchanged rows take the new values, new rows are added
-		/// unchanged; rows with local changes stay as they are while an update of the data set runs.
+		/// unchanged; rows with local changes stay as they are (a refresh does not take back edits not yet stored).
 		/// The refresh of a successful update of the data set itself ("UpdSuccess") brings the new
 		/// rows it wrote under their database keys: each takes the place of a local added row of its
 		/// table (which keeps its row and gets the key), added rows left over are dropped.
@@ -386,12 +386,10 @@ namespace IxvoTia.OfficeKit.Plugin
 								existing = addedRows[0];
 								addedRows.RemoveAt(0);
 							}
-							if (!taken && existing != null && existing.RowState != DataRowState.Unchanged && InsideDbUpdate)
+							if (!taken && existing != null && existing.RowState != DataRowState.Unchanged)
 								continue;
 							if (existing == null)
 								existing = target.NewRow();
-							else if (!taken && existing.RowState != DataRowState.Unchanged)
-								existing.RejectChanges();
 							foreach (DataColumn tc in target.Columns)
 							{
 								if (tc.Expression.Length > 0 || tc.ReadOnly)
