@@ -336,6 +336,52 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        static void Send(Control Target, int Msg, int Key)
+        {
+            object[] args = { Message.Create(Target.Handle, Msg, (IntPtr)Key, IntPtr.Zero) };
+            typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Target, args);
+        }
+
+        [Fact]
+        public void DateCellTakesTheDotsTypedTabMovesOnAndEscapeLeavesTheCellClean()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                table.Columns.Add("Datum", typeof(DateTime));
+                table.Columns.Add("Verwendung", typeof(string));
+                table.Rows.Add(DBNull.Value, "");
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                grid.Columns.Add(new OKDateColumn { DataPropertyName = "Datum" });
+                grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "Verwendung" });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                // keys typed into the date box (key down, then its character), as the message loop hands them on
+                grid.CurrentCell = grid[0, 0];
+                Assert.True(grid.BeginEdit(true));
+                foreach (char c in "3.12.2026")
+                {
+                    Send(grid.EditingControl, 0x100, c == '.' ? (int)Keys.OemPeriod : c);
+                    Send(grid.EditingControl, 0x102, c);
+                }
+                Assert.Equal("3.12.2026", grid.EditingControl.Text);
+                Send(grid.EditingControl, 0x100, (int)Keys.Tab);
+                Assert.Equal(1, grid.CurrentCellAddress.X);
+                Assert.Equal(new DateTime(2026, 12, 3), table.Rows[0][0]);
+
+                grid.CurrentCell = grid[0, 0];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "4.12.2026";
+                Send(grid.EditingControl, 0x100, (int)Keys.Escape);
+                Assert.False(grid.IsCurrentCellInEditMode);
+                Assert.False(grid.IsCurrentCellDirty);
+            }
+        }
+
         sealed class Grid : OKGridBase
         {
             public Point Target(int Row, CellNav_StandardAction Action)

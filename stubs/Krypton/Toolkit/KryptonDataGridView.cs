@@ -256,6 +256,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         private static readonly System.Reflection.FieldInfo _isCurrentCellDirty = typeof(DataGridView).GetField("isCurrentCellDirty",
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
+        /// <summary>The edit of the current cell has ended (committed or cancelled): its dirty state ends with it.</summary>
+        internal void CurrentCellEditEnded()
+        {
+            SetCurrentCellDirty(false);
+        }
+
         private void SetCurrentCellDirty(bool dirty)
         {
             if (_isCurrentCellDirty == null || IsCurrentCellDirty == dirty || (dirty && CurrentCell == null))
@@ -443,6 +449,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 textBox.MaxLength = MaxInputLength;
                 textBox.Text = initialFormattedValue as string ?? string.Empty;
             }
+        }
+
+        /// <summary>Mono's CancelEdit (Escape) ends the edit without CellEndEdit, so the grid kept the cancelled edit
+        /// dirty; WinForms drops the dirty state of a cancelled edit. Mono detaches the editing control on both ways out.</summary>
+        public override void DetachEditingControl()
+        {
+            base.DetachEditingControl();
+            var grid = DataGridView as KryptonDataGridView;
+            if (grid != null)
+                grid.CurrentCellEditEnded();
         }
 
         public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle, bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
