@@ -317,12 +317,31 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         private static readonly System.Reflection.FieldInfo _isCurrentCellDirty = typeof(DataGridView).GetField("isCurrentCellDirty",
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
+        /// <summary>The edit of the current cell has ended (committed or cancelled): its dirty state ends with it.</summary>
+        internal void CurrentCellEditEnded()
+        {
+            SetCurrentCellDirty(false);
+        }
+
         private void SetCurrentCellDirty(bool dirty)
         {
             if (_isCurrentCellDirty == null || IsCurrentCellDirty == dirty || (dirty && CurrentCell == null))
                 return;
             _isCurrentCellDirty.SetValue(this, dirty);
             OnCurrentCellDirtyStateChanged(System.EventArgs.Empty);
+        }
+
+        /// <summary>Mono's grid asks its editing control whether it wants a key the grid handles itself while editing
+        /// (Tab, Escape, arrows, page keys) with dataGridViewWantsInputKey false; WinForms tells it true for these, so
+        /// an editing control that leaves the grid's keys to the grid (a date box) is left with Tab and Escape.</summary>
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            var editing = EditingControl as IDataGridViewEditingControl;
+            Keys key = (Keys)(int)m.WParam | ModifierKeys;
+            if (m.Msg == 0x100 && editing != null && (key == Keys.Tab || key == Keys.Escape || (key >= Keys.Prior && key <= Keys.Down && key != Keys.End && key != Keys.Home))
+                && !editing.EditingControlWantsInputKey(key, true))
+                return ProcessDataGridViewKey(new KeyEventArgs(key));
+            return base.ProcessKeyPreview(ref m);
         }
 
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
@@ -491,6 +510,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 textBox.MaxLength = MaxInputLength;
                 textBox.Text = initialFormattedValue as string ?? string.Empty;
             }
+        }
+
+        /// <summary>Mono's CancelEdit (Escape) ends the edit without CellEndEdit, so the grid kept the cancelled edit
+        /// dirty; WinForms drops the dirty state of a cancelled edit. Mono detaches the editing control on both ways out.</summary>
+        public override void DetachEditingControl()
+        {
+            base.DetachEditingControl();
+            var grid = DataGridView as KryptonDataGridView;
+            if (grid != null)
+                grid.CurrentCellEditEnded();
         }
 
         public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle, bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
