@@ -1,5 +1,5 @@
 // Stand-in for the built-in functions of the Microsoft Jet 4.0 engine that the program's SQL
-// calls (Now, Date, IIf, Nz, CStr, conversions, date parts, the aggregates First and Last) and its LIKE, as SQLite functions.
+// calls (Now, Date, IIf, IsNull, Nz, CStr, conversions, date parts, the aggregates First and Last) and its LIKE, as SQLite functions.
 using System;
 using System.Globalization;
 using System.Text;
@@ -64,6 +64,13 @@ namespace IxvoTia.Jet
 		private sealed class IIf : SqliteFunction
 		{
 			public override object Invoke(object[] args) { return IsTrue(args[0]) ? args[1] : args[2]; }
+		}
+
+		/// <summary>Jet's IsNull(x); SQLite reads ISNULL as an operator, so the SQL calls it as JET_ISNULL.</summary>
+		[SqliteFunction(Name = "JET_ISNULL", Arguments = 1, FuncType = FunctionType.Scalar)]
+		private sealed class IsNull : SqliteFunction
+		{
+			public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? 1L : 0L; }
 		}
 
 		[SqliteFunction(Name = "NZ", Arguments = 2, FuncType = FunctionType.Scalar)]

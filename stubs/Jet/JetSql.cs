@@ -664,7 +664,7 @@ namespace IxvoTia.Jet
 
 		/// <summary>
 		/// The token-level translation outside strings and brackets: #dates#, True/False, &amp;,
-		/// @@IDENTITY, CURRENT_TIMESTAMP and DISTINCTROW.
+		/// @@IDENTITY, CURRENT_TIMESTAMP, DISTINCTROW and the function IsNull.
 		/// </summary>
 		private static string Tokens(string Sql)
 		{
@@ -745,6 +745,8 @@ namespace IxvoTia.Jet
 						sb.Append("NOW()");
 					else if (!qualified && !isParam && upper == "DISTINCTROW")
 						sb.Append("DISTINCT");
+					else if (!qualified && !isParam && upper == "ISNULL" && Sql.Substring(end).TrimStart().StartsWith("("))
+						sb.Append("JET_ISNULL");
 					else
 						sb.Append(word);
 					i = end;

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
+using IxvoTia.OfficeKit.Data.Conditions.Objects;
 using IxvoTia.OfficeKit.Data.Conditions.Sorting;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -198,6 +199,68 @@ namespace IxvoTia.Tests.Part026
                 DataSet chosen = search.GetMinimizedDataSetForRow(found);
                 Assert.Equal("10115 Berlin Hauptstr. 1", string.Join(" ", chosen.Tables[0].Rows[0]["_v_fs_PLZ"], chosen.Tables[0].Rows[0]["_v_fs_Ort"], chosen.Tables[0].Rows[0]["_v_fs_Strasse"]));
             }
+        }
+
+        /// <summary>019's mask search as its PLZ drop-down and fast searches set it up (no window is needed for that).</summary>
+        static OKMaskSearch Mask(DbManager.ISession PostcodeSession)
+        {
+            var mask = (OKMaskSearch)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(OKMaskSearch));
+            var definition = new OKDataBaseSearchDefinition_Lookup();
+            typeof(OKDataBaseSearchDefinition_Lookup).GetField("_SearchSession", Any).SetValue(definition, PostcodeSession);
+            var lookup = new OKDataBaseSearch();
+            var trigger = new OKDataBaseSearch.SearchTrigger_Command();
+            lookup.Trigger.Add(trigger);
+            typeof(OKMaskSearch).GetField("Lookup_PLZ_Definition", Any).SetValue(mask, definition);
+            typeof(OKMaskSearch).GetField("Lookup_PLZ_searchTrigger", Any).SetValue(mask, trigger);
+            return mask;
+        }
+
+        [Fact]
+        public void PostcodeDropDownOffersTheStoredAddressesOfTheTypedPostcodeEachOnce()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            var manager = new DataBaseManager(Db.Connection);
+            foreach (string name in new[] { "Huber", "Huber GmbH" })
+                manager.ExecuteQuery("INSERT INTO TPerson (PersonTyp_FixedChoiceID, NachName, Strasse, PLZ, Ort, Geloescht) VALUES (?, ?, ?, ?, ?, ?)", "test", null, 1, name, "Marienplatz 1", "80331", "München", false);
+            manager.ExecuteQuery("INSERT INTO TPerson (PersonTyp_FixedChoiceID, NachName, Strasse, PLZ, Ort, Geloescht) VALUES (?, ?, ?, ?, ?, ?)", "test", null, 1, "Maier", "Bahnweg 3", "80999", "München", false);
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "KIT_Shared");
+            Directory.CreateDirectory(to);
+            File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT_Shared", "KIT.LookupSession.PLZ.grid"), Path.Combine(to, "KIT.LookupSession.PLZ.grid"), true);
+            DbManager.ISession session = DbManager.CreateSearchSession(manager, "grid://localhost/Plugins/KIT_Shared/KIT.LookupSession.PLZ", SORT.Empty);
+            // "803" typed into PLZ: the mask sets its search up before the call, the drop-down search window opens with the text
+            typeof(OKMaskSearch).GetMethod("Lookup_PLZ_searchTrigger_BeforeSearchCall", Any).Invoke(Mask(session), new object[] { null, new System.ComponentModel.CancelEventArgs() });
+            var settings = new DataBaseSearch.SearchSettings { SearchSession = session, InitialSearchtext = "803", SelectedColumn = "PLZ", PrimaryKey = -1,
+                                                               Bounds_DropDownMode = new System.Drawing.Rectangle(10, 10, 60, 20) };
+            byte[] packed = (byte[])typeof(DataBaseSearch).GetMethod("PackSettings", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { settings });
+            using (var answers = new CallbackMessages<byte[]>(this, (sender, answer) => { }))
+            using (var window = new Suche(packed, answers))
+            {
+                var offered = new List<string>();
+                foreach (object row in (BindingSource)typeof(Suche).GetField("SearchBindingSource", Any).GetValue(window))
+                    offered.Add(string.Join(" ", ((DataRowView)row)["_v_fs_PLZ"], ((DataRowView)row)["_v_fs_Ort"], ((DataRowView)row)["_v_fs_Strasse"]));
+                Assert.Equal(new[] { "80331 München Marienplatz 1" }, offered);
+            }
+        }
+
+        [Fact]
+        public void PersonSearchFindsAPersonWithoutCompanyUnderCompanyOrName()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            var manager = new DataBaseManager(Db.Connection);
+            manager.ExecuteQuery("INSERT INTO TPerson (PersonTyp_FixedChoiceID, NachName, Firma, Geloescht) VALUES (?, ?, ?, ?)", "test", null, 1, "Zander", "Zett AG", false);
+            manager.ExecuteQuery("INSERT INTO TPerson (PersonTyp_FixedChoiceID, NachName, Geloescht) VALUES (?, ?, ?)", "test", null, 1, "Zimmer", false);
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "KIT_Shared");
+            Directory.CreateDirectory(to);
+            File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT_Shared", "KIT.GlobalSearch.PersonAll_FastSearch_NachnamePLZ.grid"), Path.Combine(to, "KIT.GlobalSearch.PersonAll_FastSearch_NachnamePLZ.grid"), true);
+            DbManager.ISession session = DbManager.CreateSearchSession(manager, "grid://localhost/Plugins/KIT_Shared/KIT.GlobalSearch.PersonAll_FastSearch_NachnamePLZ", SORT.Empty);
+            // the mask search's fast searches get the merged company/name columns ("Firma (Nachname),PLZ" in the search window)
+            var searches = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(OKMaskSearch_AllSearch));
+            Assert.True((bool)typeof(OKMaskSearchSearches).GetMethod("TryNameFirmaOptimizing", Any).Invoke(searches, new object[] { session }));
+            DataTable found = session.GetDataSet(CONST_LITERAL.TRUE_BOOL).Tables[0];
+            var names = new List<string>();
+            foreach (DataRow r in found.Select("[_i_fs_Firma (Nachname)] LIKE 'Z*'", "[_i_fs_Firma (Nachname)]"))
+                names.Add((string)r["_i_fs_Firma (Nachname)"]);
+            Assert.Equal(new[] { "Zett AG", "Zimmer" }, names);
         }
 
         [Fact]

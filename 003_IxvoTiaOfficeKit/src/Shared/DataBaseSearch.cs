@@ -597,7 +597,11 @@ namespace IxvoTia.OfficeKit.Shared
 				// Kinds of search window the callers ask for.
 				Full, Lookup, FastDropDown, SimpleSearch, Modeless, SearchResultOnly,
 				// How the window answers and positions.
-				BasicAways, DefaultReturn, AllColumnsOrIdOrFilter, ShowDefaultView, ByCurrentPosition, AskUserForSelectionList, SetDropDownIndexAsSelection
+				BasicAways, DefaultReturn, AllColumnsOrIdOrFilter, ShowDefaultView,
+				// The search window's names for the first members: a search narrows the list by the
+				// typed text, a multi-select search lets the user pick several rows, a combo box takes
+				// the drop-down's row as its selection.
+				ByCurrentPosition = Search, AskUserForSelectionList = MultiSelectSearch, SetDropDownIndexAsSelection = ComboBox
 			}
 
 			public enum ExtraSelection

@@ -388,6 +388,7 @@ namespace IxvoTia.OfficeKit.Plugin
 			private int _MaxRowCount = int.MinValue;
 			private string _MainTableType;
 			internal string MainSelect;
+			internal bool MainSelectSet;
 
 			public Session(DbManager Manager, string URI, SORT Sorting, SessionKind Kind, int RowCount, int Page)
 			{
@@ -468,8 +469,72 @@ namespace IxvoTia.OfficeKit.Plugin
 					_MainTableType = ds.Tables[0].Namespace;
 					if (MainSelect == null)
 						MainSelect = ds.Tables[0].ExtendedProperties["SELECT"] as string;
+					else if (MainSelectSet)
+						FillFromMainSelect(ds.Tables[0], Condition ?? CONST_LITERAL.TRUE_BOOL);
 				}
 				return ds;
+			}
+
+			/// <summary>
+			/// A main select set by the caller (SearchSessionSetMainSelect). One with {1} where the
+			/// search condition goes (019's PLZ look-up) fills the main table in place of the data
+			/// set's own select. Any other (019's TryNameFirmaOptimizing: the list plus the merged
+			/// name columns over its rewritten select) adds the columns its list names by their
+			/// result names alone to the loaded rows, matched by their key.
+			/// </summary>
+			private void FillFromMainSelect(DataTable Main, SqlConditionObject<bool> Condition)
+			{
+				using (IDbAccessHelpers db = CreateMainDbAccess("DBM_SessionMainSelect"))
+				{
+					bool enforce = Main.DataSet.EnforceConstraints;
+					Main.DataSet.EnforceConstraints = false;
+					if (MainSelect.Contains("{1}"))
+					{
+						List<object> parameters = new List<object>();
+						string sql = MainSelect.Replace("{1}", CreateMainCondition(db.GetDbType(), Condition, parameters));
+						Main.Clear();
+						db.FillTable(Main, sql, parameters.ToArray());
+						Main.AcceptChanges();
+					}
+					else if (EnsurePrimaryKey(Main).Length == 1)
+					{
+						int from = MainSelect.IndexOf(" FROM (", StringComparison.OrdinalIgnoreCase);
+						string list = MainSelect.Substring(0, from);
+						DataTable found = db.DbQueryTable("SELECT *" + MainSelect.Substring(from));
+						found.PrimaryKey = new DataColumn[] { found.Columns[Main.PrimaryKey[0].ColumnName] };
+						List<DataColumn> extra = new List<DataColumn>();
+						foreach (DataColumn c in found.Columns)
+							if (list.Contains(",[" + c.ColumnName + "]") && !Main.Columns.Contains(c.ColumnName))
+								extra.Add(Main.Columns.Add(c.ColumnName, ValueType(c)));
+						foreach (DataRow r in Main.Rows)
+						{
+							DataRow f = found.Rows.Find(r[Main.PrimaryKey[0]]);
+							if (f != null)
+								foreach (DataColumn c in extra)
+									r[c] = f[c.ColumnName];
+						}
+						Main.AcceptChanges();
+					}
+					try
+					{
+						Main.DataSet.EnforceConstraints = enforce;
+					}
+					catch (ConstraintException)
+					{
+					}
+				}
+			}
+
+			/// <summary>
+			/// The type of a computed column by its values: text unless a value is of another type
+			/// (the engine types such a column by the first row read, which may be empty).
+			/// </summary>
+			private static Type ValueType(DataColumn Column)
+			{
+				foreach (DataRow r in Column.Table.Rows)
+					if (!r.IsNull(Column) && !(r[Column] is string))
+						return Column.DataType;
+				return typeof(string);
 			}
 
 			/// <summary>

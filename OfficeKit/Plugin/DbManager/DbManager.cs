@@ -509,11 +509,13 @@ namespace IxvoTia.OfficeKit.Plugin
 		public static void SearchSessionSetMainSelect(ISession Session, string Select)
 		{
 			((Session)Session).MainSelect = Select;
+			((Session)Session).MainSelectSet = true;
 		}
 
 		public static void SearchSessionSetMainSelect(ISession Session, string Select, Dictionary<string, string> AliasDictionary)
 		{
 			((Session)Session).MainSelect = Select;
+			((Session)Session).MainSelectSet = true;
 		}
 
 		/// <summary>
