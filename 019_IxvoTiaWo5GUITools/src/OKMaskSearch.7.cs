@@ -191,11 +191,13 @@ namespace IxvoTia.Wo5.GUITools
 
                 }
             }
-            else if (this.viewMode == View.Info_LieferAnschrift || this.viewMode == View.LieferAnschrift)
+            else if (this.viewMode == View.Info_LieferAnschrift || this.viewMode == View.LieferAnschrift
+                     || this.viewMode == View.Info_Konto || this.viewMode == View.Info_Konto_Fremd || this.viewMode == View.Info_Konto_SEPA_Fremd)
             {
-                // With a null or empty table, the main address is copied into the delivery fields,
-                // but only in the two delivery-address view modes. In any other view nothing
-                // changes.
+                // With a null or empty table, the main address is copied into the delivery fields
+                // in the two delivery-address view modes and in the account views of the payments,
+                // which take the payee's address from the delivery fields. In any other view
+                // nothing changes.
                 this.LieferAnrede = this.Anrede;
                 this.LieferTitel = this.Titel;
                 this.LieferVorname = this.Vorname;

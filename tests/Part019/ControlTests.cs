@@ -371,5 +371,23 @@ namespace IxvoTia.Tests.Part019
                 Assert.Equal(new Point(1, 1), grid.Target(3, OKGridBase.CellNav_StandardAction.Up));
             }
         }
+
+        [Fact]
+        public void APaymentsRecipientWithoutDeliveryAddressIsPaidUnderItsOwnAddress()
+        {
+            // the payment window's person search (028: view Info_Konto_SEPA_Fremd); its delivery fields are the payee
+            using (var mask = new OKMaskSearch { ViewMode = OKMaskSearch.View.Info_Konto_SEPA_Fremd })
+            {
+                var person = new DataTable("TPerson");
+                person.Columns.Add("_v_fs_Nachname");
+                person.Columns.Add("_v_fs_Ort");
+                person.Rows.Add("Schulz", "Hamburg");
+                var delivery = new DataTable("TPersonAdresse");
+                delivery.Columns.Add("Nachname");
+                mask.ImportFremdAdresse(person);
+                mask.ImportFremdLieferAdresse(delivery);       // the chosen customer has no delivery row
+                Assert.Equal("Schulz Hamburg", mask.LieferNachname + " " + mask.LieferOrt);
+            }
+        }
     }
 }
