@@ -382,6 +382,47 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        // a key as the message loop hands it on: pre-processed first, else to the window
+        static void PressKey(Control Target, Keys Key)
+        {
+            var m = Message.Create(Target.Handle, 0x100, (IntPtr)(int)Key, IntPtr.Zero);
+            if (Target.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                Send(Target, 0x100, (int)Key);
+        }
+
+        [Fact]
+        public void EscapeGivesTheFocusBackToTheGridAndASecondEscapeDropsTheNewRow()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                table.Columns.Add("Verwendung", typeof(string));
+                table.Columns.Add("Ausgabe", typeof(decimal));
+                table.Rows.Add("Miete", 30m);
+                table.AcceptChanges();
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = "Verwendung" });
+                grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = "Ausgabe" });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                grid.CurrentCell = grid[1, 1];
+                Assert.Equal(2, table.Rows.Count);
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Focus();
+                grid.EditingControl.Text = "5";
+                PressKey(grid.EditingControl, Keys.Escape);
+                Assert.False(grid.IsCurrentCellInEditMode);
+                Assert.True(grid.Focused);
+                PressKey(grid, Keys.Escape);
+                Assert.Equal(1, table.Rows.Count);
+                Assert.Equal(0, grid.CurrentCellAddress.Y);
+            }
+        }
+
         sealed class Grid : OKGridBase
         {
             public Point Target(int Row, CellNav_StandardAction Action)

@@ -228,6 +228,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 if (list != null)
                     list.EndCurrentEdit();
                 base.OnUserAddedRow(e);
+                _addedItem = list != null && list.Position >= 0 && list.Position < list.Count ? list.Current : null;
                 if (wanted.X >= 0 && wanted.X < ColumnCount && Columns[wanted.X].Visible && CurrentCellAddress.Y == wanted.Y && CurrentCellAddress.X != wanted.X)
                     CurrentCell = this[wanted.X, wanted.Y];
             }
@@ -252,6 +253,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             value = property.GetValue(item);
             return true;
         }
+
+        /// <summary>The list's item Mono's grid added for the row for new records while the current cell stays in its row, or null.</summary>
+        private object _addedItem;
 
         /// <summary>WinForms commits the current row to its item when the grid is validated (it loses the focus, the
         /// window closes); Mono's grid keeps the row in edit, so a changed row was not among the data set's changes.
@@ -294,6 +298,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
             if (list != null && rowIndex >= 0 && CurrentCellAddress.Y >= 0 && rowIndex != CurrentCellAddress.Y)
             {
+                _addedItem = null;
                 if ((IsCurrentCellInEditMode && !EndEdit()) || rowIndex >= Rows.Count)
                     return false;
                 list.EndCurrentEdit();
@@ -342,6 +347,28 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 && !editing.EditingControlWantsInputKey(key, true))
                 return ProcessDataGridViewKey(new KeyEventArgs(key));
             return base.ProcessKeyPreview(ref m);
+        }
+
+        /// <summary>Escape outside a cell edit: WinForms cancels the edit of the current row and drops a row added for
+        /// new records that was not left yet. Mono's grid does nothing, and it has committed the list's new item when it
+        /// added it: that item is deleted (an added data row leaves the table).</summary>
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+        {
+            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            if (e.KeyData == Keys.Escape && !IsCurrentCellInEditMode && _addedItem != null && list != null && CurrentCellAddress.Y >= 0
+                && CurrentCellAddress.Y < list.Count && list.List[CurrentCellAddress.Y] == _addedItem && _addedItem is System.Data.DataRowView
+                && ((System.Data.DataRowView)_addedItem).Row.RowState == System.Data.DataRowState.Added)
+            {
+                var item = (System.Data.DataRowView)_addedItem;
+                _addedItem = null;
+                // the current cell goes to the row above first: Mono's grid has no item for the row for new records
+                // when the current cell lands there by the delete
+                if (CurrentCellAddress.Y > 0)
+                    CurrentCell = this[CurrentCellAddress.X, CurrentCellAddress.Y - 1];
+                item.Delete();
+                return true;
+            }
+            return base.ProcessDataGridViewKey(e);
         }
 
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
@@ -513,13 +540,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         }
 
         /// <summary>Mono's CancelEdit (Escape) ends the edit without CellEndEdit, so the grid kept the cancelled edit
-        /// dirty; WinForms drops the dirty state of a cancelled edit. Mono detaches the editing control on both ways out.</summary>
+        /// dirty; WinForms drops the dirty state of a cancelled edit. Mono detaches the editing control on both ways out.
+        /// Mono hides an editing control that has the focus and leaves the focus in it, so the next keys were lost;
+        /// WinForms gives the focus back to the grid.</summary>
         public override void DetachEditingControl()
         {
-            base.DetachEditingControl();
             var grid = DataGridView as KryptonDataGridView;
+            bool hadFocus = grid != null && grid.EditingControl != null && grid.EditingControl.Focused;
+            base.DetachEditingControl();
             if (grid != null)
+            {
                 grid.CurrentCellEditEnded();
+                if (hadFocus)
+                    grid.Focus();
+            }
         }
 
         public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle, bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
