@@ -309,6 +309,44 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void ClickingTheNewRowAfterALineOfAListOfDetailsTakesASecondLine()
+        {
+            using (var form = new Form())
+            {
+                // the free calculation list: its entries are the list row's child rows
+                var ds = new DataSet();
+                DataTable list = ds.Tables.Add("TFreieBerechnungsListe");
+                list.Columns.Add("ID", typeof(int));
+                DataTable detail = ds.Tables.Add("TFreieBerechnungsListeDetail");
+                detail.Columns.Add("ListeID", typeof(int));
+                detail.Columns.Add("Bezeichnung", typeof(string));
+                detail.Columns.Add("Anzahl", typeof(string));
+                DataRelation relation = ds.Relations.Add(list.Columns[0], detail.Columns[0]);
+                list.Rows.Add(1);
+                var main = new BindingSource(ds, list.TableName);
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "Bezeichnung" });
+                grid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = "Anzahl" });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(main, relation.RelationName);
+                grid.Focus();
+                Application.DoEvents();
+
+                grid.CurrentCell = grid[0, grid.NewRowIndex];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "Holz";
+                grid.CurrentCell = grid[1, 0];
+                grid.CurrentCell = grid[0, grid.NewRowIndex];
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "Stein";
+                grid.CurrentCell = grid[1, 1];
+                Assert.Equal(2, detail.Rows.Count);
+                Assert.Equal("Stein", detail.Rows[1]["Bezeichnung"]);
+            }
+        }
+
+        [Fact]
         public void DateCellEditsInItsDateBoxAndTypingMarksTheCellDirty()
         {
             using (var form = new Form())

@@ -284,6 +284,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             base.OnCellEndEdit(e);
         }
 
+        private bool _rebuildingRows;
+
         protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
         {
             bool endingNewRowEdit = _endingNewRowEdit >= 0 && rowIndex == _endingNewRowEdit + 1 && rowIndex == NewRowIndex
@@ -297,6 +299,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 if ((IsCurrentCellInEditMode && !EndEdit()) || rowIndex >= Rows.Count)
                     return false;
                 list.EndCurrentEdit();
+                // an item committed from the row for new records gets a row of its own in Mono's grid, beside the one
+                // that showed it (the grid then had a row without item): the rows are built anew from the list once
+                if (!_rebuildingRows && Rows.Count > list.Count + (AllowUserToAddRows ? 1 : 0))
+                {
+                    _rebuildingRows = true;
+                    try { list.Refresh(); }
+                    finally { _rebuildingRows = false; }
+                }
                 if (columnIndex >= ColumnCount || rowIndex >= Rows.Count)
                     return false;
             }
