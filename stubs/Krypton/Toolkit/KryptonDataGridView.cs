@@ -88,9 +88,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         private void ShowColumnAtOffset(int offset)
         {
             if (MonoFirstColumn == null) return;
-            var columns = new System.Collections.Generic.List<DataGridViewColumn>(Columns.Count);
-            foreach (DataGridViewColumn c in Columns) columns.Add(c);
-            columns.Sort((a, b) => a.DisplayIndex.CompareTo(b.DisplayIndex));
+            var columns = ColumnsInDisplayOrder();
             // Mono's grid shows whole columns: the first one starting at the offset or after it, so that at the bar's
             // end the last column is in view
             int left = 0, last = -1;
@@ -110,6 +108,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         // the first column shown (its place in display order), as last set here
         private int _firstShown;
 
+        private System.Collections.Generic.List<DataGridViewColumn> ColumnsInDisplayOrder()
+        {
+            var columns = new System.Collections.Generic.List<DataGridViewColumn>(Columns.Count);
+            foreach (DataGridViewColumn c in Columns) columns.Add(c);
+            columns.Sort((a, b) => a.DisplayIndex.CompareTo(b.DisplayIndex));
+            return columns;
+        }
+
+        /// <summary>The currency manager of the grid's bound list, or null when the grid is not bound.</summary>
+        private CurrencyManager BoundList
+        {
+            get { return DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager; }
+        }
+
         /// <summary>Mono's grid makes the column of a new current cell the first one shown, also when it was in view
         /// (after a click on the tick of the last column the next row's tick was no longer under the mouse); as in
         /// WinForms, the columns scroll only as far as the current cell needs to be in view.</summary>
@@ -117,9 +129,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         {
             base.OnCurrentCellChanged(e);
             if (MonoFirstColumn == null || CurrentCell == null) return;
-            var columns = new System.Collections.Generic.List<DataGridViewColumn>(Columns.Count);
-            foreach (DataGridViewColumn c in Columns) columns.Add(c);
-            columns.Sort((a, b) => a.DisplayIndex.CompareTo(b.DisplayIndex));
+            var columns = ColumnsInDisplayOrder();
             int target = columns.IndexOf(CurrentCell.OwningColumn);
             int first = Math.Min(_firstShown, target);
             int room = ClientSize.Width - (RowHeadersVisible ? RowHeadersWidth : 0) - (VerticalScrollBar.Visible ? VerticalScrollBar.Width : 0);
@@ -221,7 +231,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// Mono's grid puts the current cell into the first column; WinForms keeps the column that was clicked or moved to.</summary>
         protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
         {
-            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            var list = BoundList;
             if (ContainsFocus && (list == null || list.Count == Rows.Count - 1))
             {
                 Point wanted = CurrentCellAddress;
@@ -263,7 +273,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         protected override void OnValidating(CancelEventArgs e)
         {
             base.OnValidating(e);
-            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            var list = BoundList;
             if (e.Cancel || list == null || CurrentCellAddress.Y < 0 || CurrentCellAddress.Y == NewRowIndex)
                 return;
             if (IsCurrentCellInEditMode && !EndEdit())
@@ -297,7 +307,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             _endingNewRowEdit = -1;
             if (endingNewRowEdit)
                 return false;
-            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            var list = BoundList;
             if (list != null && rowIndex >= 0 && CurrentCellAddress.Y >= 0 && rowIndex != CurrentCellAddress.Y)
             {
                 _addedItem = null;
@@ -364,7 +374,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// added it: that item is deleted (an added data row leaves the table).</summary>
         protected override bool ProcessDataGridViewKey(KeyEventArgs e)
         {
-            var list = DataSource == null || BindingContext == null ? null : BindingContext[DataSource, DataMember] as CurrencyManager;
+            var list = BoundList;
             if (e.KeyData == Keys.Escape && !IsCurrentCellInEditMode && _addedItem != null && list != null && CurrentCellAddress.Y >= 0
                 && CurrentCellAddress.Y < list.Count && list.List[CurrentCellAddress.Y] == _addedItem && _addedItem is System.Data.DataRowView
                 && ((System.Data.DataRowView)_addedItem).Row.RowState == System.Data.DataRowState.Added)
