@@ -113,7 +113,7 @@ namespace IxvoTia.Tests.Part017
             public string[] ChangeRangeThenNewDocuments()
             {
                 var db = new Part005.Wo5Database();
-                Loader loader = Start(db, new[] { "017_IxvoTiaWo5Grundeinstellungen", "027_IxvoTiaWo5Vorgang" }, h =>
+                Loader loader = Start(db, new[] { "017_IxvoTiaWo5Grundeinstellungen", "027_IxvoTiaWo5Vorgang", "KIT_Shared" }, h =>
                 {
                     h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
                     // the own company with the ranges PersonEigen gives a new own person (one per netto type)
@@ -163,7 +163,7 @@ namespace IxvoTia.Tests.Part017
                     Directory.CreateDirectory(to);
                     foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
                         File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
-                    plugins.Add(Directory.GetFiles(to, "IxvoTia.Wo5.*.dll")[0]);
+                    plugins.AddRange(Directory.GetFiles(to, "IxvoTia.Wo5.*.dll"));
                 }
                 using (IDbAccessHelpers h = db.Open())
                     Seed(h);
