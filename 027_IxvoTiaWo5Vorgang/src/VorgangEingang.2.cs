@@ -278,10 +278,13 @@ namespace IxvoTia.Wo5.Vorgang
 						object PreviousCellValue = Cell.Value;
 						// The raw value is briefly put into the cell to obtain the grid's
 						// formatted text, then the old value is restored so the cell itself is
-						// unchanged.
+						// unchanged; the row's amounts are not recalculated for the preview (its
+						// restore cleared the amounts the preview had filled in).
+						IsInsideColumnChanged = true;
 						Cell.Value = Samples.Rows[0][MWStValueColumn];
 						string PreviewText = Cell.FormattedValue as string;
 						Cell.Value = PreviousCellValue;
+						IsInsideColumnChanged = false;
 
 						((TextBoxBase)EditingControl).Text = PreviewText;
 					
