@@ -240,6 +240,14 @@ namespace IxvoTia.Wo5.Vorgang
         }
 
         /// <summary>
+        /// New document for the person RelatedID (the address list's documents page, PersonVerwaltung.NewVorgangWithID).
+        /// </summary>
+        public VorgangDiskret(ICallbackMessages<TypedTableTypedKey<TVorgang, int>> NewVorgangID_Callback, TableKey RelatedID)
+            : this(NewVorgangID_Callback, RelatedID, null, null, false, false, true)
+        {
+        }
+
+        /// <summary>
         /// Follow-up document of a history (Wo5MainWindow.BezugAufRemote_FromGrid): for the person
         /// RelatedID, with the positions of the documents BezugAuf_ImportIDs, added to the history
         /// BezugAuf_History.
@@ -560,8 +568,10 @@ namespace IxvoTia.Wo5.Vorgang
         {
             base.OnSaveOnExit(e);
 
+            bool newDocument = false;
             if (!e.Cancel && DialogResult == DialogResult.OK && WorkingDataSet != null && WorkingDataSet.HasChanges())
             {
+                newDocument = MainTable.Rows[0].RowState == DataRowState.Added;
                 CalculateTotals();
                 if (LastResults != null && WorkingDataSet.Tables.Contains(new TVorgangSummen().Name))
                 {
@@ -579,9 +589,13 @@ namespace IxvoTia.Wo5.Vorgang
                 if (DialogResult == DialogResult.OK && MainTable.Rows.Count > 0)
                 {
                     var key = new TypedTableTypedKey<TVorgang, int>((int)MainTable.Rows[0][MainTable.PrimaryKey[0]]);
-                    if (BezugAuf_History != null)
+                    if (BezugAuf_History != null && BezugAuf_History.TypedKey > 0)
                     {
                         AddToHistory(BezugAuf_History.TypedKey, key.TypedKey);
+                    }
+                    else if (newDocument)
+                    {
+                        AddToHistory(NewHistory(MainTable.Rows[0]), key.TypedKey);
                     }
                     if (NewVorgangID_Callback != null)
                     {
@@ -642,6 +656,31 @@ namespace IxvoTia.Wo5.Vorgang
                 {
                     SetValue(Row, FieldName_VorgangNummer, number.Number);
                 }
+            }
+        }
+
+        /// <summary>
+        /// A new document that refers to no history (-1: none) starts its own (the document list's Historie page, whose
+        /// follow-up documents join it): for the document's own company and address, with its number and date, named
+        /// after its type and number.
+        /// </summary>
+        private static int NewHistory(DataRow Row)
+        {
+            using (IDbAccessHelpers dbAccess = DbManager.CreateMainDbAccess("VD_Historie"))
+            {
+                string nummer = GetValue(Row, FieldName_VorgangNummer) as string;
+                var typ = new DataTable();
+                dbAccess.FillTable(typ, "SELECT [Bezeichnung] FROM [TVorgangTyp_FixedChoice] WHERE [VorgangTyp_FixedChoiceID] = @_Typ",
+                    dbAccess.CreateParameter(GetValue(Row, FieldName_VorgangTyp), "_Typ"));
+                string bezeichnung = typ.Rows.Count > 0 ? typ.Rows[0][0] as string : null;
+                if (!string.IsNullOrEmpty(nummer))
+                {
+                    bezeichnung = string.IsNullOrEmpty(bezeichnung) ? nummer : bezeichnung + Wo5.Constants.Wo5Consts.VorgangHistorySeperator + nummer;
+                }
+                return Convert.ToInt32(dbAccess.InsertData(new TVorgangHistorie().Name,
+                    new string[] { "PersonID", "PersonID_Fremd", "Bezeichnung", "Nummer", "Datum", "TouchDate", "Geloescht" },
+                    new object[] { GetValue(Row, FieldName_PersonID_Eigen) ?? DBNull.Value, GetValue(Row, FieldName_PersonID_Fremd) ?? DBNull.Value,
+                        (object)bezeichnung ?? DBNull.Value, (object)nummer ?? DBNull.Value, GetValue(Row, FieldName_Datum) ?? DateTime.Today, DateTime.Now, false }, true));
             }
         }
 

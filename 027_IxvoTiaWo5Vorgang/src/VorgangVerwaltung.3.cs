@@ -117,7 +117,10 @@ namespace IxvoTia.Wo5.Vorgang
                             ((BindingSource) DGVDetailPositions.DataSource).GetAttachedDataTable();
                         DataColumn TypeColumn = DataColumnParser.FindColumn("Typ", DetailTable);
 
-                        ((BindingSource) DGVDetailPositions.DataSource).Sort = "_PositionIntern";
+                        // Mono's binding source refuses a sort while its list cannot sort (no document current, as in an
+                        // empty list), where WinForms keeps it for the list to come
+                        if (((BindingSource) DGVDetailPositions.DataSource).SupportsSorting)
+                            ((BindingSource) DGVDetailPositions.DataSource).Sort = "_PositionIntern";
                         ((BindingSource) DGVDetailPositions.DataSource).Filter = $"{TypeColumn.ColumnName} < 9" +
                         $" Or {TypeColumn.ColumnName} > 10";
                     }

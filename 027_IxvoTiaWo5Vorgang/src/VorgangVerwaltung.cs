@@ -651,8 +651,8 @@ namespace IxvoTia.Wo5.Vorgang
             // On Demand Kontent Laden bei Bedarf (Mahnungsverlauf, betragsmäßige_Zu_Abschlag)
             UpdateOnDemandDetailDataHandler(default(TriggerTyp), default(RefreshData), e.Item.Name);
 
-            // Set the HeaderText for UserMenu
-            SetCmdsInAddictionToTabPageContext(e.Item.Name);
+            // the commands follow the selected main page (its detail commands stay as the main page sets them)
+            if (OkNavigatorContent.SelectedPage != null) SetCmdsInAddictionToTabPageContext(OkNavigatorContent.SelectedPage.Name);
         }
 
 

@@ -45,6 +45,18 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void ASavedOfferTurnsIntoAnInvoiceOnItsHistoryPage()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // the offer starts its history; the history's Neu offers the later steps; the invoice takes over the positions
+            // and joins the offer's history
+            Assert.Equal(new[] {
+                "1 1 Angebot netto",
+                "Kostenschätzung - netto,Auftragsbestätigung - netto,Lieferschein,Rechnung - netto,Bestellung - netto,Korrekturrechnung - netto",
+                "2 11 1 86.87", "2 A-100 10 2.5", "2 A-200 4 12", "1 1", "1 2" }, In.OfferToInvoiceFromHistory());
+        }
+
+        [Fact]
         public void AnIncomingInvoiceAgainstAnOwnOrderBooksTheStock()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -266,6 +278,97 @@ namespace IxvoTia.Tests.Part027
                 };
                 steps.Start();
                 list.OpenModal();
+                return result.ToArray();
+            }
+
+            /// <summary>A new offer with two positions is saved (Angebot netto's Neu); in the document list's Historie page the
+            /// user selects its history, opens the detail Neu (CmdNewDetail) and picks "Rechnung - netto"; the follow-up
+            /// window is closed with OK.</summary>
+            public string[] OfferToInvoiceFromHistory()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                Loader loader = Start(db, to);
+                Part005.LogOn.AsAdministrator("Part027", db.Connection);
+                var result = new List<string>();
+                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
+                {
+                    var offer = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+AngebotNetto", cb);
+                    var user = new Timer { Interval = 500 };
+                    user.Tick += (s, e) =>
+                    {
+                        Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                        if (d == null || !d.Visible) return;
+                        user.Stop();
+                        object person = Field(d, "Person");
+                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
+                        var positions = (DataTable)Field(d, "DetailRelation").GetType().GetProperty("ChildTable").GetValue(Field(d, "DetailRelation"));
+                        var main = ((DataTable)Field(d, "MainTable")).Rows[0];
+                        foreach (object[] p in new[] { new object[] { "A-100", 10d, 2.5m }, new object[] { "A-200", 4d, 12m } })
+                        {
+                            DataRow r = positions.NewRow();
+                            r["_vw_Typ_FixedChoiceID"] = 1; r["_vw_Gruppe_FixedChoiceID"] = 1; r["Sichtbar"] = true;
+                            r["_vew_Artikel Nr"] = p[0]; r["_vew_Anzahl"] = p[1]; r["_vewcy2_Preis"] = p[2]; r["_vewprc_MWSt"] = 0.19d;
+                            r.SetParentRow(main);
+                            positions.Rows.Add(r);
+                        }
+                        ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(d)).PerformClick();
+                    };
+                    user.Start();
+                    offer.OpenModal();
+                }
+                using (IDbAccessHelpers h = db.Open())
+                    result.AddRange(Rows(h, "SELECT TVorgangHistorie.VorgangHistorieID, VorgangID, Bezeichnung FROM TVorgangHistorie INNER JOIN TVorgangHistorieDetail ON TVorgangHistorie.VorgangHistorieID = TVorgangHistorieDetail.VorgangHistorieID"));
+
+                var list = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge");
+                var steps = new Timer { Interval = 500 };
+                int step = 0;
+                steps.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangVerwaltung");
+                    if (f == null || !f.Visible) return;
+                    if (step == 0)
+                    {
+                        object nav = Field(f, "OkNavigatorContent");
+                        nav.GetType().GetProperty("SelectedPage").SetValue(nav, ((System.Collections.IEnumerable)nav.GetType().GetProperty("Pages").GetValue(nav)).Cast<Control>().First(p => p.Name == "Historie"));
+                        step++;
+                        return;
+                    }
+                    var details = (DataGridView)Field(f, "DGVDetailVorgaenge");
+                    if (details.Rows.Count < 1 && ++step < 40) return;
+                    steps.Stop();
+                    ((Button)Field(f, "BtnNewDetail")).PerformClick();
+                    object menu = Field(f, "ContextMenuDetail");
+                    var entries = ((System.Collections.IEnumerable)menu.GetType().GetProperty("Items").GetValue(menu)).Cast<object>()
+                        .SelectMany(g => ((System.Collections.IEnumerable)g.GetType().GetProperty("Items").GetValue(g)).Cast<object>())
+                        .Where(i => i.GetType().Name == "KryptonContextMenuItem").ToList();
+                    result.Add(string.Join(",", entries.Select(i => (string)i.GetType().GetProperty("Text").GetValue(i))));
+                    var ok = new Timer { Interval = 1000 };
+                    ok.Tick += (c, a) =>
+                    {
+                        Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                        if (d == null || !d.Visible) return;
+                        ok.Stop();
+                        ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(d)).PerformClick();
+                    };
+                    object invoice = entries.FirstOrDefault(i => (string)i.GetType().GetProperty("Text").GetValue(i) == "Rechnung - netto");
+                    if (invoice != null)
+                    {
+                        ok.Start();
+                        invoice.GetType().GetMethod("PerformClick").Invoke(invoice, null);
+                    }
+                    f.Close();
+                };
+                steps.Start();
+                list.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    result.AddRange(Rows(h, "SELECT VorgangID, VorgangTyp_FixedChoiceID, PersonID_Fremd, BetragGesamt FROM TVorgang WHERE VorgangTyp_FixedChoiceID = 11"));
+                    result.AddRange(Rows(h, "SELECT VorgangID, Nummer, Anzahl, Preis FROM TVorgangDetail WHERE VorgangID = 2 ORDER BY Nummer"));
+                    result.AddRange(Rows(h, "SELECT VorgangHistorieID, VorgangID FROM TVorgangHistorieDetail ORDER BY VorgangID"));
+                }
                 return result.ToArray();
             }
 

@@ -101,6 +101,15 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         new string[] { "VorgangMahnungStufe_FixedChoiceID", "Frist", "Aufschlag", "VorgangMahnungVorgehen_FixedChoiceID" },
                         new object[] { id + 1, 14, 0m, (int)TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum }, Db.CreateParameter(id, "_Id"));
 
+            // The step of each document type in a history (027 VorgangVerwaltung.CreateCMI_DetailNew offers as follow-up only the
+            // types of the history's last step or later, its templates' Dependency): offer and cost estimate 0, order confirmation 1,
+            // invoice, final invoice (counted as invoice) and delivery note 2, correction and order 3; where none is set yet
+            if (DataBaseUtils.ExistColumn(Db, "TVorgangTyp_FixedChoice", "Dependency"))
+                foreach (int[] step in new int[][] { new[] { 0, 3, 5, 23, 25 }, new[] { 1, 7, 9 }, new[] { 2, 11, 13, 27, 29, 1 }, new[] { 3, 15, 17, 19, 21 } })
+                    for (int i = 1; i < step.Length; i++)
+                        Db.UpdateData("TVorgangTyp_FixedChoice", "WHERE [VorgangTyp_FixedChoiceID] = @_Id AND [Dependency] IS NULL",
+                            new string[] { "Dependency" }, new object[] { step[0] }, Db.CreateParameter(step[i], "_Id"));
+
             // The VAT rates and units of articles, only into an empty list. Row 1 is the "- ohne -" entry: Settings hides
             // row 1 of a choice list, moves the articles of a deleted rate to '- ohne -' (else 1) and of a deleted unit
             // to 1, the structure check sets unknown rates and units to 1. Wert is the rate as a fraction (0.19 = 19 %),
