@@ -48,12 +48,12 @@ namespace IxvoTia.Tests.Part027
         public void ASavedOfferTurnsIntoAnInvoiceOnItsHistoryPage()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            // the offer starts its history; the history's Neu offers the later steps; the invoice takes over the positions
-            // and joins the offer's history
+            // the offer starts its history; the history's Neu offers the later steps; the invoice takes over the positions,
+            // is listed and joins the offer's history
             Assert.Equal(new[] {
                 "1 1 Angebot netto",
                 "Kostenschätzung - netto,Auftragsbestätigung - netto,Lieferschein,Rechnung - netto,Bestellung - netto,Korrekturrechnung - netto",
-                "2 11 1 86.87", "2 A-100 10 2.5", "2 A-200 4 12", "1 1", "1 2" }, In.OfferToInvoiceFromHistory());
+                "listed 2", "2 11 1 86.87", "2 A-100 10 2.5", "2 A-200 4 12", "1 1", "1 2" }, In.OfferToInvoiceFromHistory());
         }
 
         [Fact]
@@ -283,7 +283,7 @@ namespace IxvoTia.Tests.Part027
 
             /// <summary>A new offer with two positions is saved (Angebot netto's Neu); in the document list's Historie page the
             /// user selects its history, opens the detail Neu (CmdNewDetail) and picks "Rechnung - netto"; the follow-up
-            /// window is closed with OK.</summary>
+            /// window is closed with OK and the list shows the invoice.</summary>
             public string[] OfferToInvoiceFromHistory()
             {
                 string to = Install();
@@ -359,6 +359,10 @@ namespace IxvoTia.Tests.Part027
                         ok.Start();
                         invoice.GetType().GetMethod("PerformClick").Invoke(invoice, null);
                     }
+                    // the saved invoice comes into the open list with its refresh in the background; the list closes after it
+                    var documents = (DataGridView)Field(f, "DGVMainVorgaenge");
+                    for (int wait = 0; wait < 100 && documents.Rows.Count < 2; wait++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    result.Add("listed " + documents.Rows.Count);
                     f.Close();
                 };
                 steps.Start();
