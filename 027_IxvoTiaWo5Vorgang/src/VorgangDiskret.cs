@@ -752,6 +752,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.Person.ShowMode = IxvoTia.Wo5.GUITools.OKMaskSearch.Mode.search_editable_with_editbutton;
             this.Person.Size = new System.Drawing.Size(446, 100);
             this.Person.TabIndex = 0;
+            this.Person.ViewMode = IxvoTia.Wo5.GUITools.OKMaskSearch.View.Info;
             // 
             // VorgangNummerLbl
             // 
