@@ -434,7 +434,7 @@ namespace IxvoTia.Wo5.Vorgang
         private static void SetValue(DataRow Row, string FieldName, object Value)
         {
             DataColumn column = DataColumnParser.FindColumn(FieldName, Row.Table);
-            if (column != null && !column.ReadOnly)
+            if (column != null && !column.ReadOnly && !Equals(Row[column], Value ?? DBNull.Value))
             {
                 Row[column] = Value ?? DBNull.Value;
             }

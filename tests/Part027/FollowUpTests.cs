@@ -80,6 +80,14 @@ namespace IxvoTia.Tests.Part027
             Assert.Equal(new[] { "Firma (Nachname),PLZ", "PersonAll_FastSearch_NachnamePLZ" }, In.CustomerByName());
         }
 
+        [Fact]
+        public void AReopenedOfferShowsItsCustomer()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // the address mask's information line; Abbrechen on the unchanged offer closes it without asking
+            Assert.Equal(new[] { "True Muster GmbH, Mustermann", "closed" }, In.ReopenedOffer());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const string Folder = "027_IxvoTiaWo5Vorgang";
@@ -373,6 +381,51 @@ namespace IxvoTia.Tests.Part027
                     result.AddRange(Rows(h, "SELECT VorgangID, Nummer, Anzahl, Preis FROM TVorgangDetail WHERE VorgangID = 2 ORDER BY Nummer"));
                     result.AddRange(Rows(h, "SELECT VorgangHistorieID, VorgangID FROM TVorgangHistorieDetail ORDER BY VorgangID"));
                 }
+                return result.ToArray();
+            }
+
+            /// <summary>A stored offer opened as the list's Bearbeiten opens it (its key); the user looks at the address and
+            /// leaves with Abbrechen.</summary>
+            public string[] ReopenedOffer()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                int offer;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    object customer = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "VorName", "NachName", "Firma", "Strasse", "PLZ", "Ort", "Geloescht" },
+                        new object[] { 1, "Hans", "Mustermann", "Muster GmbH", "Hauptweg 5", "10115", "Berlin", false }, true);
+                    offer = Convert.ToInt32(h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "BetragGesamt", "BetragZahlung", "NettoErloes", "Geloescht" },
+                        new object[] { 3, customer, DateTime.Today, 0m, 0m, 0m, false }, true));
+                }
+                Loader loader = Start(db, to);
+                var result = new List<string>();
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.Bearbeiten+AngebotNetto", new TypedTableTypedKey<TVorgang, int>(offer));
+                var user = new Timer { Interval = 500 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                    if (f == null || !f.Visible) return;
+                    user.Stop();
+                    object person = Field(f, "Person");
+                    result.Add(((Control)Field(person, "Info")).Visible + " " + person.GetType().GetProperty("InfoAnschrift").GetValue(person));
+                    // a question box would be answered, so that the window closes
+                    var box = new Timer { Interval = 500 };
+                    box.Tick += (c, a) =>
+                    {
+                        Form question = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Text == "Geänderte Daten");
+                        if (question == null) return;
+                        box.Stop();
+                        result.Add("asked");
+                        question.DialogResult = DialogResult.Yes;
+                    };
+                    box.Start();
+                    f.FormClosed += (c, a) => result.Add("closed");
+                    ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonCancel", Any).GetValue(f)).PerformClick();
+                    box.Stop();
+                };
+                user.Start();
+                window.OpenModal();
                 return result.ToArray();
             }
 
