@@ -461,6 +461,49 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        [Fact]
+        public void TabIntoTheRowForNewRecordsAddsNoEmptyEntryWhenTheListIsSaved()
+        {
+            using (var form = new Form())
+            {
+                // an inventory list: its entries are the list row's child rows
+                var ds = new DataSet();
+                DataTable list = ds.Tables.Add("TInventur");
+                list.Columns.Add("ID", typeof(int));
+                DataTable detail = ds.Tables.Add("TInventurDetail");
+                detail.Columns.Add("InventurID", typeof(int));
+                detail.Columns.Add("Nummer", typeof(string));
+                detail.Columns.Add("Anzahl", typeof(string));
+                DataRelation relation = ds.Relations.Add(list.Columns[0], detail.Columns[0]);
+                list.Rows.Add(1);
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = "Nummer" });
+                grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = "Anzahl" });
+                var close = new Button { Dock = DockStyle.Bottom };
+                form.Controls.Add(grid);
+                form.Controls.Add(close);
+                form.Show();
+                var entries = new BindingSource(new BindingSource(ds, list.TableName), relation.RelationName);
+                grid.DataSource = entries;
+                grid.Focus();
+                Application.DoEvents();
+
+                // two rows typed, Tab from the last cell into the row for new records, then Schliessen saves
+                grid.CurrentCell = grid[0, grid.NewRowIndex];
+                foreach (string text in new[] { "1", "5", "2", "7" })
+                {
+                    Assert.True(grid.BeginEdit(true));
+                    grid.EditingControl.Focus();
+                    grid.EditingControl.Text = text;
+                    PressKey(grid.EditingControl, Keys.Tab);
+                }
+                close.Focus();
+                entries.EndEdit();
+                Assert.Equal(2, detail.Rows.Count);
+                Assert.Equal("7", detail.Rows[1]["Anzahl"]);
+            }
+        }
+
         sealed class Grid : OKGridBase
         {
             public Point Target(int Row, CellNav_StandardAction Action)

@@ -3,7 +3,7 @@
 // are taken over into the WinForms cell styles. Under Mono a bound combo box cell neither shows the display
 // member of its value nor commits the value member of the chosen entry: the grid gives its plain combo box
 // columns a cell that maps both ways, as WinForms does. Where Mono's grid handles the row for new records otherwise
-// than WinForms (the column of the current cell, the values of the current new row, the move after its edit, leaving a row), the grid
+// than WinForms (the column of the current cell, the values of the current new row, the move after its edit, leaving a row, an untouched new row), the grid
 // and its cells do as WinForms does. Text cells keep the editing control of their EditType, and the grid keeps the
 // dirty state of its current cell (typed text marks it) and stores an edited value before CellValidated, as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
 using System;
@@ -78,6 +78,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             BackgroundColor = SystemColors.Window;
             BorderStyle = BorderStyle.FixedSingle;
             HorizontalScrollBar.Scroll += (s, e) => ShowColumnAtOffset(e.NewValue);
+            CellValueChanged += (s, e) => _addedItemChanged |= _addedItem != null && e.RowIndex == CurrentCellAddress.Y;
         }
 
         private static readonly System.Reflection.FieldInfo MonoFirstColumn = typeof(DataGridView).GetField("first_col_index", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -239,6 +240,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                     list.EndCurrentEdit();
                 base.OnUserAddedRow(e);
                 _addedItem = list != null && list.Position >= 0 && list.Position < list.Count ? list.Current : null;
+                _addedItemChanged = false;
                 if (wanted.X >= 0 && wanted.X < ColumnCount && Columns[wanted.X].Visible && CurrentCellAddress.Y == wanted.Y && CurrentCellAddress.X != wanted.X)
                     CurrentCell = this[wanted.X, wanted.Y];
             }
@@ -267,9 +269,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// <summary>The list's item Mono's grid added for the row for new records while the current cell stays in its row, or null.</summary>
         private object _addedItem;
 
+        /// <summary>Whether a value was stored in a cell of that item's row (CellValueChanged; Mono's OnCellValueChanged
+        /// is not virtual): WinForms adds the item only then.</summary>
+        private bool _addedItemChanged;
+
         /// <summary>WinForms commits the current row to its item when the grid is validated (it loses the focus, the
         /// window closes); Mono's grid keeps the row in edit, so a changed row was not among the data set's changes.
-        /// The row for new records is left to Mono's own handling of it.</summary>
+        /// The row for new records is left to Mono's own handling of it; the item Mono's grid added for it while no
+        /// value was stored in its row is dropped, as WinForms, which has added none, commits nothing.</summary>
         protected override void OnValidating(CancelEventArgs e)
         {
             base.OnValidating(e);
@@ -277,6 +284,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             if (e.Cancel || list == null || CurrentCellAddress.Y < 0 || CurrentCellAddress.Y == NewRowIndex)
                 return;
             if (IsCurrentCellInEditMode && !EndEdit())
+                return;
+            if (!_addedItemChanged && DropAddedItem())
                 return;
             list.EndCurrentEdit();
         }
@@ -370,26 +379,38 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         }
 
         /// <summary>Escape outside a cell edit: WinForms cancels the edit of the current row and drops a row added for
-        /// new records that was not left yet. Mono's grid does nothing, and it has committed the list's new item when it
-        /// added it: that item is deleted (an added data row leaves the table).</summary>
+        /// new records that was not left yet. Mono's grid does nothing.</summary>
         protected override bool ProcessDataGridViewKey(KeyEventArgs e)
         {
-            var list = BoundList;
-            if (e.KeyData == Keys.Escape && !IsCurrentCellInEditMode && _addedItem != null && list != null && CurrentCellAddress.Y >= 0
-                && CurrentCellAddress.Y < list.Count && list.List[CurrentCellAddress.Y] == _addedItem && _addedItem is System.Data.DataRowView
-                && ((System.Data.DataRowView)_addedItem).Row.RowState == System.Data.DataRowState.Added)
-            {
-                var item = (System.Data.DataRowView)_addedItem;
-                _addedItem = null;
-                // the current cell goes to the row above first: Mono's grid has no item for the row for new records
-                // when the current cell lands there by the delete
-                if (CurrentCellAddress.Y > 0)
-                    CurrentCell = this[CurrentCellAddress.X, CurrentCellAddress.Y - 1];
-                item.Delete();
+            if (e.KeyData == Keys.Escape && !IsCurrentCellInEditMode && DropAddedItem())
                 return true;
-            }
             return base.ProcessDataGridViewKey(e);
         }
+
+        /// <summary>Drops the list's item added for the row for new records while the current cell is in its row. Mono's
+        /// grid may have committed it already when it added it: that item is deleted (an added data row leaves the table).</summary>
+        private bool DropAddedItem()
+        {
+            var list = BoundList;
+            var item = _addedItem as System.Data.DataRowView;
+            if (item == null || list == null || CurrentCellAddress.Y < 0 || CurrentCellAddress.Y >= list.Count || CurrentCellAddress.Y == NewRowIndex
+                || list.List[CurrentCellAddress.Y] != item || (!item.IsNew && item.Row.RowState != System.Data.DataRowState.Added))
+                return false;
+            _addedItem = null;
+            // the current cell goes to the row above first: Mono's grid has no item for the row for new records
+            // when the current cell lands there by the delete
+            if (CurrentCellAddress.Y > 0)
+                CurrentCell = this[CurrentCellAddress.X, CurrentCellAddress.Y - 1];
+            item.Delete();
+            if (MonoNewRowEditing != null)
+                MonoNewRowEditing.SetValue(this, false);
+            return true;
+        }
+
+        // Mono's grid asks for a new item only while this is false; it is set back only when a cell edit in the row for
+        // new records ends, not when its item is dropped
+        private static readonly System.Reflection.FieldInfo MonoNewRowEditing = typeof(DataGridView).GetField("new_row_editing",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
         {
