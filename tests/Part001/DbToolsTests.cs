@@ -397,6 +397,40 @@ namespace IxvoTia.Tests.Part001
         }
 
         [Fact]
+        public void AFailedTakeoverOfABrokenFileLeavesNoCopySoTheRightFileIsTakenOverAfterwards()
+        {
+            string broken = Path.Combine(Dir, "kaputt.lw"), taken = Path.Combine(Dir, "Uebernommen", "Wo5_Daten.lw");
+            File.WriteAllText(broken, "keine Datenbank");
+            Directory.CreateDirectory(Path.GetDirectoryName(taken));
+            Type import = Tools.GetType("IxvoTia.OfficeKit.DataBase.Migration.Import", true);
+            string box = null;
+            // the user reads the box "Die alte Datendatei konnte nicht repariert werden." and confirms it
+            using (var user = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                user.Tick += (s, e) =>
+                {
+                    foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms)
+                        if (f.GetType().Name == "MessageBoxForm")
+                        {
+                            box = f.Text;
+                            f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                            break;
+                        }
+                };
+                user.Start();
+                Assert.False((bool)Static(import, "WinOffice5ToWinOffice51", new OperationFeedback(null), broken, taken, null));
+            }
+            Assert.NotNull(box);
+            Assert.False(File.Exists(taken));
+            // the right file chosen afterwards is copied, repaired and checked
+            Assert.True((bool)Static(import, "WinOffice5ToWinOffice51", new OperationFeedback(null), DataFile, taken, null));
+            string connection = (string)Static(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess", true), "GetConnectionString", taken, "",
+                                               Enum.Parse(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess+DbVersions", true), "Access2000"), false);
+            using (IDbAccessHelpers db = Open(connection))
+                Assert.Equal(1.95, Convert.ToDouble(db.ExecuteScalarExt("SELECT [Version] FROM [TVersion]")), 3);
+        }
+
+        [Fact]
         public void TheTakeoverOfA4xDataFileKeepsTheOldFileAndSetsTheIniFilesCountryAndCustomerNumbering()
         {
             // an old data file with one table and the ini file's system parameters, as the wizard hands them on

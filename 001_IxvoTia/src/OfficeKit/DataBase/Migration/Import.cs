@@ -87,11 +87,11 @@ namespace IxvoTia.OfficeKit.DataBase.Migration
             Feedback.SendMessage("Die alte Datendatei wurde kopiert.", "Import", OfficeKit.Helpers.KitMessageType.Confirm);
 
             Feedback.SendMessage("Reparieren der kopierten Datendatei.", "Import", OfficeKit.Helpers.KitMessageType.Information);
-            // If the repair fails, the copy stays on disk, so a later call sees the existing file
-            // and returns true.
+            // If the repair fails, the copy is removed, so a later call copies the old file again.
             res = OfficeKitHelpers.RepaireDatabase_With_JetComp(Wo51FilePath);
             if (!res)
             {
+                File.Delete(Wo51FilePath);
                 System.Windows.Forms.MessageBox.Show("Die alte Datendatei konnte nicht repariert werden.", "WinOffice pro 5.3", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
