@@ -126,7 +126,7 @@ namespace IxvoTia.Tests.Part011
 
         ImportSession Session(string Type, string Csv, string Schema, bool Header, params string[] Mapping)
         {
-            var access = new TargetAccess_Wo5Db(DbManager.CreateSession(Manager, Uri, null), Manager);
+            var access = new TargetAccess_Wo5Db(DbManager.CreateSession(Manager, Type.Contains("PersonImport") ? Uri.Replace("Artikel", "Person") : Uri, null), Manager);
             Type t = Part015.GetType(Type, true);
             var settings = new SettingsManager.SettingsDictionaryContainer(new Dictionary<SettingsManager.GlobalSetting, object> { { SettingsManager.GlobalSetting.ANZAHL_NACHKOMMASTELLEN, 2 } });
             var session = (ImportSession)(t.GetConstructors(Any)[0].GetParameters().Length == 2
@@ -220,6 +220,33 @@ namespace IxvoTia.Tests.Part011
             Assert.Equal(2, t.Rows.Count);
             Assert.Equal(new object[] { "D-4711", "Kupferrohr 15mm", 12.40m }, Normal(t.Rows[0].ItemArray));
             Assert.Equal(new object[] { "D-4712", "Kupferbogen 15mm", 1.85m }, Normal(t.Rows[1].ItemArray));
+        }
+
+        [Fact]
+        public void CsvAddressesAreImportedWithTheTypeOfTheirRowTheirGroupsAndThePriceGroup()
+        {
+            ImportSession s = Session("IxvoTia.Wo5.Datenpflege.ArtikelImport.PersonImportSession",
+                "Nr;Firma;Name;Ort;Mail\r\nK-1;Bau GmbH;Maier;Berlin;info@bau.de\r\nL-1;Holz AG;Huber;Hamburg;\r\nK-2;;Schulz;Bonn;\r\n", null, true,
+                "WINOFFICE PRO 5.1 - IMPORTMAPPING PERSON", "", "", "*\"Nr\" -> \"Nummer\"", "\"Firma\" -> \"Firma\"", "\"Name\" -> \"NachName\"",
+                "\"Ort\" -> \"Ort\"", "\"Mail\" -> \"Email\"");
+            // the user marks the second row a supplier in the import grid and picks the price group
+            DataTable rows = s.ImportDataSet.Tables[0];
+            rows.Rows[1]["_vw_Adresstyp_FixedChoiceID"] = 3;
+            s.GetType().GetProperty("Preisgruppe").SetValue(s, 2);
+            Assert.True(Import("IxvoTia.Wo5.Datenpflege.ArtikelImport.PersonImportWorker", s));
+            DataTable t = Query("SELECT f.Nummer, p.Firma, p.NachName, p.Ort, p.PersonTyp_FixedChoiceID, f.PersonPreisGruppe_FixedChoiceID, k.Email, " +
+                "(SELECT COUNT(*) FROM TPersonGruppenZuordnung g INNER JOIN TPersonGruppe_FixedChoice c ON c.PersonGruppe_FixedChoiceID = g.PersonGruppe_FixedChoiceID WHERE g.PersonID = p.PersonID AND c.Bezeichnung LIKE 'importiert (%') " +
+                "FROM (TPerson p INNER JOIN TPersonFremdZusaetze f ON f.PersonID = p.PersonID) LEFT JOIN TPersonKommunikationsDaten k ON k.PersonID = p.PersonID ORDER BY f.Nummer");
+            Assert.Equal(3, t.Rows.Count);
+            Assert.Equal(new object[] { "K-1", "Bau GmbH", "Maier", "Berlin", 1, 2, "info@bau.de", 1 }, Count(t.Rows[0].ItemArray));
+            Assert.Equal(new object[] { "K-2", "", "Schulz", "Bonn", 1, 2, DBNull.Value, 1 }, Count(t.Rows[1].ItemArray));
+            Assert.Equal(new object[] { "L-1", "Holz AG", "Huber", "Hamburg", 3, 2, DBNull.Value, 1 }, Count(t.Rows[2].ItemArray));
+        }
+
+        static object[] Count(object[] Row)
+        {
+            Row[Row.Length - 1] = Convert.ToInt32(Row[Row.Length - 1]);
+            return Row;
         }
 
         [Theory]

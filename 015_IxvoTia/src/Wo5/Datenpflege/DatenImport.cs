@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Windows.Forms;
 
@@ -21,10 +22,12 @@ namespace IxvoTia.Wo5.Datenpflege
 	/// </summary>
 	[MenuListedPluginExt("KIT", "DatenImport", "Artikel", "Datenimport", "Artikel", "Importieren Sie Artikel aus einer CSV-Datei.", PluginColors.Datenpflege, MenuCategorys.Datenpflege, "Artikel importieren...", "KIT1.0000", StandardScopes.Artikel, Right.Write)]
 	[MenuListedPluginExt("KIT", "DatenImport", "DATANORM", "Datenimport", "DATANORM", "Importieren Sie Artikel aus einer DATANORM-Datei.", PluginColors.Datenpflege, MenuCategorys.Datenpflege, "DATANORM importieren...", "KIT1.0001", StandardScopes.Artikel, Right.Write)]
+	[MenuListedPluginExt("KIT", "DatenImport", "Adressen", "Datenimport", "Adressen", "Importieren Sie Adressen aus einer CSV-Datei.", PluginColors.Datenpflege, MenuCategorys.Datenpflege, "Adressen importieren...", "KIT1.0003", StandardScopes.Personen, Right.Write)]
 	[MenuListedPluginExt("KIT", "DatenImport", "ArtikelBestand", "Datenimport", "Artikelbestand", "Importieren Sie Artikelbestände aus einer CSV-Datei.", PluginColors.Datenpflege, MenuCategorys.Datenpflege, "Artikelbestände importieren...", "KIT1.0002", StandardScopes.Artikel, Right.Write)]
 	public sealed class DatenImport : KitService
 	{
 		private const string TargetUri = "grid://localhost/Plugins/015_IxvoTia/KIT.ArtikelImport.Allgemein";
+		private const string PersonTargetUri = "grid://localhost/Plugins/015_IxvoTia/KIT.PersonImport.Allgemein";
 
 		public override Type PluginType
 		{
@@ -34,7 +37,7 @@ namespace IxvoTia.Wo5.Datenpflege
 		public override KitServiceResult InvokeService(params object[] Params)
 		{
 			IDataBaseManager Manager = ObjectBag.DataBaseManager;
-			TargetAccess Access = new TargetAccess_Wo5Db(DbManager.CreateSession(Manager, TargetUri, null), Manager);
+			TargetAccess Access = new TargetAccess_Wo5Db(DbManager.CreateSession(Manager, ConfigId == "Adressen" ? PersonTargetUri : TargetUri, null), Manager);
 			string ReaderPath = Path.Combine(Path.GetTempPath(), "Wo5Import");
 			Directory.CreateDirectory(ReaderPath);
 
@@ -49,6 +52,10 @@ namespace IxvoTia.Wo5.Datenpflege
 					Reader = ImportDataSetReader_CSV.Create(ReaderPath, CSVFormat.Installed, Definitions);
 					// only the A records of a DATANORM file are articles
 					Session.CustomSourceFilter = "[F1] = 'A'";
+					break;
+				case "Adressen":
+					Session = new PersonImportSession(Access) { FirstRowContainsFieldlNames = true };
+					Reader = new ImportDataSetReader_CSV(ReaderPath, CSVFormat.SemiColonDelimited);
 					break;
 				case "ArtikelBestand":
 					Session = new ArtikelBestandImportSession(Access) { FirstRowContainsFieldlNames = true };
@@ -85,6 +92,12 @@ namespace IxvoTia.Wo5.Datenpflege
 					Dialog.AddChoice("MWSt", S.MWStBS, S.MWStBS_DisplayMember, S.MWStBS_ValueMember, v => S.MWSt = (int)v);
 					Dialog.AddChoice("Einheit", S.EinheitBS, S.EinheitBS_DisplayMember, S.EinheitBS_ValueMember, v => S.Einheit = (int)v);
 					Worker = new ArtikelDATANORMWorker(S);
+				}
+				else if (Session is PersonImportSession)
+				{
+					PersonImportSession S = (PersonImportSession)Session;
+					Dialog.AddChoice("Preisgruppe", new DataView(S.FillDataSet.Tables["TArtikelPreisGruppe_FixedChoice"]), "Bezeichnung", "ArtikelPreisGruppe_FixedChoiceID", v => S.Preisgruppe = (int)v);
+					Worker = new PersonImportWorker(S);
 				}
 				else
 				{

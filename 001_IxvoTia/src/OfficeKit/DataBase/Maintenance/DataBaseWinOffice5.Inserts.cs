@@ -128,12 +128,13 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         new object[] { id, units[id - 1], false }, false);
             }
 
-            // The group of all articles (003 StdALLEGroupHandler gives every imported article group 1, the "all" group),
-            // only into an empty list
-            if (DataBaseUtils.ExistTable(Db, "TArtikelGruppe_FixedChoice")
-                && GetCount(Db, new DataTable(), new StringBuilder(), "TArtikelGruppe_FixedChoice", "ArtikelGruppe_FixedChoiceID") == 0)
-                Db.InsertData("TArtikelGruppe_FixedChoice", new string[] { "ArtikelGruppe_FixedChoiceID", "Bezeichnung", "Geloescht", "Visible" },
-                    new object[] { 1, "Alle Artikel", false, true }, false);
+            // The group of all articles and of all addresses (003 StdALLEGroupHandler gives every imported article and
+            // address group 1, the "all" group), only into an empty list
+            foreach (string[] all in new[] { new[] { "TArtikelGruppe_FixedChoice", "Alle Artikel" }, new[] { "TPersonGruppe_FixedChoice", "Alle Adressen" } })
+                if (DataBaseUtils.ExistTable(Db, all[0])
+                    && GetCount(Db, new DataTable(), new StringBuilder(), all[0], all[0].Substring(1) + "ID") == 0)
+                    Db.InsertData(all[0], new string[] { all[0].Substring(1) + "ID", "Bezeichnung", "Geloescht", "Visible" },
+                        new object[] { 1, all[1], false, true }, false);
 
             // The templates of new articles and free texts (011 ArtikelDiskret: NeuVonTemplate loads, Grundeinstellung
             // edits the article of type Artikel_Template / Freitext_Template): one empty article each, where none is;
