@@ -105,10 +105,13 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             }
         }
 
-        /// <summary>Handles this domain's pending messages, unless it is already doing so further up.</summary>
+        /// <summary>
+        /// Handles this domain's pending messages, unless it is already doing so further up; also once its last
+        /// window has closed, whose unmapping and destruction Mono's X driver sends only when the queue is read.
+        /// </summary>
         public void Pump()
         {
-            if (Pumping || Application.OpenForms.Count == 0) return;
+            if (Pumping) return;
             Pumping = true;
             try
             {

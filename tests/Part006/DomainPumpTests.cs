@@ -24,36 +24,46 @@ namespace IxvoTia.Tests.Part006
             try
             {
                 Loader.GetRemoteLoader(domain, null);
-                bool served = false;
+                bool served = false, servedClosed = false;
                 Thread ui = new Thread(() =>
                 {
                     domain.DoCallBack(ShowWindowWithPendingWork);
                     StartPump.Invoke(null, null);
-                    using (Form modal = new Form())
-                    {
-                        var watch = new System.Windows.Forms.Timer { Interval = 100 };
-                        DateTime end = DateTime.Now.AddSeconds(5);
-                        watch.Tick += delegate
-                        {
-                            served = domain.GetData("served") != null;
-                            if (served || DateTime.Now > end) modal.Close();
-                        };
-                        modal.Shown += delegate { watch.Start(); };
-                        modal.ShowDialog();
-                        watch.Dispose();
-                    }
-                    domain.DoCallBack(CloseWindow);
+                    served = ServedWhileModal(domain);
+                    // its last window closed: Mono's X driver destroys the window only when the domain's queue is read
+                    domain.DoCallBack(CloseWindowWithPendingWork);
+                    servedClosed = ServedWhileModal(domain);
                 });
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
                 ui.Join();
                 Assert.True(served);
+                Assert.True(servedClosed);
             }
             finally
             {
                 Loader.UnregisterRemoteLoader(domain);
                 AppDomain.Unload(domain);
             }
+        }
+
+        static bool ServedWhileModal(AppDomain domain)
+        {
+            bool served = false;
+            using (Form modal = new Form())
+            {
+                var watch = new System.Windows.Forms.Timer { Interval = 100 };
+                DateTime end = DateTime.Now.AddSeconds(5);
+                watch.Tick += delegate
+                {
+                    served = domain.GetData("served") != null;
+                    if (served || DateTime.Now > end) modal.Close();
+                };
+                modal.Shown += delegate { watch.Start(); };
+                modal.ShowDialog();
+                watch.Dispose();
+            }
+            return served;
         }
 
         /// <summary>In the plug-in domain: its window, with work posted to its message queue.</summary>
@@ -65,9 +75,14 @@ namespace IxvoTia.Tests.Part006
             window.BeginInvoke(new MethodInvoker(() => AppDomain.CurrentDomain.SetData("served", true)));
         }
 
-        static void CloseWindow()
+        /// <summary>In the plug-in domain: its window closed, with work waiting on the domain's timer.</summary>
+        static void CloseWindowWithPendingWork()
         {
+            AppDomain.CurrentDomain.SetData("served", null);
             foreach (Form f in Application.OpenForms) { f.Close(); break; }
+            var timer = new System.Windows.Forms.Timer { Interval = 10 };
+            timer.Tick += delegate { timer.Dispose(); AppDomain.CurrentDomain.SetData("served", true); };
+            timer.Start();
         }
     }
 }
