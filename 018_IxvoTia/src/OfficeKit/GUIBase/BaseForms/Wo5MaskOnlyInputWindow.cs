@@ -1260,6 +1260,16 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         protected virtual void WorkingDataSet_RefreshCallback(
             CallbackMessages<DataSet> sender, DataSet message)
         {
+            // Another thread delivers while the window's update holds the lock: it holds the refresh service the
+            // update refreshes through, so waiting here locked both; the GUI thread takes the refresh after the update.
+            bool OtherThread = this.InvokeRequired;
+            if (OtherThread && !Monitor.TryEnter(this.WorkingDataSet_Refresh_SyncLock))
+            {
+                BeginInvoke(new CallbackMessageHandler<DataSet>(this.WorkingDataSet_RefreshCallback), new object[] { sender, message });
+                return;
+            }
+            try
+            {
             lock (this.WorkingDataSet_Refresh_SyncLock)
             {
                 // With no working data loaded, nothing is refreshed and nothing is queued.
@@ -1314,6 +1324,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     DataSetHelpers.CleanDS(message);
                 }
                }
+            }
+            }
+            finally
+            {
+                if (OtherThread) Monitor.Exit(this.WorkingDataSet_Refresh_SyncLock);
             }
         }
         /// <summary>
