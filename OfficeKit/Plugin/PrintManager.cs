@@ -107,6 +107,8 @@ namespace IxvoTia.OfficeKit.Plugin
             if (string.Equals(ServiceTypeFullName, typeof(IPrintAdapter).FullName))
             {
                 IntPtr owner = Parameters != null && Parameters.Length > 0 && Parameters[0] is IntPtr ? (IntPtr)Parameters[0] : IntPtr.Zero;
+                // the session's dialogs are windows of this domain (see DomainPumps)
+                Loader.StartPump();
                 return ServiceToObjRef(typeof(IPrintAdapter), CreatePrintAdapter(owner));
             }
             return base.GetService(ServiceTypeFullName, Parameters);

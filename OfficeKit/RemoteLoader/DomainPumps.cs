@@ -29,6 +29,15 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             }
         }
 
+        /// <summary>
+        /// Drops the pump of an unloaded domain, by reference: comparing by Equals asks the gone domain and threw,
+        /// so the pumps after it were never served again.
+        /// </summary>
+        private void Remove(DomainPump Pump)
+        {
+            lock (Pumps) Pumps.RemoveAll(delegate (DomainPump Known) { return object.ReferenceEquals(Known, Pump); });
+        }
+
         /// <summary>Lets every domain but the caller's handle its pending messages.</summary>
         public void PumpOthers(DomainPump Caller)
         {
@@ -46,11 +55,11 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                 }
                 catch (AppDomainUnloadedException)
                 {
-                    lock (Pumps) Pumps.Remove(pump);
+                    Remove(pump);
                 }
                 catch (System.Runtime.Remoting.RemotingException)
                 {
-                    lock (Pumps) Pumps.Remove(pump);
+                    Remove(pump);
                 }
             }
         }

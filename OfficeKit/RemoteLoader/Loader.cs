@@ -226,9 +226,10 @@ namespace IxvoTia.OfficeKit.RemoteLoader
 
         /// <summary>
         /// Under Mono a domain's windows are served only by its own message loop (see DomainPumps): a domain
-        /// that creates a window lets the loops on this thread serve the other domains' windows too.
+        /// that creates a window (a window plug-in, a print session's dialogs) lets the loops on this thread serve
+        /// the other domains' windows too, and is served by theirs.
         /// </summary>
-        private static void StartPump()
+        internal static void StartPump()
         {
             if (OwnPump == null) OwnPump = new DomainPump(GetPumpRegistry());
             OwnPump.Start();

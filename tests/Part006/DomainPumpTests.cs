@@ -47,6 +47,59 @@ namespace IxvoTia.Tests.Part006
             }
         }
 
+        /// <summary>A print session's domain (023's dialogs: mail, PDF file) takes its turn in the loops too.</summary>
+        [Fact]
+        public void AWindowOfAnotherDomainIsServedWhileAPrintSessionsDialogRuns()
+        {
+            AppDomain domain = AppDomain.CreateDomain("print", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                Loader.GetRemoteLoader(domain, null);
+                bool served = false;
+                Thread ui = new Thread(() =>
+                {
+                    StartPump.Invoke(null, null);
+                    using (Form window = new Form { Text = "Aufträge" })
+                    {
+                        window.Show();
+                        window.BeginInvoke(new MethodInvoker(() => domain.SetData("served", true)));
+                        domain.DoCallBack(PrintSessionDialog);
+                    }
+                    served = domain.GetData("served") != null;
+                });
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+                ui.Join();
+                Assert.True(served);
+            }
+            finally
+            {
+                Loader.UnregisterRemoteLoader(domain);
+                AppDomain.Unload(domain);
+            }
+        }
+
+        sealed class Manager : IxvoTia.OfficeKit.Plugin.PrintManager
+        {
+            public override IxvoTia.OfficeKit.Printing.KitPrintServiceInfos PrintServiceProvider { get { return null; } }
+            protected override MarshalByRefObject CreatePrintAdapter(IntPtr OwnerHandle) { return new System.ComponentModel.Component(); }
+        }
+
+        /// <summary>In the print manager's domain: a print session, whose dialog runs until the other domain's window was served.</summary>
+        static void PrintSessionDialog()
+        {
+            new Manager().GetService(typeof(IxvoTia.OfficeKit.Printing.IPrintAdapter).FullName, new object[] { IntPtr.Zero });
+            using (Form dialog = new Form { Text = "E-Mail versenden" })
+            {
+                var watch = new System.Windows.Forms.Timer { Interval = 100 };
+                DateTime end = DateTime.Now.AddSeconds(5);
+                watch.Tick += delegate { if (AppDomain.CurrentDomain.GetData("served") != null || DateTime.Now > end) dialog.Close(); };
+                dialog.Shown += delegate { watch.Start(); };
+                dialog.ShowDialog();
+                watch.Dispose();
+            }
+        }
+
         static bool ServedWhileModal(AppDomain domain)
         {
             bool served = false;
