@@ -29,6 +29,15 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             }
         }
 
+        /// <summary>
+        /// Drops the pump of an unloaded domain, by reference: comparing by Equals asks the gone domain and threw,
+        /// so the pumps after it were never served again.
+        /// </summary>
+        private void Remove(DomainPump Pump)
+        {
+            lock (Pumps) Pumps.RemoveAll(delegate (DomainPump Known) { return object.ReferenceEquals(Known, Pump); });
+        }
+
         /// <summary>Lets every domain but the caller's handle its pending messages.</summary>
         public void PumpOthers(DomainPump Caller)
         {
@@ -46,11 +55,11 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                 }
                 catch (AppDomainUnloadedException)
                 {
-                    lock (Pumps) Pumps.Remove(pump);
+                    Remove(pump);
                 }
                 catch (System.Runtime.Remoting.RemotingException)
                 {
-                    lock (Pumps) Pumps.Remove(pump);
+                    Remove(pump);
                 }
             }
         }
@@ -105,10 +114,13 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             }
         }
 
-        /// <summary>Handles this domain's pending messages, unless it is already doing so further up.</summary>
+        /// <summary>
+        /// Handles this domain's pending messages, unless it is already doing so further up; also once its last
+        /// window has closed, whose unmapping and destruction Mono's X driver sends only when the queue is read.
+        /// </summary>
         public void Pump()
         {
-            if (Pumping || Application.OpenForms.Count == 0) return;
+            if (Pumping) return;
             Pumping = true;
             try
             {
