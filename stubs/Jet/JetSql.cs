@@ -109,12 +109,12 @@ namespace IxvoTia.Jet
 
 		/// <summary>
 		/// Creates the table anew with the given columns, keeping the data of the columns that stay
-		/// and its indexes.
+		/// and its indexes and cascades.
 		/// </summary>
 		private static void Rebuild(SqliteConnection Conn, SqliteTransaction Tx, string Table, List<ColumnDef> Columns, List<ColumnDef> OldColumns)
 		{
 			List<string> indexes = new List<string>();
-			foreach (DataRow r in Query(Conn, Tx, "SELECT sql FROM sqlite_master WHERE type='index' AND tbl_name=" + Literal(Table) + " AND sql IS NOT NULL").Rows)
+			foreach (DataRow r in Query(Conn, Tx, "SELECT sql FROM sqlite_master WHERE type IN ('index', 'trigger') AND tbl_name=" + Literal(Table) + " AND sql IS NOT NULL").Rows)
 				indexes.Add((string)r[0]);
 			string tmp = "__jet_new_" + Table;
 			StringBuilder create = new StringBuilder("CREATE TABLE [").Append(tmp).Append("] (");
@@ -139,6 +139,8 @@ namespace IxvoTia.Jet
 			if (common.Length > 0)
 				Exec(Conn, Tx, "INSERT INTO [" + tmp + "] (" + common + ") SELECT " + common + " FROM [" + Table + "]");
 			Exec(Conn, Tx, "DROP TABLE [" + Table + "]");
+			// the cascade triggers of other tables name the dropped one: the rename must not check them
+			Exec(Conn, Tx, "PRAGMA legacy_alter_table = ON");
 			Exec(Conn, Tx, "ALTER TABLE [" + tmp + "] RENAME TO [" + Table + "]");
 			foreach (string ix in indexes)
 			{
@@ -148,7 +150,7 @@ namespace IxvoTia.Jet
 				}
 				catch (SqliteException)
 				{
-					// An index on a dropped column goes with it, as in Jet.
+					// An index or cascade on a dropped column goes with it, as in Jet.
 				}
 			}
 		}
@@ -303,16 +305,25 @@ namespace IxvoTia.Jet
 				string rules = m.Groups["rules"].Value;
 				string del = Regex.IsMatch(rules, @"ON\s+DELETE\s+CASCADE", RegexOptions.IgnoreCase) ? "CASCADE" : Regex.IsMatch(rules, @"ON\s+DELETE\s+SET\s+NULL", RegexOptions.IgnoreCase) ? "SET NULL" : "NO ACTION";
 				string upd = Regex.IsMatch(rules, @"ON\s+UPDATE\s+CASCADE", RegexOptions.IgnoreCase) ? "CASCADE" : Regex.IsMatch(rules, @"ON\s+UPDATE\s+SET\s+NULL", RegexOptions.IgnoreCase) ? "SET NULL" : "NO ACTION";
-				return One(new Statement
+				List<Statement> list = One(new Statement
 				{
 					Sql = "INSERT INTO [" + ForeignKeyTable + "] (FK_NAME, PK_TABLE_NAME, PK_COLUMN_NAME, FK_TABLE_NAME, FK_COLUMN_NAME, UPDATE_RULE, DELETE_RULE) VALUES ("
 						+ Literal(n) + ", " + Literal(mt) + ", " + Literal(mc) + ", " + Literal(t) + ", " + Literal(c) + ", " + Literal(upd) + ", " + Literal(del) + ")"
 				});
+				// Jet carries out the cascades of a relation: here triggers on the master table do
+				if (del == "CASCADE")
+					list.Add(new Statement { Sql = "CREATE TRIGGER IF NOT EXISTS [" + ForeignKeyTable + "_" + n + "_d] AFTER DELETE ON [" + mt + "] BEGIN DELETE FROM [" + t + "] WHERE [" + c + "] = OLD.[" + mc + "]; END" });
+				if (upd == "CASCADE")
+					list.Add(new Statement { Sql = "CREATE TRIGGER IF NOT EXISTS [" + ForeignKeyTable + "_" + n + "_u] AFTER UPDATE OF [" + mc + "] ON [" + mt + "] BEGIN UPDATE [" + t + "] SET [" + c + "] = NEW.[" + mc + "] WHERE [" + c + "] = OLD.[" + mc + "]; END" });
+				return list;
 			}
 			if ((m = DropConstraint.Match(Sql)).Success)
 			{
 				string t = Unbracket(m.Groups["t"].Value), n = Unbracket(m.Groups["n"].Value);
-				return One(new Statement { Sql = "DELETE FROM [" + ForeignKeyTable + "] WHERE FK_TABLE_NAME = " + Literal(t) + " AND FK_NAME = " + Literal(n) });
+				List<Statement> list = One(new Statement { Sql = "DELETE FROM [" + ForeignKeyTable + "] WHERE FK_TABLE_NAME = " + Literal(t) + " AND FK_NAME = " + Literal(n) });
+				list.Add(new Statement { Sql = "DROP TRIGGER IF EXISTS [" + ForeignKeyTable + "_" + n + "_d]" });
+				list.Add(new Statement { Sql = "DROP TRIGGER IF EXISTS [" + ForeignKeyTable + "_" + n + "_u]" });
+				return list;
 			}
 			if ((m = AlterColumn.Match(Sql)).Success)
 			{
@@ -402,7 +413,16 @@ namespace IxvoTia.Jet
 				bool table = string.Equals(m.Groups["k"].Value, "TABLE", StringComparison.OrdinalIgnoreCase);
 				List<Statement> list = One(new Statement { Sql = "DROP " + m.Groups["k"].Value.ToUpperInvariant() + " [" + n + "]" });
 				if (table)
+				{
+					// the cascades into the dropped table go with it
+					list.Add(Act((conn, tx) =>
+					{
+						foreach (DataRow r in Query(conn, tx, "SELECT FK_NAME FROM [" + ForeignKeyTable + "] WHERE FK_TABLE_NAME = " + Literal(n)).Rows)
+							foreach (string end in new[] { "_d]", "_u]" })
+								Exec(conn, tx, "DROP TRIGGER IF EXISTS [" + ForeignKeyTable + "_" + r[0] + end);
+					}));
 					list.Add(new Statement { Sql = "DELETE FROM [" + ForeignKeyTable + "] WHERE FK_TABLE_NAME = " + Literal(n) + " OR PK_TABLE_NAME = " + Literal(n) });
+				}
 				return list;
 			}
 			return null;

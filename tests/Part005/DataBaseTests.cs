@@ -130,6 +130,21 @@ namespace IxvoTia.Tests.Part005
         }
 
         [Fact]
+        public void DeletedArticleTakesItsRowsOfCascadingRelationsWithIt()
+        {
+            // 001's schema relates TArtikelEinkauf and TArtikelZusaetze to TArtikel with ON DELETE CASCADE
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                db.InsertData("TArtikel", new[] { "ArtikelID", "Nummer" }, new object[] { 9901, "A-9901" }, false);
+                db.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto" }, new object[] { 9901, 1.5m }, false);
+                db.InsertData("TArtikelZusaetze", new[] { "ArtikelID" }, new object[] { 9901 }, false);
+                db.ExecuteQueryExt("DELETE FROM TArtikel WHERE ArtikelID = ?", 9901);
+                Assert.Equal(0, Convert.ToInt32(db.ExecuteScalarExt("SELECT COUNT(*) FROM TArtikelEinkauf WHERE ArtikelID = ?", 9901)));
+                Assert.Equal(0, Convert.ToInt32(db.ExecuteScalarExt("SELECT COUNT(*) FROM TArtikelZusaetze WHERE ArtikelID = ?", 9901)));
+            }
+        }
+
+        [Fact]
         public void SearchForTypedWildcardCharactersFindsOnlyThem()
         {
             // a database search escapes a typed _ % # as [_] [%] [#] (019 OKSearchBar, 009 config access strings)
