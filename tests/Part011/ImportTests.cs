@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -239,6 +240,27 @@ namespace IxvoTia.Tests.Part011
             DataTable t = Query("SELECT BestandFrei FROM TArtikelBestand WHERE ArtikelID = ?", id);
             Assert.Equal(1, t.Rows.Count);
             Assert.Equal(Expected, Convert.ToDouble(t.Rows[0][0]));
+        }
+
+        [Fact]
+        public void StockImportOfLinesOnArticlesWithLowKeysSetsTheirStock()
+        {
+            // a new data base's first articles are 3, 4, 5 (1 and 2 are templates); the lines get the import keys 1, 2, 3
+            string csv = "Nummer;Bestand\r\n";
+            for (int id = 3; id <= 5; id++)
+            {
+                if (Query("SELECT * FROM TArtikel WHERE ArtikelID = ?", id).Rows.Count == 0)
+                    Manager.ExecuteQuery("INSERT INTO TArtikel (ArtikelID, Nummer, Bezeichnung, ArtikelTyp_FixedChoiceID) VALUES (?, ?, ?, ?)", "test", null, id, "L-" + id, "Lagerartikel", 1);
+                Manager.ExecuteQuery("DELETE FROM TArtikelBestand WHERE ArtikelID = ?", "test", null, id);
+                Manager.ExecuteQuery("INSERT INTO TArtikelBestand (ArtikelID, BestandFrei) VALUES (?, ?)", "test", null, id, 1.0);
+                csv += Query("SELECT Nummer FROM TArtikel WHERE ArtikelID = ?", id).Rows[0][0] + ";" + id * 10 + "\r\n";
+            }
+            ImportSession s = Session("IxvoTia.Wo5.Datenpflege.ArtikelBestandImportSession", csv, null, true,
+                "WINOFFICE PRO 5.2 - IMPORTMAPPING ARTIKELBESTAND", "", "", "*\"Nummer\" -> \"Artikelnummer\"", "\"Bestand\" -> \"BestandFrei\"");
+            Set(s, "ValueMode", "Setzen");
+            s.SynchronizationMode = ImportSyncType.SynchronizeMatchedData;
+            Assert.True(Import("IxvoTia.Wo5.Datenpflege.ArtikelBestandImportWorker", s));
+            Assert.Equal(new[] { 30.0, 40.0, 50.0 }, Query("SELECT BestandFrei FROM TArtikelBestand WHERE ArtikelID BETWEEN 3 AND 5 ORDER BY ArtikelID").Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r[0])));
         }
     }
 }

@@ -283,18 +283,32 @@ namespace IxvoTia.OfficeKit.Plugin
 				if (Feedback != null)
 					Feedback.SendMessage(target.TableName, KitMessageType.Status);
 				DataColumn[] key = EnsurePrimaryKey(target);
+				// The rows are found by their import keys before any key changes: a database key may be the import
+				// key of another row, which then moves to a key above those of both tables.
+				List<(DataRow Row, DataRow Existing, int Key)> changes = new List<(DataRow, DataRow, int)>();
+				int free = 0;
 				foreach (DataRow row in source.Rows)
 				{
 					System.Text.RegularExpressions.Match m = row.RowState == DataRowState.Deleted ? null : change.Match(row.RowError);
 					DataRow existing = m != null && m.Success ? target.Rows.Find(int.Parse(m.Groups["old"].Value)) : null;
-					if (existing == null)
-						continue;
+					if (existing != null)
+						changes.Add((row, existing, int.Parse(m.Groups["new"].Value)));
+				}
+				foreach (DataTable t in new[] { source, target })
+					foreach (DataRow r in t.Rows)
+						if (r.RowState != DataRowState.Deleted && t.Columns.Contains(key[0].ColumnName) && !(r[key[0].ColumnName] is DBNull))
+							free = Math.Max(free, System.Convert.ToInt32(r[key[0].ColumnName], System.Globalization.CultureInfo.InvariantCulture));
+				foreach ((DataRow row, DataRow existing, int newKey) in changes)
+				{
+					DataRow holder = target.Rows.Find(newKey);
+					if (holder != null && holder != existing)
+						holder[key[0]] = ++free;
 					Dictionary<DataColumn, object> own = new Dictionary<DataColumn, object>();
 					foreach (DataColumn tc in target.Columns)
 						if (tc.Expression.Length == 0 && !tc.ReadOnly && !(tc.ExtendedProperties[SyncAndMergeColumnOptions.NotUpdateable] is SyncAndMergeColumnOptions))
 							own[tc] = existing[tc];
 					string error = existing.RowError;
-					existing[key[0]] = int.Parse(m.Groups["new"].Value);
+					existing[key[0]] = newKey;
 					foreach (DataColumn tc in target.Columns)
 					{
 						DataColumn sc = source.Columns[tc.ColumnName];
