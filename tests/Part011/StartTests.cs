@@ -39,6 +39,12 @@ namespace IxvoTia.Tests.Part011
         }
 
         [Fact]
+        public void ArticleDeletedInTheListGoesWithItsPricesAndTheListSavesOnClosing()
+        {
+            Assert.Equal(new[] { "0 0 0", "True" }, In.DeleteArticle());
+        }
+
+        [Fact]
         public void ArticleFileImportedFromTheMenuStoresItsArticles()
         {
             // the user picks the file, loads the mapping of its fields and imports
@@ -103,6 +109,38 @@ namespace IxvoTia.Tests.Part011
                         string.Join(" ", new[] { "CmdClose", "CmdNewSplit", "CmdEdit", "CmdDelete", "CmdPrintSplit", "CmdNew", "CmdPrint" }
                             .Where(n => (bool)f.GetType().GetField(n, Any).GetValue(f).GetType().GetProperty("Visible").GetValue(f.GetType().GetField(n, Any).GetValue(f)))),
                         string.Join(" ", aktionen.DropDownItems.Cast<ToolStripItem>().Where(i => !(i is ToolStripSeparator)).Select(i => i.Text).Take(5)) };
+                }
+            }
+
+            public string[] DeleteArticle()
+            {
+                string to = Install("011_IxvoTiaWo5Artikel");
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    h.InsertData("TArtikel", new[] { "ArtikelID", "Nummer", "Bezeichnung", "ArtikelTyp_FixedChoiceID" }, new object[] { 3, "A-1", "Schraube", 1 }, false);
+                    h.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto" }, new object[] { 3, 2m }, false);
+                    h.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "ArtikelPreisGruppe_FixedChoiceID", "Netto" }, new object[] { 3, 1, 4m }, false);
+                }
+                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
+                Part005.LogOn.AsAdministrator("Part011", db.Connection);
+                using (var f = (Form)loader.CreatePluginInstance("KIT.ArtikelVerwaltung.Allgemein+Einzelartikel"))
+                {
+                    f.Show();
+                    var dgv = (DataGridView)f.GetType().GetField("DGVMainArtikel", Any).GetValue(f);
+                    for (int i = 0; i < 100 && dgv.Rows.Count == 0; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    // the user confirms the deletion and its result
+                    var user = new Timer { Interval = 300 };
+                    user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) All(g).OfType<Button>().First(b => new[] { "Yes", "Ja", "OK" }.Contains(b.Text)).PerformClick(); };
+                    user.Start();
+                    f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                    user.Stop();
+                    string rows;
+                    using (IDbAccessHelpers h = db.Open())
+                        rows = string.Join(" ", new[] { "TArtikel", "TArtikelEinkauf", "TArtikelPreisVK" }.Select(t => h.ExecuteScalarExt("SELECT COUNT(*) FROM " + t + " WHERE ArtikelID = ?", 3)));
+                    // what Schließen stores
+                    object saved = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetMethod("SaveAllDataSets", Any).Invoke(f, null);
+                    return new[] { rows, saved.ToString() };
                 }
             }
 

@@ -170,7 +170,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 				foreach (DataRow r in done)
 				{
 					if (r.RowState != DataRowState.Detached && r.Table != null)
-						r.Table.Rows.Remove(r);
+						Remove(r);
 				}
 				done.Clear();
 			};
@@ -221,6 +221,19 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 			if (AcceptRemovedRows)
 				CleanUp();
 			return success;
+		}
+
+		/// <summary>
+		/// Removes a deleted row from its table with the rows that its relations' cascade would mark deleted (the
+		/// data base has deleted them with it): a list keeps no deletion to store.
+		/// </summary>
+		private static void Remove(DataRow Row)
+		{
+			foreach (DataRelation rel in Row.Table.ChildRelations)
+				if (rel.ChildKeyConstraint != null && rel.ChildKeyConstraint.DeleteRule == Rule.Cascade)
+					foreach (DataRow child in Row.GetChildRows(rel))
+						Remove(child);
+			Row.Table.Rows.Remove(Row);
 		}
 
 		#endregion
