@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -501,6 +502,39 @@ namespace IxvoTia.Tests.Part019
                 entries.EndEdit();
                 Assert.Equal(2, detail.Rows.Count);
                 Assert.Equal("7", detail.Rows[1]["Anzahl"]);
+            }
+        }
+
+        [Fact]
+        public void LinesTypedIntoTheRowForNewRecordsAfterAClickIntoAnEarlierLineAreAllAdded()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                table.Columns.Add("Verwendung", typeof(string));
+                table.Columns.Add("Einnahme", typeof(decimal));
+                table.Rows.Add("Verkauf", 10m);
+                table.Rows.Add("Miete", 5m);
+                table.AcceptChanges();
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = "Verwendung" });
+                grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = "Einnahme" });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                // from the first line into the row for new records, a line typed there, on to its next cell
+                foreach (string text in new[] { "Tee", "Milch" })
+                {
+                    grid.CurrentCell = grid[0, 0];
+                    grid.CurrentCell = grid[0, grid.NewRowIndex];
+                    Assert.True(grid.BeginEdit(true));
+                    grid.EditingControl.Text = text;
+                    grid.CurrentCell = grid[1, grid.CurrentCellAddress.Y];
+                }
+                Assert.Equal(new object[] { "Verkauf", "Miete", "Tee", "Milch" }, table.Select().Select(r => r[0]));
             }
         }
 

@@ -317,6 +317,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             if (endingNewRowEdit)
                 return false;
             var list = BoundList;
+            // Mono's grid clears its flag for an edited row for new records only when a cell edit or the edit of that
+            // row ends while it is the current one; where the list committed its item otherwise (the move that asked
+            // for it), the grid kept the flag beside a row for new records without item, so moving there asked for no
+            // item and the first edit in it threw (CommitEdit): the flag is cleared while the grid has more rows than items
+            if (list != null && MonoNewRowEditing != null && Rows.Count > list.Count && (bool)MonoNewRowEditing.GetValue(this))
+                MonoNewRowEditing.SetValue(this, false);
             if (list != null && rowIndex >= 0 && CurrentCellAddress.Y >= 0 && rowIndex != CurrentCellAddress.Y)
             {
                 _addedItem = null;
