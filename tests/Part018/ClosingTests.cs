@@ -25,6 +25,34 @@ namespace IxvoTia.Tests.Part018
             }
         }
 
+        sealed class Modeless : KitModelessWindow
+        {
+        }
+
+        [Fact]
+        public void AnOwnedWindowEndedGivesTheKeysBackToItsOwner()
+        {
+            // a cash book with its count protocol over it: the protocol is started, has the focus and is ended
+            using (var owner = new Window { Fail = false })
+            using (var owned = new Modeless { Owner = owner })
+            {
+                var box = new TextBox();
+                owner.Controls.Add(box);
+                owner.Show();
+                box.Focus();
+                var button = new Button();
+                owned.Controls.Add(button);
+                owned.Start();
+                button.Focus();
+                Application.DoEvents();
+                Assert.False(box.Focused);
+                owned.End();
+                Application.DoEvents();
+                Assert.True(box.Focused);
+                owner.Hide();
+            }
+        }
+
         [Fact]
         public void AWindowWhoseSaveFailedCanStillBeCancelled()
         {

@@ -289,6 +289,23 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 			}
 		}
 
+		/// <summary>
+		/// Windows activates the owner of an active owned window that closes (a count protocol over its cash book),
+		/// and the owner's active control takes the focus again. Mono does neither (without a window manager its
+		/// Activate changes nothing), so the owner took no keys and a click into it focused nothing.
+		/// </summary>
+		protected override void OnFormClosed(FormClosedEventArgs e) {
+			bool wasActive = ContainsFocus;
+			base.OnFormClosed(e);
+			Form owner = Owner;
+			if (wasActive && owner != null && owner.Visible) {
+				owner.Activate();
+				if (owner.ActiveControl != null) {
+					owner.ActiveControl.Focus();
+				}
+			}
+		}
+
 		protected virtual void OnSaveOnExit(FormClosingEventArgs e) {
 		}
 
