@@ -265,7 +265,7 @@ namespace IxvoTia.Tests.Part001
         }
 
         [Fact]
-        public void UserManagementRefusesAnEmptyNameAndStoresANewLoginWithLimitedRights()
+        public void UserManagementRefusesAnEmptyNameAndStoresTwoNewLoginsWithTheirRightsInTwoAreas()
         {
             byte[] companyKey = new byte[16];       // the key the first start salted the logins with (above)
             PluginHostInfo info = Loader.GetLocalLoader().Load(Tools.Location).PluginInfo.Find(p => p.InitInfo.PluginCreationId == "KIT.BenutzerVerwaltung.Allgemein+Benutzer");
@@ -274,10 +274,33 @@ namespace IxvoTia.Tests.Part001
                 new ParamContainer(UserConnection, "Standard", 1, new byte[20], companyKey, 3, 1))));
             tool.Initialize(null, new IxvoTia.OfficeKit.Plugin.FrameworksGlobalObjects());
             var seen = new List<string>();
+            var shown = new List<string>();
             System.Windows.Forms.Form top = null;
             using (var user = new System.Windows.Forms.Timer { Interval = 200 })
             {
                 Func<object, string, object> field = (o, f) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+                Func<System.Windows.Forms.Form, string, System.Windows.Forms.CheckedListBox> list = (f, n) => (System.Windows.Forms.CheckedListBox)field(f, n);
+                Action<System.Windows.Forms.Form, string> click = (f, b) => f.BeginInvoke(new Action(() => ((System.Windows.Forms.Button)field(f, b)).PerformClick()));
+                // a new login: name, password, user, client; rights of all areas from the right unticked down, then in the
+                // area ticked the rights from the right ticked down; back to all areas, OK
+                Action<System.Windows.Forms.Form, string, string, int, int, int> login = (f, name, password, unticked, area, ticked) =>
+                {
+                    ((System.Windows.Forms.Control)field(f, "Anmeldenamen")).Text = name;
+                    ((System.Windows.Forms.Control)field(f, "Kennwort")).Text = password;
+                    ((System.Windows.Forms.Control)field(f, "Kennwort2")).Text = password;
+                    ((System.Windows.Forms.Control)field(f, "Vorname")).Text = name;
+                    ((System.Windows.Forms.Control)field(f, "Nachname")).Text = "Muster";
+                    list(f, "CheckListMandanten").SetItemChecked(0, true);
+                    list(f, "CheckListRechte").SetItemChecked(unticked, false);
+                    list(f, "CheckListScope").SelectedIndex = area;
+                    list(f, "CheckListScope").SetItemChecked(area, true);
+                    f.BeginInvoke(new Action(() =>
+                    {
+                        list(f, "CheckListRechte").SetItemChecked(ticked, true);
+                        list(f, "CheckListScope").SelectedIndex = 0;
+                        f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                    }));
+                };
                 user.Tick += (s, e) =>
                 {
                     // the window on top, once each time it comes up
@@ -290,7 +313,8 @@ namespace IxvoTia.Tests.Part001
                         switch (seen.Count)
                         {
                             case 1:     // the list of logins: new
-                                f.BeginInvoke(new Action(() => ((System.Windows.Forms.Button)field(form, "BtnNew")).PerformClick()));
+                            case 5:     // new again in the same session
+                                click(f, "BtnNew");
                                 break;
                             case 2:     // OK without a name
                                 f.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.OK));
@@ -298,15 +322,21 @@ namespace IxvoTia.Tests.Part001
                             case 3:     // the dialog's own answer
                                 f.DialogResult = System.Windows.Forms.DialogResult.OK;
                                 break;
-                            case 4:     // the login dialog again: name, password, user, client; rights from "Bearbeiten" down
-                                ((System.Windows.Forms.Control)field(f, "Anmeldenamen")).Text = "Erika";
-                                ((System.Windows.Forms.Control)field(f, "Kennwort")).Text = "ab";
-                                ((System.Windows.Forms.Control)field(f, "Kennwort2")).Text = "ab";
-                                ((System.Windows.Forms.Control)field(f, "Vorname")).Text = "Erika";
-                                ((System.Windows.Forms.Control)field(f, "Nachname")).Text = "Muster";
-                                ((System.Windows.Forms.CheckedListBox)field(f, "CheckListMandanten")).SetItemChecked(0, true);
-                                ((System.Windows.Forms.CheckedListBox)field(f, "CheckListRechte")).SetItemChecked(1, false);
-                                f.BeginInvoke(new Action(() => form.DialogResult = System.Windows.Forms.DialogResult.OK));
+                            case 4:
+                                login(f, "Erika", "ab", 1, 1, 3);
+                                break;
+                            case 6:
+                                login(f, "Bert", "cd", 4, 2, 6);
+                                break;
+                            case 7:     // the list: Erika again
+                                ((System.Windows.Forms.BindingSource)field(f, "Logins")).Position = 1;
+                                click(f, "BtnEdit");
+                                break;
+                            case 8:     // her rights as the dialog shows them in all areas and in her own area
+                                shown.Add(string.Join(",", System.Linq.Enumerable.Cast<int>(list(f, "CheckListRechte").CheckedIndices)));
+                                list(f, "CheckListScope").SelectedIndex = 1;
+                                shown.Add(string.Join(",", System.Linq.Enumerable.Cast<int>(list(f, "CheckListRechte").CheckedIndices)));
+                                f.DialogResult = System.Windows.Forms.DialogResult.Cancel;
                                 break;
                             default:    // the list: close
                                 f.DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -317,20 +347,21 @@ namespace IxvoTia.Tests.Part001
                 user.Start();
                 tool.OpenModal();
             }
-            Assert.Equal(new[] { "BenutzerVerwaltungBenutzerverwaltung", "BenutzerDiskretBenutzer Einstellungen", "MessageBoxFormWinOffice pro 5.3", "BenutzerDiskretBenutzer Einstellungen", "BenutzerVerwaltungBenutzerverwaltung" }, seen);
+            string logins = "BenutzerVerwaltungBenutzerverwaltung", dialog = "BenutzerDiskretBenutzer Einstellungen";
+            Assert.Equal(new[] { logins, dialog, "MessageBoxFormWinOffice pro 5.3", dialog, logins, dialog, logins, dialog, logins }, seen);
+            Assert.Equal(new[] { "2,3,4,5,6,7,8,9", "3,4,5,6,7,8,9" }, shown);
 
-            int login = Convert.ToInt32(Scalar(UserConnection, "SELECT [AuthentifizierungID] FROM [TAuthentifizierung] WHERE [NickName] = ?", "Erika"));
-            // the password as the logon checks it (UserManagement.ValidateUser)
-            Assert.Equal(IxvoTia.OfficeKit.Security.CryptingHelpers.CreateSHAHash("ab", companyKey), Scalar(UserConnection, "SELECT [PWDHash] FROM [TAuthentifizierung] WHERE [AuthentifizierungID] = ?", login));
-            Assert.Equal("Muster", Scalar(UserConnection, "SELECT [NachName] FROM [TBenutzer] INNER JOIN [TAuthentifizierung] ON [TBenutzer].[BenutzerID] = [TAuthentifizierung].[BenutzerID] WHERE [AuthentifizierungID] = ? AND [Geloescht] = False", login));
-            Assert.Equal(1, Convert.ToInt32(Scalar(UserConnection, "SELECT COUNT(*) FROM [TDataBasesForAuthentifizierung] WHERE [AuthentifizierungID] = ? AND [DataBaseID] = 1", login)));
-            using (IDbAccessHelpers db = Open(UserConnection))
+            object logon = Part006.LogonTests.LogonSession(UserConnection, companyKey);
+            // name, password, area (Scope_ChoiceID), rights stored in all areas and in the area
+            foreach (object[] made in new[] { new object[] { "Erika", "ab", 2, 8, 7 }, new object[] { "Bert", "cd", 3, 5, 4 } })
             {
-                var rights = IxvoTia.OfficeKit.UserAccessRights.FillRightsDictionary(db, login, 0, 1);
-                var held = rights.GetRights(IxvoTia.OfficeKit.UserAccessRights.StandardScopesDb.Global);
-                Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.All, held);
-                Assert.Equal(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held & IxvoTia.OfficeKit.UserAccessRights.Right.Read);
-                Assert.NotEqual(IxvoTia.OfficeKit.UserAccessRights.Right.NoAccess, held);
+                int login = Convert.ToInt32(Scalar(UserConnection, "SELECT [AuthentifizierungID] FROM [TAuthentifizierung] WHERE [NickName] = ?", made[0]));
+                // the password as the logon checks it (UserManagement.ValidateUser)
+                Assert.True(Part006.LogonTests.Validate(logon, login, (string)made[1]));
+                Assert.Equal("Muster", Scalar(UserConnection, "SELECT [NachName] FROM [TBenutzer] INNER JOIN [TAuthentifizierung] ON [TBenutzer].[BenutzerID] = [TAuthentifizierung].[BenutzerID] WHERE [AuthentifizierungID] = ? AND [Geloescht] = False", login));
+                Assert.Equal(1, Convert.ToInt32(Scalar(UserConnection, "SELECT COUNT(*) FROM [TDataBasesForAuthentifizierung] WHERE [AuthentifizierungID] = ? AND [DataBaseID] = 1", login)));
+                for (int i = 0; i < 2; i++)
+                    Assert.Equal(made[3 + i], Convert.ToInt32(Scalar(UserConnection, "SELECT COUNT(*) FROM [TAuthentifizierungRightScope] s INNER JOIN [TAuthentifizierungRightScopeDetail] d ON d.[AuthentifizierungRightScopeID] = s.[AuthentifizierungRightScopeID] WHERE s.[AuthentifizierungID] = ? AND s.[Scope_ChoiceID] = ?", login, i == 0 ? 1 : made[2])));
             }
         }
 

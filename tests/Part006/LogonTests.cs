@@ -75,8 +75,13 @@ namespace IxvoTia.Tests.Part006
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
 
-        /// <summary>UserManagement with the logon session its Logon opens on the user database.</summary>
         object LogonSession()
+        {
+            return LogonSession(UserConnection, CompanyKey);
+        }
+
+        /// <summary>UserManagement with the logon session its Logon opens on the user database.</summary>
+        internal static object LogonSession(string UserConnection, byte[] CompanyKey)
         {
             Type um = Framework.GetType("IxvoTia.OfficeKit.Logon.UserManagement", true);
             object manager = Activator.CreateInstance(um, true);
@@ -89,7 +94,13 @@ namespace IxvoTia.Tests.Part006
 
         static bool Validate(object Manager, string Password)
         {
-            return (bool)Call(Manager.GetType(), Manager, "ValidateUser", 1, Password);
+            return Validate(Manager, 1, Password);
+        }
+
+        /// <summary>The password check of the logon (OfficeKitLogon.DoLogon) for the login with the ID.</summary>
+        internal static bool Validate(object Manager, int Login, string Password)
+        {
+            return (bool)Call(Manager.GetType(), Manager, "ValidateUser", Login, Password);
         }
 
         [Fact]

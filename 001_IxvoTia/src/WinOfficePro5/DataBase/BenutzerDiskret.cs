@@ -753,7 +753,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 						DataBindings.Add(new Binding("PWDHash", DataSource, item.Value.ColumnName, true, DataSourceUpdateMode.Never, CryptingHelpers.CreateSHAHash(string.Empty, CompanyKey)));
 						break;
 					case "KeyHash":
-						DataBindings.Add(new Binding("KeyHash", DataSource, item.Value.ColumnName, true, DataSourceUpdateMode.Never, CompanyKey));
+						DataBindings.Add(new Binding("KeyHash", DataSource, item.Value.ColumnName, true, DataSourceUpdateMode.Never, CryptingHelpers.CreateSHAHash(CompanyKey)));
 						break;
 				}
 			}
@@ -1138,18 +1138,10 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 				RightsChanged[SelectedScope] = changes;
 			}
 
-			for ( var i = 0; i < CheckListRechte.Items.Count; i++ ) {
-				var itemRow = CheckListRechte.Items[i] as DataRowView;
-				var myRight = itemRow.Row;
-				var CheckedInDB = _IsChecked(myRight, R4S, TR_PKCol, TRIDCol);
-				// Displayed state = stored state XOR remembered change; for example stored true
-				// with change true shows unticked.
-				CheckListRechte.SetItemChecked(i, CheckedInDB ^ changes[i]);
-			}
-
 			// Resetting DataSource forces the owner-drawn items to fetch SetRechteContent again
 			// for the new area's descriptions; the flag stops the selection and check events that
-			// the reset fires from counting as user edits.
+			// the reset fires from counting as user edits. The reset clears the ticks, so they are set
+			// after it.
 			bool ab = IgnoreCheckListRechteEvents;
 			IgnoreCheckListRechteEvents = true;
 			try {
@@ -1162,6 +1154,15 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 			finally {
 				IgnoreCheckListRechteEvents = ab;
 			}
+			for ( var i = 0; i < CheckListRechte.Items.Count; i++ ) {
+				var itemRow = CheckListRechte.Items[i] as DataRowView;
+				var myRight = itemRow.Row;
+				var CheckedInDB = _IsChecked(myRight, R4S, TR_PKCol, TRIDCol);
+				// Displayed state = stored state XOR remembered change; for example stored true
+				// with change true shows unticked.
+				CheckListRechte.SetItemChecked(i, CheckedInDB ^ changes[i]);
+			}
+
 			CheckListRechte.Refresh();
 		}
 
