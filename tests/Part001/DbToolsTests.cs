@@ -366,6 +366,15 @@ namespace IxvoTia.Tests.Part001
         }
 
         [Fact]
+        public void StartenBeforeTheFirstBackupStoresTheReminderSettings()
+        {
+            new Window("DB_Backup", UserConnection).Click("BtnOK");
+            string ini = File.ReadAllText(Path.Combine(Dir, "Backup_Info.ini"));
+            Assert.Contains("BackupErinnernAlleXTage=7", ini);
+            Assert.Contains("BackupErinnern=-1", ini);
+        }
+
+        [Fact]
         public void TheStructureCheckOfTheFileMenuGetsTheCheckServicesSuccessAsTheWindowReadsIt()
         {
             IPrincipal before = Thread.CurrentPrincipal;

@@ -79,6 +79,9 @@ namespace IxvoTia.WinOfficePro5.DataBase
 			// configuration. Other configurations leave the INI file untouched.
 			if (this.ConfigId == "DB_Backup")
 			{
+				// Before the first backup no INI exists yet; it is created here as the backup creates it.
+				if (this.Backup_Info == null)
+					this.Backup_Info = new IniFile(this.Backup_Info_Path);
 				if(this.BackupBenachrichtigung.Checked)
 				{
                     // The interval is stored only when the reminder is switched on. Switching it
