@@ -204,10 +204,12 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 foreach (string[] m in SettingsMappings)
                     Db.InsertData("TSettingsMapping", new string[] { "CallID", "SettingsEditorTyp_FixedChoiceID", "DataSetKey_Name", "GUI_Name", "Table_Name", "SortField_Name", "Config_Name" },
                         new object[] { "KIT.Settings." + m[0], int.Parse(m[1]), m[2], m[3], m[4], m[5], m[0] }, false);
-            // Settings hides row 1 of a look-up or choice list (row 2 too of the surcharges): those rows are reserved
+            // Settings hides row 1 of a look-up or choice list but the currencies, price groups and document types
+            // (row 2 too of the surcharges): those rows are reserved
             foreach (string[] m in SettingsMappings)
                 for (int id = 1; id <= (m[4] == "TVorgangZuschlagAbzugArt_LookUp" ? 2 : 1); id++)
-                    if ((m[4].EndsWith("_LookUp") || m[4].EndsWith("_Choice")) && DataBaseUtils.ExistTable(Db, m[4])
+                    if ((m[4].EndsWith("_LookUp") || m[4].EndsWith("_Choice") || m[4].EndsWith("_FixedChoice")) && m[4] != "TWaehrung_FixedChoice"
+                        && m[4] != "TArtikelPreisGruppe_FixedChoice" && m[4] != "TVorgangTyp_FixedChoice" && DataBaseUtils.ExistTable(Db, m[4])
                         && !Db.TestExistance(m[4], new string[] { m[4].Substring(1) + "ID" }, new object[] { id }))
                         Db.InsertData(m[4], new string[] { m[4].Substring(1) + "ID" }, new object[] { id }, false);
         }
