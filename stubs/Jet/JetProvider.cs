@@ -359,7 +359,7 @@ namespace IxvoTia.Jet
 			SqliteConnection conn = _Connection.Inner;
 			List<JetSql.Statement> statements = JetSql.Translate(conn, _CommandText, Inner.Parameters);
 			JetSql.Statement last = statements[statements.Count - 1];
-			if (_Transaction != null && (last.Action != null || !Regex.IsMatch(last.Sql, @"^\s*SELECT\b", RegexOptions.IgnoreCase)))
+			if (_Transaction != null && (last.Action != null || !Regex.IsMatch(last.Sql, @"^\s*(?:TYPES\b[^;]*;\s*)?SELECT\b", RegexOptions.IgnoreCase)))
 				_Transaction.Begin();
 			T result = default(T);
 			for (int i = 0; i < statements.Count; i++)

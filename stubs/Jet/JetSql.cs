@@ -503,9 +503,36 @@ namespace IxvoTia.Jet
 				string name = p.ParameterName.StartsWith("@") || p.ParameterName.StartsWith(":") ? p.ParameterName : "@" + p.ParameterName;
 				s.Parameters.Add(MakeParameter(name, p.Value));
 			}
-			s.Sql = NullBitsAsNo(Conn, sb.ToString());
+			s.Sql = Typed(Conn, NullBitsAsNo(Conn, sb.ToString()));
 			result.Add(s);
 			return result;
+		}
+
+		private static readonly Regex SelectList = new Regex(@"^\s*SELECT\s+(?<list>.+?)\s+FROM\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+		private static readonly Regex Aggregate = new Regex(@"^\s*(?:Sum|Min|Max)\s*\(\s*\[?(?<t>\w+)\]?\.\[?(?<c>\w+)\]?\s*\)\s+AS\s", RegexOptions.IgnoreCase);
+		private static readonly Regex TextChoice = new Regex(@"^\s*IIf\s*\(.*,\s*'[^']*'\s*,\s*'[^']*'\s*\)\s+AS\s", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+		/// <summary>
+		/// Jet types a computed field by its expression, SQLite by the value of a row, so an empty result left a sum,
+		/// minimum or maximum of a number or date field and an IIf between texts untyped (and a date's minimum came as
+		/// text): the provider's TYPES statement gives them the field's type and text.
+		/// </summary>
+		private static string Typed(SqliteConnection Conn, string Sql)
+		{
+			Match m = SelectList.Match(Sql);
+			if (!m.Success || Conn == null)
+				return Sql;
+			List<string> types = new List<string>();
+			bool any = false;
+			foreach (string item in SplitTopLevel(m.Groups["list"].Value))
+			{
+				Match a = Aggregate.Match(item);
+				ColumnDef c = a.Success ? ReadColumns(Conn, null, a.Groups["t"].Value).Find(x => string.Equals(x.Name, a.Groups["c"].Value, StringComparison.OrdinalIgnoreCase)) : null;
+				string type = c != null && Regex.IsMatch(c.Type, @"^(double|float|real|datetime)$", RegexOptions.IgnoreCase) ? c.Type : TextChoice.IsMatch(item) ? "text" : null;
+				types.Add(type == null ? string.Empty : "[" + type + "]");
+				any |= type != null;
+			}
+			return any ? "TYPES " + string.Join(", ", types.ToArray()) + "; " + Sql : Sql;
 		}
 
 		private static readonly Regex InsertValues = new Regex(@"^\s*INSERT\s+INTO\s+(?<t>" + Ident + @")\s*\((?<c>[^)]*)\)\s*VALUES\s*\((?<v>.*)\)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);

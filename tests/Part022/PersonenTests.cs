@@ -184,6 +184,29 @@ namespace IxvoTia.Tests.Part022
         }
 
         [Fact]
+        public void ACustomersBoughtArticlesReplaceTheEmptyListTheDetailPageStartsWith()
+        {
+            // the page's set is first loaded with the always-false condition, then replaced by the customer's articles
+            using (var db = new Part005.Wo5Database())
+            using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+            {
+                h.InsertData("TVorgang", new[] { "PersonID_Fremd", "VorgangTyp_FixedChoiceID", "Datum", "Geloescht" }, new object[] { 5, 11, new DateTime(2026, 3, 2), false }, true);
+                h.InsertData("TVorgangDetail", new[] { "VorgangID", "VorgangDetailTyp_FixedChoiceID", "Anzahl", "Nummer", "Bezeichnung", "Preis" }, new object[] { 1, 1, 2.0, "A1", "Schraube", 1.5m }, true);
+                Type list = Personen.GetType("IxvoTia.Wo5.Personen.PersonVerwaltung", true);
+                object window = FormatterServices.GetUninitializedObject(list);
+                GC.SuppressFinalize(window);
+                SetField(list, window, "dbAH", h);
+                MethodInfo query = list.GetMethod("DirectQueryArtikel", Any, null, new[] { typeof(IxvoTia.OfficeKit.Data.Conditions.SqlConditionObject<bool>), typeof(IxvoTia.OfficeKit.Data.Conditions.Sorting.SORT), typeof(bool) }, null);
+                Func<IxvoTia.OfficeKit.Data.Conditions.SqlConditionObject<bool>, DataSet> load = w => (DataSet)query.Invoke(window, new object[] { w, IxvoTia.OfficeKit.Data.Conditions.Sorting.SORT.Empty, true });
+                DataSet shown = load(IxvoTia.OfficeKit.Data.Conditions.Objects.CONST_LITERAL.FALSE_BOOL);
+                IxvoTia.OfficeKit.Remoting.Data.DataSetHelpers.ReplaceDataInDataSet(shown, load(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(
+                    new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>("TVorgang.PersonID_Fremd"), new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(5))));
+                DataRow row = shown.Tables[0].Rows[0];
+                Assert.Equal(new object[] { 2.0, "A1", "Netto", new DateTime(2026, 3, 2) }, new[] { row["Gesamtanzahl"], row["_v_f_Nummer"], row["Art"], row["Von"] });
+            }
+        }
+
+        [Fact]
         public void OwnAddressLabelsRepeatEachAddressTenTimesNumberedByRow()
         {
             // the address list on its own-data page, two own addresses listed in its grid, printed through the print manager's adapter
