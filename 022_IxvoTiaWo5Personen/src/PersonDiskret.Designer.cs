@@ -676,7 +676,11 @@ namespace IxvoTia.Wo5.Personen
                 new GUIPropertyAccess { Name = "DB_BIC.ValueObject", Owner = this.DB_BIC, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "Konto._BIC.Text", Owner = this.Konto._BIC, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_MandatsrefNr.ValueObject", Owner = this.DB_MandatsrefNr, Property = "ValueObject" },
-                new GUIPropertyAccess { Name = "Konto._MandatsrefNr.Text", Owner = this.Konto._MandatsrefNr, Property = "Text" } });
+                new GUIPropertyAccess { Name = "Konto._MandatsrefNr.Text", Owner = this.Konto._MandatsrefNr, Property = "Text" },
+                new GUIPropertyAccess { Name = "Gruppen.DisplayMember", Owner = this.Gruppen, Property = "DisplayMember" },
+                new GUIPropertyAccess { Name = "Gruppen.CommonMember", Owner = this.Gruppen, Property = "CommonMember" },
+                new GUIPropertyAccess { Name = "Gruppen.ResultDataSource", Owner = this.Gruppen, Property = "ResultDataSource" },
+                new GUIPropertyAccess { Name = "Gruppen.Filter", Owner = this.Gruppen, Property = "Filter" } });
             // 
             // PersonDiskret
             // 

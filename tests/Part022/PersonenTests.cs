@@ -73,7 +73,7 @@ namespace IxvoTia.Tests.Part022
                 Assert.Equal(new[] {
                     "shown: _Vorname _Nachname _Firma _Strasse _PLZ _Ort",
                     "refused: mindestens der Nachname oder die Firmenbezeichnung",
-                    "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de" }, In.Enter());
+                    "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de", "Grosskunden Stammkunden" }, In.Enter());
             }
             finally
             {
@@ -103,6 +103,9 @@ namespace IxvoTia.Tests.Part022
                 Part005.Wo5Database db;
                 IxvoTia.OfficeKit.RemoteLoader.Loader loader;
                 string dll = AddressHost.Start(out db, out loader);
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+                    foreach (string group in new[] { "Stammkunden", "Grosskunden" })
+                        h.InsertData("TPersonGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { group, false }, true);
 
                 var result = new List<string>();
                 var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonDiskret.NeuVonTemplate+Kunde");
@@ -140,6 +143,9 @@ namespace IxvoTia.Tests.Part022
                                 ((Control)Field(mask.GetType(), mask, typed[0])).Text = typed[1];
                             ((Control)Field(editor, form, "Telefon1")).Text = "030 123";
                             ((Control)Field(editor, form, "EMail")).Text = "max@muster.de";
+                            var groups = (CheckedListBox)Field(editor, form, "Gruppen");     // both groups listed (not the hidden group 1), both ticked
+                            for (int i = 0; i < groups.Items.Count; i++)
+                                groups.SetItemChecked(i, true);
                             break;
                         default:
                             user.Stop();
@@ -157,6 +163,9 @@ namespace IxvoTia.Tests.Part022
                     var talk = new DataTable();
                     h.FillTable(talk, "SELECT Telefon1, Email FROM TPersonKommunikationsDaten");
                     result.AddRange(person.Rows.Cast<DataRow>().Concat(talk.Rows.Cast<DataRow>()).Select(r => string.Join(" ", r.ItemArray)));
+                    var groups = new DataTable();
+                    h.FillTable(groups, "SELECT g.Bezeichnung FROM TPersonGruppenZuordnung z INNER JOIN TPersonGruppe_FixedChoice g ON g.PersonGruppe_FixedChoiceID = z.PersonGruppe_FixedChoiceID ORDER BY g.Bezeichnung");
+                    result.Add(string.Join(" ", groups.Rows.Cast<DataRow>().Select(r => r[0])));
                 }
                 return result.ToArray();
             }
