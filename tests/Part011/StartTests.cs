@@ -56,6 +56,12 @@ namespace IxvoTia.Tests.Part011
                 "V;040;Grosshandel Muster;;EUR\r\nA;N;D-4711;Kupferrohr 15mm;5m Stange;1;0;M;12,40;\r\nA;N;D-4712;Kupferbogen 15mm;90 Grad;1;0;ST;1,85;\r\n", null));
         }
 
+        [Fact]
+        public void ANewArticlesSupplierAndItsNumberAreStored()
+        {
+            Assert.Equal("A100 LG-555 supplier", In.NewArticleWithSupplier());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -104,6 +110,35 @@ namespace IxvoTia.Tests.Part011
                             .Where(n => (bool)f.GetType().GetField(n, Any).GetValue(f).GetType().GetProperty("Visible").GetValue(f.GetType().GetField(n, Any).GetValue(f)))),
                         string.Join(" ", aktionen.DropDownItems.Cast<ToolStripItem>().Where(i => !(i is ToolStripSeparator)).Select(i => i.Text).Take(5)) };
                 }
+            }
+
+            /// <summary>Artikel (neu): the supplier chosen on the page Preiskalkulation und Lieferant, its article number typed, OK.</summary>
+            public string NewArticleWithSupplier()
+            {
+                string to = Install("011_IxvoTiaWo5Artikel");
+                var db = new Part005.Wo5Database();
+                int supplier;
+                using (IDbAccessHelpers h = db.Open())
+                    supplier = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 3, "Lieferant", false }, true));
+                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel");
+                var user = new Timer { Interval = 500 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ArtikelDiskret" && x.Visible);
+                    if (f == null) return;
+                    user.Stop();
+                    Func<string, object> field = n => f.GetType().GetField(n, Any).GetValue(f);
+                    ((Control)field("Artikelnummer")).Text = "A100";
+                    field("Lieferant").GetType().GetProperty("PersonID").SetValue(field("Lieferant"), supplier);
+                    ((Control)field("ArtikelnummerBeiLieferant")).Text = "LG-555";
+                    ((Button)field("OkButtonOK")).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                    return string.Join(" ", h.DbQueryTable("SELECT a.Nummer, e.Nummer, e.PersonID FROM TArtikel a INNER JOIN TArtikelEinkauf e ON e.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A100'")
+                        .Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1] + (Equals(r[2], supplier) ? " supplier" : " " + r[2])));
             }
 
             public string[] Import(string ConfigId, string Data, string Mapping)
