@@ -141,6 +141,22 @@ namespace IxvoTia.Wo5.Korrespondenz
 
         #region print and send buttons
 
+        // The send button stands below the print button (its menu is built in
+        // OkButtonPrintSend_GotFocus); the settings configuration keeps OK and Cancel only.
+        protected override void InitializeNavigation()
+        {
+            if (ConfigIdP == "Grundeinstellung")
+            {
+                base.InitializeNavigation();
+                return;
+            }
+            InitializeNavigation(OkPanelButtonBar, OkButtonOKSplit, OkButtonCancel, null, null, OkButtonPrintSplit, OkButtonSendSplit);
+            OkButtonOKSplit.TabIndex = 0;
+            OkButtonCancel.TabIndex = 1;
+            OkButtonPrintSplit.TabIndex = 2;
+            OkButtonSendSplit.TabIndex = 3;
+        }
+
         // The print and send menus are built when the button gets the focus: print, PDF and Excel
         // on the print button; mail or fax (as the document type asks) on the send button, with the
         // choice whether a sent e-mail is confirmed.

@@ -20,7 +20,7 @@ namespace IxvoTia.Tests.Part020
 {
     /// <summary>
     /// 020's jobs behind the licence gate, driven as a user drives the windows: the e-mail window, as another window hands it a
-    /// document (receiver, subject, attachment), is printed as e-mail (the first print creates the layout) and sent in the mail
+    /// document (receiver, subject, attachment), is sent as e-mail from its Senden button (the first send creates the layout) and sent in the mail
     /// dialog: the List &amp; Label stand-in's mail goes as .eml with the attachment into the outbox, the window stores the letter with
     /// its send date and attachment. The serial letter window prints one letter per address of the chosen group.
     /// </summary>
@@ -46,7 +46,7 @@ namespace IxvoTia.Tests.Part020
         public void AnEmailWithAnAttachmentGoesAsMailFileWithTheAttachmentIntoTheOutbox()
         {
             string[] r = In.SendMail();
-            Assert.Equal("Printed", r[0]);
+            Assert.Equal("True", r[0]);         // the Senden button is shown
             Assert.Contains("From: buero@eigner.example", r[1]);
             Assert.Contains("To: klaus@mustermann.example", r[1]);
             Assert.Contains("filename=Angebot.txt", r[1]);
@@ -205,8 +205,14 @@ namespace IxvoTia.Tests.Part020
             // the window as another window hands it a document to send
             var window = (Form)RemotingServices.Unmarshal(create("KIT.KorrespondenzDiskret.NeuVonTemplate+EMail", new ParamContainer(new object[] {
                 new TypedTableTypedKey<TPerson, int>(1), "Angebot Gartenmöbel", new Dictionary<string, byte[]> { { "Angebot.txt", System.Text.Encoding.UTF8.GetBytes("Angebot 4711: 12 Gartenstühle") } }, null })));
-            MethodInfo print = window.GetType().GetMethods(Any).First(m => m.Name == "Print" && m.GetParameters().Length == 5);
-            Action mail = () => window.BeginInvoke((Action)(() => results.Add(print.Invoke(window, new object[] { F(window, "PrintOwner"), F(window, "ConfigIdF"), PrintJob.Targets.Mail, PrintJob.Types.LaserSlot13, true }))));
+            // the user sends through the window's Senden button, whose menu is built as it gets the focus
+            var send = (IxvoTia.Wo5.GUITools.OKSplitButton)F(window, "OkButtonSendSplit");
+            Action mail = () => window.BeginInvoke((Action)(() =>
+            {
+                results.Add(send.KryptonCommand.Visible);
+                window.GetType().GetMethod("OkButtonPrintSend_GotFocus", Any).Invoke(window, new object[] { send, EventArgs.Empty });
+                send.KitContextMenuItems.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().First(i => i.Text == "Als EMail senden").PerformClick();
+            }));
             Step(4000, () =>
             {
                 mail();
