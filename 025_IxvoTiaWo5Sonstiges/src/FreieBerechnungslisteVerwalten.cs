@@ -184,6 +184,7 @@ namespace IxvoTia.Wo5.Sonstiges
 			this.DGVMain.CellDoubleClick += new DataGridViewCellEventHandler(this.DGVMain_CellDoubleClick);
 			this.DGVMain.KeyDown += new KeyEventHandler(this.DGVMain_KeyDown);
 			this.OkButtonPrintSplit.GotFocus += new EventHandler(this.OkButtonPrintSplit_GotFocus);
+			this.OkButtonPrintSplit.DropDown += new EventHandler<Krypton.Toolkit.ContextPositionMenuArgs>(this.OkButtonPrintSplit_DropDown);
 		}
 		#endregion
 
@@ -794,6 +795,11 @@ namespace IxvoTia.Wo5.Sonstiges
 		/// The print menu entries are rebuilt each time the button gains focus.
 		/// </summary>
 		private void OkButtonPrintSplit_GotFocus(object sender, EventArgs e)
+		{
+			CreateCMI_MasterPrint();
+		}
+
+		private void OkButtonPrintSplit_DropDown(object sender, Krypton.Toolkit.ContextPositionMenuArgs e)
 		{
 			CreateCMI_MasterPrint();
 		}
