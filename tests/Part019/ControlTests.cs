@@ -538,6 +538,42 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        [Fact]
+        public void TabFromTheLastVisibleCellGoesOnInTheNextLineAndANewLineLeftUntouchedIsDropped()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                table.Columns.Add("Verwendung", typeof(string));
+                table.Columns.Add("Einnahme", typeof(decimal));
+                table.Columns.Add("KassenberichtID", typeof(int));
+                table.Rows.Add("Verkauf", 10m, 1);
+                table.Rows.Add("Miete", 5m, 1);
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                foreach (DataColumn c in table.Columns)
+                    grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = c.ColumnName, Visible = c.Ordinal < 2 });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                grid.CurrentCell = grid[1, 0];
+                PressKey(grid, Keys.Tab);
+                Assert.Equal(new Point(0, 1), grid.CurrentCellAddress);
+                PressKey(grid, Keys.Tab | Keys.Shift);
+                Assert.Equal(new Point(1, 0), grid.CurrentCellAddress);
+
+                // from the last line into the row for new records, then a click into the first line: no empty line
+                grid.CurrentCell = grid[1, 1];
+                PressKey(grid, Keys.Tab);
+                Assert.Equal(3, table.Rows.Count);
+                grid.CurrentCell = grid[1, 0];
+                Assert.Equal(2, table.Rows.Count);
+                Assert.Equal(0, grid.CurrentCellAddress.Y);
+            }
+        }
+
         sealed class Grid : OKGridBase
         {
             public Point Target(int Row, CellNav_StandardAction Action)

@@ -325,9 +325,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 MonoNewRowEditing.SetValue(this, false);
             if (list != null && rowIndex >= 0 && CurrentCellAddress.Y >= 0 && rowIndex != CurrentCellAddress.Y)
             {
-                _addedItem = null;
                 if ((IsCurrentCellInEditMode && !EndEdit()) || rowIndex >= Rows.Count)
+                {
+                    _addedItem = null;
                     return false;
+                }
+                // a row added for new records and left before a cell of it took a value is dropped, as in WinForms
+                // (a Tab from the last line into it, then a click into another line stored an empty line)
+                int left = CurrentCellAddress.Y;
+                if (!_addedItemChanged && DropAddedItem() && rowIndex > left)
+                    rowIndex--;
+                _addedItem = null;
                 list.EndCurrentEdit();
                 // an item committed from the row for new records gets a row of its own in Mono's grid, beside the one
                 // that showed it (the grid then had a row without item): the rows are built anew from the list once
@@ -390,7 +398,25 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         {
             if (e.KeyData == Keys.Escape && !IsCurrentCellInEditMode && DropAddedItem())
                 return true;
+            if (e.KeyCode == Keys.Tab && !e.Control && !e.Alt && TabToNextRow(e.Shift))
+                return true;
             return base.ProcessDataGridViewKey(e);
+        }
+
+        /// <summary>Mono's Tab moves by display index over hidden columns too: from the last visible column of a
+        /// row followed by hidden ones (the cash book's) it moved to a hidden column and the grid lost its current
+        /// cell. As in WinForms, Tab goes on in the first visible column of the next row (Shift+Tab: from the first
+        /// visible column to the last one of the row before).</summary>
+        private bool TabToNextRow(bool back)
+        {
+            if (CurrentCell == null || StandardTab)
+                return false;
+            var visible = ColumnsInDisplayOrder().FindAll(c => c.Visible);
+            int row = CurrentCellAddress.Y + (back ? -1 : 1);
+            if (visible.IndexOf(CurrentCell.OwningColumn) != (back ? 0 : visible.Count - 1) || row < 0 || row >= Rows.Count)
+                return false;
+            CurrentCell = this[visible[back ? visible.Count - 1 : 0].Index, row];
+            return true;
         }
 
         /// <summary>Drops the list's item added for the row for new records while the current cell is in its row. Mono's
