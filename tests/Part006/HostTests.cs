@@ -34,7 +34,7 @@ namespace IxvoTia.Tests.Part006
             Assert.Equal(Directory.GetFiles(Path.Combine(PluginHost.Install, "Plugins"), "*.dll", SearchOption.AllDirectories).Length
                          + Directory.GetFiles(Path.Combine(PluginHost.Install, "Tools"), "*.dll", SearchOption.AllDirectories).Length - 1,
                          PluginHost.Found.Count);
-            Assert.Equal(new[] { "KIT.DatenImport.Artikel", "KIT.DatenImport.DATANORM", "KIT.DatenImport.ArtikelBestand" },
+            Assert.Equal(new[] { "KIT.DatenImport.Artikel", "KIT.DatenImport.DATANORM", "KIT.DatenImport.Adressen", "KIT.DatenImport.ArtikelBestand" },
                          PluginHost.Found.Single(a => a.AssemblyName == "IxvoTia.Wo5.Datenpflege").PluginInfo.Select(p => p.InitInfo.PluginCreationId).OrderBy(id => id.Length));
             Assert.Contains(registered.Values, p => p.AssemblyName == "IxvoTia.Wo5.Grundeinstellungen");
 
