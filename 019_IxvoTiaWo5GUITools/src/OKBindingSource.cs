@@ -108,21 +108,22 @@ namespace IxvoTia.Wo5.GUITools {
     }
 
     /// <summary>
-    /// Mono: such a placeholder list is taken again only on a Reset of the parent; .NET follows the parent's
-    /// current row, as here once the parent has one.
+    /// Mono: such a placeholder list is taken again only on a Reset of the parent, and a Reset of the parent (its
+    /// filter changed: another page of the list) leaves the rows of the row that was current before; .NET follows the
+    /// parent's current row, as here, and gives the empty view when the parent has none. The list is taken again by
+    /// Mono's own ResetList: taking the member anew bound the list to the parent for a moment, which cleared its filter.
     /// </summary>
     protected override void OnDataSourceChanged(EventArgs e) {
       BindingSource Parent = DataSource as BindingSource;
       if (Parent != null && Parent != FollowedParent) {
         FollowedParent = Parent;
-        EventHandler Follow = delegate {
-          if (!Following && DataSource == Parent && !(List is ITypedList) && Parent.Current != null) {
+        Action<bool> Follow = Reset => {
+          if (!Following && DataSource == Parent && ((Reset && Parent.Current != null) || (List is ITypedList) == (Parent.Current == null))) {
             Following = true;
             try {
-              string Member = DataMember, Sorting = PendingSort;
+              string Sorting = PendingSort;
               PendingSort = null;
-              DataMember = string.Empty;
-              DataMember = Member;
+              typeof(BindingSource).GetMethod("ResetList", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this, null);
               if (Sorting != null)
                 Sort = Sorting;
             } finally {
@@ -130,8 +131,8 @@ namespace IxvoTia.Wo5.GUITools {
             }
           }
         };
-        Parent.CurrentChanged += Follow;
-        Parent.ListChanged += delegate { Follow(Parent, EventArgs.Empty); };
+        Parent.CurrentChanged += delegate { Follow(false); };
+        Parent.ListChanged += (s, a) => Follow(a.ListChangedType == ListChangedType.Reset);
       }
       base.OnDataSourceChanged(e);
     }

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -551,6 +552,31 @@ namespace IxvoTia.Tests.Part019
             box.Text = string.Empty;
             box.Text = shown;
             Assert.Equal(0.07m, box.ValueText);
+        }
+
+        [Fact]
+        public void ADetailListShowsOnlyTheLinesOfThePagesCurrentMasterRow()
+        {
+            // the payment list (028): the detail grid follows the master list through the relation; a page (the type
+            // filter) shows the lines of its own first payment, none where the page has no payment
+            var ds = new DataSet();
+            DataTable master = ds.Tables.Add("TZahlungsverkehrVorgang"), detail = ds.Tables.Add("TZahlungsverkehrVorgangDetail");
+            master.Columns.Add("ZahlungsverkehrVorgangID", typeof(int));
+            master.Columns.Add("Typ", typeof(int));
+            detail.Columns.Add("ZahlungsverkehrVorgangID", typeof(int));
+            detail.Columns.Add("VerwendungsZweck");
+            ds.Relations.Add("R", master.Columns[0], detail.Columns[0]);
+            master.Rows.Add(1, 2);
+            master.Rows.Add(2, 11);
+            detail.Rows.Add(1, "Inland Miete");
+            detail.Rows.Add(2, "Rechnung 4711");
+            var masters = new OKBindingSource { DataSource = ds, DataMember = master.TableName };
+            var details = new OKBindingSource { DataSource = masters, DataMember = "R" };
+            Func<string> lines = () => masters.Count + " " + string.Join(" ", details.Cast<DataRowView>().Select(r => r["VerwendungsZweck"]));
+            masters.Filter = "Typ = 11";
+            Assert.Equal("1 Rechnung 4711", lines());
+            masters.Filter = "Typ = 13";
+            Assert.Equal("0 ", lines());
         }
 
         [Fact]
