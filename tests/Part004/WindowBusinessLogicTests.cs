@@ -40,6 +40,15 @@ namespace IxvoTia.Tests.Part004
                     t.Columns.Add(c, typeof(string));
                 ds.Relations.Add("TPerson_" + d[0], p.Columns["PersonID"], t.Columns["PersonID"]);
             }
+            DataTable groups = ds.Tables.Add("TPersonGruppe_FixedChoice"), member = ds.Tables.Add("TPersonGruppenZuordnung");
+            groups.Columns.Add("PersonGruppe_FixedChoiceID", typeof(int));
+            groups.Columns.Add("Bezeichnung", typeof(string));
+            groups.Columns.Add("Geloescht", typeof(bool));
+            member.Columns.Add("PersonGruppenZuordnungID", typeof(int)).AutoIncrement = true;
+            member.Columns.Add("PersonID", typeof(int));
+            member.Columns.Add("PersonGruppe_FixedChoiceID", typeof(int));
+            ds.Relations.Add("TPerson_TPersonGruppenZuordnung", p.Columns["PersonID"], member.Columns["PersonID"]);
+            ds.Relations.Add("TPersonGruppenZuordnung_TPersonGruppe_FixedChoice", groups.Columns[0], member.Columns[2]);
             p.Rows.Add(7, "Herr", null, "Klaus", "Mustermann");
             ds.Tables["TPersonKommunikationsDaten"].Rows.Add(null, 7, "030 555");
             ds.AcceptChanges();
