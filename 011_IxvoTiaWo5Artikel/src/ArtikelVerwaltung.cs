@@ -58,7 +58,7 @@ namespace IxvoTia.Wo5.Artikel
         , "ArtikelVerwaltung"
         , "Allgemein+Artikelkombination"
         , "Artikel"
-        , "Artikelombination"
+        , "Artikelkombination"
         , "Verwalten Sie Ihre Artikelkombinationen."
         , "#A10038"
         , MenuCategorys.Artikel
