@@ -20,6 +20,7 @@ namespace IxvoTia.Wo5.Artikel
     public sealed partial class ArtikelVerwaltung : Wo5MasterDetailFiltered
     {
         private const string CompanyID_PluginID_ArtikelDiskret = "KIT.ArtikelDiskret";
+        private const string CompanyID_PluginID_ArtikelKombinationDiskret = "KIT.ArtikelKombinationDiskret";
 
         #region Kontext-Infos
 
@@ -199,7 +200,7 @@ namespace IxvoTia.Wo5.Artikel
 
         /// <summary>
         /// The commands follow the content page: the batch change ("Gemeinsam") exists for
-        /// articles and free texts only, a combination has no "new" of its own here.
+        /// articles and free texts only.
         /// </summary>
         private void SetCmdsInAddictionToTabPageContext(string mainPageName)
         {
@@ -212,6 +213,13 @@ namespace IxvoTia.Wo5.Artikel
                     CmdEdit.Enabled = true;
                     CmdDelete.Enabled = true;
                     BtnGemeinsam.Visible = true;
+                    break;
+                case PageName_ArtikelAuswahlKopf:
+                    CmdNewSplit.Enabled = true;
+                    CmdNewAsCopy.Enabled = true;
+                    CmdEdit.Enabled = true;
+                    CmdDelete.Enabled = true;
+                    BtnGemeinsam.Visible = false;
                     break;
                 default:
                     CmdNewSplit.Enabled = false;
@@ -306,8 +314,8 @@ namespace IxvoTia.Wo5.Artikel
                 startStyle = CallType.NewAsCopy;
             }
 
-            // Combinations are not edited in ArtikelDiskret; free texts and articles are.
-            string configIdFragment;
+            // Free texts and articles are edited in ArtikelDiskret, combinations in ArtikelKombinationDiskret.
+            string configIdFragment, pluginId = CompanyID_PluginID_ArtikelDiskret;
             if (this.ActualPageName == PageName_Freitext)
             {
                 configIdFragment = ConfigIdFragment.Freitext;
@@ -315,6 +323,11 @@ namespace IxvoTia.Wo5.Artikel
             else if (this.ActualPageName == PageName_Artikel)
             {
                 configIdFragment = ConfigIdFragment.Artikel;
+            }
+            else if (this.ActualPageName == PageName_ArtikelAuswahlKopf)
+            {
+                configIdFragment = ConfigIdFragment.Artikelkombination;
+                pluginId = CompanyID_PluginID_ArtikelKombinationDiskret;
             }
             else
             {
@@ -324,13 +337,13 @@ namespace IxvoTia.Wo5.Artikel
             switch (startStyle)
             {
                 case CallType.NewWithSettings:
-                    NewEdit<TArtikel>(DGVMainArtikel, Col_ColumnName_ArtikelID, string.Format(CreationIdFormat, CompanyID_PluginID_ArtikelDiskret, "NeuVonTemplate", "+", configIdFragment), CallMode.TemplateNew_ResultingId, true);
+                    NewEdit<TArtikel>(DGVMainArtikel, Col_ColumnName_ArtikelID, string.Format(CreationIdFormat, pluginId, "NeuVonTemplate", "+", configIdFragment), CallMode.TemplateNew_ResultingId, true);
                     break;
                 case CallType.NewAsCopy:
-                    NewEdit<TArtikel>(DGVMainArtikel, Col_ColumnName_ArtikelID, string.Format(CreationIdFormat, CompanyID_PluginID_ArtikelDiskret, "NeuAlsKopie", "+", configIdFragment), CallMode.FromExistingNew_ResultingId, true);
+                    NewEdit<TArtikel>(DGVMainArtikel, Col_ColumnName_ArtikelID, string.Format(CreationIdFormat, pluginId, "NeuAlsKopie", "+", configIdFragment), CallMode.FromExistingNew_ResultingId, true);
                     break;
                 default:
-                    NewEdit<TArtikel>(DGVMainArtikel, Col_ColumnName_ArtikelID, string.Format(CreationIdFormat, CompanyID_PluginID_ArtikelDiskret, "Bearbeiten", "+", configIdFragment), CallMode.Edit_NoResult, true);
+                    NewEdit<TArtikel>(DGVMainArtikel, Col_ColumnName_ArtikelID, string.Format(CreationIdFormat, pluginId, "Bearbeiten", "+", configIdFragment), CallMode.Edit_NoResult, true);
                     break;
             }
         }
