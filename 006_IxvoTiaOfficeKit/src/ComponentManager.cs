@@ -319,6 +319,9 @@ namespace IxvoTia.OfficeKit
                             }
 
                             ErrorForm errorForm = (ErrorForm)Activator.CreateInstance(typeof(ErrorForm), list.ToArray());
+                            // The box is a window of the host's domain: its loop serves the plug-ins' windows, and the
+                            // host is served after it closes (see DomainPumps).
+                            Loader.StartPump();
                             result = errorForm.ShowDialog();
                         }
                         catch { return null; }

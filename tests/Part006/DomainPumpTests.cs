@@ -14,11 +14,10 @@ namespace IxvoTia.Tests.Part006
     [Collection("Plugin host")]
     public class DomainPumpTests
     {
-        // what the loader does for each window plug-in it creates (Loader.GetPlugin)
-        static readonly MethodInfo StartPump = typeof(Loader).GetMethod("StartPump", BindingFlags.NonPublic | BindingFlags.Static);
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         [Fact]
-        public void AWindowOfAnotherDomainIsServedWhileAModalWindowRuns()
+        public void AWindowOfAnotherDomainIsServedWhileTheHostsErrorBoxAndAModalWindowRun()
         {
             AppDomain domain = AppDomain.CreateDomain("pumped", null, AppDomain.CurrentDomain.SetupInformation);
             try
@@ -28,11 +27,11 @@ namespace IxvoTia.Tests.Part006
                 Thread ui = new Thread(() =>
                 {
                     domain.DoCallBack(ShowWindowWithPendingWork);
-                    StartPump.Invoke(null, null);
-                    served = ServedWhileModal(domain);
+                    // the host's error box (006 "#Internal.ShowError"), as a list window's error raises it
+                    served = ServedWhileModal(domain, ShowErrorBox);
                     // its last window closed: Mono's X driver destroys the window only when the domain's queue is read
                     domain.DoCallBack(CloseWindowWithPendingWork);
-                    servedClosed = ServedWhileModal(domain);
+                    servedClosed = ServedWhileModal(domain, () => new Form().ShowDialog());
                 });
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
@@ -47,25 +46,35 @@ namespace IxvoTia.Tests.Part006
             }
         }
 
+        static void ShowErrorBox()
+        {
+            Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
+            object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
+            try
+            {
+                components.GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host,
+                    new object[] { "#Internal.ShowError", new ParamContainer("Fehler", "Liste", "CurrentRow", "", false) });
+            }
+            catch (TargetInvocationException) { }    // Beenden
+        }
+
         /// <summary>A print session's domain (023's dialogs: mail, PDF file) takes its turn in the loops too.</summary>
         [Fact]
         public void AWindowOfAnotherDomainIsServedWhileAPrintSessionsDialogRuns()
         {
-            AppDomain domain = AppDomain.CreateDomain("print", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain list = AppDomain.CreateDomain("list", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain print = AppDomain.CreateDomain("print", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
-                Loader.GetRemoteLoader(domain, null);
+                Loader.GetRemoteLoader(list, null);
+                Loader.GetRemoteLoader(print, null);
                 bool served = false;
                 Thread ui = new Thread(() =>
                 {
-                    StartPump.Invoke(null, null);
-                    using (Form window = new Form { Text = "Aufträge" })
-                    {
-                        window.Show();
-                        window.BeginInvoke(new MethodInvoker(() => domain.SetData("served", true)));
-                        domain.DoCallBack(PrintSessionDialog);
-                    }
-                    served = domain.GetData("served") != null;
+                    list.DoCallBack(ShowWindowWithPendingWork);
+                    print.DoCallBack(PrintSessionDialog);
+                    served = list.GetData("served") != null;
+                    list.DoCallBack(CloseWindowWithPendingWork);
                 });
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
@@ -74,8 +83,10 @@ namespace IxvoTia.Tests.Part006
             }
             finally
             {
-                Loader.UnregisterRemoteLoader(domain);
-                AppDomain.Unload(domain);
+                Loader.UnregisterRemoteLoader(list);
+                Loader.UnregisterRemoteLoader(print);
+                AppDomain.Unload(list);
+                AppDomain.Unload(print);
             }
         }
 
@@ -85,44 +96,42 @@ namespace IxvoTia.Tests.Part006
             protected override MarshalByRefObject CreatePrintAdapter(IntPtr OwnerHandle) { return new System.ComponentModel.Component(); }
         }
 
-        /// <summary>In the print manager's domain: a print session, whose dialog runs until the other domain's window was served.</summary>
+        /// <summary>In the print manager's domain: a print session, whose dialog runs for a while.</summary>
         static void PrintSessionDialog()
         {
             new Manager().GetService(typeof(IxvoTia.OfficeKit.Printing.IPrintAdapter).FullName, new object[] { IntPtr.Zero });
             using (Form dialog = new Form { Text = "E-Mail versenden" })
             {
-                var watch = new System.Windows.Forms.Timer { Interval = 100 };
-                DateTime end = DateTime.Now.AddSeconds(5);
-                watch.Tick += delegate { if (AppDomain.CurrentDomain.GetData("served") != null || DateTime.Now > end) dialog.Close(); };
+                var watch = new System.Windows.Forms.Timer { Interval = 1500 };
+                watch.Tick += delegate { dialog.Close(); };
                 dialog.Shown += delegate { watch.Start(); };
                 dialog.ShowDialog();
                 watch.Dispose();
             }
         }
 
-        static bool ServedWhileModal(AppDomain domain)
+        /// <summary>Runs the modal loop until the plug-in domain's work was done (at most 5 s).</summary>
+        static bool ServedWhileModal(AppDomain domain, Action Modal)
         {
             bool served = false;
-            using (Form modal = new Form())
+            var watch = new System.Windows.Forms.Timer { Interval = 100 };
+            DateTime end = DateTime.Now.AddSeconds(5);
+            watch.Tick += delegate
             {
-                var watch = new System.Windows.Forms.Timer { Interval = 100 };
-                DateTime end = DateTime.Now.AddSeconds(5);
-                watch.Tick += delegate
-                {
-                    served = domain.GetData("served") != null;
-                    if (served || DateTime.Now > end) modal.Close();
-                };
-                modal.Shown += delegate { watch.Start(); };
-                modal.ShowDialog();
-                watch.Dispose();
-            }
+                served = domain.GetData("served") != null;
+                if (served || DateTime.Now > end)
+                    foreach (Form f in Application.OpenForms) { f.Close(); break; }
+            };
+            watch.Start();
+            Modal();
+            watch.Dispose();
             return served;
         }
 
         /// <summary>In the plug-in domain: its window, with work posted to its message queue.</summary>
         static void ShowWindowWithPendingWork()
         {
-            StartPump.Invoke(null, null);
+            typeof(Loader).GetMethod("StartPump", Any).Invoke(null, null);
             Form window = new Form { Text = "Filter" };
             window.Show();
             window.BeginInvoke(new MethodInvoker(() => AppDomain.CurrentDomain.SetData("served", true)));
