@@ -8,8 +8,11 @@
 // Jet's record locking so: the connections one thread of an AppDomain opens to the same file share
 // one SQLite connection (counted, closed with the last of them), and their transactions nest on it:
 // the real COMMIT comes when the last of them commits, a ROLLBACK by any of them rolls the whole back.
-// Other threads, domains and processes have their own SQLite connection and wait for the write lock
-// (busy timeout).
+// A thread's connections to one file in other AppDomains of the process (a plug-in's number range and
+// the data base manager it calls) take the same native SQLite connection: the first opener registers it
+// in the process (an environment variable names it), the others borrow it and begin their transactions
+// as savepoints in the one already open there. Other threads and processes have their own SQLite
+// connection and wait for the write lock (busy timeout).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -87,6 +90,86 @@ namespace IxvoTia.Jet
 			internal string Key;
 			internal SqliteConnection Connection;
 			internal int Users;
+		}
+
+		private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+
+		/// <summary>
+		/// SQLite objects whose connection other domains still use: their bound functions must stay alive.
+		/// </summary>
+		private static readonly List<object> Kept = new List<object>();
+
+		/// <summary>
+		/// The native connection handle (Mono.Data.Sqlite's SQLite3._sql) of an open SqliteConnection.
+		/// </summary>
+		private static System.Runtime.InteropServices.CriticalHandle Handle(SqliteConnection Connection, out object Sql, out System.Reflection.FieldInfo Field)
+		{
+			Sql = typeof(SqliteConnection).GetField("_sql", Any).GetValue(Connection);
+			Type t = Sql.GetType();
+			while (t.GetField("_sql", Any) == null)
+				t = t.BaseType;
+			Field = t.GetField("_sql", Any);
+			return (System.Runtime.InteropServices.CriticalHandle)Field.GetValue(Sql);
+		}
+
+		internal static IntPtr NativeOf(SqliteConnection Connection)
+		{
+			object sql;
+			System.Reflection.FieldInfo field;
+			return (IntPtr)typeof(System.Runtime.InteropServices.CriticalHandle).GetField("handle", Any).GetValue(Handle(Connection, out sql, out field));
+		}
+
+		/// <summary>
+		/// The process-wide name of a thread's native connection to a file: "pointer users".
+		/// </summary>
+		private static string ProcessKey(string Key)
+		{
+			uint hash = 2166136261;
+			foreach (char c in Key)
+				hash = (hash ^ c) * 16777619;
+			return "IXVOTIA_JET_" + Key.Substring(0, Key.IndexOf('|')) + "_" + hash.ToString("x8", CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// Takes over the native connection that another domain of this thread has open on the file, or
+		/// registers this one for them.
+		/// </summary>
+		private static void ShareAcrossDomains(SharedConnection Sharing)
+		{
+			string name = ProcessKey(Sharing.Key);
+			string[] entry = (Environment.GetEnvironmentVariable(name) ?? string.Empty).Split(' ');
+			object sql;
+			System.Reflection.FieldInfo field;
+			System.Runtime.InteropServices.CriticalHandle own = Handle(Sharing.Connection, out sql, out field);
+			if (entry.Length == 2)
+			{
+				own.Dispose();
+				field.SetValue(sql, Activator.CreateInstance(field.FieldType, Any, null, new object[] { new IntPtr(long.Parse(entry[0], CultureInfo.InvariantCulture)) }, null));
+				Environment.SetEnvironmentVariable(name, entry[0] + " " + (int.Parse(entry[1], CultureInfo.InvariantCulture) + 1).ToString(CultureInfo.InvariantCulture));
+			}
+			else
+				Environment.SetEnvironmentVariable(name, NativeOf(Sharing.Connection).ToInt64().ToString(CultureInfo.InvariantCulture) + " 1");
+		}
+
+		/// <summary>
+		/// Gives up this domain's use of the native connection; while other domains still use it, the
+		/// handle is let go without closing it.
+		/// </summary>
+		private static void ReleaseAcrossDomains(SharedConnection Sharing)
+		{
+			string name = ProcessKey(Sharing.Key);
+			string[] entry = (Environment.GetEnvironmentVariable(name) ?? string.Empty).Split(' ');
+			int users = entry.Length == 2 ? int.Parse(entry[1], CultureInfo.InvariantCulture) - 1 : 0;
+			if (users <= 0)
+			{
+				Environment.SetEnvironmentVariable(name, null);
+				return;
+			}
+			Environment.SetEnvironmentVariable(name, entry[0] + " " + users.ToString(CultureInfo.InvariantCulture));
+			object sql;
+			System.Reflection.FieldInfo field;
+			Handle(Sharing.Connection, out sql, out field).SetHandleAsInvalid();
+			Kept.Add(sql);
 		}
 
 		/// <summary>
@@ -188,6 +271,7 @@ namespace IxvoTia.Jet
 				{
 					Sharing = new SharedConnection { Key = key, Connection = new SqliteConnection("Data Source=" + file + ";Version=3;") };
 					Sharing.Connection.Open();
+					ShareAcrossDomains(Sharing);
 					JetSql.EnsureCatalog(Sharing.Connection);
 					Shared[key] = Sharing;
 				}
@@ -202,7 +286,10 @@ namespace IxvoTia.Jet
 				lock (Shared)
 				{
 					if (--Sharing.Users == 0)
+					{
 						Shared.Remove(Sharing.Key);
+						ReleaseAcrossDomains(Sharing);
+					}
 					else
 						Inner = null;
 					Sharing = null;
@@ -272,22 +359,42 @@ namespace IxvoTia.Jet
 	{
 		private readonly JetConnection Owner;
 		internal SqliteTransaction Inner;
+		private string Savepoint;
+		private static int Savepoints;
+
+		[System.Runtime.InteropServices.DllImport("libsqlite3.so.0")]
+		private static extern int sqlite3_get_autocommit(IntPtr Db);
 
 		public JetTransaction(JetConnection Owner)
 		{
 			this.Owner = Owner;
 		}
 
+		/// <summary>
+		/// Begins the SQLite transaction; in a transaction another domain has open on the borrowed native
+		/// connection it is a savepoint.
+		/// </summary>
 		internal void Begin()
 		{
-			if (Inner == null)
+			if (Inner != null || Savepoint != null)
+				return;
+			if ((int)typeof(SqliteConnection).GetField("_transactionLevel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Owner.Inner) == 0
+				&& sqlite3_get_autocommit(JetConnection.NativeOf(Owner.Inner)) == 0)
+				Exec("SAVEPOINT " + (Savepoint = "jet" + System.Threading.Interlocked.Increment(ref Savepoints).ToString(CultureInfo.InvariantCulture)));
+			else
 				Inner = Owner.Inner.BeginTransaction(IsolationLevel.ReadCommitted);
+		}
+
+		private void Exec(string Sql)
+		{
+			using (SqliteCommand c = new SqliteCommand(Sql, Owner.Inner))
+				c.ExecuteNonQuery();
 		}
 
 		protected override DbConnection DbConnection { get { return Owner; } }
 		public override IsolationLevel IsolationLevel { get { return IsolationLevel.ReadCommitted; } }
-		public override void Commit() { if (Inner != null) Inner.Commit(); }
-		public override void Rollback() { if (Inner != null) Inner.Rollback(); }
+		public override void Commit() { if (Inner != null) Inner.Commit(); else if (Savepoint != null) Exec("RELEASE " + Savepoint); }
+		public override void Rollback() { if (Inner != null) Inner.Rollback(); else if (Savepoint != null) Exec("ROLLBACK TO " + Savepoint + "; RELEASE " + Savepoint); }
 
 		protected override void Dispose(bool disposing)
 		{

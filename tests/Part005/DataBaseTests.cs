@@ -192,6 +192,49 @@ namespace IxvoTia.Tests.Part005
             }
         }
 
+        [Fact]
+        public void CustomerIsStoredInAnotherDomainWhileItsNumberRangeIsOpen()
+        {
+            // 022 PersonDiskret: the number range (016) keeps its transaction open in the window's domain while the
+            // data base manager's domain stores the customer, on the same thread
+            LogOn.As(Db.Connection, Db.Connection);
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                db.InsertData("TPersonNummer", new[] { "PersonID", "PersonTyp_FixedChoiceID", "Start", "Aktuell", "Maximum", "IncrementValue", "PraeFix", "NummerFormat" },
+                    new object[] { 9902, 1, 0, 0, 100000, (byte)1, "K_", "0000" }, false);
+                AppDomain other = AppDomain.CreateDomain("Part005b", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+                try
+                {
+                    using (NumberGroupBase n = NumberGroupBase.CreateNumberGroupBase(NumberGroupBase.NumberGroupIdentifer.Kunde, new TypedTableTypedKey<TPerson, int>(9902), null, null))
+                    {
+                        Assert.Equal("K_0001", n.Number);
+                        ((Store)other.CreateInstanceAndUnwrap(typeof(Store).Assembly.FullName, typeof(Store).FullName)).Customer(Db.Connection, 9903);
+                        n.UndoOnDispose = false;
+                    }
+                }
+                finally
+                {
+                    AppDomain.Unload(other);
+                }
+                Assert.Equal(1, Convert.ToInt32(db.ExecuteScalarExt("SELECT COUNT(*) FROM TPerson WHERE PersonID = ?", 9903)));
+                Assert.Equal(1, Convert.ToInt32(db.ExecuteScalarExt("SELECT Aktuell FROM TPersonNummer WHERE PersonID = ?", 9902)));
+            }
+        }
+
+        public sealed class Store : MarshalByRefObject
+        {
+            public void Customer(string Connection, int ID)
+            {
+                using (IDbAccessHelpers db = DbAccessHelpers.New("Part005b", Connection, DataBaseTypes.Access2000))
+                {
+                    db.Open();
+                    db.OpenRegisterTransaction();
+                    db.InsertData("TPerson", new[] { "PersonID", "NachName" }, new object[] { ID, "Meier" }, false);
+                    db.CloseUnregisterTransaction(true);
+                }
+            }
+        }
+
         static string[] Sorted(string[] Values)
         {
             Array.Sort(Values, StringComparer.Ordinal);
