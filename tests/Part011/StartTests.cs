@@ -95,14 +95,19 @@ namespace IxvoTia.Tests.Part011
                 string to = Install("011_IxvoTiaWo5Artikel");
                 var db = new Part005.Wo5Database();
                 Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
-                // created and initialised by the loader as the menu creates it (the window's data is loaded when it opens)
+                // created and initialised by the loader as the menu creates it (not opened)
                 using (var f = (Form)loader.CreatePluginInstance("KIT.ArtikelVerwaltung.Allgemein+Einzelartikel"))
                 {
                     var aktionen = (ToolStripMenuItem)f.GetType().GetField("AktionenMenu", Any).GetValue(f);
-                    return new[] {
+                    string[] shown = {
                         string.Join(" ", new[] { "CmdClose", "CmdNewSplit", "CmdEdit", "CmdDelete", "CmdPrintSplit", "CmdNew", "CmdPrint" }
                             .Where(n => (bool)f.GetType().GetField(n, Any).GetValue(f).GetType().GetProperty("Visible").GetValue(f.GetType().GetField(n, Any).GetValue(f)))),
                         string.Join(" ", aktionen.DropDownItems.Cast<ToolStripItem>().Where(i => !(i is ToolStripSeparator)).Select(i => i.Text).Take(5)) };
+                    // the list loads its data in the background from its creation on; the domain is unloaded only after that load
+                    // (its thread, stopped by the unload inside a SQLite call, left the connection locked and the unload waiting)
+                    var loaded = (System.Threading.WaitHandle)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetField("DataInitSync", Any).GetValue(f);
+                    while (!loaded.WaitOne(50)) Application.DoEvents();
+                    return shown;
                 }
             }
 
