@@ -68,6 +68,7 @@ namespace IxvoTia.Tests.Part006
         static void CloseWindow()
         {
             foreach (Form f in Application.OpenForms) { f.Close(); break; }
+            Application.DoEvents();     // Mono's X connection sends the closing only when the domain handles its messages
         }
     }
 }

@@ -9,8 +9,22 @@ using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
 using IxvoTia.OfficeKit.RemoteLoader;
 
+[assembly: IxvoTia.Tests.Part006.HandleMessagesAfterTest]
+
 namespace IxvoTia.Tests.Part006
 {
+    /// <summary>
+    /// After each test the windows and boxes it closed last leave the screen: Mono's X connection of a domain sends their
+    /// hiding only when the domain handles its messages again.
+    /// </summary>
+    public sealed class HandleMessagesAfterTest : Xunit.Sdk.BeforeAfterTestAttribute
+    {
+        public override void After(MethodInfo methodUnderTest)
+        {
+            System.Windows.Forms.Application.DoEvents();
+        }
+    }
+
     /// <summary>
     /// The host's start in a test's own domain, after the logon: the framework, 001 and the given plug-ins registered in
     /// the local loader, its requests answered as the host answers them (the host's own "#Internal..." ones by its
@@ -23,6 +37,8 @@ namespace IxvoTia.Tests.Part006
         public static Loader Start(Part005.Wo5Database Db, IEnumerable<string> Plugins, out IDataBaseManager DataBase, out ISettingsManager Settings)
         {
             Loader loader = Loader.GetLocalLoader();
+            // the same for the test's domain before it is unloaded (an unloaded domain never closes its X connection)
+            AppDomain.CurrentDomain.DomainUnload += delegate { System.Windows.Forms.Application.DoEvents(); };
             var infos = new List<PluginHostInfo>();
             foreach (string dll in new[] { typeof(Loader).Assembly.Location, Db.Part001.Location }.Concat(Plugins))
                 infos.AddRange(loader.Load(dll).PluginInfo);
