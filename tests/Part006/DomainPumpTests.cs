@@ -142,6 +142,7 @@ namespace IxvoTia.Tests.Part006
         {
             AppDomain.CurrentDomain.SetData("served", null);
             foreach (Form f in Application.OpenForms) { f.Close(); break; }
+            Application.DoEvents();     // Mono's X connection sends the closing only when the domain handles its messages
             var timer = new System.Windows.Forms.Timer { Interval = 10 };
             timer.Tick += delegate { timer.Dispose(); AppDomain.CurrentDomain.SetData("served", true); };
             timer.Start();
