@@ -589,25 +589,42 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
             }
         }
 
-        /// <summary>One tab button per visible page, the selected one checked.</summary>
+        /// <summary>
+        /// One tab button per visible page, the selected one checked. The buttons stay while the pages do: a button
+        /// rebuilt under the mouse left its tooltip on screen over the page, where it took the next click.
+        /// </summary>
         private void UpdateBar()
         {
             _bar.SuspendLayout();
-            _bar.Items.Clear();
+            int count = 0;
+            bool same = true;
             foreach (var p in _pages)
             {
                 if (!p.Visible) continue;
-                var page = p;
-                var item = new ToolStripButton(BarText(page))
+                same = same && count < _bar.Items.Count && _bar.Items[count].Tag == p;
+                count++;
+            }
+            if (!same || count != _bar.Items.Count)
+            {
+                _bar.Items.Clear();
+                foreach (var p in _pages)
                 {
-                    Image = _barSettings.BarMapImage != MapKryptonPageImage.None ? page.ImageSmall : null,
-                    Checked = page == _selectedPage,
-                    ToolTipText = page.ToolTipTitle.Length > 0 ? page.ToolTipTitle : null,
-                    Enabled = page.Enabled
-                };
-                if (item.Checked) item.Font = new Font(_bar.Font, FontStyle.Bold);
-                item.Click += delegate { Select(page); };
-                _bar.Items.Add(item);
+                    if (!p.Visible) continue;
+                    var page = p;
+                    var item = new ToolStripButton { Tag = page };
+                    item.Click += delegate { Select(page); };
+                    _bar.Items.Add(item);
+                }
+            }
+            foreach (ToolStripButton item in _bar.Items)
+            {
+                var page = (KryptonPage)item.Tag;
+                item.Text = BarText(page);
+                item.Image = _barSettings.BarMapImage != MapKryptonPageImage.None ? page.ImageSmall : null;
+                item.Checked = page == _selectedPage;
+                item.ToolTipText = page.ToolTipTitle.Length > 0 ? page.ToolTipTitle : null;
+                item.Enabled = page.Enabled;
+                item.Font = item.Checked ? new Font(_bar.Font, FontStyle.Bold) : null;
             }
             _bar.ResumeLayout(true);
         }
