@@ -1121,7 +1121,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // "KIT.KassenbuchDiskret.PrintAsPDF+Zusatz".
             creationIdMaster = string.Format(CreationIdFormat, CompanyID_PluginID_Kassenbuch, PD_PluginKey, "+", pageTypeToPrint);
             mainkeyID = CmdNewEditRemote_FromGrid<TKassenBuch>(DGVMainKassenbuch,
-                                  creationIdMaster, Wo5MainWindow.CallMode.Edit_NoResult,
+                                  creationIdMaster, Wo5MainWindow.CallMode.Remoting_NoResult,
                                   masterRowSelector);
             // A result above zero means the dialog was not cancelled. Only then are the details
             // reloaded and the row reselected.

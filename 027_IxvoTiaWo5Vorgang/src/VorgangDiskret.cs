@@ -145,6 +145,14 @@ namespace IxvoTia.Wo5.Vorgang
         private const string FieldName_BetragZahlung = "BetragZahlung";
         private const string FieldName_TouchDate = "TouchDate";
         private const string FieldName_NettoErloes = "NettoErloes";
+        private const string FieldName_VorgangStatus = "VorgangStatus";
+        private const string FieldName_GedrucktAnzahl = "GedrucktAnzahl";
+
+        /// <summary>
+        /// The document types that are open items until paid (012 OffenePostenVerwaltung, 022's open invoices: status 4
+        /// "fertig"): invoice, correction and final invoice, net and gross.
+        /// </summary>
+        private static readonly int[] OffenePostenTypen = { 11, 13, 15, 17, 27, 29 };
 
         /// <summary>
         /// Document type id of each config id fragment (the reverse of PCHelpers.GetConfigIdFragment_VorgangTyp).
@@ -471,6 +479,38 @@ namespace IxvoTia.Wo5.Vorgang
             return Print(PrintOwner, ConfigIdF, PrintTarget, PrintJob.Types.DocumentPrint, performPrint);
         }
 
+        /// <summary>
+        /// The recipient (the document's person) and the own company go onto the job as "Dokument.Fremddaten" and
+        /// "Dokument.Eigendaten", which the print and the mail's "An" and "Von" read. A document printed on paper, as PDF or Excel counts as printed once more (GedrucktAnzahl);
+        /// mail and fax count as no printed copy.
+        /// </summary>
+        protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, DataSet Data)
+        {
+            DataRow row = MainTable.Rows[0];
+            object person = GetValue(row, FieldName_PersonID_Fremd), eigen = GetValue(row, FieldName_PersonID_Eigen);
+            if (person is int)
+            {
+                PrintJobPersonEigenFremdHandling.GetFremdDatenDic(PJ, (int)person, PersistedGlobalSettings.Settings);
+            }
+            if (eigen is int && (int)eigen > 0)
+            {
+                PrintJobPersonEigenFremdHandling.AddEigenDatenDic2PrintJob((int)eigen, null, PJ, PersistedGlobalSettings.Settings);
+            }
+            KitPrintJobResult result = base.PerformPrintJob(PA, PJ, Data);
+            if (result == KitPrintJobResult.Printed && PJ.OutputTarget != PrintJob.Targets.Mail && PJ.OutputTarget != PrintJob.Targets.Fax
+                && row.RowState != DataRowState.Added)
+            {
+                object anzahl = GetValue(row, FieldName_GedrucktAnzahl);
+                anzahl = (anzahl is DBNull || anzahl == null ? 0 : Convert.ToInt32(anzahl)) + 1;
+                using (IDbAccessHelpers dbAccess = DbManager.CreateMainDbAccess("VD_Druck"))
+                {
+                    dbAccess.UpdateData(new TVorgang().Name, "WHERE [VorgangID] = @_Id", new string[] { FieldName_GedrucktAnzahl }, new object[] { anzahl },
+                        dbAccess.CreateParameter(row[MainTable.PrimaryKey[0]], "_Id"));
+                }
+            }
+            return result;
+        }
+
         #endregion
 
         #region Summen
@@ -554,6 +594,11 @@ namespace IxvoTia.Wo5.Vorgang
                 {
                     SetValue(row, FieldName_PersonID_Fremd, Person.PersonID);
                 }
+                TakeAddress(row);
+                if (!(GetValue(row, FieldName_VorgangStatus) is int) && Array.IndexOf(OffenePostenTypen, GetValue(row, FieldName_VorgangTyp)) >= 0)
+                {
+                    SetValue(row, FieldName_VorgangStatus, (int)TVorgangStatus_FixedChoice.ID.fertig);
+                }
                 SetValue(row, FieldName_Datum, Datum.Date is DateTime ? Datum.Date : (object)DateTime.Today);
                 if (!(GetValue(row, FieldName_PersonID_Fremd) is int))
                 {
@@ -597,6 +642,10 @@ namespace IxvoTia.Wo5.Vorgang
                     {
                         AddToHistory(NewHistory(MainTable.Rows[0]), key.TypedKey);
                     }
+                    if (newDocument && Array.IndexOf(OffenePostenTypen, GetValue(MainTable.Rows[0], FieldName_VorgangTyp)) >= 0)
+                    {
+                        AddZahlungsZiel(MainTable.Rows[0], key.TypedKey);
+                    }
                     if (NewVorgangID_Callback != null)
                     {
                         NewVorgangID_Callback.SendMessage(key);
@@ -605,6 +654,33 @@ namespace IxvoTia.Wo5.Vorgang
                 if (WorkingDataSet_RefreshService != null)
                 {
                     WorkingDataSet_RefreshService.Dispose();
+                }
+            }
+        }
+
+        /// <summary>
+        /// A document keeps the address it was written to (TVorgang's own address columns, which the open items and the
+        /// dunning letters show): taken from its person when the document is new or its person changed.
+        /// </summary>
+        private static void TakeAddress(DataRow Row)
+        {
+            DataColumn column = DataColumnParser.FindColumn(FieldName_PersonID_Fremd, Row.Table);
+            object person = column == null ? null : Row[column];
+            if (!(person is int) || (Row.RowState != DataRowState.Added && Equals(Row[column, DataRowVersion.Original], person)))
+                return;
+            using (IDbAccessHelpers dbAccess = DbManager.CreateMainDbAccess("VD_Adresse"))
+            {
+                var adresse = new DataTable();
+                dbAccess.FillTable(adresse, "SELECT [TPerson].[Anrede],[TPerson].[Titel],[TPerson].[VorName],[TPerson].[NachName],[TPerson].[Firma],[TPerson].[Zusatz1],"
+                    + "[TPerson].[Zusatz2],[TPerson].[PLZ],[TPerson].[Strasse],[TPerson].[Ort],[TPerson].[Land],[TPersonFremdZusaetze].[Nummer] AS [PersonNummer] "
+                    + "FROM [TPerson] LEFT JOIN [TPersonFremdZusaetze] ON [TPerson].[PersonID] = [TPersonFremdZusaetze].[PersonID] WHERE [TPerson].[PersonID] = @_Person",
+                    dbAccess.CreateParameter(person, "_Person"));
+                if (adresse.Rows.Count > 0)
+                {
+                    foreach (DataColumn feld in adresse.Columns)
+                    {
+                        SetValue(Row, feld.ColumnName, adresse.Rows[0][feld]);
+                    }
                 }
             }
         }
@@ -681,6 +757,23 @@ namespace IxvoTia.Wo5.Vorgang
                     new string[] { "PersonID", "PersonID_Fremd", "Bezeichnung", "Nummer", "Datum", "TouchDate", "Geloescht" },
                     new object[] { GetValue(Row, FieldName_PersonID_Eigen) ?? DBNull.Value, GetValue(Row, FieldName_PersonID_Fremd) ?? DBNull.Value,
                         (object)bezeichnung ?? DBNull.Value, (object)nummer ?? DBNull.Value, GetValue(Row, FieldName_Datum) ?? DateTime.Today, DateTime.Now, false }, true));
+            }
+        }
+
+        /// <summary>
+        /// A new invoice gets its payment term (TVorgangZahlungsZiel: the due date the open items show, the days the dunning
+        /// counts from): the first term of 017's choice list (Vorgang_Zahlungsziel), payable at once while the list has none.
+        /// </summary>
+        private static void AddZahlungsZiel(DataRow Row, int VorgangID)
+        {
+            using (IDbAccessHelpers dbAccess = DbManager.CreateMainDbAccess("VD_Zahlungsziel"))
+            {
+                var ziel = new DataTable();
+                dbAccess.FillTable(ziel, "SELECT [Frist],[Bezeichnung] FROM [TVorgangZahlungsZiel_Choice] WHERE [Frist] IS NOT NULL ORDER BY [VorgangZahlungsZiel_ChoiceID]");
+                int frist = ziel.Rows.Count > 0 ? Convert.ToInt32(ziel.Rows[0][0]) : 0;
+                object datum = GetValue(Row, FieldName_Datum);
+                dbAccess.InsertData(new TVorgangZahlungsZiel().Name, new string[] { new TVorgang().PrimaryKey, "Beschreibung", "Frist", "Datum" },
+                    new object[] { VorgangID, ziel.Rows.Count > 0 ? ziel.Rows[0][1] : DBNull.Value, frist, (datum is DateTime ? (DateTime)datum : DateTime.Today).AddDays(frist) });
             }
         }
 

@@ -98,6 +98,10 @@ namespace IxvoTia.Tests.Part001
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = ?", (int)type)));
             foreach (TKassenBuchTyp_FixedChoice.ID type in new[] { TKassenBuchTyp_FixedChoice.ID.Normal_Template, TKassenBuchTyp_FixedChoice.ID.Zusatz_Template })
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKassenBuch] b INNER JOIN [TKassenBuchDetail] d ON d.[KassenBuchID] = b.[KassenBuchID] WHERE b.[KassenBuchTyp_FixedChoiceID] = ?", (int)type)));
+            // the address templates with the additions row a new address copies (own data: TPersonEigenZusaetze)
+            foreach (TPersonTyp_FixedChoice.ID type in new[] { TPersonTyp_FixedChoice.ID.Kunde_Template, TPersonTyp_FixedChoice.ID.Eigen_Template })
+                Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TPerson] p INNER JOIN [" + (type == TPersonTyp_FixedChoice.ID.Kunde_Template ? "TPersonFremdZusaetze" : "TPersonEigenZusaetze")
+                    + "] z ON z.[PersonID] = p.[PersonID] WHERE p.[PersonTyp_FixedChoiceID] = ?", (int)type)));
             // the templates the SEPA transfer and SEPA own transfer windows load
             foreach (TZahlungsverkehrVorgangTyp_FixedChoice.ID type in new[] { TZahlungsverkehrVorgangTyp_FixedChoice.ID.SEPAUeberweisung_Template, TZahlungsverkehrVorgangTyp_FixedChoice.ID.SEPAEigenUeberweisung_Template })
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TZahlungsverkehrVorgang] WHERE [ZahlungsverkehrVorgangTyp_FixedChoiceID] = ?", (int)type)));

@@ -42,18 +42,25 @@ namespace IxvoTia.Tests.Part027
             }
         }
 
+        /// <summary>The recipient each document carries (its customer), and after the documents the times each was printed
+        /// (a mail is no printed copy).</summary>
+        const string To = "Dokument.Fremddaten.Firma: Mustermann GmbH";
+
+        /// <summary>The text of each output after its file name.</summary>
+        static IEnumerable<string> Text(string[] Result, string After) => Result.Select(m => m.StartsWith("printed") ? m : m.Substring(m.IndexOf(After) + After.Length));
+
         [Fact]
         public void TwoSelectedInvoicesArePrintedEachIntoItsOwnPdf()
         {
             // the batch prints both documents, each with its own number and position (the invoices' report ships with 023)
-            Assert.Equal(new[] { "Rechnung1.pdf RE-1001 Schraube M6", "Rechnung2.pdf RE-1002 Winkel 40mm" }, PrintTwoInvoices("als PDF abspeichern"));
+            Assert.Equal(new[] { "Rechnung1.pdf RE-1001 Schraube M6 " + To, "Rechnung2.pdf RE-1002 Winkel 40mm " + To, "printed 1 1" }, PrintTwoInvoices("als PDF abspeichern"));
         }
 
         [Fact]
         public void TwoSelectedInvoicesArePrintedEachOnThePrinter()
         {
             // "Vorgang" / "drucken": the second document prints with the first one's settings, on the printer too
-            Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, PrintTwoInvoices("drucken").Select(m => m.Substring(m.IndexOf(".txt ") + 5)).OrderBy(m => m));
+            Assert.Equal(new[] { "printed 1 1", "RE-1001 Schraube M6 " + To, "RE-1002 Winkel 40mm " + To }, Text(PrintTwoInvoices("drucken"), ".txt ").OrderBy(m => m));
         }
 
         [Fact]
@@ -61,7 +68,7 @@ namespace IxvoTia.Tests.Part027
         {
             // "Vorgang" / "als EMail senden": each document goes as its own .eml into the outbox (the user sends each
             // from the mail dialog), not to the printer
-            Assert.Equal(new[] { "RE-1001 Schraube M6", "RE-1002 Winkel 40mm" }, PrintTwoInvoices("als EMail senden").Select(m => m.Substring(m.IndexOf(' ') + 1)).OrderBy(m => m));
+            Assert.Equal(new[] { "printed 0 0", "RE-1001 Schraube M6 " + To, "RE-1002 Winkel 40mm " + To }, Text(PrintTwoInvoices("als EMail senden"), " ").OrderBy(m => m));
         }
 
         [Fact]
@@ -69,7 +76,7 @@ namespace IxvoTia.Tests.Part027
         {
             // one row marked, "Vorgang" / "drucken" (twice: the first creates the missing report): its VorgangDiskret
             // prints as the print service it is registered as
-            Assert.Equal(new[] { "RE-1001 Schraube M6" }, PrintTwoInvoices("drucken", 1).Select(m => m.Substring(m.IndexOf(".txt ") + 5)));
+            Assert.Equal(new[] { "RE-1001 Schraube M6 " + To, "printed 1 0" }, Text(PrintTwoInvoices("drucken", 1), ".txt "));
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -91,6 +98,7 @@ namespace IxvoTia.Tests.Part027
                 using (IDbAccessHelpers h = db.Open())
                 {
                     customer = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 1, "Kunde", "Mustermann GmbH", false }, true);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID" }, new object[] { customer }, true);
                     // two invoices (Rechnung netto), one position each
                     string[] vorgang = { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "VorgangNummer", "Datum", "BetragGesamt", "NettoErloes", "Geloescht" };
                     string[] detail = { "VorgangID", "PositionIntern", "Position", "Sichtbar", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" };
@@ -177,7 +185,13 @@ namespace IxvoTia.Tests.Part027
                     string text = File.ReadAllText(file);
                     if (mail)
                         text = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(text.Substring(text.IndexOf("\r\n\r\n") + 4).Replace("\r\n", "")));
-                    result.Add(string.Join(" ", new[] { Path.GetFileName(file), "RE-1001", "RE-1002", "Schraube M6", "Winkel 40mm" }.Where(w => w.EndsWith(".pdf") || w.EndsWith(".eml") || w.EndsWith(".txt") || text.Contains(w))));
+                    result.Add(string.Join(" ", new[] { Path.GetFileName(file), "RE-1001", "RE-1002", "Schraube M6", "Winkel 40mm", To }.Where(w => w.EndsWith(".pdf") || w.EndsWith(".eml") || w.EndsWith(".txt") || text.Contains(w))));
+                }
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    var t = new System.Data.DataTable();
+                    h.FillTable(t, "SELECT GedrucktAnzahl FROM TVorgang ORDER BY VorgangID");
+                    result.Add("printed " + string.Join(" ", t.Rows.Cast<System.Data.DataRow>().Select(r => r[0] is DBNull ? "0" : Convert.ToString(r[0]))));
                 }
                 return result.ToArray();
             }

@@ -40,7 +40,7 @@ namespace IxvoTia.Tests.Part027
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
             Assert.Equal(new[] {
                 "Netto: 73.00   MwSt: 13.87   Brutto: 86.87",
-                "2 11 1 86.87 73",
+                "2 11 5 86.87 73 4 Kunde 0",
                 "2 1 A-100 10 2.5 0.19", "2 2 A-200 4 12 0.19" }, In.OfferToInvoice());
         }
 
@@ -433,11 +433,12 @@ namespace IxvoTia.Tests.Part027
             {
                 string to = Install();
                 var db = new Part005.Wo5Database();
+                int kunde;
                 using (IDbAccessHelpers h = db.Open())
                 {
-                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                    kunde = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true));
                     // the offer (Angebot netto) with two articles
-                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, 1, DateTime.Today, false }, true);
+                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, kunde, DateTime.Today, false }, true);
                     h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
                                  new object[] { 1, "1", "1", true, 1, 1, 1, "A-100", "Schraube M6", 10d, 2.5m, 0.19d, 0d }, true);
                     h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Position", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt", "Abzug" },
@@ -451,7 +452,7 @@ namespace IxvoTia.Tests.Part027
                 {
                     // as the document list calls a follow-up document of the selected offer
                     var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto",
-                        cb, new TableKey(1), new[] { new TypedTableTypedKey<TVorgang, int>(1) }, null, false, false, true);
+                        cb, new TableKey(kunde), new[] { new TypedTableTypedKey<TVorgang, int>(1) }, null, false, false, true);
                     var ok = new Timer { Interval = 1000 };
                     ok.Tick += (s, e) =>
                     {
@@ -466,7 +467,9 @@ namespace IxvoTia.Tests.Part027
                 using (IDbAccessHelpers h = db.Open())
                 {
                     var t = new DataTable();
-                    h.FillTable(t, "SELECT VorgangID, VorgangTyp_FixedChoiceID, PersonID_Fremd, BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID <> 1");
+                    // an invoice is an open item ("fertig", 4) with the address it was written to and its payment term
+                    h.FillTable(t, "SELECT TVorgang.VorgangID, VorgangTyp_FixedChoiceID, PersonID_Fremd, BetragGesamt, NettoErloes, VorgangStatus_FixedChoiceID, NachName, Frist "
+                        + "FROM TVorgang LEFT JOIN TVorgangZahlungsZiel ON TVorgang.VorgangID = TVorgangZahlungsZiel.VorgangID WHERE TVorgang.VorgangID <> 1");
                     foreach (DataRow r in t.Rows)
                         result.Add(string.Join(" ", r.ItemArray.Select(x => Convert.ToString(x, System.Globalization.CultureInfo.InvariantCulture))));
                     t = new DataTable();

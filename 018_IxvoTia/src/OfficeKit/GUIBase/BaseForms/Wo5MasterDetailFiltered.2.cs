@@ -317,10 +317,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
             if (dGV.DataSource != null) {
                 // Position must be valid and the list non-empty; otherwise ID stays -1 and drv
                 // stays null.
-                if (dGV.DataSource.Count > 0 && dGV.DataSource.Position >= 0) {
+                // A master row without the detail page's parent key (the history list while the detail navigator still
+                // shows the documents' pages: Mono's binding source tells of its current item when the page's filter is
+                // refreshed, before the page's own detail page is selected) has no details.
+                if (dGV.DataSource.Count > 0 && dGV.DataSource.Position >= 0 && ((DataRowView)dGV.DataSource.Current).Row.Table.Columns.Contains(parentKey)) {
                     try {
-                        // Throws if the parent key column is missing, is DBNull or is not an int,
-                        // because the cast is unboxed straight to int.
+                        // Throws if the parent key is DBNull or is not an int, because the cast is
+                        // unboxed straight to int.
                         ID = (int)((DataRowView)dGV.DataSource.Current).Row[parentKey];
                     }
                     catch (Exception) { 
