@@ -320,6 +320,8 @@ namespace IxvoTia.Wo5.GUITools
                     if (!string.IsNullOrEmpty(DisplayMember) && _DoSortingByDisplayMember)
                         bs.Sort = DisplayMember;
                     ListBox.DataSource = bs;
+                    // as for an attached collection: a change of the list (a group added) copies the checked states again
+                    bs.ListChanged += FilteredBindingSource_ListChanged;
                     break;
                 }
             }

@@ -73,7 +73,7 @@ namespace IxvoTia.Tests.Part022
                 Assert.Equal(new[] {
                     "shown: _Vorname _Nachname _Firma _Strasse _PLZ _Ort",
                     "refused: mindestens der Nachname oder die Firmenbezeichnung",
-                    "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de", "Grosskunden Stammkunden" }, In.Enter());
+                    "ticked 2 of 3", "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de", "Grosskunden Stammkunden" }, In.Enter());
             }
             finally
             {
@@ -146,6 +146,9 @@ namespace IxvoTia.Tests.Part022
                             var groups = (CheckedListBox)Field(editor, form, "Gruppen");     // both groups listed (not the hidden group 1), both ticked
                             for (int i = 0; i < groups.Items.Count; i++)
                                 groups.SetItemChecked(i, true);
+                            // a group added through "Gruppen bearbeiten" comes into the list: the ticks stay
+                            ((DataView)((BindingSource)groups.DataSource).List).Table.Rows.Add(99, "Neukunden", false, true);
+                            result.Add("ticked " + groups.CheckedItems.Count + " of " + groups.Items.Count);
                             break;
                         default:
                             user.Stop();
