@@ -416,13 +416,7 @@ namespace IxvoTia.Wo5.Vorgang
                     continue;
                 AGH.PasteCopiedRows(source.Tables[DetailRelation.ChildTable.TableName].Select());
             }
-            foreach (DataRow position in DetailRelation.ChildTable.Select(null, null, DataViewRowState.Added))
-            {
-                if (position[DetailRelation.ChildColumns[0]] == DBNull.Value)
-                {
-                    position.SetParentRow(MainTable.Rows[0], DetailRelation);
-                }
-            }
+            AttachPastedPositions();
         }
 
         private static object GetValue(DataRow Row, string FieldName)
@@ -793,6 +787,17 @@ namespace IxvoTia.Wo5.Vorgang
             // AGH
             // 
             this.AGH.StandardVorgangDetailTyp = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel;
+            // 
+            // ArtikelImportButton
+            // 
+            this.ArtikelImportButton = new IxvoTia.Wo5.GUITools.OKButton();
+            this.ArtikelImportButton.Location = new System.Drawing.Point(560, 84);
+            this.ArtikelImportButton.Name = "ArtikelImportButton";
+            this.ArtikelImportButton.Size = new System.Drawing.Size(220, 28);
+            this.ArtikelImportButton.TabIndex = 4;
+            this.ArtikelImportButton.Values.Text = "Artikel importieren...";
+            this.ArtikelImportButton.Click += new System.EventHandler(this.ArtikelImportButton_Click);
+            this.PanelKopf.Controls.Add(this.ArtikelImportButton);
             // 
             // PanelSummen
             // 

@@ -111,8 +111,8 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         }
 
         /// <summary>
-        /// Resolves a reference from the loaded assemblies, then from the folders of the cached ones
-        /// and the host's base folder.
+        /// Resolves a reference from the loaded assemblies, then from the folders of the cached ones,
+        /// the host's base folder and the plug-in folders below it.
         /// </summary>
         private static Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
@@ -136,6 +136,9 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             }
             string hostBase = AppDomain.CurrentDomain.GetData(Loader.HostBaseDirectoryKey) as string;
             if (!string.IsNullOrEmpty(hostBase) && !folders.Contains(hostBase)) folders.Add(hostBase);
+            // a plug-in part referring to another one (012 to 027, 027 to 015) finds it in that part's folder
+            if (!string.IsNullOrEmpty(hostBase) && Directory.Exists(Path.Combine(hostBase, "Plugins")))
+                folders.AddRange(Directory.GetDirectories(Path.Combine(hostBase, "Plugins")));
 
             foreach (string folder in folders)
             {

@@ -56,7 +56,7 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                                        new DataColumn("Preis", typeof (decimal)),
                                        new DataColumn("Abzug", typeof (decimal)),
                                        new DataColumn("Anzahl", typeof (decimal)),
-                                       new DataColumn("BerechnungsGruppeID", typeof (int)),
+                                       new DataColumn("GruppeID", typeof (int)),
                                        new DataColumn("Position", typeof (string))
                                    });
             // Auto-incremented key so each imported row gets a unique local ID before it is

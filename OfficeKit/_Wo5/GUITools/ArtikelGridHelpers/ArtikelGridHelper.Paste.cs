@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using IxvoTia.OfficeKit.Shared;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 {
@@ -8,7 +9,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         /// <summary>
         /// Appends copies of the given rows (positions from another document or from an import) to
         /// the article grid: each new row starts with the defaults of a new row and takes the
-        /// values of the columns of the same name; keys, computed and read-only columns keep their
+        /// values of the columns of the same name (without the grid's prefixes: "_vew_Artikel Nr" takes "Artikel Nr",
+        /// "_vw_Typ_FixedChoiceID" "TypID"); keys, computed and read-only columns keep their
         /// own values, as does the key of the document the rows go to.
         /// </summary>
         public void PasteCopiedRows(DataRow[] Rows)
@@ -28,9 +30,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 {
                     if (column.ReadOnly || column.AutoIncrement || column.Expression.Length > 0 || Array.IndexOf(key, column) >= 0 || IsParentKey(column))
                         continue;
-                    if (!source.Table.Columns.Contains(column.ColumnName))
+                    DataColumn from = DataColumnParser.FindColumn(new DataColumnParser.DataColumnParseResult(column.ColumnName).ExtDataColumnName, source.Table);
+                    if (from == null)
                         continue;
-                    object value = source[column.ColumnName];
+                    object value = source[from];
                     if (value != DBNull.Value)
                         row[column] = value;
                 }
