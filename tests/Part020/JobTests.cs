@@ -112,6 +112,8 @@ namespace IxvoTia.Tests.Part020
                 h.InsertData("TPerson", person, new object[] { 1, "Herr", "Klaus", "Mustermann", "Mustermann GmbH", false }, true);
                 h.InsertData("TPerson", person, new object[] { 7, "Herr", "Otto", "Eigner", "Eigner Software GmbH", false }, true);
                 h.InsertData("TPerson", person, new object[] { 1, "Frau", "Erika", "Musterfrau", "Musterfrau KG", false }, true);
+                // the persons 1 and 3 of this test are the schema's address templates: their empty additions rows take the numbers
+                h.ExecuteQueryExt("DELETE FROM [TPersonFremdZusaetze]");
                 h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 1, "K-1001" }, true);
                 h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 3, "K-1002" }, true);
                 h.InsertData("TPersonEigenZusaetze", new[] { "PersonID" }, new object[] { 2 }, true);
