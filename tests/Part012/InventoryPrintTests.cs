@@ -36,11 +36,20 @@ namespace IxvoTia.Tests.Part012
             Assert.Contains("Schraube M6", printed);
         }
 
+        [Fact]
+        public void TheMarkedCashBookIsPrintedOnThePrinter()
+        {
+            // Kassenbücher (verwalten): the marked book is printed by KassenbuchDiskret as the print service "Print+Normal"
+            // with the report 023's pack ships (no window, no question for a missing report)
+            string printed = ((Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).PrintMarkedList("KassenbuchVerwaltung", "DGVMainKassenbuch");
+            Assert.Contains("TKassenBuch.Beschriftung: Kasse Januar", printed);
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-            public string PrintMarkedList()
+            public string PrintMarkedList(string List = "InventurlistenVerwaltung", string Grid = "DGVMainInventurliste")
             {
                 AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
                 {
@@ -62,6 +71,9 @@ namespace IxvoTia.Tests.Part012
                     object list = h.InsertData("TInventur", new[] { "Bezeichnung", "Geloescht" }, new object[] { "Lager Januar", false }, true);
                     h.InsertData("TInventurDetail", new[] { "InventurID", "Nummer", "Bezeichnung", "PreisEKNetto", "BestandLagerCalculated", "BestandLagerVerified" },
                         new object[] { list, "A-100", "Schraube M6", 0.1m, 100d, 98d }, true);
+                    object owner = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Eigner GmbH", false }, true);
+                    h.InsertData("TKassenBuch", new[] { "KassenBuchTyp_FixedChoiceID", "PersonID", "Beschriftung", "DatumStart", "BestandAnfang", "Geloescht" },
+                        new object[] { 1, owner, "Kasse Januar", new DateTime(2026, 1, 1), 0m, false }, true);
                 }
                 Part005.LogOn.As("Part012", db.Connection);
                 IDataBaseManager dbm;
@@ -76,13 +88,13 @@ namespace IxvoTia.Tests.Part012
 
                 string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
                 var before = Directory.Exists(printer) ? Directory.GetFiles(printer).ToList() : new List<string>();
-                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.InventurlistenVerwaltung.Allgemein");
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT." + List + ".Allgemein");
                 var steps = new Timer { Interval = 500 };
                 steps.Tick += (s, e) =>
                 {
-                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "InventurlistenVerwaltung");
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == List);
                     if (f == null || !f.Visible) return;
-                    var grid = (DataGridView)f.GetType().GetField("DGVMainInventurliste", Any).GetValue(f);
+                    var grid = (DataGridView)f.GetType().GetField(Grid, Any).GetValue(f);
                     if (grid.Rows.Count < 1) return;
                     steps.Stop();
                     grid.Rows[0].Selected = true;
