@@ -89,17 +89,29 @@ namespace IxvoTia.Tests.Part005
                 LogOn.As("Part005", server.Connection);
                 int before = server.Rows().Length;
                 using (var rs = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), null))
-                using (IDbAccessHelpers other = DbAccessHelpers.New("Part005Lock", server.Connection, DataBaseTypes.Access2000))
+                using (var held = new System.Threading.ManualResetEvent(false))
+                using (var done = new System.Threading.ManualResetEvent(false))
                 {
                     DataSet ds = rs.GetDataSet(null, null, null, null);
                     ds.Tables["TArtikelMWSt_FixedChoice"].Rows.Add(null, "7 %", 0.07, false);
 
-                    // another user holds the write lock: the insert is refused (busy), which breaks the update, and
-                    // the window's save gets the error instead of a success
-                    other.OpenTransaction();
-                    other.ExecuteQueryExt("UPDATE TArtikelMWSt_FixedChoice SET Wert = Wert");
-                    Assert.ThrowsAny<Exception>(() => rs.UpdateDataSet(ds, null, RefreshType.Default));
-                    other.CloseTransaction(false);
+                    // another user (another thread) holds the write lock: the insert is refused (busy), which breaks
+                    // the update, and the window's save gets the error instead of a success
+                    var user = new System.Threading.Thread(() =>
+                    {
+                        using (IDbAccessHelpers other = DbAccessHelpers.New("Part005Lock", server.Connection, DataBaseTypes.Access2000))
+                        {
+                            other.OpenTransaction();
+                            other.ExecuteQueryExt("UPDATE TArtikelMWSt_FixedChoice SET Wert = Wert");
+                            held.Set();
+                            done.WaitOne();
+                            other.CloseTransaction(false);
+                        }
+                    });
+                    user.Start();
+                    held.WaitOne();
+                    try { Assert.ThrowsAny<Exception>(() => rs.UpdateDataSet(ds, null, RefreshType.Default)); }
+                    finally { done.Set(); user.Join(); }
                 }
                 Assert.Equal(before, server.Rows().Length);
             }
