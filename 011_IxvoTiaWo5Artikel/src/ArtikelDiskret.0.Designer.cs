@@ -502,6 +502,8 @@ namespace IxvoTia.Wo5.Artikel
             this.DB_Bestand.Owner = this.BestandDetailsToControlBinder;
             this.BestandDetailsToControlBinder.ExposedBindingDetails.Add(this.DB_Bestand);
             this.DB_LagerOrt.ColumnName = "LagerOrt_FixedChoiceID";
+            // no place: the reserved first row of the places (the list's first entry)
+            this.DB_LagerOrt.NullValue = 1;
             this.DB_LagerOrt.Owner = this.BestandDetailsToControlBinder;
             this.BestandDetailsToControlBinder.ExposedBindingDetails.Add(this.DB_LagerOrt);
             // 

@@ -490,10 +490,13 @@ namespace IxvoTia.Wo5.Artikel
                 this.MWStWert.Text = prozent.ToString(
                     (string)PersistedGlobalSettings.Settings[SettingsManager.GlobalSetting.GNUM_Decimalplaces]);
             }
-            else
-            {
-                this.NeuBerechnen("MWSt");
-            }
+            this.NeuBerechnen("MWSt");
+        }
+
+        private void MWSt_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            // the rate the user chose (in either list), shown in MWStWert (whose change recalculates the prices) and MWStWert1
+            this.MWStWert.Text = this.MWStWert1.Text = this.GetMWSt().ToString();
         }
 
         private void MWStWert1_TextChanged(object sender, EventArgs e)

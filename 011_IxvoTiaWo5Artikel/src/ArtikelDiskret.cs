@@ -334,6 +334,7 @@ namespace IxvoTia.Wo5.Artikel
             EK.TextChanged += this.SetIsDirty;
             NettoVK1.TextChanged += this.SetIsDirty;
             MWSt.SelectedIndexChanged += this.SetIsDirty;
+            MWSt.SelectionChangeCommitted += this.MWSt_SelectionChangeCommitted;
             BruttoVK1.TextChanged += this.SetIsDirty;
             Matchcode.TextChanged += this.SetIsDirty;
             EANCode.TextChanged += this.SetIsDirty;
@@ -344,6 +345,7 @@ namespace IxvoTia.Wo5.Artikel
             Gruppen.SelectedIndexChanged += this.SetIsDirty;
             EK1.TextChanged += this.SetIsDirty;
             MWSt1.SelectedIndexChanged += this.SetIsDirty;
+            MWSt1.SelectionChangeCommitted += this.MWSt_SelectionChangeCommitted;
             Marge.TextChanged += this.SetIsDirty;
             Decimalplaces.ValueChanged += this.SetIsDirty;
             Lieferant.PersonIDChanged += this.SetIsDirty;

@@ -68,6 +68,12 @@ namespace IxvoTia.Tests.Part011
             Assert.Equal("A100 LG-555 supplier", In.NewArticleWithSupplier());
         }
 
+        [Fact]
+        public void ANewArticlesStockAndPlaceAreStoredAndItsGrossFollowsTheVatRate()
+        {
+            Assert.Equal("0.07|12 2 10 10.7", In.NewArticleWithStock());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -177,6 +183,45 @@ namespace IxvoTia.Tests.Part011
                 using (IDbAccessHelpers h = db.Open())
                     return string.Join(" ", h.DbQueryTable("SELECT a.Nummer, e.Nummer, e.PersonID FROM TArtikel a INNER JOIN TArtikelEinkauf e ON e.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A100'")
                         .Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1] + (Equals(r[2], supplier) ? " supplier" : " " + r[2])));
+            }
+
+            /// <summary>Artikel (neu): stock 12 in the second place, net 10 at 19 %, then 7 % chosen, OK.</summary>
+            public string NewArticleWithStock()
+            {
+                string to = Install("011_IxvoTiaWo5Artikel");
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TLagerOrt_FixedChoice", new[] { "LagerOrt_FixedChoiceID", "Bezeichnung" }, new object[] { 2, "Keller" }, false);
+                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel");
+                var user = new Timer { Interval = 500 };
+                string seen = null;
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ArtikelDiskret" && x.Visible);
+                    if (f == null) return;
+                    user.Stop();
+                    Func<string, Control> field = n => (Control)f.GetType().GetField(n, Any).GetValue(f);
+                    field("Artikelnummer").Text = "A200";
+                    field("BestandFrei").GetType().GetProperty("ValueText").SetValue(field("BestandFrei"), 12m);
+                    ((ComboBox)field("Lagerort")).SelectedValue = 2;
+                    field("NettoVK1").GetType().GetProperty("ValueText").SetValue(field("NettoVK1"), 10m);
+                    var vat = (ComboBox)field("MWSt");
+                    // the user answers the question of the recalculation's direction: net to gross
+                    var answer = new Timer { Interval = 300 };
+                    answer.Tick += (t, a) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.GetType().Name.Contains("MessageBox")).ToList()) All(g).OfType<Button>().First(b => b.Text == "Yes").PerformClick(); };
+                    answer.Start();
+                    vat.SelectedIndex = vat.FindStringExact("7%");
+                    typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", Any).Invoke(vat, new object[] { EventArgs.Empty });
+                    answer.Stop();
+                    seen = field("MWStWert").Text;
+                    ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                    return seen + "|" + string.Join(" ", h.DbQueryTable("SELECT b.BestandFrei, b.LagerOrt_FixedChoiceID, p.Netto, p.Brutto FROM (TArtikel a INNER JOIN TArtikelBestand b ON b.ArtikelID = a.ArtikelID) INNER JOIN TArtikelPreisVK p ON p.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A200'")
+                        .Rows.Cast<DataRow>().SelectMany(r => r.ItemArray).Select(v => v is DBNull ? "-" : Convert.ToDecimal(v).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)));
             }
 
             public string[] Import(string ConfigId, string Data, string Mapping)
