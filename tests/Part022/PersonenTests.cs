@@ -73,7 +73,7 @@ namespace IxvoTia.Tests.Part022
                 Assert.Equal(new[] {
                     "shown: _Vorname _Nachname _Firma _Strasse _PLZ _Ort",
                     "refused: mindestens der Nachname oder die Firmenbezeichnung",
-                    "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de", "Grosskunden Stammkunden" }, In.Enter());
+                    "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de", "Grosskunden Stammkunden", "additions 1" }, In.Enter());
             }
             finally
             {
@@ -166,6 +166,8 @@ namespace IxvoTia.Tests.Part022
                     var groups = new DataTable();
                     h.FillTable(groups, "SELECT g.Bezeichnung FROM TPersonGruppenZuordnung z INNER JOIN TPersonGruppe_FixedChoice g ON g.PersonGruppe_FixedChoiceID = z.PersonGruppe_FixedChoiceID ORDER BY g.Bezeichnung");
                     result.Add(string.Join(" ", groups.Rows.Cast<DataRow>().Select(r => r[0])));
+                    // the additions row the template hands on (documents and open items relate to it)
+                    result.Add("additions " + h.ExecuteScalarExt("SELECT COUNT(*) FROM TPersonFremdZusaetze z INNER JOIN TPerson p ON p.PersonID = z.PersonID WHERE p.NachName = 'Muster'"));
                 }
                 return result.ToArray();
             }
@@ -303,6 +305,75 @@ namespace IxvoTia.Tests.Part022
                 grid.DataSource = new IxvoTia.Wo5.GUITools.OKBindingSource(letters, "TKorrespondenz");
                 return string.Format("KIT.KorrespondenzDiskret.{0}+{1}", "Bearbeiten", IxvoTia.Wo5.Constants.PCHelpers.GetConfigIdFragment_KorrespondenzTyp(
                     IxvoTia.Wo5.GUITools.DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<IxvoTia.OfficeKit.DataBase.DataTableTyping.TKorrespondenzTyp_FixedChoice>(grid)));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Eigene Daten (neu) behind the licence gate, in a domain of its own: a name, two print options ticked and a first account
+    /// (which becomes the standard account), no letterhead text, OK.
+    /// </summary>
+    public sealed class OwnDataTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part022Own", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void NewOwnDataStoreTheirPrintOptionsAndStandardAccountWithoutLetterheadText()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal("Eigen GmbH standard True True False", In.Enter());
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+            public string Enter()
+            {
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                AddressHost.Start(out db, out loader);
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonEigen.NeuVonTemplate+EigeneDaten");
+                Form form = null;
+                int step = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Func<object, string, object> field = (o, n) => o.GetType().GetField(n, Any).GetValue(o);
+                    if (step == 0)
+                    {
+                        form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonEigen" && x.Visible);
+                        if (form == null) return;
+                        object mask = field(form, "Stammdaten");
+                        ((Control)mask.GetType().GetField("_Firma", Any).GetValue(mask)).Text = "Eigen GmbH";
+                        ((CheckBox)field(form, "ChBxStandarddaten")).Checked = ((CheckBox)field(form, "ChBxFusszeilen")).Checked = true;
+                        form.BeginInvoke((Action)(() => form.GetType().GetMethod("BtnKontoNew_Click", Any).Invoke(form, new object[] { null, EventArgs.Empty })));
+                    }
+                    else if (step == 1)
+                    {
+                        Form account = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonEigenKontoIntern" && x.Visible);
+                        if (account == null) return;
+                        account.GetType().GetProperty("Beschreibung").SetValue(account, "Hausbank");
+                        ((Button)field(account, "BtnOk")).PerformClick();
+                    }
+                    else
+                    {
+                        user.Stop();
+                        ((Button)field(form, "OkButtonOK")).PerformClick();
+                    }
+                    step++;
+                };
+                user.Start();
+                window.OpenModal();
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+                    return string.Join(" ", h.DbQueryTable("SELECT p.Firma, IIf(z.ZahlungsverkehrKontoID = k.ZahlungsverkehrKontoID, 'standard', 'none'), z.Print_AbsenderHeaderData, z.Print_Fusszeilen, z.Print_AbsenderHeaderLogo " +
+                        "FROM (TPerson p INNER JOIN TPersonEigenZusaetze z ON z.PersonID = p.PersonID) INNER JOIN TZahlungsverkehrKonto k ON k.PersonID = p.PersonID WHERE p.Firma = 'Eigen GmbH'")
+                        .Rows.Cast<DataRow>().SelectMany(r => r.ItemArray));
             }
         }
     }

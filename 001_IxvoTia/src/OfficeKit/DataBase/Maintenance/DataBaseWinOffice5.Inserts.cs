@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Data;
 using System.Reflection;
 using System.Text;
@@ -185,12 +185,18 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 Db.InsertData("TVorgangEingang", new string[] { "VorgangEingangTyp_FixedChoiceID", "LaufendeNummer", "BestandGebucht", "Geloescht" },
                     new object[] { (int)TVorgangEingangTyp_FixedChoice.ID.Standard_Template, 0, false, false }, false);
             // The templates of new customers, suppliers, agents and own data (022 PersonDiskret/PersonEigen: NeuVonTemplate
-            // loads, Grundeinstellung edits the person of type *_Template): one empty person each, where none is
+            // loads, Grundeinstellung edits the person of type *_Template): one empty person each, where none is, with its
+            // additions row (TPersonFremdZusaetze, own data TPersonEigenZusaetze), which the template hands on to every new person
             if (DataBaseUtils.ExistTable(Db, "TPerson"))
                 foreach (TPersonTyp_FixedChoice.ID type in new[] { TPersonTyp_FixedChoice.ID.Kunde_Template, TPersonTyp_FixedChoice.ID.Lieferant_Template,
                         TPersonTyp_FixedChoice.ID.Vertreter_Template, TPersonTyp_FixedChoice.ID.Eigen_Template })
                     if (!Db.TestExistance("TPerson", new string[] { "PersonTyp_FixedChoiceID" }, new object[] { (int)type }))
-                        Db.InsertData("TPerson", new string[] { "PersonTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, false);
+                    {
+                        object personId = Db.InsertData("TPerson", new string[] { "PersonTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, true);
+                        string additions = type == TPersonTyp_FixedChoice.ID.Eigen_Template ? "TPersonEigenZusaetze" : "TPersonFremdZusaetze";
+                        if (DataBaseUtils.ExistTable(Db, additions))
+                            Db.InsertData(additions, new string[] { "PersonID" }, new object[] { Convert.ToInt32(personId) }, false);
+                    }
             // The templates of new payments (028 ZahlungsVorgangDiskret: NeuVonTemplate loads, Grundeinstellung edits the
             // payment of the even type following the payment kind): one empty payment each, where none is
             if (DataBaseUtils.ExistTable(Db, "TZahlungsverkehrVorgang"))
