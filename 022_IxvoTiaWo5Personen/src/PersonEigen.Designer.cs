@@ -153,6 +153,11 @@ namespace IxvoTia.Wo5.Personen
             this.DB_AnschriftAbsenderKurz = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_Logo = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_IsStandard = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
+            this.DB_Print_AbsenderHeaderData = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
+            this.DB_Print_AbsenderFaxData = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
+            this.DB_Print_AbsenderHeaderLogo = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
+            this.DB_Print_Fusszeilen = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
+            this.DB_Print_AdresseNachDIN = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.EMailSettingsToControlBinder = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder();
             this.DB_SenderEmail = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_SenderAnzeigeName = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
@@ -994,6 +999,21 @@ namespace IxvoTia.Wo5.Personen
             this.DB_IsStandard.ColumnName = "ZahlungsverkehrKontoID";
             this.DB_IsStandard.Owner = this.EigenZusätzeToControlBinder;
             this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_IsStandard);
+            this.DB_Print_AbsenderHeaderData.ColumnName = "Print_AbsenderHeaderData";
+            this.DB_Print_AbsenderHeaderData.Owner = this.EigenZusätzeToControlBinder;
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Print_AbsenderHeaderData);
+            this.DB_Print_AbsenderFaxData.ColumnName = "Print_AbsenderFaxData";
+            this.DB_Print_AbsenderFaxData.Owner = this.EigenZusätzeToControlBinder;
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Print_AbsenderFaxData);
+            this.DB_Print_AbsenderHeaderLogo.ColumnName = "Print_AbsenderHeaderLogo";
+            this.DB_Print_AbsenderHeaderLogo.Owner = this.EigenZusätzeToControlBinder;
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Print_AbsenderHeaderLogo);
+            this.DB_Print_Fusszeilen.ColumnName = "Print_Fusszeilen";
+            this.DB_Print_Fusszeilen.Owner = this.EigenZusätzeToControlBinder;
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Print_Fusszeilen);
+            this.DB_Print_AdresseNachDIN.ColumnName = "Print_AdresseNachDIN";
+            this.DB_Print_AdresseNachDIN.Owner = this.EigenZusätzeToControlBinder;
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Print_AdresseNachDIN);
             // 
             // EMailSettingsToControlBinder
             // 
@@ -1079,6 +1099,18 @@ namespace IxvoTia.Wo5.Personen
                 new GUIPropertyAccess { Name = "UnterschriftFloskel.Text", Owner = this.UnterschriftFloskel, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_AnschriftAbsenderKurz.ValueObject", Owner = this.DB_AnschriftAbsenderKurz, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "EigeneAnschriftInAdr.Text", Owner = this.EigeneAnschriftInAdr, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_IsStandard.ValueObject", Owner = this.DB_IsStandard, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "ZahlungsverkehrKontoID.Text", Owner = this.ZahlungsverkehrKontoID, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Print_AbsenderHeaderData.ValueObject", Owner = this.DB_Print_AbsenderHeaderData, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "ChBxStandarddaten.Checked", Owner = this.ChBxStandarddaten, Property = "Checked" },
+                new GUIPropertyAccess { Name = "DB_Print_AbsenderFaxData.ValueObject", Owner = this.DB_Print_AbsenderFaxData, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "ChBxStandarddatenFax.Checked", Owner = this.ChBxStandarddatenFax, Property = "Checked" },
+                new GUIPropertyAccess { Name = "DB_Print_AbsenderHeaderLogo.ValueObject", Owner = this.DB_Print_AbsenderHeaderLogo, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "ChBxLogo.Checked", Owner = this.ChBxLogo, Property = "Checked" },
+                new GUIPropertyAccess { Name = "DB_Print_Fusszeilen.ValueObject", Owner = this.DB_Print_Fusszeilen, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "ChBxFusszeilen.Checked", Owner = this.ChBxFusszeilen, Property = "Checked" },
+                new GUIPropertyAccess { Name = "DB_Print_AdresseNachDIN.ValueObject", Owner = this.DB_Print_AdresseNachDIN, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "ChBxLeerzeile.Checked", Owner = this.ChBxLeerzeile, Property = "Checked" },
                 new GUIPropertyAccess { Name = "EMailSettingsToControlBinder.DataSource", Owner = this.EMailSettingsToControlBinder, Property = "DataSource" },
                 new GUIPropertyAccess { Name = "DB_SenderEmail.ValueObject", Owner = this.DB_SenderEmail, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "EMail1.Text", Owner = this.EMail1, Property = "Text" },
@@ -1125,5 +1157,11 @@ namespace IxvoTia.Wo5.Personen
         }
 
         #endregion
+
+        private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_AbsenderHeaderData;
+        private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_AbsenderFaxData;
+        private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_AbsenderHeaderLogo;
+        private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_Fusszeilen;
+        private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_AdresseNachDIN;
     }
 }
