@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting;
+using System.Windows.Forms;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
@@ -40,8 +41,72 @@ namespace IxvoTia.Tests.Part028
             Assert.Equal(new[] { "1 11 Lieferant AG DE89370400440532013000 123.45 Rechnung 4711", "0", "True" }, r);
         }
 
+        [Fact]
+        public void ACashOnDeliveryOpensListsOnlyTheCurrentOwnCompanysAccountsAndIsRefusedWithoutOne()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal("0 Damit die Nachnahme gespeichert werden kann", In.CashOnDelivery());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
+            /// <summary>Nachnahme (neu) as the menu opens it, another own company (not the current one) having an account; Schließen.</summary>
+            public string CashOnDelivery()
+            {
+                foreach (string folder in new[] { Folder, "KIT_Shared" })
+                {
+                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+                }
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    object other = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Andere Firma", false }, true);
+                    h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung" }, new object[] { Convert.ToInt32(other), "Hausbank" }, true);
+                }
+                Part005.LogOn.As("Part028", db.Connection);
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder, "IxvoTia.Wo5.Zahlungsverkehr.dll"),
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+Nachnahme");
+                string seen = null;
+                int step = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ZahlungsVorgangDiskret" && x.Visible);
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox") && x.Visible);
+                    if (step == 0 && f != null)
+                    {
+                        seen = ((ComboBox)f.GetType().GetField("EigenesKonto", Any).GetValue(f)).Items.Count + " ";
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick);     // Schließen
+                        step++;
+                    }
+                    else if (step == 1 && box != null)
+                    {
+                        string text = string.Concat(box.GetType().GetFields(Any).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(box)));
+                        seen += text.Contains("Damit die Nachnahme gespeichert werden kann") ? "Damit die Nachnahme gespeichert werden kann" : text;
+                        box.Close();
+                        step++;
+                    }
+                    else if (step == 2 && box == null && f != null)
+                    {
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonCancel", Any).GetValue(f)).PerformClick);     // Abbrechen
+                        step++;
+                    }
+                    else if (step == 3 && box != null)
+                        box.DialogResult = DialogResult.Yes;
+                };
+                user.Start();
+                window.OpenModal();
+                user.Stop();
+                return seen;
+            }
+
             const string Folder = "028_IxvoTiaWo5Zahlungsverkehr";
             const string Uri = "grid://localhost/Plugins/" + Folder + "/KIT.ZahlungsverkehrVerwaltung_Zahlungsvorgänge.Allgemein";
 
