@@ -264,6 +264,14 @@ namespace IxvoTia.Tests.Part026
         }
 
         [Fact]
+        public void ASupplierIsSearchedByCompanyFirst()
+        {
+            // the supplier search of a mask (incoming invoice, article), which offers no choice of field: its first fast search
+            using (var searches = new OKMaskSearch_LieferantSearch(new System.ComponentModel.Container()))
+                Assert.Equal("TPerson.Firma,asc", ((OKSearchDataSetDefinition)((System.Collections.IList)typeof(OKMaskSearchSearches).GetProperty("FastSearchDataSets", Any).GetValue(searches))[0]).Sorting[0]);
+        }
+
+        [Fact]
         public void SearchWindowsOkReachesTheMaskSearchAsTheChosenRow()
         {
             // the answer the search window packs on OK (Suche.SendResult), unpacked as the mask search reads it
