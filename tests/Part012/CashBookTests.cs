@@ -218,6 +218,17 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
+        public void TheCountProtocolsCountIsTheColumnTheUserMayType()
+        {
+            // the cash book's view set as the window loads it (the count protocol's grid is bound to its TZaehlprotokoll)
+            Assert.NotNull(P.Plugin);
+            DataTable counts = IxvoTia.OfficeKit.Plugin.DbManager.CreateSession(Manager, "view://localhost/Plugins/012_IxvoTiaWo5Buchhaltung/KIT.KassenbuchDiskret.Allgemein", null)
+                .GetDataSet(new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(new IxvoTia.OfficeKit.Data.Conditions.Objects.FULLYQUALIFIEDFIELD<int>("[TKassenBuch].[KassenBuchID]"),
+                    new IxvoTia.OfficeKit.Data.Conditions.Objects.LITERAL<int>(-1))).Tables["TZaehlprotokoll"];
+            Assert.False(new IxvoTia.OfficeKit.Shared.DataColumnParser.DataColumnParseResult(IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn("Anzahl", counts).ColumnName).IsReadOnly);
+        }
+
+        [Fact]
         public void PostingSkipsTheLockedDaysUpToTheNextUnlockedOne()
         {
             int book = Book(1, Month, 0m, 0m);
