@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -112,8 +112,9 @@ namespace IxvoTia.Tests.Part020
                 h.InsertData("TPerson", person, new object[] { 1, "Herr", "Klaus", "Mustermann", "Mustermann GmbH", false }, true);
                 h.InsertData("TPerson", person, new object[] { 7, "Herr", "Otto", "Eigner", "Eigner Software GmbH", false }, true);
                 h.InsertData("TPerson", person, new object[] { 1, "Frau", "Erika", "Musterfrau", "Musterfrau KG", false }, true);
-                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 1, "K-1001" }, true);
-                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 3, "K-1002" }, true);
+                // persons 1 and 3 have their additions row already (a new data base's templates are seeded with one)
+                h.UpdateData("TPersonFremdZusaetze", " WHERE PersonID = 1", new[] { "Nummer" }, new object[] { "K-1001" });
+                h.UpdateData("TPersonFremdZusaetze", " WHERE PersonID = 3", new[] { "Nummer" }, new object[] { "K-1002" });
                 h.InsertData("TPersonEigenZusaetze", new[] { "PersonID" }, new object[] { 2 }, true);
                 h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 1, "klaus@mustermann.example" }, true);
                 h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 2, "buero@eigner.example" }, true);
