@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
@@ -164,6 +164,68 @@ namespace IxvoTia.Tests.Part020
                 Call(form, "searchTrigger_AnEmpfaenger_BeforeSearchCall", trigger, new CancelEventArgs());
                 Assert.Null(F(settings, "Preselect"));
                 Assert.Equal("Mustermann", F(trigger, "_InitialSearchText"));
+            }
+        }
+    }
+
+    /// <summary>Kurzbrief (neu) behind the licence gate, in a domain of its own: a customer chosen, Kopie and Rücksprache ticked, OK.</summary>
+    public sealed class ShortLetterTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part020Short", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void AShortLettersTicksAreStored()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal((0x4 | 0x1000).ToString(), In.Tick());
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            public string Tick()
+            {
+                const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                foreach (string folder in new[] { "020_IxvoTiaWo5Korrespondenz", "KIT_Shared" })
+                {
+                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+                }
+                var db = new Wo5Database();
+                int customer;
+                using (IDbAccessHelpers h = db.Open())
+                    customer = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Mustermann", false }, true));
+                LogOn.As("Part020", db.Connection);
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
+                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "020_IxvoTiaWo5Korrespondenz", "IxvoTia.Wo5.Korrespondenz.dll"),
+                    Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.KorrespondenzDiskret.NeuVonTemplate+Kurzbrief");
+                var user = new Timer { Interval = 500 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "KorrespondenzDiskret" && x.Visible);
+                    if (f == null) return;
+                    user.Stop();
+                    Func<string, object> field = n => f.GetType().GetField(n, Any).GetValue(f);
+                    field("Kunde").GetType().GetProperty("PersonID").SetValue(field("Kunde"), customer);
+                    foreach (string box in new[] { "Kopie", "Ruecksprache" })
+                    {
+                        ((CheckBox)field(box)).Checked = true;
+                        f.GetType().GetMethod("CheckBox_Click", Any).Invoke(f, new[] { field(box), EventArgs.Empty });
+                    }
+                    ((Button)field("OkButtonOKSplit")).PerformClick();     // OK
+                };
+                user.Start();
+                window.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                    return Convert.ToString(h.ExecuteScalarExt("SELECT z.PNr FROM TKorrespondenzZusaetzeKurzbrief z INNER JOIN TKorrespondenz k ON k.KorrespondenzID = z.KorrespondenzID WHERE k.PersonID_Fremd = ?", customer));
             }
         }
     }
