@@ -237,8 +237,8 @@ namespace IxvoTia.Tests.Part011
             Assert.True(Import("IxvoTia.Wo5.Datenpflege.ArtikelImport.PersonImportWorker", s));
             DataTable t = Query("SELECT f.Nummer, p.Firma, p.NachName, p.Ort, p.PersonTyp_FixedChoiceID, f.PersonPreisGruppe_FixedChoiceID, k.Email, " +
                 "(SELECT COUNT(*) FROM TPersonGruppenZuordnung g INNER JOIN TPersonGruppe_FixedChoice c ON c.PersonGruppe_FixedChoiceID = g.PersonGruppe_FixedChoiceID WHERE g.PersonID = p.PersonID AND c.Bezeichnung LIKE 'importiert (%') " +
-                "FROM (TPerson p INNER JOIN TPersonFremdZusaetze f ON f.PersonID = p.PersonID) LEFT JOIN TPersonKommunikationsDaten k ON k.PersonID = p.PersonID ORDER BY f.Nummer");
-            Assert.Equal(3, t.Rows.Count);
+                "FROM (TPerson p INNER JOIN TPersonFremdZusaetze f ON f.PersonID = p.PersonID) LEFT JOIN TPersonKommunikationsDaten k ON k.PersonID = p.PersonID WHERE p.PersonTyp_FixedChoiceID IN (1, 3, 5) ORDER BY f.Nummer");
+            Assert.Equal(3, t.Rows.Count);     // the imported persons (the templates have additions rows too)
             Assert.Equal(new object[] { "K-1", "Bau GmbH", "Maier", "Berlin", 1, 2, "info@bau.de", 1 }, Count(t.Rows[0].ItemArray));
             Assert.Equal(new object[] { "K-2", "", "Schulz", "Bonn", 1, 2, DBNull.Value, 1 }, Count(t.Rows[1].ItemArray));
             Assert.Equal(new object[] { "L-1", "Holz AG", "Huber", "Hamburg", 3, 2, DBNull.Value, 1 }, Count(t.Rows[2].ItemArray));
