@@ -530,6 +530,9 @@ namespace IxvoTia.Wo5.Vorgang
 				// selection of the new row.
 				if (iUseless > 0)
 				{
+					// The document window joins the new document to the history with its own SQL, which reaches no
+					// refresh service: the history's rows are taken anew through the list's refresh service.
+					RefreshDataSetImp(null, ((IDataBaseManager)DataSetKeyToLoaderHelper["Historie"]).GetDataSet(null, null, null, null), "Historie");
 					UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always,
 						string.Empty);
 					cmrs.SelectCurrentRowByKey(iUseless);

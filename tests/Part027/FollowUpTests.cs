@@ -53,7 +53,7 @@ namespace IxvoTia.Tests.Part027
             Assert.Equal(new[] {
                 "1 1 Angebot netto",
                 "Kostenschätzung - netto,Auftragsbestätigung - netto,Lieferschein,Rechnung - netto,Bestellung - netto,Korrekturrechnung - netto",
-                "listed 2", "2 11 1 86.87", "2 A-100 10 2.5", "2 A-200 4 12", "1 1", "1 2" }, In.OfferToInvoiceFromHistory());
+                "history 2", "listed 2", "2 11 1 86.87", "2 A-100 10 2.5", "2 A-200 4 12", "1 1", "1 2" }, In.OfferToInvoiceFromHistory());
         }
 
         [Fact]
@@ -367,6 +367,8 @@ namespace IxvoTia.Tests.Part027
                         ok.Start();
                         invoice.GetType().GetMethod("PerformClick").Invoke(invoice, null);
                     }
+                    // the history page shows the invoice at once
+                    result.Add("history " + details.Rows.Count);
                     // the saved invoice comes into the open list with its refresh in the background; the list closes after it
                     var documents = (DataGridView)Field(f, "DGVMainVorgaenge");
                     for (int wait = 0; wait < 100 && documents.Rows.Count < 2; wait++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
