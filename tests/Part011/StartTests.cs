@@ -106,7 +106,7 @@ namespace IxvoTia.Tests.Part011
                 return Part006.OwnDomainHost.Start(Db, new[] { Dll, Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
             }
 
-            static List<Control> All(Control Form)
+            internal static List<Control> All(Control Form)
             {
                 var all = new List<Control>();
                 for (var open = new Queue<Control>(new[] { Form }); open.Count > 0; )
@@ -299,28 +299,12 @@ namespace IxvoTia.Tests.Part011
                     File.WriteAllText(files.Last(), file.Text, System.Text.Encoding.GetEncoding(0));
                 }
 
-                bool mapped = Mapping == null, clicked = false;
+                var importer = new ImportUser(files, Mapping != null);
                 var user = new Timer { Interval = 300 };
                 user.Tick += (s, e) =>
                 {
                     foreach (Form g in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        List<Control> all = All(g);
-                        if (g.GetType().FullName.Contains("DialogForm") && files.Count > 0)
-                        {
-                            all.OfType<ComboBox>().Last(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = files.Dequeue();
-                            all.OfType<Button>().First(c => c.Text == "Open" || c.Text == "Öffnen").PerformClick();
-                        }
-                        else if (g.GetType().Name == "DatenImportDialog" && !clicked)
-                        {
-                            // clicked after this tick: the mapping's file dialog is answered by the next ticks
-                            clicked = true;
-                            Button button = all.OfType<Button>().First(c => c.Text == (mapped ? "Importieren" : "Zuordnung laden..."));
-                            g.BeginInvoke((Action)(() => { button.PerformClick(); mapped = true; clicked = false; }));
-                        }
-                        else if (g.GetType().Name.Contains("MessageBox"))
-                            g.DialogResult = DialogResult.OK;
-                    }
+                        importer.Answer(g);
                 };
                 user.Start();
                 KitServiceResult done = ((IInvokeServiceHandling)loader.CreatePluginInstance("KIT.DatenImport." + ConfigId)).InvokeService();

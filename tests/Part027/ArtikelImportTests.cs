@@ -38,14 +38,6 @@ namespace IxvoTia.Tests.Part027
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-            static List<Control> All(Control Form)
-            {
-                var all = new List<Control>();
-                for (var open = new Queue<Control>(new[] { Form }); open.Count > 0; )
-                    foreach (Control c in open.Dequeue().Controls) { all.Add(c); open.Enqueue(c); }
-                return all;
-            }
-
             static object Field(object o, string Name)
             {
                 for (Type t = o.GetType(); t != null; t = t.BaseType)
@@ -72,7 +64,8 @@ namespace IxvoTia.Tests.Part027
                     File.WriteAllText(files.Last(), file.Text);
                 }
                 var result = new List<string>();
-                bool started = false, mapped = false, clicked = false;
+                bool started = false;
+                var importer = new Part011.ImportUser(files, true);
                 using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
                 {
                     var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+AngebotNetto", cb);
@@ -86,7 +79,7 @@ namespace IxvoTia.Tests.Part027
                         {
                             // the user clicks the header's button; the dialogs it opens are answered by the next ticks
                             started = true;
-                            Button import = All(d).OfType<Button>().First(b => b.Text == "Artikel importieren...");
+                            Button import = Part011.StartTests.Inside.All(d).OfType<Button>().First(b => b.Text == "Artikel importieren...");
                             d.BeginInvoke((Action)(() =>
                             {
                                 import.PerformClick();
@@ -99,22 +92,7 @@ namespace IxvoTia.Tests.Part027
                             return;
                         }
                         foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g != d).ToList())
-                        {
-                            List<Control> all = All(g);
-                            if (g.GetType().FullName.Contains("DialogForm") && files.Count > 0)
-                            {
-                                all.OfType<ComboBox>().Last(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = files.Dequeue();
-                                all.OfType<Button>().First(c => c.Text == "Open" || c.Text == "Öffnen").PerformClick();
-                            }
-                            else if (g.GetType().Name == "DatenImportDialog" && !clicked)
-                            {
-                                clicked = true;
-                                Button button = all.OfType<Button>().First(c => c.Text == (mapped ? "Importieren" : "Zuordnung laden..."));
-                                g.BeginInvoke((Action)(() => { button.PerformClick(); mapped = true; clicked = false; }));
-                            }
-                            else if (g.GetType().Name.Contains("MessageBox"))
-                                g.DialogResult = DialogResult.OK;
-                        }
+                            importer.Answer(g);
                     };
                     user.Start();
                     window.OpenModal();
