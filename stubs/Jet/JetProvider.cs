@@ -405,6 +405,55 @@ namespace IxvoTia.Jet
 	}
 
 	/// <summary>
+	/// The SQLite calls running in this AppDomain. Mono unloads a domain by aborting its threads: one aborted while
+	/// SQLite calls back into this stand-in's functions (JetFunctions) unwinds past SQLite's frames and leaves the
+	/// connection's lock taken, so the finalizer closing the connection waits for it for ever and the unload never
+	/// ends (Jet runs no code of the domain). The unload waits for the calls running, and no new one begins.
+	/// </summary>
+	internal static class SqliteCalls
+	{
+		private static readonly object Gate = new object();
+		private static int Running;
+		private static System.Threading.Thread Unloader;
+
+		static SqliteCalls()
+		{
+			AppDomain.CurrentDomain.DomainUnload += delegate
+			{
+				lock (Gate)
+				{
+					Unloader = System.Threading.Thread.CurrentThread;
+					while (Running > 0)
+						System.Threading.Monitor.Wait(Gate);
+				}
+			};
+		}
+
+		internal static T Run<T>(Func<T> Call)
+		{
+			lock (Gate)
+			{
+				// a thread of the domain waits here until the unload ends it; the unloading thread goes on
+				while (Unloader != null && Unloader != System.Threading.Thread.CurrentThread)
+					System.Threading.Monitor.Wait(Gate);
+				Running++;
+			}
+			try
+			{
+				return Call();
+			}
+			finally
+			{
+				lock (Gate)
+				{
+					Running--;
+					System.Threading.Monitor.PulseAll(Gate);
+				}
+			}
+		}
+	}
+
+	/// <summary>
 	/// A command in Jet SQL; it is translated when executed.
 	/// </summary>
 	public sealed class JetCommand : DbCommand
@@ -496,7 +545,7 @@ namespace IxvoTia.Jet
 		{
 			try
 			{
-				return Run(c => c.ExecuteNonQuery());
+				return SqliteCalls.Run(() => Run(c => c.ExecuteNonQuery()));
 			}
 			catch (SqliteException ex)
 			{
@@ -508,7 +557,7 @@ namespace IxvoTia.Jet
 		{
 			try
 			{
-				return JetDataReader.ToJet(Run(c => c.ExecuteScalar()));
+				return JetDataReader.ToJet(SqliteCalls.Run(() => Run(c => c.ExecuteScalar())));
 			}
 			catch (SqliteException ex)
 			{
@@ -520,7 +569,7 @@ namespace IxvoTia.Jet
 		{
 			try
 			{
-				return new JetDataReader(Run(c => c.ExecuteReader(behavior & ~CommandBehavior.CloseConnection)));
+				return new JetDataReader(SqliteCalls.Run(() => Run(c => c.ExecuteReader(behavior & ~CommandBehavior.CloseConnection))));
 			}
 			catch (SqliteException ex)
 			{
@@ -643,8 +692,8 @@ namespace IxvoTia.Jet
 		}
 		public override string GetString(int ordinal) { return Convert.ToString(Inner.GetValue(ordinal), CultureInfo.InvariantCulture); }
 		public override bool IsDBNull(int ordinal) { return Inner.IsDBNull(ordinal); }
-		public override bool NextResult() { names = null; return Inner.NextResult(); }
-		public override bool Read() { return Inner.Read(); }
+		public override bool NextResult() { names = null; return SqliteCalls.Run(() => Inner.NextResult()); }
+		public override bool Read() { return SqliteCalls.Run(() => Inner.Read()); }
 		public override void Close() { Inner.Close(); }
 
 		public override Type GetFieldType(int ordinal)
