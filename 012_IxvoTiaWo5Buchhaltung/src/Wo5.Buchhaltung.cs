@@ -190,7 +190,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             this.DatumBuchung.Date = DateTime.Today;
             this.AttachContextInfos();
             // explicitly set it here to be sure that it is FALSE
-            this.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.MasterReadOnly);
+            this.SetGridLayout(this.DGVMainOffenePosten, GridAppearance.MasterEditable);
             this.DGVMainOffenePosten.AllowUserToAddRows = false;
             this.DGVMainOffenePosten.AllowUserToDeleteRows = false;
             this.DGVMainOffenePosten.SelectionMode = DataGridViewSelectionMode.FullRowSelect;

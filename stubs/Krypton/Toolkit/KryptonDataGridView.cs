@@ -348,7 +348,28 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 if (columnIndex >= ColumnCount || rowIndex >= Rows.Count)
                     return false;
             }
-            return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+            _bindingSource = !Focused && !ReferenceEquals(DataSource, _announcedSource);
+            try { return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick); }
+            finally { _bindingSource = false; }
+        }
+
+        /// <summary>The source the grid has announced (OnDataSourceChanged), and whether the current cell is taken while
+        /// a new one is bound.</summary>
+        private object _announcedSource;
+        private bool _bindingSource;
+
+        protected override void OnDataSourceChanged(EventArgs e)
+        {
+            _announcedSource = DataSource;
+            base.OnDataSourceChanged(e);
+        }
+
+        /// <summary>Mono's grid binds a new source before it announces it (OnDataSourceChanged) and there begins the edit
+        /// of the current cell it takes (EditOnEnter), which reads the cell's value before the grid's handlers know the
+        /// source; WinForms begins that edit only in a focused grid.</summary>
+        public override bool BeginEdit(bool selectAll)
+        {
+            return !_bindingSource && base.BeginEdit(selectAll);
         }
 
         /// <summary>Mono's grid never marks its current cell dirty: NotifyCurrentCellDirty only repaints the cell,
