@@ -473,6 +473,20 @@ namespace IxvoTia.Wo5.Vorgang
 			{
 				base.NewEdit<TVorgang>(DGVMainVorgaenge, Col_ColumnName_VorgangID,
 					pcI.CreationId, pcI.Mode, true);
+				RefreshHistorie();
+			}
+		}
+
+		/// <summary>
+		/// The document window writes a new document's history (and a follow-up's place in it) with its own SQL, which
+		/// reaches no refresh service: the Historie page's rows are taken anew through the list's refresh service.
+		/// </summary>
+		private void RefreshHistorie()
+		{
+			object historie;
+			if (DataSetKeyToLoaderHelper.TryGetValue("Historie", out historie))
+			{
+				RefreshDataSetImp(null, ((IDataBaseManager)historie).GetDataSet(null, null, null, null), "Historie");
 			}
 		}
 
@@ -530,9 +544,7 @@ namespace IxvoTia.Wo5.Vorgang
 				// selection of the new row.
 				if (iUseless > 0)
 				{
-					// The document window joins the new document to the history with its own SQL, which reaches no
-					// refresh service: the history's rows are taken anew through the list's refresh service.
-					RefreshDataSetImp(null, ((IDataBaseManager)DataSetKeyToLoaderHelper["Historie"]).GetDataSet(null, null, null, null), "Historie");
+					RefreshHistorie();
 					UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always,
 						string.Empty);
 					cmrs.SelectCurrentRowByKey(iUseless);

@@ -69,8 +69,9 @@ namespace IxvoTia.Tests.Part027
         public void AnOfferSavedFromTheOpenDocumentListIsListed()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            // the list holds one offer; a new offer saved while it is open (its Neu) comes into it
-            Assert.Equal(new[] { 1, 2 }, In.ListAfterNewOffer());
+            // the list holds one offer, its Historie page its history; a new offer saved with the list's Neu comes into
+            // the list and its history onto the Historie page
+            Assert.Equal(new[] { 1, 1, 2, 2 }, In.ListAfterNewOffer());
         }
 
         [Fact]
@@ -250,6 +251,8 @@ namespace IxvoTia.Tests.Part027
                 {
                     h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
                     h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, 1, DateTime.Today, false }, true);
+                    h.InsertData("TVorgangHistorie", new[] { "PersonID", "PersonID_Fremd", "Bezeichnung", "Datum", "TouchDate", "Geloescht" }, new object[] { -1, 1, "Angebot netto", DateTime.Today, DateTime.Now, false }, true);
+                    h.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { 1, 1 }, true);
                 }
                 Loader loader = Start(db, to);
                 var result = new List<int>();
@@ -260,28 +263,41 @@ namespace IxvoTia.Tests.Part027
                     Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangVerwaltung");
                     if (f == null || !f.Visible) return;
                     var grid = (DataGridView)f.GetType().GetField("DGVMainVorgaenge", Any).GetValue(f);
-                    if (grid.Rows.Count < 1) return;
-                    steps.Stop();
-                    result.Add(grid.Rows.Count);
-                    using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (c, k) => { }))
+                    var history = (DataGridView)f.GetType().GetField("DGVMainHistory", Any).GetValue(f);
+                    object nav = Field(f, "OkNavigatorContent");
+                    Action<string> page = n => nav.GetType().GetProperty("SelectedPage").SetValue(nav, ((System.Collections.IEnumerable)nav.GetType().GetProperty("Pages").GetValue(nav)).Cast<Control>().First(p => p.Name == n));
+                    if (result.Count == 0 && grid.Rows.Count > 0)
                     {
-                        var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+AngebotNetto", cb);
-                        var user = new Timer { Interval = 500 };
-                        user.Tick += (c, a) =>
-                        {
-                            Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
-                            if (d == null || !d.Visible) return;
-                            user.Stop();
-                            object person = Field(d, "Person");
-                            person.GetType().GetProperty("PersonID").SetValue(person, 1);
-                            ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(d)).PerformClick();
-                        };
-                        user.Start();
-                        window.OpenModal();
+                        result.Add(grid.Rows.Count);
+                        page("Historie");
                     }
+                    if (history.Rows.Count < 1) return;
+                    steps.Stop();
+                    result.Add(history.Rows.Count);
+                    page("Alle Vorgänge");
+                    // Neu's "Angebot" (netto): the user picks the customer and closes the offer with OK
+                    var user = new Timer { Interval = 500 };
+                    user.Tick += (c, a) =>
+                    {
+                        Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                        if (d == null || !d.Visible) return;
+                        user.Stop();
+                        object person = Field(d, "Person");
+                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
+                        ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(d)).PerformClick();
+                    };
+                    user.Start();
+                    f.GetType().GetMethod("CreateCMI_MainNew", Any).Invoke(f, new object[] { "Alle Vorgänge", true });
+                    object menu = Field(f, "OkButtonNewSplit");
+                    object items = menu.GetType().GetProperty("KitContextMenuItems").GetValue(menu);
+                    object angebot = ((System.Collections.IEnumerable)items.GetType().GetProperty("Items").GetValue(items)).Cast<object>()
+                        .First(i => i.GetType().GetProperty("Text") != null && (string)i.GetType().GetProperty("Text").GetValue(i) == "Angebot");
+                    angebot.GetType().GetMethod("PerformClick").Invoke(angebot, null);
                     // the list's refresh comes in the background
                     for (int wait = 0; wait < 100 && grid.Rows.Count < 2; wait++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
                     result.Add(grid.Rows.Count);
+                    page("Historie");
+                    result.Add(history.Rows.Count);
                     f.Close();
                 };
                 steps.Start();
