@@ -873,6 +873,11 @@ namespace IxvoTia.Wo5.GUITools
 
         protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
         {
+            // Mono completes the binding of a new DataSource before it raises DataSourceChanged, which takes the source
+            if (((DataGridView)this).DataSource is OKBindingSource)
+            {
+                this.gridBS = (OKBindingSource)((DataGridView)this).DataSource;
+            }
             if (this.CheckColumns)
             {
                 switch (e.ListChangedType)

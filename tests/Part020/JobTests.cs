@@ -51,15 +51,15 @@ namespace IxvoTia.Tests.Part020
             Assert.Contains("To: klaus@mustermann.example", r[1]);
             Assert.Contains("filename=Angebot.txt", r[1]);
             // the letter is stored with its recipient, send date and attachment
-            Assert.Equal(new[] { "1", DateTime.Today.ToShortDateString(), "Angebot.txt" }, r.Skip(2).ToArray());
+            Assert.Equal(new[] { "5", DateTime.Today.ToShortDateString(), "Angebot.txt" }, r.Skip(2).ToArray());
         }
 
         [Fact]
         public void ASerialLetterGoesToEveryAddressOfTheGroup()
         {
             string[] r = In.SerialLetter();
-            // the group's two customers are listed, and each gets a letter of its own
-            Assert.Equal(new[] { "1,3", "1 Einladung Hausmesse", "3 Einladung Hausmesse" }, r);
+            // the two customers are listed (not the templates of the group), each gets a letter of its own, and no error is shown
+            Assert.Equal(new[] { "5,7", "5 Einladung Hausmesse", "7 Einladung Hausmesse" }, r);
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -97,9 +97,10 @@ namespace IxvoTia.Tests.Part020
 
         Wo5Database Db;
         RequestPluginHandler create;
+        readonly List<string> Errors = new List<string>();
 
         /// <summary>
-        /// Behind the licence gate: a database by 001's code with two customers (1, 3) and the own company (2), the loader with the
+        /// Behind the licence gate: a database by 001's code with two customers (5, 7) and the own company (6) after the address templates (1-4), the loader with the
         /// framework, 001, the business-logic tasks, 023 and 020, the data-base and settings managers created through it (as the host
         /// does), the own company chosen as the start's CheckSettings chooses it, and a stored letterhead.
         /// </summary>
@@ -112,13 +113,11 @@ namespace IxvoTia.Tests.Part020
                 h.InsertData("TPerson", person, new object[] { 1, "Herr", "Klaus", "Mustermann", "Mustermann GmbH", false }, true);
                 h.InsertData("TPerson", person, new object[] { 7, "Herr", "Otto", "Eigner", "Eigner Software GmbH", false }, true);
                 h.InsertData("TPerson", person, new object[] { 1, "Frau", "Erika", "Musterfrau", "Musterfrau KG", false }, true);
-                // the persons 1 and 3 of this test are the schema's address templates: their empty additions rows take the numbers
-                h.ExecuteQueryExt("DELETE FROM [TPersonFremdZusaetze]");
-                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 1, "K-1001" }, true);
-                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 3, "K-1002" }, true);
-                h.InsertData("TPersonEigenZusaetze", new[] { "PersonID" }, new object[] { 2 }, true);
-                h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 1, "klaus@mustermann.example" }, true);
-                h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 2, "buero@eigner.example" }, true);
+                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 5, "K-1001" }, true);
+                h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 7, "K-1002" }, true);
+                h.InsertData("TPersonEigenZusaetze", new[] { "PersonID" }, new object[] { 6 }, true);
+                h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 5, "klaus@mustermann.example" }, true);
+                h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { 6, "buero@eigner.example" }, true);
             }
             // the plug-ins of the job with the definitions and business logic they read, below the program's base folder (their data
             // set addresses are relative to it)
@@ -145,6 +144,8 @@ namespace IxvoTia.Tests.Part020
             ObjRef dbmRef = null;
             create = (id, p) =>
             {
+                if (id == "#Internal.ShowError")
+                    Errors.Add("" + ((object[])p)[2]);
                 if (id.StartsWith("#"))
                     return (ObjRef)host.GetType().GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { id, p });
                 if (id == "KIT.DataBaseManager.Default" && dbmRef != null)
@@ -162,7 +163,7 @@ namespace IxvoTia.Tests.Part020
             bag.DataBaseManager.Initialize(null, bag);
             bag.ConfiguratonManager.Initialize(null, bag);
             SettingsManager.SetInstance(bag.ConfiguratonManager);
-            bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, 2);
+            bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, 6);
             // a stored letterhead, as the letterhead window stores it
             Type adapter = AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == "IxvoTia.Wo5.PrintManager").GetType("IxvoTia.Wo5.PrintManager.LL12PrintAdapter", true);
             object page = Activator.CreateInstance(adapter.GetNestedType("ReportContainer", Any), true);
@@ -191,8 +192,8 @@ namespace IxvoTia.Tests.Part020
                 }
             };
             user.Start();
-            // a test that goes wrong must not wait for ever
-            Step(120000, () => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close(); });
+            // a test that goes wrong must not wait for ever (a window may refuse to close)
+            Step(120000, () => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose(); });
             return user;
         }
 
@@ -206,7 +207,7 @@ namespace IxvoTia.Tests.Part020
             Timer user = User();
             // the window as another window hands it a document to send
             var window = (Form)RemotingServices.Unmarshal(create("KIT.KorrespondenzDiskret.NeuVonTemplate+EMail", new ParamContainer(new object[] {
-                new TypedTableTypedKey<TPerson, int>(1), "Angebot Gartenmöbel", new Dictionary<string, byte[]> { { "Angebot.txt", System.Text.Encoding.UTF8.GetBytes("Angebot 4711: 12 Gartenstühle") } }, null })));
+                new TypedTableTypedKey<TPerson, int>(5), "Angebot Gartenmöbel", new Dictionary<string, byte[]> { { "Angebot.txt", System.Text.Encoding.UTF8.GetBytes("Angebot 4711: 12 Gartenstühle") } }, null })));
             // the user sends through the window's Senden button, whose menu is built as it gets the focus
             var send = (IxvoTia.Wo5.GUITools.OKSplitButton)F(window, "OkButtonSendSplit");
             Action mail = () => window.BeginInvoke((Action)(() =>
@@ -239,28 +240,25 @@ namespace IxvoTia.Tests.Part020
         {
             Start();
             using (IDbAccessHelpers h = Db.Open())
-            {
-                // the group "Stammkunden" holds both customers (the own company is in no group)
-                var groups = new DataTable();
-                h.FillTable(groups, "SELECT PersonGruppe_FixedChoiceID, Bezeichnung FROM TPersonGruppe_FixedChoice");
-                if (groups.Rows.Count == 0)
-                    h.InsertData("TPersonGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht", "Visible" }, new object[] { "Alle", false, true }, true);
-                h.InsertData("TPersonGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht", "Visible" }, new object[] { "Stammkunden", false, true }, true);
-                int stamm = Convert.ToInt32(h.DbQueryTable("SELECT PersonGruppe_FixedChoiceID FROM TPersonGruppe_FixedChoice WHERE Bezeichnung = 'Stammkunden'").Rows[0][0]);
-                foreach (int person in new[] { 1, 3 })
-                    h.InsertData("TPersonGruppenZuordnung", new[] { "PersonID", "PersonGruppe_FixedChoiceID" }, new object[] { person, stamm }, true);
-            }
+                // the customers 5 and 7 (made in the Kunde (neu) window) are in the group of all addresses (1), as the templates they copy
+                foreach (int person in new[] { 5, 7 })
+                    h.InsertData("TPersonGruppenZuordnung", new[] { "PersonID", "PersonGruppe_FixedChoiceID" }, new object[] { person, 1 }, true);
             Timer user = User();
             var window = (Form)RemotingServices.Unmarshal(create("KIT.SerienKorrespondenz.Allgemein", new ParamContainer(new object[0])));
             var r = new List<string>();
-            Step(8000, () =>
+            Action<string> choose = name =>
             {
-                // the user chooses the group in the preselection, ticks its addresses, writes subject and text and prints
                 object bar = F(window, "OkPreselectBarMaster");
                 var list = (System.Collections.IList)F(F(bar, "SessionState"), "ConditionSource");
                 var combo = (ComboBox)F(bar, "OkComboBoxPreselect");
-                combo.SelectedIndex = Enumerable.Range(0, list.Count).First(i => ("" + F(list[i], "DisplayText")).EndsWith("Stammkunden"));
+                combo.SelectedIndex = Enumerable.Range(0, list.Count).First(i => "" + F(list[i], "DisplayText") == name);
                 bar.GetType().GetMethod("OkComboBoxPreselect_SelectionChangeCommitted", Any).Invoke(bar, new object[] { combo, EventArgs.Empty });
+            };
+            // the user empties the list ("Keine Fremdadressen") and takes all addresses again, ticks them, writes subject and text and prints
+            Step(8000, () => choose("Keine Fremdadressen"));
+            Step(12000, () =>
+            {
+                choose("Alle Fremdadressen");
                 Step(4000, () =>
                 {
                     var rows = ((DataSet)window.GetType().GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null).Invoke(window, new object[] { "Serienbrief" })).Tables[0].Rows;
@@ -285,7 +283,7 @@ namespace IxvoTia.Tests.Part020
                 foreach (DataRow row in h.DbQueryTable("SELECT PersonID_Fremd, Betreff FROM TKorrespondenz WHERE KorrespondenzTyp_FixedChoiceID IN (1, 3, 5, 7) ORDER BY PersonID_Fremd").Rows)
                     r.Add(row[0] + " " + row[1]);
             Db.Dispose();
-            return r.ToArray();
+            return r.Concat(Errors).ToArray();
         }
         }
     }

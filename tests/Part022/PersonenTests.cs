@@ -73,7 +73,7 @@ namespace IxvoTia.Tests.Part022
                 Assert.Equal(new[] {
                     "shown: _Vorname _Nachname _Firma _Strasse _PLZ _Ort",
                     "refused: mindestens der Nachname oder die Firmenbezeichnung",
-                    "ticked 2 of 3", "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de", "Grosskunden Stammkunden", "additions 1" }, In.Enter());
+                    "ticked 2 of 3", "Muster Muster GmbH Hauptstr. 5 10115 Berlin", "030 123 max@muster.de", "Alle Adressen Grosskunden Stammkunden", "additions 1" }, In.Enter());
             }
             finally
             {
@@ -166,8 +166,9 @@ namespace IxvoTia.Tests.Part022
                     var talk = new DataTable();
                     h.FillTable(talk, "SELECT Telefon1, Email FROM TPersonKommunikationsDaten");
                     result.AddRange(person.Rows.Cast<DataRow>().Concat(talk.Rows.Cast<DataRow>()).Select(r => string.Join(" ", r.ItemArray)));
+                    // its groups: the ticked ones and the group of all addresses its template hands on (020's serial letter lists by it)
                     var groups = new DataTable();
-                    h.FillTable(groups, "SELECT g.Bezeichnung FROM TPersonGruppenZuordnung z INNER JOIN TPersonGruppe_FixedChoice g ON g.PersonGruppe_FixedChoiceID = z.PersonGruppe_FixedChoiceID ORDER BY g.Bezeichnung");
+                    h.FillTable(groups, "SELECT g.Bezeichnung FROM (TPersonGruppenZuordnung z INNER JOIN TPersonGruppe_FixedChoice g ON g.PersonGruppe_FixedChoiceID = z.PersonGruppe_FixedChoiceID) INNER JOIN TPerson p ON p.PersonID = z.PersonID WHERE p.NachName = 'Muster' ORDER BY g.Bezeichnung");
                     result.Add(string.Join(" ", groups.Rows.Cast<DataRow>().Select(r => r[0])));
                     // the additions row the template hands on (documents and open items relate to it)
                     result.Add("additions " + h.ExecuteScalarExt("SELECT COUNT(*) FROM TPersonFremdZusaetze z INNER JOIN TPerson p ON p.PersonID = z.PersonID WHERE p.NachName = 'Muster'"));

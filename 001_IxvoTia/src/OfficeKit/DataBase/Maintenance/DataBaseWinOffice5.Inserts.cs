@@ -186,14 +186,19 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     new object[] { (int)TVorgangEingangTyp_FixedChoice.ID.Standard_Template, 0, false, false }, false);
             // The templates of new customers, suppliers, agents and own data (022 PersonDiskret/PersonEigen: NeuVonTemplate
             // loads, Grundeinstellung edits the person of type *_Template): one empty person each, where none is, with its
-            // empty additions row, which a new person copies (the own data's TPersonEigenZusaetze, the others' TPersonFremdZusaetze:
-            // the prints' own company and recipient, the open items and dunning find the person through it)
+            // empty additions row and its assignment to the group of all addresses (1), which a new person copies (the own data's
+            // TPersonEigenZusaetze, the others' TPersonFremdZusaetze: the prints' own company and recipient, the open items and
+            // dunning find the person through it; group 1: 020's serial letter lists "Alle Fremdadressen" by it)
             if (DataBaseUtils.ExistTable(Db, "TPerson"))
                 foreach (TPersonTyp_FixedChoice.ID type in new[] { TPersonTyp_FixedChoice.ID.Kunde_Template, TPersonTyp_FixedChoice.ID.Lieferant_Template,
                         TPersonTyp_FixedChoice.ID.Vertreter_Template, TPersonTyp_FixedChoice.ID.Eigen_Template })
                     if (!Db.TestExistance("TPerson", new string[] { "PersonTyp_FixedChoiceID" }, new object[] { (int)type }))
+                    {
+                        object template = Convert.ToInt32(Db.InsertData("TPerson", new string[] { "PersonTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, true));
                         Db.InsertData(type == TPersonTyp_FixedChoice.ID.Eigen_Template ? "TPersonEigenZusaetze" : "TPersonFremdZusaetze", new string[] { "PersonID" },
-                            new object[] { Convert.ToInt32(Db.InsertData("TPerson", new string[] { "PersonTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, true)) }, false);
+                            new object[] { template }, false);
+                        Db.InsertData("TPersonGruppenZuordnung", new string[] { "PersonID", "PersonGruppe_FixedChoiceID" }, new object[] { template, 1 }, false);
+                    }
             // The templates of new payments (028 ZahlungsVorgangDiskret: NeuVonTemplate loads, Grundeinstellung edits the
             // payment of the even type following the payment kind): one empty payment each, where none is
             if (DataBaseUtils.ExistTable(Db, "TZahlungsverkehrVorgang"))
