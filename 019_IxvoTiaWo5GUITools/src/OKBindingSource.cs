@@ -64,6 +64,8 @@ namespace IxvoTia.Wo5.GUITools {
     /// <summary>
     /// The AddingNew handlers (DataTableInBindingSourceTools.AddingNewHandler) hand back a row view the DataView
     /// itself added; Mono's BindingSource.AddNew adds that object to the list once more, which a DataView refuses.
+    /// A handler that added it with the list's change events off (OKGridRowSorting) kept it from Mono's grid, which
+    /// then looks for its row in vain: its addition is told once the events are on again.
     /// </summary>
     public override object AddNew() {
       DataView view = List as DataView;
@@ -71,11 +73,15 @@ namespace IxvoTia.Wo5.GUITools {
         return base.AddNew();
       EndEdit();
       AddingNewEventArgs e = new AddingNewEventArgs();
+      ItemAddedTold = false;
       OnAddingNew(e);
       DataRowView row = e.NewObject as DataRowView ?? view.AddNew();
+      if (!ItemAddedTold && e.NewObject is DataRowView && RaiseListChangedEvents)
+        OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, IndexOf(row)));
       Position = IndexOf(row);
       return row;
     }
+    private bool ItemAddedTold;
 
     /// <summary>
     /// Mono's BindingSource takes no bracketed column names ("[Bezeichnung]") in a sort: ArgumentException "value".
@@ -155,6 +161,7 @@ namespace IxvoTia.Wo5.GUITools {
     [System.Diagnostics.DebuggerStepThrough()]
     protected override void OnListChanged(ListChangedEventArgs e) {
       if (!IsEventSuspended) {
+        ItemAddedTold |= e.ListChangedType == ListChangedType.ItemAdded;
         // FilterChanged is checked only on a Reset. It fires once per distinct Filter, compared
         // with the value seen at the previous Reset.
         if (e.ListChangedType == ListChangedType.Reset) {

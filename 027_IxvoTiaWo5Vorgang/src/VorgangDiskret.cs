@@ -190,6 +190,7 @@ namespace IxvoTia.Wo5.Vorgang
         private OKBindingSource BSMain;
         private OKBindingSource BSDetail;
         private ArtikelGridHelper AGH;
+        private OKGridRowSorting RowSorting;
         private ArtikelCalculationManager Calculation;
 
         // Key of the document to edit, copy or print; null for a new document.
@@ -368,8 +369,10 @@ namespace IxvoTia.Wo5.Vorgang
 
             if (DetailRelation != null)
             {
-                BSDetail.DataSource = BSMain;
-                BSDetail.DataMember = DetailRelation.RelationName;
+                // the positions' table itself, as the row sorting finds it; a new position belongs to the document
+                BSDetail.DataSource = WorkingDataSet;
+                BSDetail.DataMember = DetailRelation.ChildTable.TableName;
+                DetailRelation.ChildTable.TableNewRow += (sender, e) => e.Row.SetParentRow(MainTable.Rows[0], DetailRelation);
                 ((System.ComponentModel.ISupportInitialize)AGH).BeginInit();
                 AGH.Owner = this;
                 AGH.WorkingDataSet = WorkingDataSet;
@@ -805,6 +808,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.BSDetail = new IxvoTia.Wo5.GUITools.OKBindingSource(this.components);
             this.Calculation = new IxvoTia.Wo5.GUITools.ArtikelGridHelpers.ArtikelCalculationManager(this.components);
             this.AGH = new IxvoTia.Wo5.GUITools.ArtikelGridHelpers.ArtikelGridHelper();
+            this.RowSorting = new IxvoTia.Wo5.GUITools.OKGridRowSorting();
             ((System.ComponentModel.ISupportInitialize)(this.Person)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.DGVArtikel)).BeginInit();
             this.PanelKopf.SuspendLayout();
@@ -880,6 +884,13 @@ namespace IxvoTia.Wo5.Vorgang
             // AGH
             // 
             this.AGH.StandardVorgangDetailTyp = IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel;
+            this.AGH.okGridRowSortingArtikel = this.RowSorting;
+            // 
+            // RowSorting
+            // 
+            this.RowSorting.SortingColumnName = "Sorting";
+            this.RowSorting.Activated = true;
+            this.RowSorting.Owner = this.DGVArtikel;
             // 
             // ArtikelImportButton
             // 
