@@ -551,6 +551,10 @@ namespace IxvoTia.Wo5.Personen
                         if (ActualPageName != PageName_Eigen)
                             i.DataSetOnDemand = true;
 
+                        // A person saved elsewhere is refreshed by its key in every set of persons; this one takes only own
+                        // persons, as it loads them.
+                        i.ExtraRefreshWhereCondition = new IxvoTia.OfficeKit.Data.Conditions.Compare.EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(TableName_Person, "PersonTyp_FixedChoiceID"),
+                            new LITERAL<int>((int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonTyp_FixedChoice.ID.Eigen));
                         goto case "AllMain";
                     }
                 case DataSetKey_Vorgaenge:
