@@ -105,6 +105,10 @@ namespace IxvoTia.Wo5.Vorgang
             AutoScaleDimensions = new SizeF(96F, 96F);
             AutoScaleMode = AutoScaleMode.Dpi;
             ResumeLayout(false);
+            // the document list fills Panel1 above the footer, the history list all of it, the dunning grid its page
+            AdjustLayout();
+            SetGridLayout(DGVMainHistory, GridAppearance.MasterReadOnly);
+            AdjustLayout_PageDetailMahnungsablauf();
 
             PrintLock = new object();
             PageKeyToActualDetailPage = new Dictionary<string, KryptonPage>();

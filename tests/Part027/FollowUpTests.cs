@@ -69,8 +69,17 @@ namespace IxvoTia.Tests.Part027
         public void AnOfferSavedFromTheOpenDocumentListIsListed()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            // the list holds one offer; a new offer saved while it is open (its Neu) comes into it
-            Assert.Equal(new[] { 1, 2 }, In.ListAfterNewOffer());
+            // the list fills the upper area above its footer (the history list all of it); it holds one offer; a new offer saved
+            // while it is open (its Neu) comes into it
+            Assert.Equal(new[] { "fills Fill", "1", "2" }, In.ListAfterNewOffer());
+        }
+
+        [Fact]
+        public void APositionKeepsTheVatRatePickedInItsDropDown()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // 7 % picked for 3 x 50.00: shown, counted and saved
+            Assert.Equal(new[] { "7.00 %", "Netto: 150.00   MwSt: 10.50   Brutto: 160.50", "160.5 150", "Buch 3 50 0.07" }, In.PickedVatRate());
         }
 
         [Fact]
@@ -242,7 +251,7 @@ namespace IxvoTia.Tests.Part027
                 return result.ToArray();
             }
 
-            public int[] ListAfterNewOffer()
+            public string[] ListAfterNewOffer()
             {
                 string to = Install();
                 var db = new Part005.Wo5Database();
@@ -252,7 +261,7 @@ namespace IxvoTia.Tests.Part027
                     h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, 1, DateTime.Today, false }, true);
                 }
                 Loader loader = Start(db, to);
-                var result = new List<int>();
+                var result = new List<string>();
                 var list = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge");
                 var steps = new Timer { Interval = 500 };
                 steps.Tick += (s, e) =>
@@ -262,7 +271,10 @@ namespace IxvoTia.Tests.Part027
                     var grid = (DataGridView)f.GetType().GetField("DGVMainVorgaenge", Any).GetValue(f);
                     if (grid.Rows.Count < 1) return;
                     steps.Stop();
-                    result.Add(grid.Rows.Count);
+                    Control fuss = (Control)Field(f, "PanelFuss");
+                    result.Add((grid.Location.IsEmpty && grid.Width == grid.Parent.Width && grid.Bottom >= fuss.Top ? "fills " : grid.Bounds + " ")
+                        + ((Control)Field(f, "DGVMainHistory")).Dock);
+                    result.Add(grid.Rows.Count.ToString());
                     using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (c, k) => { }))
                     {
                         var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+AngebotNetto", cb);
@@ -281,11 +293,75 @@ namespace IxvoTia.Tests.Part027
                     }
                     // the list's refresh comes in the background
                     for (int wait = 0; wait < 100 && grid.Rows.Count < 2; wait++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
-                    result.Add(grid.Rows.Count);
+                    result.Add(grid.Rows.Count.ToString());
                     f.Close();
                 };
                 steps.Start();
                 list.OpenModal();
+                return result.ToArray();
+            }
+
+            /// <summary>A new invoice: the user enters a position, goes into its MWSt cell, whose drop-down opens, picks 7 % there,
+            /// then OK.</summary>
+            public string[] PickedVatRate()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                Loader loader = Start(db, to);
+                var result = new List<string>();
+                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
+                {
+                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
+                    var user = new Timer { Interval = 500 };
+                    user.Tick += (s, e) =>
+                    {
+                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                        if (f == null || !f.Visible) return;
+                        user.Stop();
+                        object person = Field(f, "Person");
+                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
+                        var grid = (DataGridView)Field(f, "DGVArtikel");
+                        var position = (DataRowView)((BindingSource)grid.DataSource).AddNew();
+                        position["_vew_Bezeichnung"] = "Buch";
+                        position["_vew_Anzahl"] = 3d;
+                        position["_vewcy2_Preis"] = 50m;
+                        ((BindingSource)grid.DataSource).EndEdit();
+                        int mwst = grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == "_vewprc_MWSt").Index;
+                        grid.CurrentCell = grid[mwst, 0];
+                        // the cell's drop-down opens; the user picks 7 % in its list, then leaves the cell and clicks OK
+                        var pick = new Timer { Interval = 300 };
+                        pick.Tick += (c, a) =>
+                        {
+                            Form search = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "Suche" && x.Visible);
+                            var list = search == null ? null : (DataGridView)Field(search, "SearchDataGridView");
+                            DataGridViewRow rate = list == null ? null : list.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Cells.Cast<DataGridViewCell>().Any(x => "7%".Equals(x.Value)));
+                            if (rate != null)
+                            {
+                                list.CurrentCell = rate.Cells.Cast<DataGridViewCell>().First(x => x.Visible);
+                                object ok = Field(search, "CmdOk");
+                                ok.GetType().GetMethod("PerformExecute").Invoke(ok, null);
+                            }
+                            if (search != null || grid.IsCurrentCellInEditMode && string.IsNullOrEmpty(grid.EditingControl.Text)) return;
+                            pick.Stop();
+                            grid.EndEdit();
+                            ((BindingSource)grid.DataSource).EndEdit();
+                            result.Add(Convert.ToString(grid[mwst, 0].FormattedValue));
+                            result.Add(((Label)Field(f, "SummenLbl")).Text);
+                            ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                        };
+                        pick.Start();
+                        grid.BeginEdit(true);
+                    };
+                    user.Start();
+                    window.OpenModal();
+                }
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    result.AddRange(Rows(h, "SELECT BetragGesamt, NettoErloes FROM TVorgang"));
+                    result.AddRange(Rows(h, "SELECT Bezeichnung, Anzahl, Preis, MWSt FROM TVorgangDetail"));
+                }
                 return result.ToArray();
             }
 

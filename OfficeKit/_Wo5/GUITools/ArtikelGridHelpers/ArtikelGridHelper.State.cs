@@ -19,15 +19,23 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
     {
         private IContainer components;
 
+        /// <summary>
+        /// The unit and VAT drop-downs copy the picked entry into the edited cell through their handlers
+        /// (ArtikelGridHelpers.cs), which the designer code does not connect.
+        /// </summary>
         public ArtikelGridHelper()
         {
             InitializeComponent();
+            searchTrigger_EinheitLookup.BeforeSearchCall += searchTrigger_EinheitLookup_BeforeSearchCall;
+            searchTrigger_EinheitLookup.SearchResultDataAvailable += searchTrigger_EinheitLookup_SearchResultDataAvailable;
+            searchTrigger_MWStLookup.BeforeSearchCall += searchTrigger_MWStLookup_BeforeSearchCall;
+            searchTrigger_MWStLookup.SearchResultDataAvailable += searchTrigger_MWStLookup_SearchResultDataAvailable;
         }
 
         public ArtikelGridHelper(IContainer container)
+            : this()
         {
             container.Add(this);
-            InitializeComponent();
         }
 
         #region events
