@@ -48,8 +48,77 @@ namespace IxvoTia.Tests.Part028
             Assert.Equal("0 Damit die Nachnahme gespeichert werden kann", In.CashOnDelivery());
         }
 
+        [Fact]
+        public void AClearingChequeStoresItsLinesAndNetSumAndShowsThemAgainWhenEdited()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // six lines offered; 100 less 3 % and 50 stored as 147; Bearbeiten shows both lines with their net amounts
+            Assert.Equal("6 147 Rechnung 1:97.00,Rechnung 2:50,:", In.Cheque());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
+            /// <summary>Verrechnungsscheck (neu) as the menu opens it: two lines typed into its grid, Schließen; then Bearbeiten of the stored cheque.</summary>
+            public string Cheque()
+            {
+                foreach (string folder in new[] { Folder, "KIT_Shared" })
+                {
+                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+                }
+                var db = new Part005.Wo5Database();
+                int own;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    own = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Eigene Firma", false }, true));
+                    h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung" }, new object[] { own, "Hausbank" }, true);
+                }
+                Part005.LogOn.As("Part028", db.Connection);
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder, "IxvoTia.Wo5.Zahlungsverkehr.dll"),
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                sm.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, own);
+                string seen = null;
+                Action<string, object, Action<Form, DataGridView>> run = (id, key, use) =>
+                {
+                    var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)(key == null ? loader.CreatePluginInstance(id) : loader.CreatePluginInstance(id, key));
+                    var user = new Timer { Interval = 300 };
+                    user.Tick += (s, e) =>
+                    {
+                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ZahlungsVorgangDiskret" && x.Visible);
+                        if (f == null) return;
+                        user.Stop();
+                        use(f, (DataGridView)f.GetType().GetField("DGVVZweck", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick);     // Schließen
+                    };
+                    user.Start();
+                    window.OpenModal();
+                };
+                run("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+Verrechnungsscheck", null, (f, grid) =>
+                {
+                    seen = grid.Rows.Count + " ";
+                    grid.Rows[0].Cells["_vw_VerwendungsZweck"].Value = "Rechnung 1";
+                    grid.Rows[0].Cells["_vwcy_Brutto"].Value = 100m;
+                    grid.Rows[0].Cells["_vwprc_Skonto"].Value = 0.03;
+                    grid.Rows[1].Cells["_vw_VerwendungsZweck"].Value = "Rechnung 2";
+                    grid.Rows[1].Cells["_vwcy_Brutto"].Value = 50m;
+                });
+                int cheque;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    var t = new DataTable();
+                    h.FillTable(t, "SELECT ZahlungsverkehrVorgangID, Betrag FROM TZahlungsverkehrVorgang WHERE ZahlungsverkehrVorgangTyp_FixedChoiceID = 5");
+                    cheque = Convert.ToInt32(t.Rows[0][0]);
+                    seen += Convert.ToDecimal(t.Rows[0][1]).ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
+                }
+                run("KIT.ZahlungsVorgangDiskret.Bearbeiten+Verrechnungsscheck", new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(cheque), (f, grid) =>
+                    seen += string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["_vw_VerwendungsZweck"].Value + ":" + r.Cells["_vcy_Netto"].Value).Take(3)));
+                return seen;
+            }
+
             /// <summary>Nachnahme (neu) as the menu opens it, another own company (not the current one) having an account; Schließen.</summary>
             public string CashOnDelivery()
             {

@@ -5,7 +5,7 @@
 // columns a cell that maps both ways, as WinForms does. Where Mono's grid handles the row for new records otherwise
 // than WinForms (the column of the current cell, the values of the current new row, the move after its edit, leaving a row, an untouched new row), the grid
 // and its cells do as WinForms does. Text cells keep the editing control of their EditType, and the grid keeps the
-// dirty state of its current cell (typed text marks it) and stores an edited value before CellValidated, as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
+// dirty state of its current cell (typed text marks it) and stores an edited value before CellValidated, as in WinForms. A bound grid whose columns are set up anew when its binding completes gets its rows, as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -221,7 +221,15 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 combo.CellTemplate = new ValueMemberComboBoxCell { DataSource = old.DataSource, ValueMember = old.ValueMember, DisplayMember = old.DisplayMember };
             }
             base.OnColumnAdded(e);
+            // a bound grid gets its rows anew when its first column is added (as in WinForms), but Mono's grid skips that
+            // while it binds: a grid that sets up its columns anew when the binding completes (OKGrid) stayed without rows
+            if (Columns.Count == 1 && (bool)MonoBinding.GetValue(this) && !(bool)MonoAutogenerating.GetValue(this) && BoundList != null && BoundList.Count > 0)
+                MonoResetRows.Invoke(this, null);
         }
+
+        private static readonly System.Reflection.FieldInfo MonoBinding = typeof(DataGridView).GetField("is_binding", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        private static readonly System.Reflection.FieldInfo MonoAutogenerating = typeof(DataGridView).GetField("is_autogenerating_columns", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        private static readonly System.Reflection.MethodInfo MonoResetRows = typeof(DataGridView).GetMethod("ResetRows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 
         /// <summary>Mono's grid asks its data source for a new item whenever the current cell lands on the row for
         /// new records, also when it moves there by itself: the untouched items of an unfocused grid (binding, a reset
