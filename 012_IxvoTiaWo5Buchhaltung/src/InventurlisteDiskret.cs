@@ -27,6 +27,13 @@ namespace IxvoTia.Wo5.Buchhaltung
 	{
 		private const string FieldName_Bezeichnung = "Bezeichnung";
 		private const string FieldName_TouchDate = "TouchDate";
+		private const string FieldName_Nummer = "Nummer";
+
+		private const string SqlArtikel = "SELECT TArtikelMWSt_FixedChoice.Wert AS MWSt, TArtikelEinkauf.Netto AS [EK netto], TArtikelBestand.BestandFrei AS [Bestand berechnet] "
+			+ "FROM ((TArtikel LEFT JOIN TArtikelMWSt_FixedChoice ON TArtikel.ArtikelMWSt_FixedChoiceID = TArtikelMWSt_FixedChoice.ArtikelMWSt_FixedChoiceID) "
+			+ "LEFT JOIN TArtikelEinkauf ON TArtikel.ArtikelID = TArtikelEinkauf.ArtikelID) "
+			+ "LEFT JOIN TArtikelBestand ON TArtikel.ArtikelID = TArtikelBestand.ArtikelID "
+			+ "WHERE TArtikel.Nummer = ? AND TArtikel.ArtikelTyp_FixedChoiceID = ?";
 
 		private System.ComponentModel.IContainer components;
 		private OKPanel PanelKopf;
@@ -42,6 +49,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		private ICallbackMessages<TypedTableTypedKey<TInventur, int>> NewListID_Callback;
 
 		private DataTable MainTable;
+		private DataTable DetailTable;
 
 		public InventurlisteDiskret()
 		{
@@ -130,12 +138,36 @@ namespace IxvoTia.Wo5.Buchhaltung
 			{
 				if (relation.ChildTable.TableName == new TInventurDetail().Name)
 				{
+					DetailTable = relation.ChildTable;
 					BSDetail.DataSource = BSMain;
 					BSDetail.DataMember = relation.RelationName;
 					DGVDetail.DataSource = BSDetail;
+					DGVDetail.CellValidated += DGVDetail_CellValidated;
 					break;
 				}
 			}
+		}
+
+		/// <summary>
+		/// The number typed into an entry names its article: the entry takes the article's VAT rate, purchase price and free
+		/// stock (the columns the grid only shows).
+		/// </summary>
+		private void DGVDetail_CellValidated(object sender, DataGridViewCellEventArgs e)
+		{
+			if (e.RowIndex < 0 || DGVDetail.Columns[e.ColumnIndex].DataPropertyName != DataColumnParser.FindColumn(FieldName_Nummer, DetailTable).ColumnName)
+				return;
+			DataRowView entry = DGVDetail.Rows[e.RowIndex].DataBoundItem as DataRowView;
+			if (entry == null || entry.Row[DataColumnParser.FindColumn(FieldName_Nummer, DetailTable)] is DBNull)
+				return;
+			var artikel = new DataTable();
+			using (IDbAccessHelpers db = DbManager.CreateMainDbAccess("InventurlisteDiskret"))
+			{
+				db.FillTable(artikel, SqlArtikel, entry.Row[DataColumnParser.FindColumn(FieldName_Nummer, DetailTable)], (int)TArtikelTyp_FixedChoice.ID.Artikel);
+			}
+			if (artikel.Rows.Count == 0)
+				return;
+			foreach (DataColumn field in artikel.Columns)
+				entry.Row[DataColumnParser.FindColumn(field.ColumnName, DetailTable)] = artikel.Rows[0][field];
 		}
 
 		/// <summary>

@@ -688,9 +688,9 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 		protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, System.Data.DataSet Data)
 		{
-			// Prints a freshly filtered and sorted copy of the Inventurlisten DataSet rather than
-			// the Data passed in.
-			return base.PerformPrintJob(PA, PJ, GetSortedFilteredDataSet(GetDataSet(DataSetKey_Inventur), GetDataRowsToProceed(DGVMainInventurliste, !PJ.PrintSelectedOnly), false));
+			// Prints a freshly filtered and sorted copy of the Inventurlisten DataSet, the lists with
+			// their entries, rather than the Data passed in.
+			return base.PerformPrintJob(PA, PJ, GetSortedFilteredDataSet(GetDataSet(DataSetKey_Inventur), GetDataRowsToProceed(DGVMainInventurliste, !PJ.PrintSelectedOnly), true));
 		}
 
 		private bool Print_Distinct(object sender, EventArgs e)

@@ -787,8 +787,8 @@ namespace IxvoTia.Wo5.Sonstiges
 		protected override OfficeKit.Printing.KitPrintJobResult PerformPrintJob(OfficeKit.Printing.IPrintAdapter PA, OfficeKit.Printing.PrintJob PJ, DataSet Data)
 		{
 			// The printed data set is the loaded list data reduced to master rows taken from
-			// DGVMain. The flag passed is the inverse of PrintSelectedOnly.
-			return base.PerformPrintJob(PA, PJ, GetSortedFilteredDataSet(GetDataSet(DataSetKey_FreieBerechnungsliste), GetDataRowsToProceed(DGVMain, !PJ.PrintSelectedOnly), false));
+			// DGVMain, with their entries. The flag passed is the inverse of PrintSelectedOnly.
+			return base.PerformPrintJob(PA, PJ, GetSortedFilteredDataSet(GetDataSet(DataSetKey_FreieBerechnungsliste), GetDataRowsToProceed(DGVMain, !PJ.PrintSelectedOnly), true));
 		}
 
 		/// <summary>

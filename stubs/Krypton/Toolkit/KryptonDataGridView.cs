@@ -222,8 +222,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             }
             base.OnColumnAdded(e);
             // a bound grid gets its rows anew when its first column is added (as in WinForms), but Mono's grid skips that
-            // while it binds: a grid that sets up its columns anew when the binding completes (OKGrid) stayed without rows
-            if (Columns.Count == 1 && (bool)MonoBinding.GetValue(this) && !(bool)MonoAutogenerating.GetValue(this) && BoundList != null && BoundList.Count > 0)
+            // while it binds: a grid that sets up its columns anew when the binding completes (OKGrid) stayed without the
+            // rows its list held (stored rows, fixed lines); a list holding rows not yet stored (a template's untouched
+            // line) is left as Mono's grid shows it
+            var list = BoundList;
+            if (Columns.Count == 1 && (bool)MonoBinding.GetValue(this) && !(bool)MonoAutogenerating.GetValue(this) && list != null && list.Count > 0
+                && !System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<System.Data.DataRowView>(list.List), v => v.Row.RowState == System.Data.DataRowState.Added))
                 MonoResetRows.Invoke(this, null);
         }
 
