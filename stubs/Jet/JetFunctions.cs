@@ -8,6 +8,29 @@ using Mono.Data.Sqlite;
 
 namespace IxvoTia.Jet
 {
+	/// <summary>
+	/// A Jet function called by SQLite. An exception (a value that does not convert, a broken pattern) must not leave
+	/// the call: it would unwind past SQLite's frames and leave the connection's lock taken, so that every other thread
+	/// on the connection, and the finalizer closing it, waits for ever. It is returned, which SQLite reports as the
+	/// statement's error (a SqliteException of the command), as Jet reports a function's error.
+	/// </summary>
+	internal abstract class JetScalarFunction : SqliteFunction
+	{
+		public sealed override object Invoke(object[] args)
+		{
+			try
+			{
+				return Call(args);
+			}
+			catch (Exception ex)
+			{
+				return ex;
+			}
+		}
+
+		protected abstract object Call(object[] args);
+	}
+
 	internal static class JetFunctions
 	{
 		private static bool Registered;
@@ -49,46 +72,46 @@ namespace IxvoTia.Jet
 		}
 
 		[SqliteFunction(Name = "NOW", Arguments = 0, FuncType = FunctionType.Scalar)]
-		private sealed class Now : SqliteFunction
+		private sealed class Now : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return Format(DateTime.Now); }
+			protected override object Call(object[] args) { return Format(DateTime.Now); }
 		}
 
 		[SqliteFunction(Name = "DATE", Arguments = 0, FuncType = FunctionType.Scalar)]
-		private sealed class Today : SqliteFunction
+		private sealed class Today : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return Format(DateTime.Today); }
+			protected override object Call(object[] args) { return Format(DateTime.Today); }
 		}
 
 		[SqliteFunction(Name = "IIF", Arguments = 3, FuncType = FunctionType.Scalar)]
-		private sealed class IIf : SqliteFunction
+		private sealed class IIf : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return IsTrue(args[0]) ? args[1] : args[2]; }
+			protected override object Call(object[] args) { return IsTrue(args[0]) ? args[1] : args[2]; }
 		}
 
 		/// <summary>Jet's IsNull(x); SQLite reads ISNULL as an operator, so the SQL calls it as JET_ISNULL.</summary>
 		[SqliteFunction(Name = "JET_ISNULL", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class IsNull : SqliteFunction
+		private sealed class IsNull : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? 1L : 0L; }
+			protected override object Call(object[] args) { return args[0] == null || args[0] is DBNull ? 1L : 0L; }
 		}
 
 		[SqliteFunction(Name = "NZ", Arguments = 2, FuncType = FunctionType.Scalar)]
-		private sealed class Nz2 : SqliteFunction
+		private sealed class Nz2 : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? args[1] : args[0]; }
+			protected override object Call(object[] args) { return args[0] == null || args[0] is DBNull ? args[1] : args[0]; }
 		}
 
 		[SqliteFunction(Name = "NZ", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class Nz1 : SqliteFunction
+		private sealed class Nz1 : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] == null || args[0] is DBNull ? (object)0 : args[0]; }
+			protected override object Call(object[] args) { return args[0] == null || args[0] is DBNull ? (object)0 : args[0]; }
 		}
 
 		[SqliteFunction(Name = "CSTR", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class CStr : SqliteFunction
+		private sealed class CStr : JetScalarFunction
 		{
-			public override object Invoke(object[] args)
+			protected override object Call(object[] args)
 			{
 				object v = args[0];
 				if (v == null || v is DBNull)
@@ -100,57 +123,57 @@ namespace IxvoTia.Jet
 		}
 
 		[SqliteFunction(Name = "CLNG", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class CLng : SqliteFunction
+		private sealed class CLng : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)(long)Math.Round(Convert.ToDouble(args[0], CultureInfo.InvariantCulture)); }
+			protected override object Call(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)(long)Math.Round(Convert.ToDouble(args[0], CultureInfo.InvariantCulture)); }
 		}
 
 		[SqliteFunction(Name = "CINT", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class CInt : SqliteFunction
+		private sealed class CInt : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)(long)Math.Round(Convert.ToDouble(args[0], CultureInfo.InvariantCulture)); }
+			protected override object Call(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)(long)Math.Round(Convert.ToDouble(args[0], CultureInfo.InvariantCulture)); }
 		}
 
 		[SqliteFunction(Name = "CDBL", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class CDbl : SqliteFunction
+		private sealed class CDbl : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToDouble(args[0], CultureInfo.InvariantCulture); }
+			protected override object Call(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToDouble(args[0], CultureInfo.InvariantCulture); }
 		}
 
 		[SqliteFunction(Name = "YEAR", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class Year : SqliteFunction
+		private sealed class Year : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Year : DBNull.Value; }
+			protected override object Call(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Year : DBNull.Value; }
 		}
 
 		[SqliteFunction(Name = "MONTH", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class Month : SqliteFunction
+		private sealed class Month : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Month : DBNull.Value; }
+			protected override object Call(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Month : DBNull.Value; }
 		}
 
 		[SqliteFunction(Name = "DAY", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class Day : SqliteFunction
+		private sealed class Day : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Day : DBNull.Value; }
+			protected override object Call(object[] args) { DateTime? d = ToDate(args[0]); return d.HasValue ? (object)d.Value.Day : DBNull.Value; }
 		}
 
 		[SqliteFunction(Name = "UCASE", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class UCase : SqliteFunction
+		private sealed class UCase : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] is string ? ((string)args[0]).ToUpper() : args[0]; }
+			protected override object Call(object[] args) { return args[0] is string ? ((string)args[0]).ToUpper() : args[0]; }
 		}
 
 		[SqliteFunction(Name = "LCASE", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class LCase : SqliteFunction
+		private sealed class LCase : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] is string ? ((string)args[0]).ToLower() : args[0]; }
+			protected override object Call(object[] args) { return args[0] is string ? ((string)args[0]).ToLower() : args[0]; }
 		}
 
 		[SqliteFunction(Name = "LEN", Arguments = 1, FuncType = FunctionType.Scalar)]
-		private sealed class Len : SqliteFunction
+		private sealed class Len : JetScalarFunction
 		{
-			public override object Invoke(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToString(args[0], CultureInfo.InvariantCulture).Length; }
+			protected override object Call(object[] args) { return args[0] is DBNull ? DBNull.Value : (object)Convert.ToString(args[0], CultureInfo.InvariantCulture).Length; }
 		}
 
 		/// <summary>
@@ -159,9 +182,9 @@ namespace IxvoTia.Jet
 		/// them), case-insensitive. SQLite calls like(pattern, value) for "value LIKE pattern".
 		/// </summary>
 		[SqliteFunction(Name = "LIKE", Arguments = 2, FuncType = FunctionType.Scalar)]
-		private sealed class Like : SqliteFunction
+		private sealed class Like : JetScalarFunction
 		{
-			public override object Invoke(object[] args)
+			protected override object Call(object[] args)
 			{
 				if (args[0] == null || args[0] is DBNull || args[1] == null || args[1] is DBNull)
 					return DBNull.Value;
