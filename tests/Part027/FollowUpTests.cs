@@ -83,6 +83,15 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void LettersInAQuantityAreAWrongInput()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // "Heft" typed in Anzahl: the box for a wrong input, Retry keeps the edit; "x" then Cancel restores 3; 4 is saved
+            Assert.Equal(new[] { "Ihre Eingabe ist für das Feld Anzahl nicht gültig!", "False True",
+                "Ihre Eingabe ist für das Feld Anzahl nicht gültig!", "3", "Buch 4" }, In.LettersInQuantity());
+        }
+
+        [Fact]
         public void ANewDocumentFindsItsCustomerByName()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -377,6 +386,62 @@ namespace IxvoTia.Tests.Part027
                     result.AddRange(Rows(h, "SELECT BetragGesamt, NettoErloes FROM TVorgang"));
                     result.AddRange(Rows(h, "SELECT Bezeichnung, Anzahl, Preis, MWSt FROM TVorgangDetail"));
                 }
+                return result.ToArray();
+            }
+
+            public string[] LettersInQuantity()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                Loader loader = Start(db, to);
+                var result = new List<string>();
+                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
+                {
+                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
+                    // the user answers the boxes: Retry, then Cancel
+                    var answers = new Queue<DialogResult>(new[] { DialogResult.Retry, DialogResult.Cancel });
+                    var answer = new Timer { Interval = 300 };
+                    answer.Tick += (s, e) =>
+                    {
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
+                        if (box == null) return;
+                        result.Add((string)Field(box, "msgbox_text"));
+                        box.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.Retry;
+                    };
+                    var user = new Timer { Interval = 500 };
+                    user.Tick += (s, e) =>
+                    {
+                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                        if (f == null || !f.Visible) return;
+                        user.Stop();
+                        object person = Field(f, "Person");
+                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
+                        var grid = (DataGridView)Field(f, "DGVArtikel");
+                        var position = (DataRowView)((BindingSource)grid.DataSource).AddNew();
+                        position["_vew_Bezeichnung"] = "Buch";
+                        position["_vew_Anzahl"] = 3d;
+                        ((BindingSource)grid.DataSource).EndEdit();
+                        grid.CurrentCell = grid[grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == "_vew_Anzahl").Index, 0];
+                        answer.Start();
+                        foreach (string typed in new[] { "Heft", "x", "4" })
+                        {
+                            grid.BeginEdit(true);
+                            grid.EditingControl.Text = typed;
+                            bool ended = grid.EndEdit();
+                            if (typed == "Heft") result.Add(ended + " " + grid.IsCurrentCellInEditMode);
+                            if (typed == "x") result.Add(Convert.ToString(grid.CurrentCell.FormattedValue));
+                        }
+                        answer.Stop();
+                        ((BindingSource)grid.DataSource).EndEdit();
+                        ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                    };
+                    user.Start();
+                    window.OpenModal();
+                }
+                using (IDbAccessHelpers h = db.Open())
+                    result.AddRange(Rows(h, "SELECT Bezeichnung, Anzahl FROM TVorgangDetail"));
                 return result.ToArray();
             }
 

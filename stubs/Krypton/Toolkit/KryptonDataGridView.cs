@@ -5,7 +5,8 @@
 // columns a cell that maps both ways, as WinForms does. Where Mono's grid handles the row for new records otherwise
 // than WinForms (the column of the current cell, the values of the current new row, the move after its edit, leaving a row, an untouched new row), the grid
 // and its cells do as WinForms does. Text cells keep the editing control of their EditType, and the grid keeps the
-// dirty state of its current cell (typed text marks it) and stores an edited value before CellValidated, as in WinForms. A bound grid whose columns are set up anew when its binding completes gets its rows, as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch).
+// dirty state of its current cell (typed text marks it) and stores an edited value before CellValidated, as in WinForms. A bound grid whose columns are set up anew when its binding completes gets its rows, as in WinForms. Text columns offer the drop-down search of the fork's columns (IsDropDownSearch). Text that a text cell cannot parse into its value
+// type is reported as a FormatException, and an edit ended to restore its old value is not committed, as in WinForms.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -395,6 +396,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             base.NotifyCurrentCellDirty(dirty);
         }
 
+        /// <summary>Mono's EndEdit commits the edited text whatever the context; WinForms commits only a dirty cell, so a
+        /// DataError handler that clears the dirty state and ends the edit to restore the old value (Cancel on a wrong
+        /// input) had the wrong text parsed again, and its box again. Such an edit is ended without commit.</summary>
+        public new bool EndEdit(DataGridViewDataErrorContexts context)
+        {
+            if (context != DataGridViewDataErrorContexts.InitialValueRestoration || !IsCurrentCellInEditMode || IsCurrentCellDirty)
+                return base.EndEdit(context);
+            Point cell = CurrentCellAddress;
+            CancelEdit();
+            OnCellEndEdit(new DataGridViewCellEventArgs(cell.X, cell.Y));
+            Focus();
+            return true;
+        }
+
         private static readonly System.Reflection.FieldInfo _isCurrentCellDirty = typeof(DataGridView).GetField("isCurrentCellDirty",
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
@@ -596,6 +611,15 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         {
             object value;
             return KryptonDataGridView.TryGetCurrentNewRowValue(this, rowIndex, out value) ? value : base.GetValue(rowIndex);
+        }
+
+        /// <summary>Mono parses the typed text with the converter of the value type, which reports text it cannot read
+        /// (letters in a number cell) as an ArgumentException; WinForms parses it with the type's Parse method and
+        /// reports the FormatException, which the grid's DataError handlers tell the user as a wrong input.</summary>
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            try { return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter); }
+            catch (ArgumentException e) when (e.InnerException is FormatException) { throw new FormatException(e.InnerException.Message, e.InnerException); }
         }
 
         private static int SearchButtonWidth(Rectangle cellBounds)
