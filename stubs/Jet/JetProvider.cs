@@ -433,8 +433,9 @@ namespace IxvoTia.Jet
 		{
 			lock (Gate)
 			{
-				// a thread of the domain waits here until the unload ends it; the unloading thread goes on
-				while (Unloader != null && Unloader != System.Threading.Thread.CurrentThread)
+				// a thread of the domain waits here until the unload ends it; the unloading thread goes on, and so does a
+				// pool thread: the unload aborts none, it waits for their work to end
+				while (Unloader != null && Unloader != System.Threading.Thread.CurrentThread && !System.Threading.Thread.CurrentThread.IsThreadPoolThread)
 					System.Threading.Monitor.Wait(Gate);
 				Running++;
 			}
