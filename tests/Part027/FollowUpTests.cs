@@ -329,24 +329,9 @@ namespace IxvoTia.Tests.Part027
             /// then OK.</summary>
             public string[] PickedVatRate()
             {
-                string to = Install();
-                var db = new Part005.Wo5Database();
-                using (IDbAccessHelpers h = db.Open())
-                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
-                Loader loader = Start(db, to);
                 var result = new List<string>();
-                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
-                {
-                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
-                    var user = new Timer { Interval = 500 };
-                    user.Tick += (s, e) =>
+                var db = NewInvoice((f, grid) =>
                     {
-                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
-                        if (f == null || !f.Visible) return;
-                        user.Stop();
-                        object person = Field(f, "Person");
-                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
-                        var grid = (DataGridView)Field(f, "DGVArtikel");
                         var position = (DataRowView)((BindingSource)grid.DataSource).AddNew();
                         position["_vew_Bezeichnung"] = "Buch";
                         position["_vew_Anzahl"] = 3d;
@@ -377,10 +362,7 @@ namespace IxvoTia.Tests.Part027
                         };
                         pick.Start();
                         grid.BeginEdit(true);
-                    };
-                    user.Start();
-                    window.OpenModal();
-                }
+                    });
                 using (IDbAccessHelpers h = db.Open())
                 {
                     result.AddRange(Rows(h, "SELECT BetragGesamt, NettoErloes FROM TVorgang"));
@@ -391,16 +373,10 @@ namespace IxvoTia.Tests.Part027
 
             public string[] LettersInQuantity()
             {
-                string to = Install();
-                var db = new Part005.Wo5Database();
-                using (IDbAccessHelpers h = db.Open())
-                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
-                Loader loader = Start(db, to);
                 var result = new List<string>();
-                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
-                {
-                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
-                    // the user answers the boxes: Retry, then Cancel
+                var db = NewInvoice((f, grid) =>
+                    {
+                        // the user answers the boxes: Retry, then Cancel
                     var answers = new Queue<DialogResult>(new[] { DialogResult.Retry, DialogResult.Cancel });
                     var answer = new Timer { Interval = 300 };
                     answer.Tick += (s, e) =>
@@ -410,15 +386,6 @@ namespace IxvoTia.Tests.Part027
                         result.Add((string)Field(box, "msgbox_text"));
                         box.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.Retry;
                     };
-                    var user = new Timer { Interval = 500 };
-                    user.Tick += (s, e) =>
-                    {
-                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
-                        if (f == null || !f.Visible) return;
-                        user.Stop();
-                        object person = Field(f, "Person");
-                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
-                        var grid = (DataGridView)Field(f, "DGVArtikel");
                         var position = (DataRowView)((BindingSource)grid.DataSource).AddNew();
                         position["_vew_Bezeichnung"] = "Buch";
                         position["_vew_Anzahl"] = 3d;
@@ -436,13 +403,38 @@ namespace IxvoTia.Tests.Part027
                         answer.Stop();
                         ((BindingSource)grid.DataSource).EndEdit();
                         ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                    });
+                using (IDbAccessHelpers h = db.Open())
+                    result.AddRange(Rows(h, "SELECT Bezeichnung, Anzahl FROM TVorgangDetail"));
+                return result.ToArray();
+            }
+
+            /// <summary>A new invoice (Rechnung netto) for the data base's customer: once its window shows, the user picks the
+            /// customer and takes the given steps in the window and its positions grid. Returns the data base it is stored in.</summary>
+            Part005.Wo5Database NewInvoice(Action<Form, DataGridView> Steps)
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
+                Loader loader = Start(db, to);
+                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
+                {
+                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
+                    var user = new Timer { Interval = 500 };
+                    user.Tick += (s, e) =>
+                    {
+                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret");
+                        if (f == null || !f.Visible) return;
+                        user.Stop();
+                        object person = Field(f, "Person");
+                        person.GetType().GetProperty("PersonID").SetValue(person, 1);
+                        Steps(f, (DataGridView)Field(f, "DGVArtikel"));
                     };
                     user.Start();
                     window.OpenModal();
                 }
-                using (IDbAccessHelpers h = db.Open())
-                    result.AddRange(Rows(h, "SELECT Bezeichnung, Anzahl FROM TVorgangDetail"));
-                return result.ToArray();
+                return db;
             }
 
             /// <summary>A new offer with two positions is saved (Angebot netto's Neu); in the document list's Historie page the
