@@ -11,7 +11,8 @@
 // A thread's connections to one file in other AppDomains of the process (a plug-in's number range and
 // the data base manager it calls) take the same native SQLite connection: the first opener registers it
 // in the process (an environment variable names it), the others borrow it and begin their transactions
-// as savepoints in the one already open there. Other threads and processes have their own SQLite
+// as savepoints in the one already open there; each statement runs with the Jet functions of the domain that sends it,
+// and a domain unloaded with the connection open leaves it to the others. Other threads and processes have their own SQLite
 // connection and wait for the write lock (busy timeout).
 using System;
 using System.Collections.Generic;
@@ -90,6 +91,7 @@ namespace IxvoTia.Jet
 			internal string Key;
 			internal SqliteConnection Connection;
 			internal int Users;
+			internal bool Released;
 		}
 
 		private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
@@ -120,7 +122,7 @@ namespace IxvoTia.Jet
 		}
 
 		/// <summary>
-		/// The process-wide name of a thread's native connection to a file: "pointer users".
+		/// The process-wide name of a thread's native connection to a file: "pointer users mark".
 		/// </summary>
 		private static string ProcessKey(string Key)
 		{
@@ -131,24 +133,78 @@ namespace IxvoTia.Jet
 		}
 
 		/// <summary>
+		/// This domain's mark in the process-wide entry of a native connection: the domain whose Jet functions
+		/// SQLite calls on it.
+		/// </summary>
+		private static readonly string DomainMark = Guid.NewGuid().ToString("N");
+
+		/// <summary>
+		/// The process-wide entry of a thread's native connection to a file: pointer, users, and the mark of
+		/// the domain whose functions are bound to it.
+		/// </summary>
+		private static string[] Entry(SharedConnection Sharing)
+		{
+			string[] entry = (Environment.GetEnvironmentVariable(ProcessKey(Sharing.Key)) ?? string.Empty).Split(' ');
+			return entry.Length == 3 ? entry : null;
+		}
+
+		private static void SetEntry(SharedConnection Sharing, string Pointer, int Users, string Mark)
+		{
+			Environment.SetEnvironmentVariable(ProcessKey(Sharing.Key), Users <= 0 ? null : Pointer + " " + Users.ToString(CultureInfo.InvariantCulture) + " " + Mark);
+		}
+
+		/// <summary>
 		/// Takes over the native connection that another domain of this thread has open on the file, or
 		/// registers this one for them.
 		/// </summary>
 		private static void ShareAcrossDomains(SharedConnection Sharing)
 		{
-			string name = ProcessKey(Sharing.Key);
-			string[] entry = (Environment.GetEnvironmentVariable(name) ?? string.Empty).Split(' ');
+			string[] entry = Entry(Sharing);
 			object sql;
 			System.Reflection.FieldInfo field;
 			System.Runtime.InteropServices.CriticalHandle own = Handle(Sharing.Connection, out sql, out field);
-			if (entry.Length == 2)
+			if (entry != null)
 			{
 				own.Dispose();
 				field.SetValue(sql, Activator.CreateInstance(field.FieldType, Any, null, new object[] { new IntPtr(long.Parse(entry[0], CultureInfo.InvariantCulture)) }, null));
-				Environment.SetEnvironmentVariable(name, entry[0] + " " + (int.Parse(entry[1], CultureInfo.InvariantCulture) + 1).ToString(CultureInfo.InvariantCulture));
+				SetEntry(Sharing, entry[0], int.Parse(entry[1], CultureInfo.InvariantCulture) + 1, entry[2]);
 			}
 			else
-				Environment.SetEnvironmentVariable(name, NativeOf(Sharing.Connection).ToInt64().ToString(CultureInfo.InvariantCulture) + " 1");
+				SetEntry(Sharing, NativeOf(Sharing.Connection).ToInt64().ToString(CultureInfo.InvariantCulture), 1, DomainMark);
+		}
+
+		/// <summary>
+		/// Binds this domain's Jet functions to the native connection before it runs a statement, when another
+		/// domain's are bound: SQLite would call into that domain, which may be unloaded, or be unloading and
+		/// abort the call inside SQLite, leaving the connection's lock taken for ever. While a statement of the
+		/// thread is still running on it, SQLite keeps the functions of the domain that began it.
+		/// </summary>
+		internal void UseOwnFunctions()
+		{
+			if (Sharing == null || Sharing.Released)
+				return;
+			lock (Shared)
+			{
+				string[] entry = Entry(Sharing);
+				if (entry == null || entry[2] == DomainMark)
+					return;
+				object sql;
+				System.Reflection.FieldInfo field;
+				Handle(Sharing.Connection, out sql, out field);
+				Type functions = typeof(SqliteFunction);
+				try
+				{
+					object bound = functions.GetMethod("BindFunctions", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { sql });
+					sql.GetType().GetField("_functionsArray", Any).SetValue(sql, bound);
+				}
+				catch (System.Reflection.TargetInvocationException ex)
+				{
+					if (!(ex.InnerException is SqliteException))
+						throw;
+					return;
+				}
+				SetEntry(Sharing, entry[0], int.Parse(entry[1], CultureInfo.InvariantCulture), DomainMark);
+			}
 		}
 
 		/// <summary>
@@ -157,19 +213,38 @@ namespace IxvoTia.Jet
 		/// </summary>
 		private static void ReleaseAcrossDomains(SharedConnection Sharing)
 		{
-			string name = ProcessKey(Sharing.Key);
-			string[] entry = (Environment.GetEnvironmentVariable(name) ?? string.Empty).Split(' ');
-			int users = entry.Length == 2 ? int.Parse(entry[1], CultureInfo.InvariantCulture) - 1 : 0;
+			string[] entry = Entry(Sharing);
+			int users = entry != null ? int.Parse(entry[1], CultureInfo.InvariantCulture) - 1 : 0;
 			if (users <= 0)
 			{
-				Environment.SetEnvironmentVariable(name, null);
+				SetEntry(Sharing, null, 0, null);
 				return;
 			}
-			Environment.SetEnvironmentVariable(name, entry[0] + " " + users.ToString(CultureInfo.InvariantCulture));
+			SetEntry(Sharing, entry[0], users, entry[2]);
 			object sql;
 			System.Reflection.FieldInfo field;
 			Handle(Sharing.Connection, out sql, out field).SetHandleAsInvalid();
 			Kept.Add(sql);
+		}
+
+		/// <summary>
+		/// The domain is unloaded with connections still open: those that other domains use stay open for them
+		/// (the finalizer would close them under their hands); the others the finalizer closes.
+		/// </summary>
+		private static bool Unloading;
+
+		internal static void ReleaseDomain()
+		{
+			lock (Shared)
+			{
+				foreach (SharedConnection sharing in Shared.Values)
+				{
+					ReleaseAcrossDomains(sharing);
+					sharing.Released = true;
+				}
+				Shared.Clear();
+				Unloading = true;
+			}
 		}
 
 		/// <summary>
@@ -265,19 +340,27 @@ namespace IxvoTia.Jet
 			if (!File.Exists(file))
 				throw new JetException("Die Datenbankdatei '" + file + "' wurde nicht gefunden.");
 			string key = System.Threading.Thread.CurrentThread.ManagedThreadId + "|" + Path.GetFullPath(file);
-			lock (Shared)
+			// opening runs SQLite too (the catalog check): a domain's unload waits for it as for a command
+			SqliteCalls.Run(() =>
 			{
-				if (!Shared.TryGetValue(key, out Sharing))
+				lock (Shared)
 				{
-					Sharing = new SharedConnection { Key = key, Connection = new SqliteConnection("Data Source=" + file + ";Version=3;") };
-					Sharing.Connection.Open();
-					ShareAcrossDomains(Sharing);
-					JetSql.EnsureCatalog(Sharing.Connection);
-					Shared[key] = Sharing;
+					if (!Shared.TryGetValue(key, out Sharing))
+					{
+						Sharing = new SharedConnection { Key = key, Connection = new SqliteConnection("Data Source=" + file + ";Version=3;") };
+						Sharing.Connection.Open();
+						if (Unloading)
+							Sharing.Released = true;
+						else
+							ShareAcrossDomains(Sharing);
+						JetSql.EnsureCatalog(Sharing.Connection);
+						Shared[key] = Sharing;
+					}
+					Sharing.Users++;
+					Inner = Sharing.Connection;
 				}
-				Sharing.Users++;
-				Inner = Sharing.Connection;
-			}
+				return Inner;
+			});
 		}
 
 		public override void Close()
@@ -288,7 +371,8 @@ namespace IxvoTia.Jet
 					if (--Sharing.Users == 0)
 					{
 						Shared.Remove(Sharing.Key);
-						ReleaseAcrossDomains(Sharing);
+						if (!Sharing.Released)
+							ReleaseAcrossDomains(Sharing);
 					}
 					else
 						Inner = null;
@@ -426,6 +510,7 @@ namespace IxvoTia.Jet
 					while (Running > 0)
 						System.Threading.Monitor.Wait(Gate);
 				}
+				JetConnection.ReleaseDomain();
 			};
 		}
 
@@ -513,6 +598,7 @@ namespace IxvoTia.Jet
 		{
 			if (_Connection == null || _Connection.State != ConnectionState.Open)
 				throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
+			_Connection.UseOwnFunctions();
 			SqliteConnection conn = _Connection.Inner;
 			List<JetSql.Statement> statements = JetSql.Translate(conn, _CommandText, Inner.Parameters);
 			JetSql.Statement last = statements[statements.Count - 1];
