@@ -35,6 +35,8 @@ namespace combit.ListLabel12
 
         internal static string ToText(object value)
         {
+            // a value the program hands on as nullable (003's StaticHelper.GetNullable) is printed as the value it holds
+            if (value is IxvoTia.OfficeKit.Printing.StaticHelper.NullCreator) value = ((IxvoTia.OfficeKit.Printing.StaticHelper.NullCreator)value).GetValue();
             if (value == null || value is DBNull) return string.Empty;
             if (value is bool) return (bool)value ? "True" : "False";
             if (value is DateTime) return ((DateTime)value).ToString("g", CultureInfo.CurrentCulture);

@@ -30,14 +30,14 @@ namespace IxvoTia.Tests.Part023
             /// window prints: PrintHandling.PrintList -> print manager (KIT.PrintManager.Default) -> LL12PrintAdapter
             /// -> the List &amp; Label stand-in, into Folder. Returns the print result and the files written.
             /// </summary>
-            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false)
+            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false, Dictionary<string, object> Special = null, bool Cheques = false)
             {
                 // data set URIs name folders below the installation: the definitions the print reads, beside the framework
-                foreach (string folder in new[] { "KIT_Shared", "022_IxvoTiaWo5Personen" })
+                foreach (string folder in new[] { "KIT_Shared", "022_IxvoTiaWo5Personen", "028_IxvoTiaWo5Zahlungsverkehr" })
                 {
                     string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
                     Directory.CreateDirectory(to);
-                    foreach (string f in Directory.GetFiles(Path.Combine(Install, "Plugins", folder), "*.grid"))
+                    foreach (string f in Directory.GetFiles(Path.Combine(Install, "Plugins", folder), "KIT.*"))
                         File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
                 }
                 var db = new Part005.Wo5Database();
@@ -50,6 +50,10 @@ namespace IxvoTia.Tests.Part023
                     h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { customer, "K-1001" }, true);
                     h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "FusszeilenText1", "Print_Fusszeilen" }, new object[] { owner, "Amtsgericht München HRB 1", true }, true);
                     h.InsertData("TPersonKommunikationsDaten", new[] { "PersonID", "Email" }, new object[] { owner, "info@eigner.example" }, true);
+                    // a stored deposit slip (Scheckeinreicher) with three cheques
+                    object slip = h.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "Betrag", "Geloescht" }, new object[] { 7, 30m, false }, true);
+                    foreach (string c in new[] { "A", "B", "C" })
+                        h.InsertData("TZahlungsverkehrVorgangDetail", new[] { "ZahlungsverkehrVorgangID", "VerwendungsZweck", "Brutto" }, new object[] { slip, "Rechnung " + c, 10m }, true);
                 }
                 Part005.LogOn.As("Part023", db.Connection);
 
@@ -84,6 +88,10 @@ namespace IxvoTia.Tests.Part023
                 // the address list's own data set (022 PersonVerwaltung, page "Kunde")
                 DataSet data = DbManager.CreateSession((DbManager)dbm, "grid://localhost/Plugins/022_IxvoTiaWo5Personen/KIT.PersonVerwaltung_Fremdadressen.Allgemein", null)
                     .GetDataSet(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TPerson].[PersonTyp_FixedChoiceID]"), new LITERAL<int>(1)));
+                // or the deposit slip's set as its window (028 ZahlungsVorgangDiskret) loads it, the recipient's relation turned round
+                if (Cheques)
+                    new IxvoTia.OfficeKit.Shared.PrintJobPersonEigenFremdHandling(data = DbManager.CreateSession((DbManager)dbm, "view://localhost/Plugins/028_IxvoTiaWo5Zahlungsverkehr/KIT.ZahlungsVorgangDiskret.Scheckeinreicher", null)
+                        .GetDataSet(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TZahlungsverkehrVorgang].[ZahlungsverkehrVorgangTyp_FixedChoiceID]"), new LITERAL<int>(7))), true);
 
                 // a question (e.g. whether to create a missing report) is answered No, so a print that asks ends
                 var user = new System.Windows.Forms.Timer { Interval = 500 };
@@ -101,6 +109,9 @@ namespace IxvoTia.Tests.Part023
                         pj.ExtraSettings["Export.Path"] = Folder;
                         pj.ExtraSettings["Export.File"] = "Adressen" + (Target == PrintJob.Targets.Excel ? ".csv" : ".pdf");
                         pj.ExtraSettings["Export.Quiet"] = true;
+                        // what the window's PerformPrintJob adds: its computed values; a deposit slip's several tables
+                        if (Special != null) pj.ExtraSettings["Dokument.Spezialdaten"] = Special;
+                        if (Cheques) pj.ExtraSettings[PrintJob.XtraS_PrintControl.MultiTables] = true;
                         pa.PrintJobInfos = pj;
                         if (!NewInstallation)
                         {
@@ -135,6 +146,43 @@ namespace IxvoTia.Tests.Part023
                 Assert.Contains("K-1001", pdf);
                 Assert.Contains("Eigner Software GmbH", pdf);
                 Assert.Contains("Amtsgericht München HRB 1", pdf);
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void TheCountProtocolsSumsArePrintedAsTheirAmounts()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // 012 Zaehlprotokoll.PerformPrintJob hands its sums on as nullable decimals
+                var sums = new Dictionary<string, object> { { "ZaehlProtokollSumme", StaticHelper.GetNullable(typeof(decimal), 50.25m) }, { "Kassendifferenz", StaticHelper.GetNullable(typeof(decimal), null) } };
+                string pdf = Assert.Single(In.PrintAddressList(PrintJob.Targets.PDF, folder, Special: sums).Skip(1));
+                Assert.Contains("Dokument.Spezialdaten.ZaehlProtokollSumme: " + 50.25m.ToString(System.Globalization.CultureInfo.CurrentCulture) + "\n", pdf);
+                Assert.Contains("Dokument.Spezialdaten.Kassendifferenz: \n", pdf);
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void ADepositSlipPrintsEachChequeOnce()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // three cheques, no cash-on-delivery extras (an empty related table)
+                string[] lines = Assert.Single(In.PrintAddressList(PrintJob.Targets.PDF, folder, Cheques: true).Skip(1)).Split('\n');
+                foreach (string c in new[] { "Rechnung A", "Rechnung B", "Rechnung C" })
+                    Assert.Single(lines, l => l.Contains(c));
             }
             finally
             {

@@ -1190,7 +1190,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
     private void DefineDetailRows(bool isDesignMode, bool asFields,
         ref int progressPercent)
     {
-        var childRows = ((LlDataRecord)m_MasterSourceEnumerator.Current).GetChildRows();
+        var childRows = ((LlDataRecord)m_MasterSourceEnumerator.Current).GetChildRows(isDesignMode);
         RecursivelyDefineDetailRows(isDesignMode, asFields, ref progressPercent, childRows);
     }
 
