@@ -97,7 +97,7 @@ namespace IxvoTia.Tests.Part001
             foreach (TKorrespondenzTyp_FixedChoice.ID type in new[] { TKorrespondenzTyp_FixedChoice.ID.Brief_Template, TKorrespondenzTyp_FixedChoice.ID.EMail_Template })
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKorrespondenz] WHERE [KorrespondenzTyp_FixedChoiceID] = ?", (int)type)));
             foreach (TKassenBuchTyp_FixedChoice.ID type in new[] { TKassenBuchTyp_FixedChoice.ID.Normal_Template, TKassenBuchTyp_FixedChoice.ID.Zusatz_Template })
-                Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKassenBuch] b INNER JOIN [TKassenBuchDetail] d ON d.[KassenBuchID] = b.[KassenBuchID] WHERE b.[KassenBuchTyp_FixedChoiceID] = ?", (int)type)));
+                Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TKassenBuch] b INNER JOIN [TKassenBuchDetail] d ON d.[KassenBuchID] = b.[KassenBuchID] WHERE b.[KassenBuchTyp_FixedChoiceID] = ? AND d.[LaufendeNummer] = '1'", (int)type)));
             // the address templates with the additions row a new address copies (own data: TPersonEigenZusaetze)
             foreach (TPersonTyp_FixedChoice.ID type in new[] { TPersonTyp_FixedChoice.ID.Kunde_Template, TPersonTyp_FixedChoice.ID.Eigen_Template })
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TPerson] p INNER JOIN [" + (type == TPersonTyp_FixedChoice.ID.Kunde_Template ? "TPersonFremdZusaetze" : "TPersonEigenZusaetze")

@@ -168,15 +168,16 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
 
             // The template books of the cash book and the additional cash book (012 KassenbuchDiskret: a new book is
             // made from the book of type Normal_Template / Zusatz_Template, Grundeinstellung edits it), in euro, each
-            // with its one detail row that every new line of a book starts from (DefaultRows): cash, 19 %
+            // with its one detail row that every new line of a book starts from (DefaultRows): cash, 19 %, running number 1 (as
+            // DataBaseWinOffice5 sets it in template books; a new book numbers its lines on from it)
             if (DataBaseUtils.ExistTable(Db, "TKassenBuch") && DataBaseUtils.ExistTable(Db, "TKassenBuchDetail"))
                 foreach (TKassenBuchTyp_FixedChoice.ID type in new[] { TKassenBuchTyp_FixedChoice.ID.Normal_Template, TKassenBuchTyp_FixedChoice.ID.Zusatz_Template })
                     if (!Db.TestExistance("TKassenBuch", new string[] { "KassenBuchTyp_FixedChoiceID" }, new object[] { (int)type }))
                     {
                         object bookId = Db.InsertData("TKassenBuch", new string[] { "KassenBuchTyp_FixedChoiceID", "Waehrung_FixedChoiceID", "BestandAnfang", "Geloescht" },
                             new object[] { (int)type, 1, 0m, false }, true);
-                        Db.InsertData("TKassenBuchDetail", new string[] { "KassenBuchID", "KassenBuchDetailTyp_FixedChoiceID", "MWSt", "Geloescht" },
-                            new object[] { Convert.ToInt32(bookId), (int)TKassenBuchDetailTyp_FixedChoice.ID.Bar, 0.19, false }, false);
+                        Db.InsertData("TKassenBuchDetail", new string[] { "KassenBuchID", "KassenBuchDetailTyp_FixedChoiceID", "MWSt", "LaufendeNummer", "Geloescht" },
+                            new object[] { Convert.ToInt32(bookId), (int)TKassenBuchDetailTyp_FixedChoice.ID.Bar, 0.19, "1", false }, false);
                     }
             // The template of new incoming invoices (027 VorgangEingang: NeuVonTemplate loads, Grundeinstellung edits the
             // invoice of type Standard_Template), where none is
