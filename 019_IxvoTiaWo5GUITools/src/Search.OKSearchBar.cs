@@ -909,7 +909,10 @@ namespace IxvoTia.Wo5.GUITools {
             T.Enabled = false;
             Session S = T.Tag as Session;
             T.Tag = null;
-            ApplyFilter(S);
+            // WinForms hands an error of a tick to the thread's error handler; Mono's timer lets it leave the window's
+            // message loop, which closed the list (a search text the filter can't read, "[M").
+            try { ApplyFilter(S); }
+            catch (Exception x) { Application.OnThreadException(x); }
         }
         private void ApplyFilter(Session S) {
             this.timer1.Enabled = false;

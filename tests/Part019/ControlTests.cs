@@ -156,6 +156,25 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        [Fact]
+        public void ATypedSearchTheFilterCannotReadGoesToTheErrorHandlerAndTheWindowStays()
+        {
+            using (var form = new Form())
+            {
+                var bar = new OKSearchBar();
+                form.Controls.Add(bar);
+                ISearchFilter session = bar.Init(OKSearchBar.Mode.DataColumnExpression, Names("Meier"), "_Search");
+                session.ComboboxSearchColumn = "Name";
+                Exception seen = null;
+                ThreadExceptionEventHandler handler = (s, e) => { seen = e.Exception; form.Close(); };
+                form.Shown += delegate { bar.TextBoxSearch.Text = "[M"; };
+                Application.ThreadException += handler;
+                try { form.ShowDialog(); }
+                finally { Application.ThreadException -= handler; }
+                Assert.IsType<EvaluateException>(seen);
+            }
+        }
+
         static string[] Found(OKSearchBar Bar, ISearchFilter Session, DataTable T, string Text)
         {
             Session.SearchText = Text;
