@@ -282,6 +282,10 @@ namespace IxvoTia.OfficeKit
             }
             else
             {
+                // The host's boxes below (error box, questions of the main menu's Datei commands) are windows of its
+                // domain: their loops serve the plug-ins' windows (the menu's drop-down, which kept the mouse till served),
+                // and the host is served after they close (see DomainPumps).
+                Loader.StartPump();
                 switch (PluginCreationId)
                 {
                     case "#Internal.ShowError":
@@ -319,9 +323,6 @@ namespace IxvoTia.OfficeKit
                             }
 
                             ErrorForm errorForm = (ErrorForm)Activator.CreateInstance(typeof(ErrorForm), list.ToArray());
-                            // The box is a window of the host's domain: its loop serves the plug-ins' windows, and the
-                            // host is served after it closes (see DomainPumps).
-                            Loader.StartPump();
                             result = errorForm.ShowDialog();
                         }
                         catch { return null; }

@@ -103,6 +103,11 @@ namespace IxvoTia.Wo5.GUITools
             // item do not run.
             if (command != null)
             {
+                // Mono closes the menu in ToolStripMenuItem.OnClick, which a command skips: the drop-down stayed open
+                // and kept the mouse while the command's box ran (Datei, Benutzerverwaltung...: its question took no click).
+                ToolStripItem root = this;
+                while (root.OwnerItem != null) root = root.OwnerItem;
+                (root as ToolStripDropDownItem)?.HideDropDown();
                 command.PerformExecute();
             }
             else

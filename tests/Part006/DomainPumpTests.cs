@@ -17,18 +17,22 @@ namespace IxvoTia.Tests.Part006
         const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
         [Fact]
-        public void AWindowOfAnotherDomainIsServedWhileTheHostsErrorBoxAndAModalWindowRun()
+        public void AWindowOfAnotherDomainIsServedWhileTheHostsBoxesAndAModalWindowRun()
         {
             AppDomain domain = AppDomain.CreateDomain("pumped", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 Loader.GetRemoteLoader(domain, null);
-                bool served = false, servedClosed = false;
+                bool asked = false, served = false, servedClosed = false;
                 Thread ui = new Thread(() =>
                 {
                     domain.DoCallBack(ShowWindowWithPendingWork);
+                    // the host's question of the main menu's Datei commands (006 "#Internal.UserManagement...", here
+                    // refused for want of the right): the menu's domain closes its drop-down only when it is served
+                    asked = ServedWhileModal(domain, () => HostRequest("#Internal.UserManagement.Allgemein+Benutzer", null));
+                    domain.DoCallBack(PostWork);
                     // the host's error box (006 "#Internal.ShowError"), as a list window's error raises it
-                    served = ServedWhileModal(domain, ShowErrorBox);
+                    served = ServedWhileModal(domain, () => HostRequest("#Internal.ShowError", new ParamContainer("Fehler", "Liste", "CurrentRow", "", false)));
                     // its last window closed: Mono's X driver destroys the window only when the domain's queue is read
                     domain.DoCallBack(CloseWindowWithPendingWork);
                     servedClosed = ServedWhileModal(domain, () => new Form().ShowDialog());
@@ -36,6 +40,7 @@ namespace IxvoTia.Tests.Part006
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
                 ui.Join();
+                Assert.True(asked);
                 Assert.True(served);
                 Assert.True(servedClosed);
             }
@@ -46,14 +51,13 @@ namespace IxvoTia.Tests.Part006
             }
         }
 
-        static void ShowErrorBox()
+        static void HostRequest(string Id, ParamContainer Params)
         {
             Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
             object host = components.GetMethod("GetInstance", Any).Invoke(null, null);
             try
             {
-                components.GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host,
-                    new object[] { "#Internal.ShowError", new ParamContainer("Fehler", "Liste", "CurrentRow", "", false) });
+                components.GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { Id, Params });
             }
             catch (TargetInvocationException) { }    // Beenden
         }
@@ -132,9 +136,14 @@ namespace IxvoTia.Tests.Part006
         static void ShowWindowWithPendingWork()
         {
             typeof(Loader).GetMethod("StartPump", Any).Invoke(null, null);
-            Form window = new Form { Text = "Filter" };
-            window.Show();
-            window.BeginInvoke(new MethodInvoker(() => AppDomain.CurrentDomain.SetData("served", true)));
+            new Form { Text = "Filter" }.Show();
+            PostWork();
+        }
+
+        static void PostWork()
+        {
+            AppDomain.CurrentDomain.SetData("served", null);
+            Application.OpenForms[0].BeginInvoke(new MethodInvoker(() => AppDomain.CurrentDomain.SetData("served", true)));
         }
 
         /// <summary>In the plug-in domain: its window closed, with work waiting on the domain's timer.</summary>

@@ -175,6 +175,27 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        [Fact]
+        public void AMenuItemsCommandRunsWithItsMenuClosed()
+        {
+            using (var form = new Form())
+            {
+                var strip = new MenuStrip();
+                var datei = new ToolStripMenuItem("Datei");
+                var item = new OKToolStripMenuItem { OKCommand = new OKCommand() };
+                datei.DropDownItems.Add(item);
+                strip.Items.Add(datei);
+                form.Controls.Add(strip);
+                bool? openWhileRunning = null;
+                item.OKCommand.Execute += delegate { openWhileRunning = datei.DropDown.Visible; };
+                form.Show();
+                datei.ShowDropDown();
+                Assert.True(datei.DropDown.Visible);
+                item.PerformClick();
+                Assert.False(openWhileRunning);
+            }
+        }
+
         static string[] Found(OKSearchBar Bar, ISearchFilter Session, DataTable T, string Text)
         {
             Session.SearchText = Text;
