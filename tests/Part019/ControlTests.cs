@@ -168,9 +168,12 @@ namespace IxvoTia.Tests.Part019
                 Exception seen = null;
                 ThreadExceptionEventHandler handler = (s, e) => { seen = e.Exception; form.Close(); };
                 form.Shown += delegate { bar.TextBoxSearch.Text = "[M"; };
-                Application.ThreadException += handler;
+                // the thread's handlers alone (Mono's field of the event): the one the program adds (018) shows its error box
+                var handlers = typeof(Application).GetField("ThreadException", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                object program = handlers.GetValue(null);
+                handlers.SetValue(null, handler);
                 try { form.ShowDialog(); }
-                finally { Application.ThreadException -= handler; }
+                finally { handlers.SetValue(null, program); }
                 Assert.IsType<EvaluateException>(seen);
             }
         }
