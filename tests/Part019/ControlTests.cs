@@ -156,6 +156,49 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        [Fact]
+        public void ATypedSearchTheFilterCannotReadGoesToTheErrorHandlerAndTheWindowStays()
+        {
+            using (var form = new Form())
+            {
+                var bar = new OKSearchBar();
+                form.Controls.Add(bar);
+                ISearchFilter session = bar.Init(OKSearchBar.Mode.DataColumnExpression, Names("Meier"), "_Search");
+                session.ComboboxSearchColumn = "Name";
+                Exception seen = null;
+                ThreadExceptionEventHandler handler = (s, e) => { seen = e.Exception; form.Close(); };
+                form.Shown += delegate { bar.TextBoxSearch.Text = "[M"; };
+                // the thread's handlers alone (Mono's field of the event): the one the program adds (018) shows its error box
+                var handlers = typeof(Application).GetField("ThreadException", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                object program = handlers.GetValue(null);
+                handlers.SetValue(null, handler);
+                try { form.ShowDialog(); }
+                finally { handlers.SetValue(null, program); }
+                Assert.IsType<EvaluateException>(seen);
+            }
+        }
+
+        [Fact]
+        public void AMenuItemsCommandRunsWithItsMenuClosed()
+        {
+            using (var form = new Form())
+            {
+                var strip = new MenuStrip();
+                var datei = new ToolStripMenuItem("Datei");
+                var item = new OKToolStripMenuItem { OKCommand = new OKCommand() };
+                datei.DropDownItems.Add(item);
+                strip.Items.Add(datei);
+                form.Controls.Add(strip);
+                bool? openWhileRunning = null;
+                item.OKCommand.Execute += delegate { openWhileRunning = datei.DropDown.Visible; };
+                form.Show();
+                datei.ShowDropDown();
+                Assert.True(datei.DropDown.Visible);
+                item.PerformClick();
+                Assert.False(openWhileRunning);
+            }
+        }
+
         static string[] Found(OKSearchBar Bar, ISearchFilter Session, DataTable T, string Text)
         {
             Session.SearchText = Text;
