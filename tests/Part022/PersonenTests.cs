@@ -383,6 +383,77 @@ namespace IxvoTia.Tests.Part022
     }
 
     /// <summary>
+    /// Eigene Daten (verwalten) behind the licence gate, in a domain of its own: a customer and an own company saved through
+    /// the page's refresh service; its refresh, run on the saving thread, loads the saved keys into the page's set restricted
+    /// by the service's extra refresh condition only (005 AddRefreshedRows_Online), not by the set's WHERE.
+    /// </summary>
+    public sealed class OwnCompaniesPageTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part022OwnPage", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void TheOwnCompaniesPageTakesOnlyOwnCompaniesFromARefresh()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal("7 Zweig AG", In.Listed());
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+            public string Listed()
+            {
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                AddressHost.Start(out db, out loader);
+                string listed = null;
+                DataTable own = null;
+                int step = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonVerwaltung" && x.Visible);
+                    Type t = f == null ? null : f.GetType().BaseType;
+                    object service = null;
+                    // once the page's list is bound to its loaded set
+                    if (f == null || !((((DataGridView)f.GetType().GetField("DGVMainPersonenEigen", Any).GetValue(f)).DataSource as BindingSource)?.List is DataView)
+                        || !((Dictionary<string, object>)t.GetField("DataSetKey2LoaderHelpers", Any).GetValue(f)).TryGetValue("Eigeneadressen", out service)) return;
+                    if (step++ == 0)
+                    {
+                        own = ((DataSet)t.GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null).Invoke(f, new object[] { "Eigeneadressen" })).Tables["TPerson"];
+                        DataSet saved = own.DataSet.Clone();
+                        foreach (object[] person in new[] { new object[] { -1, 1, "Mayer Bau GmbH" }, new object[] { -2, 7, "Zweig AG" } })
+                        {
+                            DataRow r = saved.Tables["TPerson"].NewRow();
+                            r["PersonID"] = person[0];
+                            r["PersonTyp_FixedChoiceID"] = person[1];
+                            r["_v_fs_Firma"] = person[2];
+                            r["Geloescht"] = false;
+                            saved.Tables["TPerson"].Rows.Add(r);
+                        }
+                        ((IxvoTia.OfficeKit.Data.IRefreshService)service).UpdateDataSet(saved, null, IxvoTia.OfficeKit.Data.RefreshType.Default);
+                    }
+                    else if (step > 5)
+                    {
+                        user.Stop();
+                        listed = string.Join(", ", own.Rows.Cast<DataRow>().Select(r => r["PersonTyp_FixedChoiceID"] + " " + r["_v_fs_Firma"]));
+                        f.Close();
+                    }
+                };
+                user.Start();
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+EigeneDaten")).OpenModal();
+                return listed;
+            }
+        }
+    }
+
+    /// <summary>
     /// The address part behind the licence gate in the calling (own) domain: 022's plug-in folder and the shared searches
     /// below the installation base, where data-set URIs look for their definitions, a new data database, the logon and the
     /// host's start with 022 and the global tasks. Returns the path of 022's assembly.
