@@ -492,7 +492,8 @@ namespace IxvoTia.Jet
 	/// The SQLite calls running in this AppDomain. Mono unloads a domain by aborting its threads: one aborted while
 	/// SQLite calls back into this stand-in's functions (JetFunctions) unwinds past SQLite's frames and leaves the
 	/// connection's lock taken, so the finalizer closing the connection waits for it for ever and the unload never
-	/// ends (Jet runs no code of the domain). The unload waits for the calls running, and no new one begins.
+	/// ends (Jet runs no code of the domain). The unload waits for the calls running, and no new one begins; a call runs
+	/// where no abort reaches it (a finally block), for a thread may call in from another domain that is unloaded.
 	/// </summary>
 	internal static class SqliteCalls
 	{
@@ -526,7 +527,11 @@ namespace IxvoTia.Jet
 			}
 			try
 			{
-				return Call();
+				// Mono aborts no thread inside a finally block: an abort (the unload of a domain that the thread calls
+				// into) waits till SQLite has returned, instead of hitting the thread in a Jet function that SQLite calls
+				T result = default(T);
+				try { } finally { result = Call(); }
+				return result;
 			}
 			finally
 			{
