@@ -227,12 +227,23 @@ namespace IxvoTia.Jet
 			Kept.Add(sql);
 		}
 
-		/// <summary>
-		/// The domain is unloaded with connections still open: those that other domains use stay open for them
-		/// (the finalizer would close them under their hands); the others the finalizer closes.
-		/// </summary>
 		private static bool Unloading;
 
+		[System.Runtime.InteropServices.DllImport("sqlite3")]
+		private static extern IntPtr sqlite3_db_mutex(IntPtr db);
+
+		[System.Runtime.InteropServices.DllImport("sqlite3")]
+		private static extern int sqlite3_mutex_try(IntPtr mutex);
+
+		[System.Runtime.InteropServices.DllImport("sqlite3")]
+		private static extern void sqlite3_mutex_leave(IntPtr mutex);
+
+		/// <summary>
+		/// The domain is unloaded with connections still open: those that other domains use stay open for them
+		/// (the finalizer would close them under their hands); the others the finalizer closes, but for one whose
+		/// lock another thread holds: the finalizer would wait for it, and the unload with it, for ever if that
+		/// thread left SQLite without giving it back; such a connection is let go unclosed.
+		/// </summary>
 		internal static void ReleaseDomain()
 		{
 			lock (Shared)
@@ -241,6 +252,19 @@ namespace IxvoTia.Jet
 				{
 					ReleaseAcrossDomains(sharing);
 					sharing.Released = true;
+					object sql;
+					System.Reflection.FieldInfo field;
+					System.Runtime.InteropServices.CriticalHandle handle = Handle(sharing.Connection, out sql, out field);
+					if (handle.IsClosed)
+						continue;
+					IntPtr mutex = sqlite3_db_mutex(NativeOf(sharing.Connection));
+					if (sqlite3_mutex_try(mutex) == 0)
+						sqlite3_mutex_leave(mutex);
+					else
+					{
+						handle.SetHandleAsInvalid();
+						Kept.Add(sql);
+					}
 				}
 				Shared.Clear();
 				Unloading = true;
