@@ -29,7 +29,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 		private const string FieldName_TouchDate = "TouchDate";
 		private const string FieldName_Nummer = "Nummer";
 
-		private const string SqlArtikel = "SELECT TArtikelMWSt_FixedChoice.Wert AS MWSt, TArtikelEinkauf.Netto AS [EK netto], TArtikelBestand.BestandFrei AS [Bestand berechnet] "
+		private const string SqlArtikel = "SELECT TArtikel.Bezeichnung, TArtikelMWSt_FixedChoice.Wert AS MWSt, TArtikelEinkauf.Netto AS [EK netto], TArtikelBestand.BestandFrei AS [Bestand berechnet] "
 			+ "FROM ((TArtikel LEFT JOIN TArtikelMWSt_FixedChoice ON TArtikel.ArtikelMWSt_FixedChoiceID = TArtikelMWSt_FixedChoice.ArtikelMWSt_FixedChoiceID) "
 			+ "LEFT JOIN TArtikelEinkauf ON TArtikel.ArtikelID = TArtikelEinkauf.ArtikelID) "
 			+ "LEFT JOIN TArtikelBestand ON TArtikel.ArtikelID = TArtikelBestand.ArtikelID "
@@ -149,8 +149,8 @@ namespace IxvoTia.Wo5.Buchhaltung
 		}
 
 		/// <summary>
-		/// The number typed into an entry names its article: the entry takes the article's VAT rate, purchase price and free
-		/// stock (the columns the grid only shows).
+		/// The number typed into an entry names its article: the entry takes the article's description, VAT rate, purchase price
+		/// and free stock (the last three the grid only shows).
 		/// </summary>
 		private void DGVDetail_CellValidated(object sender, DataGridViewCellEventArgs e)
 		{

@@ -63,6 +63,38 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
+        public void TheBooksGridKeepsItsLinesWhenASaveRecalculatesTheirHistory()
+        {
+            // the book's lines as its grid shows them (current versions only), the current cell on the last line; every save
+            // (the count protocol's print) ends with the history columns recalculated: the lines leave the grid's view and return
+            DataTable lines = P.Entries(P.Entry(15, "1", 100m, null), P.Entry(15, "2", null, 20m), P.Entry(15, "3", 50m, null));
+            lines.Columns.Add("KassenBuchDetailID_Initial", typeof(int));
+            lines.PrimaryKey = new[] { lines.Columns["KassenBuchDetailID"] };
+            lines.PrimaryKey[0].AutoIncrement = true;
+            Type history = P.Plugin.GetType("IxvoTia.Wo5.Buchhaltung.KassenbuchDetailHelper", true);
+            object[] columns = { lines, null, null, null };
+            P.Call(history, "CreateHistoryFilterFramework", columns);
+            Action recalculate = () => P.Call(history, "CalculateHistoryColumns", lines, columns[2], columns[3], null);
+            recalculate();
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var grid = new OKGrid { Dock = System.Windows.Forms.DockStyle.Fill };
+                var list = new OKBindingSource { DataSource = new DataSet { Tables = { lines } }, DataMember = lines.TableName };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = list;
+                list.GetAttachedDataView().RowFilter = (string)history.GetMethod("GetHistoryRowFilter", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(bool) }, null).Invoke(null, new object[] { false });
+                System.Windows.Forms.Application.DoEvents();
+                grid.CurrentCell = grid[1, 2];
+                recalculate();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.Equal(new object[] { "1", "2", "3", null }, grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>()
+                    .Select(r => r.DataBoundItem is DataRowView v ? v["_vw_lfd Nummer"] : null));
+                Assert.Equal(3, grid.NewRowIndex);
+            }
+        }
+
+        [Fact]
         public void DunningAddsTheSurchargeAndCountsTheTermFromTheInvoiceDueDate()
         {
             DateTime zahlbarBis = DateTime.Today.AddDays(3);

@@ -56,11 +56,11 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
-        public void AnEntryTakesItsArticlesVatPurchasePriceAndStock()
+        public void AnEntryTakesItsArticlesNameVatPurchasePriceAndStock()
         {
             // Inventurlisten (verwalten), Neu: the number typed into an entry looks up its article
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal("0.19 0.1 100", In.PrintMarkedList("InventurlisteDiskret", "DGVDetail"));
+            Assert.Equal("Schraube M8 0.19 0.1 100", In.PrintMarkedList("InventurlisteDiskret", "DGVDetail"));
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -92,7 +92,7 @@ namespace IxvoTia.Tests.Part012
                     object owner = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Eigner GmbH", false }, true);
                     h.InsertData("TKassenBuch", new[] { "KassenBuchTyp_FixedChoiceID", "PersonID", "Beschriftung", "DatumStart", "BestandAnfang", "Geloescht" },
                         new object[] { 1, owner, "Kasse Januar", new DateTime(2026, 1, 1), 0m, false }, true);
-                    object article = h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "Nummer" }, new object[] { 1, 2, "A-100" }, true);
+                    object article = h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, 2, "A-100", "Schraube M8" }, true);
                     h.InsertData("TArtikelEinkauf", new[] { "ArtikelID", "Netto" }, new object[] { article, 0.1m }, true);
                     h.InsertData("TArtikelBestand", new[] { "ArtikelID", "BestandFrei" }, new object[] { article, 100d }, true);
                     object free = h.InsertData("TFreieBerechnungsListe", new[] { "TouchDate", "Bezeichnung", "GesamtSumme", "Geloescht" }, new object[] { DateTime.Now, "Liste A", 20m, false }, true);
@@ -159,7 +159,7 @@ namespace IxvoTia.Tests.Part012
                     grid.NotifyCurrentCellDirty(true);
                     grid.CurrentCell = grid[column("Bezeichnung").Index, 0];
                     var row = ((System.Data.DataRowView)grid.Rows[0].DataBoundItem).Row;
-                    seen = string.Join(" ", new[] { "MWSt", "EK netto", "Bestand berechnet" }.Select(c => Convert.ToString(row[column(c).DataPropertyName], System.Globalization.CultureInfo.InvariantCulture)));
+                    seen = string.Join(" ", new[] { "Bezeichnung", "MWSt", "EK netto", "Bestand berechnet" }.Select(c => Convert.ToString(row[column(c).DataPropertyName], System.Globalization.CultureInfo.InvariantCulture)));
                     ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 steps.Start();

@@ -54,6 +54,37 @@ namespace IxvoTia.Tests.Part018
         }
 
         [Fact]
+        public void AWindowGetsTheKeysBackWhenAMessageBoxOverItCloses()
+        {
+            // the count protocol's "Kasse ausgleichen" box over its count grid (so too a list's record window): confirmed,
+            // the control that had the focus takes the next keys
+            using (var window = new Window { Fail = false })
+            {
+                var box = new TextBox();
+                window.Controls.Add(box);
+                window.Show();
+                box.Focus();
+                Application.DoEvents();
+                var user = new Timer { Interval = 200 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                        if (f.GetType().Name == "MessageBoxForm")
+                        {
+                            f.DialogResult = DialogResult.OK;
+                            break;
+                        }
+                };
+                user.Start();
+                try { MessageBox.Show("Das Kasse (Zählprotokoll <> Kasse) muss ausgeglichen werden, bevor gedruckt werden kann!", "Kasse ausgleichen"); }
+                finally { user.Dispose(); }
+                Application.DoEvents();
+                Assert.True(box.Focused);
+                window.Hide();
+            }
+        }
+
+        [Fact]
         public void AWindowWhoseSaveFailedCanStillBeCancelled()
         {
             FieldInfo host = typeof(ErrorHandler).GetField("CallToLocalErrorHandler", BindingFlags.NonPublic | BindingFlags.Static);

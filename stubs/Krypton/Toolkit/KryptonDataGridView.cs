@@ -349,10 +349,12 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 if (!_addedItemChanged && DropAddedItem() && rowIndex > left)
                     rowIndex--;
                 _addedItem = null;
+                // (a move the list makes while it tells of a removed item comes before the grid removed its row)
+                bool rowsOfList = Rows.Count <= list.Count + (AllowUserToAddRows ? 1 : 0);
                 list.EndCurrentEdit();
                 // an item committed from the row for new records gets a row of its own in Mono's grid, beside the one
                 // that showed it (the grid then had a row without item): the rows are built anew from the list once
-                if (!_rebuildingRows && Rows.Count > list.Count + (AllowUserToAddRows ? 1 : 0))
+                if (!_rebuildingRows && rowsOfList && Rows.Count > list.Count + (AllowUserToAddRows ? 1 : 0))
                 {
                     _rebuildingRows = true;
                     try { list.Refresh(); }

@@ -306,6 +306,30 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 			}
 		}
 
+		private bool FocusedWhenDisabled;
+
+		/// <summary>
+		/// Windows makes the window that is active when a modal dialog opens (a message box, a record window) the dialog's
+		/// owner and activates it again when the dialog closes, so that its focused control takes keys again. Mono (without
+		/// a window manager) finds no active window, and after the dialog the focus was in no window: the window took no
+		/// keys and a click into it focused nothing (the count grid after the count protocol's "Kasse ausgleichen" box; a
+		/// list's Neu menu, built when its button takes the focus, after a record window). A window that had the focus when
+		/// a dialog disabled it takes it back when the dialog enables it again.
+		/// </summary>
+		protected override void OnEnabledChanged(EventArgs e) {
+			if (!Enabled) {
+				FocusedWhenDisabled = ContainsFocus;
+			}
+			base.OnEnabledChanged(e);
+			if (Enabled && FocusedWhenDisabled) {
+				FocusedWhenDisabled = false;
+				if (Visible && ActiveControl != null) {
+					Activate();
+					ActiveControl.Focus();
+				}
+			}
+		}
+
 		protected virtual void OnSaveOnExit(FormClosingEventArgs e) {
 		}
 
