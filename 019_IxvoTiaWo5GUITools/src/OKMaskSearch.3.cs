@@ -439,6 +439,10 @@ namespace IxvoTia.Wo5.GUITools
 								Kommunikation.Top = Info.Height + cVerticalSpaceBetweenPanels;
 								Kommunikation.Width = Info.Width;
 								Kommunikation.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+								// The half-width panel leaves the fax box, made narrower than the e-mail box for the edit
+								// button at the fax row's end, no width: it takes the e-mail box's, the button the left column.
+								_Fax.Width = _EMail.Width;
+								Edit.Left = Kommunikation.Left - Edit.Width - cHorizontalSpaceBetweenPanels;
 
 								Kommunikation.TabIndex = 2;
 								Kommunikation.Enabled = true;

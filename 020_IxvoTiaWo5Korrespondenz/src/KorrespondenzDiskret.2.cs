@@ -141,6 +141,8 @@ namespace IxvoTia.Wo5.Korrespondenz
             // Own and foreign person data go onto the job first, because the e-mail and fax
             // branches below read them back from Dokument.Fremddaten.
             PersonEigenFremd.AddToPrintJob(PJ, this.PersistedGlobalSettings.Settings);
+            // The letter's subject is the mail's subject when the job goes out as e-mail.
+            PJ.ExtraSettings["COM.Email.Subject"] = this.Betreff.Text;
 
 
             Dictionary<string, object> spezialDaten = new Dictionary<string, object>();

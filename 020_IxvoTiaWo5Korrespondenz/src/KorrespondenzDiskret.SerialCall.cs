@@ -105,7 +105,9 @@ namespace IxvoTia.Wo5.Korrespondenz
             Initialize(new IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo.PluginInitInfo("KIT", "KorrespondenzDiskret", configIdP + "+" + configIdF,
                 new IxvoTia.OfficeKit.RemoteLoader.PluginHostInfo.GuiInfo(configIdF, string.Empty, string.Empty, "#0F5090")), ObjectBag);
             // The serial path never shows the form, so OnLoad is called directly to run the same
-            // loading steps a displayed window would run.
+            // loading steps a displayed window would run. Its handle is made as a shown window's: a
+            // refresh delivered from another thread while the letter saves then goes to this thread.
+            CreateHandle();
             OnLoad(EventArgs.Empty);
 
             SerialCallIsTemplateSet = true;

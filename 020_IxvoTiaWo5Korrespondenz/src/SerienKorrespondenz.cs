@@ -732,11 +732,14 @@ namespace IxvoTia.Wo5.Korrespondenz
             this.SuspendLayout();
             try
             {
-                this.DGVMainPersonen.Location = new Point(0, 0);
                 // The grid fills panel 1 except for the detail button bar docked at its bottom.
-                // The anchors then keep it sized with the panel.
-                this.DGVMainPersonen.Height = this.OkSplitContainerMasterDetail.Panel1.Height - this.OkDetailButtonBar.Height;
-                this.DGVMainPersonen.Width = this.OkSplitContainerMasterDetail.Panel1.Width;
+                // The anchors then keep it sized with the panel. Mono keeps the bounds of the fill
+                // docking SetGridLayout gave when the anchors are set, and reads a hidden splitter
+                // panel's Height and Width as 0: the docking ends first, the panel's size is read.
+                this.DGVMainPersonen.Dock = DockStyle.None;
+                this.DGVMainPersonen.Location = new Point(0, 0);
+                this.DGVMainPersonen.Height = this.OkSplitContainerMasterDetail.Panel1.ClientSize.Height - this.OkDetailButtonBar.Height;
+                this.DGVMainPersonen.Width = this.OkSplitContainerMasterDetail.Panel1.ClientSize.Width;
                 this.DGVMainPersonen.Anchor =
                     AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top | AnchorStyles.Bottom;
             }

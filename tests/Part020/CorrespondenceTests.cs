@@ -1,6 +1,7 @@
 ﻿using System;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -124,6 +125,22 @@ namespace IxvoTia.Tests.Part020
                     Assert.True(((CheckBox)F(form, box)).Checked, box);
                 foreach (string box in new[] { "Original", "Ruecksprache", "CD" })
                     Assert.False(((CheckBox)F(form, box)).Checked, box);
+            }
+        }
+
+        [Fact]
+        public void TheLettersCustomerMaskShowsTheFaxBoxBesideTheEditButton()
+        {
+            using (var form = (Form)Activator.CreateInstance(Window))
+            {
+                object kunde = F(form, "Kunde");
+                var fax = (Control)F(kunde, "_Fax");
+                var edit = (Control)F(kunde, "Edit");
+                // the fax box (in its panel beside the customer information) as wide as the e-mail box and not under the edit button
+                Assert.Equal(((Control)F(kunde, "_EMail")).Width, fax.Width);
+                Assert.Same(edit.Parent, fax.Parent.Parent);
+                Rectangle box = new Rectangle(fax.Left + fax.Parent.Left, fax.Top + fax.Parent.Top, fax.Width, fax.Height);
+                Assert.False(box.IntersectsWith(edit.Bounds), box + " " + edit.Bounds);
             }
         }
 

@@ -50,6 +50,7 @@ namespace IxvoTia.Tests.Part020
             Assert.Contains("From: buero@eigner.example", r[1]);
             Assert.Contains("To: klaus@mustermann.example", r[1]);
             Assert.Contains("filename=Angebot.txt", r[1]);
+            Assert.Contains("Subject: =?utf-8?Q?Angebot=20Gartenm=C3=B6bel?=", r[1]);     // the letter's Betreff
             // the letter is stored with its recipient, send date and attachment
             Assert.Equal(new[] { "5", DateTime.Today.ToShortDateString(), "Angebot.txt" }, r.Skip(2).ToArray());
         }
@@ -58,8 +59,16 @@ namespace IxvoTia.Tests.Part020
         public void ASerialLetterGoesToEveryAddressOfTheGroup()
         {
             string[] r = In.SerialLetter();
-            // the two customers are listed (not the templates of the group), each gets a letter of its own, and no error is shown
-            Assert.Equal(new[] { "5,7", "5 Einladung Hausmesse", "7 Einladung Hausmesse" }, r);
+            // the two customers are listed (not the templates of the group) above the Detaildaten bar, whose button opens the
+            // selected customer; each gets a letter of its own with the own company's print options and sender line, no error is shown
+            Assert.Equal(new[] { "5,7", "above the bar", "KIT.PersonDiskret.Bearbeiten+Kunde 5", "Print_AbsenderHeaderData: False", "Print_Fusszeilen: False",
+                "Print_AbsenderFaxData: True", "Anschrift Absender kurz: Eigner · Berlin", "5 Einladung Hausmesse", "7 Einladung Hausmesse" }, r);
+        }
+
+        [Fact]
+        public void ARefreshFromAnotherThreadWhileTheSerialLettersLetterSavesWaitsNot()
+        {
+            Assert.True(In.SerialLetterRefreshDuringSave());
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -97,6 +106,8 @@ namespace IxvoTia.Tests.Part020
 
         Wo5Database Db;
         RequestPluginHandler create;
+        FrameworksGlobalObjects Bag;
+        readonly List<string> Requested = new List<string>();
         readonly List<string> Errors = new List<string>();
 
         /// <summary>
@@ -150,12 +161,13 @@ namespace IxvoTia.Tests.Part020
                     return (ObjRef)host.GetType().GetMethod("RemoteLoader_PluginCreationRequested", Any).Invoke(host, new object[] { id, p });
                 if (id == "KIT.DataBaseManager.Default" && dbmRef != null)
                     return dbmRef;
+                Requested.Add(id + " " + string.Join(",", ((object[])p).OfType<TableKey>().Select(k => "" + k.Key)));
                 PluginHostInfo info = infos.FirstOrDefault(i => i.InitInfo.PluginCreationId == id);
                 return info == null ? null : loader.GetPlugin(new CreationParams(info, p));
             };
             typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", Any).SetValue(null, null);
             typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetEvent("CallToLocalErrorHandler").AddEventHandler(null, create);
-            var bag = new FrameworksGlobalObjects();
+            var bag = Bag = new FrameworksGlobalObjects();
             loader.ObjectBag = bag;
             dbmRef = create("KIT.DataBaseManager.Default", new ParamContainer(new object[] { IxvoTia.OfficeKit.Logon.PrincipalAccess.SelectedDataBase }));
             bag.DataBaseManager = (IDataBaseManager)RemotingServices.Unmarshal(dbmRef);
@@ -241,8 +253,15 @@ namespace IxvoTia.Tests.Part020
             Start();
             using (IDbAccessHelpers h = Db.Open())
                 // the customers 5 and 7 (made in the Kunde (neu) window) are in the group of all addresses (1), as the templates they copy
+            {
                 foreach (int person in new[] { 5, 7 })
                     h.InsertData("TPersonGruppenZuordnung", new[] { "PersonID", "PersonGruppe_FixedChoiceID" }, new object[] { person, 1 }, true);
+                // the own company's print options and sender line, as Eigene Daten stores them
+                h.UpdateData("TPersonEigenZusaetze", "WHERE [PersonID] = 6", new[] { "Print_AbsenderHeaderData", "Print_Fusszeilen", "Print_AbsenderFaxData", "AnschriftAbsenderKurz" },
+                    new object[] { false, false, true, "Eigner · Berlin" }, null);
+            }
+            string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+            DateTime start = DateTime.Now.AddSeconds(-1);
             Timer user = User();
             var window = (Form)RemotingServices.Unmarshal(create("KIT.SerienKorrespondenz.Allgemein", new ParamContainer(new object[0])));
             var r = new List<string>();
@@ -263,6 +282,11 @@ namespace IxvoTia.Tests.Part020
                 {
                     var rows = ((DataSet)window.GetType().GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null).Invoke(window, new object[] { "Serienbrief" })).Tables[0].Rows;
                     r.Add(string.Join(",", rows.Cast<DataRow>().Select(x => "" + x["PersonID"])));
+                    var grid = (Control)F(window, "DGVMainPersonen");
+                    r.Add(grid.Bottom <= ((Control)F(window, "OkDetailButtonBar")).Top ? "above the bar" : grid.Bounds + " under the bar");
+                    Requested.Clear();
+                    window.GetType().GetMethod("CmdEditDetail_Execute", Any).Invoke(window, new object[] { null, EventArgs.Empty });
+                    r.AddRange(Requested);
                     foreach (DataRow row in rows)
                         row["_vw_f_X"] = true;
                     ((Control)F(window, "Betreff")).Text = "Einladung Hausmesse";
@@ -279,11 +303,43 @@ namespace IxvoTia.Tests.Part020
             });
             ((IModalDialogUIHandling)window).OpenModal();
             user.Stop();
+            string letter = File.ReadAllText(Directory.GetFiles(printer, "*Brief*.txt").First(f => File.GetLastWriteTime(f) >= start));
+            foreach (string option in new[] { "Print_AbsenderHeaderData", "Print_Fusszeilen", "Print_AbsenderFaxData", "Anschrift Absender kurz" })
+                r.Add(letter.Split('\n').First(l => l.StartsWith("Dokument.Eigendaten." + option)).Substring("Dokument.Eigendaten.".Length).TrimEnd('\r'));
             using (IDbAccessHelpers h = Db.Open())
                 foreach (DataRow row in h.DbQueryTable("SELECT PersonID_Fremd, Betreff FROM TKorrespondenz WHERE KorrespondenzTyp_FixedChoiceID IN (1, 3, 5, 7) ORDER BY PersonID_Fremd").Rows)
                     r.Add(row[0] + " " + row[1]);
             Db.Dispose();
             return r.Concat(Errors).ToArray();
+        }
+
+        /// <summary>
+        /// The serial letter's hidden letter, made and initialised as the serial letter makes it, gets a refresh from another
+        /// thread (the data-base manager's worker, which holds the refresh service the save refreshes through) while it saves.
+        /// </summary>
+        public bool SerialLetterRefreshDuringSave()
+        {
+            Start();
+            Type letterType = AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == "IxvoTia.Wo5.Korrespondenz").GetType("IxvoTia.Wo5.Korrespondenz.KorrespondenzDiskret", true);
+            using (var letter = (Form)Activator.CreateInstance(letterType))
+            {
+                letterType.GetMethod("SerialCallInit", Any).Invoke(letter, new object[] { Bag, null, Enum.Parse(letterType.GetNestedType("KorrespondenzTyp", Any), "Brief"),
+                    new Dictionary<string, string> { { "Betreff", "Einladung" } }, null, SettingsManager.GetSettings() });
+                PropertyInfo inside = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow).GetProperty("WorkingDataSet_IsInsideUpdate", Any);
+                MethodInfo refresh = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow).GetMethod("WorkingDataSet_RefreshCallback", Any);
+                inside.SetValue(letter, true);
+                try
+                {
+                    var worker = new System.Threading.Thread(() => { try { refresh.Invoke(letter, new object[] { null, new DataSet() }); } catch { } });
+                    worker.Start();
+                    return worker.Join(3000);
+                }
+                finally
+                {
+                    inside.SetValue(letter, false);
+                    Db.Dispose();
+                }
+            }
         }
         }
     }

@@ -188,6 +188,10 @@ namespace IxvoTia.Wo5.PrintManager
                                                             {
                                                                 LL.Core.LlSetDefaultProjectParameter("LL.MAIL.To", string.Format("\"{0}\"", TempEmail.ToString()), LlProjectParameterFlag.Local);
                                                             }
+                                                            if (PrintJobInfos.ExtraSettings.TryGetValue("COM.Email.Subject", out TempEmail) && TempEmail is string && !string.IsNullOrEmpty((string)TempEmail))
+                                                            {
+                                                                LL.Core.LlSetDefaultProjectParameter("LL.MAIL.Subject", string.Format("\"{0}\"", TempEmail.ToString()), LlProjectParameterFlag.Local);
+                                                            }
                                                             AddEmailParamsReceiver();
 
                                                             #endregion
