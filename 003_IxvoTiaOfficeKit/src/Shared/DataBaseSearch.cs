@@ -2505,8 +2505,10 @@ namespace IxvoTia.OfficeKit.Shared
 			System.Collections.Generic.List<System.Data.DataRow> ret = new List<DataRow>();
 			System.Data.DataTable detailTable = SelectedSearchResult.Table;
 			#region get needed rows
+			// A parent related by another column than its key (a shared detail, e.g. the customer's additions of an
+			// invoice) is needed too where the row's foreign key requires it, or the result's constraints fail.
 			foreach (System.Data.DataRelation relation in detailTable.ParentRelations)
-				if (relation.ParentColumns[0] == OfficeKit.Plugin.DbManager.EnsurePrimaryKey(relation.ParentTable)[0])
+				if (relation.ParentColumns[0] == OfficeKit.Plugin.DbManager.EnsurePrimaryKey(relation.ParentTable)[0] || relation.ChildKeyConstraint != null)
 				{
 					System.Data.DataTable mainDT = relation.ParentTable;
 					IxvoTia.OfficeKit.Shared.DataBaseSearch.RequiredRowCollection.RowsForTable mainDTRequiredRows;

@@ -209,6 +209,10 @@ namespace IxvoTia.OfficeKit.Plugin
 						continue;
 					DataRow r = parent.NewRow();
 					r[ParentColumn] = key;
+					// a parent related by another column than its key (a shared detail) needs a key of its own that no row has
+					foreach (DataColumn k in parent.PrimaryKey)
+						if (k != ParentColumn && r[k] is DBNull)
+							r[k] = System.Convert.ChangeType(-1 - parent.Rows.Count - rows.Count, k.DataType);
 					rows.Add(r);
 				}
 				return rows.ToArray();

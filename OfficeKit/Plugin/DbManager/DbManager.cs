@@ -363,7 +363,8 @@ namespace IxvoTia.OfficeKit.Plugin
 					{
 						foreach (DataRow row in source.Rows)
 						{
-							if (row.RowState == DataRowState.Deleted)
+							// (a parent the refresh service made up for a relation, 005's "<MissingRefreshParent/>", brings no values)
+							if (row.RowState == DataRowState.Deleted || row.RowError == "<MissingRefreshParent/>")
 								continue;
 							object[] keyValues = new object[key.Length];
 							bool valid = true;
