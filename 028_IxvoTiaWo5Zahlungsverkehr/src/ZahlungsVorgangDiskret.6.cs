@@ -64,11 +64,15 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                                 ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.MyPersonID)).ToString();
 
             string strSELECT = dtEigeneKonten.ExtendedProperties["SELECT"] as string;
+            int storedid = EigenesKonto.SelectedIndex > -1 ? (int)((DataRowView)EigenesKonto.SelectedItem)[FieldName_ZahlungsverkehrKontoID] : -1;
             using (IDbAccessHelpers data = DbManager.CreateMainDbAccess("ZVgD_FlEigKt"))
             {
                 // The account list is limited to accounts belonging to the current user, so only
                 // their own accounts can be chosen.
                 data.FillTable(dtEigeneKonten, strSELECT + " WHERE TZahlungsverkehrKonto.PersonID=" + ((int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.MyPersonID)).ToString());
+                // Filling the list clears the combo's selection, so the account it held before is selected again.
+                if (storedid != -1)
+                    EigenesKonto.SelectedIndex = GetListIndexFromKontoID(storedid);
 
                 // The default is preset for a new entry from a template, or in basic settings when
                 // nothing past the first list entry is selected yet; other modes keep the stored

@@ -56,10 +56,111 @@ namespace IxvoTia.Tests.Part028
             Assert.Equal("6 147 Rechnung 1:97.00,Rechnung 2:50,:", In.Cheque());
         }
 
+        [Fact]
+        public void APaymentStoredWithTheSecondOwnAccountReopensWithItAndClosesWithoutAQuestion()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // Bearbeiten shows the stored account (not the standard one) and its bank code; Schließen asks nothing
+            Assert.Equal("Zweitbank 38060186 ", In.StoredAccount());
+        }
+
+        [Fact]
+        public void ThePayeesIbanAndBicOfAChequeACashOnDeliveryAndAnOwnTransferAreStored()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal("3 DE89370400440532013000 COBADEFFXXX,5 DE89370400440532013000 COBADEFFXXX,9 DE89370400440532013000 COBADEFFXXX", In.PayeeBank());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
-            /// <summary>Verrechnungsscheck (neu) as the menu opens it: two lines typed into its grid, Schließen; then Bearbeiten of the stored cheque.</summary>
-            public string Cheque()
+            /// <summary>Bearbeiten of a clearing cheque stored with the own company's second account (the first one its standard); Schließen.</summary>
+            public string StoredAccount()
+            {
+                var db = new Part005.Wo5Database();
+                int own, cheque;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    own = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Eigene Firma", false }, true));
+                    object first = h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung", "BLZ" }, new object[] { own, "Hausbank", "37050198" }, true);
+                    object second = h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung", "BLZ" }, new object[] { own, "Zweitbank", "38060186" }, true);
+                    h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "ZahlungsverkehrKontoID" }, new object[] { own, Convert.ToInt32(first) }, true);
+                    cheque = Convert.ToInt32(h.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "ZahlungsverkehrKontoID_Eigen", "EBLZ", "FFirma", "Betrag", "Geloescht", "Gedruckt" },
+                        new object[] { 5, Convert.ToInt32(second), "38060186", "Kunde AG", 10m, false, false }, true));
+                }
+                Loader loader = Start(db, own);
+                string seen = null;
+                int step = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ZahlungsVorgangDiskret" && x.Visible);
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox") && x.Visible);
+                    if (step == 0 && f != null)
+                    {
+                        seen = ((ComboBox)f.GetType().GetField("EigenesKonto", Any).GetValue(f)).Text + " " + ((Control)f.GetType().GetField("EBLZ", Any).GetValue(f)).Text + " ";
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick);     // Schließen
+                        step++;
+                    }
+                    else if (step == 1 && box != null)
+                    {
+                        seen += string.Concat(box.GetType().GetFields(Any).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(box)));
+                        box.Close();
+                        step++;
+                    }
+                    else if (step == 2 && box == null && f != null)
+                    {
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonCancel", Any).GetValue(f)).PerformClick);     // Abbrechen
+                        step++;
+                    }
+                    else if (step == 3 && box != null)
+                        box.DialogResult = DialogResult.Yes;
+                };
+                user.Start();
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.Bearbeiten+Verrechnungsscheck",
+                    new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(cheque))).OpenModal();
+                user.Stop();
+                return seen;
+            }
+
+            /// <summary>Verrechnungsscheck, Nachnahme and Eigenüberweisung (neu), the person search having put the payee's IBAN and BIC into the window; Schließen.</summary>
+            public string PayeeBank()
+            {
+                var db = new Part005.Wo5Database();
+                int own;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    own = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Eigene Firma", false }, true));
+                    object account = h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung" }, new object[] { own, "Hausbank" }, true);
+                    h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "ZahlungsverkehrKontoID" }, new object[] { own, Convert.ToInt32(account) }, true);
+                }
+                Loader loader = Start(db, own);
+                foreach (string kind in new[] { "Verrechnungsscheck", "Nachnahme", "Eigenüberweisung" })
+                {
+                    var user = new Timer { Interval = 300 };
+                    user.Tick += (s, e) =>
+                    {
+                        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ZahlungsVorgangDiskret" && x.Visible);
+                        if (f == null) return;
+                        user.Stop();
+                        var payee = (IxvoTia.Wo5.GUITools.OKMaskSearch)f.GetType().GetField("Kunde", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                        payee.IBAN = "DE89370400440532013000";
+                        payee.BIC = "COBADEFFXXX";
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick);     // Schließen
+                    };
+                    user.Start();
+                    ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+" + kind)).OpenModal();
+                }
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    var t = new DataTable();
+                    h.FillTable(t, "SELECT ZahlungsverkehrVorgangTyp_FixedChoiceID, FIBAN, FBIC FROM TZahlungsverkehrVorgang WHERE ZahlungsverkehrVorgangTyp_FixedChoiceID IN (3, 5, 9) ORDER BY ZahlungsverkehrVorgangTyp_FixedChoiceID");
+                    return string.Join(",", t.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
+                }
+            }
+
+            /// <summary>The payment part and the shared look-ups where the loader looks for them, the host started behind the gate with the given own company (if any) the current one.</summary>
+            static Loader Start(Part005.Wo5Database Db, int Own = 0)
             {
                 foreach (string folder in new[] { Folder, "KIT_Shared" })
                 {
@@ -68,6 +169,19 @@ namespace IxvoTia.Tests.Part028
                     foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
                         File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
                 }
+                Part005.LogOn.As("Part028", Db.Connection);
+                IDataBaseManager dbm;
+                ISettingsManager sm;
+                Loader loader = Part006.OwnDomainHost.Start(Db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder, "IxvoTia.Wo5.Zahlungsverkehr.dll"),
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                if (Own > 0)
+                    sm.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, Own);
+                return loader;
+            }
+
+            /// <summary>Verrechnungsscheck (neu) as the menu opens it: two lines typed into its grid, Schließen; then Bearbeiten of the stored cheque.</summary>
+            public string Cheque()
+            {
                 var db = new Part005.Wo5Database();
                 int own;
                 using (IDbAccessHelpers h = db.Open())
@@ -75,12 +189,7 @@ namespace IxvoTia.Tests.Part028
                     own = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Eigene Firma", false }, true));
                     h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung" }, new object[] { own, "Hausbank" }, true);
                 }
-                Part005.LogOn.As("Part028", db.Connection);
-                IDataBaseManager dbm;
-                ISettingsManager sm;
-                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder, "IxvoTia.Wo5.Zahlungsverkehr.dll"),
-                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
-                sm.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, own);
+                Loader loader = Start(db, own);
                 string seen = null;
                 Action<string, object, Action<Form, DataGridView>> run = (id, key, use) =>
                 {
@@ -122,24 +231,13 @@ namespace IxvoTia.Tests.Part028
             /// <summary>Nachnahme (neu) as the menu opens it, another own company (not the current one) having an account; Schließen.</summary>
             public string CashOnDelivery()
             {
-                foreach (string folder in new[] { Folder, "KIT_Shared" })
-                {
-                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
-                    Directory.CreateDirectory(into);
-                    foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", folder)))
-                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
-                }
                 var db = new Part005.Wo5Database();
                 using (IDbAccessHelpers h = db.Open())
                 {
                     object other = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Andere Firma", false }, true);
                     h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung" }, new object[] { Convert.ToInt32(other), "Hausbank" }, true);
                 }
-                Part005.LogOn.As("Part028", db.Connection);
-                IDataBaseManager dbm;
-                ISettingsManager sm;
-                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder, "IxvoTia.Wo5.Zahlungsverkehr.dll"),
-                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                Loader loader = Start(db);
                 var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+Nachnahme");
                 string seen = null;
                 int step = 0;
