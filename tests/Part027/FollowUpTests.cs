@@ -66,6 +66,15 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void AnIncomingInvoiceKeepsTheAccountPickedInItsList()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // "Re. zuordnen (Sachkonto)" lists the accounts of the settings' list and shows the template's; the one picked
+            // is shown and stored
+            Assert.Equal(new[] { "4200 Wareneingang,4900 Bueromaterial", "4200 Wareneingang", "4900 Bueromaterial", "RE-78 3" }, In.IncomingInvoiceAccount());
+        }
+
+        [Fact]
         public void AnOfferSavedFromTheOpenDocumentListIsListed()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -225,6 +234,46 @@ namespace IxvoTia.Tests.Part027
                     result.AddRange(Rows(h, "SELECT Brutto_Betrag, Netto_Betrag, MWSt FROM TVorgangEingangDetail"));
                     result.AddRange(Rows(h, "SELECT ArtikelID, BestandFrei FROM TArtikelBestand ORDER BY ArtikelID"));
                 }
+                return result.ToArray();
+            }
+
+            public string[] IncomingInvoiceAccount()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 3, "Huber", false }, true);
+                    // the accounts as the settings' list "Eingangsrechnung Konto" adds them (row 1, without name, is none); the
+                    // template's account the first
+                    object first = h.InsertData("TVorgangEingangKonto_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "4200 Wareneingang", false }, true);
+                    h.InsertData("TVorgangEingangKonto_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { "4900 Bueromaterial", false }, true);
+                    h.UpdateData("TVorgangEingang", "WHERE VorgangEingangTyp_FixedChoiceID = 2", new[] { "VorgangEingangKonto_FixedChoiceID" }, new object[] { first });
+                }
+                Loader loader = Start(db, to);
+                var result = new List<string>();
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangEingang.NeuVonTemplate+Standard");
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangEingang");
+                    if (f == null || !f.Visible) return;
+                    user.Stop();
+                    var account = (ComboBox)Field(f, "Konto");
+                    result.Add(string.Join(",", account.Items.Cast<object>().Select(account.GetItemText)));
+                    result.Add(account.Text);
+                    // the user picks the other entry of the list (the box's own index, as a click in its list sets it)
+                    account.SelectedIndex = 1;
+                    result.Add(account.Text);
+                    object supplier = Field(f, "Lieferant");
+                    supplier.GetType().GetProperty("PersonID").SetValue(supplier, 1);
+                    ((Control)Field(f, "RechnungsNummer")).Text = "RE-78";
+                    ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                    result.AddRange(Rows(h, "SELECT RechnungsNummer, VorgangEingangKonto_FixedChoiceID FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
                 return result.ToArray();
             }
 

@@ -315,6 +315,10 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// row was left: the edit is ended and the row's item committed before the move.</summary>
         protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
         {
+            bool told = _endTold == new Point(e.ColumnIndex, e.RowIndex);
+            _endTold = new Point(-1, -1);
+            if (told)
+                return;
             _endingNewRowEdit = AllowUserToAddRows && e.RowIndex >= 0 && e.RowIndex == NewRowIndex ? e.RowIndex : -1;
             SetCurrentCellDirty(false);
             base.OnCellEndEdit(e);
@@ -373,9 +377,39 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
         protected override void OnDataSourceChanged(EventArgs e)
         {
+            if (_announcedSource is IBindingList)
+                ((IBindingList)_announcedSource).ListChanged -= DropRowWithoutItem;
             _announcedSource = DataSource;
+            if (DataSource is IBindingList)
+                ((IBindingList)DataSource).ListChanged += DropRowWithoutItem;
             base.OnDataSourceChanged(e);
         }
+
+        /// <summary>Mono's grid adds a row for each ItemAdded of its list. A data view tells ItemAdded once more when it
+        /// commits its new item (the one added for the row for new records), which has its row already; Mono's EndEdit
+        /// commits that item also when the cell's validation was cancelled (a search of the cell still open), where
+        /// WinForms keeps the row in edit. The grid then had a row without item, whose next edit threw (CommitEdit). As in
+        /// WinForms, one row per item: the row without item is dropped (this handler runs after the grid's).</summary>
+        private void DropRowWithoutItem(object sender, ListChangedEventArgs e)
+        {
+            var list = BoundList;
+            if (e.ListChangedType != ListChangedType.ItemAdded || list == null || e.NewIndex < 0 || e.NewIndex >= list.Count)
+                return;
+            var item = list.List[e.NewIndex] as System.Data.DataRowView;
+            if (item != null && item.IsNew)
+                _newItemRow = item.Row;
+            if (item == null || item.IsNew || item.Row != _newItemRow)
+                return;
+            _newItemRow = null;
+            if (Rows.Count > list.Count + (NewRowIndex >= 0 ? 1 : 0) && !Rows[list.Count].IsNewRow)
+                MonoRemoveRow.Invoke(Rows, new object[] { list.Count });
+        }
+
+        // the row of the list's new item, until its commit is told
+        private System.Data.DataRow _newItemRow;
+
+        private static readonly System.Reflection.MethodInfo MonoRemoveRow = typeof(DataGridViewRowCollection).GetMethod("RemoveAtInternal",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         /// <summary>Mono's grid binds a new source before it announces it (OnDataSourceChanged) and there begins the edit
         /// of the current cell it takes (EditOnEnter), which reads the cell's value before the grid's handlers know the
@@ -418,6 +452,19 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         {
             SetCurrentCellDirty(false);
         }
+
+        /// <summary>Mono's CancelEdit ends the edit of the current cell without CellEndEdit; WinForms keeps the cell in
+        /// edit and tells CellEndEdit when the edit ends (the cell is left), so the handlers an edit set up (a column
+        /// search's) let go of it. The end is told when the editing control is detached, on both ways out; the telling
+        /// that Mono's EndEdit adds right after is skipped.</summary>
+        internal void TellEditEnded(int column, int row)
+        {
+            _endTold = new Point(-1, -1);
+            OnCellEndEdit(new DataGridViewCellEventArgs(column, row));
+            _endTold = new Point(column, row);
+        }
+
+        private Point _endTold = new Point(-1, -1);
 
         private void SetCurrentCellDirty(bool dirty)
         {
@@ -670,7 +717,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         }
 
         /// <summary>Mono's CancelEdit (Escape) ends the edit without CellEndEdit, so the grid kept the cancelled edit
-        /// dirty; WinForms drops the dirty state of a cancelled edit. Mono detaches the editing control on both ways out.
+        /// dirty; WinForms drops the dirty state of a cancelled edit and tells its end. Mono detaches the editing control on both ways out.
         /// Mono hides an editing control that has the focus and leaves the focus in it, so the next keys were lost;
         /// WinForms gives the focus back to the grid.</summary>
         public override void DetachEditingControl()
@@ -683,6 +730,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 grid.CurrentCellEditEnded();
                 if (hadFocus)
                     grid.Focus();
+                grid.TellEditEnded(ColumnIndex, RowIndex);
             }
         }
 

@@ -390,6 +390,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             set { base.DataSource = value; }
         }
 
+        /// <summary>Selected entry (overridable apart from the WinForms property, as Krypton's box forwards it to its inner
+        /// box): Mono's box reads its own SelectedIndex to draw and move the selection, and an override meaning another list
+        /// (a list that hides entries) made it draw an entry it does not hold.</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public new virtual int SelectedIndex
+        {
+            get { return base.SelectedIndex; }
+            set { base.SelectedIndex = value; }
+        }
+
         public IPalette GetResolvedPalette()
         {
             return KryptonManager.Resolve(PaletteMode, null);
