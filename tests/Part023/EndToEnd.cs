@@ -28,10 +28,12 @@ namespace IxvoTia.Tests.Part023
             /// letterhead and list layout (as the letterhead window and the designer store them), or on a new installation
             /// the letterhead and report projects the build ships. Then the address list's data set printed as a list
             /// window prints: PrintHandling.PrintList -> print manager (KIT.PrintManager.Default) -> LL12PrintAdapter
-            /// -> the List &amp; Label stand-in, into Folder. Returns the print result and the files written.
+            /// -> the List &amp; Label stand-in, into Folder; with Then, a second job of the same session to that target.
+            /// Returns the print result and the files written.
             /// </summary>
-            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false, Dictionary<string, object> Special = null, bool Cheques = false)
+            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false, Dictionary<string, object> Special = null, bool Cheques = false, PrintJob.Targets Then = PrintJob.Targets.Undefined)
             {
+                DateTime started = DateTime.Now.AddSeconds(-1);
                 // data set URIs name folders below the installation: the definitions the print reads, beside the framework
                 foreach (string folder in new[] { "KIT_Shared", "022_IxvoTiaWo5Personen", "028_IxvoTiaWo5Zahlungsverkehr" })
                 {
@@ -122,10 +124,18 @@ namespace IxvoTia.Tests.Part023
                             Set(layout, "PreviewFile", new byte[] { 1 });
                             Call(pa, "AddReport", layout);
                         }
-                        return PrintHandling.HandlePrintJob(pa, pj, perform, (pa2, pj2, d) => PrintHandling.PerformPrintJob(pa2, pj2, data, null));
+                        KitPrintJobResult first = PrintHandling.HandlePrintJob(pa, pj, perform, (pa2, pj2, d) => PrintHandling.PerformPrintJob(pa2, pj2, data, null));
+                        if (Then == PrintJob.Targets.Undefined)
+                            return first;
+                        // the window prints again through its session, to another target
+                        var next = new PrintJob(pj.PrintJobOwner, pj.PrintJobOwnerDisplay, null) { OutputTarget = Then, OutputType = pj.OutputType, ExtraSettings = pj.ExtraSettings };
+                        return PrintHandling.HandlePrintJob(pa, next, perform, (pa2, pj2, d) => PrintHandling.PerformPrintJob(pa2, pj2, data, null));
                     });
                 user.Stop();
-                return new[] { result.ToString() }.Concat(Directory.GetFiles(Folder).Select(f => Path.GetFileName(f) + "\n" + File.ReadAllText(f))).ToArray();
+                // after a second job, also the stand-in printer's output of this print
+                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+                string[] printed = Then != PrintJob.Targets.Undefined && Directory.Exists(printer) ? Directory.GetFiles(printer).Where(f => File.GetLastWriteTime(f) >= started).ToArray() : new string[0];
+                return new[] { result.ToString() }.Concat(Directory.GetFiles(Folder).Concat(printed).Select(f => Path.GetFileName(f) + "\n" + File.ReadAllText(f))).ToArray();
             }
         }
 
@@ -146,6 +156,26 @@ namespace IxvoTia.Tests.Part023
                 Assert.Contains("K-1001", pdf);
                 Assert.Contains("Eigner Software GmbH", pdf);
                 Assert.Contains("Amtsgericht München HRB 1", pdf);
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void ASessionPrintsEachJobOnItsOwnTarget()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // a window's one session writes a PDF, then prints on the printer (the stand-in's printer folder)
+                string[] r = In.PrintAddressList(PrintJob.Targets.PDF, folder, Then: PrintJob.Targets.Printer);
+                Assert.Equal("Printed", r[0]);
+                Assert.Equal(3, r.Length);
+                Assert.StartsWith("Adressen.pdf\n", r[1]);
+                Assert.Contains("Mustermann GmbH", r[2]);
             }
             finally
             {

@@ -37,8 +37,8 @@ namespace IxvoTia.Wo5.PrintManager
                     }
 
                     KitPrintJobResult Result;
-                    // Default settings are reloaded only when the job owner changed since the last
-                    // run.
+                    // Default settings are reloaded only when the job owner or target changed since the
+                    // last run.
                     if (PrintJobOwnerChanged)
                         GetDefaultSettings();
 

@@ -292,8 +292,9 @@ namespace IxvoTia.Wo5.PrintManager
                 if (!object.Equals(value, _PrintJobInfos))
                 {
                     // A switch to or from null always counts as an owner change, even when only
-                    // one side has an owner.
-                    bool OwnerChanged = _PrintJobInfos == null || value == null || !string.Equals(_PrintJobInfos.PrintJobOwner, value.PrintJobOwner);
+                    // one side has an owner. The setup is kept per owner and target (GetOwnerSetupMementoPath),
+                    // so a new target takes its setup anew as well.
+                    bool OwnerChanged = _PrintJobInfos == null || value == null || !string.Equals(_PrintJobInfos.PrintJobOwner, value.PrintJobOwner) || _PrintJobInfos.OutputTarget != value.OutputTarget;
                     // Ein Mal ein true, ist Neuer Owner immer Neuer Owner
                     PrintJobOwnerChanged |= OwnerChanged;
 
@@ -314,8 +315,8 @@ namespace IxvoTia.Wo5.PrintManager
         {
             try
             {
-                // The settings are reloaded only when the owner changed, so edits made in an
-                // earlier dialog for the same owner are kept.
+                // The settings are reloaded only when the owner or target changed, so edits made in an
+                // earlier dialog for the same job are kept.
                 if (PrintJobOwnerChanged)
                     GetDefaultSettings();
 
