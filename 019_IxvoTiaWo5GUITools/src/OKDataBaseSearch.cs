@@ -1638,6 +1638,8 @@ namespace IxvoTia.Wo5.GUITools
 
         // The search opens as soon as the editor shows, without waiting for a key.
         base.SpecialColumnDropDownBehavior(e);
+        this.ColumnOwner.MouseDown -= ColumnOwner_MouseDown;
+        this.ColumnOwner.MouseDown += ColumnOwner_MouseDown;
         //no need to wait for keyDown
         HandleSearchRequest(e.Control, EventArgs.Empty);
       }
@@ -1654,7 +1656,9 @@ namespace IxvoTia.Wo5.GUITools
               if (ColumnOwner.IsCurrentCellInEditMode) ColumnOwner.EndEdit();
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
             }
-            else
+            // Closed with Tab: the Tab's move, which the grid refused while the search ran, is
+            // made now.
+            else if (!ColumnOwner.CellNavigation_RepeatTab())
             {
               if (ColumnOwner.IsCurrentCellInEditMode)
               {
@@ -1673,7 +1677,11 @@ namespace IxvoTia.Wo5.GUITools
             break;
           default:
             if (this.Owner.Searching) this.Owner.Searching = false;
-            if (ColumnOwner.IsCurrentCellInEditMode)
+            // A click into another cell closed the drop-down: the typed text is kept and the
+            // clicked cell taken, as in the grid's other cells.
+            if (ClickedCell != null && ColumnOwner.IsCurrentCellInEditMode)
+              ColumnOwner.CurrentCell = ClickedCell;
+            else if (ColumnOwner.IsCurrentCellInEditMode)
             {
               if (ColumnOwner.IsCurrentCellDirty)
               {
@@ -1686,6 +1694,20 @@ namespace IxvoTia.Wo5.GUITools
               this.ColumnOwner.Navigate(args.TriggerFinishingNavigation);
             break;
         }
+        ClickedCell = null;
+      }
+
+      /// <summary>
+      /// Another cell clicked while the search runs (the grid keeps its cell until the search has
+      /// ended), or null.
+      /// </summary>
+      private DataGridViewCell ClickedCell;
+
+      private void ColumnOwner_MouseDown(object sender, MouseEventArgs e)
+      {
+        DataGridView.HitTestInfo hit = ColumnOwner.HitTest(e.X, e.Y);
+        ClickedCell = this.Searching && hit.Type == DataGridViewHitTestType.Cell && (hit.ColumnIndex != ColumnOwner.CurrentCellAddress.X
+          || hit.RowIndex != ColumnOwner.CurrentCellAddress.Y) ? ColumnOwner[hit.ColumnIndex, hit.RowIndex] : null;
       }
     }
   }

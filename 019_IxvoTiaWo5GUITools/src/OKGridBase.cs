@@ -1638,6 +1638,17 @@ Environment.NewLine, "Grid-Fehler", MessageBoxButtons.AbortRetryIgnore)) {
 
     public event KeyEventHandler? CellDeleteKeyExecuted;
 
+    /// <summary>
+    /// Moves on as the Tab (Shift+Tab) last pressed in the current cell's editor moves; false when
+    /// the key last pressed there was another.
+    /// </summary>
+    internal bool CellNavigation_RepeatTab() {
+      if (CellNavigation_CellKey != CellNav_Keys.Tab && CellNavigation_CellKey != CellNav_Keys.ShiftTab)
+        return false;
+      ProcessDataGridViewKey(new KeyEventArgs(CellNavigation_CellKey == CellNav_Keys.Tab ? Keys.Tab : Keys.Tab | Keys.Shift));
+      return true;
+    }
+
     protected override bool ProcessDialogKey(Keys keyData) {
       HandledEventArgs e = new HandledEventArgs(false);
       switch (keyData) {

@@ -418,9 +418,9 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
-        static void Send(Control Target, int Msg, int Key)
+        static void Send(Control Target, int Msg, int Key, int LParam = 0)
         {
-            object[] args = { Message.Create(Target.Handle, Msg, (IntPtr)Key, IntPtr.Zero) };
+            object[] args = { Message.Create(Target.Handle, Msg, (IntPtr)Key, (IntPtr)LParam) };
             typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Target, args);
         }
 
@@ -614,6 +614,65 @@ namespace IxvoTia.Tests.Part019
                 grid.CurrentCell = grid[1, 0];
                 Assert.Equal(2, table.Rows.Count);
                 Assert.Equal(0, grid.CurrentCellAddress.Y);
+            }
+        }
+
+        [Fact]
+        public void TheCashBooksDescriptionDropDownLeavesItsCellWithOneTabAndKeepsTheTextWhenAnotherCellIsClicked()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                foreach (string c in new[] { "Datum", "Beschreibung", "Einnahme" })
+                    table.Columns.Add(c, typeof(string));
+                table.Rows.Add("1.12.2026", "", "");
+                table.Rows.Add("2.12.2026", "", "");
+                var grid = new OKGrid { AutoGenerateColumns = false, Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                foreach (DataColumn c in table.Columns)
+                    grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = c.ColumnName });
+                // joined as KassenbuchDiskret joins its Beschreibung column's look-up
+                var lookup = new OKDataBaseSearch { Owner = form };
+                var trigger = new OKDataBaseSearch.SearchTrigger_DGVColumnAlwaysLookup { ColumnOwner = grid, TriggerColumnName = "Beschreibung" };
+                trigger.SearchResultDataAvailable += (s, e) => DBSHelpers.AssignColumnSearchResults(e, trigger, new[] { new[] { "Bezeichnung", "Beschreibung" } });
+                lookup.Trigger.Add(trigger);
+                lookup.EndInit();
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new OKBindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                // the drop-down opens with the cell's editor and runs while the text is typed; it closes with the action given
+                Action<int, string> type = (row, text) =>
+                {
+                    grid.CurrentCell = grid[1, row];
+                    Assert.True(grid.BeginEdit(true));
+                    lookup.Searching = true;
+                    Application.DoEvents();
+                    grid.EditingControl.Focus();
+                    grid.EditingControl.Text = text;
+                };
+                Action<DataBaseSearch.RequestedAction> closed = action =>
+                {
+                    typeof(OKDataBaseSearch.SearchTrigger).GetMethod("OnSearchResultDataAvailable", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(trigger, new object[] { new OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventArgs(trigger, new DataBaseSearch.SearchResultInfos { Action = action }) });
+                    Application.DoEvents();
+                };
+
+                // Tab closes it (nothing picked) and goes on to Einnahme
+                type(0, "Porto");
+                PressKey(grid.EditingControl, Keys.Tab);
+                closed(DataBaseSearch.RequestedAction.Ok);
+                Assert.Equal(new Point(2, 0), grid.CurrentCellAddress);
+                Assert.Equal("Porto", table.Rows[0]["Beschreibung"]);
+
+                // a click into Einnahme closes it by cancel, the text stays and the click lands
+                type(1, "Miete");
+                Rectangle einnahme = grid.GetCellDisplayRectangle(2, 1, false);
+                Send(grid, 0x201, 1, einnahme.X + 5 | (einnahme.Y + 5) << 16);
+                closed(DataBaseSearch.RequestedAction.Cancel);
+                Assert.Equal(new Point(2, 1), grid.CurrentCellAddress);
+                Assert.Equal("Miete", table.Rows[1]["Beschreibung"]);
             }
         }
 
