@@ -531,6 +531,10 @@ namespace IxvoTia.Wo5.GUITools
 								Konto.Top = Info.Height + cVerticalSpaceBetweenPanels;
 								Konto.Width = Info.Width;
 								Konto.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+								// The half-width panel leaves the BLZ, account number and BIC boxes, made narrower than the
+								// IBAN box, no width: they take the IBAN box's, the edit button the free left column.
+								_BLZ.Width = _Kontonummer.Width = _BIC.Width = _IBAN.Width;
+								Edit.Left = Konto.Left - Edit.Width - cHorizontalSpaceBetweenPanels;
 
 								Konto.TabIndex = 2;
 								Konto.Enabled = true;

@@ -65,10 +65,11 @@ namespace IxvoTia.Tests.Part028
         }
 
         [Fact]
-        public void ThePayeesIbanAndBicOfAChequeACashOnDeliveryAndAnOwnTransferAreStored()
+        public void ThePayeesBankBoxesOfAChequeACashOnDeliveryAndAnOwnTransferAreDrawnAndTheirIbanAndBicStored()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal("3 DE89370400440532013000 COBADEFFXXX,5 DE89370400440532013000 COBADEFFXXX,9 DE89370400440532013000 COBADEFFXXX", In.PayeeBank());
+            // in the narrow Kundendaten group BLZ, Kontonummer and BIC are as wide as the IBAN box and the edit button is clear of them
+            Assert.Equal("3 clear,3 clear,3 clear 3 DE89370400440532013000 COBADEFFXXX,5 DE89370400440532013000 COBADEFFXXX,9 DE89370400440532013000 COBADEFFXXX", In.PayeeBank());
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -123,7 +124,8 @@ namespace IxvoTia.Tests.Part028
                 return seen;
             }
 
-            /// <summary>Verrechnungsscheck, Nachnahme and Eigenüberweisung (neu), the person search having put the payee's IBAN and BIC into the window; Schließen.</summary>
+            /// <summary>Verrechnungsscheck, Nachnahme and Eigenüberweisung (neu): how many of the payee's BLZ, Kontonummer and BIC boxes are drawn as wide as the
+            /// IBAN box and whether the edit button is clear of the account panel; the person search having put the payee's IBAN and BIC into the window; Schließen.</summary>
             public string PayeeBank()
             {
                 var db = new Part005.Wo5Database();
@@ -135,6 +137,7 @@ namespace IxvoTia.Tests.Part028
                     h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "ZahlungsverkehrKontoID" }, new object[] { own, Convert.ToInt32(account) }, true);
                 }
                 Loader loader = Start(db, own);
+                var drawn = new List<string>();
                 foreach (string kind in new[] { "Verrechnungsscheck", "Nachnahme", "Eigenüberweisung" })
                 {
                     var user = new Timer { Interval = 300 };
@@ -144,6 +147,7 @@ namespace IxvoTia.Tests.Part028
                         if (f == null) return;
                         user.Stop();
                         var payee = (IxvoTia.Wo5.GUITools.OKMaskSearch)f.GetType().GetField("Kunde", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+                        drawn.Add(new[] { payee._BLZ, payee._Kontonummer, payee._BIC }.Count(b => b.Width > 0 && b.Width == payee._IBAN.Width) + (payee.Edit.Bounds.IntersectsWith(payee.Konto.Bounds) ? " over" : " clear"));
                         payee.IBAN = "DE89370400440532013000";
                         payee.BIC = "COBADEFFXXX";
                         f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick);     // Schließen
@@ -155,7 +159,7 @@ namespace IxvoTia.Tests.Part028
                 {
                     var t = new DataTable();
                     h.FillTable(t, "SELECT ZahlungsverkehrVorgangTyp_FixedChoiceID, FIBAN, FBIC FROM TZahlungsverkehrVorgang WHERE ZahlungsverkehrVorgangTyp_FixedChoiceID IN (3, 5, 9) ORDER BY ZahlungsverkehrVorgangTyp_FixedChoiceID");
-                    return string.Join(",", t.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
+                    return string.Join(",", drawn) + " " + string.Join(",", t.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray)));
                 }
             }
 
