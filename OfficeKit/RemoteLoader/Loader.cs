@@ -419,11 +419,8 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                 LastTimeUnused = DateTime.MaxValue;
             }
 
-            Type marshalType = PHI.MarshalTypeName == null ? null : Type.GetType(PHI.MarshalTypeName, false);
-            if (marshalType != null && marshalType.IsInstanceOfType(plugin))
-            {
-                return RemotingServices.Marshal(plugin, null, marshalType);
-            }
+            // Handed out as the object it is, also a service with a marshal type: the caller in another domain takes
+            // it as IPlugin (CreatePluginInstance) and as the marshal type, a print service also as its IPrintAdapter.
             return RemotingServices.Marshal(plugin);
         }
 

@@ -331,7 +331,8 @@ namespace combit.ListLabel12
             string table = LlPrintDbGetCurrentTable();
             // a line holds its own table's fields; other tables' fields stay empty
             rows.Add(rowHeader.Select(f => { string v; return (!rootTables.Contains(f.Split('.')[0]) || f.StartsWith(table + ".")) && Fields.TryGetValue(f, out v) ? v : string.Empty; }).ToArray());
-            var children = new Queue<string>(rootTables.Where(t => { string p; return tableParents.TryGetValue(t, out p) && p == table; }));
+            // a table being printed is not printed again as its own sub-table (a relation of a table to itself or back to a table above)
+            var children = new Queue<string>(rootTables.Where(t => { string p; return tableParents.TryGetValue(t, out p) && p == table && t != table && !subTables.Any(s => s.Key == t); }));
             if (children.Count == 0) return 0;
             subTables.Push(new KeyValuePair<string, Queue<string>>(children.Dequeue(), children));
             return -996;

@@ -229,4 +229,54 @@ namespace IxvoTia.Tests.Part020
             }
         }
     }
+
+    /// <summary>
+    /// A letter's print service (KIT.KorrespondenzDiskret.Print+Brief, marshal type IPrintRemoter) made by the loader of 020's
+    /// domain and taken in another domain, as the address list's letters page takes it (Loader.CreatePluginInstance).
+    /// </summary>
+    public sealed class LetterPrintServiceTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part020Service", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void ALettersPrintServiceComesToAnotherDomainAsPluginAndPrintSession()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            object service = RemotingServices.Unmarshal(In.Service());
+            // the caller prints through it and presets the job on its print session
+            Assert.True(service is IxvoTia.OfficeKit.Plugin.PluginInterfaces.IPlugin && service is IxvoTia.OfficeKit.Printing.IPrintRemoter && service is IxvoTia.OfficeKit.Printing.IPrintAdapter);
+            ((IDisposable)service).Dispose();
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            public ObjRef Service()
+            {
+                foreach (string folder in new[] { "020_IxvoTiaWo5Korrespondenz", "KIT_Shared" })
+                {
+                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+                }
+                var db = new Wo5Database();
+                int letter;
+                using (IDbAccessHelpers h = db.Open())
+                    letter = Convert.ToInt32(h.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "Betreff", "Geloescht" }, new object[] { 1, "Angebot", false }, true));
+                LogOn.As("Part020", db.Connection);
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
+                Part006.OwnDomainHost.Start(db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "020_IxvoTiaWo5Korrespondenz", "IxvoTia.Wo5.Korrespondenz.dll"),
+                    Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                // the loader's answer to the request, as it crosses to the asking domain
+                var request = (RequestPluginHandler)typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetProperty("LocalRequestHandler", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                return request("KIT.KorrespondenzDiskret.Print+Brief", new ParamContainer(new object[] { new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TKorrespondenz, int>(letter) }));
+            }
+        }
+    }
 }

@@ -110,9 +110,14 @@ namespace IxvoTia.OfficeKit.Remoting.Data
             foreach (DataRelation relation in relations)
             {
                 owner.Relations.Remove(relation);
-                if (relation.ChildKeyConstraint != null && relation.ChildTable.Constraints.Contains(relation.ChildKeyConstraint.ConstraintName))
+            }
+            // the foreign keys between the table and the others, also those a data set read back from its schema
+            // holds without their relation
+            foreach (DataTable other in owner.Tables)
+            {
+                foreach (ForeignKeyConstraint key in other.Constraints.OfType<ForeignKeyConstraint>().Where(k => k.Table == Table || k.RelatedTable == Table).ToList())
                 {
-                    relation.ChildTable.Constraints.Remove(relation.ChildKeyConstraint);
+                    other.Constraints.Remove(key);
                 }
             }
             owner.Tables.Remove(Table);
