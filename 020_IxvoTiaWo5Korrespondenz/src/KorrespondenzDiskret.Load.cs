@@ -241,7 +241,8 @@ namespace IxvoTia.Wo5.Korrespondenz
         }
 
         /// <summary>
-        /// The person the letter was opened for becomes its recipient.
+        /// The person the letter was opened for becomes its recipient, with fax number and e-mail address, under the
+        /// names the customer search takes them by.
         /// </summary>
         private void SetRecipient(int PersonID)
         {
@@ -253,7 +254,8 @@ namespace IxvoTia.Wo5.Korrespondenz
             DataTable Person;
             using (IDbAccessHelpers MainData = DbManager.CreateMainDbAccess("KrrD_SRcp"))
             {
-                Person = MainData.DbQueryTable("SELECT * FROM [TPerson] WHERE [PersonID] = @param0", MainData.CreateParameter(PersonID, "@param0"));
+                Person = MainData.DbQueryTable("SELECT [TPerson].[PersonID],[TPerson].[PersonTyp_FixedChoiceID],[TPerson].[Anrede],[TPerson].[AnredeInKorrespondenz] AS [Anrede in Korrespondenz],[TPerson].[Titel],[TPerson].[VorName] AS [Vorname],[TPerson].[NachName] AS [Nachname],[TPerson].[Firma],[TPerson].[Zusatz1],[TPerson].[Zusatz2],[TPerson].[Strasse],[TPerson].[PLZ],[TPerson].[Ort],[TPerson].[Land],[TPerson].[USTIdNr],[TPersonKommunikationsDaten].[Fax],[TPersonKommunikationsDaten].[Email] "
+                    + "FROM [TPerson] LEFT JOIN [TPersonKommunikationsDaten] ON [TPerson].[PersonID] = [TPersonKommunikationsDaten].[PersonID] WHERE [TPerson].[PersonID] = @param0", MainData.CreateParameter(PersonID, "@param0"));
             }
             if (Person == null || Person.Rows.Count == 0)
             {

@@ -85,8 +85,9 @@ namespace combit.ListLabel12
 
     public enum LlPrintOptionString
     {
-        LL_PRNOPTSTR_EXTENSION = 1,
+        // the export module a job goes to (PDF, XLS, HTML, MSFAX): the adapter names it both ways
         ExportTarget = 2,
+        LL_PRNOPTSTR_EXTENSION = ExportTarget,
     }
 
     public enum LlPrinterIndex

@@ -1,7 +1,8 @@
 // Stand-in for the List & Label 12 engine (combit): LlCore keeps the job's options, variables, fields and tables and,
 // at LlPrintEnd, writes what was printed as a plain document into the output file (text for print and preview, a file
 // with the PDF name for PDF, CSV for Excel, an .eml file for mail; a print on the printer as text into the stand-in
-// printer's folder, ~/ListLabel12 printer). The designer and the dialogs do nothing visible.
+// printer's folder, ~/ListLabel12 printer, a fax as text with its number into ~/ListLabel12 fax). The designer and the
+// dialogs do nothing visible.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,6 +78,12 @@ namespace combit.ListLabel12
         public static string PrinterFolder
         {
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer"); }
+        }
+
+        /// <summary>The folder of the stand-in fax (export MSFAX): ~/ListLabel12 fax.</summary>
+        public static string FaxFolder
+        {
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 fax"); }
         }
 
         /// <summary>The file the last print job wrote.</summary>
@@ -373,23 +380,24 @@ namespace combit.ListLabel12
             string name = Path.GetFileNameWithoutExtension(string.IsNullOrEmpty(projectFile) ? "Druck" : projectFile);
             string path = LlXGetParameter(LlExtensionType.Export, target, "Export.Path");
             string file = LlXGetParameter(LlExtensionType.Export, target, "Export.File");
-            if (printMode == LlPrintMode.Normal && string.IsNullOrEmpty(path))
+            string upper = target.ToUpperInvariant();
+            if ((printMode == LlPrintMode.Normal || upper == "MSFAX") && string.IsNullOrEmpty(path))
             {
-                // printed on the stand-in printer: the document stays in the printer's folder, named after the job's title
-                path = PrinterFolder;
+                // printed on the stand-in printer (or sent on the stand-in fax): the document stays in its folder, named after the job's title
+                path = upper == "MSFAX" ? FaxFolder : PrinterFolder;
                 string title = string.Join("_", (string.IsNullOrEmpty(printTitle) ? name : printTitle).Split(Path.GetInvalidFileNameChars().Concat(new[] { ':' }).ToArray()));
                 name = title;
                 for (int n = 2; File.Exists(Path.Combine(path, name + ".txt")); n++)
                     name = title + " (" + n + ")";
             }
             if (string.IsNullOrEmpty(path)) path = previewTempPath.Length > 0 ? previewTempPath : (string.IsNullOrEmpty(projectFile) ? Path.GetTempPath() : Path.GetDirectoryName(Path.GetFullPath(projectFile)));
-            string upper = target.ToUpperInvariant();
             if (string.IsNullOrEmpty(file))
                 file = name + (upper == "PDF" ? ".pdf" : upper == "XLS" || upper == "XLSX" ? ".csv" : upper == "MSG" || upper == "EML" ? ".eml" : upper == "HTML" ? ".htm" : printMode == LlPrintMode.Preview || printMode == LlPrintMode.PreviewControl ? ".ll" : ".txt");
             Directory.CreateDirectory(path);
             string output = Path.Combine(path, file);
             string text = upper == "XLS" || upper == "XLSX" ? RenderCsv() : RenderText();
             if (upper == "MSG" || upper == "EML") text = RenderMail(text);
+            if (upper == "MSFAX") text = "Fax: " + LlPrintGetProjectParameter("LL.FAX.RecipNumber", true) + Environment.NewLine + Environment.NewLine + text;
             File.WriteAllText(output, text, Encoding.UTF8);
             LastOutputFile = output;
         }

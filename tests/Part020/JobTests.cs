@@ -66,6 +66,18 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
+        public void ALetterPrintedAgainAndAfterItsMailCarriesItsRecipientEachTime()
+        {
+            Assert.Equal(new[] { "Eigner, Mustermann", "Eigner, Mustermann", "Eigner, Mustermann" }, In.PrintLetterAgain());
+        }
+
+        [Fact]
+        public void AFaxGoesOnTheFaxToTheCustomersNumber()
+        {
+            Assert.Equal(new[] { "Fax: 089 7654321" }, In.SendFax());
+        }
+
+        [Fact]
         public void ARefreshFromAnotherThreadWhileTheSerialLettersLetterSavesWaitsNot()
         {
             Assert.True(In.SerialLetterRefreshDuringSave());
@@ -246,6 +258,70 @@ namespace IxvoTia.Tests.Part020
             }
             Db.Dispose();
             return r.ToArray();
+        }
+
+        /// <summary>The user chooses an entry of the window's Drucken or Senden menu, which is built as the button gets the focus.</summary>
+        static void Choose(Form Window, string Button, string Entry)
+        {
+            var button = (IxvoTia.Wo5.GUITools.OKSplitButton)F(Window, Button);
+            Window.GetType().GetMethod("OkButtonPrintSend_GotFocus", Any).Invoke(Window, new object[] { button, EventArgs.Empty });
+            button.KitContextMenuItems.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().First(i => i.Text == Entry).PerformClick();
+        }
+
+        /// <summary>
+        /// A new letter of the kind (Brief, Fax) to customer 5, as another window hands it, and the user's jobs from its Drucken and
+        /// Senden menus one after another (the first creates the layout): the lines of each output on the stand-in's printer and fax.
+        /// </summary>
+        string[][] Jobs(string Kind, params string[] Entries)
+        {
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            Timer user = User();
+            var window = (Form)RemotingServices.Unmarshal(create("KIT.KorrespondenzDiskret.NeuVonTemplate+" + Kind, new ParamContainer(new object[] {
+                new TypedTableTypedKey<TPerson, int>(5), "Angebot Gartenmöbel", new Dictionary<string, byte[]>(), null })));
+            var jobs = new Queue<string>(Entries);
+            Action next = null;
+            next = () =>
+            {
+                if (jobs.Count == 0) { window.Close(); return; }
+                string job = jobs.Dequeue();
+                window.BeginInvoke((Action)(() => Choose(window, job == "Drucken" ? "OkButtonPrintSplit" : "OkButtonSendSplit", job)));
+                Step(5000, next);
+            };
+            Step(4000, next);
+            ((IModalDialogUIHandling)window).OpenModal();
+            user.Stop();
+            string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            return new[] { "ListLabel12 printer", "ListLabel12 fax" }.Select(d => Path.Combine(home, d)).Where(Directory.Exists)
+                .SelectMany(d => Directory.GetFiles(d).Where(f => File.GetLastWriteTime(f) >= start).OrderBy(f => f.Length).ThenBy(f => f))
+                .Select(File.ReadAllLines).ToArray();
+        }
+
+        /// <summary>
+        /// A letter printed, printed again, sent as e-mail and printed once more from the same window: the own company's and the
+        /// recipient's name in each print, as the print takes them through the letter's relations.
+        /// </summary>
+        public string[] PrintLetterAgain()
+        {
+            Start();
+            // the settings manager's check for data changed elsewhere (each minute in the program) runs each second: its refresh
+            // of the saved letter reaches the window between the jobs
+            Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.SettingsRefreshAfter, 1);
+            string[][] prints = Jobs("Brief", "Drucken", "Drucken", "Drucken", "Als EMail senden", "Drucken");
+            Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.SettingsRefreshAfter, 60);
+            Db.Dispose();
+            Func<string[], string, string> name = (lines, person) => lines.First(l => l.StartsWith("TKorrespondenz.Person(" + person + ")@TPerson" + person + "Zusaetze.Person:Nachname: ")).Split(':').Last().Trim();
+            return prints.Select(l => name(l, "Eigen") + ", " + name(l, "Fremd")).Concat(Errors).ToArray();
+        }
+
+        /// <summary>A fax to customer 5, whose fax number is stored, sent from its window: the first line of each output.</summary>
+        public string[] SendFax()
+        {
+            Start();
+            using (IDbAccessHelpers h = Db.Open())
+                h.UpdateData("TPersonKommunikationsDaten", "WHERE [PersonID] = 5", new[] { "Fax" }, new object[] { "089 7654321" }, null);
+            string[][] sent = Jobs("Fax", "Als Fax senden", "Als Fax senden");
+            Db.Dispose();
+            return sent.Select(l => l[0]).Concat(Errors).ToArray();
         }
 
         public string[] SerialLetter()

@@ -40,6 +40,7 @@ namespace IxvoTia.Wo5.PrintManager
 			new Target("PDF", LlPrintMode.Export, "PDF"),
 			new Target("Excel", LlPrintMode.Export, "XLS"),
 			new Target("E-Mail", LlPrintMode.Export, "EMAIL"),
+			new Target("Fax", LlPrintMode.Export, "MSFAX"),
 		};
 
 		/// <summary>
@@ -50,6 +51,8 @@ namespace IxvoTia.Wo5.PrintManager
 			Target target = Targets[0];
 			if ((JobTarget & PrintJob.Targets.Mail) == PrintJob.Targets.Mail)
 				target = Targets[4];
+			else if ((JobTarget & PrintJob.Targets.Fax) == PrintJob.Targets.Fax)
+				target = Targets[5];
 			else if ((JobTarget & PrintJob.Targets.Excel) == PrintJob.Targets.Excel)
 				target = Targets[3];
 			else if ((JobTarget & PrintJob.Targets.PDF) == PrintJob.Targets.PDF)
