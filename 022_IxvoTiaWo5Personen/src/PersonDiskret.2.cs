@@ -233,12 +233,13 @@ namespace IxvoTia.Wo5.Personen
             }
 
             // A temporary number is reserved only for copies and template-based entries that
-            // arrived without a number, and only when users may edit unique IDs.
+            // arrived without a number, and only while the customer-number settings' "Automatisch
+            // erzeugen" is chosen.
             if (this.ConfigIdP == "NeuAlsKopie" || this.ConfigIdP == "NeuVonTemplate")
             {
                 if (string.IsNullOrEmpty(this.Stammdaten.Kundennummer))
                 {
-                    if ((bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.UserCanEditUniqueIDs))
+                    if ((bool)SettingsManager.GetSetting(SettingsManager.GlobalSetting.KundennummernAutoAsStd))
                     {
                         this.TempKdNrInitHandling();
                     }

@@ -99,9 +99,6 @@ namespace IxvoTia.OfficeKit.Plugin
             [DefaultValue(false)]
             RespectExternalBlockingNumberGen = 27,
 
-            [DefaultValue(false)]
-            UserCanEditUniqueIDs = 28,
-
             [DefaultValue(1)]
             CompanyData_System_Region = 29,
 

@@ -31,13 +31,14 @@ namespace IxvoTia.Tests.Part004
                 p.Columns.Add(c, typeof(string));
             foreach (var d in new[] { new[] { "TPersonKommunikationsDaten", "Telefon1", "Telefon2", "Fax", "Mobil", "Email", "WWW" },
                                       new[] { "TPersonFremdZusaetze", "Nummer", "SuchNotiz", "Bemerkung", "NummerBeiPerson" },
-                                      new[] { "TZahlungsverkehrKonto", "Bezeichnung", "Inhaber", "Bank", "BLZ", "Konto", "IBAN", "BIC", "MandatsrefNr" } })
+                                      new[] { "TZahlungsverkehrKonto", "Bezeichnung", "Inhaber", "Bank", "BLZ", "Konto", "IBAN", "BIC", "MandatsrefNr" },
+                                      new[] { "TPersonRelationZuPerson", "PersonID_Related" } })
             {
                 DataTable t = ds.Tables.Add(d[0]);
                 t.Columns.Add(d[0].Substring(1) + "ID", typeof(int)).AutoIncrement = true;
                 t.Columns.Add("PersonID", typeof(int));
                 foreach (string c in d.Skip(1))
-                    t.Columns.Add(c, typeof(string));
+                    t.Columns.Add(c, c == "PersonID_Related" ? typeof(int) : typeof(string));
                 ds.Relations.Add("TPerson_" + d[0], p.Columns["PersonID"], t.Columns["PersonID"]);
             }
             DataTable groups = ds.Tables.Add("TPersonGruppe_FixedChoice"), member = ds.Tables.Add("TPersonGruppenZuordnung");

@@ -221,6 +221,31 @@ namespace IxvoTia.Tests.Part005
             }
         }
 
+        [Fact]
+        public void AThreadWithoutTheLogonsPrincipalReachesTheDataDatabase()
+        {
+            // 022 reserves a new address's number on a pool thread, to which Mono does not hand the principal of the logon
+            LogOn.As(Db.Connection, Db.Connection);
+            Assert.Equal(Db.Connection, IxvoTia.OfficeKit.Logon.PrincipalAccess.SelectedDataBase);
+            object count = null;
+            var other = new System.Threading.Thread(() =>
+            {
+                System.Threading.Thread.CurrentPrincipal = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity(""), null);
+                try
+                {
+                    using (IDbAccessHelpers db = IxvoTia.OfficeKit.Plugin.DbManager.CreateMainDbAccess("Part005"))
+                        count = db.ExecuteScalarExt("SELECT COUNT(*) FROM TPersonTyp_FixedChoice WHERE PersonTyp_FixedChoiceID = 1");
+                }
+                catch (Exception ex)
+                {
+                    count = ex.Message;
+                }
+            });
+            other.Start();
+            other.Join();
+            Assert.Equal("1", Convert.ToString(count));
+        }
+
         public sealed class Store : MarshalByRefObject
         {
             public void Customer(string Connection, int ID)

@@ -104,15 +104,20 @@ namespace IxvoTia.Tests.Part022
                 IxvoTia.OfficeKit.RemoteLoader.Loader loader;
                 string dll = AddressHost.Start(out db, out loader);
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+                {
                     foreach (string group in new[] { "Stammkunden", "Grosskunden" })
                         h.InsertData("TPersonGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht" }, new object[] { group, false }, true);
+                    // the customer number range of the own data (without it the window tells that it finds none)
+                    h.InsertData("TPersonNummer", new[] { "PersonID", "PersonTyp_FixedChoiceID", "Start", "Aktuell", "Maximum", "IncrementValue", "PraeFix", "NummerFormat" },
+                        new object[] { 8, 1, 0, 0, 100000, (byte)1, "K_", "0000" }, false);
+                }
 
                 var result = new List<string>();
                 var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonDiskret.NeuVonTemplate+Kunde");
                 Type editor = Assembly.LoadFrom(dll).GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
                 Form form = null;
                 Control mask = null;
-                int step = 0;
+                int step = 0, wait = 0;
                 var user = new Timer { Interval = 300 };
                 user.Tick += (s, e) =>
                 {
@@ -122,6 +127,7 @@ namespace IxvoTia.Tests.Part022
                             form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType() == editor);
                             if (form == null || !form.Visible) return;
                             mask = (Control)Field(editor, form, "Stammdaten");
+                            if (((IxvoTia.Wo5.GUITools.OKMaskSearch)mask).Kundennummer.Length == 0 && ++wait < 20) return;     // OK waits for the number
                             result.Add("shown:" + string.Concat(new[] { "_Vorname", "_Nachname", "_Firma", "_Strasse", "_PLZ", "_Ort" }.Where(n =>
                             {
                                 var c = (Control)Field(mask.GetType(), mask, n);
@@ -449,6 +455,111 @@ namespace IxvoTia.Tests.Part022
                 user.Start();
                 ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+EigeneDaten")).OpenModal();
                 return listed;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Kunde (neu) behind the licence gate, in a domain of its own, on a data database with the number ranges new own data get
+    /// (022 PersonEigen) and an agent: a new customer shows the next number of the customer range when its window opens and
+    /// stores it; the agent chosen on "Konto und Vertreter" is stored as the customer's TPersonRelationZuPerson row and shown again.
+    /// </summary>
+    public sealed class NewCustomerNumberAndAgentTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part022Number", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        Inside In
+        {
+            get { return (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName); }
+        }
+
+        [Fact]
+        public void TwoNewCustomersShowAndStoreTheNextNumbersOfTheCustomerRange()
+        {
+            Assert.Equal("K_0001 K_0002, Erster K_0001, Zweiter K_0002", In.Numbers());
+        }
+
+        [Fact]
+        public void TheAgentOfANewCustomerIsStoredAndShownOnReopening()
+        {
+            Assert.Equal("9, 9 Vogel Vertrieb, Vogel", In.Agent());
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+            Part005.Wo5Database Db;
+            IxvoTia.OfficeKit.RemoteLoader.Loader Loader;
+
+            static object Field(object o, string name)
+            {
+                for (Type t = o.GetType(); ; t = t.BaseType)
+                    if (t.GetField(name, Any) != null) return t.GetField(name, Any).GetValue(o);
+            }
+
+            void Start()
+            {
+                AddressHost.Start(out Db, out Loader);
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 8, 7, "", "Eigen GmbH", false }, false);
+                    h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 9, 5, "Vogel", "Vogel Vertrieb", false }, false);
+                    h.InsertData("TPersonNummer", new[] { "PersonID", "PersonTyp_FixedChoiceID", "Start", "Aktuell", "Maximum", "IncrementValue", "PraeFix", "NummerFormat" },
+                        new object[] { 8, 1, 0, 0, 100000, (byte)1, "K_", "0000" }, false);
+                }
+            }
+
+            /// <summary>Opens the window, waits for its number (reserved in the background), fills it in and closes it with OK.</summary>
+            string Open(string Id, Action<Form> Fill, params object[] Key)
+            {
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance(Id, Key);
+                string shown = null;
+                int ticks = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonDiskret" && x.Visible);
+                    if (form == null || string.IsNullOrEmpty(shown = ((IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Stammdaten")).Kundennummer) && ++ticks < 20) return;
+                    user.Stop();
+                    Fill(form);
+                    ((Button)Field(form, "OkButtonOK")).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                return shown;
+            }
+
+            static Action<Form> Named(string Name)
+            {
+                return form => { object mask = Field(form, "Stammdaten"); ((Control)Field(mask, "_Nachname")).Text = Name; };
+            }
+
+            public string Numbers()
+            {
+                Start();
+                string shown = Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", Named("Erster")) + " " + Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", Named("Zweiter"));
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                    return shown + ", " + string.Join(", ", h.DbQueryTable("SELECT p.NachName, z.Nummer FROM TPerson p INNER JOIN TPersonFremdZusaetze z ON z.PersonID = p.PersonID WHERE p.PersonTyp_FixedChoiceID = 1 ORDER BY p.PersonID")
+                        .Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1]));
+            }
+
+            public string Agent()
+            {
+                Start();
+                Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", form => { Named("Kunz")(form); ((IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Vertreter")).PersonID = 9; });
+                string shown = null;
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    int customer = Convert.ToInt32(h.ExecuteScalarExt("SELECT PersonID FROM TPerson WHERE NachName = 'Kunz'"));
+                    Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => { var agent = (IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Vertreter"); shown = agent.PersonID + " " + agent.InfoAnschrift; },
+                        new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(customer));
+                    return h.ExecuteScalarExt("SELECT PersonID_Related FROM TPersonRelationZuPerson WHERE PersonID = ?", customer) + ", " + shown;
+                }
             }
         }
     }

@@ -137,10 +137,12 @@ namespace IxvoTia.OfficeKit.Plugin
 		#region Statics: data access
 
 		/// <summary>
-		/// Data access to the data database of the logon.
+		/// Data access to the data database of the logon (also on a pool thread, to which Mono does
+		/// not hand on the logon's principal).
 		/// </summary>
 		public static IDbAccessHelpers CreateMainDbAccess(string Name)
 		{
+			PrincipalAccess.CheckPrincipal();
 			IDbAccessHelpers db = DbConnectionFactory.Instance.GetDbAccessHelpers(Name, PrincipalAccess.SelectedDataBase);
 			if (db == null)
 				throw new InvalidOperationException("Keine Datenbank angemeldet.");
