@@ -82,17 +82,17 @@ new TZahlungsverkehrKontoZusaetze().Name;
     {
         Print(PrintOwner, "EigenDaten-Testdruck", PrintJob.Targets.Current, PrintJob.Types.Standalone, true);
     }
-    protected override KitPrintJobResult Print(string PrintOwner, string DisplayName)
+    protected override KitPrintJobResult Print(string PrintOwner, string DisplayName, PrintJob.Targets Target, PrintJob.Types ProjectType, bool performPrint = true)
     {
         KitPrintJobResult result = KitPrintJobResult.Canceled;
 
 
 
-        result = base.Print(PrintOwner, "Testdruck");
+        result = base.Print(PrintOwner, DisplayName, Target, ProjectType, performPrint);
 
-        if (result == KitPrintJobResult.Success)
+        if (result >= KitPrintJobResult.Success && result < KitPrintJobResult.Cancel)
         {
-            // Cleared only on Success. A canceled or failed print leaves the flag set.
+            // Cleared when the test print succeeded (Printed and the other results from Success on). A canceled or failed print leaves the flag set.
             TestdruckAfterLogoInsertNeeded = false;
         }
 

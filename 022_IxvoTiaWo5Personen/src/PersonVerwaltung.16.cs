@@ -491,8 +491,8 @@ namespace IxvoTia.Wo5.Personen
 
                 string CON = "Print";
 
-                // Only list printing, PDF, Excel and e-mail change the operation name; all other
-                // output types keep "Print".
+                // The detail menu's document entries carry the Distinct codes (the same numbers in both
+                // enums): PDF, Excel and e-mail change the operation name; all other output types keep "Print".
                 switch (Ctxt)
                 {
 
@@ -500,13 +500,13 @@ namespace IxvoTia.Wo5.Personen
                         //nothing to do, default
                         CON = "Print";
                         break;
-                    case CallType_PrintSend.Print_Main_ListAsPDF :
+                    case CallType_PrintSend.Print_Detail_DistinctAsPDF :
                         CON = "PrintAsPDF";
                         break;
-                    case CallType_PrintSend.Print_Main_ListAsEXCEL:
+                    case CallType_PrintSend.Print_Detail_DistinctAsEXCEL:
                         CON = "PrintAsEXCEL";
                         break;
-                    case CallType_PrintSend.Print_Main_SendAsEmail:
+                    case CallType_PrintSend.Send_Detail_DistinctAsEMail:
                         CON = "SendAsEMail";
                         break;
                 }

@@ -315,7 +315,8 @@ namespace IxvoTia.Tests.Part022
 
     /// <summary>
     /// Eigene Daten (neu) behind the licence gate, in a domain of its own: a name, two print options ticked and a first account
-    /// (which becomes the standard account), no letterhead text, OK.
+    /// (which becomes the standard account), no letterhead text, OK; or a name and a new logo, then Schließen, which asks for the
+    /// test print (with the print manager, 023).
     /// </summary>
     public sealed class OwnDataTests : IDisposable
     {
@@ -333,9 +334,59 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal("Eigen GmbH standard True True False", In.Enter());
         }
 
+        [Fact]
+        public void TheTestPrintAfterANewLogoIsAskedForOnceOnClosing()
+        {
+            // Schließen after a new logo asks whether to print the test print; Yes prints it, the next Schließen closes
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal("asked 1, printed 1", In.TestPrint());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+            public string TestPrint()
+            {
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                AddressHost.Start(out db, out loader, "023_IxvoTia/IxvoTia.Wo5.PrintManager.dll");
+                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+                var before = Directory.Exists(printer) ? Directory.GetFiles(printer).ToList() : new List<string>();
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonEigen.NeuVonTemplate+EigeneDaten");
+                Form form = null;
+                int step = 0, asked = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Func<object, string, object> field = (o, n) => o.GetType().GetField(n, Any).GetValue(o);
+                    // the question for the test print: Yes twice at most, then No; any notice OK
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox") && x.Visible);
+                    if (box != null)
+                    {
+                        bool question = ("" + field(box, "msgbox_text")).Contains("Testdruck");
+                        box.DialogResult = !question ? DialogResult.OK : ++asked < 3 ? DialogResult.Yes : DialogResult.No;
+                        return;
+                    }
+                    form = form ?? Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonEigen" && x.Visible);
+                    if (form == null || form.IsDisposed || !form.Visible) return;
+                    if (step++ == 0)
+                    {
+                        object mask = field(form, "Stammdaten");
+                        ((Control)mask.GetType().GetField("_Firma", Any).GetValue(mask)).Text = "Eigen GmbH";
+                        var logo = new Bitmap(600, 300);
+                        logo.SetResolution(300, 300);
+                        object logoBox = field(form, "Logo");      // as "Aus Datei ..." hands the chosen image to the logo box
+                        form.BeginInvoke((Action)(() => logoBox.GetType().GetMethod("PasteImage").Invoke(logoBox, new object[] { logo })));
+                    }
+                    else
+                        form.BeginInvoke((Action)((Button)field(form, "OkButtonOK")).PerformClick);
+                };
+                user.Start();
+                window.OpenModal();
+                user.Stop();
+                return "asked " + asked + ", printed " + (Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).Count() : 0);
+            }
 
             public string Enter()
             {
@@ -454,16 +505,114 @@ namespace IxvoTia.Tests.Part022
     }
 
     /// <summary>
+    /// The address list's Aufträge page behind the licence gate, in a domain of its own: a customer's invoice, the page's Drucken
+    /// menu "Vorgang" / "als PDF abspeichern" and "in EXCEL Datei abspeichern" (Print_Distinct): the invoice's window prints it
+    /// through the print manager (023) into the List &amp; Label stand-in, each file named in the save dialog, not on the printer.
+    /// </summary>
+    public sealed class DetailPrintTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part022Print", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void TheDocumentEntriesOfTheOrdersPageWriteAPdfAndAnExcelFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t22_print_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+                Assert.Equal(new[] { "Rechnung.pdf RE-1001", "Rechnung.xls RE-1001", "printer 0" }, In.Print(folder));
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+            public string[] Print(string Folder)
+            {
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                AddressHost.Start(out db, out loader, "027_IxvoTiaWo5Vorgang/IxvoTia.Wo5.Vorgang.dll", "023_IxvoTia/IxvoTia.Wo5.PrintManager.dll");
+                Part005.LogOn.AsAdministrator("Part022", db.Connection);      // the Excel entries need the right to print sales data
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+                {
+                    object customer = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 1, "Kunde", "Mustermann GmbH", false }, true);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID" }, new object[] { customer }, true);
+                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "VorgangNummer", "Datum", "Geloescht" }, new object[] { 11, customer, "RE-1001", DateTime.Today, false }, true);
+                }
+                string[] names = { "Rechnung.pdf", "Rechnung.xls" };
+                int saved = 0;
+                // the user names each file in the save dialog
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Visible && g.GetType().FullName.Contains("DialogForm")).ToList())
+                    {
+                        var all = new List<Control>();
+                        for (var open = new Queue<Control>(new[] { g }); open.Count > 0; )
+                            foreach (Control c in open.Dequeue().Controls) { all.Add(c); open.Enqueue(c); }
+                        all.OfType<ComboBox>().Last(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = Path.Combine(Folder, names[saved++]);
+                        all.OfType<Button>().First(c => c.Text.Contains("Save") || c.Text.Contains("Speichern")).PerformClick();
+                    }
+                };
+                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+                var before = Directory.Exists(printer) ? Directory.GetFiles(printer).ToList() : new List<string>();
+                var steps = new Timer { Interval = 500 };
+                steps.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonVerwaltung" && x.Visible);
+                    if (f == null || ((DataGridView)f.GetType().GetField("DGVMainPersonenFremd", Any).GetValue(f)).Rows.Count < 1) return;
+                    var pages = (IxvoTia.Wo5.GUITools.OKNavigator)f.GetType().GetField("OkNavigatorDetail", Any).GetValue(f);
+                    pages.SelectedPage = pages.Pages.First(p => p.Name == "PageDetailVorgaenge");
+                    if (((DataGridView)f.GetType().GetField("DGVDetailVorgaenge", Any).GetValue(f)).Rows.Count < 1) return;
+                    steps.Stop();
+                    user.Start();
+                    // the page's Drucken button builds its menu; the entries below the heading "Vorgang"
+                    f.GetType().GetMethod("CmdPrintDetail_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                    var menu = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenu)f.GetType().GetField("ContextMenuDetail", Any).GetValue(f);
+                    var entries = ((IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems)menu.Items[0]).Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().ToList();
+                    foreach (string entry in new[] { "als PDF abspeichern", "in EXCEL Datei abspeichern" })
+                        entries.Last(i => i.Text == entry).PerformClick();
+                    user.Stop();
+                    f.Close();
+                };
+                steps.Start();
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal();
+                return Directory.GetFiles(Folder).OrderBy(x => x).Select(x => Path.GetFileName(x) + (File.ReadAllText(x).Contains("RE-1001") ? " RE-1001" : ""))
+                    .Concat(new[] { "printer " + (Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).Count() : 0) }).ToArray();
+            }
+        }
+    }
+
+    /// <summary>
     /// The address part behind the licence gate in the calling (own) domain: 022's plug-in folder and the shared searches
     /// below the installation base, where data-set URIs look for their definitions, a new data database, the logon and the
-    /// host's start with 022 and the global tasks. Returns the path of 022's assembly.
+    /// host's start with 022, the global tasks and the More plug-ins (folder/assembly); with the print manager (023) the
+    /// letterhead and report projects a new installation's config deployment stores. Returns the path of 022's assembly.
     /// </summary>
     static class AddressHost
     {
-        internal static string Start(out Part005.Wo5Database Db, out IxvoTia.OfficeKit.RemoteLoader.Loader Loader)
+        internal static string Start(out Part005.Wo5Database Db, out IxvoTia.OfficeKit.RemoteLoader.Loader Loader, params string[] More)
         {
             System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-            foreach (string folder in new[] { "022_IxvoTiaWo5Personen", "KIT_Shared" })
+            // the List & Label stand-in lies in the install folder
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string file = Path.Combine(Part005.Wo5Database.InstallDir, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
+            string plugins = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins");
+            foreach (string folder in new[] { "022_IxvoTiaWo5Personen", "KIT_Shared" }.Concat(More.Select(Path.GetDirectoryName)))
             {
                 string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
                 Directory.CreateDirectory(into);
@@ -475,7 +624,15 @@ namespace IxvoTia.Tests.Part022
             IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
             IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
             string dll = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "022_IxvoTiaWo5Personen", "IxvoTia.Wo5.Personen.dll");
-            Loader = Part006.OwnDomainHost.Start(Db, new[] { dll, Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+            Loader = Part006.OwnDomainHost.Start(Db, new[] { dll, Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }
+                .Concat(More.Select(m => Path.Combine(plugins, m))), out dbm, out sm);
+            if (More.Any(m => m.StartsWith("023")))
+            {
+                foreach (string pack in Directory.GetFiles(Path.Combine(plugins, "023_IxvoTia"), "*.ConfigPack"))
+                    File.Delete(pack.Replace(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetApplicationDataPath(IxvoTia.Wo5.Constants.Wo5Consts.PrgSectionBase)) + ".done");
+                using (var messages = new IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages(null, (sender, message) => { }))
+                    new IxvoTia.Wo5.ConfigurationManager.ConfigDeploymentManager().InvokeService(messages);
+            }
             return dll;
         }
     }

@@ -95,12 +95,19 @@ namespace IxvoTia.Tests.Part023
                     new IxvoTia.OfficeKit.Shared.PrintJobPersonEigenFremdHandling(data = DbManager.CreateSession((DbManager)dbm, "view://localhost/Plugins/028_IxvoTiaWo5Zahlungsverkehr/KIT.ZahlungsVorgangDiskret.Scheckeinreicher", null)
                         .GetDataSet(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TZahlungsverkehrVorgang].[ZahlungsverkehrVorgangTyp_FixedChoiceID]"), new LITERAL<int>(7))), true);
 
-                // a question (e.g. whether to create a missing report) is answered No, so a print that asks ends
+                // a question (e.g. whether to create a missing report) is answered No, so a print that asks ends; the mail
+                // dialog's sender is noted and the mail not sent
+                var shown = new List<string>();
                 var user = new System.Windows.Forms.Timer { Interval = 500 };
                 user.Tick += (s, e) =>
                 {
                     foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
                         if (f.GetType().Name.Contains("MessageBox")) f.DialogResult = System.Windows.Forms.DialogResult.No;
+                        else if (f.GetType().Name == "EmailDialog" && f.Visible)
+                        {
+                            shown.Add("Von: " + ((System.Windows.Forms.Control)Get(f, "FromBox")).Text);
+                            f.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                        }
                 };
                 user.Start();
                 KitPrintJobResult result = PrintHandling.PrintList(IntPtr.Zero, "KIT.PersonVerwaltung.Adressen", "Adressen", Target, PrintJob.Types.CustomLayout, null,
@@ -135,7 +142,7 @@ namespace IxvoTia.Tests.Part023
                 // after a second job, also the stand-in printer's output of this print
                 string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
                 string[] printed = Then != PrintJob.Targets.Undefined && Directory.Exists(printer) ? Directory.GetFiles(printer).Where(f => File.GetLastWriteTime(f) >= started).ToArray() : new string[0];
-                return new[] { result.ToString() }.Concat(Directory.GetFiles(Folder).Concat(printed).Select(f => Path.GetFileName(f) + "\n" + File.ReadAllText(f))).ToArray();
+                return new[] { result.ToString() }.Concat(shown).Concat(Directory.GetFiles(Folder).Concat(printed).Select(f => Path.GetFileName(f) + "\n" + File.ReadAllText(f))).ToArray();
             }
         }
 
@@ -235,6 +242,22 @@ namespace IxvoTia.Tests.Part023
                 Assert.Contains("Mustermann GmbH", pdf);
                 // the letterhead's left margin, under the name the report projects read
                 Assert.Contains("Global.Einstellungen.Document_Padding_Left_Min: 25", pdf);
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void AListSentAsMailComesFromTheOwnCompany()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // a list's job brings no own data of its own (a letter's does): its mail is sent from the own company all the same
+                Assert.Contains("Von: info@eigner.example", In.PrintAddressList(PrintJob.Targets.Mail, folder));
             }
             finally
             {

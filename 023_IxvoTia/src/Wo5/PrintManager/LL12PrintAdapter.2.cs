@@ -178,12 +178,9 @@ namespace IxvoTia.Wo5.PrintManager
                                                                 const string DefaultKey = "Dokument.Fremddaten.Email";
                                                                 LL.Core.LlSetDefaultProjectParameter("LL.MAIL.To", DefaultKey, LlProjectParameterFlag.Local);
                                                             }
-                                                            object Eigendaten;
-                                                            if (PrintJobInfos.ExtraSettings.TryGetValue("Dokument.Eigendaten", out Eigendaten))
-                                                            {
-                                                                const string DefaultKey = "Dokument.Eigendaten.Email";
-                                                                LL.Core.LlSetDefaultProjectParameter("LL.MAIL.From", DefaultKey, LlProjectParameterFlag.Local);
-                                                            }
+                                                            // The own data's variables are defined for every job (LL_DefineVariables takes the current own
+                                                            // data when the job brings none, as a list print does), so their address is the sender.
+                                                            LL.Core.LlSetDefaultProjectParameter("LL.MAIL.From", "Dokument.Eigendaten.Email", LlProjectParameterFlag.Local);
                                                             if (PrintJobInfos.ExtraSettings.TryGetValue("COM.Email", out TempEmail) && TempEmail is string && !string.IsNullOrEmpty((string)TempEmail))
                                                             {
                                                                 LL.Core.LlSetDefaultProjectParameter("LL.MAIL.To", string.Format("\"{0}\"", TempEmail.ToString()), LlProjectParameterFlag.Local);
