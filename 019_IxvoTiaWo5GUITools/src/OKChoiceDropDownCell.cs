@@ -91,6 +91,15 @@ namespace IxvoTia.Wo5.GUITools
             return base.GetValue(rowIndex);
         }
 
+        // the key of the entry whose display text is given, as .NET's combo box cell parses it (Mono's parses the text as the key)
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            if (this.DataSource is BindingSource && !string.IsNullOrEmpty(this.DisplayMember))
+                foreach (DataRowView entry in (BindingSource)this.DataSource)
+                    if (Equals(Convert.ToString(entry[this.DisplayMember]), formattedValue)) return entry[this.ValueMember];
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
         private int cachedDropDownWidth = -1;
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
@@ -98,7 +107,8 @@ namespace IxvoTia.Wo5.GUITools
             OKCombobox comboBox = DataGridView.EditingControl as OKCombobox;
             if (comboBox != null)
             {
-                if ((base.GetInheritedState(rowIndex) & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected)
+                // (Mono's grid has no editing panel: its EditingPanel throws NotImplementedException)
+                if ((base.GetInheritedState(rowIndex) & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected && Type.GetType("Mono.Runtime") == null)
                 { this.DataGridView.EditingPanel.BackColor = dataGridViewCellStyle.SelectionBackColor; }
 
                 // Reading Handle forces the window handles to be created before the properties
@@ -185,12 +195,12 @@ namespace IxvoTia.Wo5.GUITools
 
         public override void DetachEditingControl()
         {
+            // Close the drop-down, before the base detaches the control (Mono's disposes it there)
+            if (this.EditingComboBox != null) this.EditingComboBox.DroppedDown = false;
+
             base.DetachEditingControl();
 
             if (this.EditingComboBox == null) return;
-
-            // Close the drop-down
-            this.EditingComboBox.DroppedDown = false;
 
             // Disconnect the EditButtonClick event handler so that it
             // does not function after the control is detached from the cell.
