@@ -208,6 +208,13 @@ namespace IxvoTia.Wo5.GUITools
             this.EditingComboBox = null;
         }
 
+        // Mono raises DropDown after it laid out the list: the width is fitted once the box has its bounds
+        public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle, bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
+        {
+            base.PositionEditingControl(setLocation, setSize, cellBounds, cellClip, cellStyle, singleVerticalBorderAdded, singleHorizontalBorderAdded, isFirstDisplayedColumn, isFirstDisplayedRow);
+            if (this.EditingComboBox != null && Type.GetType("Mono.Runtime") != null) ComboBox_DropDown(this.EditingComboBox, EventArgs.Empty);
+        }
+
         private void ComboBox_DropDown(object sender, EventArgs e)
         {
             OKCombobox editingControl = this.EditingComboBox;
@@ -230,9 +237,9 @@ namespace IxvoTia.Wo5.GUITools
                     {
                         int max, textWidth;
                         max = -1;
-                        if (this.Items != null && this.Items.Count > 0)
+                        if (editingControl.Items.Count > 0)
                         {
-                            foreach (object item in this.Items)
+                            foreach (object item in editingControl.Items)
                             {
                                 textWidth = TextRenderer.MeasureText(editingControl.GetItemText(item), editingControl.Font).Width;
                                 if (textWidth > max) max = textWidth;
@@ -240,7 +247,8 @@ namespace IxvoTia.Wo5.GUITools
                         }
                         cachedDropDownWidth = max + 2 + SystemInformation.VerticalScrollBarWidth;
                     }
-                    this.EditingComboBox.DropDownWidth = cachedDropDownWidth;
+                    // at least the box's width, as Windows makes the drop-down (Mono takes the value as it stands)
+                    this.EditingComboBox.DropDownWidth = Math.Max(cachedDropDownWidth, editingControl.Width);
                 }
             }
         }

@@ -14,7 +14,7 @@ namespace IxvoTia.Tests.Part027
 {
     /// <summary>
     /// A new invoice with two article lines: the drop-down of the position type (Typ) opened by a click on the cell of a
-    /// line, then of the row for new records, each closed with Escape; a second Escape leaves the row for new records, OK.
+    /// line, then of the row for new records, each opening at least as wide as the box and closed with Escape; a second Escape leaves the row for new records, OK.
     /// </summary>
     public sealed class PositionTypTests : IDisposable
     {
@@ -29,7 +29,7 @@ namespace IxvoTia.Tests.Part027
         public void EscapeInTheOpenTypeDropDownClosesIt()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal(new[] { "click 0", "0 dropped", "escape 0 edit False dropped False rows 3", "click 2", "2 dropped", "escape 2 edit False dropped False rows 4",
+            Assert.Equal(new[] { "click 0", "0 dropped wide", "escape 0 edit False dropped False rows 3", "click 2", "2 dropped wide", "escape 2 edit False dropped False rows 4",
                 "escape 1 rows 3", "0000 1 A1 Schraube", "0001 1 A2 Mutter" }, In.Invoice());
         }
 
@@ -96,7 +96,9 @@ namespace IxvoTia.Tests.Part027
                                 result.Add("click " + row);
                                 typeof(Control).GetMethod("OnMouseDown", Any).Invoke(grid, new object[] { click });
                                 typeof(Control).GetMethod("OnMouseUp", Any).Invoke(grid, new object[] { click });
-                                result.Add(grid.CurrentCellAddress.Y + (grid.EditingControl is ComboBox && ((ComboBox)grid.EditingControl).DroppedDown ? " dropped" : ""));
+                                var list = grid.EditingControl is ComboBox ? (Control)typeof(ComboBox).GetField("listbox_ctrl", Any).GetValue(grid.EditingControl) : null;
+                                result.Add(grid.CurrentCellAddress.Y + (grid.EditingControl is ComboBox && ((ComboBox)grid.EditingControl).DroppedDown ? " dropped" : "")
+                                    + (list != null && list.Width >= grid.EditingControl.Width ? " wide" : ""));
                             });
                         }
                         else if (step == 3 || step == 5 || step == 6)
