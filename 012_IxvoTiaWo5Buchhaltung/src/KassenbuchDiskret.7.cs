@@ -617,9 +617,18 @@ namespace IxvoTia.Wo5.Buchhaltung
 				{
 					DR[this.ColMWStEin] = Calculations.ContainedMWSt((decimal)en, (decimal)(double)(double)gn);
 				}
+				else
+				{
+					// An emptied amount empties its VAT too (as a book opened anew has it), so the sums leave it out.
+					DR[this.ColMWStEin] = DBNull.Value;
+				}
 				if (fn is decimal)
 				{
 					DR[this.ColMWStAus] = Calculations.ContainedMWSt((decimal)fn, (decimal)(double)(double)gn);
+				}
+				else
+				{
+					DR[this.ColMWStAus] = DBNull.Value;
 				}
 				// Balance change is income minus expense, with missing amounts as 0; e.g. in 100,
 				// out 30 gives 70, only out 30 gives -30, and neither leaves it empty.

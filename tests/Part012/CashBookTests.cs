@@ -95,6 +95,24 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
+        public void AnEmptiedAmountLeavesTheVatSumsAtOnce()
+        {
+            // expenses of 19,00 and 5,00 and an income of 100,00 at 19 %; the user empties the 19,00 in the book's grid
+            DataTable lines = P.Entries(P.Entry(1, "1", null, 19m), P.Entry(1, "2", null, 5m), P.Entry(1, "3", 100m, null));
+            using (var form = new System.Windows.Forms.Form())
+            {
+                OKGrid grid;
+                object w = P.Book(lines, form, out grid);
+                grid.CurrentCell = grid.Rows[0].Cells.Cast<System.Windows.Forms.DataGridViewCell>().First(c => c.OwningColumn.DataPropertyName == "_vwcy_Ausgabe");
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "";
+                grid.EndEdit();
+                Assert.Equal(new[] { 0.80m, 15.97m }, new[] { "SummeMWStAusgaben", "SummeMWStEinnahmen" }.Select(b => Math.Round(Convert.ToDecimal(((OKFormatBox)P.Field(w, b)).ValueText), 2)));
+                Assert.Equal(DBNull.Value, lines.Rows[0]["_vcy_MWSt Ausgabe"]); // what the day report prints
+            }
+        }
+
+        [Fact]
         public void DunningAddsTheSurchargeAndCountsTheTermFromTheInvoiceDueDate()
         {
             DateTime zahlbarBis = DateTime.Today.AddDays(3);
@@ -336,6 +354,44 @@ namespace IxvoTia.Tests.Part012
             Set(w, "RTH", Activator.CreateInstance(T("KassenbuchDetail_RowTypesHelper"), Any, null, new object[] { w, grid, null }, null));
             Set(w, "ColEin", Entries.Columns["_vwcy_Einnahme"]);
             Set(w, "ColAus", Entries.Columns["_vwcy_Ausgabe"]);
+            return w;
+        }
+
+        /// <summary>KassenbuchDiskret on its entries grid in a shown form, its VAT and sum columns and boxes as it sets them up,
+        /// with its handlers of the grid's cell validation; the lines' amounts calculated.</summary>
+        public static object Book(DataTable Entries, System.Windows.Forms.Form Form, out OKGrid Grid)
+        {
+            Entries.Columns.Add("_vwprc_MWSt", typeof(double)).DefaultValue = 0.19;
+            foreach (DataRow r in Entries.Rows) r["_vwprc_MWSt"] = 0.19;
+            var book = new DataTable("TKassenBuch");
+            book.PrimaryKey = new[] { book.Columns.Add("KassenBuchID", typeof(int)) };
+            book.Rows.Add(1);
+            var ds = new DataSet { Tables = { book, Entries } };
+            object w = Window(Entries);
+            Grid = (OKGrid)Field(w, "DGVPositionen");
+            Grid.Dock = System.Windows.Forms.DockStyle.Fill;
+            Form.Controls.Add(Grid);
+            Form.Show();
+            Set(w, "WorkingDataSet", ds);
+            Set(w, "ColMWSt", Entries.Columns["_vwprc_MWSt"]);
+            Set(w, "ColMWStEin", Entries.Columns.Add("_vcy_MWSt Einnahme", typeof(decimal)));
+            Set(w, "ColMWStAus", Entries.Columns.Add("_vcy_MWSt Ausgabe", typeof(decimal)));
+            Entries.Columns.Add("_vcy_Bestandsänderung", typeof(decimal));
+            Entries.Columns.Add("_vcy_aktueller Bestand", typeof(decimal));
+            Grid.DataSource = new OKBindingSource { DataSource = ds, DataMember = Entries.TableName };
+            foreach (string box in new[] { "BestandVormonat", "AktuellerBestand", "SummeEinnahmen", "SummeAusgaben", "SummeMWStEinnahmen", "SummeMWStAusgaben" })
+                Set(w, box, new OKFormatBox { ValueText = 0m });
+            var groups = new DataTable("MWST Summen");
+            groups.Columns.Add("MWStGroupsID", typeof(int)).AutoIncrement = true;
+            groups.Columns.Add("KassenBuchID", typeof(int));
+            groups.Columns.Add("MWSt", typeof(decimal));
+            foreach (string c in new[] { "TeilSumEinnahme", "TeilSumMWStEinnahme", "TeilSumAusgabe", "TeilSumMWStAusgabe" })
+                Set(w, "TMWSt_Col_" + c, groups.Columns.Add(c, typeof(decimal)));
+            Set(w, "TMWStGroups", groups);
+            Grid.CellValidating += (s, e) => Call(w, "DGVPositionen_CellValidating", s, e);
+            Grid.CellValidated += (s, e) => Call(w, "DGVPositionen_CellValidated", s, e);
+            System.Windows.Forms.Application.DoEvents();
+            Call(w, "Calculate", -1);
             return w;
         }
 
