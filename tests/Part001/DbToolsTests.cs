@@ -207,6 +207,25 @@ namespace IxvoTia.Tests.Part001
             Assert.Equal(DBNull.Value, Scalar(DataConnection, "SELECT [PersonID_Fremd] FROM [TVorgang] WHERE [VorgangID] = ?", 901));
         }
 
+        [Fact]
+        public void ThePageTabsShowNoToolTipThoughTheDesignerGaveThePagesOne()
+        {
+            // Krypton shows a page's tooltip (here the designer's "Page ToolTip") only where the navigator allows page
+            // tooltips, which the program never does; a tooltip under the pointer took the next click
+            var strips = new List<System.Windows.Forms.ToolStrip>();
+            for (var open = new Queue<System.Windows.Forms.Control>(new[] { new Window("DB_Backup", UserConnection).Control("OkNavigatorContent") }); open.Count > 0; )
+            {
+                System.Windows.Forms.Control c = open.Dequeue();
+                if (c is System.Windows.Forms.ToolStrip) strips.Add((System.Windows.Forms.ToolStrip)c);
+                foreach (System.Windows.Forms.Control child in c.Controls) open.Enqueue(child);
+            }
+            var tabs = strips.SelectMany(s => s.Items.Cast<System.Windows.Forms.ToolStripItem>().Select(i => new { Strip = s, Item = i })).ToList();
+            Assert.Contains(tabs, t => t.Item.Text == "Daten sichern");
+            // what a pointer resting on a tab shows: its tooltip text, else with AutoToolTip its text, where the strip shows item tooltips
+            Assert.Empty(tabs.Where(t => t.Strip.ShowItemToolTips).Select(t => string.IsNullOrEmpty(t.Item.ToolTipText) && t.Item.AutoToolTip ? t.Item.Text : t.Item.ToolTipText)
+                             .Where(text => !string.IsNullOrEmpty(text)));
+        }
+
         sealed class Logon : PrincipalAccess
         {
             public static void As(string Data, string User)

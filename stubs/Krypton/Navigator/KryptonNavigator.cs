@@ -334,6 +334,7 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
             GripStyle = ToolStripGripStyle.Hidden,
             RenderMode = ToolStripRenderMode.System,
             CanOverflow = true,
+            ShowItemToolTips = false,       // Krypton shows page tooltips only with AllowPageToolTips, which no caller sets
             TabStop = false
         };
         private readonly Panel _content = new Panel { Dock = DockStyle.Fill };
@@ -591,7 +592,7 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
 
         /// <summary>
         /// One tab button per visible page, the selected one checked. The buttons stay while the pages do: a button
-        /// rebuilt under the mouse left its tooltip on screen over the page, where it took the next click.
+        /// rebuilt under the mouse left the overflow drop-down it was chosen from open on screen.
         /// </summary>
         private void UpdateBar()
         {
@@ -622,7 +623,6 @@ namespace IxvoTia.OfficeKit.Krypton.Navigator
                 item.Text = BarText(page);
                 item.Image = _barSettings.BarMapImage != MapKryptonPageImage.None ? page.ImageSmall : null;
                 item.Checked = page == _selectedPage;
-                item.ToolTipText = page.ToolTipTitle.Length > 0 ? page.ToolTipTitle : null;
                 item.Enabled = page.Enabled;
                 item.Font = item.Checked ? new Font(_bar.Font, FontStyle.Bold) : null;
             }
