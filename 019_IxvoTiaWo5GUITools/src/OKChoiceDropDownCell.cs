@@ -41,6 +41,7 @@ namespace IxvoTia.Wo5.GUITools
         public bool ShowEditButton { get { return _ShowEditButton; } set { _ShowEditButton = value; } }
 
         OKChoiceDropDownEditingControl EditingComboBox;
+        private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
 
         public OKChoiceDropDownCell()
             : base()
@@ -108,7 +109,7 @@ namespace IxvoTia.Wo5.GUITools
             if (comboBox != null)
             {
                 // (Mono's grid has no editing panel: its EditingPanel throws NotImplementedException)
-                if ((base.GetInheritedState(rowIndex) & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected && Type.GetType("Mono.Runtime") == null)
+                if ((base.GetInheritedState(rowIndex) & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected && !IsMono)
                 { this.DataGridView.EditingPanel.BackColor = dataGridViewCellStyle.SelectionBackColor; }
 
                 // Reading Handle forces the window handles to be created before the properties
@@ -212,7 +213,7 @@ namespace IxvoTia.Wo5.GUITools
         public override void PositionEditingControl(bool setLocation, bool setSize, Rectangle cellBounds, Rectangle cellClip, DataGridViewCellStyle cellStyle, bool singleVerticalBorderAdded, bool singleHorizontalBorderAdded, bool isFirstDisplayedColumn, bool isFirstDisplayedRow)
         {
             base.PositionEditingControl(setLocation, setSize, cellBounds, cellClip, cellStyle, singleVerticalBorderAdded, singleHorizontalBorderAdded, isFirstDisplayedColumn, isFirstDisplayedRow);
-            if (this.EditingComboBox != null && Type.GetType("Mono.Runtime") != null) ComboBox_DropDown(this.EditingComboBox, EventArgs.Empty);
+            if (this.EditingComboBox != null && IsMono) ComboBox_DropDown(this.EditingComboBox, EventArgs.Empty);
         }
 
         private void ComboBox_DropDown(object sender, EventArgs e)

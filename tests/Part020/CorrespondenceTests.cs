@@ -204,9 +204,9 @@ namespace IxvoTia.Tests.Part020
 
         public sealed class Inside : MarshalByRefObject
         {
-            public string Tick()
+            /// <summary>020's plug-in folder and the shared searches below the installation base, where the loader and the data-set URIs look.</summary>
+            internal static void CopyPlugins()
             {
-                const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
                 foreach (string folder in new[] { "020_IxvoTiaWo5Korrespondenz", "KIT_Shared" })
                 {
                     string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
@@ -214,6 +214,12 @@ namespace IxvoTia.Tests.Part020
                     foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)))
                         File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
                 }
+            }
+
+            public string Tick()
+            {
+                const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                CopyPlugins();
                 var db = new Wo5Database();
                 int customer;
                 using (IDbAccessHelpers h = db.Open())
@@ -274,13 +280,7 @@ namespace IxvoTia.Tests.Part020
         {
             public ObjRef Service()
             {
-                foreach (string folder in new[] { "020_IxvoTiaWo5Korrespondenz", "KIT_Shared" })
-                {
-                    string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
-                    Directory.CreateDirectory(into);
-                    foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)))
-                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
-                }
+                ShortLetterTests.Inside.CopyPlugins();
                 var db = new Wo5Database();
                 int letter;
                 using (IDbAccessHelpers h = db.Open())
