@@ -514,20 +514,35 @@ namespace IxvoTia.Wo5.Vorgang
 
         private void Detail_Changed(object sender, DataColumnChangeEventArgs e)
         {
-            CalculateTotals();
+            InvokeCalculateTotals();
         }
 
         private void Detail_RowDeleted(object sender, DataRowChangeEventArgs e)
         {
-            CalculateTotals();
+            InvokeCalculateTotals();
         }
 
         private void Detail_RowChanged(object sender, DataRowChangeEventArgs e)
         {
             if (e.Action == DataRowAction.Add)
             {
-                CalculateTotals();
+                InvokeCalculateTotals();
             }
+        }
+
+        /// <summary>
+        /// The totals are queued to run after the change (as the grid's ArtikelCalculationManager
+        /// does), not summed while a position is still being edited field by field; the line
+        /// results the calculation itself writes queue none.
+        /// </summary>
+        private void InvokeCalculateTotals()
+        {
+            if (InCalculation)
+                return;
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(CalculateTotals));
+            else
+                CalculateTotals();
         }
 
         /// <summary>
