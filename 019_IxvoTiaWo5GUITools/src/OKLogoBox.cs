@@ -188,6 +188,8 @@ namespace IxvoTia.Wo5.GUITools
         public void PasteImage(System.Drawing.Image img)
         {
             this.Image = img;
+            // The cached bytes belong to the image before; LogoData encodes the new one.
+            _LogoData = null;
             OnLogoDataChanged(EventArgs.Empty);
         }
 

@@ -152,6 +152,7 @@ namespace IxvoTia.Wo5.Personen
             this.DB_Signatur = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_AnschriftAbsenderKurz = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_Logo = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
+            this.DB_Logo_DPI = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_IsStandard = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_Print_AbsenderHeaderData = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
             this.DB_Print_AbsenderFaxData = new IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding();
@@ -615,6 +616,9 @@ namespace IxvoTia.Wo5.Personen
             // 
             // Logo_DruckBreite
             // 
+            this.Logo_DruckBreite.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
+            this.Logo_DruckBreite.FormatString = "#,##0.00";
+            this.Logo_DruckBreite.ReadOnly = true;
             this.Logo_DruckBreite.Location = new System.Drawing.Point(155, 250);
             this.Logo_DruckBreite.Name = "Logo_DruckBreite";
             this.Logo_DruckBreite.Size = new System.Drawing.Size(285, 20);
@@ -629,6 +633,9 @@ namespace IxvoTia.Wo5.Personen
             // 
             // Logo_DruckHoehe
             // 
+            this.Logo_DruckHoehe.Format = IxvoTia.Wo5.GUITools.FormatTyp.Float;
+            this.Logo_DruckHoehe.FormatString = "#,##0.00";
+            this.Logo_DruckHoehe.ReadOnly = true;
             this.Logo_DruckHoehe.Location = new System.Drawing.Point(155, 276);
             this.Logo_DruckHoehe.Name = "Logo_DruckHoehe";
             this.Logo_DruckHoehe.Size = new System.Drawing.Size(285, 20);
@@ -889,7 +896,7 @@ namespace IxvoTia.Wo5.Personen
             // 
             // Logo
             // 
-            this.GEigenLogo.Controls.Add(this.Logo);
+            this.GEigenLogo.Panel.Controls.Add(this.Logo);
             this.Logo.Dock = System.Windows.Forms.DockStyle.Fill;
             this.Logo.Name = "Logo";
             this.Logo.TabIndex = 0;
@@ -996,6 +1003,11 @@ namespace IxvoTia.Wo5.Personen
             this.DB_Logo.ColumnName = "Logo";
             this.DB_Logo.Owner = this.EigenZusätzeToControlBinder;
             this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Logo);
+            this.DB_Logo_DPI.ColumnName = "Logo_DPI";
+            // no DPI stored (or no row yet) reads as the 300 DPI the window and the print start from
+            this.DB_Logo_DPI.NullValue = 300M;
+            this.DB_Logo_DPI.Owner = this.EigenZusätzeToControlBinder;
+            this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Logo_DPI);
             this.DB_IsStandard.ColumnName = "ZahlungsverkehrKontoID";
             this.DB_IsStandard.Owner = this.EigenZusätzeToControlBinder;
             this.EigenZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_IsStandard);
@@ -1099,6 +1111,10 @@ namespace IxvoTia.Wo5.Personen
                 new GUIPropertyAccess { Name = "UnterschriftFloskel.Text", Owner = this.UnterschriftFloskel, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_AnschriftAbsenderKurz.ValueObject", Owner = this.DB_AnschriftAbsenderKurz, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "EigeneAnschriftInAdr.Text", Owner = this.EigeneAnschriftInAdr, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_Logo.ValueObject", Owner = this.DB_Logo, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Logo.LogoData", Owner = this.Logo, Property = "LogoData" },
+                new GUIPropertyAccess { Name = "DB_Logo_DPI.ValueObject", Owner = this.DB_Logo_DPI, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Logo_DPI.Value", Owner = this.Logo_DPI, Property = "Value" },
                 new GUIPropertyAccess { Name = "DB_IsStandard.ValueObject", Owner = this.DB_IsStandard, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "ZahlungsverkehrKontoID.Text", Owner = this.ZahlungsverkehrKontoID, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_Print_AbsenderHeaderData.ValueObject", Owner = this.DB_Print_AbsenderHeaderData, Property = "ValueObject" },
@@ -1127,7 +1143,17 @@ namespace IxvoTia.Wo5.Personen
                 new GUIPropertyAccess { Name = "DB_PopPort.ValueObject", Owner = this.DB_PopPort, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "PopPort.Text", Owner = this.PopPort, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_PopUser.ValueObject", Owner = this.DB_PopUser, Property = "ValueObject" },
-                new GUIPropertyAccess { Name = "PopUser.Text", Owner = this.PopUser, Property = "Text" } });
+                new GUIPropertyAccess { Name = "PopUser.Text", Owner = this.PopUser, Property = "Text" },
+                new GUIPropertyAccess { Name = "DB_SmtpPassword.ValueObject", Owner = this.DB_SmtpPassword, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "SmtpPasswordBytes", Owner = this, Property = "SmtpPasswordBytes" },
+                new GUIPropertyAccess { Name = "DB_SmtpSSL.ValueObject", Owner = this.DB_SmtpSSL, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "SmtpSSL.Checked", Owner = this.SmtpSSL, Property = "Checked" },
+                new GUIPropertyAccess { Name = "DB_PopBeforeSmtp.ValueObject", Owner = this.DB_PopBeforeSmtp, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "PopBeforeSmtp.Checked", Owner = this.PopBeforeSmtp, Property = "Checked" },
+                new GUIPropertyAccess { Name = "DB_PopPassword.ValueObject", Owner = this.DB_PopPassword, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "PopPasswordBytes", Owner = this, Property = "PopPasswordBytes" },
+                new GUIPropertyAccess { Name = "DB_PopSSL.ValueObject", Owner = this.DB_PopSSL, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "PopSSL.Checked", Owner = this.PopSSL, Property = "Checked" } });
             // 
             // PersonEigen
             // 
@@ -1163,5 +1189,6 @@ namespace IxvoTia.Wo5.Personen
         private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_AbsenderHeaderLogo;
         private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_Fusszeilen;
         private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Print_AdresseNachDIN;
+        private IxvoTia.OfficeKit.Business.OKDetailBusinessObjectToControlBinder.DetailBinding DB_Logo_DPI;
     }
 }

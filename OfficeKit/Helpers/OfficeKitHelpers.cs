@@ -612,10 +612,13 @@ namespace IxvoTia.OfficeKit.Helpers
         }
 
         /// <summary>
-        /// Cuts the OLE object header that Access puts before the data of a picture field.
+        /// Cuts the OLE object header that Access puts before the data of a picture field. Data without
+        /// the header (its signature 0x15 0x1C), as the program stores a picture itself, stays as it is.
         /// </summary>
         public static byte[] GetOLEFieldWithoutHeader(byte[] Data, int HeaderLength)
         {
+            if (Data != null && Data.Length > 1 && (Data[0] != 0x15 || Data[1] != 0x1C))
+                return Data;
             if (Data == null || Data.Length <= HeaderLength)
                 return null;
             if (HeaderLength <= 0)

@@ -440,6 +440,239 @@ namespace IxvoTia.Tests.Part022
     }
 
     /// <summary>
+    /// Eigene Daten behind the licence gate, in a domain of its own: a logo handed to the logo box as "Aus Datei ..." does,
+    /// the E-Mail page's passwords and ticks, stored by Schließen and shown again by Bearbeiten; the address list's Eigene
+    /// Daten detail with a logo as the editor stores it (PNG); the test print (with the print manager, 023) of new own data.
+    /// </summary>
+    public sealed class OwnDataLogoAndMailTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part022Logo", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        Inside In
+        {
+            get { return (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName); }
+        }
+
+        [Fact]
+        public void ALogoIsShownInItsBoxStoredWithItsResolutionShownOnReopeningAndReplaced()
+        {
+            Assert.Equal("shown Logo 6.35 3.18, stored 600x300 240, reopened 600x300 240, replaced 720x360", In.Logo());
+        }
+
+        [Fact]
+        public void TheMailPagesPasswordsSslAndPopBeforeSmtpAreStoredAndShownOnReopening()
+        {
+            Assert.Equal("geheim1 True True geheim2 True", In.Mail());
+        }
+
+        [Fact]
+        public void TheAddressListShowsTheOwnLogoAsTheEditorStoresIt()
+        {
+            Assert.Equal("120x60", In.ListLogo());
+        }
+
+        [Fact]
+        public void TheTestPrintCarriesTheOwnNamesTheShortSenderLineAndTheLogoResolution()
+        {
+            Assert.Equal("Anschrift Absender kurz: Muster Bau GmbH, Hauptstraße 1|LogoDPI: 240|Nachname: Muster|Vorname: Erika", In.TestPrint());
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+            Part005.Wo5Database Db;
+            IxvoTia.OfficeKit.RemoteLoader.Loader Loader;
+
+            static object Field(object o, string name)
+            {
+                for (Type t = o.GetType(); ; t = t.BaseType)
+                    if (t.GetField(name, Any) != null) return t.GetField(name, Any).GetValue(o);
+            }
+
+            static Bitmap Logo(int Width, int Height)
+            {
+                var logo = new Bitmap(Width, Height);
+                logo.SetResolution(240, 240);
+                return logo;
+            }
+
+            /// <summary>
+            /// Opens the window; Step fills it in (once it returns true) and OK closes it; the test print's question is answered
+            /// with Print, any other box with OK.
+            /// </summary>
+            void Run(string Id, Func<Form, bool> Step, bool Print = false, params object[] Key)
+            {
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance(Id, Key);
+                bool filled = false;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox") && x.Visible);
+                    if (box != null)
+                    {
+                        bool question = ("" + Field(box, "msgbox_text")).Contains("Testdruck");
+                        box.DialogResult = !question ? DialogResult.OK : Print ? DialogResult.Yes : DialogResult.No;
+                        Print = false;
+                        return;
+                    }
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonEigen" && x.Visible);
+                    if (form == null) return;
+                    if (filled)
+                        form.BeginInvoke((Action)((Button)Field(form, "OkButtonOK")).PerformClick);
+                    else
+                        filled = Step(form);
+                };
+                user.Start();
+                window.OpenModal();
+                user.Stop();
+            }
+
+            void New(Action<Form> Fill, bool Print = false)
+            {
+                Run("KIT.PersonEigen.NeuVonTemplate+EigeneDaten", form =>
+                {
+                    object mask = Field(form, "Stammdaten");
+                    ((Control)Field(mask, "_Firma")).Text = "Muster Bau GmbH";
+                    Fill(form);
+                    return true;
+                }, Print);
+            }
+
+            int Own()
+            {
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                    return Convert.ToInt32(h.ExecuteScalarExt("SELECT PersonID FROM TPerson WHERE Firma = 'Muster Bau GmbH'"));
+            }
+
+            void Edit(Func<Form, bool> Step)
+            {
+                Run("KIT.PersonEigen.Bearbeiten+EigeneDaten", Step, false, new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(Own()));
+            }
+
+            string Stored()
+            {
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    DataRow row = h.DbQueryTable("SELECT Logo, Logo_DPI FROM TPersonEigenZusaetze WHERE PersonID = ?", Own()).Rows[0];
+                    if (!(row[0] is byte[])) return "no logo " + row[1];
+                    using (var image = Image.FromStream(new MemoryStream((byte[])row[0])))
+                        return image.Width + "x" + image.Height + " " + row[1];
+                }
+            }
+
+            /// <summary>Eigene Daten (neu) with a logo (as "Aus Datei ..." hands the chosen image to the logo box), then Bearbeiten
+            /// twice: the logo shown again, then replaced by another one.</summary>
+            public string Logo()
+            {
+                AddressHost.Start(out Db, out Loader);
+                string shown = null, reopened = null;
+                New(form =>
+                {
+                    object box = Field(form, "Logo");
+                    box.GetType().GetMethod("PasteImage").Invoke(box, new object[] { Logo(600, 300) });
+                    // what lies at the middle of the logo group: the logo box, not the group's inner panel
+                    Control at = (Control)Field(form, "GEigenLogo");
+                    var p = new Point(at.Width / 2, at.Height / 2);
+                    for (Control c; (c = at.GetChildAtPoint(p)) != null; at = c)
+                        p.Offset(-c.Left, -c.Top);
+                    shown = "shown " + at.Name + " " + ((Control)Field(form, "Logo_DruckBreite")).Text + " " + ((Control)Field(form, "Logo_DruckHoehe")).Text;
+                });
+                string stored = Stored();
+                Edit(form =>
+                {
+                    var box = (PictureBox)Field(form, "Logo");
+                    reopened = box.Image == null ? "no logo" : box.Image.Width + "x" + box.Image.Height + " " + ((NumericUpDown)Field(form, "Logo_DPI")).Value;
+                    return true;
+                });
+                Edit(form =>
+                {
+                    object box = Field(form, "Logo");
+                    box.GetType().GetMethod("PasteImage").Invoke(box, new object[] { Logo(720, 360) });
+                    return true;
+                });
+                return shown + ", stored " + stored + ", reopened " + reopened + ", replaced " + Stored().Split(' ')[0];
+            }
+
+            /// <summary>Eigene Daten (neu) with the E-Mail page filled in as the Internetzugang dialog fills it, then Bearbeiten.</summary>
+            public string Mail()
+            {
+                AddressHost.Start(out Db, out Loader);
+                New(form =>
+                {
+                    ((Control)Field(form, "EMail")).Text = "erika@muster-bau.de";
+                    ((Control)Field(form, "SmtpServer")).Text = "smtp.muster-bau.de";
+                    ((Control)Field(form, "SmtpPassword")).Text = "geheim1";
+                    ((CheckBox)Field(form, "SmtpSSL")).Checked = ((CheckBox)Field(form, "PopBeforeSmtp")).Checked = ((CheckBox)Field(form, "PopSSL")).Checked = true;
+                    ((Control)Field(form, "PopPassword")).Text = "geheim2";
+                });
+                string shown = null;
+                Edit(form =>
+                {
+                    shown = string.Join(" ", ((Control)Field(form, "SmtpPassword")).Text, ((CheckBox)Field(form, "SmtpSSL")).Checked, ((CheckBox)Field(form, "PopBeforeSmtp")).Checked,
+                        ((Control)Field(form, "PopPassword")).Text, ((CheckBox)Field(form, "PopSSL")).Checked);
+                    return true;
+                });
+                return shown;
+            }
+
+            /// <summary>The address list's Eigene Daten page with an own company whose logo is stored as the editor stores it.</summary>
+            public string ListLogo()
+            {
+                AddressHost.Start(out Db, out Loader);
+                var png = new MemoryStream();
+                new Bitmap(120, 60).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 8, 7, "", "Muster Bau GmbH", false }, false);
+                    h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "Logo" }, new object[] { 8, png.ToArray() }, false);
+                }
+                string shown = null;
+                int ticks = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonVerwaltung" && x.Visible);
+                    if (f == null) return;
+                    Image logo = ((PictureBox)Field(f, "PBEigenLogo")).Image;
+                    if (logo == null && ++ticks < 20) return;
+                    user.Stop();
+                    shown = logo == null ? "no logo" : logo.Width + "x" + logo.Height;
+                    f.Close();
+                };
+                user.Start();
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+EigeneDaten")).OpenModal();
+                return shown;
+            }
+
+            /// <summary>Eigene Daten (neu) with names, the short sender line and a logo; Schließen asks for the test print: Yes.</summary>
+            public string TestPrint()
+            {
+                AddressHost.Start(out Db, out Loader, "023_IxvoTia/IxvoTia.Wo5.PrintManager.dll");
+                string printer = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ListLabel12 printer");
+                var before = Directory.Exists(printer) ? Directory.GetFiles(printer).ToList() : new List<string>();
+                New(form =>
+                {
+                    object mask = Field(form, "Stammdaten");
+                    ((Control)Field(mask, "_Vorname")).Text = "Erika";
+                    ((Control)Field(mask, "_Nachname")).Text = "Muster";
+                    ((Control)Field(form, "EigeneAnschriftInAdr")).Text = "Muster Bau GmbH, Hauptstraße 1";
+                    object box = Field(form, "Logo");
+                    box.GetType().GetMethod("PasteImage").Invoke(box, new object[] { Logo(600, 300) });
+                }, true);
+                string printed = Directory.GetFiles(printer).Except(before).Single();
+                return string.Join("|", File.ReadAllLines(printed).Where(l => l.StartsWith("Dokument.Eigendaten."))
+                    .Select(l => l.Substring("Dokument.Eigendaten.".Length))
+                    .Where(l => new[] { "Vorname:", "Nachname:", "Anschrift Absender kurz:", "LogoDPI:" }.Any(l.StartsWith)));
+            }
+        }
+    }
+
+    /// <summary>
     /// Eigene Daten (verwalten) behind the licence gate, in a domain of its own: a customer and an own company saved through
     /// the page's refresh service; its refresh, run on the saving thread, loads the saved keys into the page's set restricted
     /// by the service's extra refresh condition only (005 AddRefreshedRows_Online), not by the set's WHERE.

@@ -202,8 +202,12 @@ namespace IxvoTia.OfficeKit.Shared
     public static bool AddSystemVarsImpl(Dictionary<string, object> VarDic, string Key, DataRow dataRow, SettingsDictionaryContainer GlobalSettings)
     {
     // Field names are resolved through this mapping, so a field with no matching column still gets
-    // its default value.
-    DataColumnParser.ColumnMappingDictionary Mapping = DataColumnParser.GetMappingDictionary(dataRow.Table);
+    // its default value. Names and columns meet regardless of case, blanks and underscores, so the
+    // own data editor's columns VorName, AnschriftAbsenderKurz and Logo_DPI give "Vorname",
+    // "Anschrift Absender kurz" and "LogoDPI".
+    Dictionary<string, DataColumn> Mapping = new Dictionary<string, DataColumn>(StringComparer.OrdinalIgnoreCase);
+    foreach(KeyValuePair<string, DataColumn> pair in DataColumnParser.GetMappingDictionary(dataRow.Table))
+      Mapping[pair.Key.Replace(" ", "").Replace("_", "")] = pair.Value;
 
       switch(Key)
       {
@@ -242,7 +246,7 @@ namespace IxvoTia.OfficeKit.Shared
 
       foreach(TypedName item in Items)
       {
-        if(Mapping.TryGetValue(item.Name, out col))
+        if(Mapping.TryGetValue(item.Name.Replace(" ", "").Replace("_", ""), out col))
         {
           result = new DataColumnParser.DataColumnParseResult(col.ColumnName);
           // The default is set first so that a value of the wrong type still leaves a usable
