@@ -13,7 +13,13 @@ namespace IxvoTia.OfficeKit.RemoteLoader
     /// </summary>
     public sealed class DomainPumps : MarshalByRefObject
     {
-        private readonly List<DomainPump> Pumps = new List<DomainPump>();
+        private readonly List<Entry> Pumps = new List<Entry>();
+
+        /// <summary>A registered pump; a call into it and its removal hold the entry's lock.</summary>
+        private sealed class Entry
+        {
+            internal DomainPump Pump;
+        }
 
         public override object InitializeLifetimeService()
         {
@@ -25,41 +31,51 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         {
             lock (Pumps)
             {
-                Pumps.Add(Pump);
+                Pumps.Add(new Entry { Pump = Pump });
             }
         }
 
         /// <summary>
         /// Drops the pump of an unloaded domain, by reference: comparing by Equals asks the gone domain and threw,
-        /// so the pumps after it were never served again.
+        /// so the pumps after it were never served again. A domain whose unload begins drops its own pump, after a
+        /// call into it has returned: Mono crashed the process (SIGSEGV in the call, its unload aborted) when the
+        /// next call came while it freed the domain.
         /// </summary>
-        private void Remove(DomainPump Pump)
+        public void Remove(DomainPump Pump)
         {
-            lock (Pumps) Pumps.RemoveAll(delegate (DomainPump Known) { return object.ReferenceEquals(Known, Pump); });
+            Entry[] entries;
+            lock (Pumps) entries = Pumps.FindAll(delegate (Entry Known) { return object.ReferenceEquals(Known.Pump, Pump); }).ToArray();
+            foreach (Entry entry in entries)
+                lock (entry) entry.Pump = null;
+            lock (Pumps) Pumps.RemoveAll(delegate (Entry Known) { return Known.Pump == null; });
         }
 
         /// <summary>Lets every domain but the caller's handle its pending messages.</summary>
         public void PumpOthers(DomainPump Caller)
         {
-            DomainPump[] pumps;
+            Entry[] pumps;
             lock (Pumps)
             {
                 pumps = Pumps.ToArray();
             }
-            foreach (DomainPump pump in pumps)
+            foreach (Entry entry in pumps)
             {
-                if (object.ReferenceEquals(pump, Caller)) continue;
-                try
+                lock (entry)
                 {
-                    pump.Pump();
-                }
-                catch (AppDomainUnloadedException)
-                {
-                    Remove(pump);
-                }
-                catch (System.Runtime.Remoting.RemotingException)
-                {
-                    Remove(pump);
+                    DomainPump pump = entry.Pump;
+                    if (pump == null || object.ReferenceEquals(pump, Caller)) continue;
+                    try
+                    {
+                        pump.Pump();
+                    }
+                    catch (AppDomainUnloadedException)
+                    {
+                        Remove(pump);
+                    }
+                    catch (System.Runtime.Remoting.RemotingException)
+                    {
+                        Remove(pump);
+                    }
                 }
             }
         }
@@ -78,6 +94,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         {
             this.Registry = Registry;
             Registry.Add(this);
+            AppDomain.CurrentDomain.DomainUnload += delegate { Registry.Remove(this); };
         }
 
         public override object InitializeLifetimeService()

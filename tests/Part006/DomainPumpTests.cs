@@ -51,6 +51,83 @@ namespace IxvoTia.Tests.Part006
             }
         }
 
+        /// <summary>
+        /// A plug-in domain unloaded while another domain's window runs (the 2-minute cleanup): its pump leaves the
+        /// loops when its unload begins. A call of the loops into it while Mono freed it crashed the program (SIGSEGV
+        /// in the call, "pthread_mutex_destroy failed" in the unload).
+        /// </summary>
+        [Fact]
+        public void ADomainWhoseUnloadBeganIsNotPumpedAnyMore()
+        {
+            AppDomain gone = AppDomain.CreateDomain("gone", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain list = AppDomain.CreateDomain("list", null, AppDomain.CurrentDomain.SetupInformation);
+            Counts counts = new Counts();
+            try
+            {
+                Loader.GetRemoteLoader(gone, null);
+                Loader.GetRemoteLoader(list, null);
+                gone.SetData("counts", counts);
+                Thread ui = new Thread(() =>
+                {
+                    gone.DoCallBack(CountServedDuringUnload);
+                    Loader.UnregisterRemoteLoader(gone);
+                    Thread unloader = new Thread(() => { Thread.Sleep(800); AppDomain.Unload(gone); });
+                    unloader.Start();
+                    list.DoCallBack(ModalForAWhile);
+                    unloader.Join();
+                });
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+                ui.Join();
+                Assert.True(counts.Before > 0);
+                Assert.Equal(0, counts.During);
+            }
+            finally
+            {
+                Loader.UnregisterRemoteLoader(list);
+                AppDomain.Unload(list);
+            }
+        }
+
+        public sealed class Counts : MarshalByRefObject
+        {
+            public int Before { get; set; }
+            public int During { get; set; } = -1;
+        }
+
+        static int Served;
+
+        /// <summary>In the domain to be unloaded: its pump, a timer served by the loops, and a slow unload handler.</summary>
+        static void CountServedDuringUnload()
+        {
+            typeof(Loader).GetMethod("StartPump", Any).Invoke(null, null);
+            var timer = new System.Windows.Forms.Timer { Interval = 10 };
+            timer.Tick += delegate { Served++; };
+            timer.Start();
+            AppDomain.CurrentDomain.DomainUnload += delegate
+            {
+                Counts counts = (Counts)AppDomain.CurrentDomain.GetData("counts");
+                int before = Served;
+                Thread.Sleep(1000);
+                counts.Before = before;
+                counts.During = Served - before;
+            };
+        }
+
+        /// <summary>In the other domain: a window's modal loop for 2.5 s.</summary>
+        static void ModalForAWhile()
+        {
+            typeof(Loader).GetMethod("StartPump", Any).Invoke(null, null);
+            using (Form dialog = new Form { Text = "Aufträge" })
+            {
+                var watch = new System.Windows.Forms.Timer { Interval = 2500 };
+                watch.Tick += delegate { dialog.Close(); };
+                dialog.Shown += delegate { watch.Start(); };
+                dialog.ShowDialog();
+                watch.Dispose();
+            }
+        }
+
         static void HostRequest(string Id, ParamContainer Params)
         {
             Type components = typeof(Loader).Assembly.GetType("IxvoTia.OfficeKit.ComponentManager", true);
