@@ -206,7 +206,7 @@ namespace IxvoTia.Wo5.Vorgang
         private DataTable MainTable;
         private DataRelation DetailRelation;
         private bool IsBrutto;
-        private bool InCalculation;
+        private bool InCalculation, TotalsPending;
         private ArtikelCalculationManager.CalculationResultsAvailableEventArgs LastResults;
 
         #endregion
@@ -533,14 +533,14 @@ namespace IxvoTia.Wo5.Vorgang
         /// <summary>
         /// The totals are queued to run after the change (as the grid's ArtikelCalculationManager
         /// does), not summed while a position is still being edited field by field; the line
-        /// results the calculation itself writes queue none.
+        /// results the calculation itself writes queue none, nor do further changes while one is queued.
         /// </summary>
         private void InvokeCalculateTotals()
         {
-            if (InCalculation)
+            if (InCalculation || TotalsPending)
                 return;
-            if (IsHandleCreated)
-                BeginInvoke(new MethodInvoker(CalculateTotals));
+            if (TotalsPending = IsHandleCreated)
+                BeginInvoke(new MethodInvoker(() => { TotalsPending = false; CalculateTotals(); }));
             else
                 CalculateTotals();
         }

@@ -482,18 +482,8 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal("Anschrift Absender kurz: Muster Bau GmbH, Hauptstraße 1|LogoDPI: 240|Nachname: Muster|Vorname: Erika", In.TestPrint());
         }
 
-        public sealed class Inside : MarshalByRefObject
+        public sealed class Inside : AddressWindows
         {
-            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-            Part005.Wo5Database Db;
-            IxvoTia.OfficeKit.RemoteLoader.Loader Loader;
-
-            static object Field(object o, string name)
-            {
-                for (Type t = o.GetType(); ; t = t.BaseType)
-                    if (t.GetField(name, Any) != null) return t.GetField(name, Any).GetValue(o);
-            }
-
             static Bitmap Logo(int Width, int Height)
             {
                 var logo = new Bitmap(Width, Height);
@@ -774,18 +764,8 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal("9, 9 Vogel Vertrieb, Vogel", In.Agent());
         }
 
-        public sealed class Inside : MarshalByRefObject
+        public sealed class Inside : AddressWindows
         {
-            const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-            Part005.Wo5Database Db;
-            IxvoTia.OfficeKit.RemoteLoader.Loader Loader;
-
-            static object Field(object o, string name)
-            {
-                for (Type t = o.GetType(); ; t = t.BaseType)
-                    if (t.GetField(name, Any) != null) return t.GetField(name, Any).GetValue(o);
-            }
-
             void Start()
             {
                 AddressHost.Start(out Db, out Loader);
@@ -935,6 +915,23 @@ namespace IxvoTia.Tests.Part022
                 return Directory.GetFiles(Folder).OrderBy(x => x).Select(x => Path.GetFileName(x) + (File.ReadAllText(x).Contains("RE-1001") ? " RE-1001" : ""))
                     .Concat(new[] { "printer " + (Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).Count() : 0) }).ToArray();
             }
+        }
+    }
+
+    /// <summary>
+    /// A window driver in a test's own domain: the database and loader AddressHost.Start gives, and a reader of a window's or
+    /// mask's fields, inherited ones too.
+    /// </summary>
+    public abstract class AddressWindows : MarshalByRefObject
+    {
+        protected const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+        protected Part005.Wo5Database Db;
+        protected IxvoTia.OfficeKit.RemoteLoader.Loader Loader;
+
+        protected static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); ; t = t.BaseType)
+                if (t.GetField(name, Any) != null) return t.GetField(name, Any).GetValue(o);
         }
     }
 
