@@ -72,6 +72,12 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
+        public void ALetterCarriesTheOwnCompanysStoredLogo()
+        {
+            Assert.Equal(new[] { "Logo: System.Byte[]", "LogoDPI: 150" }, In.PrintLetterWithLogo());
+        }
+
+        [Fact]
         public void AFaxGoesOnTheFaxToTheCustomersNumber()
         {
             Assert.Equal(new[] { "Fax: 089 7654321" }, In.SendFax());
@@ -311,6 +317,19 @@ namespace IxvoTia.Tests.Part020
             Db.Dispose();
             Func<string[], string, string> name = (lines, person) => lines.First(l => l.StartsWith("TKorrespondenz.Person(" + person + ")@TPerson" + person + "Zusaetze.Person:Nachname: ")).Split(':').Last().Trim();
             return prints.Select(l => name(l, "Eigen") + ", " + name(l, "Fremd")).Concat(Errors).ToArray();
+        }
+
+        /// <summary>A letter printed for the own company with a logo stored as Eigene Daten stores it: the print's logo lines (the stand-in writes the stored bytes as System.Byte[], the 1x1 default as System.Drawing.Bitmap).</summary>
+        public string[] PrintLetterWithLogo()
+        {
+            Start();
+            var png = new MemoryStream();
+            new System.Drawing.Bitmap(120, 60).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            using (IDbAccessHelpers h = Db.Open())
+                h.UpdateData("TPersonEigenZusaetze", "WHERE [PersonID] = 6", new[] { "Logo", "Logo_DPI" }, new object[] { png.ToArray(), 150 }, null);
+            string[] printed = Jobs("Brief", "Drucken", "Drucken").Last();
+            Db.Dispose();
+            return printed.Where(l => l.StartsWith("Dokument.Eigendaten.Logo")).Select(l => l.Substring("Dokument.Eigendaten.".Length)).Concat(Errors).ToArray();
         }
 
         /// <summary>A fax to customer 5, whose fax number is stored, sent from its window: the first line of each output.</summary>
