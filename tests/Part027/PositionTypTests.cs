@@ -16,6 +16,7 @@ namespace IxvoTia.Tests.Part027
     /// A new invoice with two article lines: the drop-down of the position type (Typ) opened by a click on the cell of a
     /// line, then of the row for new records, each opening at least as wide as the box and closed with Escape; a second Escape leaves the row for new records, OK.
     /// Lines of an invoice changed to Freitext in the drop-down: no error box, the totals of the remaining article lines stored.
+    /// The Typ cell of an article line entered and left unchanged: the line keeps its article.
     /// </summary>
     public sealed class PositionTypTests : IDisposable
     {
@@ -43,195 +44,196 @@ namespace IxvoTia.Tests.Part027
             Assert.Equal(Seen, string.Join(" | ", In.ChangeToFreitext(Lines)));
         }
 
+        [Fact]
+        public void ATypCellLeftUnchangedKeepsTheArticleOfTheLine()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "0000 A1 A1", "0001 A2 A2" }, In.TypLeftUnchanged());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-            public string[] Invoice()
+            /// <summary>The invoice window at a tick of the user's timer, what was seen so far and the user's next step.</summary>
+            sealed class User
+            {
+                public Func<string, object> Field;
+                public DataGridView Grid;
+                public System.Collections.Generic.List<string> Result = new System.Collections.Generic.List<string>();
+                public int Step;
+
+                // what the user does next, as the window's message loop hands it on
+                public void Act(Action a) => Grid.BeginInvoke((Action)(() => { try { a(); } catch (Exception x) { Result.Add((x.InnerException ?? x).GetType().Name); } }));
+
+                public int Column(string n) => Grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == n).Index;
+
+                // a click with the mouse into a control
+                public static void Click(Control c, int x, int y)
+                {
+                    var m = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+                    typeof(Control).GetMethod("OnMouseDown", Any).Invoke(c, new object[] { m });
+                    typeof(Control).GetMethod("OnMouseUp", Any).Invoke(c, new object[] { m });
+                }
+
+                public void ClickCell(int row, string n) { var r = Grid.GetCellDisplayRectangle(Column(n), row, false); Click(Grid, r.X + r.Width / 2, r.Y + r.Height / 2); }
+            }
+
+            /// <summary>A new invoice (netto) with articles A1 Schraube (10.00) and A2 Mutter (5.00) at 19 %: the numbers typed into the row for new
+            /// records (Return in the search), then Next at each tick until it returns false; a box is noted, the one of the type change answered with OK,
+            /// any other one closed; Schließen (OK). What was noted; the stored rows of the Queries.</summary>
+            string[] Invoice(string[] Numbers, Func<User, bool> Next, out string[] Rows, params string[] Queries)
             {
                 string to = FollowUpTests.Inside.Install();
                 var db = new Part005.Wo5Database();
                 using (IDbAccessHelpers h = db.Open())
                 {
                     h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
-                    h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "A1", "Schraube" }, true);
-                    h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, "A2", "Mutter" }, true);
+                    foreach (var a in new[] { new object[] { "A1", "Schraube", 10m }, new object[] { "A2", "Mutter", 5m } })
+                    {
+                        object id = h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelEinheit_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, 2, 2, a[0], a[1] }, true);
+                        h.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { id, a[2], 1 }, true);
+                    }
                 }
                 Loader loader = FollowUpTests.Inside.Start(db, to);
-                var result = new System.Collections.Generic.List<string>();
+                var u = new User();
                 using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, key) => { }))
                 {
                     var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
-                    int step = 0, ticks = 0;
+                    int ticks = 0;
                     var user = new Timer { Interval = 300 };
                     user.Tick += (s, e) =>
                     {
                         Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret" && x.Visible);
                         if (d == null) return;
-                        Func<string, object> field = n => d.GetType().GetField(n, Any).GetValue(d);
-                        var grid = (DataGridView)field("DGVArtikel");
+                        u.Field = n => d.GetType().GetField(n, Any).GetValue(d);
+                        var grid = u.Grid = (DataGridView)u.Field("DGVArtikel");
                         Form hits = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "Suche" && x.Visible);
                         Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm" && x.Visible);
-                        // what the user does next, as the window's message loop hands it on
-                        Action<Action> act = a => grid.BeginInvoke((Action)(() => { try { a(); } catch (Exception x) { result.Add((x.InnerException ?? x).GetType().Name); } }));
-                        if (++ticks > 100)
-                            step = 7;
+                        bool late = ++ticks > 150;
                         if (box != null)
                         {
-                            // an error box (a failed edit)
-                            result.Add("box " + box.Text);
-                            box.Close();
+                            u.Result.Add(box.Text);
+                            if (box.Text == "Typ Änderung") box.DialogResult = DialogResult.OK; else box.Close();
                         }
                         else if (hits != null)
                             // Return in the article search (the list stands on the typed number)
                             ((IxvoTia.Wo5.GUITools.OKCommand)hits.GetType().GetField("CmdOk", Any).GetValue(hits)).PerformExecute();
-                        else if (step < 2 && grid.RowCount == step + 1)
+                        else if (!late && u.Step < Numbers.Length && grid.RowCount == u.Step + 1)
                         {
                             // an article number typed into the row for new records
                             grid.Focus();
-                            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == "_vew_Artikel Nr").Index];
+                            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[u.Column("_vew_Artikel Nr")];
                             grid.BeginEdit(true);
-                            grid.EditingControl.Text = new[] { "A1", "A2" }[step++];
+                            grid.EditingControl.Text = Numbers[u.Step++];
                             grid.NotifyCurrentCellDirty(true);
-                            act(() => grid.EndEdit());
+                            u.Act(() => grid.EndEdit());
                         }
-                        else if ((step == 2 || step == 4) && grid.RowCount == 3)
-                        {
-                            // a click on the type cell of the first line, then of the row for new records
-                            int row = step++ == 2 ? 0 : grid.NewRowIndex;
-                            var r = grid.GetCellDisplayRectangle(grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == "_vw_Typ_FixedChoiceID").Index, row, false);
-                            var click = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
-                            act(() =>
-                            {
-                                result.Add("click " + row);
-                                typeof(Control).GetMethod("OnMouseDown", Any).Invoke(grid, new object[] { click });
-                                typeof(Control).GetMethod("OnMouseUp", Any).Invoke(grid, new object[] { click });
-                                var list = grid.EditingControl is ComboBox ? (Control)typeof(ComboBox).GetField("listbox_ctrl", Any).GetValue(grid.EditingControl) : null;
-                                result.Add(grid.CurrentCellAddress.Y + (grid.EditingControl is ComboBox && ((ComboBox)grid.EditingControl).DroppedDown ? " dropped" : "")
-                                    + (list != null && list.Width >= grid.EditingControl.Width ? " wide" : ""));
-                            });
-                        }
-                        else if (step == 3 || step == 5 || step == 6)
-                        {
-                            int escape = ++step;
-                            act(() =>
-                            {
-                                var combo = grid.EditingControl as ComboBox;
-                                var key = Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);
-                                grid.PreProcessControlMessage(ref key);
-                                result.Add("escape " + grid.CurrentCellAddress.Y + (escape < 7 ? " edit " + grid.IsCurrentCellInEditMode + " dropped " + (combo != null && combo.DroppedDown) : "") + " rows " + grid.RowCount);
-                            });
-                        }
-                        else if (step == 7)
+                        else if (late || u.Step >= Numbers.Length && !Next(u))
                         {
                             user.Stop();
-                            field("Person").GetType().GetProperty("PersonID").SetValue(field("Person"), 1);
-                            act(() => ((Button)field("OkButtonOK")).PerformClick());
+                            u.Field("Person").GetType().GetProperty("PersonID").SetValue(u.Field("Person"), 1);
+                            u.Act(() => ((Button)u.Field("OkButtonOK")).PerformClick());
                         }
                     };
                     user.Start();
                     window.OpenModal();
                 }
                 using (IDbAccessHelpers h = db.Open())
-                    return result.Concat(h.DbQueryTable("SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Bezeichnung FROM TVorgangDetail ORDER BY PositionIntern").Rows.Cast<DataRow>()
-                        .Select(r => string.Join(" ", r.ItemArray.Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture))))).ToArray();
+                    Rows = Queries.SelectMany(q => h.DbQueryTable(q).Rows.Cast<DataRow>())
+                        .Select(r => string.Join(" ", r.ItemArray.Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)))).ToArray();
+                return u.Result.ToArray();
+            }
+
+            public string[] Invoice()
+            {
+                string[] rows;
+                return Invoice(new[] { "A1", "A2" }, u =>
+                {
+                    var grid = u.Grid;
+                    if (u.Step == 7)
+                        return false;
+                    if ((u.Step == 2 || u.Step == 4) && grid.RowCount == 3)
+                    {
+                        // a click on the type cell of the first line, then of the row for new records
+                        int row = u.Step++ == 2 ? 0 : grid.NewRowIndex;
+                        var r = grid.GetCellDisplayRectangle(u.Column("_vw_Typ_FixedChoiceID"), row, false);
+                        u.Act(() =>
+                        {
+                            u.Result.Add("click " + row);
+                            User.Click(grid, r.X + r.Width / 2, r.Y + r.Height / 2);
+                            var list = grid.EditingControl is ComboBox ? (Control)typeof(ComboBox).GetField("listbox_ctrl", Any).GetValue(grid.EditingControl) : null;
+                            u.Result.Add(grid.CurrentCellAddress.Y + (grid.EditingControl is ComboBox && ((ComboBox)grid.EditingControl).DroppedDown ? " dropped" : "")
+                                + (list != null && list.Width >= grid.EditingControl.Width ? " wide" : ""));
+                        });
+                    }
+                    else if (u.Step == 3 || u.Step == 5 || u.Step == 6)
+                    {
+                        int escape = ++u.Step;
+                        u.Act(() =>
+                        {
+                            var combo = grid.EditingControl as ComboBox;
+                            var key = Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);
+                            grid.PreProcessControlMessage(ref key);
+                            u.Result.Add("escape " + grid.CurrentCellAddress.Y + (escape < 7 ? " edit " + grid.IsCurrentCellInEditMode + " dropped " + (combo != null && combo.DroppedDown) : "") + " rows " + grid.RowCount);
+                        });
+                    }
+                    return true;
+                }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Bezeichnung FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
             }
 
             /// <summary>Lines of A1 (10.00) and A2 (5.00) at 19 %; Freitext as Typ of the first and then of the last line picked with the
             /// mouse in the drop-down, committed by a click on another line, the box answered with OK; Schließen.</summary>
             public string[] ChangeToFreitext(int Lines)
             {
-                string to = FollowUpTests.Inside.Install();
-                var db = new Part005.Wo5Database();
-                using (IDbAccessHelpers h = db.Open())
+                string[] rows;
+                return Invoice(new[] { "A1", "A2", "A1" }.Take(Lines).ToArray(), u =>
                 {
-                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
-                    foreach (var a in new[] { new object[] { "A1", 10m }, new object[] { "A2", 5m } })
+                    if (u.Step >= Lines + 6)
+                        return false;
+                    if ((u.Step == Lines || u.Step == Lines + 3) && u.Grid.RowCount == Lines + 1)
                     {
-                        object id = h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelEinheit_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, 2, 2, a[0], a[0] }, true);
-                        h.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { id, a[1], 1 }, true);
+                        // a click on the Typ cell, then on the type in the list
+                        int row = u.Step == Lines ? 0 : Lines - 1;
+                        u.Step++;
+                        u.Act(() =>
+                        {
+                            u.ClickCell(row, "_vw_Typ_FixedChoiceID");
+                            var combo = (ComboBox)u.Grid.EditingControl;
+                            int index = combo.Items.Cast<object>().Select(combo.GetItemText).ToList().IndexOf("Freitext");
+                            User.Click((Control)typeof(ComboBox).GetField("listbox_ctrl", Any).GetValue(combo), 5, index * combo.ItemHeight + combo.ItemHeight / 2);
+                        });
                     }
-                }
-                Loader loader = FollowUpTests.Inside.Start(db, to);
-                var result = new System.Collections.Generic.List<string>();
-                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, key) => { }))
-                {
-                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
-                    int step = 0, ticks = 0;
-                    var user = new Timer { Interval = 300 };
-                    user.Tick += (s, e) =>
+                    else if (u.Step == Lines + 1 || u.Step == Lines + 4)
                     {
-                        Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangDiskret" && x.Visible);
-                        if (d == null) return;
-                        Func<string, object> field = n => d.GetType().GetField(n, Any).GetValue(d);
-                        var grid = (DataGridView)field("DGVArtikel");
-                        Func<string, int> column = n => grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == n).Index;
-                        Form hits = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "Suche" && x.Visible);
-                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm" && x.Visible);
-                        Action<Action> act = a => grid.BeginInvoke((Action)(() => { try { a(); } catch (Exception x) { result.Add((x.InnerException ?? x).GetType().Name); } }));
-                        // a click with the mouse into a control
-                        Action<Control, int, int> click = (c, x, y) =>
-                        {
-                            var m = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-                            typeof(Control).GetMethod("OnMouseDown", Any).Invoke(c, new object[] { m });
-                            typeof(Control).GetMethod("OnMouseUp", Any).Invoke(c, new object[] { m });
-                        };
-                        Action<int, string> clickCell = (row, n) => { var r = grid.GetCellDisplayRectangle(column(n), row, false); click(grid, r.X + r.Width / 2, r.Y + r.Height / 2); };
-                        if (++ticks > 150)
-                            step = 99;
-                        if (box != null)
-                        {
-                            // the box of the type change answered with OK, any other one closed
-                            result.Add(box.Text);
-                            if (box.Text == "Typ Änderung") box.DialogResult = DialogResult.OK; else box.Close();
-                        }
-                        else if (hits != null)
-                            ((IxvoTia.Wo5.GUITools.OKCommand)hits.GetType().GetField("CmdOk", Any).GetValue(hits)).PerformExecute();
-                        else if (step < Lines && grid.RowCount == step + 1)
-                        {
-                            grid.Focus();
-                            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[column("_vew_Artikel Nr")];
-                            grid.BeginEdit(true);
-                            grid.EditingControl.Text = new[] { "A1", "A2", "A1" }[step++];
-                            grid.NotifyCurrentCellDirty(true);
-                            act(() => grid.EndEdit());
-                        }
-                        else if ((step == Lines || step == Lines + 3) && grid.RowCount == Lines + 1)
-                        {
-                            // a click on the Typ cell, then on the type in the list
-                            int row = step == Lines ? 0 : Lines - 1;
-                            step++;
-                            act(() =>
-                            {
-                                clickCell(row, "_vw_Typ_FixedChoiceID");
-                                var combo = (ComboBox)grid.EditingControl;
-                                int index = combo.Items.Cast<object>().Select(combo.GetItemText).ToList().IndexOf("Freitext");
-                                click((Control)typeof(ComboBox).GetField("listbox_ctrl", Any).GetValue(combo), 5, index * combo.ItemHeight + combo.ItemHeight / 2);
-                            });
-                        }
-                        else if (step == Lines + 1 || step == Lines + 4)
-                        {
-                            // a click on another line
-                            int row = step++ == Lines + 1 ? 1 : 0;
-                            act(() => clickCell(row, "_vew_Bezeichnung"));
-                        }
-                        else if (step == Lines + 2 || step == Lines + 5)
-                            step++;
-                        else if (step >= Lines + 6)
-                        {
-                            user.Stop();
-                            field("Person").GetType().GetProperty("PersonID").SetValue(field("Person"), 1);
-                            act(() => ((Button)field("OkButtonOK")).PerformClick());
-                        }
-                    };
-                    user.Start();
-                    window.OpenModal();
-                }
-                Func<object, string> text = v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
-                using (IDbAccessHelpers h = db.Open())
-                    return result.Concat(new[] { string.Join("  ", h.DbQueryTable("SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Anzahl, Preis, MWSt FROM TVorgangDetail ORDER BY PositionIntern").Rows.Cast<DataRow>()
-                        .Select(r => string.Join(" ", r.ItemArray.Select(text)))
-                        .Concat(h.DbQueryTable("SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray.Select(text))))) }).ToArray();
+                        // a click on another line
+                        int row = u.Step++ == Lines + 1 ? 1 : 0;
+                        u.Act(() => u.ClickCell(row, "_vew_Bezeichnung"));
+                    }
+                    else if (u.Step == Lines + 2 || u.Step == Lines + 5)
+                        u.Step++;
+                    return true;
+                }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Anzahl, Preis, MWSt FROM TVorgangDetail ORDER BY PositionIntern",
+                    "SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Concat(new[] { string.Join("  ", rows) }).ToArray();
+            }
+
+            /// <summary>Lines of A1 and A2; a click on the Typ cell of the second line (its list opens), no choice, a click on the first line; Schließen.</summary>
+            public string[] TypLeftUnchanged()
+            {
+                string[] rows;
+                return Invoice(new[] { "A1", "A2" }, u =>
+                {
+                    if (u.Step == 6)
+                        return false;
+                    if (u.Step == 2 && u.Grid.RowCount == 3 || u.Step == 3)
+                    {
+                        int row = u.Step++ == 2 ? 1 : 0;
+                        u.Act(() => u.ClickCell(row, row == 1 ? "_vw_Typ_FixedChoiceID" : "_vew_Bezeichnung"));
+                    }
+                    else if (u.Step > 3)
+                        u.Step++;
+                    return true;
+                }, out rows, "SELECT d.PositionIntern, d.Nummer, a.Nummer FROM TVorgangDetail d LEFT JOIN TArtikel a ON a.ArtikelID = d.ArtikelID ORDER BY d.PositionIntern").Concat(rows).ToArray();
             }
         }
     }

@@ -205,9 +205,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
             var CurrentType = CurrentVal is int ? (TVorgangDetailTyp_FixedChoice.ID)CurrentVal : this.StandardVorgangDetailTyp;
 
 
-            // Read-only columns are always cleared, even without a context change. This keeps
-            // hidden values out of calculations.
-            string[] TypeReadOnlyColumns = DGVArtikel_GetExtraReadOnlyColumns(CurrentType);
+            // Read-only columns are cleared on every type change, even without a context change.
+            // This keeps hidden values out of calculations. The cell still holds the committed type
+            // here; an unchanged type clears nothing, so an article line keeps its article key.
+            string[] TypeReadOnlyColumns = object.Equals(((DataGridView)DGVArtikel)[e.ColumnIndex, e.RowIndex].Value, CurrentVal) ? new string[] { } : DGVArtikel_GetExtraReadOnlyColumns(CurrentType);
             DataTable attachedTable = DataTableInBindingSourceTools.GetAttachedDataTable(this.DGVArtikel.DataSource);
 
             ColumnMappingDictionary mappingDict = DataColumnParser.GetMappingDictionary(attachedTable);
