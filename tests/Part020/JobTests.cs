@@ -78,6 +78,12 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
+        public void ALetterPrintedBeforeAnOwnCompanyIsStandardCarriesTheFirstOwnCompany()
+        {
+            Assert.Equal(new[] { "Firma: Eigner Software GmbH" }, In.PrintLetterWithoutStandard());
+        }
+
+        [Fact]
         public void AFaxGoesOnTheFaxToTheCustomersNumber()
         {
             Assert.Equal(new[] { "Fax: 089 7654321" }, In.SendFax());
@@ -330,6 +336,16 @@ namespace IxvoTia.Tests.Part020
             string[] printed = Jobs("Brief", "Drucken", "Drucken").Last();
             Db.Dispose();
             return printed.Where(l => l.StartsWith("Dokument.Eigendaten.Logo")).Select(l => l.Substring("Dokument.Eigendaten.".Length)).Concat(Errors).ToArray();
+        }
+
+        /// <summary>A letter printed while no own company is the standard (the first one just made, before "Standard" or a restart): the print's own company name.</summary>
+        public string[] PrintLetterWithoutStandard()
+        {
+            Start();
+            Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, -1);
+            string[] printed = Jobs("Brief", "Drucken", "Drucken").Last();
+            Db.Dispose();
+            return printed.Where(l => l.StartsWith("Dokument.Eigendaten.Firma")).Select(l => l.Substring("Dokument.Eigendaten.".Length)).Concat(Errors).ToArray();
         }
 
         /// <summary>A fax to customer 5, whose fax number is stored, sent from its window: the first line of each output.</summary>

@@ -127,7 +127,11 @@ namespace IxvoTia.OfficeKit.Shared
               while (Stak.Count > 0)
                         {
                             DataRelation d = Stak.Pop();
+                            // removing a relation leaves its foreign key on the child table
+                            ForeignKeyConstraint fk = d.ChildKeyConstraint;
                             Set.Relations.Remove(d);
+                            if (fk != null)
+                                d.ChildTable.Constraints.Remove(fk);
                             Set.Relations.Add(new DataRelation(d.RelationName,d.ChildColumns, d.ParentColumns, false));
                         }
 
