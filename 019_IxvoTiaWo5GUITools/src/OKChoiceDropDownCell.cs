@@ -32,6 +32,9 @@ namespace IxvoTia.Wo5.GUITools
                 }
                 if (this.EditingComboBox != null)
                 {
+                    // the open list takes the keys: the editing control gets the focus, as in WinForms (Mono's grid keeps it,
+                    // hands each key on to the editing control and then handles it itself: Down also moved to the next line)
+                    this.EditingComboBox.Focus();
                     this.EditingComboBox.DroppedDown = true;
                 }
             }
@@ -198,8 +201,11 @@ namespace IxvoTia.Wo5.GUITools
         {
             // Close the drop-down, before the base detaches the control (Mono's disposes it there)
             if (this.EditingComboBox != null) this.EditingComboBox.DroppedDown = false;
+            bool hadFocus = this.EditingComboBox != null && this.EditingComboBox.Focused;
 
             base.DetachEditingControl();
+            // the focus goes back to the grid, as in WinForms (Mono leaves it in the hidden box, where the next keys were lost)
+            if (hadFocus) this.DataGridView.Focus();
 
             if (this.EditingComboBox == null) return;
 

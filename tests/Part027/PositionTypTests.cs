@@ -17,6 +17,7 @@ namespace IxvoTia.Tests.Part027
     /// line, then of the row for new records, each opening at least as wide as the box and closed with Escape; a second Escape leaves the row for new records, OK.
     /// Lines of an invoice changed to Freitext in the drop-down: no error box, the totals of the remaining article lines stored.
     /// The Typ cell of an article line entered and left unchanged: the line keeps its article.
+    /// Down, Down, Up, Return in the open drop-down of the first line: the list moves, the grid stays on the line, the type taken.
     /// </summary>
     public sealed class PositionTypTests : IDisposable
     {
@@ -49,6 +50,13 @@ namespace IxvoTia.Tests.Part027
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
             Assert.Equal(new[] { "0000 A1 A1", "0001 A2 A2" }, In.TypLeftUnchanged());
+        }
+
+        [Fact]
+        public void KeysInTheOpenTypeDropDownMoveInTheList()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "Down 0 AlternativArtikel", "Down 0 FreierArtikel", "Up 0 AlternativArtikel", "Enter 0", "0000 2 A1", "0001 1 A2" }, In.KeysInTheList());
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -215,6 +223,38 @@ namespace IxvoTia.Tests.Part027
                     return true;
                 }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Anzahl, Preis, MWSt FROM TVorgangDetail ORDER BY PositionIntern",
                     "SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Concat(new[] { string.Join("  ", rows) }).ToArray();
+            }
+
+            /// <summary>Lines of A1 and A2; a click on the Typ cell of the first line (its list opens), then Down, Down, Up, Return, each handed
+            /// on as the message loop does: to the control with the focus, pre-processed, then to its window; Schließen.</summary>
+            public string[] KeysInTheList()
+            {
+                string[] rows;
+                var keys = new[] { Keys.Down, Keys.Down, Keys.Up, Keys.Return };
+                return Invoice(new[] { "A1", "A2" }, u =>
+                {
+                    if (u.Step == 8)
+                        return false;
+                    if (u.Step == 2 && u.Grid.RowCount == 3)
+                        u.Act(() => u.ClickCell(0, "_vw_Typ_FixedChoiceID"));
+                    else if (u.Step == 2)
+                        return true;
+                    else if (u.Step < 7)
+                    {
+                        Keys key = keys[u.Step - 3];
+                        u.Act(() =>
+                        {
+                            Control c = u.Grid.EditingControl != null && u.Grid.EditingControl.Focused ? u.Grid.EditingControl : u.Grid;
+                            var m = Message.Create(c.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+                            if (c.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                                typeof(Control).GetMethod("WndProc", Any).Invoke(c, new object[] { m });
+                            var combo = u.Grid.EditingControl as ComboBox;
+                            u.Result.Add(key + " " + u.Grid.CurrentCellAddress.Y + (combo != null && combo.DroppedDown ? " " + combo.Text : ""));
+                        });
+                    }
+                    u.Step++;
+                    return true;
+                }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
             }
 
             /// <summary>Lines of A1 and A2; a click on the Typ cell of the second line (its list opens), no choice, a click on the first line; Schließen.</summary>
