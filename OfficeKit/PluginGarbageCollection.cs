@@ -32,12 +32,14 @@ namespace IxvoTia.OfficeKit
         /// </summary>
         internal void SceduleCleanUp()
         {
-            DateTime now = DateTime.Now;
             List<string> folders;
             lock (Scedule)
             {
                 folders = ComponentManager.GetInstance().GetUnusedDomainFolderPathsForScedule(Scedule);
                 if (folders.Count == 0) return;
+                // Taken after the count, which notes a domain's unused time when it first finds it unused: taken
+                // before, that time was later, and the domain of the window closed last was never unloaded.
+                DateTime now = DateTime.Now;
                 while (Scedule.ContainsKey(now)) now = now.AddTicks(1);
                 SceduledCleanup cleanup = new SceduledCleanup(this, now, folders);
                 Scedule.Add(now, cleanup);

@@ -200,6 +200,22 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         {
             AssemblyInfo.CacheAssembly(typeof(Loader).Assembly);
             if (LocalInstance == null) LocalInstance = this;
+            KeepImagesDisposable();
+        }
+
+        /// <summary>
+        /// Mono's System.Drawing frees an image's native bitmap (Dispose, finalizer, domain unload) only while its GDI+
+        /// token is set, and libgdiplus hands the token out only to the process's first domain: every bitmap of a
+        /// plug-in domain (a window's controls, images, buffers) stayed in memory for good. GDI+ runs for the whole
+        /// process, so the domain takes the token as started.
+        /// </summary>
+        private static void KeepImagesDisposable()
+        {
+            Type gdiPlus = typeof(System.Drawing.Image).Assembly.GetType("System.Drawing.GDIPlus");
+            if (gdiPlus == null) return;
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(gdiPlus.TypeHandle);
+            FieldInfo token = gdiPlus.GetField("GdiPlusToken", BindingFlags.Static | BindingFlags.NonPublic);
+            if (token != null && (ulong)token.GetValue(null) == 0) token.SetValue(null, 1UL);
         }
 
         public override object InitializeLifetimeService()
