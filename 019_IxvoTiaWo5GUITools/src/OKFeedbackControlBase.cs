@@ -76,14 +76,13 @@ namespace IxvoTia.Wo5.GUITools
             {
                 this.Owner = Owner;
 
-                // Subscribes to a static event and is never unsubscribed, so the owner stays
-                // referenced for the life of the application.
+                // Subscribes to a static event; the owner's Dispose unsubscribes it.
                 Application.ThreadExit += new EventHandler(Application_ThreadExit);
 
             }
 
 
-            private void Application_ThreadExit(object sender, EventArgs e)
+            internal void Application_ThreadExit(object sender, EventArgs e)
             {
                 // Cheap exit for the common case where no worker ever registered a session.
                 if ( Count == 0 ){ return; }
@@ -901,6 +900,13 @@ Message.Message //3
         public void LiveWithout(object LifetimeGuard)
         {
             KITLifetimeService.LiveWithout(this, LifetimeGuard);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // remoted in the constructor and bound to a static event: let go with its window
+            if (disposing) { KITLifetimeService.Dispose(this); Application.ThreadExit -= SessionDic.Application_ThreadExit; }
+            base.Dispose(disposing);
         }
 
         private List<IKitSponsor> _LifetimeGuards = new List<IKitSponsor>();

@@ -140,8 +140,12 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     command.PropertyChanged -= command_PropertyChanged;
                 }
+                // Mono leaves the item in its static shortcut list and its drop-down (a window of its own) undisposed
+                typeof(ToolStripManager).GetMethod("RemoveToolStripMenuItem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)?.Invoke(null, new object[] { this });
             }
+            ToolStripDropDown dropDown = disposing && HasDropDownItems ? DropDown : null;
             base.Dispose(disposing);
+            if (dropDown != null) dropDown.Dispose();
         }
 
         [Category("KIT")]

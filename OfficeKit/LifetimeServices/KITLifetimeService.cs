@@ -84,6 +84,8 @@ namespace IxvoTia.OfficeKit.LifetimeServices
                 {
                     ILease lease = RemotingServices.GetLifetimeService(mbr) as ILease;
                     if (lease != null) lease.Unregister(Client);
+                    // a disposed client (a closed window with its data) is let go, not held by its lease for minutes
+                    RemotingServices.Disconnect(mbr);
                 }
             }
             catch (RemotingException) { }
