@@ -92,14 +92,17 @@ namespace IxvoTia.Jet
 			internal SqliteConnection Connection;
 			internal int Users;
 			internal bool Released;
+			/// <summary>This connection's Jet functions are the ones bound to the native connection.</summary>
+			internal bool Bound;
 		}
 
 		private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 
 		/// <summary>
-		/// SQLite objects whose connection other domains still use: their bound functions must stay alive.
+		/// SQLite objects whose connection other domains still use: their bound functions must stay alive, those
+		/// of the last one bound to a native connection (by its pointer); each close kept one for good before.
 		/// </summary>
-		private static readonly List<object> Kept = new List<object>();
+		private static readonly Dictionary<string, object> Kept = new Dictionary<string, object>();
 
 		/// <summary>
 		/// The native connection handle (Mono.Data.Sqlite's SQLite3._sql) of an open SqliteConnection.
@@ -170,7 +173,10 @@ namespace IxvoTia.Jet
 				SetEntry(Sharing, entry[0], int.Parse(entry[1], CultureInfo.InvariantCulture) + 1, entry[2]);
 			}
 			else
+			{
 				SetEntry(Sharing, NativeOf(Sharing.Connection).ToInt64().ToString(CultureInfo.InvariantCulture), 1, DomainMark);
+				Sharing.Bound = true;
+			}
 		}
 
 		/// <summary>
@@ -204,6 +210,7 @@ namespace IxvoTia.Jet
 					return;
 				}
 				SetEntry(Sharing, entry[0], int.Parse(entry[1], CultureInfo.InvariantCulture), DomainMark);
+				Sharing.Bound = true;
 			}
 		}
 
@@ -224,7 +231,8 @@ namespace IxvoTia.Jet
 			object sql;
 			System.Reflection.FieldInfo field;
 			Handle(Sharing.Connection, out sql, out field).SetHandleAsInvalid();
-			Kept.Add(sql);
+			if (Sharing.Bound)
+				Kept[entry[0]] = sql;
 		}
 
 		private static bool Unloading;
@@ -263,7 +271,7 @@ namespace IxvoTia.Jet
 					else
 					{
 						handle.SetHandleAsInvalid();
-						Kept.Add(sql);
+						Kept[NativeOf(sharing.Connection).ToString()] = sql;
 					}
 				}
 				Shared.Clear();
