@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace IxvoTia.OfficeKit.RemoteLoader
@@ -39,10 +40,14 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         /// Drops the pump of an unloaded domain, by reference: comparing by Equals asks the gone domain and threw,
         /// so the pumps after it were never served again. A domain whose unload begins drops its own pump, after a
         /// call into it has returned: Mono crashed the process (SIGSEGV in the call, its unload aborted) when the
-        /// next call came while it freed the domain.
+        /// next call came while it freed the domain. Mono's X driver of each domain installs its own Xlib error handler,
+        /// one for the whole process: the host's takes over again, else the next X error called into the freed domain.
         /// </summary>
         public void Remove(DomainPump Pump)
         {
+            Type x11 = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            object handler = x11 == null ? null : x11.GetField("ErrorHandler", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            if (handler != null) x11.GetMethod("XSetErrorHandler", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { handler });
             Entry[] entries;
             lock (Pumps) entries = Pumps.FindAll(delegate (Entry Known) { return object.ReferenceEquals(Known.Pump, Pump); }).ToArray();
             foreach (Entry entry in entries)

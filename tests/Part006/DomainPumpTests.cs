@@ -89,6 +89,31 @@ namespace IxvoTia.Tests.Part006
             }
         }
 
+        /// <summary>
+        /// Mono's X driver of each domain installs its Xlib error handler for the whole process: once a plug-in domain with
+        /// windows is unloaded, X errors go to the host's again (the next one called into the freed domain: SIGSEGV).
+        /// </summary>
+        [Fact]
+        public void AnUnloadedDomainLeavesTheXErrorsToTheHost()
+        {
+            using (Form host = new Form()) host.Handle.ToString();
+            AppDomain domain = AppDomain.CreateDomain("x errors", null, AppDomain.CurrentDomain.SetupInformation);
+            Loader.GetRemoteLoader(domain, null);
+            domain.DoCallBack(WindowWithPump);
+            Loader.UnregisterRemoteLoader(domain);
+            AppDomain.Unload(domain);
+            Type x11 = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11");
+            Delegate handler = (Delegate)x11.GetField("ErrorHandler", Any).GetValue(null);
+            IntPtr before = (IntPtr)x11.GetMethod("XSetErrorHandler", Any).Invoke(null, new object[] { handler });
+            Assert.Equal(System.Runtime.InteropServices.Marshal.GetFunctionPointerForDelegate(handler), before);
+        }
+
+        static void WindowWithPump()
+        {
+            typeof(Loader).GetMethod("StartPump", Any).Invoke(null, null);
+            using (Form window = new Form()) window.Handle.ToString();
+        }
+
         public sealed class Counts : MarshalByRefObject
         {
             public int Before { get; set; }
