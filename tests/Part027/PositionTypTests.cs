@@ -161,7 +161,8 @@ namespace IxvoTia.Tests.Part027
                     var grid = u.Grid;
                     if (u.Step == 7)
                         return false;
-                    if ((u.Step == 2 || u.Step == 4) && grid.RowCount == 3)
+                    // after the lines' calculation (totals of both lines shown), which a later click into the row for new records would race
+                    if ((u.Step == 2 || u.Step == 4) && grid.RowCount == 3 && ((Label)u.Field("SummenLbl")).Text.Contains("Netto: 15"))
                     {
                         // a click on the type cell of the first line, then of the row for new records
                         int row = u.Step++ == 2 ? 0 : grid.NewRowIndex;
