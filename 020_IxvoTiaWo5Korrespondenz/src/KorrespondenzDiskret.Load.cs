@@ -104,8 +104,9 @@ namespace IxvoTia.Wo5.Korrespondenz
                             BriefRow[cKorrespondenzTyp_FixedChoiceID] = (ConfigIdP == "Grundeinstellung") ? KorrespondenzTypID + 1 : KorrespondenzTypID;
                         }
                         // The letter is written by the own person of the window (the program's
-                        // own address unless the template names another one).
-                        if (Brief.Columns.Contains(FieldName_PersonID_Eigen) && BriefRow[FieldName_PersonID_Eigen] == DBNull.Value && PersonID_Eigen > 0)
+                        // own address unless the template names another one; -1 while none is
+                        // chosen, as documents take it, which the template does not keep).
+                        if (Brief.Columns.Contains(FieldName_PersonID_Eigen) && BriefRow[FieldName_PersonID_Eigen] == DBNull.Value && (PersonID_Eigen > 0 || ConfigIdP != "Grundeinstellung"))
                         {
                             BriefRow[FieldName_PersonID_Eigen] = PersonID_Eigen;
                         }

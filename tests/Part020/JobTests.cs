@@ -78,9 +78,10 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
-        public void ALetterPrintedBeforeAnOwnCompanyIsStandardCarriesTheFirstOwnCompany()
+        public void ALetterPrintedBeforeAnOwnCompanyIsStandardCarriesTheFirstOwnCompanyAndGoesOnTheDaysList()
         {
-            Assert.Equal(new[] { "Firma: Eigner Software GmbH" }, In.PrintLetterWithoutStandard());
+            // the day's address print list gets the customer under the own person the letter was written with (none chosen: -1)
+            Assert.Equal(new[] { "Firma: Eigner Software GmbH", "-1 5" }, In.PrintLetterWithoutStandard());
         }
 
         [Fact]
@@ -344,8 +345,12 @@ namespace IxvoTia.Tests.Part020
             Start();
             Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, -1);
             string[] printed = Jobs("Brief", "Drucken", "Drucken").Last();
+            DataTable listed;
+            using (IDbAccessHelpers h = Db.Open())
+                listed = h.DbQueryTable("SELECT DISTINCT PersonID_Eigen, PersonID_Fremd FROM TTagesDruckliste");
             Db.Dispose();
-            return printed.Where(l => l.StartsWith("Dokument.Eigendaten.Firma")).Select(l => l.Substring("Dokument.Eigendaten.".Length)).Concat(Errors).ToArray();
+            return printed.Where(l => l.StartsWith("Dokument.Eigendaten.Firma")).Select(l => l.Substring("Dokument.Eigendaten.".Length))
+                .Concat(listed.Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])).Concat(Errors).ToArray();
         }
 
         /// <summary>A fax to customer 5, whose fax number is stored, sent from its window: the first line of each output.</summary>
