@@ -65,23 +65,55 @@ namespace IxvoTia.Tests.Part018
                 window.Show();
                 box.Focus();
                 Application.DoEvents();
-                var user = new Timer { Interval = 200 };
-                user.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                        if (f.GetType().Name == "MessageBoxForm")
-                        {
-                            f.DialogResult = DialogResult.OK;
-                            break;
-                        }
-                };
-                user.Start();
-                try { MessageBox.Show("Das Kasse (Zählprotokoll <> Kasse) muss ausgeglichen werden, bevor gedruckt werden kann!", "Kasse ausgleichen"); }
-                finally { user.Dispose(); }
-                Application.DoEvents();
+                ConfirmedMessageBox("Das Kasse (Zählprotokoll <> Kasse) muss ausgeglichen werden, bevor gedruckt werden kann!", "Kasse ausgleichen");
                 Assert.True(box.Focused);
                 window.Hide();
             }
+        }
+
+        [Fact]
+        public void AControlInsideSplitContainersKeepsTheFocusWhenAMessageBoxOverItCloses()
+        {
+            // the settings window's number grid in edit, inside two split containers, over its "Eingabefehler!" box:
+            // focusing the outer container made the grid leave, end its edit and open the box again
+            using (var window = new Window { Fail = false })
+            {
+                var outer = new SplitContainer { Dock = DockStyle.Fill };
+                var panel = new Panel { Dock = DockStyle.Fill };
+                var inner = new SplitContainer { Dock = DockStyle.Fill };
+                var box = new TextBox();
+                inner.Panel2.Controls.Add(box);
+                panel.Controls.Add(inner);
+                outer.Panel2.Controls.Add(panel);
+                window.Controls.Add(outer);
+                window.Show();
+                box.Focus();
+                Application.DoEvents();
+                int left = 0;
+                box.Leave += (s, e) => left++;
+                ConfirmedMessageBox("Ihre Eingabe ist für das Feld Start nicht gültig!", "Eingabefehler!");
+                Assert.Equal(0, left);
+                Assert.True(box.Focused);
+                window.Hide();
+            }
+        }
+
+        static void ConfirmedMessageBox(string text, string caption)
+        {
+            var user = new Timer { Interval = 200 };
+            user.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        f.DialogResult = DialogResult.OK;
+                        break;
+                    }
+            };
+            user.Start();
+            try { MessageBox.Show(text, caption); }
+            finally { user.Dispose(); }
+            Application.DoEvents();
         }
 
         [Fact]

@@ -314,7 +314,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 		/// a window manager) finds no active window, and after the dialog the focus was in no window: the window took no
 		/// keys and a click into it focused nothing (the count grid after the count protocol's "Kasse ausgleichen" box; a
 		/// list's Neu menu, built when its button takes the focus, after a record window). A window that had the focus when
-		/// a dialog disabled it takes it back when the dialog enables it again.
+		/// a dialog disabled it takes it back when the dialog enables it again: the control that had it (inside split
+		/// containers the innermost active one, a grid's editing control), not an outer container, whose focus would make
+		/// the grid leave and end its edit, which checks a wrong text again and opens the next box inside the closing one.
 		/// </summary>
 		protected override void OnEnabledChanged(EventArgs e) {
 			if (!Enabled) {
@@ -325,7 +327,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 				FocusedWhenDisabled = false;
 				if (Visible && ActiveControl != null) {
 					Activate();
-					ActiveControl.Focus();
+					Control active = ActiveControl;
+					while (active is ContainerControl && ((ContainerControl)active).ActiveControl != null) {
+						active = ((ContainerControl)active).ActiveControl;
+					}
+					if (!active.Focused) {
+						active.Focus();
+					}
 				}
 			}
 		}
