@@ -487,6 +487,9 @@ namespace IxvoTia.Wo5.GUITools {
             }
         }
 
+        /// <summary>Set from a refused check until the field has the focus again.</summary>
+        private bool Refocusing;
+
         protected override void OnValidating(CancelEventArgs e)
         {
             base.OnValidating(e);
@@ -508,9 +511,15 @@ namespace IxvoTia.Wo5.GUITools {
                 {
                     // A failed check keeps focus in the field: the text is selected and validation
                     // is cancelled, so the user must correct the date or clear it.
-                    MessageBox.Show(this, "Bitte geben Sie ein gültiges Datum ein oder lassen Sie das Feld leer.", "Datum");
+                    // Mono asks again within the same click into a text box: that second check shows no box.
+                    if (!Refocusing)
+                        MessageBox.Show(this, "Bitte geben Sie ein gültiges Datum ein oder lassen Sie das Feld leer.", "Datum");
                     this.SelectAll();
                     e.Cancel = true;
+                    // Mono: the box took the focus, and the refused move makes the field the active control again
+                    // without focusing it; the field takes the focus once the move has ended.
+                    Refocusing = true;
+                    BeginInvoke((MethodInvoker)delegate { Refocusing = false; Focus(); });
                 }
             }
         }

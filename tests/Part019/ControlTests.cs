@@ -100,6 +100,48 @@ namespace IxvoTia.Tests.Part019
             }
         }
 
+        [Fact]
+        public void DateBoxKeepsTheKeysAfterTheBoxOfAWrongDate()
+        {
+            // Überweisung (neu): Datum "31.02.2026", Tab (to Drucken) or a click into VZweck1: one box, answered with OK;
+            // a date typed at once is taken
+            using (var form = new Form())
+            {
+                var print = new Button();
+                var purpose = new TextBox();
+                var box = new DateBox { Text = "31.02.2026", NextTabControl = print };
+                form.Controls.AddRange(new Control[] { box, print, purpose });
+                form.Show();
+                box.Focus();
+                Application.DoEvents();
+                int boxes = 0;
+                var user = new System.Windows.Forms.Timer { Interval = 200 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                        if (f.GetType().Name == "MessageBoxForm")
+                        {
+                            boxes++;
+                            f.DialogResult = DialogResult.OK;
+                            break;
+                        }
+                };
+                user.Start();
+                try
+                {
+                    box.Key(Keys.Tab);
+                    Application.DoEvents();
+                    Assert.True(box.Focused);
+                    Send(purpose, 0x201, 1);
+                    Send(purpose, 0x202, 0);
+                    Application.DoEvents();
+                    Assert.True(box.Focused);
+                    Assert.Equal(2, boxes);
+                }
+                finally { user.Dispose(); }
+            }
+        }
+
         // a column the search bar offers, named as the program's grid definitions name it
         static readonly string Name = new DataColumnParser.DataColumnParseResult("Name") { IsSearchBarVisible = true }.DataColumn;
 
