@@ -290,15 +290,31 @@ namespace IxvoTia.Tests.Part001
             }
         }
 
+        /// <summary>The user management, created and initialized as FirstStartTools.CallDataBaseAdminstrationTools does on the restart's arguments.</summary>
+        IModalUIPlugin UserManagement(byte[] CompanyKey)
+        {
+            PluginHostInfo info = Loader.GetLocalLoader().Load(Tools.Location).PluginInfo.Find(p => p.InitInfo.PluginCreationId == "KIT.BenutzerVerwaltung.Allgemein+Benutzer");
+            var tool = (IModalUIPlugin)RemotingServices.Unmarshal(Loader.GetLocalLoader().GetPlugin(new CreationParams(info,
+                new ParamContainer(UserConnection, "Standard", 1, new byte[20], CompanyKey, 3, 1))));
+            tool.Initialize(null, new IxvoTia.OfficeKit.Plugin.FrameworksGlobalObjects());
+            return tool;
+        }
+
+        [Fact]
+        public void TheListOfLoginsShowsOneRowPerLoginAfterANewOne()
+        {
+            // BenutzerDiskret adds the new login to the list's source and ends its edit, which Mono's data view tells as added twice
+            IModalUIPlugin tool = UserManagement(new byte[16]);
+            Func<string, object> field = f => tool.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tool);
+            ((System.Data.DataRowView)((System.Windows.Forms.BindingSource)field("Logins")).AddNew()).EndEdit();
+            Assert.Equal(2, ((System.Windows.Forms.DataGridView)field("LoginGrid")).Rows.Count);
+        }
+
         [Fact]
         public void UserManagementRefusesAnEmptyNameAndStoresTwoNewLoginsWithTheirRightsInTwoAreas()
         {
             byte[] companyKey = new byte[16];       // the key the first start salted the logins with (above)
-            PluginHostInfo info = Loader.GetLocalLoader().Load(Tools.Location).PluginInfo.Find(p => p.InitInfo.PluginCreationId == "KIT.BenutzerVerwaltung.Allgemein+Benutzer");
-            // created and initialized as FirstStartTools.CallDataBaseAdminstrationTools does on the restart's arguments
-            var tool = (IModalUIPlugin)RemotingServices.Unmarshal(Loader.GetLocalLoader().GetPlugin(new CreationParams(info,
-                new ParamContainer(UserConnection, "Standard", 1, new byte[20], companyKey, 3, 1))));
-            tool.Initialize(null, new IxvoTia.OfficeKit.Plugin.FrameworksGlobalObjects());
+            IModalUIPlugin tool = UserManagement(companyKey);
             var seen = new List<string>();
             var shown = new List<string>();
             System.Windows.Forms.Form top = null;

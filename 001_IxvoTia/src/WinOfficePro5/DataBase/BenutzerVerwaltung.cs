@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
+using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.HandlingInterfaces;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
@@ -43,7 +44,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
         private OKBindingSource Logins;
         private RightFlagDictionary CallerRights;
 
-        private DataGridView LoginGrid;
+        private KryptonDataGridView LoginGrid;
         private OKButton BtnNew;
         private OKButton BtnEdit;
         private OKButton BtnClose;
@@ -63,7 +64,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 
         private void InitializeComponent()
         {
-            this.LoginGrid = new DataGridView();
+            this.LoginGrid = new KryptonDataGridView();
             this.BtnNew = new OKButton();
             this.BtnEdit = new OKButton();
             this.BtnClose = new OKButton();
