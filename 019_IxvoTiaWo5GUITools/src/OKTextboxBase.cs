@@ -145,6 +145,15 @@ namespace IxvoTia.Wo5.GUITools
             base.OnKeyPress(e);
         }
 
+        protected override void WndProc(ref Message m)
+        {
+            // Mono's X11 driver reads a click within the double-click time at the same point of another box as a double
+            // click, which gives no focus; Windows sends that box a first click.
+            if (m.Msg == 0x0203 && !Focused) // WM_LBUTTONDBLCLK
+                m.Msg = 0x0201; // WM_LBUTTONDOWN
+            base.WndProc(ref m);
+        }
+
         #endregion
 
         #region new public methods

@@ -154,6 +154,29 @@ namespace IxvoTia.Tests.Part019
             return t;
         }
 
+        sealed class Box : OKTextboxLight
+        {
+            public void Message(int Msg) { var m = System.Windows.Forms.Message.Create(Handle, Msg, (IntPtr)1, (IntPtr)0x000A0014); WndProc(ref m); }
+        }
+
+        [Fact]
+        public void AQuickClickAtTheSamePointOfTheNextBoxMovesTheFocusThere()
+        {
+            // the address mask's BLZ and Bank: Mono hands the second click a double click when it hits the same point
+            using (var form = new Form())
+            {
+                Box blz = new Box(), bank = new Box { Top = 23 };
+                form.Controls.AddRange(new Control[] { blz, bank });
+                form.Show();
+                blz.Focus();
+                Application.DoEvents();
+                bank.Message(0x0203); // WM_LBUTTONDBLCLK
+                bank.Message(0x0202); // WM_LBUTTONUP
+                Application.DoEvents();
+                Assert.True(bank.Focused);
+            }
+        }
+
         [Fact]
         public void SearchBarEscapesWildcardsForTheDatabaseAndKeepsBracketedOnes()
         {
