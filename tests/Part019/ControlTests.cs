@@ -768,6 +768,19 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void AButtonShowsItsTextWhereTheLineIsALittleHigherThanTheButtonsTextSpace()
+        {
+            // the database tools' "Voreinstellung" (001 DbTools): 9.75 pt in a 24 px high button
+            using (var button = new OKButton { Size = new Size(109, 24), Font = new Font("Microsoft Sans Serif", 9.75F) })
+            using (var shot = new Bitmap(109, 24))
+            {
+                button.Values.Text = "Voreinstellung";
+                button.DrawToBitmap(shot, new Rectangle(0, 0, 109, 24));
+                Assert.Contains(Enumerable.Range(0, 99 * 14), i => shot.GetPixel(5 + i % 99, 5 + i / 99).GetBrightness() < 0.3f);
+            }
+        }
+
+        [Fact]
         public void ADetailListShowsOnlyTheLinesOfThePagesCurrentMasterRow()
         {
             // the payment list (028): the detail grid follows the master list through the relation; a page (the type

@@ -210,6 +210,25 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
                 _command.PerformExecute();
         }
 
+        // Mono's theme, which lays out a button's text and image (null under .NET)
+        private static readonly object MonoTheme = typeof(Control).Assembly.GetType("System.Windows.Forms.ThemeEngine")?.GetProperty("Current")?.GetValue(null);
+
+        protected override void OnPaint(PaintEventArgs pevent)
+        {
+            base.OnPaint(pevent);
+            // Mono draws the text with GDI+'s line limit in a text space made at least Font.Height high, and GDI+'s line can
+            // be a pixel higher (9.75 pt in a 24 px button): then the first line is drawn here, clipped, as WinForms shows it.
+            if (MonoTheme == null || Text.Length == 0) return;
+            var layout = new object[] { pevent.Graphics, this, null, null };
+            MonoTheme.GetType().GetMethod("CalculateButtonTextAndImageLayout").Invoke(MonoTheme, layout);
+            var r = (Rectangle)layout[2];
+            r.Height = Math.Max(r.Height, Font.Height);
+            string line = Text.Split('\n')[0].TrimEnd('\r');
+            if (pevent.Graphics.MeasureString(line, Font).Height > r.Height)
+                TextRenderer.DrawText(pevent.Graphics, line, Font, r, Enabled ? ForeColor : SystemColors.GrayText,
+                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+        }
+
         protected override void OnMouseUp(MouseEventArgs mevent)
         {
             base.OnMouseUp(mevent);
