@@ -161,16 +161,19 @@ namespace IxvoTia.Tests.Part027
                     var grid = u.Grid;
                     if (u.Step == 7)
                         return false;
-                    // after the lines' calculation (totals of both lines shown), which a later click into the row for new records would race
-                    if ((u.Step == 2 || u.Step == 4) && grid.RowCount == 3 && ((Label)u.Field("SummenLbl")).Text.Contains("Netto: 15"))
+                    if ((u.Step == 2 || u.Step == 4) && grid.RowCount == 3)
                     {
-                        // a click on the type cell of the first line, then of the row for new records
+                        // a click on the type cell of the first line, then of the row for new records, with the garbage collector at
+                        // work while the grid takes in the item of that row, which the click commits at once
                         int row = u.Step++ == 2 ? 0 : grid.NewRowIndex;
-                        var r = grid.GetCellDisplayRectangle(u.Column("_vw_Typ_FixedChoiceID"), row, false);
+                        var items = (BindingSource)u.Field("BSDetail");
+                        System.ComponentModel.ListChangedEventHandler collect = (s, e) => { if (e.ListChangedType == System.ComponentModel.ListChangedType.ItemAdded && !((DataRowView)items[e.NewIndex]).IsNew) { GC.Collect(); GC.WaitForPendingFinalizers(); GC.Collect(); } };
                         u.Act(() =>
                         {
                             u.Result.Add("click " + row);
-                            User.Click(grid, r.X + r.Width / 2, r.Y + r.Height / 2);
+                            items.ListChanged += collect;
+                            u.ClickCell(row, "_vw_Typ_FixedChoiceID");
+                            items.ListChanged -= collect;
                             var list = grid.EditingControl is ComboBox ? (Control)typeof(ComboBox).GetField("listbox_ctrl", Any).GetValue(grid.EditingControl) : null;
                             u.Result.Add(grid.CurrentCellAddress.Y + (grid.EditingControl is ComboBox && ((ComboBox)grid.EditingControl).DroppedDown ? " dropped" : "")
                                 + (list != null && list.Width >= grid.EditingControl.Width ? " wide" : ""));

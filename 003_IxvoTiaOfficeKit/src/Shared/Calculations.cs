@@ -1055,6 +1055,16 @@ namespace IxvoTia.OfficeKit.Shared
 			/// False both before the view exists and when the filter matches no rows.
 			/// </summary>
 			public bool HasData { get { return Data != null && Data.Count > 0; } }
+
+			/// <summary>
+			/// Closes the view of a group no longer used. A view left to the garbage collector keeps its index in the
+			/// table until a later change of a row, and the framework lets go of that index while it updates the
+			/// table's other indexes for an added row: the row was then told as added twice to the other views.
+			/// </summary>
+			public void Close()
+			{
+				if (Data != null) Data.Dispose();
+			}
 		}
 
 		/// <summary>

@@ -436,6 +436,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				foreach (CalculationGroup group in CalcGroups.Values) group.Close();
+			}
 			base.Dispose(disposing);
 		}
 
@@ -1092,6 +1096,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				KeyValuePair<CalcGroupProperties, CalculationGroup> thisPair = unionize.Pop();
 				thisPair.Value.GroupChanged -= CalcGroup_GroupChanged;
+				thisPair.Value.Close();
 				CalcGroups.Remove(thisPair.Key);
 			}
 
