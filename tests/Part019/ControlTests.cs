@@ -782,7 +782,7 @@ namespace IxvoTia.Tests.Part019
         {
             // as the choice-list editor (017) fills its Wert box from a stored VAT rate and reads it back on OK,
             // the user having typed the value as the box shows it
-            var box = new OKFormatBox { Format = FormatTyp.Percent };
+            var box = new OKFormatBox { Format = FormatTyp.Percent, Settings = new SettingsManager.SettingsDictionaryContainer(null) };
             box.ValueText = 0.07m.ToString();
             string shown = box.Text;
             box.Text = string.Empty;
