@@ -212,6 +212,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
         // Mono's theme, which lays out a button's text and image (null under .NET)
         private static readonly object MonoTheme = typeof(Control).Assembly.GetType("System.Windows.Forms.ThemeEngine")?.GetProperty("Current")?.GetValue(null);
+        private static readonly System.Reflection.MethodInfo MonoTextLayout = MonoTheme?.GetType().GetMethod("CalculateButtonTextAndImageLayout");
 
         protected override void OnPaint(PaintEventArgs pevent)
         {
@@ -220,7 +221,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             // be a pixel higher (9.75 pt in a 24 px button): then the first line is drawn here, clipped, as WinForms shows it.
             if (MonoTheme == null || Text.Length == 0) return;
             var layout = new object[] { pevent.Graphics, this, null, null };
-            MonoTheme.GetType().GetMethod("CalculateButtonTextAndImageLayout").Invoke(MonoTheme, layout);
+            MonoTextLayout.Invoke(MonoTheme, layout);
             var r = (Rectangle)layout[2];
             r.Height = Math.Max(r.Height, Font.Height);
             string line = Text.Split('\n')[0].TrimEnd('\r');
