@@ -15,6 +15,7 @@ namespace IxvoTia.Tests.Part027
     /// <summary>
     /// A new invoice with two article lines: the drop-down of the position type (Typ) opened by a click on the cell of a
     /// line, then of the row for new records, each opening at least as wide as the box and closed with Escape; a second Escape leaves the row for new records, OK.
+    /// A new invoice without lines: the drop-down of the row for new records opened and closed with Escape, Escape again; the editor stays and takes a line.
     /// Lines of an invoice changed to Freitext in the drop-down: no error box, the totals of the remaining article lines stored.
     /// The Typ cell of an article line entered and left unchanged: the line keeps its article.
     /// Down, Down, Up, Return in the open drop-down of the first line: the list moves, the grid stays on the line, the type taken.
@@ -34,6 +35,13 @@ namespace IxvoTia.Tests.Part027
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
             Assert.Equal(new[] { "click 0", "0 dropped wide", "escape 0 edit False dropped False rows 3", "click 2", "2 dropped wide", "escape 2 edit False dropped False rows 4",
                 "escape 1 rows 3", "0000 1 A1 Schraube", "0001 1 A2 Mutter" }, In.Invoice());
+        }
+
+        [Fact]
+        public void EscapeInTheOpenTypeDropDownOfTheFirstLineClosesIt()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "0 dropped", "escape 0 edit False dropped False rows 2", "escape -1 rows 1", "0000 1 A1 Schraube" }, In.FirstLineEscaped());
         }
 
         [Theory]
@@ -191,6 +199,46 @@ namespace IxvoTia.Tests.Part027
                         });
                     }
                     return true;
+                }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Bezeichnung FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
+            }
+
+            /// <summary>No line; a click on the Typ cell of the row for new records (its list opens), Escape, Escape; A1 typed into the row; Schließen.</summary>
+            public string[] FirstLineEscaped()
+            {
+                string[] rows;
+                return Invoice(new string[0], u =>
+                {
+                    var grid = u.Grid;
+                    if (u.Step == 0 && grid.RowCount == 1)
+                        u.Act(() =>
+                        {
+                            grid.Focus(); // as the user's click does
+                            u.ClickCell(0, "_vw_Typ_FixedChoiceID");
+                            u.Result.Add(grid.CurrentCellAddress.Y + (grid.EditingControl is ComboBox && ((ComboBox)grid.EditingControl).DroppedDown ? " dropped" : ""));
+                        });
+                    else if (u.Step == 1 || u.Step == 2)
+                        u.Act(() =>
+                        {
+                            var combo = grid.EditingControl as ComboBox;
+                            Control c = combo != null && combo.Focused ? combo : (Control)grid;
+                            var key = Message.Create(c.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);
+                            if (c.PreProcessControlMessage(ref key) != PreProcessControlState.MessageProcessed)
+                                typeof(Control).GetMethod("WndProc", Any).Invoke(c, new object[] { key });
+                            u.Result.Add("escape " + grid.CurrentCellAddress.Y + (combo != null ? " edit " + grid.IsCurrentCellInEditMode + " dropped " + combo.DroppedDown : "") + " rows " + grid.RowCount);
+                        });
+                    else if (u.Step == 3)
+                    {
+                        // A1 typed into the row for new records
+                        grid.Focus();
+                        grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[u.Column("_vew_Artikel Nr")];
+                        grid.BeginEdit(true);
+                        grid.EditingControl.Text = "A1";
+                        grid.NotifyCurrentCellDirty(true);
+                        u.Act(() => grid.EndEdit());
+                    }
+                    else if (u.Step == 4 && grid.RowCount < 2 || u.Step == 0)
+                        return true;
+                    return u.Step++ < 5;
                 }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Bezeichnung FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
             }
 

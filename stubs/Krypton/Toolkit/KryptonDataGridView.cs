@@ -490,11 +490,20 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         }
 
         /// <summary>Escape outside a cell edit: WinForms cancels the edit of the current row and drops a row added for
-        /// new records that was not left yet. Mono's grid does nothing.</summary>
+        /// new records that was not left yet. Mono's grid does nothing. Escape in a cell edit of the row of the item Mono's grid
+        /// added for new records, while that row is still its row for new records (it added none other): Mono's CancelEdit
+        /// cancels the item, removes its row and then reads the current cell, gone with the grid's only row (a document's
+        /// first line: NullReferenceException). As where lines stand above, the row for new records is added below it
+        /// first: the edit ends, the next Escape drops the item.</summary>
         protected override bool ProcessDataGridViewKey(KeyEventArgs e)
         {
             if (e.KeyData == Keys.Escape && !IsCurrentCellInEditMode && DropAddedItem())
                 return true;
+            if (e.KeyData == Keys.Escape && IsCurrentCellInEditMode && _addedItem != null && CurrentCellAddress.Y == NewRowIndex && MonoPrepareEditingRow != null)
+            {
+                MonoNewRowEditing.SetValue(this, false);
+                MonoPrepareEditingRow.Invoke(this, new object[] { false, false });
+            }
             if (e.KeyCode == Keys.Tab && !e.Control && !e.Alt && TabToNextRow(e.Shift))
                 return true;
             return base.ProcessDataGridViewKey(e);
@@ -539,6 +548,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         // Mono's grid asks for a new item only while this is false; it is set back only when a cell edit in the row for
         // new records ends, not when its item is dropped
         private static readonly System.Reflection.FieldInfo MonoNewRowEditing = typeof(DataGridView).GetField("new_row_editing",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        private static readonly System.Reflection.MethodInfo MonoPrepareEditingRow = typeof(DataGridView).GetMethod("PrepareEditingRow",
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
