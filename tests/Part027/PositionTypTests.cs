@@ -18,6 +18,7 @@ namespace IxvoTia.Tests.Part027
     /// Lines of an invoice changed to Freitext in the drop-down: no error box, the totals of the remaining article lines stored.
     /// The Typ cell of an article line entered and left unchanged: the line keeps its article.
     /// Down, Down, Up, Return in the open drop-down of the first line: the list moves, the grid stays on the line, the type taken.
+    /// The last line of a new or a stored invoice deleted (row header, Delete), A2 typed into the row for new records: the current cell on a row of the grid, the line stored with its values.
     /// </summary>
     public sealed class PositionTypTests : IDisposable
     {
@@ -50,6 +51,15 @@ namespace IxvoTia.Tests.Part027
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
             Assert.Equal(new[] { "0000 A1 A1", "0001 A2 A2" }, In.TypLeftUnchanged());
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ALineTypedAfterTheLastLineWasDeletedGetsItsValues(bool Stored)
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "deleted 1 rows 2", "0000 A1 1 True", "0001 A2 1 True", "17.85 15" }, In.DeleteLastLineThenType(Stored));
         }
 
         [Fact]
@@ -90,10 +100,14 @@ namespace IxvoTia.Tests.Part027
             /// <summary>A new invoice (netto) with articles A1 Schraube (10.00) and A2 Mutter (5.00) at 19 %: the numbers typed into the row for new
             /// records (Return in the search), then Next at each tick until it returns false; a box is noted, the one of the type change answered with OK,
             /// any other one closed; Schließen (OK). What was noted; the stored rows of the Queries.</summary>
-            string[] Invoice(string[] Numbers, Func<User, bool> Next, out string[] Rows, params string[] Queries)
+            string[] Invoice(string[] Numbers, Func<User, bool> Next, out string[] Rows, params string[] Queries) => Invoice(Numbers, false, Next, out Rows, Queries);
+
+            /// <summary>As above; Stored: the invoice with the lines of the Numbers stored first and opened as the list's Bearbeiten opens it.</summary>
+            string[] Invoice(string[] Numbers, bool Stored, Func<User, bool> Next, out string[] Rows, params string[] Queries)
             {
                 string to = FollowUpTests.Inside.Install();
                 var db = new Part005.Wo5Database();
+                var u = new User();
                 using (IDbAccessHelpers h = db.Open())
                 {
                     h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
@@ -102,12 +116,19 @@ namespace IxvoTia.Tests.Part027
                         object id = h.InsertData("TArtikel", new[] { "ArtikelTyp_FixedChoiceID", "ArtikelEinheit_FixedChoiceID", "ArtikelMWSt_FixedChoiceID", "Nummer", "Bezeichnung" }, new object[] { 1, 2, 2, a[0], a[1] }, true);
                         h.InsertData("TArtikelPreisVK", new[] { "ArtikelID", "Netto", "ArtikelPreisGruppe_FixedChoiceID" }, new object[] { id, a[2], 1 }, true);
                     }
+                    if (Stored)
+                    {
+                        h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 11, 1, DateTime.Today, false }, true);
+                        for (; u.Step < Numbers.Length; u.Step++)
+                            h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Anzahl", "Preis", "MWSt" },
+                                new object[] { 1, u.Step.ToString("0000"), true, Numbers[u.Step] == "A1" ? 1 : 2, 1, 1, Numbers[u.Step], 1d, Numbers[u.Step] == "A1" ? 10m : 5m, 0.19d }, true);
+                    }
                 }
                 Loader loader = FollowUpTests.Inside.Start(db, to);
-                var u = new User();
                 using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, key) => { }))
                 {
-                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb);
+                    var window = (IModalDialogUIHandling)(Stored ? loader.CreatePluginInstance("KIT.VorgangDiskret.Bearbeiten+RechnungNetto", new TypedTableTypedKey<TVorgang, int>(1))
+                        : loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", cb));
                     int ticks = 0;
                     var user = new Timer { Interval = 300 };
                     user.Tick += (s, e) =>
@@ -259,6 +280,42 @@ namespace IxvoTia.Tests.Part027
                     u.Step++;
                     return true;
                 }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
+            }
+
+            /// <summary>Lines of A1 and A2; the last line deleted (a click on its row header, Delete), A2 typed into the row for new records
+            /// (a click into its number cell, Return in the search); Schließen.</summary>
+            public string[] DeleteLastLineThenType(bool Stored)
+            {
+                string[] rows;
+                return Invoice(new[] { "A1", "A2" }, Stored, u =>
+                {
+                    var grid = u.Grid;
+                    if (u.Step == 2 && grid.RowCount == 3 && u.Step++ > 0)
+                        u.Act(() =>
+                        {
+                            grid.Focus();
+                            if (Stored)
+                                u.ClickCell(1, "_vew_Artikel Nr");
+                            var r = grid.GetRowDisplayRectangle(1, false);
+                            User.Click(grid, grid.RowHeadersWidth / 2, r.Y + r.Height / 2);
+                            var key = Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero);
+                            if (grid.PreProcessControlMessage(ref key) != PreProcessControlState.MessageProcessed)
+                                typeof(Control).GetMethod("WndProc", Any).Invoke(grid, new object[] { key });
+                            u.Result.Add("deleted " + grid.CurrentCellAddress.Y + " rows " + grid.RowCount);
+                        });
+                    else if (u.Step == 3 && u.Step++ > 0)
+                        u.Act(() =>
+                        {
+                            u.ClickCell(grid.NewRowIndex, "_vew_Artikel Nr");
+                            grid.EditingControl.Text = "A2";
+                            grid.NotifyCurrentCellDirty(true);
+                            grid.EndEdit();
+                        });
+                    else if (u.Step == 4 && grid.RowCount == 3)
+                        u.Step++;
+                    return u.Step < 5;
+                }, out rows, "SELECT PositionIntern, Nummer, Anzahl, Sichtbar FROM TVorgangDetail ORDER BY PositionIntern",
+                    "SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Concat(rows).ToArray();
             }
 
             /// <summary>Lines of A1 and A2; a click on the Typ cell of the second line (its list opens), no choice, a click on the first line; Schließen.</summary>

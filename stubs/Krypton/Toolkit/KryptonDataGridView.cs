@@ -372,6 +372,19 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             finally { _bindingSource = false; }
         }
 
+        /// <summary>Mono's grid moves the current cell off a removed row to the row after it before the removal and keeps
+        /// that row's address from before it: after a line was deleted the current cell named a row no longer in the grid.
+        /// As in WinForms, the address is that of the current cell's row.</summary>
+        protected override void OnRowsRemoved(DataGridViewRowsRemovedEventArgs e)
+        {
+            if (CurrentCell != null && CurrentCell.RowIndex != CurrentCellAddress.Y)
+                MonoCurrentCellAddress.SetValue(this, new Point(CurrentCellAddress.X, CurrentCell.RowIndex));
+            base.OnRowsRemoved(e);
+        }
+
+        private static readonly System.Reflection.FieldInfo MonoCurrentCellAddress = typeof(DataGridView).GetField("currentCellAddress",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
         /// <summary>The source the grid has announced (OnDataSourceChanged), and whether the current cell is taken while
         /// a new one is bound.</summary>
         private object _announcedSource;
@@ -418,7 +431,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// source; WinForms begins that edit only in a focused grid.</summary>
         public override bool BeginEdit(bool selectAll)
         {
-            return !_bindingSource && base.BeginEdit(selectAll);
+            if (_bindingSource)
+                return false;
+            // Mono's grid asks for the item of the row for new records when the current cell moves there, before the edit
+            // begins; where the delete of the last line moved it there (the removed row still in the grid), it was not
+            // asked for (OnUserAddedRow) and the line typed there had no item: it is asked for when the edit begins
+            if (CurrentCell != null && CurrentCellAddress.Y == NewRowIndex && MonoNewRowEditing != null && !(bool)MonoNewRowEditing.GetValue(this))
+                OnUserAddedRow(new DataGridViewRowEventArgs(Rows[NewRowIndex]));
+            return base.BeginEdit(selectAll);
         }
 
         /// <summary>Mono's grid never marks its current cell dirty: NotifyCurrentCellDirty only repaints the cell,
