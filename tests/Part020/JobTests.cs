@@ -408,13 +408,17 @@ namespace IxvoTia.Tests.Part020
                     ((Control)F(window, "Betreff")).Text = "Einladung Hausmesse";
                     ((Control)F(F(window, "Editor"), "RtfBox")).Text = "wir laden Sie herzlich zu unserer Hausmesse ein.";
                     MethodInfo print = window.GetType().GetMethod("CmdPrint_Execute", Any);
-                    // the first print creates the layout, the second prints a letter per address
-                    window.BeginInvoke((Action)(() => print.Invoke(window, new object[] { null, EventArgs.Empty })));
-                    Step(8000, () =>
+                    // the first print creates the layout, the second prints a letter per address: the user's second click comes when the
+                    // first print is done (its boxes keep the window disabled), not after a fixed time that a slow first print outlasts
+                    window.BeginInvoke((Action)(() =>
                     {
-                        window.BeginInvoke((Action)(() => print.Invoke(window, new object[] { null, EventArgs.Empty })));
-                        Step(15000, () => window.Close());
-                    });
+                        print.Invoke(window, new object[] { null, EventArgs.Empty });
+                        Step(1000, () =>
+                        {
+                            print.Invoke(window, new object[] { null, EventArgs.Empty });
+                            Step(1000, () => window.Close());
+                        });
+                    }));
                 });
             });
             ((IModalDialogUIHandling)window).OpenModal();
