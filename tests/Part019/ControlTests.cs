@@ -571,6 +571,66 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void AWrongNumberLeftByAClickShowsOneBoxAndTheClickedControlTakesNoMouse()
+        {
+            // Grundeinstellungen, Auftragsnummern: "abc" in Start, then a click on Schließen or into a text box, answered
+            // Wiederholen, then Abbrechen: the box came twice, and the clicked control held the mouse and took the next click
+            using (var form = new Form())
+            {
+                var table = new DataTable("TVorgangNummer");
+                table.Columns.Add("Start", typeof(int));
+                table.Rows.Add(0);
+                table.AcceptChanges();
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = "Start", HeaderText = "Start" });
+                var close = new Button { Dock = DockStyle.Right };
+                var text = new TextBox { Dock = DockStyle.Top };
+                form.Controls.AddRange(new Control[] { grid, close, text });
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Focus();
+                grid.EditingControl.Text = "abc";
+                int boxes = 0;
+                var answer = DialogResult.Retry;
+                var user = new System.Windows.Forms.Timer { Interval = 200 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                        if (f.GetType().Name == "MessageBoxForm")
+                        {
+                            boxes++;
+                            f.DialogResult = answer;
+                            break;
+                        }
+                };
+                user.Start();
+                try
+                {
+                    Send(close, 0x201, 1);
+                    Application.DoEvents();
+                    Assert.Equal(1, boxes);
+                    Assert.False(close.Capture);
+                    Send(text, 0x201, 1);
+                    Application.DoEvents();
+                    Assert.Equal(2, boxes);
+                    Assert.False(text.Capture);
+                    Assert.True(grid.IsCurrentCellInEditMode);
+                    Assert.Equal("abc", grid.EditingControl.Text);
+                    answer = DialogResult.Cancel;
+                    Send(text, 0x201, 1);
+                    Application.DoEvents();
+                    Assert.Equal(3, boxes);
+                    Assert.False(text.Capture);
+                    Assert.Equal("0", grid[0, 0].FormattedValue);
+                }
+                finally { user.Dispose(); }
+            }
+        }
+
+        [Fact]
         public void TabIntoTheRowForNewRecordsAddsNoEmptyEntryWhenTheListIsSaved()
         {
             using (var form = new Form())

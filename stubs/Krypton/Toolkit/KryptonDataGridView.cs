@@ -289,19 +289,50 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         /// <summary>WinForms commits the current row to its item when the grid is validated (it loses the focus, the
         /// window closes); Mono's grid keeps the row in edit, so a changed row was not among the data set's changes.
         /// The row for new records is left to Mono's own handling of it; the item Mono's grid added for it while no
-        /// value was stored in its row is dropped, as WinForms, which has added none, commits nothing.</summary>
+        /// value was stored in its row is dropped, as WinForms, which has added none, commits nothing. As in WinForms,
+        /// the edit of the current cell ends here, and a failed end (a wrong entry) cancels the validation. Mono validates
+        /// twice within one click into a text box (the box's focus, then the click's Select): the second is refused as the
+        /// first, without a second box, also where the first box's Abbrechen has ended the edit, as in WinForms.</summary>
         protected override void OnValidating(CancelEventArgs e)
         {
             base.OnValidating(e);
+            if (!e.Cancel && (_endRefused || (IsCurrentCellInEditMode && !EndEdit(DataGridViewDataErrorContexts.LeaveControl))))
+            {
+                e.Cancel = true;
+                if (!_endRefused)
+                {
+                    _endRefused = true;
+                    BeginInvoke((MethodInvoker)delegate { _endRefused = false; });
+                }
+            }
             var list = BoundList;
             if (e.Cancel || list == null || CurrentCellAddress.Y < 0 || CurrentCellAddress.Y == NewRowIndex)
-                return;
-            if (IsCurrentCellInEditMode && !EndEdit())
                 return;
             if (!_addedItemChanged && DropAddedItem())
                 return;
             list.EndCurrentEdit();
         }
+
+        /// <summary>Set from a refused end of the edit until the message that validated has been handled.</summary>
+        private bool _endRefused;
+
+        /// <summary>Mono's grid ends the edit when it is left, before the validation, which went on whatever the end gave:
+        /// a wrong entry left by a click on another control showed its box there and again when validated, and once the
+        /// box had closed the clicked control took the focus and the mouse, whose button was up by then, so it got the next
+        /// click too. WinForms ends the edit in the validation (OnValidating): the grid is left without ending it.</summary>
+        protected override void OnLeave(EventArgs e)
+        {
+            if (MonoLeaveEvent == null)
+            {
+                base.OnLeave(e);
+                return;
+            }
+            var leave = Events[MonoLeaveEvent] as EventHandler;
+            if (leave != null)
+                leave(this, e);
+        }
+
+        private static readonly object MonoLeaveEvent = typeof(Control).GetField("LeaveEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.GetValue(null);
 
         /// <summary>Row of new records whose edit Mono's grid is just ending, or -1.</summary>
         private int _endingNewRowEdit = -1;
