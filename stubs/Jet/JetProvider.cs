@@ -157,6 +157,21 @@ namespace IxvoTia.Jet
 		}
 
 		/// <summary>
+		/// The domains change the process-wide entries one after another (a domain's lock holds only its own threads): the
+		/// refresh worker closing the UI thread's connection in the data base manager's domain, while the UI thread opens one
+		/// in a plug-in's, read the same count; the native connection was closed under the opener, which then waited for
+		/// its freed lock for ever.
+		/// </summary>
+		private static readonly System.Threading.Mutex Entries = new System.Threading.Mutex(false, "IXVOTIA_JET_ENTRIES");
+
+		private static void ChangeEntry(Action Change)
+		{
+			Entries.WaitOne();
+			try { Change(); }
+			finally { Entries.ReleaseMutex(); }
+		}
+
+		/// <summary>
 		/// Takes over the native connection that another domain of this thread has open on the file, or
 		/// registers this one for them.
 		/// </summary>
@@ -190,28 +205,29 @@ namespace IxvoTia.Jet
 			if (Sharing == null || Sharing.Released)
 				return;
 			lock (Shared)
-			{
-				string[] entry = Entry(Sharing);
-				if (entry == null || entry[2] == DomainMark)
-					return;
-				object sql;
-				System.Reflection.FieldInfo field;
-				Handle(Sharing.Connection, out sql, out field);
-				Type functions = typeof(SqliteFunction);
-				try
+				ChangeEntry(() =>
 				{
-					object bound = functions.GetMethod("BindFunctions", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { sql });
-					sql.GetType().GetField("_functionsArray", Any).SetValue(sql, bound);
-				}
-				catch (System.Reflection.TargetInvocationException ex)
-				{
-					if (!(ex.InnerException is SqliteException))
-						throw;
-					return;
-				}
-				SetEntry(Sharing, entry[0], int.Parse(entry[1], CultureInfo.InvariantCulture), DomainMark);
-				Sharing.Bound = true;
-			}
+					string[] entry = Entry(Sharing);
+					if (entry == null || entry[2] == DomainMark)
+						return;
+					object sql;
+					System.Reflection.FieldInfo field;
+					Handle(Sharing.Connection, out sql, out field);
+					Type functions = typeof(SqliteFunction);
+					try
+					{
+						object bound = functions.GetMethod("BindFunctions", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { sql });
+						sql.GetType().GetField("_functionsArray", Any).SetValue(sql, bound);
+					}
+					catch (System.Reflection.TargetInvocationException ex)
+					{
+						if (!(ex.InnerException is SqliteException))
+							throw;
+						return;
+					}
+					SetEntry(Sharing, entry[0], int.Parse(entry[1], CultureInfo.InvariantCulture), DomainMark);
+					Sharing.Bound = true;
+				});
 		}
 
 		/// <summary>
@@ -258,7 +274,7 @@ namespace IxvoTia.Jet
 			{
 				foreach (SharedConnection sharing in Shared.Values)
 				{
-					ReleaseAcrossDomains(sharing);
+					ChangeEntry(() => ReleaseAcrossDomains(sharing));
 					sharing.Released = true;
 					object sql;
 					System.Reflection.FieldInfo field;
@@ -384,7 +400,7 @@ namespace IxvoTia.Jet
 						if (Unloading)
 							Sharing.Released = true;
 						else
-							ShareAcrossDomains(Sharing);
+							ChangeEntry(() => ShareAcrossDomains(Sharing));
 						JetSql.EnsureCatalog(Sharing.Connection);
 						Shared[key] = Sharing;
 					}
@@ -404,7 +420,7 @@ namespace IxvoTia.Jet
 					{
 						Shared.Remove(Sharing.Key);
 						if (!Sharing.Released)
-							ReleaseAcrossDomains(Sharing);
+							ChangeEntry(() => ReleaseAcrossDomains(Sharing));
 					}
 					else
 						Inner = null;

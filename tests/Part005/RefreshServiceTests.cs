@@ -121,6 +121,41 @@ namespace IxvoTia.Tests.Part005
             }
         }
 
+        [Fact]
+        public void TheWindowReadsWhileARefreshEndsInTheBackground()
+        {
+            var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);
+            try
+            {
+                server.Start();
+                Exception failed = null;
+                int documents = 0;
+                // a document editor (the UI thread) reads in its own domain, as 027 VorgangDiskret.AddZahlungsZiel after the
+                // save, while the data base manager's background refresh of the save ends on a pool thread
+                var window = new System.Threading.Thread(() =>
+                {
+                    try
+                    {
+                        for (int i = 0; i < 100; i++)
+                            for (server.RefreshInTheBackground(); server.Refreshing > 0;)
+                                using (IDbAccessHelpers db = DbAccessHelpers.New("Part005Editor", server.Connection, DataBaseTypes.Access2000))
+                                {
+                                    db.FillTable(new DataTable(), "SELECT [Frist],[Bezeichnung] FROM [TVorgangZahlungsZiel_Choice]");
+                                    db.InsertData("TVorgangZahlungsZiel", new[] { "VorgangID", "Frist" }, new object[] { ++documents, 14 });
+                                }
+                    }
+                    catch (Exception ex) { failed = ex; }
+                }) { IsBackground = true };
+                window.Start();
+                Assert.True(window.Join(TimeSpan.FromSeconds(60)), "the window hangs");
+                Assert.Null(failed);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
         static DataColumn[] Columns(DataTable Table)
         {
             var c = new DataColumn[Table.Columns.Count];
@@ -157,6 +192,28 @@ namespace IxvoTia.Tests.Part005
                     h.FillTable(t, "SELECT ArtikelMWSt_FixedChoiceID, Bezeichnung FROM TArtikelMWSt_FixedChoice ORDER BY ArtikelMWSt_FixedChoiceID");
                     return Array.ConvertAll(t.Select(), r => r[0] + " " + r[1]);
                 }
+            }
+
+            public int Refreshing;
+
+            /// <summary>
+            /// As 005's HandleRowsForRefresh: the helper is opened on the calling thread, read and disposed on a pool thread.
+            /// </summary>
+            public void RefreshInTheBackground()
+            {
+                IDbAccessHelpers db = DbAccessHelpers.New("Part005Refresh", Db.Connection, DataBaseTypes.Access2000);
+                db.OpenRegisterTransaction();
+                System.Threading.Interlocked.Increment(ref Refreshing);
+                System.Threading.ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    try { for (int i = 0; i < 10; i++) db.FillTable(new DataTable(), "SELECT * FROM TArtikelMWSt_FixedChoice"); }
+                    finally
+                    {
+                        db.CloseUnregisterTransaction(true);
+                        db.Dispose();
+                        System.Threading.Interlocked.Decrement(ref Refreshing);
+                    }
+                });
             }
 
             public void Stop()
