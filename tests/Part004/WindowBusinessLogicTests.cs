@@ -32,6 +32,7 @@ namespace IxvoTia.Tests.Part004
             foreach (var d in new[] { new[] { "TPersonKommunikationsDaten", "Telefon1", "Telefon2", "Fax", "Mobil", "Email", "WWW" },
                                       new[] { "TPersonFremdZusaetze", "Nummer", "SuchNotiz", "Bemerkung", "NummerBeiPerson" },
                                       new[] { "TZahlungsverkehrKonto", "Bezeichnung", "Inhaber", "Bank", "BLZ", "Konto", "IBAN", "BIC", "MandatsrefNr" },
+                                      new[] { "TPersonAdresse", "Anrede", "Titel", "VorName", "NachName", "Firma", "Zusatz1", "Zusatz2", "Strasse", "PLZ", "Ort", "Land" },
                                       new[] { "TPersonRelationZuPerson", "PersonID_Related" } })
             {
                 DataTable t = ds.Tables.Add(d[0]);

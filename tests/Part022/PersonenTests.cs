@@ -764,6 +764,12 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal("9, 9 Vogel Vertrieb, Vogel", In.Agent());
         }
 
+        [Fact]
+        public void TheDeliveryAddressOfANewCustomerIsStoredAndShownOnReopening()
+        {
+            Assert.Equal("Lager Nord, Hafenweg 2, 20457 Hamburg, Lager Nord Hamburg", In.Delivery());
+        }
+
         public sealed class Inside : AddressWindows
         {
             void Start()
@@ -810,6 +816,25 @@ namespace IxvoTia.Tests.Part022
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
                     return shown + ", " + string.Join(", ", h.DbQueryTable("SELECT p.NachName, z.Nummer FROM TPerson p INNER JOIN TPersonFremdZusaetze z ON z.PersonID = p.PersonID WHERE p.PersonTyp_FixedChoiceID = 1 ORDER BY p.PersonID")
                         .Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1]));
+            }
+
+            public string Delivery()
+            {
+                Start();
+                Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", form =>
+                {
+                    Named("Kunz")(form);
+                    var delivery = (IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Lieferanschrift");
+                    delivery.LieferFirma = "Lager Nord"; delivery.LieferStrasse = "Hafenweg 2"; delivery.LieferPLZ = "20457"; delivery.LieferOrt = "Hamburg";
+                });
+                string shown = null;
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    int customer = Convert.ToInt32(h.ExecuteScalarExt("SELECT PersonID FROM TPerson WHERE NachName = 'Kunz'"));
+                    Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => { var delivery = (IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Lieferanschrift"); shown = delivery.LieferFirma + " " + delivery.LieferOrt; },
+                        new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(customer));
+                    return string.Join(", ", h.DbQueryTable("SELECT Firma, Strasse, PLZ & ' ' & Ort FROM TPersonAdresse WHERE PersonID = ?", customer).Rows[0].ItemArray) + ", " + shown;
+                }
             }
 
             public string Agent()
