@@ -75,6 +75,12 @@ namespace IxvoTia.Tests.Part011
         }
 
         [Fact]
+        public void ANewArticlesTickedGroupIsStored()
+        {
+            Assert.Equal("Befestigung Kleinteile|3", In.NewArticleWithGroup());
+        }
+
+        [Fact]
         public void ACombinationOfTwoArticlesIsStoredWithItsArticles()
         {
             Assert.Equal(new[] { "K-1 Set 5", "A1 Schraube 2 Stück 1.5", "A2 Mutter 1 Stück 0.5" }, In.NewCombination());
@@ -284,6 +290,38 @@ namespace IxvoTia.Tests.Part011
                 using (IDbAccessHelpers h = db.Open())
                     return seen + "|" + string.Join(" ", h.DbQueryTable("SELECT b.BestandFrei, b.LagerOrt_FixedChoiceID, p.Netto, p.Brutto FROM (TArtikel a INNER JOIN TArtikelBestand b ON b.ArtikelID = a.ArtikelID) INNER JOIN TArtikelPreisVK p ON p.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A200'")
                         .Rows.Cast<DataRow>().SelectMany(r => r.ItemArray).Select(v => v is DBNull ? "-" : Convert.ToDecimal(v).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)));
+            }
+
+            /// <summary>Artikel (neu): the second of the groups listed ticked, OK.</summary>
+            public string NewArticleWithGroup()
+            {
+                string to = Install("011_IxvoTiaWo5Artikel");
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    foreach (string g in new[] { "Befestigung", "Kleinteile" })
+                        h.InsertData("TArtikelGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht", "Visible" }, new object[] { g, false, true }, false);
+                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel");
+                var user = new Timer { Interval = 500 };
+                string seen = null;
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ArtikelDiskret" && x.Visible);
+                    if (f == null) return;
+                    user.Stop();
+                    Func<string, Control> field = n => (Control)f.GetType().GetField(n, Any).GetValue(f);
+                    field("Artikelnummer").Text = "A300";
+                    var groups = (IxvoTia.Wo5.GUITools.OKCheckListBox)field("Gruppen");
+                    seen = string.Join(" ", groups.ListBox.Items.Cast<DataRowView>().Select(r => r["Bezeichnung"]));
+                    if (groups.ListBox.Items.Count > 1)
+                        groups.SetItemChecked(1, true);
+                    ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                    return seen + "|" + string.Join(" ", h.DbQueryTable("SELECT z.ArtikelGruppe_FixedChoiceID FROM TArtikel a INNER JOIN TArtikelGruppenZuordnung z ON z.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A300'")
+                        .Rows.Cast<DataRow>().Select(r => r[0]));
             }
 
             public string[] Import(string ConfigId, string Data, string Mapping)
