@@ -105,6 +105,8 @@ namespace IxvoTia.Tests.Part001
             // the templates the SEPA transfer and SEPA own transfer windows load
             foreach (TZahlungsverkehrVorgangTyp_FixedChoice.ID type in new[] { TZahlungsverkehrVorgangTyp_FixedChoice.ID.SEPAUeberweisung_Template, TZahlungsverkehrVorgangTyp_FixedChoice.ID.SEPAEigenUeberweisung_Template })
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [TZahlungsverkehrVorgang] WHERE [ZahlungsverkehrVorgangTyp_FixedChoiceID] = ?", (int)type)));
+            // the signs of the free calculation lists' operators (Mal, Geteilt, Minus, Plus)
+            Assert.Equal("*/-+", string.Concat(Enumerable.Range(1, 4).Select(id => Scalar(DataConnection, "SELECT [Operator] FROM [TFreieBerechnungsListeOperator_FixedChoice] WHERE [FreieBerechnungsListeOperator_FixedChoiceID] = ?", id))));
             // row 1, which 017's settings hide in a choice list, is reserved: the first entry added is shown
             foreach (string list in new[] { "TPersonGruppe_FixedChoice", "TVorgangVersandArt_FixedChoice", "TLagerOrt_FixedChoice" })
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [" + list + "] WHERE [" + list.Substring(1) + "ID] = 1")));

@@ -110,6 +110,12 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         Db.UpdateData("TVorgangTyp_FixedChoice", "WHERE [VorgangTyp_FixedChoiceID] = @_Id AND [Dependency] IS NULL",
                             new string[] { "Dependency" }, new object[] { step[0] }, Db.CreateParameter(step[i], "_Id"));
 
+            // The signs the free calculation lists compute with (025 FreieBerechnungslisteDiskret reads Operator), where none is set yet
+            if (DataBaseUtils.ExistColumn(Db, "TFreieBerechnungsListeOperator_FixedChoice", "Operator"))
+                foreach (object[] op in new object[][] { new object[] { 1, "*" }, new object[] { 2, "/" }, new object[] { 3, "-" }, new object[] { 4, "+" } })
+                    Db.UpdateData("TFreieBerechnungsListeOperator_FixedChoice", "WHERE [FreieBerechnungsListeOperator_FixedChoiceID] = @_Id AND [Operator] IS NULL",
+                        new string[] { "Operator" }, new object[] { op[1] }, Db.CreateParameter(op[0], "_Id"));
+
             // The VAT rates and units of articles, only into an empty list. Row 1 is the "- ohne -" entry: Settings hides
             // row 1 of a choice list, moves the articles of a deleted rate to '- ohne -' (else 1) and of a deleted unit
             // to 1, the structure check sets unknown rates and units to 1. Wert is the rate as a fraction (0.19 = 19 %),
