@@ -27,8 +27,8 @@ namespace IxvoTia.Wo5.Sonstiges
 		private const string FieldName_Bezeichnung = "Bezeichnung";
 		private const string FieldName_TouchDate = "TouchDate";
 		private const string FieldName_GesamtSumme = "GesamtSumme";
-		private const string FieldName_Operator1 = "FreieBerechnungsListeOperator_FixedChoiceID_1";
-		private const string FieldName_Operator2 = "FreieBerechnungsListeOperator_FixedChoiceID_2";
+		private const string FieldName_Operator1 = "FreieBerechnungsListeOperator_FixedChoice(1)";
+		private const string FieldName_Operator2 = "FreieBerechnungsListeOperator_FixedChoice(2)";
 
 		// Entry columns and the header columns of the list row that hold their captions, in the
 		// order of the list window's detail grid.
