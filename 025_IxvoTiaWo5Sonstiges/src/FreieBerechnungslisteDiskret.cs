@@ -267,13 +267,14 @@ namespace IxvoTia.Wo5.Sonstiges
 				}
 				DataColumn op1 = DataColumnParser.FindColumn(FieldName_Operator1, MainTable);
 				DataColumn op2 = DataColumnParser.FindColumn(FieldName_Operator2, MainTable);
-				if (op1 != null && !(row[op1] is DBNull))
+				// a list without operators computes with multiplication (GetOperator): the dialog offers it
+				if (op1 != null)
 				{
-					dialog.Rechenoperator1.SelectedValue = row[op1];
+					dialog.Rechenoperator1.SelectedValue = row[op1] is DBNull ? (int)TFreieBerechnungsListeOperator_FixedChoice.ID.Mal : row[op1];
 				}
-				if (op2 != null && !(row[op2] is DBNull))
+				if (op2 != null)
 				{
-					dialog.Rechenoperator2.SelectedValue = row[op2];
+					dialog.Rechenoperator2.SelectedValue = row[op2] is DBNull ? (int)TFreieBerechnungsListeOperator_FixedChoice.ID.Mal : row[op2];
 				}
 
 				if (dialog.ShowDialog(this) != DialogResult.OK)

@@ -37,14 +37,22 @@ namespace IxvoTia.Tests.Part025
         public void ALineIsComputedWithTheOperatorsChosenInTheVariableSettings()
         {
             AppDomain domain = AppDomain.CreateDomain("Part025", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-            try { Assert.Equal("10", ((Inside)domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).NewListWithPlus()); }
+            try { Assert.Equal("10", ((Inside)domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).NewList("Mal", "Plus")); }
+            finally { AppDomain.Unload(domain); }
+        }
+
+        [Fact]
+        public void TheVariableSettingsOfANewListOfferTheMultiplicationItComputesWith()
+        {
+            AppDomain domain = AppDomain.CreateDomain("Part025", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try { Assert.Equal("24", ((Inside)domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).NewList(null, null)); }
             finally { AppDomain.Unload(domain); }
         }
 
         public sealed class Inside : MarshalByRefObject
         {
-            /// <summary>freie Berechnungsliste, Neu: Variable Einstellungen "Mal" and "Plus", a line 1, 4, 6, OK.</summary>
-            public string NewListWithPlus()
+            /// <summary>freie Berechnungsliste, Neu: Variable Einstellungen with the operators chosen (null: as offered), OK, a line 1, 4, 6, OK.</summary>
+            public string NewList(string Operator1, string Operator2)
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "025_IxvoTiaWo5Sonstiges");
@@ -71,7 +79,7 @@ namespace IxvoTia.Tests.Part025
                         Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VariableEinstellungen" && x.Visible);
                         if (d == null) return;
                         answer.Stop();
-                        foreach (var op in new[] { new[] { "Rechenoperator1", "Mal" }, new[] { "Rechenoperator2", "Plus" } })
+                        foreach (var op in new[] { new[] { "Rechenoperator1", Operator1 }, new[] { "Rechenoperator2", Operator2 } }.Where(o => o[1] != null))
                         {
                             var box = (ComboBox)d.GetType().GetField(op[0], Any).GetValue(d);
                             box.SelectedIndex = box.FindStringExact(op[1]);
