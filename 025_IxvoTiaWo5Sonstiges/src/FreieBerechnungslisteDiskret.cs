@@ -27,8 +27,8 @@ namespace IxvoTia.Wo5.Sonstiges
 		private const string FieldName_Bezeichnung = "Bezeichnung";
 		private const string FieldName_TouchDate = "TouchDate";
 		private const string FieldName_GesamtSumme = "GesamtSumme";
-		private const string FieldName_Operator1 = "FreieBerechnungsListeOperator_FixedChoiceID_1";
-		private const string FieldName_Operator2 = "FreieBerechnungsListeOperator_FixedChoiceID_2";
+		private const string FieldName_Operator1 = "FreieBerechnungsListeOperator_FixedChoice(1)";
+		private const string FieldName_Operator2 = "FreieBerechnungsListeOperator_FixedChoice(2)";
 
 		// Entry columns and the header columns of the list row that hold their captions, in the
 		// order of the list window's detail grid.
@@ -267,13 +267,14 @@ namespace IxvoTia.Wo5.Sonstiges
 				}
 				DataColumn op1 = DataColumnParser.FindColumn(FieldName_Operator1, MainTable);
 				DataColumn op2 = DataColumnParser.FindColumn(FieldName_Operator2, MainTable);
-				if (op1 != null && !(row[op1] is DBNull))
+				// a list without operators computes with multiplication (GetOperator): the dialog offers it
+				if (op1 != null)
 				{
-					dialog.Rechenoperator1.SelectedValue = row[op1];
+					dialog.Rechenoperator1.SelectedValue = row[op1] is DBNull ? (int)TFreieBerechnungsListeOperator_FixedChoice.ID.Mal : row[op1];
 				}
-				if (op2 != null && !(row[op2] is DBNull))
+				if (op2 != null)
 				{
-					dialog.Rechenoperator2.SelectedValue = row[op2];
+					dialog.Rechenoperator2.SelectedValue = row[op2] is DBNull ? (int)TFreieBerechnungsListeOperator_FixedChoice.ID.Mal : row[op2];
 				}
 
 				if (dialog.ShowDialog(this) != DialogResult.OK)
