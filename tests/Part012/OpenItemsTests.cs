@@ -55,6 +55,13 @@ namespace IxvoTia.Tests.Part012
             Assert.Equal("1 2 3", ((Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).ThreeInvoices(true));
         }
 
+        [Fact]
+        public void AReminderOfAnInvoiceWithoutOwnCompanyIsRefusedWithABox()
+        {
+            // the invoice saved before an own company was chosen (-1): the box of the sender data not stored, no exception
+            Assert.Equal("Mahnvorgang: Persistierung", ((Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).ThreeInvoices(true, "Alpha GmbH"));
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -63,7 +70,7 @@ namespace IxvoTia.Tests.Part012
             /// The own company made first, then three customers with an invoice each (the first saved with no own company, -1);
             /// prints the list, or the reminder and the first dunning of R_02 and gives its history's rows after each.
             /// </summary>
-            public string ThreeInvoices(bool Dun)
+            public string ThreeInvoices(bool Dun, string Invoice = "R_02")
             {
                 AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
                 {
@@ -108,10 +115,19 @@ namespace IxvoTia.Tests.Part012
 
                 var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.OffenePosten.Allgemein");
                 var seen = new System.Collections.Generic.List<int>();
+                string box = null;
                 string failed = null;
                 string[] entries = { "Zahlungserinnerung drucken", "1.te Mahnung drucken" };
                 int waited = 0;
                 var user = new Timer { Interval = 500 };
+                // a box shown answers OK (a timer of its own: the one busy in the click does not tick)
+                var answer = new Timer { Interval = 500 };
+                answer.Tick += (s, e) =>
+                {
+                    Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
+                    if (shown != null) { box = shown.Text; shown.Close(); }
+                };
+                answer.Start();
                 user.Tick += (s, e) =>
                 {
                     Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "OffenePostenVerwaltung");
@@ -139,11 +155,16 @@ namespace IxvoTia.Tests.Part012
                     }
                     if (waited == 0)
                     {
-                        // the click with the right mouse button on R_02 opens the grid's menu with the dunning entries
-                        grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells.Cast<DataGridViewCell>().Any(c => "R_02".Equals(c.Value))).Cells[grid.CurrentCell.ColumnIndex];
+                        // the click with the right mouse button on the invoice opens the grid's menu with the dunning entries
+                        grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.Cells.Cast<DataGridViewCell>().Any(c => Invoice.Equals(c.Value))).Cells[grid.CurrentCell.ColumnIndex];
                         f.GetType().GetMethod("CreateCMIDetail_Mahnen", Any).Invoke(f, new object[] { true });
-                        click(entry(grid.GetType().GetProperty("KitContextMenuItems").GetValue(grid), entries[seen.Count]));
                         waited = 1;
+                        click(entry(grid.GetType().GetProperty("KitContextMenuItems").GetValue(grid), entries[seen.Count]));
+                        if (box != null || failed != null)
+                        {
+                            user.Stop();
+                            ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                        }
                     }
                     else if (history.Rows.Count > seen.Count || ++waited > 20)
                     {
@@ -162,7 +183,7 @@ namespace IxvoTia.Tests.Part012
                 user.Start();
                 window.OpenModal();
                 if (Dun)
-                    return failed ?? string.Join(" ", seen);
+                    return failed ?? box ?? string.Join(" ", seen);
                 string[] files = Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).ToArray() : new string[0];
                 return failed ?? string.Join("\n", files.Select(File.ReadAllText));
             }

@@ -466,7 +466,7 @@ namespace IxvoTia.OfficeKit.Shared
        public static int? GetPersistedPersonIDForCurrent(int PersonID)
        {
            DataSet set = GetPersonEigenDataSetOnDemand(PersonID);
-           object currentHistorieID = set.Tables[0].Rows[0][cPersonEigenHistorieID];
+           object currentHistorieID = set.Tables[0].Rows.Count > 0 ? set.Tables[0].Rows[0][cPersonEigenHistorieID] : null;
            if(currentHistorieID is int)
            { return new Nullable<int>((int)currentHistorieID); } 
 
