@@ -266,10 +266,11 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
           }
         }
 
-        // A single call saves the dataset directly. Serial calls store their data through their
-        // own path instead.
+        // A single call marks the form printed and saves the dataset directly. Serial calls store
+        // their data through their own path instead.
         if (this.SerialCallTyp == ZahlungsverkehrTyp.None)
         {
+          Gedruckt.Text = Boolean.TrueString;
           this.SaveDataSetImp();
         }
         else

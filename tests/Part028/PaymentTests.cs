@@ -17,6 +17,7 @@ namespace IxvoTia.Tests.Part028
         [Fact] public void PrintJobHandsOnTheTextKeyOfTheTransferType() { Part011.Isolated.Run(P.Keys); }
         [Fact] public void CalculateNettoTakesTheCashDiscountAsAFraction() { Part011.Isolated.Run(P.Netto); }
         [Fact] public void AFormTheAdapterReportsPrintedIsMarkedPrinted() { Part011.Isolated.Run(P.PrintedMark); }
+        [Fact] public void AFormPrintedFromThePaymentListIsMarkedPrinted() { Part011.Isolated.Run(P.PrintedMarkSingle); }
         [Fact] public void TheDayListPrintsTheEntriesTickedInItsGrid() { Part011.Isolated.Run(P.DayListTicks); }
     }
 
@@ -108,7 +109,13 @@ namespace IxvoTia.Tests.Part028
             Assert.Equal("", Printed(KitPrintJobResult.NoErrorInfoSinceRemoting));
         }
 
-        static string Printed(KitPrintJobResult Result)
+        public static void PrintedMarkSingle()
+        {
+            // the list's "Formular drucken" prints one stored payment on its own (no serial call) and stores it printed
+            Assert.Equal("True", Printed(KitPrintJobResult.Printed, "None"));
+        }
+
+        static string Printed(KitPrintJobResult Result, string CallTyp = "EigenUeberweisungTagesListe")
         {
             object w = Window();
             Type form = Diskret;
@@ -122,7 +129,7 @@ namespace IxvoTia.Tests.Part028
             GC.SuppressFinalize(settings);
             Diskret.GetField("PersistedGlobalSettings", Any).SetValue(w, settings);
             FieldInfo typ = Diskret.GetField("SerialCallTyp", Any);
-            typ.SetValue(w, Enum.Parse(typ.FieldType, "EigenUeberweisungTagesListe"));
+            typ.SetValue(w, Enum.Parse(typ.FieldType, CallTyp));
             var gedruckt = (System.Windows.Forms.Control)Activator.CreateInstance(Diskret.GetField("Gedruckt", Any).FieldType);
             Diskret.GetField("Gedruckt", Any).SetValue(w, gedruckt);
             // the store after the print needs the opened window; the mark comes before it
