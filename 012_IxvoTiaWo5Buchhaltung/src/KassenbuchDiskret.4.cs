@@ -575,7 +575,9 @@ namespace IxvoTia.Wo5.Buchhaltung
             return;
           }
           CleanUpDataSource(DGVHistorie);
-          var ds = new OKBindingSource(dataView, null);
+          // Mono's BindingSource clears the bound view's row filter (.NET keeps it): the filter is set again as the source's own
+          string filter = dataView.RowFilter;
+          var ds = new OKBindingSource(dataView, null) { Filter = filter };
           DGVHistorie.DataSource = ds;
           DGVHistorie.SetLastState();
         };

@@ -95,6 +95,36 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
+        public void TheChangesOfTheSelectedEntryShowOnlyItsVersions()
+        {
+            // line 1 stored twice (the second version names the first as its initial one), line 2 once; "Änderungen" shown,
+            // the user selects line 1: its two versions, not the book's other lines (Mono's BindingSource cleared the view's filter)
+            DataTable lines = P.Entries(P.Entry(15, "1", 100m, null), P.Entry(15, "2", null, 20m), P.Entry(15, "1", 110m, null));
+            lines.Columns.Add("KassenBuchDetailID_Initial", typeof(int));
+            lines.Columns.Add("ZeitStempel", typeof(DateTime));
+            lines.Rows[2]["KassenBuchDetailID_Initial"] = 1;
+            Type history = P.Plugin.GetType("IxvoTia.Wo5.Buchhaltung.KassenbuchDetailHelper", true);
+            object[] columns = { lines, null, null, null };
+            P.Call(history, "CreateHistoryFilterFramework", columns);
+            P.Call(history, "CalculateHistoryColumns", lines, columns[2], columns[3], null);
+            lines.AcceptChanges();
+            object w = P.Window(lines);
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var changes = new OKGrid();
+                w.GetType().GetField("DGVHistorie", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(w, changes);
+                var grid = (OKGrid)P.Field(w, "DGVPositionen");
+                form.Controls.Add(grid);
+                form.Controls.Add(changes);
+                form.Show();
+                System.Windows.Forms.Application.DoEvents();
+                grid.CurrentCell = grid[1, 0];
+                P.Call(w, "DGVPositionen_CurrentCellChanged", grid, EventArgs.Empty);
+                Assert.Equal(new object[] { 1, 3 }, changes.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Where(r => r.DataBoundItem is DataRowView).Select(r => ((DataRowView)r.DataBoundItem)["KassenBuchDetailID"]));
+            }
+        }
+
+        [Fact]
         public void AnEmptiedAmountLeavesTheVatSumsAtOnce()
         {
             // expenses of 19,00 and 5,00 and an income of 100,00 at 19 %; the user empties the 19,00 in the book's grid
