@@ -58,9 +58,9 @@ namespace IxvoTia.Tests.Part012
         [Fact]
         public void AnEntryTakesItsArticlesNameVatPurchasePriceAndStock()
         {
-            // Inventurlisten (verwalten), Neu: the number typed into an entry looks up its article
+            // Inventurlisten (verwalten), Neu: the number typed into an entry looks up its article; its VAT is shown in percent
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal("Schraube M8 0.19 0.1 100", In.PrintMarkedList("InventurlisteDiskret", "DGVDetail"));
+            Assert.Equal("Schraube M8 0.19 0.1 100 19.00 %", In.PrintMarkedList("InventurlisteDiskret", "DGVDetail"));
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -159,7 +159,8 @@ namespace IxvoTia.Tests.Part012
                     grid.NotifyCurrentCellDirty(true);
                     grid.CurrentCell = grid[column("Bezeichnung").Index, 0];
                     var row = ((System.Data.DataRowView)grid.Rows[0].DataBoundItem).Row;
-                    seen = string.Join(" ", new[] { "Bezeichnung", "MWSt", "EK netto", "Bestand berechnet" }.Select(c => Convert.ToString(row[column(c).DataPropertyName], System.Globalization.CultureInfo.InvariantCulture)));
+                    seen = string.Join(" ", new[] { "Bezeichnung", "MWSt", "EK netto", "Bestand berechnet" }.Select(c => Convert.ToString(row[column(c).DataPropertyName], System.Globalization.CultureInfo.InvariantCulture)))
+                        + " " + grid[column("MWSt").Index, 0].FormattedValue;
                     ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 steps.Start();
