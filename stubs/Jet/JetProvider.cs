@@ -197,8 +197,8 @@ namespace IxvoTia.Jet
 		/// <summary>
 		/// Binds this domain's Jet functions to the native connection before it runs a statement, when another
 		/// domain's are bound: SQLite would call into that domain, which may be unloaded, or be unloading and
-		/// abort the call inside SQLite, leaving the connection's lock taken for ever. While a statement of the
-		/// thread is still running on it, SQLite keeps the functions of the domain that began it.
+		/// abort the call inside SQLite, leaving the connection's lock taken for ever. While a statement (of any
+		/// thread) is still running on it, SQLite keeps the functions bound, all of them.
 		/// </summary>
 		internal void UseOwnFunctions()
 		{
@@ -214,6 +214,10 @@ namespace IxvoTia.Jet
 					System.Reflection.FieldInfo field;
 					Handle(Sharing.Connection, out sql, out field);
 					Type functions = typeof(SqliteFunction);
+					// other threads begin no statement on it meanwhile (005's refresh reads on a pool thread): one begun between two
+					// functions failed the rest, and those bound before it were freed with the lost array, then called
+					IntPtr mutex = sqlite3_db_mutex(NativeOf(Sharing.Connection));
+					sqlite3_mutex_enter(mutex);
 					try
 					{
 						object bound = functions.GetMethod("BindFunctions", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, new object[] { sql });
@@ -224,6 +228,10 @@ namespace IxvoTia.Jet
 						if (!(ex.InnerException is SqliteException))
 							throw;
 						return;
+					}
+					finally
+					{
+						sqlite3_mutex_leave(mutex);
 					}
 					SetEntry(Sharing, entry[0], int.Parse(entry[1], CultureInfo.InvariantCulture), DomainMark);
 					Sharing.Bound = true;
@@ -258,6 +266,9 @@ namespace IxvoTia.Jet
 
 		[System.Runtime.InteropServices.DllImport("sqlite3")]
 		private static extern int sqlite3_mutex_try(IntPtr mutex);
+
+		[System.Runtime.InteropServices.DllImport("sqlite3")]
+		private static extern void sqlite3_mutex_enter(IntPtr mutex);
 
 		[System.Runtime.InteropServices.DllImport("sqlite3")]
 		private static extern void sqlite3_mutex_leave(IntPtr mutex);
