@@ -190,7 +190,7 @@ namespace IxvoTia.Tests.Part027
                 // the menu entry "Eingangsrechnung (neu)": the user picks the supplier, the order ("auf Bestellung beziehen..."
                 // and the order in the search list), ticks "book stock automatically", types the invoice number and closes with OK
                 var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangEingang.NeuVonTemplate+Standard");
-                int step = 0;
+                int step = 0, waited = 0;
                 Form f = null, search = null;
                 var user = new Timer { Interval = 300 };
                 user.Tick += (s, e) =>
@@ -213,6 +213,8 @@ namespace IxvoTia.Tests.Part027
                             ok.GetType().GetMethod("PerformExecute").Invoke(ok, null);
                             break;
                         case 2:
+                            // the order is taken over once the search's result is handled, later than the search closes
+                            if (((Control)Field(f, "EigeneBestellung_VorgangNummer")).Text == "" && ++waited < 100) return;
                             result.Add(((Control)Field(f, "EigeneBestellung_VorgangNummer")).Text);
                             result.Add(string.Join(" ", new[] { "GesamtbetragVorRabatt", "Netto", "enthalteneMWSt" }.Select(n => ((Control)Field(f, n)).Text)));
                             var extras = (CheckedListBox)Field(f, "Zusaetze");
