@@ -8,7 +8,8 @@ namespace IxvoTia.Tests.Part005
     /// <summary>
     /// A data database made as the first start makes it: 001's DataBaseWinOffice5.CreateDB, then its
     /// CheckStructure through DbStructureUpdateUtil. 001 is a plug-in assembly, loaded from the install
-    /// folder as the loader loads it.
+    /// folder as the loader loads it. The first one of a test run is kept and copied for the later ones (the schema
+    /// code takes 5-15 s a database).
     /// </summary>
     public sealed class Wo5Database : IDisposable
     {
@@ -30,12 +31,17 @@ namespace IxvoTia.Tests.Part005
             string file = Path.Combine(Dir, "Wo5_Daten.lw");
             Type wo5 = Type("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseWinOffice5");
             Type access = Type("IxvoTia.OfficeKit.DataBase.Maintenance.MSAccess");
+            string made = Path.Combine(Path.GetTempPath(), "ixvotia_t5_made_" + System.Diagnostics.Process.GetCurrentProcess().Id + "_" + System.Diagnostics.Process.GetCurrentProcess().StartTime.Ticks + ".lw");
             Directory.CreateDirectory(Dir);
-            wo5.GetMethod("CreateDB").Invoke(null, new object[] { file, DataBaseTypes.Access2000, "" });
+            if (File.Exists(made)) File.Copy(made, file);
+            else wo5.GetMethod("CreateDB").Invoke(null, new object[] { file, DataBaseTypes.Access2000, "" });
             Connection = (string)access.GetMethod("GetConnectionString").Invoke(null,
                 new object[] { file, "", Enum.Parse(access.GetNestedType("DbVersions"), "Access2000"), false });
+            if (File.Exists(made)) return;
             using (IDbAccessHelpers db = Open())
                 Static(wo5, "CheckStructure", db, Activator.CreateInstance(Type("IxvoTia.WinOfficePro5.DataBase.DbStructureUpdateUtil"), true), new object[0]);
+            File.Copy(file, made + ".part", true);
+            File.Move(made + ".part", made);
         }
 
         public Type Type(string Name)
