@@ -20,6 +20,7 @@ namespace IxvoTia.Tests.Part027
     /// The Typ cell of an article line entered and left unchanged: the line keeps its article.
     /// Down, Down, Up, Return in the open drop-down of the first line: the list moves, the grid stays on the line, the type taken.
     /// The last line of a new or a stored invoice deleted (row header, Delete), A2 typed into the row for new records: the current cell on a row of the grid, the line stored with its values.
+    /// The current cell in the first line, a click on the row header of the second line, Delete, a quantity typed: it goes into the line after the deleted one.
     /// </summary>
     public sealed class PositionTypTests : IDisposable
     {
@@ -68,6 +69,13 @@ namespace IxvoTia.Tests.Part027
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
             Assert.Equal(new[] { "deleted 1 rows 2", "0000 A1 1 True", "0001 A2 1 True", "17.85 15" }, In.DeleteLastLineThenType(Stored));
+        }
+
+        [Fact]
+        public void TextTypedAfterARowHeaderClickAndDeleteGoesIntoTheNextLine()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "current 1 rows 3", "0000 A1 1", "0002 A1 5" }, In.TypeAfterRowHeaderDelete());
         }
 
         [Fact]
@@ -364,6 +372,36 @@ namespace IxvoTia.Tests.Part027
                     return u.Step < 5;
                 }, out rows, "SELECT PositionIntern, Nummer, Anzahl, Sichtbar FROM TVorgangDetail ORDER BY PositionIntern",
                     "SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Concat(rows).ToArray();
+            }
+
+            /// <summary>Lines of A1, A2 and A1 stored; a click into the quantity of the first line, on the row header of the second line, Delete,
+            /// 5 typed into the current cell; Schließen.</summary>
+            public string[] TypeAfterRowHeaderDelete()
+            {
+                string[] rows;
+                return Invoice(new[] { "A1", "A2", "A1" }, true, u =>
+                {
+                    var grid = u.Grid;
+                    if (u.Step == 3 && grid.RowCount == 4 && u.Step++ > 0)
+                        u.Act(() =>
+                        {
+                            grid.Focus();
+                            u.ClickCell(0, "_vew_Anzahl");
+                            var r = grid.GetRowDisplayRectangle(1, false);
+                            User.Click(grid, grid.RowHeadersWidth / 2, r.Y + r.Height / 2);
+                            var key = Message.Create(grid.Handle, 0x100, (IntPtr)Keys.Delete, IntPtr.Zero);
+                            if (grid.PreProcessControlMessage(ref key) != PreProcessControlState.MessageProcessed)
+                                typeof(Control).GetMethod("WndProc", Any).Invoke(grid, new object[] { key });
+                            grid.BeginEdit(true);
+                            grid.EditingControl.Text = "5";
+                            grid.NotifyCurrentCellDirty(true);
+                            grid.EndEdit();
+                            u.Result.Add("current " + grid.CurrentCellAddress.Y + " rows " + grid.RowCount);
+                        });
+                    else if (u.Step == 4)
+                        u.Step++;
+                    return u.Step < 5;
+                }, out rows, "SELECT PositionIntern, Nummer, Anzahl FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
             }
 
             /// <summary>Lines of A1 and A2; a click on the Typ cell of the second line (its list opens), no choice, a click on the first line; Schließen.</summary>

@@ -403,6 +403,17 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             finally { _bindingSource = false; }
         }
 
+        /// <summary>Mono's grid selects the row whose header was clicked and leaves the current cell in its old row, so
+        /// what was typed after Delete went into that row; WinForms makes the clicked row current (in the current column).</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            HitTestInfo hit = HitTest(e.X, e.Y);
+            if (e.Button == MouseButtons.Left && hit.Type == DataGridViewHitTestType.RowHeader && CurrentCell != null && hit.RowIndex != CurrentCellAddress.Y
+                && !SetCurrentCellAddressCore(CurrentCellAddress.X, hit.RowIndex, true, true, true))
+                return;
+            base.OnMouseDown(e);
+        }
+
         /// <summary>Mono's grid moves the current cell off a removed row to the row after it before the removal and keeps
         /// that row's address from before it: after a line was deleted the current cell named a row no longer in the grid.
         /// As in WinForms, the address is that of the current cell's row.</summary>
