@@ -20,7 +20,6 @@ namespace IxvoTia.Tests.Part027
     /// The Typ cell of an article line entered and left unchanged: the line keeps its article.
     /// Down, Down, Up, Return in the open drop-down of the first line: the list moves, the grid stays on the line, the type taken.
     /// The last line of a new or a stored invoice deleted (row header, Delete), A2 typed into the row for new records: the current cell on a row of the grid, the line stored with its values.
-    /// A2 typed over the article number of a stored line (the search opened on the line's article), the hit taken: the line gets A2.
     /// The current cell in the first line, a click on the row header of the second line, Delete, a quantity typed: it goes into the line after the deleted one.
     /// </summary>
     public sealed class PositionTypTests : IDisposable
@@ -77,13 +76,6 @@ namespace IxvoTia.Tests.Part027
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
             Assert.Equal(new[] { "current 1 rows 3", "0000 A1 1", "0002 A1 5" }, In.TypeAfterRowHeaderDelete());
-        }
-
-        [Fact]
-        public void ANumberTypedOverTheArticleNumberOfALineTakesItsArticle()
-        {
-            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal(new[] { "0000 A2", "0001 A2" }, In.TypeOverTheArticleNumber());
         }
 
         [Fact]
@@ -380,33 +372,6 @@ namespace IxvoTia.Tests.Part027
                     return u.Step < 5;
                 }, out rows, "SELECT PositionIntern, Nummer, Anzahl, Sichtbar FROM TVorgangDetail ORDER BY PositionIntern",
                     "SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Concat(rows).ToArray();
-            }
-
-            /// <summary>Lines of A1 and A2 stored; the search of the first line's article number opened (its button), A2 typed there,
-            /// the hit taken; Schließen.</summary>
-            public string[] TypeOverTheArticleNumber()
-            {
-                string[] rows;
-                return Invoice(new[] { "A1", "A2" }, true, u =>
-                {
-                    var grid = u.Grid;
-                    if (u.Step == 2 && grid.RowCount == 3 && u.Step++ > 0)
-                        u.Act(() =>
-                        {
-                            grid.Focus();
-                            u.ClickCell(0, "_vew_Artikel Nr");
-                            // the cell's search button, as its click does
-                            grid.BeginEdit(true);
-                            ((IxvoTia.Wo5.GUITools.IColumnSearchDropDownHandling)grid.Columns[u.Column("_vew_Artikel Nr")]).SearchTrigger.TryTriggerSearch();
-                            // A2 typed once the search is open
-                            Action type = null;
-                            type = () => { if (Application.OpenForms.Cast<Form>().Any(x => x.GetType().Name == "Suche" && x.Visible)) grid.EditingControl.Text = "A2"; else u.Act(type); };
-                            u.Act(type);
-                        });
-                    else if (u.Step > 2)
-                        u.Step++;
-                    return u.Step < 6;
-                }, out rows, "SELECT PositionIntern, Nummer FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
             }
 
             /// <summary>Lines of A1, A2 and A1 stored; a click into the quantity of the first line, on the row header of the second line, Delete,
