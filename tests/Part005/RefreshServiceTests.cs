@@ -80,6 +80,47 @@ namespace IxvoTia.Tests.Part005
         }
 
         [Fact]
+        public void ARowDeletedInOneWindowLeavesTheListOfAnother()
+        {
+            var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);
+            try
+            {
+                IDataBaseManager dbm = server.Start();
+                LogOn.As("Part005", server.Connection);
+                DataSet refreshed = null;
+                var callback = new CallbackMessages<DataSet>(this, (s, m) => refreshed = m);
+                // the list (027's Aufträge list) and an editor on the same rows, each with its own refresh service
+                using (var list = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), callback.Marshalled))
+                using (var editor = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), null))
+                {
+                    DataSet ds = editor.GetDataSet(null, null, null, null);
+                    ds.Tables["TArtikelMWSt_FixedChoice"].Rows.Add(null, "7 %", 0.07, false);
+                    Assert.True(editor.UpdateDataSet(ds, null, RefreshType.Default));
+                    int key = server.Rows().Length;
+                    DataSet shown = list.GetDataSet(null, null, null, null);
+                    DataTable t = shown.Tables["TArtikelMWSt_FixedChoice"];
+                    Assert.NotNull(t.Rows.Find(key));
+
+                    ds = editor.GetDataSet(null, null, null, null);
+                    ds.Tables["TArtikelMWSt_FixedChoice"].Rows.Find(key).Delete();
+                    refreshed = null;
+                    Assert.True(editor.UpdateDataSet(ds, null, RefreshType.Default));
+                    Assert.Equal(key - 1, server.Rows().Length);
+
+                    for (int i = 0; i < 100 && refreshed == null; i++)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.NotNull(refreshed);
+                    DbManager.RefreshDataSet(shown, refreshed, true, null);
+                    Assert.Null(t.Rows.Find(key));                                                  // the deleted row leaves the list
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void AnUpdateTheDataBaseRefusesBreaksAndWritesNothing()
         {
             var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);

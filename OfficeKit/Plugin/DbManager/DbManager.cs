@@ -331,7 +331,7 @@ namespace IxvoTia.OfficeKit.Plugin
 
 		/// <summary>
 		/// Merges the rows of a refresh set (as a refresh service sends it) into a loaded data set:
-		/// rows are matched by primary key; unchanged rows take the new values, new rows are added
+		/// rows are matched by primary key; unchanged rows take the new values (or go, when deleted), new rows are added
 		/// unchanged; rows with local changes stay as they are (a refresh does not take back edits not yet stored).
 		/// The refresh of a successful update of the data set itself ("UpdSuccess") brings the new
 		/// rows it wrote under their database keys: each takes the place of a local added row of its
@@ -366,23 +366,33 @@ namespace IxvoTia.OfficeKit.Plugin
 						foreach (DataRow row in source.Rows)
 						{
 							// (a parent the refresh service made up for a relation, 005's "<MissingRefreshParent/>", brings no values)
-							if (row.RowState == DataRowState.Deleted || row.RowError == "<MissingRefreshParent/>")
+							if (row.RowError == "<MissingRefreshParent/>")
 								continue;
+							DataRowVersion version = row.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
 							object[] keyValues = new object[key.Length];
 							bool valid = true;
 							for (int i = 0; i < key.Length; i++)
 							{
 								DataColumn sc = source.Columns[key[i].ColumnName];
-								if (sc == null || row[sc] is DBNull)
+								if (sc == null || row[sc, version] is DBNull)
 								{
 									valid = false;
 									break;
 								}
-								keyValues[i] = row[sc];
+								keyValues[i] = row[sc, version];
 							}
 							if (!valid)
 								continue;
 							DataRow existing = target.Rows.Find(keyValues);
+							if (row.RowState == DataRowState.Deleted)
+							{
+								if (existing != null && existing.RowState == DataRowState.Unchanged)
+								{
+									target.Rows.Remove(existing);
+									changed = true;
+								}
+								continue;
+							}
 							bool taken = row.RowState == DataRowState.Added && addedRows.Count > 0 && (existing == null || addedRows.Remove(existing));
 							if (taken && existing == null)
 							{
