@@ -110,7 +110,7 @@ namespace IxvoTia.Tests.Part005
                     for (int i = 0; i < 100 && refreshed == null; i++)
                         System.Threading.Thread.Sleep(100);
                     Assert.NotNull(refreshed);
-                    DbManager.RefreshDataSet(shown, refreshed, true, null);
+                    DbManager.RefreshDataSet(shown, refreshed, false, null);                         // as the list takes another window's update
                     Assert.Null(t.Rows.Find(key));                                                  // the deleted row leaves the list
                 }
             }

@@ -386,7 +386,8 @@ namespace IxvoTia.OfficeKit.Plugin
 							DataRow existing = target.Rows.Find(keyValues);
 							if (row.RowState == DataRowState.Deleted)
 							{
-								if (existing != null && existing.RowState == DataRowState.Unchanged)
+								// (inside its own update the window itself keeps or drops the rows it deleted)
+								if (existing != null && existing.RowState == DataRowState.Unchanged && !InsideDbUpdate)
 								{
 									target.Rows.Remove(existing);
 									changed = true;
