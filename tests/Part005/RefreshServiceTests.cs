@@ -107,9 +107,12 @@ namespace IxvoTia.Tests.Part005
                     Assert.True(editor.UpdateDataSet(ds, null, RefreshType.Default));
                     Assert.Equal(key - 1, server.Rows().Length);
 
-                    for (int i = 0; i < 100 && refreshed == null; i++)
+                    // (a refresh of the first update may come late: the one that tells the deletion is waited for)
+                    Func<bool> told = () => refreshed != null && refreshed.Tables.Contains("TArtikelMWSt_FixedChoice")
+                        && refreshed.Tables["TArtikelMWSt_FixedChoice"].Select(null, null, DataViewRowState.Deleted).Length > 0;
+                    for (int i = 0; i < 100 && !told(); i++)
                         System.Threading.Thread.Sleep(100);
-                    Assert.NotNull(refreshed);
+                    Assert.True(told());
                     DbManager.RefreshDataSet(shown, refreshed, false, null);                         // as the list takes another window's update
                     Assert.Null(t.Rows.Find(key));                                                  // the deleted row leaves the list
                 }
