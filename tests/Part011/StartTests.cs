@@ -253,23 +253,35 @@ namespace IxvoTia.Tests.Part011
                         .Select(r => string.Join(" ", r.ItemArray.Select(v => Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture)))).ToArray();
             }
 
-            /// <summary>Artikel (neu): stock 12 in the second place, net 10 at 19 %, then 7 % chosen, OK.</summary>
-            public string NewArticleWithStock()
+            /// <summary>Artikel (neu) on a new database that Fill prepares: the user's Steps on the window's fields, then OK.</summary>
+            Part005.Wo5Database NewArticle(Action<IDbAccessHelpers> Fill, Action<Func<string, Control>> Steps)
             {
                 string to = Install("011_IxvoTiaWo5Artikel");
                 var db = new Part005.Wo5Database();
                 using (IDbAccessHelpers h = db.Open())
-                    h.InsertData("TLagerOrt_FixedChoice", new[] { "LagerOrt_FixedChoiceID", "Bezeichnung" }, new object[] { 2, "Keller" }, false);
+                    Fill(h);
                 Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
                 var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel");
                 var user = new Timer { Interval = 500 };
-                string seen = null;
                 user.Tick += (s, e) =>
                 {
                     Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ArtikelDiskret" && x.Visible);
                     if (f == null) return;
                     user.Stop();
-                    Func<string, Control> field = n => (Control)f.GetType().GetField(n, Any).GetValue(f);
+                    Steps(n => (Control)f.GetType().GetField(n, Any).GetValue(f));
+                    ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                return db;
+            }
+
+            /// <summary>Artikel (neu): stock 12 in the second place, net 10 at 19 %, then 7 % chosen, OK.</summary>
+            public string NewArticleWithStock()
+            {
+                string seen = null;
+                var db = NewArticle(h => h.InsertData("TLagerOrt_FixedChoice", new[] { "LagerOrt_FixedChoiceID", "Bezeichnung" }, new object[] { 2, "Keller" }, false), field =>
+                {
                     field("Artikelnummer").Text = "A200";
                     field("BestandFrei").GetType().GetProperty("ValueText").SetValue(field("BestandFrei"), 12m);
                     ((ComboBox)field("Lagerort")).SelectedValue = 2;
@@ -283,10 +295,7 @@ namespace IxvoTia.Tests.Part011
                     typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", Any).Invoke(vat, new object[] { EventArgs.Empty });
                     answer.Stop();
                     seen = field("MWStWert").Text;
-                    ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
-                };
-                user.Start();
-                window.OpenModal();
+                });
                 using (IDbAccessHelpers h = db.Open())
                     return seen + "|" + string.Join(" ", h.DbQueryTable("SELECT b.BestandFrei, b.LagerOrt_FixedChoiceID, p.Netto, p.Brutto FROM (TArtikel a INNER JOIN TArtikelBestand b ON b.ArtikelID = a.ArtikelID) INNER JOIN TArtikelPreisVK p ON p.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A200'")
                         .Rows.Cast<DataRow>().SelectMany(r => r.ItemArray).Select(v => v is DBNull ? "-" : Convert.ToDecimal(v).ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)));
@@ -295,30 +304,19 @@ namespace IxvoTia.Tests.Part011
             /// <summary>Artikel (neu): the second of the groups listed ticked, OK.</summary>
             public string NewArticleWithGroup()
             {
-                string to = Install("011_IxvoTiaWo5Artikel");
-                var db = new Part005.Wo5Database();
-                using (IDbAccessHelpers h = db.Open())
+                string seen = null;
+                var db = NewArticle(h =>
+                {
                     foreach (string g in new[] { "Befestigung", "Kleinteile" })
                         h.InsertData("TArtikelGruppe_FixedChoice", new[] { "Bezeichnung", "Geloescht", "Visible" }, new object[] { g, false, true }, false);
-                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
-                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel");
-                var user = new Timer { Interval = 500 };
-                string seen = null;
-                user.Tick += (s, e) =>
+                }, field =>
                 {
-                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ArtikelDiskret" && x.Visible);
-                    if (f == null) return;
-                    user.Stop();
-                    Func<string, Control> field = n => (Control)f.GetType().GetField(n, Any).GetValue(f);
                     field("Artikelnummer").Text = "A300";
                     var groups = (IxvoTia.Wo5.GUITools.OKCheckListBox)field("Gruppen");
                     seen = string.Join(" ", groups.ListBox.Items.Cast<DataRowView>().Select(r => r["Bezeichnung"]));
                     if (groups.ListBox.Items.Count > 1)
                         groups.SetItemChecked(1, true);
-                    ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
-                };
-                user.Start();
-                window.OpenModal();
+                });
                 using (IDbAccessHelpers h = db.Open())
                     return seen + "|" + string.Join(" ", h.DbQueryTable("SELECT z.ArtikelGruppe_FixedChoiceID FROM TArtikel a INNER JOIN TArtikelGruppenZuordnung z ON z.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A300'")
                         .Rows.Cast<DataRow>().Select(r => r[0]));
