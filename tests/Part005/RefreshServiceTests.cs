@@ -124,6 +124,42 @@ namespace IxvoTia.Tests.Part005
         }
 
         [Fact]
+        public void ARowDeletedInAReopenedWindowStaysDeletedWhenTheRefreshOfItsSaveComes()
+        {
+            var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);
+            try
+            {
+                IDataBaseManager dbm = server.Start();
+                LogOn.As("Part005", server.Connection);
+                DataSet refreshed = null;
+                var callback = new CallbackMessages<DataSet>(this, (s, m) => refreshed = m);
+                // a document saved in one editor and reopened at once in another (027's VorgangDiskret), which the save's refresh reaches later
+                using (var saved = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), null))
+                using (var reopened = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), callback.Marshalled))
+                {
+                    DataSet ds = saved.GetDataSet(null, null, null, null);
+                    ds.Tables["TArtikelMWSt_FixedChoice"].Rows.Add(null, "7 %", 0.07, false);
+                    Assert.True(saved.UpdateDataSet(ds, null, RefreshType.Default));
+                    string written = "ArtikelMWSt_FixedChoiceID = " + server.Rows().Length;
+                    DataSet shown = reopened.GetDataSet(null, null, null, null);
+                    DataTable t = shown.Tables["TArtikelMWSt_FixedChoice"];
+                    t.Select(written)[0].Delete();                                                  // the line deleted, not yet stored
+
+                    Func<bool> told = () => refreshed != null && refreshed.Tables.Contains(t.TableName) && refreshed.Tables[t.TableName].Select(written).Length > 0;
+                    for (int i = 0; i < 100 && !told(); i++)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.True(told());
+                    DbManager.RefreshDataSet(shown, refreshed, false, null);
+                    Assert.Empty(t.Select(written));                                                // no stored copy comes back beside it
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void AnUpdateTheDataBaseRefusesBreaksAndWritesNothing()
         {
             var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);

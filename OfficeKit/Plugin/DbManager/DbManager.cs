@@ -360,6 +360,7 @@ namespace IxvoTia.OfficeKit.Plugin
 					if (written)
 						addedRows.AddRange(target.Select(null, null, DataViewRowState.Added));
 					DataColumn[] key = EnsurePrimaryKey(target);
+					DataRow[] deleted = target.Select(null, null, DataViewRowState.Deleted);
 					target.BeginLoadData();
 					try
 					{
@@ -400,6 +401,9 @@ namespace IxvoTia.OfficeKit.Plugin
 								existing = addedRows[0];
 								addedRows.RemoveAt(0);
 							}
+							// (Find passes over a row deleted here and not yet stored: it stays deleted, as rows with local changes stay)
+							if (!taken && existing == null)
+								existing = Array.Find(deleted, d => Array.TrueForAll(key, c => object.Equals(d[c, DataRowVersion.Original], keyValues[Array.IndexOf(key, c)])));
 							if (!taken && existing != null && existing.RowState != DataRowState.Unchanged)
 								continue;
 							if (existing == null)
