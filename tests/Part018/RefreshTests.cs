@@ -54,5 +54,18 @@ namespace IxvoTia.Tests.Part018
                 Assert.Equal(1, w.Prefiltered);
             }
         }
+
+        [Fact]
+        public void ARefreshFromAnotherThreadDuringTheSaveOfAWindowWithoutHandleWaitsNotAndComesAfterIt()
+        {
+            // a window run as a service (028's payment form printed from the payment list) is never shown: no handle
+            using (var w = new Window())
+            {
+                Assert.True(w.DeliverDuringUpdate());
+                for (int i = 0; i < 100 && w.Prefiltered == 0; i++) Thread.Sleep(50);
+                Assert.Equal(1, w.Prefiltered);
+                Assert.False(w.IsHandleCreated);
+            }
+        }
     }
 }

@@ -1262,10 +1262,15 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             // Another thread delivers while the window's update holds the lock: it holds the refresh service the
             // update refreshes through, so waiting here locked both; the GUI thread takes the refresh after the update.
-            bool OtherThread = this.InvokeRequired;
+            // A window without handle (run as a service, never shown) cannot tell other threads (InvokeRequired is
+            // false) nor post to its thread: a pool thread waits for the update's end and takes the refresh then.
+            bool OtherThread = this.InvokeRequired || !this.IsHandleCreated;
             if (OtherThread && !Monitor.TryEnter(this.WorkingDataSet_Refresh_SyncLock))
             {
-                BeginInvoke(new CallbackMessageHandler<DataSet>(this.WorkingDataSet_RefreshCallback), new object[] { sender, message });
+                if (this.IsHandleCreated)
+                    BeginInvoke(new CallbackMessageHandler<DataSet>(this.WorkingDataSet_RefreshCallback), new object[] { sender, message });
+                else
+                    ThreadPool.QueueUserWorkItem(State => { lock (this.WorkingDataSet_Refresh_SyncLock) this.WorkingDataSet_RefreshCallback(sender, message); });
                 return;
             }
             try
