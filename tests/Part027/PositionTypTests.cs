@@ -20,6 +20,7 @@ namespace IxvoTia.Tests.Part027
     /// The Typ cell of an article line entered and left unchanged: the line keeps its article.
     /// Down, Down, Up, Return in the open drop-down of the first line: the list moves, the grid stays on the line, the type taken.
     /// The last line of a new or a stored invoice deleted (row header, Delete), A2 typed into the row for new records: the current cell on a row of the grid, the line stored with its values.
+    /// A2 typed over the article number of a stored line while its search is open (on the line's article), Return there: the line gets A2.
     /// The current cell in the first line, a click on the row header of the second line, Delete, a quantity typed: it goes into the line after the deleted one.
     /// </summary>
     public sealed class PositionTypTests : IDisposable
@@ -79,6 +80,13 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void ANumberTypedOverTheArticleNumberOfALineTakesItsArticle()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "0000 A2 Mutter 5", "0001 A2  5" }, In.TypeOverTheArticleNumber());
+        }
+
+        [Fact]
         public void KeysInTheOpenTypeDropDownMoveInTheList()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -96,6 +104,8 @@ namespace IxvoTia.Tests.Part027
                 public DataGridView Grid;
                 public System.Collections.Generic.List<string> Result = new System.Collections.Generic.List<string>();
                 public int Step;
+                // typed into the cell at the first tick that finds the article search open, instead of its Return
+                public Action InSearch;
 
                 // what the user does next, as the window's message loop hands it on
                 public void Act(Action a) => Grid.BeginInvoke((Action)(() => { try { a(); } catch (Exception x) { Result.Add((x.InnerException ?? x).GetType().Name); } }));
@@ -160,6 +170,11 @@ namespace IxvoTia.Tests.Part027
                         {
                             u.Result.Add(box.Text);
                             if (box.Text == "Typ Änderung") box.DialogResult = DialogResult.OK; else box.Close();
+                        }
+                        else if (hits != null && u.InSearch != null)
+                        {
+                            u.InSearch();
+                            u.InSearch = null;
                         }
                         else if (hits != null)
                             // Return in the article search (the list stands on the typed number)
@@ -372,6 +387,31 @@ namespace IxvoTia.Tests.Part027
                     return u.Step < 5;
                 }, out rows, "SELECT PositionIntern, Nummer, Anzahl, Sichtbar FROM TVorgangDetail ORDER BY PositionIntern",
                     "SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Concat(rows).ToArray();
+            }
+
+            /// <summary>Lines of A1 and A2 stored; a click into the first line's article number, its edit begun (the search opens on the line's
+            /// article), A2 typed into the cell once the search shows, Return in the search; Schließen.</summary>
+            public string[] TypeOverTheArticleNumber()
+            {
+                string[] rows;
+                return Invoice(new[] { "A1", "A2" }, true, u =>
+                {
+                    var grid = u.Grid;
+                    if (u.Step == 2 && grid.RowCount == 3 && u.Step++ > 0)
+                    {
+                        u.InSearch = () => grid.EditingControl.Text = "A2";
+                        u.Act(() =>
+                        {
+                            grid.Focus();
+                            u.ClickCell(0, "_vew_Artikel Nr");
+                            // the search opens as the edit begins
+                            grid.BeginEdit(true);
+                        });
+                    }
+                    else if (u.Step > 2 && u.InSearch == null)
+                        u.Step++;
+                    return u.Step < 6;
+                }, out rows, "SELECT PositionIntern, Nummer, Bezeichnung, Preis FROM TVorgangDetail ORDER BY PositionIntern").Concat(rows).ToArray();
             }
 
             /// <summary>Lines of A1, A2 and A1 stored; a click into the quantity of the first line, on the row header of the second line, Delete,

@@ -1877,6 +1877,8 @@ namespace IxvoTia.Wo5.Tools
                 if (Expression != null)
                     SearchSelecting(Expression);
             }
+            // only the first query locates the key row (the by-position search ends it itself)
+            IsInitialSearch &= !PreParseWhenSettingPKAndInitWithFullSet;
         }
 
         protected override void OnLocationChanged(EventArgs e)
