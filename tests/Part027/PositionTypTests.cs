@@ -179,9 +179,10 @@ namespace IxvoTia.Tests.Part027
                         else if (hits != null)
                             // Return in the article search (the list stands on the typed number)
                             ((IxvoTia.Wo5.GUITools.OKCommand)hits.GetType().GetField("CmdOk", Any).GetValue(hits)).PerformExecute();
-                        else if (!late && u.Step < Numbers.Length && grid.RowCount == u.Step + 1)
+                        else if (!late && u.Step < Numbers.Length && grid.RowCount == u.Step + 1
+                            && !((IxvoTia.Wo5.GUITools.IColumnSearchDropDownHandling)grid.Columns[u.Column("_vew_Artikel Nr")]).SearchTrigger.Searching)
                         {
-                            // an article number typed into the row for new records
+                            // an article number typed into the row for new records, once the search of the last one has ended
                             grid.Focus();
                             grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[u.Column("_vew_Artikel Nr")];
                             grid.BeginEdit(true);
