@@ -114,13 +114,13 @@ namespace IxvoTia.Wo5.Personen
 							{
 								FormClosingEventArgs eventArgs = new FormClosingEventArgs(CloseReason.UserClosing, false);
 								this.DialogResult = DialogResult.OK;
-								base.OnValidateOnExit(eventArgs);
+								this.OnValidateOnExit(eventArgs);
 
 								// Saving is skipped if validation cancels. Either cancel falls
 								// through to the modal window so the user can correct the data.
 								if (!eventArgs.Cancel)
 								{
-									base.OnSaveOnExit(eventArgs);
+									this.OnSaveOnExit(eventArgs);
 
 									if (!eventArgs.Cancel)
 									{

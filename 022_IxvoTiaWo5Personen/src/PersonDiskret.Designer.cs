@@ -649,6 +649,8 @@ namespace IxvoTia.Wo5.Personen
                 new GUIPropertyAccess { Name = "Mobil.Text", Owner = this.Mobil, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_Email.ValueObject", Owner = this.DB_Email, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "EMail.Text", Owner = this.EMail, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._Fax.Text", Owner = this.Stammdaten._Fax, Property = "Text" },
+                new GUIPropertyAccess { Name = "Stammdaten._EMail.Text", Owner = this.Stammdaten._EMail, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_WWW.ValueObject", Owner = this.DB_WWW, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "Www.Text", Owner = this.Www, Property = "Text" },
                 new GUIPropertyAccess { Name = "KorrespondenzToControlBinder.DataSource", Owner = this.KorrespondenzToControlBinder, Property = "DataSource" },

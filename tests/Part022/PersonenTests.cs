@@ -736,7 +736,8 @@ namespace IxvoTia.Tests.Part022
     /// <summary>
     /// Kunde (neu) behind the licence gate, in a domain of its own, on a data database with the number ranges new own data get
     /// (022 PersonEigen) and an agent: a new customer shows the next number of the customer range when its window opens and
-    /// stores it; the agent chosen on "Konto und Vertreter" is stored as the customer's TPersonRelationZuPerson row and shown again.
+    /// stores it; the agent chosen on "Konto und Vertreter" is stored as the customer's TPersonRelationZuPerson row and shown again;
+    /// what the address picker's "bearbeiten..." hands the customer editor's service is stored on the customer.
     /// </summary>
     public sealed class NewCustomerNumberAndAgentTests : IDisposable
     {
@@ -768,6 +769,18 @@ namespace IxvoTia.Tests.Part022
         public void TheDeliveryAddressOfANewCustomerIsStoredAndShownOnReopening()
         {
             Assert.Equal("Lager Nord, Hafenweg 2, 20457 Hamburg, Lager Nord Hamburg", In.Delivery());
+        }
+
+        [Fact]
+        public void TheAddressPickersSaveServiceStoresTheChangedStreetAndAccount()
+        {
+            Assert.Equal("True|Neue Str. 2|Kunz 70050000 Landesbank 123456|089 1234567 ", In.Picked("Strasse", "Neue Str. 2", "Inhaber", "Kunz", "BLZ", "70050000", "Bank", "Landesbank", "Kontonummer", "123456"));
+        }
+
+        [Fact]
+        public void TheAddressPickersSaveServiceStoresTheChangedFaxAndEmail()
+        {
+            Assert.Equal("True|||089 1234568 neu@kunz.de", In.Picked("Fax", "089 1234568", "EMail", "neu@kunz.de"));
         }
 
         public sealed class Inside : AddressWindows
@@ -834,6 +847,29 @@ namespace IxvoTia.Tests.Part022
                     Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => { var delivery = (IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Lieferanschrift"); shown = delivery.LieferFirma + " " + delivery.LieferOrt; },
                         new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(customer));
                     return string.Join(", ", h.DbQueryTable("SELECT Firma, Strasse, PLZ & ' ' & Ort FROM TPersonAdresse WHERE PersonID = ?", customer).Rows[0].ItemArray) + ", " + shown;
+                }
+            }
+
+            /// <summary>
+            /// A customer made through Kunde (neu), then the address picker's "bearbeiten..." as 019's OKMaskSearch.Edit_Click calls
+            /// it without dialog: the customer editor's service SaveAndExit with the customer's key and the picker's values.
+            /// </summary>
+            public string Picked(params string[] Values)
+            {
+                Start();
+                Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", form => { Named("Kunz")(form); ((Control)Field(form, "Fax")).Text = "089 1234567"; });
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    int customer = Convert.ToInt32(h.ExecuteScalarExt("SELECT PersonID FROM TPerson WHERE NachName = 'Kunz'")), key = customer;
+                    var values = new Dictionary<string, string> { { "Nachname", "Kunz" } };
+                    for (int i = 0; i < Values.Length; i += 2)
+                        values[Values[i]] = Values[i + 1];
+                    IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult result;
+                    using (var call = IxvoTia.OfficeKit.Plugin.PluginCallSession<int>.CreateSession("KIT.PersonDiskretService.Bearbeiten+Kunde", typeof(IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson).FullName, customer, values))
+                        result = call.InvokeService(null, ref key, "SaveAndExit");
+                    Func<string, string> stored = sql => string.Join(" ", h.DbQueryTable(sql, customer).Rows.Cast<DataRow>().SelectMany(r => r.ItemArray));
+                    return string.Join("|", result == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.OK, stored("SELECT Strasse FROM TPerson WHERE PersonID = ?"), stored("SELECT Inhaber, BLZ, Bank, Konto FROM TZahlungsverkehrKonto WHERE PersonID = ?"),
+                        stored("SELECT Fax, Email FROM TPersonKommunikationsDaten WHERE PersonID = ?"));
                 }
             }
 
