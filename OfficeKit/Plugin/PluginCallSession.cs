@@ -75,12 +75,8 @@ namespace IxvoTia.OfficeKit.Plugin
             object[] parameters = Values == null
                 ? new object[] { TypedKey, callback }
                 : new object[] { TypedKey, callback, Values };
-            IPlugin plugin = Loader.GetLocalLoader().CreatePluginInstance(CreationId, parameters);
-            if (plugin == null)
-            {
-                throw new InvalidOperationException(string.Format("Das Plugin {0} konnte nicht erzeugt werden.", CreationId));
-            }
-            return plugin;
+            // null when the host could not create it (it traces why): the call answers as not done
+            return Loader.GetLocalLoader().CreatePluginInstance(CreationId, parameters);
         }
 
         public KitDialogResult Call(ref KeyType Key)
@@ -95,6 +91,7 @@ namespace IxvoTia.OfficeKit.Plugin
         {
             KeyReceived = false;
             IPlugin plugin = CreatePlugin();
+            if (plugin == null) return KitDialogResult.None;
             KitDialogResult result;
             using (PluginContainer<IModalDialogUIHandling> container = new PluginContainer<IModalDialogUIHandling>((MarshalByRefObject)plugin))
             {
@@ -112,6 +109,7 @@ namespace IxvoTia.OfficeKit.Plugin
         {
             KeyReceived = false;
             IPlugin plugin = CreatePlugin();
+            if (plugin == null) return KitServiceResult.NotExecuted;
             KitServiceResult result;
             using (PluginContainer<IInvokeServiceHandling> container = new PluginContainer<IInvokeServiceHandling>((MarshalByRefObject)plugin))
             {

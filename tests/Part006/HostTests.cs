@@ -70,5 +70,16 @@ namespace IxvoTia.Tests.Part006
             Assert.Contains("1 aktive Plugins", domain.ToString());
             Assert.Null(Loader.GetLocalLoader().CreatePluginInstance("KIT.GibtEsNicht.Default"));
         }
+
+        [Fact]
+        public void APluginCallWhosePluginTheHostDoesNotCreateAnswersNotExecuted()
+        {
+            _ = PluginHost.Components;      // the host's component manager answers the loader
+            // as the address picker's "bearbeiten..." with no address chosen, whose customer editor finds no record and is not
+            // created (the host traces why): the call answers that its service was not done, the picker then with its own box
+            int key = 0;
+            using (var call = PluginCallSession<int>.CreateSession("KIT.GibtEsNicht.Default", typeof(IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson).FullName, 0, new System.Collections.Generic.Dictionary<string, string>()))
+                Assert.Equal(KitServiceResult.NotExecuted, call.InvokeService(null, ref key, "SaveAndExit"));
+        }
     }
 }
