@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Helpers;
@@ -317,6 +318,87 @@ namespace IxvoTia.Tests.Part012
             Entry(book, 5, "3", null);
             Func<int, bool> gesperrt = P.SperrHelper(Manager, Month.AddDays(4));
             Assert.Equal(new[] { true, true, true, false, false, false }, new[] { gesperrt(1), gesperrt(2), gesperrt(3), gesperrt(4), gesperrt(5), gesperrt(6) });
+        }
+    }
+
+    /// <summary>Aktuelles Kassenbuch behind the licence gate in a domain of its own.</summary>
+    public sealed class CashBookWindowTests : IDisposable
+    {
+        readonly AppDomain Domain = AppDomain.CreateDomain("Part012k", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+
+        public void Dispose()
+        {
+            AppDomain.Unload(Domain);
+        }
+
+        [Fact]
+        public void AnAmountTypedAtOnceAfterTheDescriptionsTabLandsInEinnahme()
+        {
+            // "Porto" in the first line's Beschreibung, its drop-down open; Tab and "5" come at once: the 5 went into
+            // Beschreibung ("Porto5") and the cell stayed
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "Porto", "Einnahme 5" }, In.TabAndAmountAtOnce());
+        }
+
+        public sealed class Inside : MarshalByRefObject
+        {
+            public string[] TabAndAmountAtOnce()
+            {
+                foreach (string folder in new[] { "012_IxvoTiaWo5Buchhaltung", "KIT_Shared" })
+                {
+                    string into = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
+                    Directory.CreateDirectory(into);
+                    foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)))
+                        File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
+                }
+                var db = new Wo5Database();
+                LogOn.AsAdministrator("Part012", db.Connection);
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
+                var loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "012_IxvoTiaWo5Buchhaltung", "IxvoTia.Wo5.Buchhaltung.dll"),
+                    Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.KassenbuchDiskret.Bearbeiten+Aktuell");
+                // XplatUI.PostMessage: the keys come through the message queue, as typed
+                MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic).First(m => m.Name == "PostMessage" && m.GetParameters().Length == 4);
+                Action<Control, int, Keys> key = (c, m, k) => post.Invoke(null, new object[] { c.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, m), (IntPtr)k, IntPtr.Zero });
+                var result = new List<string>();
+                int step = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    // closed unsaved: "Wollen Sie wirklich abbrechen?" Ja
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(x => result.Count > 0 && x.GetType().Name == "MessageBoxForm").ToList())
+                        box.DialogResult = DialogResult.Yes;
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "KassenbuchDiskret" && x.Visible);
+                    var grid = f == null ? null : (DataGridView)P.Field(f, "DGVPositionen");
+                    if (grid == null || grid.Rows.Count < 1 || result.Count > 0) return;
+                    int text = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Beschreibung").Index, search = Application.OpenForms.Cast<Form>().Count(x => x.GetType().Name == "Suche" && x.Visible);
+                    if (step == 0)
+                    {
+                        grid.CurrentCell = grid[text, 0];
+                        grid.BeginEdit(true);
+                    }
+                    else if (step == 1 && search == 1)
+                    {
+                        grid.EditingControl.Text = "Porto";
+                        foreach (Keys k in new[] { Keys.Tab, Keys.D5 })
+                            key(grid.EditingControl, 0x100, k);
+                        key(grid.EditingControl, 0x101, Keys.D5);
+                    }
+                    else if (step > 1 && (search == 0 && grid.EditingControl != null && grid.EditingControl.Text == "5" || step > 20))
+                    {
+                        result.Add(Convert.ToString(grid[text, 0].Value));
+                        result.Add(grid.Columns[grid.CurrentCellAddress.X].HeaderText + " " + grid.EditingControl?.Text);
+                        f.BeginInvoke(new Action(f.Close));
+                    }
+                    if (step > 0 || grid.IsCurrentCellInEditMode)
+                        step++;
+                };
+                user.Start();
+                window.OpenModal();
+                user.Dispose();
+                return result.ToArray();
+            }
         }
     }
 

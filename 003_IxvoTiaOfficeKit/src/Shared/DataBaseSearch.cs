@@ -1232,6 +1232,8 @@ namespace IxvoTia.OfficeKit.Shared
 			private IntPtr SearchHWnd;
 			private IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<IntPtr> GetHWnd;
 			private IxvoTia.OfficeKit.Plugin.Communication.ICallbackMessages<byte[]> RemoteControl;
+			// the keys typed after the key that ends the search go to the control that has the focus once it has ended
+			private OfficeKit.WinForms.DoEventsKeyPreview KeyPreview;
 			#endregion
 
 			public ModelessSearchSession(System.Windows.Forms.Form SearchOwner, System.Windows.Forms.TextBoxBase SearchTextBox, SearchSettings Settings, bool UseAutoOK, out EventHandler CancelRequest)
@@ -1313,10 +1315,10 @@ namespace IxvoTia.OfficeKit.Shared
 								// window highlights the right column before the first key is
 								// pressed.
 								TextBoxSelectionStartChangedHandler(null, System.EventArgs.Empty);
+								using (this.KeyPreview = new OfficeKit.WinForms.DoEventsKeyPreview(this.SearchTextBox))
 								while (this.PC.Plugin.PluginState == OfficeKit.Plugin.HandlingInterfaces.State.Running)
 								{
-									using (new OfficeKit.WinForms.DoEventsKeyPreview(this.SearchTextBox))
-										System.Windows.Forms.Application.DoEvents();
+									System.Windows.Forms.Application.DoEvents();
 
 									// The 100 ms pause keeps the polling loop from running a full
 									// CPU core while the plugin is active.
@@ -1565,16 +1567,20 @@ namespace IxvoTia.OfficeKit.Shared
 					case Keys.Tab | Keys.Control:
 					case Keys.Return | Keys.Control:
 						this.RemoteControl.SendMessage(PackRemoter(new SearchRemoting { GUIRemote = GUIRemoting.GridSelection_None, Action = RequestedAction.Ok }));
+						this.KeyPreview?.HoldKeys();
 						return;
 					case Keys.Tab:
 					case Keys.Return:
 						this.RemoteControl.SendMessage(PackRemoter(new SearchRemoting { Action = RequestedAction.Ok }));
+						this.KeyPreview?.HoldKeys();
 						return;
 					case Keys.Escape:
 						this.RemoteControl.SendMessage(PackRemoter(new SearchRemoting { Action = RequestedAction.Cancel }));
+						this.KeyPreview?.HoldKeys();
 						return;
 					case Keys_CmdNew:
 						this.RemoteControl.SendMessage(PackRemoter(new SearchRemoting { Action = RequestedAction.New }));
+						this.KeyPreview?.HoldKeys();
 						return;
 				}
 				if (gr != GUIRemoting.None)
