@@ -152,6 +152,11 @@ namespace IxvoTia.Wo5.GUITools
             if (m.Msg == 0x0203 && !Focused) // WM_LBUTTONDBLCLK
                 m.Msg = 0x0201; // WM_LBUTTONDOWN
             base.WndProc(ref m);
+            // Mono takes the mouse for a click after its focus move, also where the move showed a message box (another
+            // field's check) that took the button's release: the text box kept the mouse and took the next click,
+            // wherever it was; a click whose release is gone holds no mouse, as under Windows
+            if (m.Msg == 0x0201 && Capture && (MouseButtons & MouseButtons.Left) == 0)
+                Capture = false;
         }
 
         #endregion

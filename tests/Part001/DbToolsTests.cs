@@ -410,6 +410,53 @@ namespace IxvoTia.Tests.Part001
         }
 
         [Fact]
+        public void AfterTheBoxOfADifferentRepeatVornameHoldsNoMouse()
+        {
+            // Neu: Kennwort "ab", "cd" in "Kennwort bestätigen", a click into Vorname: the box, OK; Vorname kept the mouse,
+            // so the next click into "Kennwort bestätigen" went to Vorname, and the password typed then too
+            IModalUIPlugin tool = UserManagement(new byte[16]);
+            var seen = new List<string>();
+            bool? held = null;
+            System.Windows.Forms.Form top = null;
+            using (var user = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                user.Tick += (s, e) =>
+                {
+                    System.Windows.Forms.Form f = System.Linq.Enumerable.LastOrDefault(System.Linq.Enumerable.OfType<System.Windows.Forms.Form>(System.Windows.Forms.Application.OpenForms), o => o.Modal && o.Visible);
+                    if (f == null || f == top)
+                        return;
+                    top = f;
+                    seen.Add(f.GetType().Name);
+                    Func<string, System.Windows.Forms.Control> field = n => (System.Windows.Forms.Control)f.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                    if (seen.Count == 1)        // the list of logins: Neu
+                        f.BeginInvoke(new Action(() => ((System.Windows.Forms.Button)field("BtnNew")).PerformClick()));
+                    else if (seen.Count == 2)
+                        f.BeginInvoke(new Action(() =>
+                        {
+                            field("Kennwort").Text = "ab";
+                            field("Kennwort2").Text = "cd";
+                            field("Kennwort2").Focus();
+                            System.Windows.Forms.Control vorname = field("Vorname");
+                            typeof(System.Windows.Forms.Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                                .Invoke(vorname, new object[] { System.Windows.Forms.Message.Create(vorname.Handle, 0x201, (IntPtr)1, IntPtr.Zero) });
+                            held = vorname.Capture;
+                            // the repeat made right, so the dialog closes
+                            field("Kennwort2").Text = "ab";
+                            field("Kennwort2").Focus();
+                            vorname.Focus();
+                            f.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+                        }));
+                    else        // the box, then the list again
+                        f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                };
+                user.Start();
+                tool.OpenModal();
+            }
+            Assert.Equal(new[] { "BenutzerVerwaltung", "BenutzerDiskret", "MessageBoxForm" }, seen.Take(3));
+            Assert.False(held);
+        }
+
+        [Fact]
         public void StartenBeforeTheFirstBackupStoresTheReminderSettings()
         {
             new Window("DB_Backup", UserConnection).Click("BtnOK");
