@@ -184,11 +184,27 @@ namespace IxvoTia.Jet
 		[SqliteFunction(Name = "LIKE", Arguments = 2, FuncType = FunctionType.Scalar)]
 		private sealed class Like : JetScalarFunction
 		{
+			/// <summary>The patterns' expressions: a query calls LIKE once a row (Mono.Data.Sqlite's own catalog scans too).</summary>
+			private static readonly System.Collections.Generic.Dictionary<string, Regex> Expressions = new System.Collections.Generic.Dictionary<string, Regex>();
+
 			protected override object Call(object[] args)
 			{
 				if (args[0] == null || args[0] is DBNull || args[1] == null || args[1] is DBNull)
 					return DBNull.Value;
 				string pattern = Convert.ToString(args[0], CultureInfo.InvariantCulture);
+				Regex expression;
+				lock (Expressions)
+					if (!Expressions.TryGetValue(pattern, out expression))
+					{
+						if (Expressions.Count > 1000)
+							Expressions.Clear();
+						Expressions[pattern] = expression = new Regex(Expression(pattern), RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline);
+					}
+				return expression.IsMatch(Convert.ToString(args[1], CultureInfo.InvariantCulture)) ? 1 : 0;
+			}
+
+			private static string Expression(string pattern)
+			{
 				StringBuilder sb = new StringBuilder("^");
 				for (int i = 0; i < pattern.Length; i++)
 				{
@@ -216,8 +232,7 @@ namespace IxvoTia.Jet
 					}
 				}
 				sb.Append('$');
-				return Regex.IsMatch(Convert.ToString(args[1], CultureInfo.InvariantCulture), sb.ToString(),
-					RegexOptions.IgnoreCase | RegexOptions.CultureInvariant | RegexOptions.Singleline) ? 1 : 0;
+				return sb.ToString();
 			}
 		}
 

@@ -406,7 +406,7 @@ namespace IxvoTia.Jet
 				{
 					if (!Shared.TryGetValue(key, out Sharing))
 					{
-						Sharing = new SharedConnection { Key = key, Connection = new SqliteConnection("Data Source=" + file + ";Version=3;") };
+						Sharing = new SharedConnection { Key = key, Connection = new SqliteConnection("Data Source=" + file + ";Version=3;Synchronous=Off;") };
 						Sharing.Connection.Open();
 						if (Unloading)
 							Sharing.Released = true;
@@ -720,7 +720,8 @@ namespace IxvoTia.Jet
 		{
 			try
 			{
-				return new JetDataReader(SqliteCalls.Run(() => Run(c => c.ExecuteReader(behavior & ~CommandBehavior.CloseConnection))));
+				return SqliteCalls.Run(() => Run(c => new JetDataReader(c.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), c,
+					Path.GetFullPath(_Connection.DataSource) + "|" + behavior + "|" + c.CommandText)));
 			}
 			catch (SqliteException ex)
 			{
@@ -762,9 +763,22 @@ namespace IxvoTia.Jet
 	{
 		private readonly DbDataReader Inner;
 
-		public JetDataReader(DbDataReader Inner)
+		/// <summary>
+		/// The schema tables by database, statement, behaviour, field types and schema version: Mono.Data.Sqlite builds
+		/// one by scanning the catalog for the indexes of each column's table, the most of what loading a window costs.
+		/// </summary>
+		private static readonly Dictionary<string, DataTable> Schemas = new Dictionary<string, DataTable>();
+		private readonly SqliteConnection Connection;
+		private readonly string Statement;
+
+		public JetDataReader(DbDataReader Inner, SqliteCommand Command = null, string Statement = null)
 		{
 			this.Inner = Inner;
+			if (Command != null)
+			{
+				Connection = Command.Connection;
+				this.Statement = Statement;
+			}
 		}
 
 		internal static object ToJet(object Value)
@@ -871,6 +885,19 @@ namespace IxvoTia.Jet
 
 		public override DataTable GetSchemaTable()
 		{
+			string key = null;
+			if (Connection != null)
+			{
+				// SQLite's transactions are the connection's: the command needs none (the statement's may have ended)
+				using (SqliteCommand version = new SqliteCommand("PRAGMA schema_version", Connection))
+					key = version.ExecuteScalar() + "|" + Statement;
+				for (int i = 0; i < FieldCount; i++)
+					key += "|" + Inner.GetFieldType(i);
+				DataTable known;
+				lock (Schemas)
+					if (Schemas.TryGetValue(key, out known))
+						return known.Copy();
+			}
 			DataTable t = Inner.GetSchemaTable();
 			if (t != null && t.Columns.Contains("DataType"))
 			{
@@ -881,6 +908,13 @@ namespace IxvoTia.Jet
 					for (int i = 0; i < t.Rows.Count; i++)
 						t.Rows[i]["ColumnName"] = GetName(i);
 			}
+			if (key != null && t != null)
+				lock (Schemas)
+				{
+					if (Schemas.Count > 1000)
+						Schemas.Clear();
+					Schemas[key] = t.Copy();
+				}
 			return t;
 		}
 
