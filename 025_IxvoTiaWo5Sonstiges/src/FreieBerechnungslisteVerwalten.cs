@@ -489,9 +489,10 @@ namespace IxvoTia.Wo5.Sonstiges
 			if (InitFinished && DataTableInBindingSourceTools.DataAvailable((BindingSource)DGVMain.DataSource))
 			{
 				// A row index below zero means there is no current cell, and the detail headers
-				// keep their previous texts.
+				// keep their previous texts. So does a row the list no longer has: Mono's grid tells
+				// the selection of a deleted list's row as cleared while its current cell is still on it.
 				int currRow = DGVMain.CurrentCellAddress.Y;
-				if (currRow < 0)
+				if (currRow < 0 || currRow >= ((BindingSource)DGVMain.DataSource).Count)
 				{
 					return;
 				}

@@ -49,21 +49,62 @@ namespace IxvoTia.Tests.Part025
             finally { AppDomain.Unload(domain); }
         }
 
+        [Fact]
+        public void BothListsAreDeletedOneAfterTheOther()
+        {
+            AppDomain domain = AppDomain.CreateDomain("Part025", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try { Assert.Equal("0 0", ((Inside)domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).DeleteBoth()); }
+            finally { AppDomain.Unload(domain); }
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
-            /// <summary>freie Berechnungsliste, Neu: Variable Einstellungen with the operators chosen (null: as offered), OK, a line 1, 4, 6, OK.</summary>
-            public string NewList(string Operator1, string Operator2)
+            /// <summary>025's plug-in installed, the administrator logged on, the loader started on the database.</summary>
+            static Loader Start(Part005.Wo5Database db)
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "025_IxvoTiaWo5Sonstiges");
                 Directory.CreateDirectory(to);
                 foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "025_IxvoTiaWo5Sonstiges")))
                     File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
-                var db = new Part005.Wo5Database();
-                Part005.LogOn.As("Part025", db.Connection);
+                Part005.LogOn.AsAdministrator("Part025", db.Connection);
                 IDataBaseManager dbm;
                 ISettingsManager sm;
-                Loader loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(to, "IxvoTia.Wo5.Sonstiges.dll") }, out dbm, out sm);
+                return Part006.OwnDomainHost.Start(db, new[] { Path.Combine(to, "IxvoTia.Wo5.Sonstiges.dll") }, out dbm, out sm);
+            }
+
+            /// <summary>freie Berechnungslisten (verwalten) opened on two lists: the second one Löschen, then the first, each confirmed.</summary>
+            public string DeleteBoth()
+            {
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    foreach (string name in new[] { "L1", "L2" })
+                        h.InsertData("TFreieBerechnungsListe", new[] { "Bezeichnung", "HeaderDatum", "HeaderBeschreibung", "HeaderAnzahl", "HeaderEinzelpreis", "HeaderFaktor", "HeaderSumme", "Geloescht" },
+                            new object[] { name, "D", "B", "A", "E", "F", "S", false }, false);
+                using (var f = (Form)Start(db).CreatePluginInstance("KIT.FreieBerechnungslisteVerwaltung.Allgemein"))
+                {
+                    f.Show();
+                    var grid = (DataGridView)f.GetType().GetField("DGVMain", Any).GetValue(f);
+                    for (int i = 0; i < 100 && grid.Rows.Count < 2; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    var user = new Timer { Interval = 300 };
+                    user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) Part011.StartTests.Inside.All(g).OfType<Button>().First(b => new[] { "Yes", "OK" }.Contains(b.Text)).PerformClick(); };
+                    user.Start();
+                    for (int row = 1; row >= 0 && grid.Rows.Count > row; row--)
+                    {
+                        grid.CurrentCell = grid.Rows[row].Cells[grid.FirstDisplayedScrollingColumnIndex];
+                        f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                    }
+                    user.Stop();
+                    using (IDbAccessHelpers h = db.Open())
+                        return grid.Rows.Count + " " + h.ExecuteScalarExt("SELECT COUNT(*) FROM TFreieBerechnungsListe WHERE Geloescht = False");
+                }
+            }
+
+            /// <summary>freie Berechnungsliste, Neu: Variable Einstellungen with the operators chosen (null: as offered), OK, a line 1, 4, 6, OK.</summary>
+            public string NewList(string Operator1, string Operator2)
+            {
+                var db = new Part005.Wo5Database();
+                Loader loader = Start(db);
                 var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.FreieBerechnungslisteDiskret.NeuVonTemplate+Standard");
                 var user = new Timer { Interval = 500 };
                 user.Tick += (s, e) =>
