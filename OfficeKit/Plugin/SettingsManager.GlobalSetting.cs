@@ -79,12 +79,11 @@ namespace IxvoTia.OfficeKit.Plugin
             AktuelleWo5EigenPersonChoice = StandardEigenPerson,
             CompanyData_OwnCompany_RefNr = StandardEigenPerson,
             loggedInBenutzerKontakt_ID = StandardEigenPerson,
+            /// <summary>The own person whose customer number range the number button beside Kundennummer draws from.</summary>
+            KIT_Settings_Person_Kundennummern = StandardEigenPerson,
 
             [DefaultValue(-1)]
             SYS_IDOFCURRENTCUSTOMER = 22,
-
-            [DefaultValue(-1)]
-            KIT_Settings_Person_Kundennummern = 23,
 
             [DefaultValue(true)]
             KundennummernAutoAsStd = 24,

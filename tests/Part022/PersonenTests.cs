@@ -783,6 +783,18 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal("True|||089 1234568 neu@kunz.de", In.Picked("Fax", "089 1234568", "EMail", "neu@kunz.de"));
         }
 
+        [Fact]
+        public void TheNumberButtonDrawsFromTheRangeOfTheStandardOwnCompany()
+        {
+            Assert.Equal("X_0001 ", In.NumberButton());
+        }
+
+        [Fact]
+        public void TheAgentsCustomersPageShowsEachNameColumnOnce()
+        {
+            Assert.Equal("Kundennummer Vorname Nachname Firma Strasse PLZ Ort | K_0007 Kunz", In.AgentsCustomers());
+        }
+
         public sealed class Inside : AddressWindows
         {
             void Start()
@@ -871,6 +883,68 @@ namespace IxvoTia.Tests.Part022
                     return string.Join("|", result == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.OK, stored("SELECT Strasse FROM TPerson WHERE PersonID = ?"), stored("SELECT Inhaber, BLZ, Bank, Konto FROM TZahlungsverkehrKonto WHERE PersonID = ?"),
                         stored("SELECT Fax, Email FROM TPersonKommunikationsDaten WHERE PersonID = ?"));
                 }
+            }
+
+            /// <summary>A second own company, standard, with its range: the button beside Kundennummer, a box it shows closed.</summary>
+            public string NumberButton()
+            {
+                Start();
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 10, 7, "", "Zweite AG", false }, false);
+                    h.InsertData("TPersonNummer", new[] { "PersonID", "PersonTyp_FixedChoiceID", "Start", "Aktuell", "Maximum", "IncrementValue", "PraeFix", "NummerFormat" },
+                        new object[] { 10, 1, 0, 0, 100000, (byte)1, "X_", "0000" }, false);
+                }
+                ((IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager)Loader.CreatePluginInstance("KIT.SettingsManager.Default")).SetSetting(IxvoTia.OfficeKit.Plugin.SettingsManager.GlobalSetting.StandardEigenPerson, 10);
+                string shown = null, box = "";
+                var answer = new Timer { Interval = 300 };
+                answer.Tick += (s, e) => { Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm"); if (f != null) { box = f.Text; f.Close(); } };
+                answer.Start();
+                Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", form =>
+                {
+                    var mask = (IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Stammdaten");
+                    mask.Kundennummer = "";
+                    mask.GetType().GetMethod("BtnSpecCreateKundeNr_Click", Any).Invoke(mask, new object[] { null, EventArgs.Empty });
+                    shown = mask.Kundennummer;
+                    Named("Kunz")(form);
+                });
+                answer.Stop();
+                return shown + " " + box;
+            }
+
+            /// <summary>The address list's agent page, detail page Kunden with the customer whose agent is 9: its visible columns and row.</summary>
+            public string AgentsCustomers()
+            {
+                Start();
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 11, 1, "Kunz", false }, false);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 11, "K_0007" }, true);
+                    h.InsertData("TPersonRelationZuPerson", new[] { "PersonID", "PersonID_Related" }, new object[] { 11, 9 }, true);
+                }
+                string shown = null;
+                int ticks = 0;
+                var user = new Timer { Interval = 500 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonVerwaltung" && x.Visible);
+                    if (f == null) return;
+                    var main = (IxvoTia.Wo5.GUITools.OKNavigator)Field(f, "OkNavigatorContent");
+                    var details = (IxvoTia.Wo5.GUITools.OKNavigator)Field(f, "OkNavigatorDetail");
+                    var grid = (DataGridView)Field(f, "DGVDetailKundenVonV");
+                    if (main.SelectedPage.Name != "Vertreter") main.SelectedPage = main.Pages.First(p => p.Name == "Vertreter");
+                    else if (((DataGridView)Field(f, "DGVMainPersonenFremd")).Rows.Count > 0 && details.SelectedPage.Name != "PageDetailKundenVonV")
+                        details.SelectedPage = details.Pages.First(p => p.Name == "PageDetailKundenVonV");
+                    if (grid.Rows.Count < 1 && ++ticks < 60) return;
+                    user.Stop();
+                    var columns = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+                    shown = string.Join(" ", columns.Select(c => c.HeaderText)) + " |" + string.Concat(grid.Rows.Cast<DataGridViewRow>()
+                        .SelectMany(r => columns.Select(c => r.Cells[c.Index].FormattedValue as string)).Where(v => !string.IsNullOrEmpty(v)).Select(v => " " + v));
+                    f.Close();
+                };
+                user.Start();
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal();
+                return shown;
             }
 
             public string Agent()
