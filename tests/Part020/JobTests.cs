@@ -72,6 +72,12 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
+        public void ALetterSwitchedToAnotherCustomerIsPrintedForItAfterTheRefresh()
+        {
+            Assert.Equal(new[] { "Mustermann Mustermann", "Musterfrau Musterfrau" }, In.PrintLetterForAnotherCustomer());
+        }
+
+        [Fact]
         public void ALetterCarriesTheOwnCompanysStoredLogo()
         {
             Assert.Equal(new[] { "Logo: System.Byte[]", "LogoDPI: 150" }, In.PrintLetterWithLogo());
@@ -297,7 +303,17 @@ namespace IxvoTia.Tests.Part020
             {
                 if (jobs.Count == 0) { window.Close(); return; }
                 string job = jobs.Dequeue();
-                window.BeginInvoke((Action)(() => Choose(window, job == "Drucken" ? "OkButtonPrintSplit" : "OkButtonSendSplit", job)));
+                if (job == "Kunde 7")
+                    window.BeginInvoke((Action)(() =>
+                    {
+                        // the user picks customer 7 in the search; the settings manager's check (each minute in the program) comes a second later
+                        object kunde = F(window, "Kunde");
+                        kunde.GetType().GetProperty("PersonID").SetValue(kunde, 7, null);
+                        kunde.GetType().GetMethod("OnSearchSuccessful", Any).Invoke(kunde, null);
+                        Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.SettingsRefreshAfter, 1);
+                    }));
+                else
+                    window.BeginInvoke((Action)(() => Choose(window, job == "Drucken" ? "OkButtonPrintSplit" : "OkButtonSendSplit", job)));
                 Step(5000, next);
             };
             Step(4000, next);
@@ -324,6 +340,20 @@ namespace IxvoTia.Tests.Part020
             Db.Dispose();
             Func<string[], string, string> name = (lines, person) => lines.First(l => l.StartsWith("TKorrespondenz.Person(" + person + ")@TPerson" + person + "Zusaetze.Person:Nachname: ")).Split(':').Last().Trim();
             return prints.Select(l => name(l, "Eigen") + ", " + name(l, "Fremd")).Concat(Errors).ToArray();
+        }
+
+        /// <summary>
+        /// A letter printed to customer 5 (the first print makes the layout), switched to customer 7 and, after the refresh of the stored letter, printed again: the
+        /// recipient's name of each print, through the letter's relation and as Dokument.Fremddaten.
+        /// </summary>
+        public string[] PrintLetterForAnotherCustomer()
+        {
+            Start();
+            string[][] prints = Jobs("Brief", "Drucken", "Drucken", "Kunde 7", "Drucken");
+            Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.SettingsRefreshAfter, 60);
+            Db.Dispose();
+            return prints.Select(l => string.Join(" ", l.Where(x => x.StartsWith("TKorrespondenz.Person(Fremd)@TPersonFremdZusaetze.Person:Nachname: ") || x.StartsWith("Dokument.Fremddaten.Nachname: "))
+                .Select(x => x.Split(':').Last().Trim()))).Concat(Errors).ToArray();
         }
 
         /// <summary>A letter printed for the own company with a logo stored as Eigene Daten stores it: the print's logo lines (the stand-in writes the stored bytes as System.Byte[], the 1x1 default as System.Drawing.Bitmap).</summary>

@@ -224,7 +224,10 @@ namespace IxvoTia.OfficeKit.Shared
         public DataRow GetPersonFremdRow()
         {
             // The database is only read while the table is empty; a row already present is reused
-            // as it is.
+            // as it is, unless it is another person's (the recipient before a change, which a
+            // background refresh of the stored record brings back).
+            if (PersonFremd.Rows.Count > 0 && !object.Equals(PersonFremd.Rows[0][cPersonID], GetPersonID_Fremd()))
+                PersonFremd.Clear();
             if (PersonFremd.Rows.Count == 0)
             {
                 int key = GetPersonID_Fremd();
