@@ -743,6 +743,30 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void EndGoesToTheLastVisibleCellOfTheLine()
+        {
+            using (var form = new Form())
+            {
+                var table = new DataTable("TKassenBuchDetail");
+                foreach (string c in new[] { "Beschreibung", "Einnahme", "Geloescht" })
+                    table.Columns.Add(c, typeof(string));
+                table.Rows.Add("Porto", "5", "0");
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
+                foreach (DataColumn c in table.Columns)
+                    grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = c.ColumnName, Visible = c.Ordinal < 2 });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+
+                grid.CurrentCell = grid[0, 0];
+                PressKey(grid, Keys.End);
+                Assert.Equal(new Point(1, 0), grid.CurrentCellAddress);
+            }
+        }
+
+        [Fact]
         public void TheCashBooksDescriptionDropDownLeavesItsCellWithOneTabAndKeepsTheTextWhenAnotherCellIsClicked()
         {
             using (var form = new Form())

@@ -568,6 +568,14 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             }
             if (e.KeyCode == Keys.Tab && !e.Control && !e.Alt && TabToNextRow(e.Shift))
                 return true;
+            if (e.KeyCode == Keys.End && !e.Shift && !e.Alt && CurrentCell != null)
+            {
+                // Mono's End (Ctrl+End) goes to the last column by display index, hidden ones too (the cash book's):
+                // the grid lost its current cell. As in WinForms, it goes to the last visible one.
+                var visible = ColumnsInDisplayOrder().FindAll(c => c.Visible);
+                CurrentCell = this[visible[visible.Count - 1].Index, e.Control ? Rows.Count - 1 : CurrentCellAddress.Y];
+                return true;
+            }
             return base.ProcessDataGridViewKey(e);
         }
 
