@@ -720,7 +720,7 @@ namespace IxvoTia.Jet
 		{
 			try
 			{
-				return SqliteCalls.Run(() => Run(c => new JetDataReader(c.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), c,
+				return SqliteCalls.Run(() => Run(c => new JetDataReader(c.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), c.Connection,
 					Path.GetFullPath(_Connection.DataSource) + "|" + behavior + "|" + c.CommandText)));
 			}
 			catch (SqliteException ex)
@@ -771,14 +771,11 @@ namespace IxvoTia.Jet
 		private readonly SqliteConnection Connection;
 		private readonly string Statement;
 
-		public JetDataReader(DbDataReader Inner, SqliteCommand Command = null, string Statement = null)
+		public JetDataReader(DbDataReader Inner, SqliteConnection Connection, string Statement)
 		{
 			this.Inner = Inner;
-			if (Command != null)
-			{
-				Connection = Command.Connection;
-				this.Statement = Statement;
-			}
+			this.Connection = Connection;
+			this.Statement = Statement;
 		}
 
 		internal static object ToJet(object Value)
@@ -885,19 +882,16 @@ namespace IxvoTia.Jet
 
 		public override DataTable GetSchemaTable()
 		{
-			string key = null;
-			if (Connection != null)
-			{
-				// SQLite's transactions are the connection's: the command needs none (the statement's may have ended)
-				using (SqliteCommand version = new SqliteCommand("PRAGMA schema_version", Connection))
-					key = version.ExecuteScalar() + "|" + Statement;
-				for (int i = 0; i < FieldCount; i++)
-					key += "|" + Inner.GetFieldType(i);
-				DataTable known;
-				lock (Schemas)
-					if (Schemas.TryGetValue(key, out known))
-						return known.Copy();
-			}
+			string key;
+			// SQLite's transactions are the connection's: the command needs none (the statement's may have ended)
+			using (SqliteCommand version = new SqliteCommand("PRAGMA schema_version", Connection))
+				key = version.ExecuteScalar() + "|" + Statement;
+			for (int i = 0; i < FieldCount; i++)
+				key += "|" + Inner.GetFieldType(i);
+			DataTable known;
+			lock (Schemas)
+				if (Schemas.TryGetValue(key, out known))
+					return known.Copy();
 			DataTable t = Inner.GetSchemaTable();
 			if (t != null && t.Columns.Contains("DataType"))
 			{
@@ -908,7 +902,7 @@ namespace IxvoTia.Jet
 					for (int i = 0; i < t.Rows.Count; i++)
 						t.Rows[i]["ColumnName"] = GetName(i);
 			}
-			if (key != null && t != null)
+			if (t != null)
 				lock (Schemas)
 				{
 					if (Schemas.Count > 1000)
