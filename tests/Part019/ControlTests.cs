@@ -341,6 +341,25 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void AGridBoundToAnotherListShowsThatListsColumns()
+        {
+            var first = new DataTable("A");
+            first.Columns.Add("_v_Vorname"); first.Columns.Add("_v_Frist");
+            var next = new DataTable("B");
+            next.Columns.Add("_v_Vorname"); next.Columns.Add("_v_Text");
+            using (var form = new Form())
+            {
+                var grid = new OKGrid { Dock = DockStyle.Fill, Settings = new SettingsManager.SettingsDictionaryContainer(null) };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new OKBindingSource { DataSource = first };
+                grid.DataSource = new OKBindingSource { DataSource = next };
+                Application.DoEvents();
+                Assert.Equal("Vorname Text", string.Join(" ", grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText)));
+            }
+        }
+
+        [Fact]
         public void AFloatColumnOfAListWithoutRowsShowsItsNameAndNumberFormat()
         {
             // the free calculation list's detail grid: its column names carry the grid prefixes

@@ -432,8 +432,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         private object _announcedSource;
         private bool _bindingSource;
 
+        /// <summary>Mono's grid drops on a new source only the columns it generated itself, so a grid that puts its own
+        /// columns in their place (OKGrid) kept those of every source bound before, empty. As in WinForms, a grid that
+        /// generates its columns drops those bound to the old source whose property the new one lacks.</summary>
         protected override void OnDataSourceChanged(EventArgs e)
         {
+            var list = BoundList;
+            if (AutoGenerateColumns && list != null)
+                foreach (DataGridViewColumn c in ColumnsInDisplayOrder())
+                    if (c.IsDataBound && list.GetItemProperties().Find(c.DataPropertyName, true) == null)
+                        Columns.Remove(c);
             if (_announcedSource is IBindingList)
                 ((IBindingList)_announcedSource).ListChanged -= DropRowWithoutItem;
             _announcedSource = DataSource;
