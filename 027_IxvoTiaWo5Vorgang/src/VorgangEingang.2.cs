@@ -390,8 +390,9 @@ namespace IxvoTia.Wo5.Vorgang
 				}
 
 				// The running number is assigned before HasChanges is checked, so a freshly set
-				// number alone makes the dataset dirty and gets written.
-				createLaufendeNrIfNeeded();
+				// number alone makes the dataset dirty and gets written; the template
+				// (Grundeinstellung) gets none, as its validation skips the number checks.
+				if(ConfigIdP != "Grundeinstellung") createLaufendeNrIfNeeded();
 				if(WorkingDataSet.HasChanges())
 				{
 					// Marks the update in progress so handlers reacting to dataset changes can

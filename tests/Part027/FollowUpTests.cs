@@ -75,6 +75,14 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void TheIncomingInvoiceTemplateSavedTakesNoRunningNumber()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // Eingangsrechnung (Voreinstellungen) closed with OK: the template keeps "bei 0 wird Nr automatisch vergeben"
+            Assert.Equal(new[] { "0" }, In.IncomingInvoiceTemplate());
+        }
+
+        [Fact]
         public void AnOfferSavedFromTheOpenDocumentListIsListed()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -277,6 +285,25 @@ namespace IxvoTia.Tests.Part027
                 using (IDbAccessHelpers h = db.Open())
                     result.AddRange(Rows(h, "SELECT RechnungsNummer, VorgangEingangKonto_FixedChoiceID FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
                 return result.ToArray();
+            }
+
+            public string[] IncomingInvoiceTemplate()
+            {
+                var db = new Part005.Wo5Database();
+                Loader loader = Start(db, Install());
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangEingang.Grundeinstellung+Standard");
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangEingang");
+                    if (f == null || !f.Visible) return;
+                    user.Stop();
+                    ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                using (IDbAccessHelpers h = db.Open())
+                    return Rows(h, "SELECT LaufendeNummer FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 2");
             }
 
             /// <summary>A new invoice (the list's Neu): what its address search offers to search in ("in Feld") and the search
