@@ -412,11 +412,14 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                     IPlugin iPlugin = plugin as IPlugin;
                     if (iPlugin != null)
                     {
+                        // Its failure (e.g. a window whose business logic does not load) goes to the caller as it is:
+                        // the error box and the LogBuch of the caller's error handling report it. A plug-in that
+                        // cannot go on (FatalPluginErrorException) is only not created, as the host traces it.
                         try
                         {
                             iPlugin.Initialize(PHI.InitInfo, ObjectBag);
                         }
-                        catch (Exception ex)
+                        catch (ErrorHandling.ErrorHandler.FatalPluginErrorException ex)
                         {
                             throw new TargetInvocationException(ex);
                         }

@@ -47,6 +47,29 @@ namespace IxvoTia.Tests.Part006
         }
 
         [Fact]
+        public void AFailureOfAPluginsInitializeReachesTheCaller()
+        {
+            // as a window whose business logic (.BL) does not load: the caller's error handling gets the exception itself
+            var info = new PluginHostInfo(typeof(FailingPlugin).Assembly.Location, typeof(FailingPlugin).Assembly.GetName().Name, typeof(FailingPlugin).FullName,
+                null, new PluginHostInfo.PluginInitInfo("KIT", "Failing", "Default", null), false);
+            Assert.Equal("BL", Assert.Throws<InvalidDataException>(() => Loader.GetLocalLoader().GetPlugin(new CreationParams(info, new object[] { false }))).Message);
+            // one that cannot go on (a record to edit that is gone) is not created, as before
+            Assert.Throws<System.Reflection.TargetInvocationException>(() => Loader.GetLocalLoader().GetPlugin(new CreationParams(info, new object[] { true })));
+        }
+
+        public sealed class FailingPlugin : MarshalByRefObject, IPlugin
+        {
+            readonly bool Fatal;
+            public FailingPlugin(bool Fatal) { this.Fatal = Fatal; }
+            public Type PluginType { get { return typeof(IPlugin); } }
+            public void Initialize(PluginHostInfo.PluginInitInfo PluginInit, FrameworksGlobalObjects ObjectBag)
+            {
+                if (Fatal) throw new IxvoTia.OfficeKit.ErrorHandling.ErrorHandler.FatalPluginErrorException(null);
+                throw new InvalidDataException("BL");
+            }
+        }
+
+        [Fact]
         public void LoaderCreatesWindowingServicesInItsDomainAndHandsOutItsServiceAcross()
         {
             object components = PluginHost.Components;
