@@ -783,6 +783,12 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal("True|||089 1234568 neu@kunz.de", In.Picked("Fax", "089 1234568", "EMail", "neu@kunz.de"));
         }
 
+        [Fact]
+        public void ANewAddressFromThePickerWithoutNameIsNotStoredWithoutTheNumberAskedForInTheOpenedWindow()
+        {
+            Assert.Equal("True|0", In.PickedNew());
+        }
+
         public sealed class Inside : AddressWindows
         {
             void Start()
@@ -871,6 +877,34 @@ namespace IxvoTia.Tests.Part022
                     return string.Join("|", result == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.OK, stored("SELECT Strasse FROM TPerson WHERE PersonID = ?"), stored("SELECT Inhaber, BLZ, Bank, Konto FROM TZahlungsverkehrKonto WHERE PersonID = ?"),
                         stored("SELECT Fax, Email FROM TPersonKommunikationsDaten WHERE PersonID = ?"));
                 }
+            }
+
+            /// <summary>
+            /// The payment's "Adresse neu anlegen" as 019's OKMaskSearch.AsNew_Click calls it without dialog, only the account typed: the
+            /// service's check wants a name and opens the window; the name typed there and OK. Whether the number is asked for (the
+            /// question then cancelled, the window too) and how many such customers were stored.
+            /// </summary>
+            public string PickedNew()
+            {
+                Start();
+                int ticks = 0;
+                bool asked = false;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Func<string, Form> shown = name => Application.OpenForms.Cast<Form>().LastOrDefault(x => x.GetType().Name.Contains(name) && x.Visible);
+                    Form box = shown("MessageBox"), editor = shown("NumberGroupEditor"), form = shown("PersonDiskret");
+                    if (box != null) box.DialogResult = DialogResult.Yes;
+                    else if (editor != null) { asked = true; editor.BeginInvoke((Action)((Button)Field(editor, "BtnCancel")).PerformClick); }
+                    else if (form != null && !asked && ++ticks < 50) { Named("Neu")(form); form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.OK)); }
+                    else if (form != null) form.BeginInvoke((Action)(() => form.DialogResult = DialogResult.Cancel));
+                };
+                user.Start();
+                var values = new Dictionary<string, string> { { "Kundennummer", "" }, { "Nachname", "" }, { "Inhaber", "Neu" } };
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IInvokeServiceHandling)Loader.CreatePluginInstance("KIT.PersonDiskretService.NeuVonTemplate+Kunde", null, null, values)).InvokeService("SaveAndExit");
+                user.Stop();
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                    return asked + "|" + h.ExecuteScalarExt("SELECT COUNT(*) FROM TPerson WHERE NachName = 'Neu'");
             }
 
             public string Agent()

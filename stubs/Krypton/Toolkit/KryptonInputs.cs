@@ -106,6 +106,16 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             PaletteMode = PaletteMode.Global;
         }
 
+        /// <summary>
+        /// As in WinForms, null is taken as the empty text: Mono's box raised TextChanged for null over an empty text, so a
+        /// binding's empty value counted as typed (019 OKMaskSearch's customer number, then saved empty).
+        /// </summary>
+        public override string Text
+        {
+            get { return base.Text; }
+            set { base.Text = value ?? string.Empty; }
+        }
+
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ButtonSpecCollection<ButtonSpecAny> ButtonSpecs { get { return _specs.Specs; } }
 
