@@ -382,6 +382,15 @@ namespace IxvoTia.OfficeKit.DataBase
 				{
 					dataRowOld = dataTableGet.Rows.Find(RowKeys[i]);
 
+					// A row of the network check brings only its key, so its delete flag is read
+					// from the reloaded row: a row marked deleted counts as deleted, as above.
+					if (hasDeleteFlagCondition && RemoteRefreshFlags[i] && RowStates[i] == DataRowState.Unchanged && dataRowOld != null)
+					{
+						DataColumn DeleteFlag = IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn(@"Geloescht", dataTableGet);
+						if (DeleteFlag != null && object.Equals(dataRowOld[DeleteFlag], true))
+							RowStates[i] = DataRowState.Deleted;
+					}
+
 					// A row flagged deleted without an error is not reloaded. It is re-added below
 					// as a deleted placeholder so that its deletion survives the reload.
 					if (RowStates[i] == DataRowState.Deleted && string.IsNullOrEmpty(RowErrors[i]))

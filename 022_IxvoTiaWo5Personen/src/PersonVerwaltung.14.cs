@@ -151,7 +151,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 string theID = string.Format(CreationIdFormat, CompanyID_PluginID_PersonDiskret, "Bearbeiten", "+", PageName_Kunden);
 
-                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID_Related, theID, Wo5MainWindow.CallMode.Edit_NoResult, false);
+                NewEdit<TPerson>(DGVDetailKundenVonV, Col_ColumnName_PersonID, theID, Wo5MainWindow.CallMode.Edit_NoResult, false);
             }
         }
 

@@ -795,6 +795,12 @@ namespace IxvoTia.Tests.Part022
             Assert.Equal("Kundennummer Vorname Nachname Firma Strasse PLZ Ort | K_0007 Kunz", In.AgentsCustomers());
         }
 
+        [Fact]
+        public void TheAgentsCustomerEditedByADoubleClickStaysSelected()
+        {
+            Assert.Equal("Lang 12", In.AgentsCustomerEdited());
+        }
+
         public sealed class Inside : AddressWindows
         {
             void Start()
@@ -913,7 +919,7 @@ namespace IxvoTia.Tests.Part022
             }
 
             /// <summary>The address list's agent page, detail page Kunden with the customer whose agent is 9: its visible columns and row.</summary>
-            public string AgentsCustomers()
+            public string AgentsCustomers(Action<Form> Then = null)
             {
                 Start();
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
@@ -921,6 +927,11 @@ namespace IxvoTia.Tests.Part022
                     h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 11, 1, "Kunz", false }, false);
                     h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { 11, "K_0007" }, true);
                     h.InsertData("TPersonRelationZuPerson", new[] { "PersonID", "PersonID_Related" }, new object[] { 11, 9 }, true);
+                    if (Then != null)
+                    {
+                        h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 12, 1, "Lang", false }, false);
+                        h.InsertData("TPersonRelationZuPerson", new[] { "PersonID", "PersonID_Related" }, new object[] { 12, 9 }, true);
+                    }
                 }
                 string shown = null;
                 int ticks = 0;
@@ -935,17 +946,47 @@ namespace IxvoTia.Tests.Part022
                     if (main.SelectedPage.Name != "Vertreter") main.SelectedPage = main.Pages.First(p => p.Name == "Vertreter");
                     else if (((DataGridView)Field(f, "DGVMainPersonenFremd")).Rows.Count > 0 && details.SelectedPage.Name != "PageDetailKundenVonV")
                         details.SelectedPage = details.Pages.First(p => p.Name == "PageDetailKundenVonV");
-                    if (grid.Rows.Count < 1 && ++ticks < 60) return;
+                    if (grid.Rows.Count < (Then == null ? 1 : 2) && ++ticks < 60) return;
                     user.Stop();
                     var columns = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
                     shown = string.Join(" ", columns.Select(c => c.HeaderText)) + " |" + string.Concat(grid.Rows.Cast<DataGridViewRow>()
                         .SelectMany(r => columns.Select(c => r.Cells[c.Index].FormattedValue as string)).Where(v => !string.IsNullOrEmpty(v)).Select(v => " " + v));
+                    if (Then != null)
+                    {
+                        int waited = 0;
+                        var editor = new Timer { Interval = 300 };
+                        editor.Tick += (s2, e2) =>
+                        {
+                            Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonDiskret" && x.Visible);
+                            if ((d == null || string.IsNullOrEmpty(Opened = ((Control)Field(Field(d, "Stammdaten"), "_Nachname")).Text)) && ++waited < 40) return;
+                            editor.Stop();
+                            if (d != null) d.Close();
+                        };
+                        editor.Start();
+                        Then(f);
+                    }
                     f.Close();
                 };
                 user.Start();
                 ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal();
                 return shown;
             }
+
+            /// <summary>The agent's Kunden page with two customers: a double-click on the second, the name in the window it opens, closed; the key of the row selected then.</summary>
+            public string AgentsCustomerEdited()
+            {
+                AgentsCustomers(f =>
+                {
+                    Part005.LogOn.AsAdministrator("Part022", Db.Connection);
+                    var grid = (DataGridView)Field(f, "DGVDetailKundenVonV");
+                    grid.CurrentCell = grid.Rows[1].Cells[grid.CurrentCell.ColumnIndex];
+                    f.GetType().GetMethod("DGVDetailKorrespondenz_CellDoubleClick", Any).Invoke(f, new object[] { null, new DataGridViewCellEventArgs(0, 1) });
+                    Opened += " " + ((DataRowView)grid.CurrentRow.DataBoundItem)["PersonID"];
+                });
+                return Opened;
+            }
+
+            string Opened;
 
             public string Agent()
             {

@@ -57,8 +57,18 @@ namespace IxvoTia.Tests.Part025
             finally { AppDomain.Unload(domain); }
         }
 
+        [Fact]
+        public void ADeletedListStaysAwayWhenTheNetworkCheckBringsItsKey()
+        {
+            AppDomain domain = AppDomain.CreateDomain("Part025", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try { Assert.Equal("1 0", ((Inside)domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName)).DeleteAndCheck()); }
+            finally { AppDomain.Unload(domain); }
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
+            static IDataBaseManager Dbm;
+
             /// <summary>025's plug-in installed, the administrator logged on, the loader started on the database.</summary>
             static Loader Start(Part005.Wo5Database db)
             {
@@ -68,9 +78,8 @@ namespace IxvoTia.Tests.Part025
                 foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "025_IxvoTiaWo5Sonstiges")))
                     File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
                 Part005.LogOn.AsAdministrator("Part025", db.Connection);
-                IDataBaseManager dbm;
                 ISettingsManager sm;
-                return Part006.OwnDomainHost.Start(db, new[] { Path.Combine(to, "IxvoTia.Wo5.Sonstiges.dll") }, out dbm, out sm);
+                return Part006.OwnDomainHost.Start(db, new[] { Path.Combine(to, "IxvoTia.Wo5.Sonstiges.dll") }, out Dbm, out sm);
             }
 
             /// <summary>freie Berechnungslisten (verwalten) opened on two lists: the second one Löschen, then the first, each confirmed.</summary>
@@ -97,6 +106,41 @@ namespace IxvoTia.Tests.Part025
                     user.Stop();
                     using (IDbAccessHelpers h = db.Open())
                         return grid.Rows.Count + " " + h.ExecuteScalarExt("SELECT COUNT(*) FROM TFreieBerechnungsListe WHERE Geloescht = False");
+                }
+            }
+
+            /// <summary>
+            /// A list deleted in the window (Löschen, confirmed), then the network check for rows changed since the last one
+            /// (as the settings manager's timer runs it): the keys it found, the window's rows after its refresh.
+            /// </summary>
+            public string DeleteAndCheck()
+            {
+                var db = new Part005.Wo5Database();
+                Loader loader = Start(db);
+                // the list as its window (Neu) saves it: touched now, the change told to the network
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    h.InsertData("TFreieBerechnungsListe", new[] { "Bezeichnung", "HeaderDatum", "HeaderBeschreibung", "HeaderAnzahl", "HeaderEinzelpreis", "HeaderFaktor", "HeaderSumme", "Geloescht", "TouchDate" },
+                        new object[] { "L1", "D", "B", "A", "E", "F", "S", false, DateTime.Now }, false);
+                    IxvoTia.OfficeKit.DataBase.DataTableTyping.TTableUpdateRequest.NotifyTableChangesToNetwork((DbAccessHelpers)h, new[] { new System.Collections.Generic.KeyValuePair<string, DateTime>("TFreieBerechnungsListe", DateTime.Now) });
+                }
+                using (var f = (Form)loader.CreatePluginInstance("KIT.FreieBerechnungslisteVerwaltung.Allgemein"))
+                {
+                    f.Show();
+                    var grid = (DataGridView)f.GetType().GetField("DGVMain", Any).GetValue(f);
+                    for (int i = 0; i < 100 && grid.Rows.Count < 1; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    var user = new Timer { Interval = 300 };
+                    user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) Part011.StartTests.Inside.All(g).OfType<Button>().First(b => new[] { "Yes", "OK" }.Contains(b.Text)).PerformClick(); };
+                    user.Start();
+                    grid.CurrentCell = grid.Rows[0].Cells[grid.FirstDisplayedScrollingColumnIndex];
+                    f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                    user.Stop();
+                    DataSet changes;
+                    using (IDbAccessHelpers h = db.Open())
+                        changes = IxvoTia.OfficeKit.DataBase.DataTableTyping.TTableUpdateRequest.GetDataSetWithNeededRefreshes(h);
+                    Dbm.PerformRefreshFrom(changes);
+                    for (int i = 0; i < 30 && grid.Rows.Count == 0; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    return changes.Tables["TFreieBerechnungsListe"].Rows.Count + " " + grid.Rows.Count;
                 }
             }
 
