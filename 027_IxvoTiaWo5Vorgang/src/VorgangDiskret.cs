@@ -362,10 +362,9 @@ namespace IxvoTia.Wo5.Vorgang
             object datum = GetValue(row, FieldName_Datum);
             Datum.Date = datum is DateTime ? (object)datum : null;
             object person = GetValue(row, FieldName_PersonID_Fremd);
-            if (person is int)
-            {
-                Person.PersonID = (int)person;
-            }
+            // without a customer the picker holds -1 (its Clear), not its start value 0: the drop-down takes any
+            // other value as the key to preselect and then finds no row to highlight
+            Person.PersonID = person is int ? (int)person : -1;
 
             if (DetailRelation != null)
             {

@@ -112,7 +112,8 @@ namespace IxvoTia.Tests.Part027
         public void ANewDocumentFindsItsCustomerByName()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal(new[] { "Firma (Nachname),PLZ", "PersonAll_FastSearch_NachnamePLZ" }, In.CustomerByName());
+            // no customer yet: the picker hands its drop-down -1, no key whose row the drop-down would look to highlight
+            Assert.Equal(new[] { "Firma (Nachname),PLZ", "PersonAll_FastSearch_NachnamePLZ", "-1" }, In.CustomerByName());
         }
 
         [Fact]
@@ -329,6 +330,7 @@ namespace IxvoTia.Tests.Part027
                         result.Add(((Control)Field(person, "SucheInFeld")).Text);
                         var fast = person.GetType().GetMethod("GetFastSearchDefinition", Any).Invoke(person, null);
                         result.Add(fast == null ? "none" : (string)fast.GetType().GetProperty("GlobalSearchSessionName").GetValue(fast));
+                        result.Add(person.GetType().GetProperty("PersonID").GetValue(person).ToString());
                         person.GetType().GetProperty("PersonID").SetValue(person, 1);
                         ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                     };
