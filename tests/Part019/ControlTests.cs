@@ -726,7 +726,7 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
-        public void TabFromTheLastVisibleCellGoesOnInTheNextLineAndANewLineLeftUntouchedIsDropped()
+        public void TabFromTheLastVisibleCellGoesOnInTheNextLineEndStopsThereAndANewLineLeftUntouchedIsDropped()
         {
             using (var form = new Form())
             {
@@ -750,6 +750,9 @@ namespace IxvoTia.Tests.Part019
                 Assert.Equal(new Point(0, 1), grid.CurrentCellAddress);
                 PressKey(grid, Keys.Tab | Keys.Shift);
                 Assert.Equal(new Point(1, 0), grid.CurrentCellAddress);
+                grid.CurrentCell = grid[0, 0];
+                PressKey(grid, Keys.End);
+                Assert.Equal(new Point(1, 0), grid.CurrentCellAddress);
 
                 // from the last line into the row for new records, then a click into the first line: no empty line
                 grid.CurrentCell = grid[1, 1];
@@ -758,30 +761,6 @@ namespace IxvoTia.Tests.Part019
                 grid.CurrentCell = grid[1, 0];
                 Assert.Equal(2, table.Rows.Count);
                 Assert.Equal(0, grid.CurrentCellAddress.Y);
-            }
-        }
-
-        [Fact]
-        public void EndGoesToTheLastVisibleCellOfTheLine()
-        {
-            using (var form = new Form())
-            {
-                var table = new DataTable("TKassenBuchDetail");
-                foreach (string c in new[] { "Beschreibung", "Einnahme", "Geloescht" })
-                    table.Columns.Add(c, typeof(string));
-                table.Rows.Add("Porto", "5", "0");
-                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill };
-                foreach (DataColumn c in table.Columns)
-                    grid.Columns.Add(new IxvoTia.OfficeKit.Krypton.Toolkit.KryptonDataGridViewTextBoxColumn { DataPropertyName = c.ColumnName, Visible = c.Ordinal < 2 });
-                form.Controls.Add(grid);
-                form.Show();
-                grid.DataSource = new BindingSource(table, null);
-                grid.Focus();
-                Application.DoEvents();
-
-                grid.CurrentCell = grid[0, 0];
-                PressKey(grid, Keys.End);
-                Assert.Equal(new Point(1, 0), grid.CurrentCellAddress);
             }
         }
 

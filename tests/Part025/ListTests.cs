@@ -82,6 +82,17 @@ namespace IxvoTia.Tests.Part025
                 return Part006.OwnDomainHost.Start(db, new[] { Path.Combine(to, "IxvoTia.Wo5.Sonstiges.dll") }, out Dbm, out sm);
             }
 
+            /// <summary>Löschen of the row in the list window, its question confirmed.</summary>
+            static void Delete(Form f, DataGridView grid, int row)
+            {
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) Part011.StartTests.Inside.All(g).OfType<Button>().First(b => new[] { "Yes", "OK" }.Contains(b.Text)).PerformClick(); };
+                user.Start();
+                grid.CurrentCell = grid.Rows[row].Cells[grid.FirstDisplayedScrollingColumnIndex];
+                f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                user.Stop();
+            }
+
             /// <summary>freie Berechnungslisten (verwalten) opened on two lists: the second one Löschen, then the first, each confirmed.</summary>
             public string DeleteBoth()
             {
@@ -95,15 +106,8 @@ namespace IxvoTia.Tests.Part025
                     f.Show();
                     var grid = (DataGridView)f.GetType().GetField("DGVMain", Any).GetValue(f);
                     for (int i = 0; i < 100 && grid.Rows.Count < 2; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
-                    var user = new Timer { Interval = 300 };
-                    user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) Part011.StartTests.Inside.All(g).OfType<Button>().First(b => new[] { "Yes", "OK" }.Contains(b.Text)).PerformClick(); };
-                    user.Start();
                     for (int row = 1; row >= 0 && grid.Rows.Count > row; row--)
-                    {
-                        grid.CurrentCell = grid.Rows[row].Cells[grid.FirstDisplayedScrollingColumnIndex];
-                        f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
-                    }
-                    user.Stop();
+                        Delete(f, grid, row);
                     using (IDbAccessHelpers h = db.Open())
                         return grid.Rows.Count + " " + h.ExecuteScalarExt("SELECT COUNT(*) FROM TFreieBerechnungsListe WHERE Geloescht = False");
                 }
@@ -129,12 +133,7 @@ namespace IxvoTia.Tests.Part025
                     f.Show();
                     var grid = (DataGridView)f.GetType().GetField("DGVMain", Any).GetValue(f);
                     for (int i = 0; i < 100 && grid.Rows.Count < 1; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
-                    var user = new Timer { Interval = 300 };
-                    user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) Part011.StartTests.Inside.All(g).OfType<Button>().First(b => new[] { "Yes", "OK" }.Contains(b.Text)).PerformClick(); };
-                    user.Start();
-                    grid.CurrentCell = grid.Rows[0].Cells[grid.FirstDisplayedScrollingColumnIndex];
-                    f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
-                    user.Stop();
+                    Delete(f, grid, 0);
                     DataSet changes;
                     using (IDbAccessHelpers h = db.Open())
                         changes = IxvoTia.OfficeKit.DataBase.DataTableTyping.TTableUpdateRequest.GetDataSetWithNeededRefreshes(h);
