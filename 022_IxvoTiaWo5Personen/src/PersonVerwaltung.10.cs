@@ -278,7 +278,7 @@ namespace IxvoTia.Wo5.Personen
             {
                 if (HasUserRight(StandardScopes.VerkaufteArtikel, UserAccessRights.Right.ReadAccess))
                 {
-                    DetailArtikelLbl.Visible = false;
+                    DetailKundenVonVLbl.Visible = false;
                     DGVDetailKundenVonV.Location = new Point(0, PageDetailKundenVonV.Padding.Top);
                     DGVDetailKundenVonV.Height = PageDetailKundenVonV.Height - PanelFuss.Height - PageDetailKundenVonV.Padding.Top;
                     DGVDetailKundenVonV.Width = PageDetailKundenVonV.Width;

@@ -714,7 +714,7 @@ namespace IxvoTia.Tests.Part022
                             r["PersonID"] = person[0];
                             r["PersonTyp_FixedChoiceID"] = person[1];
                             r["_v_fs_Firma"] = person[2];
-                            r["Geloescht"] = false;
+                            r["_i_Geloescht"] = false;
                             saved.Tables["TPerson"].Rows.Add(r);
                         }
                         ((IxvoTia.OfficeKit.Data.IRefreshService)service).UpdateDataSet(saved, null, IxvoTia.OfficeKit.Data.RefreshType.Default);
@@ -793,6 +793,18 @@ namespace IxvoTia.Tests.Part022
         public void TheAgentsCustomersPageShowsEachNameColumnOnce()
         {
             Assert.Equal("Kundennummer Vorname Nachname Firma Strasse PLZ Ort | K_0007 Kunz", In.AgentsCustomers());
+        }
+
+        [Fact]
+        public void TheAddressListShowsNoDeleteFlagColumn()
+        {
+            Assert.DoesNotContain("Geloescht", In.MainColumns());
+        }
+
+        [Fact]
+        public void TheAgentsCustomersPageShowsNoInfoLabelOverItsGrid()
+        {
+            Assert.False(In.InfoLabelShown());
         }
 
         [Fact]
@@ -928,6 +940,7 @@ namespace IxvoTia.Tests.Part022
             public string AgentsCustomers(Action<Form> Then = null)
             {
                 Start();
+                if (Admin) Part005.LogOn.AsAdministrator("Part022", Db.Connection);
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
                 {
                     h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 11, 1, "Kunz", false }, false);
@@ -955,6 +968,8 @@ namespace IxvoTia.Tests.Part022
                     if (grid.Rows.Count < (Then == null ? 1 : 2) && ++ticks < 60) return;
                     user.Stop();
                     var columns = grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+                    Info = ((Control)Field(f, "DetailKundenVonVLbl")).Visible;
+                    Main = string.Join(" ", ((DataGridView)Field(f, "DGVMainPersonenFremd")).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText));
                     shown = string.Join(" ", columns.Select(c => c.HeaderText)) + " |" + string.Concat(grid.Rows.Cast<DataGridViewRow>()
                         .SelectMany(r => columns.Select(c => r.Cells[c.Index].FormattedValue as string)).Where(v => !string.IsNullOrEmpty(v)).Select(v => " " + v));
                     if (Then != null)
@@ -1020,7 +1035,21 @@ namespace IxvoTia.Tests.Part022
                 return Opened;
             }
 
-            string Opened;
+            string Opened, Main;
+            bool Info, Admin;
+
+            public bool InfoLabelShown()
+            {
+                Admin = true;
+                AgentsCustomers();
+                return Info;
+            }
+
+            public string MainColumns()
+            {
+                AgentsCustomers();
+                return Main;
+            }
 
             public string Agent()
             {
