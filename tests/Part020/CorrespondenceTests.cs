@@ -199,7 +199,7 @@ namespace IxvoTia.Tests.Part020
         public void AShortLettersTicksAreStored()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal((0x4 | 0x1000).ToString(), In.Tick());
+            Assert.Equal((0x4 | 0x1000) + " 040 1", In.Tick());
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -238,6 +238,7 @@ namespace IxvoTia.Tests.Part020
                     user.Stop();
                     Func<string, object> field = n => f.GetType().GetField(n, Any).GetValue(f);
                     field("Kunde").GetType().GetProperty("PersonID").SetValue(field("Kunde"), customer);
+                    field("Kunde").GetType().GetProperty("Fax").SetValue(field("Kunde"), "040 1");
                     foreach (string box in new[] { "Kopie", "Ruecksprache" })
                     {
                         ((CheckBox)field(box)).Checked = true;
@@ -248,7 +249,8 @@ namespace IxvoTia.Tests.Part020
                 user.Start();
                 window.OpenModal();
                 using (IDbAccessHelpers h = db.Open())
-                    return Convert.ToString(h.ExecuteScalarExt("SELECT z.PNr FROM TKorrespondenzZusaetzeKurzbrief z INNER JOIN TKorrespondenz k ON k.KorrespondenzID = z.KorrespondenzID WHERE k.PersonID_Fremd = ?", customer));
+                    return Convert.ToString(h.ExecuteScalarExt("SELECT z.PNr FROM TKorrespondenzZusaetzeKurzbrief z INNER JOIN TKorrespondenz k ON k.KorrespondenzID = z.KorrespondenzID WHERE k.PersonID_Fremd = ?", customer))
+                        + " " + h.ExecuteScalarExt("SELECT z.Fax FROM TKorrespondenzZusaetze z INNER JOIN TKorrespondenz k ON k.KorrespondenzID = z.KorrespondenzID WHERE k.PersonID_Fremd = ?", customer);
             }
         }
     }
