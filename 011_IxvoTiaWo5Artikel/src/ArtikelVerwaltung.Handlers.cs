@@ -199,6 +199,17 @@ namespace IxvoTia.Wo5.Artikel
         }
 
         /// <summary>
+        /// The detail pages are written from the data set: a refresh of the article's data (an edit's refresh can come after
+        /// its window closed) writes them again for the current article.
+        /// </summary>
+        protected override void RefreshDataSetImp(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<DataSet> sender, DataSet RefreshSet, string DataSetKey)
+        {
+            base.RefreshDataSetImp(sender, RefreshSet, DataSetKey);
+            if (DataSetKey == DataSetKey_Artikel && !IsDisposed)
+                UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always, string.Empty);
+        }
+
+        /// <summary>
         /// The commands follow the content page: the batch change ("Gemeinsam") exists for
         /// articles and free texts only.
         /// </summary>

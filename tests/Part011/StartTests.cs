@@ -45,6 +45,12 @@ namespace IxvoTia.Tests.Part011
         }
 
         [Fact]
+        public void AnArticlesNewTextComingWithTheListsRefreshShowsInTheListAndItsDetails()
+        {
+            Assert.Equal("Schraube verzinkt|Schraube verzinkt", In.EditArticle());
+        }
+
+        [Fact]
         public void ArticleFileImportedFromTheMenuStoresItsArticles()
         {
             // the user picks the file, loads the mapping of its fields and imports
@@ -170,6 +176,32 @@ namespace IxvoTia.Tests.Part011
                     // what Schließen stores
                     object saved = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetMethod("SaveAllDataSets", Any).Invoke(f, null);
                     return new[] { rows, saved.ToString() };
+                }
+            }
+
+            /// <summary>
+            /// Artikel (verwalten): the article's new text comes with the list's refresh after its page Details was shown (as
+            /// the refresh of an edit arrives after the edit window closed); the list's row and the page a moment later.
+            /// </summary>
+            public string EditArticle()
+            {
+                string to = Install("011_IxvoTiaWo5Artikel");
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TArtikel", new[] { "ArtikelID", "Nummer", "Bezeichnung", "ArtikelTyp_FixedChoiceID" }, new object[] { 3, "A-1", "Schraube", 1 }, false);
+                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
+                using (var f = (Form)loader.CreatePluginInstance("KIT.ArtikelVerwaltung.Allgemein+Einzelartikel"))
+                {
+                    f.Show();
+                    var dgv = (DataGridView)f.GetType().GetField("DGVMainArtikel", Any).GetValue(f);
+                    var rtf = (Control)f.GetType().GetField("RtfDetailBeschreibung", Any).GetValue(f);
+                    for (int i = 0; i < 100 && rtf.Text.Trim() != "Schraube"; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    var refresh = ((DataSet)f.GetType().GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null).Invoke(f, new object[] { "Artikel" })).Copy();
+                    refresh.Tables["TArtikel"].Select("ArtikelID = 3")[0]["_v_fs_Bezeichnung"] = "Schraube verzinkt";
+                    refresh.AcceptChanges();
+                    typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetMethod("RefreshDataSet", Any).Invoke(f, new object[] { null, refresh, "Artikel" });
+                    for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    return dgv.Rows[0].Cells["_v_fs_Bezeichnung"].Value + "|" + rtf.Text.Trim();
                 }
             }
 
