@@ -29,6 +29,7 @@ namespace IxvoTia.Tests.Part020
     public class CorrespondenceTests : IClassFixture<Wo5Database>, IDisposable
     {
         readonly Wo5Database Db;
+        readonly IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager Manager;
 
         /// <summary>The process's settings manager and the loader's handler go with the test, as they go when the program ends.</summary>
         public void Dispose()
@@ -70,6 +71,7 @@ namespace IxvoTia.Tests.Part020
             bag.DataBaseManager = (IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager)loader.CreatePluginInstance("KIT.DataBaseManager.Default", new object[] { PrincipalAccess.SelectedDataBase });
             bag.ConfiguratonManager = (IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager)loader.CreatePluginInstance("KIT.SettingsManager.Default");
             bag.DataBaseManager.Initialize(null, bag);
+            Manager = bag.DataBaseManager;
             bag.ConfiguratonManager.Initialize(null, bag);
             SettingsManager.SetInstance(bag.ConfiguratonManager);
         }
@@ -182,6 +184,33 @@ namespace IxvoTia.Tests.Part020
                 Assert.Null(F(settings, "Preselect"));
                 Assert.Equal("Mustermann", F(trigger, "_InitialSearchText"));
             }
+        }
+
+        /// <summary>The rows of the window's search session (SearchSessionName) with the given "PluginId.SearchSessionName".</summary>
+        IEnumerable<DataRow> Found(string set) => DbManager.CreateSearchSession(Manager, "view://localhost/Plugins/020_IxvoTiaWo5Korrespondenz/KIT." + set,
+            IxvoTia.OfficeKit.Data.Conditions.Sorting.SORT.Empty).GetDataSet(IxvoTia.OfficeKit.Data.Conditions.Objects.CONST_LITERAL.TRUE_BOOL).Tables[0].Rows.Cast<DataRow>();
+
+        [Fact]
+        public void TheStandardLetterSearchesFindTheStoredStandardLetters()
+        {
+            using (IDbAccessHelpers db = Db.Open())
+            {
+                string[] text = { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Betreff", "SchluesselWorte", "Geloescht" };
+                db.InsertData("TKorrespondenzTextVorlagen", text, new object[] { 2, null, null, false }, true);
+                db.InsertData("TKorrespondenzTextVorlagen", text, new object[] { 1, "Hausmesse", "Einladung", false }, true);
+            }
+            // "Standardbrief..." (letter) and "bestehenden Standardbrief suchen..." (serial letter): the standard letter, not the template row
+            foreach (string window in new[] { "KorrespondenzDiskret", "SerienKorrespondenz" })
+                Assert.Equal(new[] { "Hausmesse Einladung" }, Found(window + ".KorrespondenzTemplateFull").Select(r => r["_v_fs_Betreff"] + " " + r["_v_fs_Schlüsselworte"]));
+        }
+
+        [Fact]
+        public void TheLetterSearchesLeaveOutTheTypeTemplates()
+        {
+            using (IDbAccessHelpers db = Db.Open())
+                db.InsertData("TKorrespondenz", new[] { "KorrespondenzTyp_FixedChoiceID", "Geloescht" }, new object[] { 2, false }, true);
+            foreach (string set in new[] { "KorrespondenzFull", "KorrespondenzFast" })
+                Assert.DoesNotContain(Found("KorrespondenzDiskret." + set), r => Convert.ToInt32(r["KorrespondenzTyp_FixedChoiceID"]) % 2 == 0);
         }
     }
 

@@ -60,7 +60,7 @@ namespace IxvoTia.Tests.Part020
         {
             string[] r = In.SerialLetter();
             // the two customers are listed (not the templates of the group) above the Detaildaten bar, whose button opens the
-            // selected customer; each gets a letter of its own with the own company's print options and sender line, no error is shown
+            // selected customer (no delete-flag column); each gets a letter of its own with the own company's print options and sender line, no error is shown
             Assert.Equal(new[] { "5,7", "above the bar", "KIT.PersonDiskret.Bearbeiten+Kunde 5", "Print_AbsenderHeaderData: False", "Print_Fusszeilen: False",
                 "Print_AbsenderFaxData: True", "Anschrift Absender kurz: Eigner · Berlin", "5 Einladung Hausmesse", "7 Einladung Hausmesse" }, r);
         }
@@ -429,7 +429,8 @@ namespace IxvoTia.Tests.Part020
                     var rows = ((DataSet)window.GetType().GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null).Invoke(window, new object[] { "Serienbrief" })).Tables[0].Rows;
                     r.Add(string.Join(",", rows.Cast<DataRow>().Select(x => "" + x["PersonID"])));
                     var grid = (Control)F(window, "DGVMainPersonen");
-                    r.Add(grid.Bottom <= ((Control)F(window, "OkDetailButtonBar")).Top ? "above the bar" : grid.Bounds + " under the bar");
+                    r.Add((grid.Bottom <= ((Control)F(window, "OkDetailButtonBar")).Top ? "above the bar" : grid.Bounds + " under the bar")
+                        + string.Concat(((DataGridView)grid).Columns.Cast<DataGridViewColumn>().Where(c => c.Visible && c.DataPropertyName.EndsWith("Geloescht")).Select(c => " " + c.DataPropertyName)));
                     Requested.Clear();
                     window.GetType().GetMethod("CmdEditDetail_Execute", Any).Invoke(window, new object[] { null, EventArgs.Empty });
                     r.AddRange(Requested);
