@@ -1024,9 +1024,9 @@ namespace IxvoTia.Tests.Part022
             /// <summary>The agent's Kunden page with two customers: a double-click on the second, the name in the window it opens, closed; the key of the row selected then.</summary>
             public string AgentsCustomerEdited()
             {
+                Admin = true;
                 AgentsCustomers(f =>
                 {
-                    Part005.LogOn.AsAdministrator("Part022", Db.Connection);
                     var grid = (DataGridView)Field(f, "DGVDetailKundenVonV");
                     grid.CurrentCell = grid.Rows[1].Cells[grid.CurrentCell.ColumnIndex];
                     f.GetType().GetMethod("DGVDetailKorrespondenz_CellDoubleClick", Any).Invoke(f, new object[] { null, new DataGridViewCellEventArgs(0, 1) });
