@@ -179,7 +179,14 @@ namespace IxvoTia.Wo5.GUITools {
           OurPermissionSet.Assert();
         }
 
+        // Mono's currency manager tells no current change when a Reset (a filter that matches nothing) empties the
+        // list, .NET's does: the detail pages that follow the current row (022's Stammdaten) are written then.
+        bool Emptied = e.ListChangedType == ListChangedType.Reset && Count == 0 && CurrencyManager != null && Position != -1;
         base.OnListChanged(e);
+        if (Emptied && Position == -1) {
+          OnCurrentChanged(EventArgs.Empty);
+          OnCurrentItemChanged(EventArgs.Empty);
+        }
       }
     }
 

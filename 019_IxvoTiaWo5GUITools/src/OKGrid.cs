@@ -1190,7 +1190,10 @@ namespace IxvoTia.Wo5.GUITools
                 return;
             }
             base.OnCellValueNeeded(e);
-
+            // .NET's image cell shows its column's Image for a cell without value (022's BewPic: a blank for a person
+            // without rating), Mono's its error image.
+            if (e.Value == null && Columns[e.ColumnIndex] is DataGridViewImageColumn ImageColumn)
+                e.Value = ImageColumn.Image;
         }
 
         protected override void OnCellValuePushed(DataGridViewCellValueEventArgs e)

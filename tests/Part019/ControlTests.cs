@@ -360,6 +360,22 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void AnImageCellWithoutValueShowsItsColumnsImage()
+        {
+            // 022's address list: BewPic is filled in CellValueNeeded only for a rated person
+            using (var form = new Form())
+            using (var blank = new Bitmap(1, 1))
+            {
+                var grid = new OKGrid { VirtualMode = true, AllowUserToAddRows = false, Settings = new SettingsManager.SettingsDictionaryContainer(null) };
+                grid.Columns.Add(new DataGridViewImageColumn { Image = blank });
+                grid.RowCount = 1;
+                form.Controls.Add(grid);
+                form.Show();
+                Assert.Same(blank, grid.Rows[0].Cells[0].Value);
+            }
+        }
+
+        [Fact]
         public void AFloatColumnOfAListWithoutRowsShowsItsNameAndNumberFormat()
         {
             // the free calculation list's detail grid: its column names carry the grid prefixes
@@ -908,6 +924,20 @@ namespace IxvoTia.Tests.Part019
             Assert.Equal("1 Rechnung 4711", lines());
             masters.Filter = "Typ = 13";
             Assert.Equal("0 ", lines());
+        }
+
+        [Fact]
+        public void AFilterThatEmptiesTheListTellsTheCurrentItemGone()
+        {
+            // 022's address list writes its Stammdaten page on CurrentItemChanged: a search that finds no one empties it
+            var t = new DataTable("TPerson");
+            t.Columns.Add("NachName");
+            t.Rows.Add("Alpha");
+            var list = new OKBindingSource { DataSource = new DataSet { Tables = { t } }, DataMember = "TPerson" };
+            int told = 0;
+            list.CurrentItemChanged += delegate { told++; };
+            list.Filter = "NachName = 'zzz'";
+            Assert.Equal(1, told);
         }
 
         [Fact]
