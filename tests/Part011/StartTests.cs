@@ -41,7 +41,13 @@ namespace IxvoTia.Tests.Part011
         [Fact]
         public void ArticleDeletedInTheListGoesWithItsPricesAndTheListSavesOnClosing()
         {
-            Assert.Equal(new[] { "0 0 0", "True" }, In.DeleteArticle());
+            Assert.Equal(new[] { "0 0 0", "True" }, In.DeleteArticle().Take(2));
+        }
+
+        [Fact]
+        public void AfterTheLastRowOfTheListIsDeletedItsStatusBarSaysNoLongerThatDataAreRefreshed()
+        {
+            Assert.DoesNotContain("aktualisiert", In.DeleteArticle()[2]);
         }
 
         [Fact]
@@ -170,12 +176,15 @@ namespace IxvoTia.Tests.Part011
                     user.Start();
                     f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
                     user.Stop();
+                    for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    object bar = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("Wo5StatusBarMain", Any).GetValue(f);
+                    string status = ((Control)bar.GetType().GetField("ContextLabel", Any).GetValue(bar)).Text;
                     string rows;
                     using (IDbAccessHelpers h = db.Open())
                         rows = string.Join(" ", new[] { "TArtikel", "TArtikelEinkauf", "TArtikelPreisVK" }.Select(t => h.ExecuteScalarExt("SELECT COUNT(*) FROM " + t + " WHERE ArtikelID = ?", 3)));
                     // what Schließen stores
                     object saved = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetMethod("SaveAllDataSets", Any).Invoke(f, null);
-                    return new[] { rows, saved.ToString() };
+                    return new[] { rows, saved.ToString(), status };
                 }
             }
 

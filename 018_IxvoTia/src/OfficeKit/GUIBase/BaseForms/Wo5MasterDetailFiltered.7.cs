@@ -831,8 +831,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             }
             private object GetPrimaryKey(DataGridView Grid, int RowIndex)
             {
-                // Rows not backed by a DataRowView have no key, so null is recorded for them.
-                if (!(Source[RowIndex] is DataRowView))
+                // Rows not backed by a DataRowView have no key, so null is recorded for them; so is a row the grid still
+                // shows after its record left the source (deleted while the grid's list events were suspended).
+                if (RowIndex >= Source.Count || !(Source[RowIndex] is DataRowView))
                     return null;
                 return ((DataRowView)Source[RowIndex]).Row[Table.PrimaryKey[0]];
             }
