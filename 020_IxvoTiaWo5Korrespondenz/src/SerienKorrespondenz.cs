@@ -838,10 +838,10 @@ namespace IxvoTia.Wo5.Korrespondenz
                 case RequestedAction.SearchCall:
                 case RequestedAction.SearchExcact:
                 case RequestedAction.SearchLoad:
-                    // Plain search actions bring no full record. Only LoadFullDataSet fills the
-                    // form.
+                    // Plain search actions bring no full record. Only the chosen record (Ok: the
+                    // search's OK or double click) fills the form.
                     return;
-                case RequestedAction.LoadFullDataSet:
+                case RequestedAction.Ok:
                     var dataSet = e.GetFullDataSet();
                     if (dataSet == null)
                     {

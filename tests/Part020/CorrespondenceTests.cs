@@ -202,6 +202,14 @@ namespace IxvoTia.Tests.Part020
             // "Standardbrief..." (letter) and "bestehenden Standardbrief suchen..." (serial letter): the standard letter, not the template row
             foreach (string window in new[] { "KorrespondenzDiskret", "SerienKorrespondenz" })
                 Assert.Equal(new[] { "Hausmesse Einladung" }, Found(window + ".KorrespondenzTemplateFull").Select(r => r["_v_fs_Betreff"] + " " + r["_v_fs_Schlüsselworte"]));
+            // OK or a double click in the serial letter's search (the search's Ok answer) gives the standard letter's Betreff to the mask
+            using (var form = (Form)Activator.CreateInstance(Window.Assembly.GetType("IxvoTia.Wo5.Korrespondenz.SerienKorrespondenz", true)))
+            {
+                var trigger = (OKDataBaseSearch.SearchTrigger)F(form, "searchTrigger_Template");
+                Call(form, "searchTrigger_Template_SearchResultDataAvailable", trigger, new OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventArgs(trigger, new IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchResultInfos
+                    { Action = IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.Ok, ResultSet = Found("SerienKorrespondenz.KorrespondenzTemplateFull").First().Table.DataSet }));
+                Assert.Equal("Hausmesse", ((Control)F(form, "Betreff")).Text);
+            }
         }
 
         [Fact]
