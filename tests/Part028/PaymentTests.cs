@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using IxvoTia.OfficeKit.Printing;
@@ -19,6 +20,28 @@ namespace IxvoTia.Tests.Part028
         [Fact] public void AFormTheAdapterReportsPrintedIsMarkedPrinted() { Part011.Isolated.Run(P.PrintedMark); }
         [Fact] public void AFormPrintedFromThePaymentListIsMarkedPrinted() { Part011.Isolated.Run(P.PrintedMarkSingle); }
         [Fact] public void TheDayListPrintsTheEntriesTickedInItsGrid() { Part011.Isolated.Run(P.DayListTicks); }
+
+        [Fact]
+        public void ADepositSlipsChequesKeepTheirOrderWhenTheRefreshOfItsSaveBringsTheirKeys()
+        {
+            // a new Scheckeinreicher's three cheque lines under the set's own keys 1-3; one line stored before, so the
+            // update's refresh (its data base manager in another domain) brings them as added rows under 2-4
+            Func<int, DataSet> lines = First =>
+            {
+                var ds = new DataSet();
+                DataTable t = ds.Tables.Add("TZahlungsverkehrVorgangDetail");
+                t.PrimaryKey = new[] { t.Columns.Add("ZahlungsverkehrVorgangDetailID", typeof(int)) };
+                t.Columns.Add("_vw_ScheckNr");
+                for (int i = 0; i < 3; i++)
+                    t.Rows.Add(First + i, "100" + (i + 1));
+                ds.ExtendedProperties["UpdSuccess"] = true;
+                return ds;
+            };
+            DataSet window = lines(1);
+            IxvoTia.OfficeKit.Plugin.DbManager.RefreshDataSet(window, lines(2), true, null);
+            // the rows in the order they print in
+            Assert.Equal("2:1001 3:1002 4:1003", string.Join(" ", window.Tables[0].Rows.Cast<DataRow>().Select(r => r[0] + ":" + r[1])));
+        }
     }
 
     /// <summary>The print adapter's answer to a job (what the List &amp; Label adapter reports).</summary>

@@ -395,8 +395,9 @@ namespace IxvoTia.OfficeKit.Plugin
 								}
 								continue;
 							}
-							bool taken = row.RowState == DataRowState.Added && addedRows.Count > 0 && (existing == null || addedRows.Remove(existing));
-							if (taken && existing == null)
+							// (in the order they were written: an added row's own key is the data set's, and may be another new row's database key)
+							bool taken = row.RowState == DataRowState.Added && addedRows.Count > 0;
+							if (taken)
 							{
 								existing = addedRows[0];
 								addedRows.RemoveAt(0);
