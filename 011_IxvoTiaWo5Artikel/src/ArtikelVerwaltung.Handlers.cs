@@ -94,12 +94,21 @@ namespace IxvoTia.Wo5.Artikel
 
         /// <summary>
         /// The on-demand detail pages follow the master page shown (its grid gives the article
-        /// the details are loaded for).
+        /// the details are loaded for). The detail selection is held while the pages change (hiding
+        /// the old master page's detail pages selects others of them, which the new master page
+        /// could not fill) until AdjustPageContents_PostShown resumes it.
         /// </summary>
         protected override void CleanupPageContents_PostStoreSelections(KryptonPage ActualPage, KryptonPage PageToShow)
         {
+            OkNavigatorDetail.SuspendSelect();
             base.UpdateOnDemandDetailDataHandler(PageToShow.Name);
             base.CleanupPageContents_PostStoreSelections(ActualPage, PageToShow);
+        }
+
+        protected override void AdjustPageContents_PostShown(KryptonPage PageToShow, List<GridSelectionRestoreInfos> GridsToPaint)
+        {
+            base.AdjustPageContents_PostShown(PageToShow, GridsToPaint);
+            OkNavigatorDetail.ResumeSelect();
         }
 
         /// <summary>

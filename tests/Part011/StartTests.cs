@@ -57,6 +57,12 @@ namespace IxvoTia.Tests.Part011
         }
 
         [Fact]
+        public void FreeTextListShowsItsTabArtikelkombinationWithoutAnError()
+        {
+            Assert.Equal("Artikelkombination PageDetailDetails", In.FreeTextListToCombinations());
+        }
+
+        [Fact]
         public void ArticleFileImportedFromTheMenuStoresItsArticles()
         {
             // the user picks the file, loads the mapping of its fields and imports
@@ -185,6 +191,26 @@ namespace IxvoTia.Tests.Part011
                     // what Schließen stores
                     object saved = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetMethod("SaveAllDataSets", Any).Invoke(f, null);
                     return new[] { rows, saved.ToString(), status };
+                }
+            }
+
+            /// <summary>Artikelfreitexte (verwalten) with a free text, its details shown: the tab Artikelkombination chosen.</summary>
+            public string FreeTextListToCombinations()
+            {
+                string to = Install("011_IxvoTiaWo5Artikel");
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TArtikel", new[] { "ArtikelID", "Nummer", "Bezeichnung", "ArtikelTyp_FixedChoiceID" }, new object[] { 3, "F-1", "Montage", 7 }, false);
+                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"));
+                using (var f = (Form)loader.CreatePluginInstance("KIT.ArtikelVerwaltung.Allgemein+Freitext"))
+                {
+                    f.Show();
+                    var dgv = (DataGridView)f.GetType().GetField("DGVMainArtikel", Any).GetValue(f);
+                    for (int i = 0; i < 100 && dgv.Rows.Count == 0; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    Func<string, IxvoTia.Wo5.GUITools.OKNavigator> nav = n => (IxvoTia.Wo5.GUITools.OKNavigator)f.GetType().GetField(n, Any).GetValue(f);
+                    nav("OkNavigatorContent").SelectedPage = nav("OkNavigatorContent").Pages["Artikelkombination"];
+                    for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    return nav("OkNavigatorContent").SelectedPage.Name + " " + nav("OkNavigatorDetail").SelectedPage.Name;
                 }
             }
 

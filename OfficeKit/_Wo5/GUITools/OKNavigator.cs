@@ -4,12 +4,13 @@ namespace IxvoTia.Wo5.GUITools
 {
     /// <summary>
     /// Krypton navigator whose page selection can be held while pages are changed: between
-    /// SuspendSelect and the matching ResumeSelect the layout is held, and ResumeSelect can name
-    /// the page to select then.
+    /// SuspendSelect and the matching ResumeSelect the layout and the Selected event are held, and
+    /// ResumeSelect can name the page to select then.
     /// </summary>
     public class OKNavigator : KryptonNavigator
     {
         private int SelectSuspendCount;
+        private KryptonPageEventArgs HeldSelected;
 
         public OKNavigator()
             : base()
@@ -39,7 +40,7 @@ namespace IxvoTia.Wo5.GUITools
 
         /// <summary>
         /// Ends one SuspendSelect; the given page (if it belongs to this navigator and is
-        /// visible) becomes the selected one.
+        /// visible) becomes the selected one, else a held Selected of the page selected now is raised.
         /// </summary>
         public void ResumeSelect(KryptonPage Page)
         {
@@ -47,6 +48,19 @@ namespace IxvoTia.Wo5.GUITools
                 ResumeLayout(true);
             if (Page != null && Pages.Contains(Page) && Page.Visible && !object.ReferenceEquals(SelectedPage, Page))
                 SelectedPage = Page;
+            else if (!IsSelectSuspended && HeldSelected != null && object.ReferenceEquals(HeldSelected.Item, SelectedPage))
+                base.OnSelected(HeldSelected);
+            if (!IsSelectSuspended)
+                HeldSelected = null;
+        }
+
+        /// <summary>While the selection is suspended, pages selected on the way are not yet shown as selected.</summary>
+        protected override void OnSelected(KryptonPageEventArgs e)
+        {
+            if (IsSelectSuspended)
+                HeldSelected = e;
+            else
+                base.OnSelected(e);
         }
 
         /// <summary>
