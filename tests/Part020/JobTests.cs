@@ -91,6 +91,13 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
+        public void ALetterPrintedWithoutAnyOwnCompanyShowsTheProgramsBoxAndPrints()
+        {
+            // a new database before Eigene Daten: the box of no own data, no exception, a letter with an empty sender
+            Assert.Equal(new[] { "Keine Eigenpersonen Daten gefunden!", "Firma: " }, In.PrintLetterWithoutOwnCompany());
+        }
+
+        [Fact]
         public void AFaxGoesOnTheFaxToTheCustomersNumber()
         {
             Assert.Equal(new[] { "Fax: 089 7654321" }, In.SendFax());
@@ -216,6 +223,8 @@ namespace IxvoTia.Tests.Part020
 
         }
 
+        static readonly List<string> Boxes = new List<string>();
+
         /// <summary>The user answers: Yes to a question (create the layout), OK to any notice or name, "Senden" in the mail dialog.</summary>
         static Timer User()
         {
@@ -230,6 +239,7 @@ namespace IxvoTia.Tests.Part020
                     else
                     {
                         FieldInfo text = f.GetType().GetField("msgbox_text", Any);
+                        if (text != null && !Boxes.Contains("" + text.GetValue(f))) Boxes.Add("" + text.GetValue(f));
                         f.DialogResult = text != null && ("" + text.GetValue(f)).Contains("?") ? DialogResult.Yes : DialogResult.OK;
                     }
                 }
@@ -381,6 +391,18 @@ namespace IxvoTia.Tests.Part020
             Db.Dispose();
             return printed.Where(l => l.StartsWith("Dokument.Eigendaten.Firma")).Select(l => l.Substring("Dokument.Eigendaten.".Length))
                 .Concat(listed.Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])).Concat(Errors).ToArray();
+        }
+
+        /// <summary>A letter printed with no own company at all (none made yet): the boxes shown, the print's own company name.</summary>
+        public string[] PrintLetterWithoutOwnCompany()
+        {
+            Start();
+            Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, -1);
+            using (IDbAccessHelpers h = Db.Open())
+                h.UpdateData("TPerson", "WHERE [PersonID] = 6", new[] { "PersonTyp_FixedChoiceID" }, new object[] { 1 }, null);
+            string[][] printed = Jobs("Brief", "Drucken", "Drucken");
+            Db.Dispose();
+            return Boxes.Where(b => !b.Contains("?")).Concat(printed.Last().Where(l => l.StartsWith("Dokument.Eigendaten.Firma")).Select(l => l.Substring("Dokument.Eigendaten.".Length))).Concat(Errors).ToArray();
         }
 
         /// <summary>A fax to customer 5, whose fax number is stored, sent from its window: the first line of each output.</summary>

@@ -372,14 +372,14 @@ namespace IxvoTia.OfficeKit.Shared
                 _EigenID = (int?)SettingsManager.GetSetting(SettingsManager.GlobalSetting.IdEigenperson);
             }
             // A missing setting or the value -1 falls back to the first person found with
-            // PersonTyp_FixedChoiceID 7. The result is cached per instance, and the lookup throws
-            // when no such person exists.
+            // PersonTyp_FixedChoiceID 7. The result is cached per instance; when no such person
+            // exists -1 stays, and GetPersonEigenRow finds no data for it.
             if (!_EigenID.HasValue || _EigenID == -1)
             {
                 DbManager Db = Loader.GetLocalLoader().CreatePluginInstance("KIT.DataBaseManager.Default", PrincipalAccess.SelectedDataBase) as DbManager;
 
                 DataSet Set = GetFirstPersonEigenOnDemand(Db);
-                _EigenID = Set.Tables[0].Rows[0][cPersonID] as Int32?;
+                _EigenID = Set.Tables[0].Rows.Count > 0 ? Set.Tables[0].Rows[0][cPersonID] as Int32? : -1;
 
             }
             return _EigenID.Value;
