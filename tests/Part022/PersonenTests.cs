@@ -802,6 +802,12 @@ namespace IxvoTia.Tests.Part022
         }
 
         [Fact]
+        public void TheAddressWindowShowsTheStoredRating()
+        {
+            Assert.Equal("Gesperrt", In.Rating());
+        }
+
+        [Fact]
         public void TheAgentsCustomersPageShowsNoInfoLabelOverItsGrid()
         {
             Assert.False(In.InfoLabelShown());
@@ -1049,6 +1055,20 @@ namespace IxvoTia.Tests.Part022
             {
                 AgentsCustomers();
                 return Main;
+            }
+
+            public string Rating()
+            {
+                Start();
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 11, 1, "Kunz", false }, false);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "PersonBewertung_FixedChoiceID" }, new object[] { 11, 3 }, true);
+                }
+                string shown = null;
+                Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => shown = ((Control)Field(form, "Bewertung")).Text,
+                    new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(11));
+                return shown;
             }
 
             public string Agent()
