@@ -505,8 +505,8 @@ namespace IxvoTia.Wo5.Personen
 
 		private void Bewertung_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			// The selected rating index is used directly as the image position in imgList.
-			this.BewertungPicture.BackgroundImage=this.imgList.Images[Bewertung.SelectedIndex];
+			// The selected rating index is used directly as the image position in imgList; no rating (-1) shows none.
+			this.BewertungPicture.BackgroundImage=Bewertung.SelectedIndex<0 ? null : this.imgList.Images[Bewertung.SelectedIndex];
 		}
 
 		private void EMail_TextChanged(object sender, System.EventArgs e)

@@ -561,6 +561,7 @@ namespace IxvoTia.Wo5.Personen
             this.DB_PersonPreisGruppe.Owner = this.PersonFremdZusätzeToControlBinder;
             this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_PersonPreisGruppe);
             this.DB_Bewertung.ColumnName = "PersonBewertung_FixedChoiceID";
+            this.DB_Bewertung.NullValue = System.DBNull.Value;
             this.DB_Bewertung.Owner = this.PersonFremdZusätzeToControlBinder;
             this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Bewertung);
             // 
