@@ -561,6 +561,7 @@ namespace IxvoTia.Wo5.Personen
             this.DB_PersonPreisGruppe.Owner = this.PersonFremdZusätzeToControlBinder;
             this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_PersonPreisGruppe);
             this.DB_Bewertung.ColumnName = "PersonBewertung_FixedChoiceID";
+            this.DB_Bewertung.NullValue = System.DBNull.Value;
             this.DB_Bewertung.Owner = this.PersonFremdZusätzeToControlBinder;
             this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_Bewertung);
             // 
@@ -685,6 +686,12 @@ namespace IxvoTia.Wo5.Personen
                 new GUIPropertyAccess { Name = "Bemerkung.Text", Owner = this.Bemerkung, Property = "Text" },
                 new GUIPropertyAccess { Name = "DB_NummerBeiPerson.ValueObject", Owner = this.DB_NummerBeiPerson, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "MeineKundennummerDort.Text", Owner = this.MeineKundennummerDort, Property = "Text" },
+                new GUIPropertyAccess { Name = "Bewertung.DisplayMember", Owner = this.Bewertung, Property = "DisplayMember" },
+                new GUIPropertyAccess { Name = "Bewertung.ValueMember", Owner = this.Bewertung, Property = "ValueMember" },
+                new GUIPropertyAccess { Name = "Bewertung.DataSource", Owner = this.Bewertung, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "Bewertung.SelectedValue", Owner = this.Bewertung, Property = "SelectedValue" },
+                new GUIPropertyAccess { Name = "DB_Bewertung.ParentData", Owner = this.DB_Bewertung, Property = "ParentData" },
+                new GUIPropertyAccess { Name = "DB_Bewertung.ValueObject", Owner = this.DB_Bewertung, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "ZahlungsverkehrKontoToControlBinder.DataSource", Owner = this.ZahlungsverkehrKontoToControlBinder, Property = "DataSource" },
                 new GUIPropertyAccess { Name = "DB_KontoBeschreibung.ValueObject", Owner = this.DB_KontoBeschreibung, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "Konto._Beschreibung.Text", Owner = this.Konto._Beschreibung, Property = "Text" },
