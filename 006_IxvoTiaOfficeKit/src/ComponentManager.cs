@@ -284,8 +284,8 @@ namespace IxvoTia.OfficeKit
             {
                 // The host's boxes below (error box, questions of the main menu's Datei commands) are windows of its
                 // domain: their loops serve the plug-ins' windows (the menu's drop-down, which kept the mouse till served),
-                // and the host is served after they close (see DomainPumps).
-                Loader.StartPump();
+                // and the host is served after they close (see DomainPumps); the others take no input while they run.
+                Loader.StartHostPump();
                 switch (PluginCreationId)
                 {
                     case "#Internal.ShowError":

@@ -55,8 +55,8 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             lock (Pumps) Pumps.RemoveAll(delegate (Entry Known) { return Known.Pump == null; });
         }
 
-        /// <summary>Lets every domain but the caller's handle its pending messages.</summary>
-        public void PumpOthers(DomainPump Caller)
+        /// <summary>Lets every domain but the caller's handle its pending messages (without their input: see DomainPump).</summary>
+        public void PumpOthers(DomainPump Caller, bool WithoutInput)
         {
             Entry[] pumps;
             lock (Pumps)
@@ -71,7 +71,7 @@ namespace IxvoTia.OfficeKit.RemoteLoader
                     if (pump == null || object.ReferenceEquals(pump, Caller)) continue;
                     try
                     {
-                        pump.Pump();
+                        pump.Pump(WithoutInput);
                     }
                     catch (AppDomainUnloadedException)
                     {
@@ -89,11 +89,19 @@ namespace IxvoTia.OfficeKit.RemoteLoader
     /// <summary>
     /// The pump of one domain (see DomainPumps).
     /// </summary>
-    public sealed class DomainPump : MarshalByRefObject
+    public sealed class DomainPump : MarshalByRefObject, IMessageFilter
     {
         private readonly DomainPumps Registry;
         private Timer PumpTimer;
         private bool Pumping;
+
+        /// <summary>
+        /// The host's boxes (questions of the main menu's Datei commands, error box) are modal to the whole program, as
+        /// Windows disables the thread's windows: while one runs, the other domains' windows (the menu, which opened its
+        /// entry on Return) get no keys or clicks. Plug-ins' modal windows keep them, the host's progress/abort windows
+        /// they open must take clicks.
+        /// </summary>
+        internal bool ModalForAll;
 
         internal DomainPump(DomainPumps Registry)
         {
@@ -126,7 +134,9 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             Pumping = true;
             try
             {
-                Registry.PumpOthers(this);
+                bool modal = false;
+                if (ModalForAll) foreach (Form form in Application.OpenForms) modal |= form.Modal;
+                Registry.PumpOthers(this, modal);
             }
             catch (AppDomainUnloadedException) { }
             catch (System.Runtime.Remoting.RemotingException) { }
@@ -140,10 +150,11 @@ namespace IxvoTia.OfficeKit.RemoteLoader
         /// Handles this domain's pending messages, unless it is already doing so further up; also once its last
         /// window has closed, whose unmapping and destruction Mono's X driver sends only when the queue is read.
         /// </summary>
-        public void Pump()
+        public void Pump(bool WithoutInput)
         {
             if (Pumping) return;
             Pumping = true;
+            if (WithoutInput) Application.AddMessageFilter(this);
             try
             {
                 Application.DoEvents();
@@ -151,7 +162,14 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             finally
             {
                 Pumping = false;
+                if (WithoutInput) Application.RemoveMessageFilter(this);
             }
+        }
+
+        /// <summary>Drops keys (WM_KEYDOWN..WM_SYSDEADCHAR) and mouse buttons (WM_LBUTTONDOWN..WM_MOUSEHWHEEL).</summary>
+        public bool PreFilterMessage(ref Message m)
+        {
+            return (m.Msg >= 0x100 && m.Msg <= 0x109) || (m.Msg >= 0x201 && m.Msg <= 0x20E);
         }
     }
 }

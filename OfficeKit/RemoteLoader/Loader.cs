@@ -251,6 +251,13 @@ namespace IxvoTia.OfficeKit.RemoteLoader
             OwnPump.Start();
         }
 
+        /// <summary>The host's pump: its modal boxes take the other domains' input (see DomainPump.ModalForAll).</summary>
+        internal static void StartHostPump()
+        {
+            StartPump();
+            OwnPump.ModalForAll = true;
+        }
+
         public void ConnectPluginRequests(IPluginRequester Requester)
         {
             this.Requester = Requester;

@@ -30,7 +30,8 @@ namespace IxvoTia.Tests.Part006
                     // the host's question of the main menu's Datei commands (006 "#Internal.UserManagement...", here
                     // refused for want of the right): the menu's domain closes its drop-down only when it is served
                     asked = ServedWhileModal(domain, () => HostRequest("#Internal.UserManagement.Allgemein+Benutzer", null));
-                    domain.DoCallBack(PostWork);
+                    // with a click on the window: the menu opened its entry (on Return too) under the host's question
+                    domain.DoCallBack(PostClick);
                     // the host's error box (006 "#Internal.ShowError"), as a list window's error raises it
                     served = ServedWhileModal(domain, () => HostRequest("#Internal.ShowError", new ParamContainer("Fehler", "Liste", "CurrentRow", "", false)));
                     // its last window closed: Mono's X driver destroys the window only when the domain's queue is read
@@ -42,6 +43,7 @@ namespace IxvoTia.Tests.Part006
                 ui.Join();
                 Assert.True(asked);
                 Assert.True(served);
+                Assert.Null(domain.GetData("clicked"));
                 Assert.True(servedClosed);
             }
             finally
@@ -49,6 +51,16 @@ namespace IxvoTia.Tests.Part006
                 Loader.UnregisterRemoteLoader(domain);
                 AppDomain.Unload(domain);
             }
+        }
+
+        static void PostClick()
+        {
+            Form menu = Application.OpenForms[0];
+            menu.MouseDown += delegate { AppDomain.CurrentDomain.SetData("clicked", true); };
+            Type msg = typeof(Form).Assembly.GetType("System.Windows.Forms.Msg");
+            typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("PostMessage", Any, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null)
+                .Invoke(null, new object[] { menu.Handle, Enum.ToObject(msg, 0x201), (IntPtr)1, (IntPtr)0x100010 });
+            PostWork();
         }
 
         /// <summary>
