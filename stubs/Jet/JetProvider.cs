@@ -564,6 +564,11 @@ namespace IxvoTia.Jet
 		{
 			AppDomain.CurrentDomain.DomainUnload += delegate
 			{
+				// an open from now on binds no Jet functions: a pool thread may still open one after the unload has run the
+				// domain's finalizers, and the delegates bound then stay in Mono's table of native function pointers after the
+				// domain's code is freed; a later delegate given the same address aborts the process
+				JetFunctions.Register();
+				typeof(SqliteFunction).GetField("_registeredFunctions", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new List<SqliteFunctionAttribute>());
 				lock (Gate)
 				{
 					Unloader = System.Threading.Thread.CurrentThread;

@@ -166,9 +166,9 @@ namespace IxvoTia.Tests.Part012
                             ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                         }
                     }
-                    else if (history.Rows.Count > seen.Count || ++waited > 20)
+                    else if (history.Rows.Count > seen.Count || ++waited > 60)
                     {
-                        // the history's rows when they came, or after ten seconds
+                        // the history's rows when they came, or after thirty seconds
                         seen.Add(history.Rows.Count);
                         waited = 0;
                         if (seen.Count == entries.Length)

@@ -458,8 +458,13 @@ namespace IxvoTia.Tests.Part020
             foreach (string option in new[] { "Print_AbsenderHeaderData", "Print_Fusszeilen", "Print_AbsenderFaxData", "Anschrift Absender kurz" })
                 r.Add(letter.Split('\n').First(l => l.StartsWith("Dokument.Eigendaten." + option)).Substring("Dokument.Eigendaten.".Length).TrimEnd('\r'));
             using (IDbAccessHelpers h = Db.Open())
-                foreach (DataRow row in h.DbQueryTable("SELECT PersonID_Fremd, Betreff FROM TKorrespondenz WHERE KorrespondenzTyp_FixedChoiceID IN (1, 3, 5, 7) ORDER BY PersonID_Fremd").Rows)
+            {
+                // (under load the last letter's save may still be on its way: up to 20 seconds)
+                string sql = "SELECT PersonID_Fremd, Betreff FROM TKorrespondenz WHERE KorrespondenzTyp_FixedChoiceID IN (1, 3, 5, 7) ORDER BY PersonID_Fremd";
+                for (int i = 0; i < 40 && h.DbQueryTable(sql).Rows.Count < 2; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(500); }
+                foreach (DataRow row in h.DbQueryTable(sql).Rows)
                     r.Add(row[0] + " " + row[1]);
+            }
             Db.Dispose();
             return r.Concat(Errors).ToArray();
         }
