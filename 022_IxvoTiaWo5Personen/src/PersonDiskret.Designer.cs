@@ -558,6 +558,7 @@ namespace IxvoTia.Wo5.Personen
             this.DB_NummerBeiPerson.Owner = this.PersonFremdZusätzeToControlBinder;
             this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_NummerBeiPerson);
             this.DB_PersonPreisGruppe.ColumnName = "PersonPreisGruppe_FixedChoiceID";
+            this.DB_PersonPreisGruppe.NullValue = System.DBNull.Value;
             this.DB_PersonPreisGruppe.Owner = this.PersonFremdZusätzeToControlBinder;
             this.PersonFremdZusätzeToControlBinder.ExposedBindingDetails.Add(this.DB_PersonPreisGruppe);
             this.DB_Bewertung.ColumnName = "PersonBewertung_FixedChoiceID";
@@ -692,6 +693,12 @@ namespace IxvoTia.Wo5.Personen
                 new GUIPropertyAccess { Name = "Bewertung.SelectedValue", Owner = this.Bewertung, Property = "SelectedValue" },
                 new GUIPropertyAccess { Name = "DB_Bewertung.ParentData", Owner = this.DB_Bewertung, Property = "ParentData" },
                 new GUIPropertyAccess { Name = "DB_Bewertung.ValueObject", Owner = this.DB_Bewertung, Property = "ValueObject" },
+                new GUIPropertyAccess { Name = "Preisgruppe.DisplayMember", Owner = this.Preisgruppe, Property = "DisplayMember" },
+                new GUIPropertyAccess { Name = "Preisgruppe.ValueMember", Owner = this.Preisgruppe, Property = "ValueMember" },
+                new GUIPropertyAccess { Name = "Preisgruppe.DataSource", Owner = this.Preisgruppe, Property = "DataSource" },
+                new GUIPropertyAccess { Name = "Preisgruppe.SelectedValue", Owner = this.Preisgruppe, Property = "SelectedValue" },
+                new GUIPropertyAccess { Name = "DB_PersonPreisGruppe.ParentData", Owner = this.DB_PersonPreisGruppe, Property = "ParentData" },
+                new GUIPropertyAccess { Name = "DB_PersonPreisGruppe.ValueObject", Owner = this.DB_PersonPreisGruppe, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "ZahlungsverkehrKontoToControlBinder.DataSource", Owner = this.ZahlungsverkehrKontoToControlBinder, Property = "DataSource" },
                 new GUIPropertyAccess { Name = "DB_KontoBeschreibung.ValueObject", Owner = this.DB_KontoBeschreibung, Property = "ValueObject" },
                 new GUIPropertyAccess { Name = "Konto._Beschreibung.Text", Owner = this.Konto._Beschreibung, Property = "Text" },

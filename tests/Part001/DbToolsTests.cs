@@ -112,6 +112,13 @@ namespace IxvoTia.Tests.Part001
                 Assert.Equal(1, Convert.ToInt32(Scalar(DataConnection, "SELECT COUNT(*) FROM [" + list + "] WHERE [" + list.Substring(1) + "ID] = 1")));
         }
 
+        [Fact]
+        public void ANewDataDatabaseHasAPersonPriceGroupOfTheKeyAndNameOfEachArticlePriceGroup()
+        {
+            Assert.Equal("1 Preisgruppe1, 2 Preisgruppe2, 3 Preisgruppe3, 4 Preisgruppe4, 5 Preisgruppe5", string.Join(", ", Enumerable.Range(1, 5).Select(id => id + " "
+                + Scalar(DataConnection, "SELECT p.[Bezeichnung] FROM [TPersonPreisGruppe_FixedChoice] p INNER JOIN [TArtikelPreisGruppe_FixedChoice] a ON a.[Bezeichnung] = p.[Bezeichnung] AND a.[ArtikelPreisGruppe_FixedChoiceID] = p.[PersonPreisGruppe_FixedChoiceID] WHERE p.[PersonPreisGruppe_FixedChoiceID] = ?", id))));
+        }
+
         /// <summary>
         /// The DbTools window KIT.DbTools.&lt;Config&gt;, created and initialized by the loader with the presets the
         /// menu entry's restart passes (FirstStartTools.CallDataBaseAdminstrationTools), driven by its buttons.

@@ -808,6 +808,12 @@ namespace IxvoTia.Tests.Part022
         }
 
         [Fact]
+        public void ThePriceGroupsChosenForNewCustomersAreStoredAndShownOnReopening()
+        {
+            Assert.Equal("Preisgruppe1 Preisgruppe2 Preisgruppe3 Preisgruppe4 Preisgruppe5 | Erster 1 Preisgruppe1, Zweiter 3 Preisgruppe3", In.PriceGroups());
+        }
+
+        [Fact]
         public void TheAgentsCustomersPageShowsNoInfoLabelOverItsGrid()
         {
             Assert.False(In.InfoLabelShown());
@@ -1069,6 +1075,30 @@ namespace IxvoTia.Tests.Part022
                 Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => shown = ((Control)Field(form, "Bewertung")).Text,
                     new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(11));
                 return shown;
+            }
+
+            /// <summary>Two new customers, each given the price group of the list's entry 0 / 2 (a list without it: none); the entries, the stored group and the one shown on reopening.</summary>
+            public string PriceGroups()
+            {
+                Start();
+                string offered = null;
+                foreach (object[] customer in new[] { new object[] { "Erster", 0 }, new object[] { "Zweiter", 2 } })
+                    Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", form =>
+                    {
+                        Named((string)customer[0])(form);
+                        var list = (ComboBox)Field(form, "Preisgruppe");
+                        offered = string.Join(" ", list.Items.Cast<object>().Select(list.GetItemText));
+                        if (list.Items.Count > (int)customer[1]) list.SelectedIndex = (int)customer[1];
+                    });
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                    return offered + " |" + string.Join(",", h.DbQueryTable("SELECT p.PersonID, p.NachName, z.PersonPreisGruppe_FixedChoiceID FROM TPerson p INNER JOIN TPersonFremdZusaetze z ON z.PersonID = p.PersonID WHERE p.PersonTyp_FixedChoiceID = 1 ORDER BY p.PersonID")
+                        .Rows.Cast<DataRow>().Select(r =>
+                        {
+                            string shown = null;
+                            Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => shown = ((Control)Field(form, "Preisgruppe")).Text,
+                                new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(Convert.ToInt32(r[0])));
+                            return " " + r[1] + " " + r[2] + " " + shown;
+                        }));
             }
 
             public string Agent()

@@ -87,6 +87,18 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                 }
             }
 
+            // The price groups of persons (022 PersonDiskret's Preisgruppe): one per article price group, of its key and name,
+            // where none is (the structure check and 017's price-group settings copy the article groups' names onto them)
+            if (DataBaseUtils.ExistTable(Db, "TPersonPreisGruppe_FixedChoice") && DataBaseUtils.ExistTable(Db, "TArtikelPreisGruppe_FixedChoice"))
+            {
+                DataTable groups = new DataTable();
+                Db.FillTable(groups, "SELECT [ArtikelPreisGruppe_FixedChoiceID], [Bezeichnung], [BezeichnungDefault], [Geloescht] FROM [TArtikelPreisGruppe_FixedChoice]");
+                foreach (DataRow group in groups.Rows)
+                    if (!Db.TestExistance("TPersonPreisGruppe_FixedChoice", new string[] { "PersonPreisGruppe_FixedChoiceID" }, new object[] { group[0] }))
+                        Db.InsertData("TPersonPreisGruppe_FixedChoice", new string[] { "PersonPreisGruppe_FixedChoiceID", "Bezeichnung", "BezeichnungDefault", "Geloescht" },
+                            new object[] { group[0], group[1], group[2], group[3] }, false);
+            }
+
             // The coins and notes of 012's count protocol (Zaehlprotokoll lists every one, value Wert_EURO), only into an empty table
             if (DataBaseUtils.ExistTable(Db, "TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice")
                 && GetCount(Db, new DataTable(), new StringBuilder(), "TKassenBuchZaehlprotokollZahlungsmittel_FixedChoice", "KassenBuchZaehlprotokollZahlungsmittel_FixedChoiceID") == 0)
