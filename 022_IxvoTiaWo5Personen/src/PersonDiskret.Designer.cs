@@ -310,8 +310,10 @@ namespace IxvoTia.Wo5.Personen
             // 
             // Preisgruppe
             // 
+            this.Preisgruppe.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.Preisgruppe.Location = new System.Drawing.Point(155, 82);
             this.Preisgruppe.Name = "Preisgruppe";
+            this.Preisgruppe.ShowEditButton = false;
             this.Preisgruppe.Size = new System.Drawing.Size(285, 20);
             this.Preisgruppe.TabIndex = 6;
             // 
@@ -324,8 +326,10 @@ namespace IxvoTia.Wo5.Personen
             // 
             // Bewertung
             // 
+            this.Bewertung.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.Bewertung.Location = new System.Drawing.Point(155, 108);
             this.Bewertung.Name = "Bewertung";
+            this.Bewertung.ShowEditButton = false;
             this.Bewertung.Size = new System.Drawing.Size(285, 20);
             this.Bewertung.TabIndex = 8;
             // 

@@ -808,6 +808,12 @@ namespace IxvoTia.Tests.Part022
         }
 
         [Fact]
+        public void AClickAnywhereOnTheRatingBoxDropsItsList()
+        {
+            Assert.Equal("", In.RatingBoxPointsNotDropping());
+        }
+
+        [Fact]
         public void TheAgentsCustomersPageShowsNoInfoLabelOverItsGrid()
         {
             Assert.False(In.InfoLabelShown());
@@ -1069,6 +1075,32 @@ namespace IxvoTia.Tests.Part022
                 Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => shown = ((Control)Field(form, "Bewertung")).Text,
                     new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(11));
                 return shown;
+            }
+
+            /// <summary>
+            /// A new customer's Bewertung box clicked every 10 pixels along its middle, each click (button down and up) taken by
+            /// the control under it as a mouse click is; returns the points where the list did not drop.
+            /// </summary>
+            public string RatingBoxPointsNotDropping()
+            {
+                Start();
+                var missed = new List<int>();
+                Open("KIT.PersonDiskret.NeuVonTemplate+Kunde", form =>
+                {
+                    Named("Kunz")(form);
+                    var box = (ComboBox)Field(form, "Bewertung");
+                    for (int x = 2; x < box.Width; x += 10)
+                    {
+                        Point at = new Point(x, box.Height / 2);
+                        Control under = box.GetChildAtPoint(at, GetChildAtPointSkip.Invisible) ?? box;
+                        Point p = under == box ? at : new Point(at.X - under.Left, at.Y - under.Top);
+                        foreach (int msg in new[] { 0x0201, 0x0202 }) // WM_LBUTTONDOWN, WM_LBUTTONUP
+                            typeof(Control).GetMethod("WndProc", Any).Invoke(under, new object[] { Message.Create(under.Handle, msg, (IntPtr)(msg == 0x0201 ? 1 : 0), (IntPtr)((p.Y << 16) | p.X)) });
+                        if (!box.DroppedDown) missed.Add(x);
+                        box.DroppedDown = false;
+                    }
+                });
+                return string.Join(" ", missed);
             }
 
             public string Agent()
