@@ -808,6 +808,12 @@ namespace IxvoTia.Tests.Part022
         }
 
         [Fact]
+        public void TheAddressListShowsARatedCustomersRatingPicture()
+        {
+            Assert.Equal("Kunz 1, Lang 2, Mohr 3, Nagel -", In.RatingPictures());
+        }
+
+        [Fact]
         public void TheAgentsCustomersPageShowsNoInfoLabelOverItsGrid()
         {
             Assert.False(In.InfoLabelShown());
@@ -1068,6 +1074,42 @@ namespace IxvoTia.Tests.Part022
                 string shown = null;
                 Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => shown = ((Control)Field(form, "Bewertung")).Text,
                     new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(11));
+                return shown;
+            }
+
+            /// <summary>The address list with customers rated Normal, Auffällig, Gesperrt and one without: each row's BewPic, its centre's colour numbered as first seen, "-" when nothing shows.</summary>
+            public string RatingPictures()
+            {
+                Start();
+                using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
+                    foreach (var person in new[] { Tuple.Create(11, "Kunz", (object)1), Tuple.Create(12, "Lang", (object)2), Tuple.Create(13, "Mohr", (object)3), Tuple.Create(14, "Nagel", (object)DBNull.Value) })
+                    {
+                        h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { person.Item1, 1, person.Item2, false }, false);
+                        h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "PersonBewertung_FixedChoiceID" }, new object[] { person.Item1, person.Item3 }, true);
+                    }
+                string shown = null;
+                int ticks = 0;
+                var user = new Timer { Interval = 500 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonVerwaltung" && x.Visible);
+                    if (f == null) return;
+                    var grid = (DataGridView)Field(f, "DGVMainPersonenFremd");
+                    if (grid.Rows.Count < 4 && ++ticks < 60) return;
+                    user.Stop();
+                    var colours = new List<Color>();
+                    int picture = grid.Columns["BewertungPic"].Index, name = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "Nachname").Index;
+                    shown = string.Join(", ", grid.Rows.Cast<DataGridViewRow>().Select(r =>
+                    {
+                        var image = (Bitmap)r.Cells[picture].FormattedValue;
+                        Color centre = image.GetPixel(image.Width / 2, image.Height / 2);
+                        if (centre.A != 0 && !colours.Contains(centre)) colours.Add(centre);
+                        return r.Cells[name].FormattedValue + " " + (centre.A == 0 ? "-" : (colours.IndexOf(centre) + 1).ToString());
+                    }).OrderBy(x => x));
+                    f.Close();
+                };
+                user.Start();
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal();
                 return shown;
             }
 

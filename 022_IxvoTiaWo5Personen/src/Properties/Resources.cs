@@ -5,7 +5,9 @@ namespace IxvoTia.Wo5.Personen.Properties {
     /// <summary>
     /// The images of the address windows (menu items, command buttons, print entries). The
     /// resource file with the pictures is not in the tree; each image is a blank transparent
-    /// placeholder of the size its name gives (16x16, 1x1), created on first use and then reused.
+    /// placeholder of the size its name gives (16x16, 1x1), created on first use and then reused,
+    /// but for the ratings' pictures (Good, Warning, Stop), which are signs of their colour, as they
+    /// alone tell a person's rating in the address list.
     /// </summary>
     internal class Resources {
         
@@ -94,7 +96,7 @@ namespace IxvoTia.Wo5.Personen.Properties {
         internal static Bitmap Good_16 {
             get {
                 if (_Good_16 == null) {
-                    _Good_16 = Blank(16);
+                    _Good_16 = Sign(Color.Green);
                 }
                 return _Good_16;
             }
@@ -130,7 +132,7 @@ namespace IxvoTia.Wo5.Personen.Properties {
         internal static Bitmap Stop_16 {
             get {
                 if (_Stop_16 == null) {
-                    _Stop_16 = Blank(16);
+                    _Stop_16 = Sign(Color.Red);
                 }
                 return _Stop_16;
             }
@@ -148,7 +150,7 @@ namespace IxvoTia.Wo5.Personen.Properties {
         internal static Bitmap Warning_16 {
             get {
                 if (_Warning_16 == null) {
-                    _Warning_16 = Blank(16);
+                    _Warning_16 = Sign(Color.Orange);
                 }
                 return _Warning_16;
             }
@@ -161,6 +163,15 @@ namespace IxvoTia.Wo5.Personen.Properties {
                 }
                 return __1x1;
             }
+        }
+        
+        private static Bitmap Sign(Color color) {
+            Bitmap sign = Blank(16);
+            using (Graphics g = Graphics.FromImage(sign))
+            using (Brush brush = new SolidBrush(color)) {
+                g.FillEllipse(brush, 2, 2, 12, 12);
+            }
+            return sign;
         }
         
         private static Bitmap Blank(int size) {
