@@ -104,6 +104,14 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
+        public void AStandardLetterMadeEditedAndCopiedInTheLettersSearchGoesIntoTheLetterAndTheSerialLetter()
+        {
+            Assert.Equal(new[] { "Hausmesse|Einladung|wir laden Sie ein.", "Hausmesse 2027|Einladung|wir laden Sie ein.",
+                "Hausmesse 2027|Einladung|wir laden Sie ein. / Hausmesse 2027|Einladung Messe|wir laden Sie ein.",
+                "Hausmesse 2027 wir laden Sie ein.", "Betreff: Hausmesse 2027", "wir laden Sie ein.", "Hausmesse 2027 wir laden Sie ein." }, In.StandardLetter());
+        }
+
+        [Fact]
         public void ARefreshFromAnotherThreadWhileTheSerialLettersLetterSavesWaitsNot()
         {
             Assert.True(In.SerialLetterRefreshDuringSave());
@@ -490,6 +498,100 @@ namespace IxvoTia.Tests.Part020
             Db.Dispose();
             return r.Concat(Errors).ToArray();
         }
+
+        /// <summary>
+        /// Brief (neu) to customer 5 and its "Standardbrief..." search as the search runs the user's Neu..., Bearbeiten and Neu
+        /// als Kopie (OKDataBaseSearch's RequestNewRecord/RequestEditRecord with the search's answer): the standard letter window
+        /// the loader makes for it gets Betreff, Schlüsselworte and text, then a new Betreff, then new Schlüsselworte, OK each. The
+        /// search's rows after each; the copy chosen with OK fills the letter, which is printed, and the serial letter.
+        /// </summary>
+        public string[] StandardLetter()
+        {
+            Start();
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            Timer user = User();
+            var window = (Form)RemotingServices.Unmarshal(create("KIT.KorrespondenzDiskret.NeuVonTemplate+Brief", new ParamContainer(new object[] {
+                new TypedTableTypedKey<TPerson, int>(5), null, new Dictionary<string, byte[]>(), null })));
+            var r = new List<string>();
+            var search = (IxvoTia.Wo5.GUITools.OKDataBaseSearch)F(window, "DataBaseSearch_Templates");
+            var trigger = (IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger)F(window, "searchTrigger_Standardbrief");
+            var settings = search.Settings;
+            settings.SearchSession = search.SearchDataSetConfig_Full.SearchSession;
+            // the search's rows: Betreff|Schlüsselworte|text
+            Func<DataTable> found = () => settings.SearchSession.GetDataSet(IxvoTia.OfficeKit.Data.Conditions.Objects.CONST_LITERAL.TRUE_BOOL).Tables[0];
+            Func<int, DataSet> chosen = key =>
+            {
+                DataTable all = found(), one = all.Clone();
+                one.ImportRow(all.Rows.Cast<DataRow>().First(x => (int)x["KorrespondenzTextVorlagenID"] == key));
+                var set = new DataSet();
+                set.Tables.Add(one);
+                return set;
+            };
+            Action listed = () => r.Add(string.Join(" / ", found().Rows.Cast<DataRow>().OrderBy(x => (int)x[0]).Select(x => x["_v_fs_Betreff"] + "|" + x["_v_fs_Schlüsselworte"] + "|" + new RichTextBox { Rtf = "" + x["_i_Text"] }.Text.TrimEnd())));
+            // the user in the standard letter window: the fields, then OK
+            Action<Action<Func<string, Control>>> typing = steps =>
+            {
+                var t = new Timer { Interval = 500 };
+                t.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "KorrespondenzVorlage" && x.Visible);
+                    if (f == null) return;
+                    t.Stop();
+                    steps(n => (Control)F(f, n));
+                    ((Button)F(f, "OkButtonOK")).PerformClick();
+                };
+                t.Start();
+            };
+            MethodInfo requestNew = search.GetType().GetMethod("RequestNewRecord", Any), requestEdit = search.GetType().GetMethod("RequestEditRecord", Any);
+            Func<IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction, DataSet, IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchResultInfos> answer = (action, set) =>
+                new IxvoTia.OfficeKit.Shared.DataBaseSearch.SearchResultInfos { Action = action, ResultSet = set };
+            Step(4000, () => window.BeginInvoke((Action)(() =>
+            {
+                // Neu...: nothing chosen
+                typing(field => { field("Betreff").Text = "Hausmesse"; field("SchluesselWorte").Text = "Einladung"; ((Control)F(field("Editor"), "RtfBox")).Text = "wir laden Sie ein."; });
+                requestNew.Invoke(search, new object[] { trigger, answer(IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.New, null), settings });
+                int made = settings.PrimaryKey;
+                listed();
+                // Bearbeiten on it
+                typing(field => field("Betreff").Text = "Hausmesse 2027");
+                requestEdit.Invoke(search, new object[] { trigger, answer(IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.Edit, chosen(made)), settings });
+                listed();
+                // Neu... with it chosen: Neu als Kopie
+                typing(field => field("SchluesselWorte").Text = "Einladung Messe");
+                requestNew.Invoke(search, new object[] { trigger, answer(IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.New, chosen(made)), settings });
+                int copy = settings.PrimaryKey;
+                listed();
+                // OK on the copy: the letter takes its Betreff and text, and is printed (the first print creates the layout)
+                window.GetType().GetMethod("searchTrigger_Standardbrief_SearchResultDataAvailable", Any).Invoke(window, new object[] { trigger,
+                    new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventArgs(trigger, answer(IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.Ok, chosen(copy))) });
+                r.Add(((Control)F(window, "Betreff")).Text + " " + ((Control)F(F(window, "Editor"), "RtfBox")).Text.TrimEnd());
+                Choose(window, "OkButtonPrintSplit", "Drucken");
+                Step(5000, () => window.BeginInvoke((Action)(() =>
+                {
+                    Choose(window, "OkButtonPrintSplit", "Drucken");
+                    Step(5000, () => window.Close());
+                })));
+                // and the serial letter's "bestehenden Standardbrief suchen...", OK on the copy
+                using (var serial = (Form)Activator.CreateInstance(window.GetType().Assembly.GetType("IxvoTia.Wo5.Korrespondenz.SerienKorrespondenz", true)))
+                {
+                    var serialTrigger = (IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger)F(serial, "searchTrigger_Template");
+                    serial.GetType().GetMethod("searchTrigger_Template_SearchResultDataAvailable", Any).Invoke(serial, new object[] { serialTrigger,
+                        new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventArgs(serialTrigger, answer(IxvoTia.OfficeKit.Shared.DataBaseSearch.RequestedAction.Ok, chosen(copy))) });
+                    serialText = ((Control)F(serial, "Betreff")).Text + " " + ((Control)F(F(serial, "Editor"), "RtfBox")).Text.TrimEnd();
+                }
+            })));
+            ((IModalDialogUIHandling)window).OpenModal();
+            user.Stop();
+            string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            string printer = Path.Combine(home, "ListLabel12 printer");
+            string[] printed = (Directory.Exists(printer) ? Directory.GetFiles(printer) : new string[0]).Where(f => File.GetLastWriteTime(f) >= start).OrderBy(f => f).Select(File.ReadAllLines).LastOrDefault() ?? new string[0];
+            r.Add(printed.Select(l => l.Substring(l.IndexOf('.') + 1)).FirstOrDefault(l => l.StartsWith("Betreff: ")));
+            r.Add(printed.Any(l => l.Contains("wir laden Sie ein.")) ? "wir laden Sie ein." : string.Join("\n", printed));
+            r.Add(serialText);
+            Db.Dispose();
+            return r.Concat(Errors).ToArray();
+        }
+        string serialText;
 
         /// <summary>
         /// The serial letter's hidden letter, made and initialised as the serial letter makes it, gets a refresh from another

@@ -171,6 +171,12 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         TKorrespondenzTyp_FixedChoice.ID.Kurzbrief_Template, TKorrespondenzTyp_FixedChoice.ID.EMail_Template })
                     if (!Db.TestExistance("TKorrespondenz", new string[] { "KorrespondenzTyp_FixedChoiceID" }, new object[] { (int)type }))
                         Db.InsertData("TKorrespondenz", new string[] { "KorrespondenzTyp_FixedChoiceID", "Geloescht" }, new object[] { (int)type, false }, false);
+            // The template of new standard letters (020 KorrespondenzVorlage: NeuVonTemplate loads the text template of type
+            // Normal_Template): one empty row, where none is
+            if (DataBaseUtils.ExistTable(Db, "TKorrespondenzTextVorlagen") && !Db.TestExistance("TKorrespondenzTextVorlagen", new string[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID" },
+                    new object[] { (int)TKorrespondenzTextVorlagenTyp_FixedChoice.ID.Normal_Template }))
+                Db.InsertData("TKorrespondenzTextVorlagen", new string[] { "KorrespondenzTextVorlagenTyp_FixedChoiceID", "Geloescht" },
+                    new object[] { (int)TKorrespondenzTextVorlagenTyp_FixedChoice.ID.Normal_Template, false }, false);
 
             // The template books of the cash book and the additional cash book (012 KassenbuchDiskret: a new book is
             // made from the book of type Normal_Template / Zusatz_Template, Grundeinstellung edits it), in euro, each
