@@ -138,11 +138,12 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
       {
         case ConfigIdPraefix.Bearbeiten:
         case ConfigIdPraefix.NeuAlsKopie:
-          // Cheque deposits take no foreign person extras; the other kinds import them only when
-          // an existing record is edited or copied.
+          // Cheque deposits take no foreign person extras; the other kinds import them and the
+          // recipient's own data only when an existing record is edited or copied.
           if (this.ConfigIdF != "Scheckeinreicher")
           {
             this.Kunde.ImportFremdZusaetze(this.PersonEigenFremd.GetPersonFremdRow().Table);
+            this.ImportRecipient();
           }
           break;
         case ConfigIdPraefix.Grundeinstellung:

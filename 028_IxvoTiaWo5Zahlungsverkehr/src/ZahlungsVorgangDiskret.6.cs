@@ -53,6 +53,35 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         }
 
 
+        /// <summary>
+        /// The stored recipient's own data as a search for him brings them into the person search (name, number, address,
+        /// communication; a SEPA payment, which keeps no bank code, bank and account number, his first account's):
+        /// "Adresse speichern" hands what the person search holds on to the address's save, which stores each of them.
+        /// </summary>
+        private void ImportRecipient()
+        {
+            DataTable vorgang = WorkingDataSet.Tables[0];
+            object personID = vorgang.Rows[0][IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn("Person(Fremd)", vorgang)];
+            if (!(personID is int))
+                return;
+            DataTable person, konto;
+            using (IDbAccessHelpers data = DbManager.CreateMainDbAccess("ZVgD_ImpEmpf"))
+            {
+                person = data.DbQueryTable("SELECT [TPerson].[PersonID],[TPerson].[Anrede],[TPerson].[AnredeInKorrespondenz] AS [Anrede in Korrespondenz],[TPerson].[Titel],[TPerson].[VorName] AS [Vorname],[TPerson].[NachName] AS [Nachname],[TPerson].[Firma],[TPerson].[Zusatz1],[TPerson].[Zusatz2],[TPerson].[Strasse],[TPerson].[PLZ],[TPerson].[Ort],[TPerson].[Land],[TPerson].[USTIdNr],"
+                    + "[TPersonKommunikationsDaten].[Fax],[TPersonKommunikationsDaten].[Email],[TPersonFremdZusaetze].[Nummer] AS [Kundennummer],[TPersonFremdZusaetze].[NummerBeiPerson] AS [Unsere Nummer dort],[TPersonFremdZusaetze].[Bemerkung],[TPersonFremdZusaetze].[SuchNotiz] AS [Suchnotiz] "
+                    + "FROM ([TPerson] LEFT JOIN [TPersonKommunikationsDaten] ON [TPerson].[PersonID] = [TPersonKommunikationsDaten].[PersonID]) LEFT JOIN [TPersonFremdZusaetze] ON [TPerson].[PersonID] = [TPersonFremdZusaetze].[PersonID] WHERE [TPerson].[PersonID] = @param0",
+                    data.CreateParameter(personID, "@param0"));
+                konto = data.DbQueryTable("SELECT [BLZ],[Bank],[Konto] FROM [TZahlungsverkehrKonto] WHERE [PersonID] = @param0 ORDER BY [ZahlungsverkehrKontoID]", data.CreateParameter(personID, "@param0"));
+            }
+            Kunde.ImportFremdAdresse(person);
+            if (ConfigIdF.StartsWith("SEPA") && konto.Rows.Count > 0)
+            {
+                Kunde.BLZ = konto.Rows[0]["BLZ"] as string;
+                Kunde.Bank = konto.Rows[0]["Bank"] as string;
+                Kunde.Kontonummer = konto.Rows[0]["Konto"] as string;
+            }
+        }
+
         private void FillEigenesKonto()
         {
             dtEigeneKonten = WorkingDataSet.Tables[(new TZahlungsverkehrKonto()).Name];

@@ -72,6 +72,17 @@ namespace IxvoTia.Tests.Part028
             Assert.Equal("3 clear,3 clear,3 clear 3 DE89370400440532013000 COBADEFFXXX,5 DE89370400440532013000 COBADEFFXXX,9 DE89370400440532013000 COBADEFFXXX", In.PayeeBank());
         }
 
+        [Fact]
+        public void ChangedBankDataOfAReopenedTransfersCustomerAreStoredOnHimAndTheTransferClosesWithoutAQuestion()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // Bearbeiten (the transfer's bank code not the customer's), the bank retyped, "Adresse speichern": the success box, the customer
+            // keeps his name and number and gets the bank data shown; Schließen stores the transfer without a question
+            Assert.Equal("Das Speichern war erfolgreich!|Weber Elektro Weber K_0001 Weber 10020030 Neue Bank DE89370400440532013000|Neue Bank", In.ReopenedTransfer("Überweisung", 1));
+            // the account holder retyped; the bank code that a SEPA transfer does not show stays the customer's
+            Assert.Equal("Das Speichern war erfolgreich!|Weber Elektro Weber K_0001 Weber KG 70050000 Landesbank DE89370400440532013000|Weber KG", In.ReopenedTransfer("SEPA-Überweisung", 11));
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             /// <summary>Bearbeiten of a clearing cheque stored with the own company's second account (the first one its standard); Schließen.</summary>
@@ -124,6 +135,80 @@ namespace IxvoTia.Tests.Part028
                 return seen;
             }
 
+            /// <summary>Bearbeiten of a stored transfer to a customer with bank data: his bank (for SEPA the account holder) retyped in the window, "Adresse speichern",
+            /// its box answered; Schließen. The boxes' texts, the customer's name, number and bank as stored, the transfer's as stored.</summary>
+            public string ReopenedTransfer(string Kind, int Type)
+            {
+                var db = new Part005.Wo5Database();
+                int own, customer, transfer;
+                bool sepa = Kind.StartsWith("SEPA");
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    own = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "Firma", "Geloescht" }, new object[] { 7, "Eigene Firma", false }, true));
+                    object account = h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Bezeichnung", "BLZ" }, new object[] { own, "Hausbank", "37050198" }, true);
+                    h.InsertData("TPersonEigenZusaetze", new[] { "PersonID", "ZahlungsverkehrKontoID" }, new object[] { own, Convert.ToInt32(account) }, true);
+                    customer = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Firma", "Geloescht" }, new object[] { 1, "Weber", "Weber Elektro", false }, true));
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "Nummer" }, new object[] { customer, "K_0001" }, true);
+                    h.InsertData("TZahlungsverkehrKonto", new[] { "PersonID", "Inhaber", "BLZ", "Bank", "Konto", "IBAN", "BIC" },
+                        new object[] { customer, "Weber", "70050000", "Landesbank", "123456", "DE89370400440532013000", "COBADEFFXXX" }, true);
+                    transfer = Convert.ToInt32(h.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "ZahlungsverkehrKontoID_Eigen", "PersonID_Fremd", "FFirma", "FNachName",
+                        "FKontoInhaber", "FBLZ", "FBank", "FKonto", "FIBAN", "FBIC", "Betrag", "Geloescht", "Gedruckt" },
+                        new object[] { Type, Convert.ToInt32(account), customer, "Weber Elektro", "Weber", "Weber", "10020030", "Landesbank", "123456", "DE89370400440532013000", "COBADEFFXXX", 10m, false, false }, true));
+                }
+                Loader loader = Start(db, own, "022_IxvoTiaWo5Personen");
+                var seen = new List<string>();
+                int step = 0, ticks = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ZahlungsVorgangDiskret" && x.Visible);
+                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.GetType().Name.Contains("MessageBox") && x.Visible);
+                    Form person = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonDiskret" && x.Visible);
+                    if (box != null)
+                    {
+                        string text = string.Concat(box.GetType().GetFields(Any).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(box)));
+                        seen.Add(new[] { "Das Speichern war erfolgreich!", "Das Speichern ist fehlgeschlagen!", "Nachname oder die Firmenbezeichnung" }.FirstOrDefault(text.Contains) ?? text);
+                        box.DialogResult = step == 3 ? DialogResult.Yes : DialogResult.OK;
+                    }
+                    else if (person != null)
+                    {
+                        seen.Add("Kunde: bearbeiten");
+                        person.BeginInvoke((Action)(() => person.DialogResult = DialogResult.Cancel));
+                    }
+                    else if (step == 0 && f != null)
+                    {
+                        var payee = (IxvoTia.Wo5.GUITools.OKMaskSearch)f.GetType().GetField("Kunde", Any).GetValue(f);
+                        if (sepa) payee._Inhaber.Text = "Weber KG"; else payee._Bank.Text = "Neue Bank";
+                        var save = (IxvoTia.Wo5.GUITools.OKCommand)f.GetType().GetField("CmdEditPerson", Any).GetValue(f);
+                        f.BeginInvoke((Action)save.PerformExecute);     // Adresse speichern
+                        step++;
+                    }
+                    else if (step == 1 && f != null && (seen.Count > 0 || ++ticks > 20))
+                    {
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick);     // Schließen
+                        step++;
+                        ticks = 0;
+                    }
+                    else if (step == 2 && f != null && ++ticks > 20)
+                    {
+                        seen.Add("open");
+                        f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonCancel", Any).GetValue(f)).PerformClick);     // Abbrechen
+                        step++;
+                    }
+                };
+                user.Start();
+                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.Bearbeiten+" + Kind,
+                    new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(transfer))).OpenModal();
+                user.Stop();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    var t = new DataTable();
+                    h.FillTable(t, "SELECT p.Firma, p.NachName, z.Nummer, k.Inhaber, k.BLZ, k.Bank, k.IBAN FROM (TPerson p INNER JOIN TPersonFremdZusaetze z ON z.PersonID = p.PersonID) INNER JOIN TZahlungsverkehrKonto k ON k.PersonID = p.PersonID WHERE p.PersonID = " + customer);
+                    return string.Join(" ", seen) + "|" + string.Join(" ", t.Rows[0].ItemArray) + "|" + h.ExecuteScalarExt("SELECT " + (sepa ? "FKontoInhaber" : "FBank") + " FROM TZahlungsverkehrVorgang WHERE ZahlungsverkehrVorgangID = " + transfer);
+                }
+            }
+
             /// <summary>Verrechnungsscheck, Nachnahme and Eigenüberweisung (neu): how many of the payee's BLZ, Kontonummer and BIC boxes are drawn as wide as the
             /// IBAN box and whether the edit button is clear of the account panel; the person search having put the payee's IBAN and BIC into the window; Schließen.</summary>
             public string PayeeBank()
@@ -164,9 +249,9 @@ namespace IxvoTia.Tests.Part028
             }
 
             /// <summary>The payment part and the shared look-ups where the loader looks for them, the host started behind the gate with the given own company (if any) the current one.</summary>
-            static Loader Start(Part005.Wo5Database Db, int Own = 0)
+            static Loader Start(Part005.Wo5Database Db, int Own = 0, string Part = null)
             {
-                foreach (string folder in new[] { Folder, "KIT_Shared" })
+                foreach (string folder in new[] { Folder, "KIT_Shared", Part ?? Folder })
                 {
                     string into = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", folder);
                     Directory.CreateDirectory(into);
@@ -177,7 +262,7 @@ namespace IxvoTia.Tests.Part028
                 IDataBaseManager dbm;
                 ISettingsManager sm;
                 Loader loader = Part006.OwnDomainHost.Start(Db, new[] { Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder, "IxvoTia.Wo5.Zahlungsverkehr.dll"),
-                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                    Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }.Concat(Part == null ? new string[0] : Directory.GetFiles(Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Part), "IxvoTia.*.dll")), out dbm, out sm);
                 if (Own > 0)
                     sm.SetSetting(SettingsManager.GlobalSetting.StandardEigenPerson, Own);
                 return loader;
