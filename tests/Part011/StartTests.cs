@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -104,6 +105,12 @@ namespace IxvoTia.Tests.Part011
             Assert.Equal(new[] { "K-1 Set 5", "A1 Schraube 2 Stück 1.5", "A2 Mutter 1 Stück 0.5" }, In.NewCombination());
         }
 
+        [Fact]
+        public void TheVatBoxsEditButtonShowsLeftOfItsArrowAndOpensTheVatList()
+        {
+            Assert.Equal("Settings|dropped", In.VatBoxEditButton());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -122,12 +129,12 @@ namespace IxvoTia.Tests.Part011
                 return Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder);
             }
 
-            static Loader Start(Part005.Wo5Database Db, string Dll)
+            static Loader Start(Part005.Wo5Database Db, params string[] Dlls)
             {
                 Part005.LogOn.As("Part011", Db.Connection);
                 IDataBaseManager dbm;
                 ISettingsManager sm;
-                return Part006.OwnDomainHost.Start(Db, new[] { Dll, Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                return Part006.OwnDomainHost.Start(Db, Dlls.Concat(new[] { Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }), out dbm, out sm);
             }
 
             internal static List<Control> All(Control Form)
@@ -341,6 +348,49 @@ namespace IxvoTia.Tests.Part011
                 user.Start();
                 window.OpenModal();
                 return db;
+            }
+
+            /// <summary>
+            /// Artikel (neu): the MWSt box (81 px wide) clicked on its "..." and on its arrow (the 16 px at its right edge), each
+            /// click (button down and up) taken by the control under it as a mouse click is; the window the "..." opened and
+            /// whether the arrow dropped the list.
+            /// </summary>
+            public string VatBoxEditButton()
+            {
+                string to = Install("011_IxvoTiaWo5Artikel"), settings = Install("017_IxvoTiaWo5Grundeinstellungen");
+                var db = new Part005.Wo5Database();
+                Loader loader = Start(db, Path.Combine(to, "IxvoTia.Wo5.Artikel.dll"), Path.Combine(settings, "IxvoTia.Wo5.Grundeinstellungen.dll"));
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel");
+                string opened = "", arrow = "";
+                var user = new Timer { Interval = 500 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "ArtikelDiskret" && x.Visible);
+                    if (f == null) return;
+                    user.Stop();
+                    var box = (ComboBox)f.GetType().GetField("MWSt", Any).GetValue(f);
+                    Button edit = box.Controls.OfType<Button>().Single();
+                    // the editor the "..." opens is closed again as soon as it shows
+                    var editor = new Timer { Interval = 300 };
+                    editor.Tick += (t, a) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal && g != f).ToList()) { opened = g.GetType().Name; g.Close(); } };
+                    editor.Start();
+                    foreach (int x in new[] { edit.Left + edit.Width / 2, box.Width - 10 })
+                    {
+                        Point at = new Point(x, box.Height / 2);
+                        if (!box.ClientRectangle.Contains(at)) continue;
+                        Control under = box.GetChildAtPoint(at, GetChildAtPointSkip.Invisible) ?? box;
+                        Point p = under == box ? at : new Point(at.X - under.Left, at.Y - under.Top);
+                        foreach (int msg in new[] { 0x0201, 0x0202 }) // WM_LBUTTONDOWN, WM_LBUTTONUP
+                            typeof(Control).GetMethod("WndProc", Any).Invoke(under, new object[] { Message.Create(under.Handle, msg, (IntPtr)(msg == 0x0201 ? 1 : 0), (IntPtr)((p.Y << 16) | p.X)) });
+                        if (box.DroppedDown) arrow = "dropped";
+                        box.DroppedDown = false;
+                    }
+                    editor.Stop();
+                    ((Button)f.GetType().GetField("OkButtonCancel", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                return opened + "|" + arrow;
             }
 
             /// <summary>Artikel (neu): stock 12 in the second place, net 10 at 19 %, then 7 % chosen, OK.</summary>

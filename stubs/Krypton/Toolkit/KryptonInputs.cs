@@ -416,6 +416,26 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             return KryptonManager.Resolve(PaletteMode, null);
         }
 
+        /// <summary>The area the button specifications dock in: inside the box's border, left of its drop-down arrow.</summary>
+        public override Rectangle DisplayRectangle
+        {
+            get
+            {
+                var r = base.DisplayRectangle;
+                r.Inflate(-SystemInformation.Border3DSize.Width, -SystemInformation.Border3DSize.Height);
+                if (DropDownStyle != ComboBoxStyle.Simple)
+                    r.Width -= SystemInformation.VerticalScrollBarWidth;
+                return r;
+            }
+        }
+
+        /// <summary>Mono's ComboBox lays out only its own parts when resized, not its child controls (the buttons).</summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            PerformLayout();
+        }
+
         protected void ApplyStates()
         {
             var state = !Enabled ? _stateDisabled : IsActive ? _stateActive : _stateNormal;
