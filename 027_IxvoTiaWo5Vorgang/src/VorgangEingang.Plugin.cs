@@ -83,6 +83,7 @@ namespace IxvoTia.Wo5.Vorgang
             this.Konto.EditButtonClick += new IxvoTia.Wo5.GUITools.OKCombobox.EditButtonClickHandler(this.Konto_EditButtonClick);
             this.Konto.Leave += new EventHandler(this.Konto_Leave);
             this.DGVMWStDetails.DataSourceChanged += new EventHandler(this.DGVMWStDetails_DataSourceChanged);
+            this.Lieferant.PersonBewertung_FixedChoiceIDChanged += new EventHandler(this.Lieferant_PersonBewertung_FixedChoiceIDChanged);
         }
 
         /// <summary>

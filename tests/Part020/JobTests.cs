@@ -104,6 +104,12 @@ namespace IxvoTia.Tests.Part020
         }
 
         [Fact]
+        public void TheSerialLetterListShowsARatedCustomersRatingPicture()
+        {
+            Assert.Equal(new[] { "5 1", "7 2" }, In.SerialLetterRatingPictures());
+        }
+
+        [Fact]
         public void ARefreshFromAnotherThreadWhileTheSerialLettersLetterSavesWaitsNot()
         {
             Assert.True(In.SerialLetterRefreshDuringSave());
@@ -489,6 +495,47 @@ namespace IxvoTia.Tests.Part020
             }
             Db.Dispose();
             return r.Concat(Errors).ToArray();
+        }
+
+        /// <summary>The serial letter's list of all addresses with customer 5 rated Gesperrt, 7 Normal: each row's BewPic, its centre's colour numbered as first seen, "-" when nothing shows.</summary>
+        public string[] SerialLetterRatingPictures()
+        {
+            Start();
+            using (IDbAccessHelpers h = Db.Open())
+                foreach (int person in new[] { 5, 7 })
+                {
+                    h.InsertData("TPersonGruppenZuordnung", new[] { "PersonID", "PersonGruppe_FixedChoiceID" }, new object[] { person, 1 }, true);
+                    h.UpdateData("TPersonFremdZusaetze", "WHERE [PersonID] = " + person, new[] { "PersonBewertung_FixedChoiceID" }, new object[] { person == 5 ? 3 : 1 }, null);
+                }
+            var window = (Form)RemotingServices.Unmarshal(create("KIT.SerienKorrespondenz.Allgemein", new ParamContainer(new object[0])));
+            var shown = new List<string>();
+            Step(6000, () =>
+            {
+                object bar = F(window, "OkPreselectBarMaster");
+                var list = (System.Collections.IList)F(F(bar, "SessionState"), "ConditionSource");
+                var combo = (ComboBox)F(bar, "OkComboBoxPreselect");
+                combo.SelectedIndex = Enumerable.Range(0, list.Count).First(i => "" + F(list[i], "DisplayText") == "Alle Fremdadressen");
+                bar.GetType().GetMethod("OkComboBoxPreselect_SelectionChangeCommitted", Any).Invoke(bar, new object[] { combo, EventArgs.Empty });
+                Step(4000, () =>
+                {
+                    var grid = (DataGridView)F(window, "DGVMainPersonen");
+                    var rows = ((DataSet)window.GetType().GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null).Invoke(window, new object[] { "Serienbrief" })).Tables[0].Rows;
+                    var colours = new List<System.Drawing.Color>();
+                    for (int i = 0; i < grid.Rows.Count; i++)
+                    {
+                        var image = (System.Drawing.Bitmap)grid.Rows[i].Cells["BewertungPic"].FormattedValue;
+                        System.Drawing.Color centre = image.GetPixel(image.Width / 2, image.Height / 2);
+                        if (centre.A != 0 && !colours.Contains(centre)) colours.Add(centre);
+                        shown.Add(rows[i]["PersonID"] + " " + (centre.A == 0 ? "-" : (colours.IndexOf(centre) + 1).ToString()));
+                    }
+                    window.Close();
+                });
+            });
+            // a test that goes wrong must not wait for ever
+            Step(60000, () => window.Dispose());
+            ((IModalDialogUIHandling)window).OpenModal();
+            Db.Dispose();
+            return shown.Concat(Errors).ToArray();
         }
 
         /// <summary>

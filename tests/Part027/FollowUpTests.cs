@@ -66,6 +66,14 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void AnIncomingInvoiceShowsItsSuppliersRating()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // the supplier's rating Gesperrt: the red sign on the Lieferant header
+            Assert.Equal("Red", In.IncomingInvoiceSupplierRating());
+        }
+
+        [Fact]
         public void AnIncomingInvoiceKeepsTheAccountPickedInItsList()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -246,6 +254,48 @@ namespace IxvoTia.Tests.Part027
                     result.AddRange(Rows(h, "SELECT ArtikelID, BestandFrei FROM TArtikelBestand ORDER BY ArtikelID"));
                 }
                 return result.ToArray();
+            }
+
+            /// <summary>"Eingangsrechnung (neu)" with a supplier rated Gesperrt picked: the colour in the middle of the Lieferant header's rating button, "none" when nothing shows.</summary>
+            public string IncomingInvoiceSupplierRating()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                object supplierId;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    supplierId = h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 3, "Huber", false }, true);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "PersonBewertung_FixedChoiceID" }, new object[] { supplierId, 3 }, true);
+                }
+                Loader loader = Start(db, to);
+                string shown = null;
+                int ticks = 0;
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangEingang.NeuVonTemplate+Standard");
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangEingang");
+                    if (f == null || !f.Visible) return;
+                    object supplier = Field(f, "Lieferant");
+                    if (ticks++ == 0)
+                    {
+                        // the user picks the supplier in the search
+                        supplier.GetType().GetProperty("PersonID").SetValue(supplier, Convert.ToInt32(supplierId));
+                        object lookup = Field(supplier, "_SearchComponent");
+                        lookup = lookup.GetType().GetProperty("LookupDataForPrimaryKeyCommand").GetValue(lookup);
+                        lookup.GetType().GetMethod("PerformExecute").Invoke(lookup, null);
+                    }
+                    var image = (System.Drawing.Bitmap)((IxvoTia.OfficeKit.Krypton.Toolkit.ButtonSpec)((System.Collections.IList)Field(f, "HGrpLieferant").GetType().GetProperty("ButtonSpecs").GetValue(Field(f, "HGrpLieferant")))[0]).Image;
+                    if (image == null && ticks < 30) return;
+                    user.Stop();
+                    System.Drawing.Color centre = image == null ? System.Drawing.Color.Empty : image.GetPixel(image.Width / 2, image.Height / 2);
+                    shown = centre.A == 0 ? "none" : centre.R > 200 && centre.G < 50 && centre.B < 50 ? "Red" : centre.ToString();
+                    ((Control)Field(f, "RechnungsNummer")).Text = "RE-79";
+                    ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                window.OpenModal();
+                return shown;
             }
 
             public string[] IncomingInvoiceAccount()

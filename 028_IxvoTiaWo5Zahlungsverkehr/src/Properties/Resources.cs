@@ -6,7 +6,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr.Properties {
     /// The images of the payment windows (rating icons of the customer header, the own-account
     /// search command). The resource file with the pictures is not in the tree; each image is a
     /// blank transparent placeholder of the size its name gives (16x16), created on first use and
-    /// then reused.
+    /// then reused, but for the ratings' pictures (Good, Warning, Stop), which are signs of their
+    /// colour, as they tell the customer's rating.
     /// </summary>
     internal class Resources {
         
@@ -30,7 +31,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr.Properties {
         internal static Bitmap Good_16 {
             get {
                 if (_Good_16 == null) {
-                    _Good_16 = Blank(16);
+                    _Good_16 = Sign(Color.Green);
                 }
                 return _Good_16;
             }
@@ -39,7 +40,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr.Properties {
         internal static Bitmap Stop_16 {
             get {
                 if (_Stop_16 == null) {
-                    _Stop_16 = Blank(16);
+                    _Stop_16 = Sign(Color.Red);
                 }
                 return _Stop_16;
             }
@@ -48,10 +49,19 @@ namespace IxvoTia.Wo5.Zahlungsverkehr.Properties {
         internal static Bitmap Warning_16 {
             get {
                 if (_Warning_16 == null) {
-                    _Warning_16 = Blank(16);
+                    _Warning_16 = Sign(Color.Orange);
                 }
                 return _Warning_16;
             }
+        }
+        
+        private static Bitmap Sign(Color color) {
+            Bitmap sign = Blank(16);
+            using (Graphics g = Graphics.FromImage(sign))
+            using (Brush brush = new SolidBrush(color)) {
+                g.FillEllipse(brush, 2, 2, 12, 12);
+            }
+            return sign;
         }
         
         private static Bitmap Blank(int size) {

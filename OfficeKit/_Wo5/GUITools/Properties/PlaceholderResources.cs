@@ -11,7 +11,8 @@ namespace IxvoTia.Wo5.GUITools.Properties
     /// <summary>
     /// Stands in for the resources of the controls whose resource files did not come with the
     /// source: a resource that is missing gives a blank transparent bitmap when its name ends
-    /// with its size ("Add_16" gives 16×16), else null.
+    /// with its size ("Add_16" gives 16×16), else null; the ratings' pictures (Good_16, Warning_16,
+    /// Stop_16: 027's supplier rating) are green, orange and red discs, as they tell the rating.
     /// </summary>
     internal static class PlaceholderResource
     {
@@ -47,6 +48,11 @@ namespace IxvoTia.Wo5.GUITools.Properties
             Bitmap blank = new Bitmap(size, size);
             using (Graphics g = Graphics.FromImage(blank))
                 g.Clear(Color.Transparent);
+            Color sign = name == "Good_16" ? Color.Green : name == "Warning_16" ? Color.Orange : name == "Stop_16" ? Color.Red : Color.Empty;
+            if (!sign.IsEmpty)
+                using (Graphics g = Graphics.FromImage(blank))
+                using (Brush brush = new SolidBrush(sign))
+                    g.FillEllipse(brush, 2, 2, 12, 12);
             return blank;
         }
     }
