@@ -72,8 +72,60 @@ namespace IxvoTia.Tests.Part028
             Assert.Equal("3 clear,3 clear,3 clear 3 DE89370400440532013000 COBADEFFXXX,5 DE89370400440532013000 COBADEFFXXX,9 DE89370400440532013000 COBADEFFXXX", In.PayeeBank());
         }
 
+        [Fact]
+        public void ARefreshPostedWhileTheListAppliesAnEarlierOneIsAppliedAfterIt()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // the refresh of the printed payment's load (not printed) and then that of its save (printed), both delivered
+            // while the list's thread was busy with the print: the list ends with the later one
+            Assert.Equal("True True", In.TwoRefreshes());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
+            /// <summary>
+            /// Fremdzahlungsvorgänge (verwalten) with an unprinted SEPA transfer: two refreshes of its row delivered one after
+            /// the other from another thread (as the data-base manager's worker delivers them), the first not printed, the
+            /// second printed; the list's row and grid cell once the list has taken them.
+            /// </summary>
+            public string TwoRefreshes()
+            {
+                const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "FFirma", "Datum", "Betrag", "Geloescht", "Gedruckt" },
+                        new object[] { 11, "Lieferant AG", DateTime.Today, 10m, false, false }, true);
+                Loader loader = Start(db);
+                using (var f = (Form)loader.CreatePluginInstance("KIT.ZahlungsverkehrVerwaltung.Allgemein+SEPA-Überweisung"))
+                {
+                    f.Show();
+                    var grid = (DataGridView)f.GetType().GetField("DGVMainZahlungsvorgaenge", Any).GetValue(f);
+                    for (int i = 0; i < 100 && grid.Rows.Count == 0; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    MethodInfo get = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetMethod("GetDataSet", Any, null, new[] { typeof(string) }, null);
+                    DataTable main = ((DataSet)get.Invoke(f, new object[] { "Zahlungsvorgänge" })).Tables["TZahlungsverkehrVorgang"];
+                    DataRow listed = ((DataRowView)grid.Rows[0].DataBoundItem).Row;
+                    string printed = IxvoTia.OfficeKit.Shared.DataColumnParser.GetMappingDictionary(main)["Gedruckt"].ColumnName;
+                    Func<bool, DataSet> refresh = value =>
+                    {
+                        DataSet set = main.DataSet.Copy();
+                        set.Tables["TZahlungsverkehrVorgang"].Rows[main.Rows.IndexOf(listed)][printed] = value;
+                        set.AcceptChanges();
+                        return set;
+                    };
+                    MethodInfo deliver = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetMethod("RefreshDataSet", Any);
+                    DataSet load = refresh(false), save = refresh(true);
+                    var worker = new System.Threading.Thread(() =>
+                    {
+                        deliver.Invoke(f, new object[] { null, load, "Zahlungsvorgänge" });
+                        deliver.Invoke(f, new object[] { null, save, "Zahlungsvorgänge" });
+                    });
+                    worker.Start();
+                    Assert.True(worker.Join(10000));
+                    for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    return listed[printed] + " " + grid.Rows[0].Cells[printed].Value;
+                }
+            }
+
             /// <summary>Bearbeiten of a clearing cheque stored with the own company's second account (the first one its standard); Schließen.</summary>
             public string StoredAccount()
             {

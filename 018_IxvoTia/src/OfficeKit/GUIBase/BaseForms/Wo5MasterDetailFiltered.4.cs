@@ -188,7 +188,36 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 			}
 			else
 			{
-				this.BeginInvoke(new RefreshDataSetInvoker(this.RefreshDataSetImp), sender, RefreshSet, DataSetKey);
+				this.BeginInvoke(new RefreshDataSetInvoker(this.RefreshDataSetInOrder), sender, RefreshSet, DataSetKey);
+			}
+		}
+
+		private readonly Queue<object[]> PostedRefreshes = new Queue<object[]>();
+		private bool ApplyingPostedRefreshes;
+
+		/// <summary>
+		/// Applies the posted refreshes one after the other, in the order they came. Applying one pumps messages
+		/// (DoEvents, the status bar), which runs the refreshes posted meanwhile: applied inside it, a newer set
+		/// was merged over by the older one when that went on (a printed payment's tick taken back by the refresh
+		/// of its load). So one posted while another is applied waits for it.
+		/// </summary>
+		private void RefreshDataSetInOrder(DbSyncMessages sender, RefreshedDs RefreshSet, string DataSetKey)
+		{
+			PostedRefreshes.Enqueue(new object[] { sender, RefreshSet, DataSetKey });
+			if (ApplyingPostedRefreshes)
+				return;
+			ApplyingPostedRefreshes = true;
+			try
+			{
+				while (PostedRefreshes.Count > 0)
+				{
+					object[] Posted = PostedRefreshes.Dequeue();
+					this.RefreshDataSetImp((DbSyncMessages)Posted[0], (RefreshedDs)Posted[1], (string)Posted[2]);
+				}
+			}
+			finally
+			{
+				ApplyingPostedRefreshes = false;
 			}
 		}
 
