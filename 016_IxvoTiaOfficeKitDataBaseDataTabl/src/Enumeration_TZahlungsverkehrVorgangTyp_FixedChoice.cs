@@ -481,6 +481,15 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 				{
 					return results;
 				}
+				// The detail stamps are set to now before the tables are read: a change being stored meanwhile is
+				// either read here or, stored after the stamps, moves them back to its time (NotifyTableChangesToNetwork).
+				// Set after the reads, a change stored while they ran was not read, found the old stamps and left the
+				// new ones in place, so no later check brought it.
+				UpdateHelper.UpdateTimeStamps(Db);
+				if (!(success = UpdateHelper.Success))
+				{
+					return null;
+				}
 				string BaseTable = typeof(AnyTable).Namespace + ".";
 				foreach (KeyValuePair<string, DateTime> TableStamp in TimeStamps)
 				{
@@ -514,15 +523,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 					{
 					}
 				}
-				// The detail stamps are set to now only after all tables have been read. Rows
-				// changed while they were being read therefore have a TouchDate before that time.
-				UpdateHelper.UpdateTimeStamps(Db);
-				success = UpdateHelper.Success;
-				if (success)
-				{
-					return results;
-				}
-				return null;
+				return results;
 			}
 			catch { success = false; return null; }
 			finally

@@ -1,0 +1,54 @@
+using System;
+using System.Data;
+using System.Linq;
+using IxvoTia.OfficeKit.Data;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
+using IxvoTia.Tests.Part005;
+using Xunit;
+
+namespace IxvoTia.Tests.Part010
+{
+    /// <summary>
+    /// 016's TTableUpdateRequest: the check for rows stored at other desks (or by other windows) since this desk's
+    /// last check, which 010's settings service runs every minute and hands to the data-base manager as a refresh.
+    /// </summary>
+    [Collection("Wo5 database")]     // one database user at a time: the data-access statics are per process
+    public class NetworkRefreshTests : IClassFixture<Wo5Database>
+    {
+        readonly Wo5Database Db;
+
+        public NetworkRefreshTests(Wo5Database Db)
+        {
+            this.Db = Db;
+        }
+
+        [Fact]
+        public void APaymentStoredWhileTheCheckRunsComesWithThisCheckOrTheNext()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            string own = OfficeKit.Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(new byte[16]);
+            DateTime now = DateTime.Now;
+            using (IDbAccessHelpers h = Db.Open())
+            {
+                int payment = Convert.ToInt32(h.InsertData("TZahlungsverkehrVorgang", new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "TouchDate", "Geloescht", "Gedruckt" },
+                    new object[] { 1, now.AddMinutes(-5), false, false }, true));
+                int request = Convert.ToInt32(h.InsertData("TTableUpdateRequest", new[] { "LastChange", "TableName", "ComputerID" }, new object[] { now, "TZahlungsverkehrVorgang", own }, true));
+                h.InsertData("TTableUpdateRequestDetail", new[] { "TableUpdateRequestID", "ComputerID", "LastCheckDate" }, new object[] { request, own, now.AddMinutes(-1) }, true);
+
+                // the payment printed meanwhile: its save (its TouchDate taken as the save began) is stored while the check
+                // runs, at the moment the check sets this desk's stamp (a trigger stands in for the other connection)
+                h.ExecuteQuery("CREATE TRIGGER TestStoredMeanwhile BEFORE UPDATE ON TTableUpdateRequestDetail BEGIN UPDATE TZahlungsverkehrVorgang SET Gedruckt = 1, TouchDate = '"
+                    + now.AddSeconds(-5).ToString("yyyy-MM-dd HH:mm:ss") + "' WHERE ZahlungsverkehrVorgangID = " + payment + "; END", null);
+                DataSet first = TTableUpdateRequest.GetDataSetWithNeededRefreshes(h);
+                h.ExecuteQuery("DROP TRIGGER TestStoredMeanwhile", null);
+                // the save's notification of the network (NotifyTableChangesToNetwork) found the stamp not yet set: the table's last change only
+                h.ExecuteQuery("UPDATE TTableUpdateRequest SET LastChange = ? WHERE TableUpdateRequestID = ?", null, now.AddSeconds(2), request);
+                DataSet second = TTableUpdateRequest.GetDataSetWithNeededRefreshes(h);
+
+                Func<DataSet, int[]> keys = ds => ds == null || !ds.Tables.Contains("TZahlungsverkehrVorgang") ? new int[0]
+                    : ds.Tables["TZahlungsverkehrVorgang"].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).ToArray();
+                Assert.Contains(payment, keys(first).Concat(keys(second)));
+            }
+        }
+    }
+}
