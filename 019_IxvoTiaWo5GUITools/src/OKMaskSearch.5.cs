@@ -254,6 +254,7 @@ namespace IxvoTia.Wo5.GUITools
 		[EditorBrowsable(EditorBrowsableState.Always)]
 		[Category("KIT.Property")]
 		[Browsable(true)]
+		[ValueExport]
 		public string BIC
 		{
 			get
@@ -447,6 +448,7 @@ namespace IxvoTia.Wo5.GUITools
 		[Browsable(true)]
 		[EditorBrowsable(EditorBrowsableState.Always)]
 		[Category("KIT.Property")]
+		[ValueExport]
 		public string IBAN
 		{
 			get
@@ -478,6 +480,7 @@ namespace IxvoTia.Wo5.GUITools
 		[Browsable(true)]
 		[EditorBrowsable(EditorBrowsableState.Always)]
 		[Category("KIT.Property")]
+		[ValueExport]
 		public string MandatsrefNr
 		{
 			get

@@ -55,7 +55,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
 
         /// <summary>
         /// The stored recipient's own data as a search for him brings them into the person search (name, number, address,
-        /// communication; a SEPA payment, which keeps no bank code, bank and account number, his first account's):
+        /// communication; from his first account what the payment keeps not: a SEPA payment's bank code, bank and account
+        /// number, an Überweisung's IBAN and BIC, and the mandate reference):
         /// "Adresse speichern" hands what the person search holds on to the address's save, which stores each of them.
         /// </summary>
         private void ImportRecipient()
@@ -71,15 +72,23 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     + "[TPersonKommunikationsDaten].[Fax],[TPersonKommunikationsDaten].[Email],[TPersonFremdZusaetze].[Nummer] AS [Kundennummer],[TPersonFremdZusaetze].[NummerBeiPerson] AS [Unsere Nummer dort],[TPersonFremdZusaetze].[Bemerkung],[TPersonFremdZusaetze].[SuchNotiz] AS [Suchnotiz] "
                     + "FROM ([TPerson] LEFT JOIN [TPersonKommunikationsDaten] ON [TPerson].[PersonID] = [TPersonKommunikationsDaten].[PersonID]) LEFT JOIN [TPersonFremdZusaetze] ON [TPerson].[PersonID] = [TPersonFremdZusaetze].[PersonID] WHERE [TPerson].[PersonID] = @param0",
                     data.CreateParameter(personID, "@param0"));
-                konto = data.DbQueryTable("SELECT [BLZ],[Bank],[Konto] FROM [TZahlungsverkehrKonto] WHERE [PersonID] = @param0 ORDER BY [ZahlungsverkehrKontoID]", data.CreateParameter(personID, "@param0"));
+                konto = data.DbQueryTable("SELECT [BLZ],[Bank],[Konto],[IBAN],[BIC],[MandatsrefNr] FROM [TZahlungsverkehrKonto] WHERE [PersonID] = @param0 ORDER BY [ZahlungsverkehrKontoID]", data.CreateParameter(personID, "@param0"));
             }
             Kunde.ImportFremdAdresse(person);
-            if (ConfigIdF.StartsWith("SEPA") && konto.Rows.Count > 0)
+            if (konto.Rows.Count == 0)
+                return;
+            if (ConfigIdF.StartsWith("SEPA"))
             {
                 Kunde.BLZ = konto.Rows[0]["BLZ"] as string;
                 Kunde.Bank = konto.Rows[0]["Bank"] as string;
                 Kunde.Kontonummer = konto.Rows[0]["Konto"] as string;
             }
+            else if (ConfigIdF == "Überweisung")
+            {
+                Kunde.IBAN = konto.Rows[0]["IBAN"] as string;
+                Kunde.BIC = konto.Rows[0]["BIC"] as string;
+            }
+            Kunde.MandatsrefNr = konto.Rows[0]["MandatsrefNr"] as string;
         }
 
         private void FillEigenesKonto()

@@ -79,8 +79,8 @@ namespace IxvoTia.Tests.Part028
             // Bearbeiten (the transfer's bank code not the customer's), the bank retyped, "Adresse speichern": the success box, the customer
             // keeps his name and number and gets the bank data shown; Schließen stores the transfer without a question
             Assert.Equal("Das Speichern war erfolgreich!|Weber Elektro Weber K_0001 Weber 10020030 Neue Bank DE89370400440532013000|Neue Bank", In.ReopenedTransfer("Überweisung", 1));
-            // the account holder retyped; the bank code that a SEPA transfer does not show stays the customer's
-            Assert.Equal("Das Speichern war erfolgreich!|Weber Elektro Weber K_0001 Weber KG 70050000 Landesbank DE89370400440532013000|Weber KG", In.ReopenedTransfer("SEPA-Überweisung", 11));
+            // the account holder and the IBAN retyped; the bank code that a SEPA transfer does not show stays the customer's
+            Assert.Equal("Das Speichern war erfolgreich!|Weber Elektro Weber K_0001 Weber KG 70050000 Landesbank DE02120300000000202051|Weber KG", In.ReopenedTransfer("SEPA-Überweisung", 11));
         }
 
         [Fact]
@@ -231,7 +231,7 @@ namespace IxvoTia.Tests.Part028
                     else if (step == 0 && f != null)
                     {
                         var payee = (IxvoTia.Wo5.GUITools.OKMaskSearch)f.GetType().GetField("Kunde", Any).GetValue(f);
-                        if (sepa) payee._Inhaber.Text = "Weber KG"; else payee._Bank.Text = "Neue Bank";
+                        if (sepa) { payee._Inhaber.Text = "Weber KG"; payee._IBAN.Text = "DE02120300000000202051"; } else payee._Bank.Text = "Neue Bank";
                         var save = (IxvoTia.Wo5.GUITools.OKCommand)f.GetType().GetField("CmdEditPerson", Any).GetValue(f);
                         f.BeginInvoke((Action)save.PerformExecute);     // Adresse speichern
                         step++;
