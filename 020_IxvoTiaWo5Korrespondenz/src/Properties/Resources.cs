@@ -7,7 +7,7 @@ namespace IxvoTia.Wo5.Korrespondenz.Properties {
     /// serial-letter grid, the info picture of the tool tips, the edit command). The resource file
     /// with the pictures is not in the tree; each image is a blank transparent placeholder of the
     /// size its name gives (16x16, 1x1), created on first use and then reused, but for the ratings'
-    /// pictures (Good, Warning, Stop), which are signs of their colour, as they tell the
+    /// pictures (Good, Warning, Stop), which are signs of their colour (the framework's placeholder), as they tell the
     /// customer's rating.
     /// </summary>
     internal class Resources {
@@ -34,7 +34,7 @@ namespace IxvoTia.Wo5.Korrespondenz.Properties {
         internal static Bitmap Good_16 {
             get {
                 if (_Good_16 == null) {
-                    _Good_16 = Sign(Color.Green);
+                    _Good_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Good_16");
                 }
                 return _Good_16;
             }
@@ -52,7 +52,7 @@ namespace IxvoTia.Wo5.Korrespondenz.Properties {
         internal static Bitmap Stop_16 {
             get {
                 if (_Stop_16 == null) {
-                    _Stop_16 = Sign(Color.Red);
+                    _Stop_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Stop_16");
                 }
                 return _Stop_16;
             }
@@ -61,7 +61,7 @@ namespace IxvoTia.Wo5.Korrespondenz.Properties {
         internal static Bitmap Warning_16 {
             get {
                 if (_Warning_16 == null) {
-                    _Warning_16 = Sign(Color.Orange);
+                    _Warning_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Warning_16");
                 }
                 return _Warning_16;
             }
@@ -74,15 +74,6 @@ namespace IxvoTia.Wo5.Korrespondenz.Properties {
                 }
                 return __1x1;
             }
-        }
-        
-        private static Bitmap Sign(Color color) {
-            Bitmap sign = Blank(16);
-            using (Graphics g = Graphics.FromImage(sign))
-            using (Brush brush = new SolidBrush(color)) {
-                g.FillEllipse(brush, 2, 2, 12, 12);
-            }
-            return sign;
         }
         
         private static Bitmap Blank(int size) {

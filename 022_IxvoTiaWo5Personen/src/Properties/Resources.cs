@@ -6,7 +6,7 @@ namespace IxvoTia.Wo5.Personen.Properties {
     /// The images of the address windows (menu items, command buttons, print entries). The
     /// resource file with the pictures is not in the tree; each image is a blank transparent
     /// placeholder of the size its name gives (16x16, 1x1), created on first use and then reused,
-    /// but for the ratings' pictures (Good, Warning, Stop), which are signs of their colour, as they
+    /// but for the ratings' pictures (Good, Warning, Stop), which are signs of their colour (the framework's placeholder), as they
     /// alone tell a person's rating in the address list.
     /// </summary>
     internal class Resources {
@@ -96,7 +96,7 @@ namespace IxvoTia.Wo5.Personen.Properties {
         internal static Bitmap Good_16 {
             get {
                 if (_Good_16 == null) {
-                    _Good_16 = Sign(Color.Green);
+                    _Good_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Good_16");
                 }
                 return _Good_16;
             }
@@ -132,7 +132,7 @@ namespace IxvoTia.Wo5.Personen.Properties {
         internal static Bitmap Stop_16 {
             get {
                 if (_Stop_16 == null) {
-                    _Stop_16 = Sign(Color.Red);
+                    _Stop_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Stop_16");
                 }
                 return _Stop_16;
             }
@@ -150,7 +150,7 @@ namespace IxvoTia.Wo5.Personen.Properties {
         internal static Bitmap Warning_16 {
             get {
                 if (_Warning_16 == null) {
-                    _Warning_16 = Sign(Color.Orange);
+                    _Warning_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Warning_16");
                 }
                 return _Warning_16;
             }
@@ -163,15 +163,6 @@ namespace IxvoTia.Wo5.Personen.Properties {
                 }
                 return __1x1;
             }
-        }
-        
-        private static Bitmap Sign(Color color) {
-            Bitmap sign = Blank(16);
-            using (Graphics g = Graphics.FromImage(sign))
-            using (Brush brush = new SolidBrush(color)) {
-                g.FillEllipse(brush, 2, 2, 12, 12);
-            }
-            return sign;
         }
         
         private static Bitmap Blank(int size) {

@@ -31,7 +31,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr.Properties {
         internal static Bitmap Good_16 {
             get {
                 if (_Good_16 == null) {
-                    _Good_16 = Sign(Color.Green);
+                    _Good_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Good_16");
                 }
                 return _Good_16;
             }
@@ -40,7 +40,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr.Properties {
         internal static Bitmap Stop_16 {
             get {
                 if (_Stop_16 == null) {
-                    _Stop_16 = Sign(Color.Red);
+                    _Stop_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Stop_16");
                 }
                 return _Stop_16;
             }
@@ -49,19 +49,10 @@ namespace IxvoTia.Wo5.Zahlungsverkehr.Properties {
         internal static Bitmap Warning_16 {
             get {
                 if (_Warning_16 == null) {
-                    _Warning_16 = Sign(Color.Orange);
+                    _Warning_16 = (Bitmap)IxvoTia.Wo5.GUITools.Properties.PlaceholderResource.Get("Warning_16");
                 }
                 return _Warning_16;
             }
-        }
-        
-        private static Bitmap Sign(Color color) {
-            Bitmap sign = Blank(16);
-            using (Graphics g = Graphics.FromImage(sign))
-            using (Brush brush = new SolidBrush(color)) {
-                g.FillEllipse(brush, 2, 2, 12, 12);
-            }
-            return sign;
         }
         
         private static Bitmap Blank(int size) {

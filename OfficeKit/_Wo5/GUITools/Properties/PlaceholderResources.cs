@@ -12,13 +12,13 @@ namespace IxvoTia.Wo5.GUITools.Properties
     /// Stands in for the resources of the controls whose resource files did not come with the
     /// source: a resource that is missing gives a blank transparent bitmap when its name ends
     /// with its size ("Add_16" gives 16×16), else null; the ratings' pictures (Good_16, Warning_16,
-    /// Stop_16: 027's supplier rating) are green, orange and red discs, as they tell the rating.
+    /// Stop_16: the ratings of 020, 022, 027 and 028) are green, orange and red discs, as they tell the rating.
     /// </summary>
-    internal static class PlaceholderResource
+    public static class PlaceholderResource
     {
         private static readonly Regex SizeSuffix = new Regex(@"_(?<Size>\d{1,3})$", RegexOptions.Compiled);
 
-        internal static object Get(string name)
+        public static object Get(string name)
         {
             // An image list's stream: blank images, as many as designer code names at the most.
             if (name != null && name.EndsWith(".ImageStream", StringComparison.Ordinal))
@@ -46,13 +46,14 @@ namespace IxvoTia.Wo5.GUITools.Properties
             if (size <= 0)
                 return null;
             Bitmap blank = new Bitmap(size, size);
-            using (Graphics g = Graphics.FromImage(blank))
-                g.Clear(Color.Transparent);
             Color sign = name == "Good_16" ? Color.Green : name == "Warning_16" ? Color.Orange : name == "Stop_16" ? Color.Red : Color.Empty;
-            if (!sign.IsEmpty)
-                using (Graphics g = Graphics.FromImage(blank))
-                using (Brush brush = new SolidBrush(sign))
-                    g.FillEllipse(brush, 2, 2, 12, 12);
+            using (Graphics g = Graphics.FromImage(blank))
+            {
+                g.Clear(Color.Transparent);
+                if (!sign.IsEmpty)
+                    using (Brush brush = new SolidBrush(sign))
+                        g.FillEllipse(brush, 2, 2, 12, 12);
+            }
             return blank;
         }
     }

@@ -192,7 +192,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 			}
 		}
 
-		private readonly Queue<object[]> PostedRefreshes = new Queue<object[]>();
+		private readonly Queue<Action> PostedRefreshes = new Queue<Action>();
 		private bool ApplyingPostedRefreshes;
 
 		/// <summary>
@@ -203,17 +203,14 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 		/// </summary>
 		private void RefreshDataSetInOrder(DbSyncMessages sender, RefreshedDs RefreshSet, string DataSetKey)
 		{
-			PostedRefreshes.Enqueue(new object[] { sender, RefreshSet, DataSetKey });
+			PostedRefreshes.Enqueue(() => this.RefreshDataSetImp(sender, RefreshSet, DataSetKey));
 			if (ApplyingPostedRefreshes)
 				return;
 			ApplyingPostedRefreshes = true;
 			try
 			{
 				while (PostedRefreshes.Count > 0)
-				{
-					object[] Posted = PostedRefreshes.Dequeue();
-					this.RefreshDataSetImp((DbSyncMessages)Posted[0], (RefreshedDs)Posted[1], (string)Posted[2]);
-				}
+					PostedRefreshes.Dequeue()();
 			}
 			finally
 			{
