@@ -633,6 +633,14 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         public void CreateTempKundennummer(TypedTableTypedKey<TPerson, int> EigenID)
         {
+            // Called from a pool thread (PersonDiskret), its boxes and the settings window lay out text there while
+            // the window's thread does: libgdiplus' font map is one for all threads and unlocked. They run on the
+            // control's thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action<TypedTableTypedKey<TPerson, int>>(this.CreateTempKundennummer), EigenID);
+                return;
+            }
             for (int i = 0; i < 3; i++) // Number of Tries
             {
                 if (this.IsDisposed || this.Disposing)

@@ -280,8 +280,8 @@ namespace IxvoTia.Wo5.Personen
                     }
                 };
 
-                // Runs the temp number creation on a pool thread so the window stays responsive;
-                // aStoreTempKdNrOK is passed as the state object and arrives here as asyncExit.
+                // Waits on a pool thread so the window settles first; the number creation itself runs on the
+                // window's thread (its boxes lay out text). aStoreTempKdNrOK is passed as the state object and arrives here as asyncExit.
                 System.Threading.ThreadPool.QueueUserWorkItem((object asyncExit) =>
                 {
                     // Short pause only while the handle exists, giving the freshly shown window

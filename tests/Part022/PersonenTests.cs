@@ -184,6 +184,61 @@ namespace IxvoTia.Tests.Part022
         }
 
         [Fact]
+        public void TheBoxThatFindsNoCustomerNumberRangeIsShownOnTheWindowsThread()
+        {
+            AppDomain domain = AppDomain.CreateDomain("Part022", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                var In = (NoNumberRange)domain.CreateInstanceAndUnwrap(typeof(NoNumberRange).Assembly.FullName, typeof(NoNumberRange).FullName);
+                Assert.Equal(new[] { "on the window's thread: Nummernkreis: Kein passender Nummernkreis gefunden!" }, In.Open());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>
+        /// "Kunde (neu)" on a database without customer number range: the window draws its number on a pool thread and tells
+        /// that it finds none. Text laid out on two threads at once corrupts libgdiplus' font map (README, issue 82).
+        /// </summary>
+        public sealed class NoNumberRange : MarshalByRefObject
+        {
+            public string[] Open()
+            {
+                Part005.Wo5Database db;
+                IxvoTia.OfficeKit.RemoteLoader.Loader loader;
+                string dll = AddressHost.Start(out db, out loader);
+                var result = new List<string>();
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonDiskret.NeuVonTemplate+Kunde");
+                Type editor = Assembly.LoadFrom(dll).GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
+                int ticks = 0;
+                bool closing = false;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
+                    if (box != null)
+                    {
+                        string shown = string.Concat(box.GetType().GetFields(Any).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(box)));
+                        if (result.Count == 0)
+                            result.Add((box.InvokeRequired ? "on another thread: " : "on the window's thread: ") + (shown.Contains("Kein passender Nummernkreis gefunden!") ? "Nummernkreis: Kein passender Nummernkreis gefunden!" : shown));
+                        box.BeginInvoke((Action)box.Close);
+                        return;
+                    }
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType() == editor);
+                    if (form == null || closing || (result.Count == 0 && ++ticks < 40)) return;
+                    closing = true;
+                    form.Close();
+                };
+                user.Start();
+                window.OpenModal();
+                user.Stop();
+                return result.ToArray();
+            }
+        }
+
+        [Fact]
         public void TurnoverIsPositiveMinusNegativeByDocumentType()
         {
             var ds = new DataSet();
