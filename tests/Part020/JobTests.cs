@@ -277,17 +277,17 @@ namespace IxvoTia.Tests.Part020
                 new TypedTableTypedKey<TPerson, int>(5), "Angebot Gartenmöbel", new Dictionary<string, byte[]> { { "Angebot.txt", System.Text.Encoding.UTF8.GetBytes("Angebot 4711: 12 Gartenstühle") } }, null })));
             // the user sends through the window's Senden button, whose menu is built as it gets the focus
             var send = (IxvoTia.Wo5.GUITools.OKSplitButton)F(window, "OkButtonSendSplit");
-            Action mail = () => window.BeginInvoke((Action)(() =>
+            // the first creates the layout, the second sends; each after the one before has ended, then the window closes
+            int mails = 0;
+            Action mail = null;
+            mail = () => window.BeginInvoke((Action)(() =>
             {
                 results.Add(send.KryptonCommand.Visible);
                 window.GetType().GetMethod("OkButtonPrintSend_GotFocus", Any).Invoke(window, new object[] { send, EventArgs.Empty });
                 send.KitContextMenuItems.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().First(i => i.Text == "Als EMail senden").PerformClick();
+                if (++mails < 2) Step(2000, mail); else window.Close();
             }));
-            Step(4000, () =>
-            {
-                mail();
-                Step(6000, () => { mail(); Step(8000, () => window.Close()); });
-            });
+            Step(4000, mail);
             ((IModalDialogUIHandling)window).OpenModal();
             user.Stop();
 
@@ -337,7 +337,11 @@ namespace IxvoTia.Tests.Part020
                         Bag.ConfiguratonManager.SetSetting(SettingsManager.GlobalSetting.SettingsRefreshAfter, 1);
                     }));
                 else
-                    window.BeginInvoke((Action)(() => Choose(window, job == "Drucken" ? "OkButtonPrintSplit" : "OkButtonSendSplit", job)));
+                {
+                    // the next job after this one has ended
+                    window.BeginInvoke((Action)(() => { Choose(window, job == "Drucken" ? "OkButtonPrintSplit" : "OkButtonSendSplit", job); Step(5000, next); }));
+                    return;
+                }
                 Step(5000, next);
             };
             Step(4000, next);

@@ -383,7 +383,8 @@ namespace IxvoTia.Tests.Part027
                             grid.NotifyCurrentCellDirty(true);
                             grid.EndEdit();
                         });
-                    else if (u.Step == 4 && grid.RowCount == 3)
+                    else if (u.Step == 4 && grid.RowCount == 3 && !((IxvoTia.Wo5.GUITools.IColumnSearchDropDownHandling)grid.Columns[u.Column("_vew_Artikel Nr")]).SearchTrigger.Searching)
+                        // Schließen once the search of the typed number has ended
                         u.Step++;
                     return u.Step < 5;
                 }, out rows, "SELECT PositionIntern, Nummer, Anzahl, Sichtbar FROM TVorgangDetail ORDER BY PositionIntern",
