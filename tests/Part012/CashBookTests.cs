@@ -362,7 +362,7 @@ namespace IxvoTia.Tests.Part012
                 MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic).First(m => m.Name == "PostMessage" && m.GetParameters().Length == 4);
                 Action<Control, int, Keys> key = (c, m, k) => post.Invoke(null, new object[] { c.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, m), (IntPtr)k, IntPtr.Zero });
                 var result = new List<string>();
-                int step = 0;
+                int step = 0, opening = 0;
                 var user = new Timer { Interval = 300 };
                 user.Tick += (s, e) =>
                 {
@@ -378,6 +378,8 @@ namespace IxvoTia.Tests.Part012
                         grid.CurrentCell = grid[text, 0];
                         grid.BeginEdit(true);
                     }
+                    else if (step == 1 && search == 0 && ++opening < 40)
+                        return;     // the drop-down opens as the edit begins
                     else if (step == 1 && search == 1)
                     {
                         grid.EditingControl.Text = "Porto";
