@@ -30,7 +30,11 @@ namespace NHunspell
 
         public bool Spell(string word) { return words.Check(word); }
 
-        public List<string> Suggest(string word) { return words.Suggest(word).ToList(); }
+        // WeCantSpell ends a search for suggestions after a time on the clock (by default 250 ms in all, 50 ms a step): on a loaded
+        // machine it ended before the first suggestion and the list was empty. Here 2.5 s in all, 1 s a step.
+        static readonly QueryOptions Limits = new QueryOptions { TimeLimitSuggestGlobal = TimeSpan.FromMilliseconds(2500), TimeLimitSuggestStep = TimeSpan.FromSeconds(1), TimeLimitCompoundSuggest = TimeSpan.FromSeconds(1) };
+
+        public List<string> Suggest(string word) { return words.Suggest(word, Limits).ToList(); }
 
         public bool Add(string word) { return words.Add(word); }
 
