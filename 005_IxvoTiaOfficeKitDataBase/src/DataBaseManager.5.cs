@@ -600,13 +600,17 @@ namespace IxvoTia.OfficeKit.DataBase
                         {
                             case RefreshFlag.BackgroundAllowed:
                                 {
+                                    // Inside a transaction of the caller (an update's) the job could not
+                                    // keep it: the caller's commit ended it under the job's reads, which
+                                    // failed, and the refresh was lost. There it refreshes at once.
+                                    if (!Db.OpenRegisterTransaction())
+                                        goto case RefreshFlag.IsRefreshAllowed;
                                     // Registered and opened before queuing, so the helper stays
                                     // usable on the worker thread. It is closed and disposed
                                     // either in the finally below or, when the big-set path
                                     // returns false, by that operation's OperationFinished
                                     // handler.
                                     Db.RegisterBackgroundJob();
-                                    Db.OpenRegisterTransaction();
 
                                     ThreadPool.QueueUserWorkItem((Debug_StackFrame)=>
                                     {
