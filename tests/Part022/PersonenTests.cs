@@ -912,23 +912,37 @@ namespace IxvoTia.Tests.Part022
                 }
             }
 
-            /// <summary>Opens the window, waits for its number (reserved in the background), fills it in and closes it with OK.</summary>
+            /// <summary>
+            /// Opens the window, waits for its number (reserved in the background) and its OK (enabled when the reservation
+            /// has ended), fills it in and closes it with OK. A window not shown or not closed within 2 minutes is closed and fails.
+            /// </summary>
             string Open(string Id, Action<Form> Fill, params object[] Key)
             {
                 var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance(Id, Key);
-                string shown = null;
-                int ticks = 0;
+                string shown = null, stuck = null;
+                int ticks = 0, waited = 0;
+                bool clicked = false;
+                var closed = new HashSet<Form>();
                 var user = new Timer { Interval = 300 };
                 user.Tick += (s, e) =>
                 {
                     Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonDiskret" && x.Visible);
-                    if (form == null || string.IsNullOrEmpty(shown = ((IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Stammdaten")).Kundennummer) && ++ticks < 20) return;
-                    user.Stop();
+                    if (++waited > 400)
+                    {
+                        stuck = stuck ?? Id + (form == null ? ": no window shown within 2 minutes" : clicked ? ": not closed by its OK within 2 minutes" : ": its OK not enabled within 2 minutes");
+                        // each closed once, by a posted call: the window asks before it closes, and its box closes on a later tick
+                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(x => x.Visible && closed.Add(x)).ToList()) open.BeginInvoke((Action)open.Close);
+                        return;
+                    }
+                    if (clicked || form == null || !((Button)Field(form, "OkButtonOK")).Enabled || string.IsNullOrEmpty(shown = ((IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Stammdaten")).Kundennummer) && ++ticks < 20) return;
+                    clicked = true;
                     Fill(form);
                     ((Button)Field(form, "OkButtonOK")).PerformClick();
                 };
                 user.Start();
                 window.OpenModal();
+                user.Stop();
+                if (stuck != null) throw new TimeoutException(stuck);
                 return shown;
             }
 
