@@ -220,7 +220,7 @@ namespace IxvoTia.Tests.Part022
                     Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
                     if (box != null)
                     {
-                        string shown = string.Concat(box.GetType().GetFields(Any).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(box)));
+                        string shown = "" + Field(box.GetType(), box, "msgbox_text");
                         if (result.Count == 0)
                             result.Add((box.InvokeRequired ? "on another thread: " : "on the window's thread: ") + (shown.Contains("Kein passender Nummernkreis gefunden!") ? "Nummernkreis: Kein passender Nummernkreis gefunden!" : shown));
                         box.BeginInvoke((Action)box.Close);
