@@ -396,7 +396,7 @@ namespace IxvoTia.Tests.Part001
                     }
                 };
                 user.Start();
-                tool.OpenModal();
+                Part006.OwnDomainHost.Bounded("the user management (new logins, their rights)", () => tool.OpenModal());
             }
             string logins = "BenutzerVerwaltungBenutzerverwaltung", dialog = "BenutzerDiskretBenutzer Einstellungen";
             Assert.Equal(new[] { logins, dialog, "MessageBoxFormWinOffice pro 5.3", dialog, logins, dialog, logins, dialog, logins }, seen);
@@ -457,7 +457,7 @@ namespace IxvoTia.Tests.Part001
                         f.DialogResult = System.Windows.Forms.DialogResult.OK;
                 };
                 user.Start();
-                tool.OpenModal();
+                Part006.OwnDomainHost.Bounded("the user management (a new login's repeated password)", () => tool.OpenModal());
             }
             Assert.Equal(new[] { "BenutzerVerwaltung", "BenutzerDiskret", "MessageBoxForm" }, seen.Take(3));
             Assert.False(held);

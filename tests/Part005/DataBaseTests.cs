@@ -240,9 +240,9 @@ namespace IxvoTia.Tests.Part005
                 {
                     count = ex.Message;
                 }
-            });
+            }) { IsBackground = true };
             other.Start();
-            other.Join();
+            Assert.True(other.Join(TimeSpan.FromMinutes(2)), "the other thread's count not ended within 2 minutes");
             Assert.Equal("1", Convert.ToString(count));
         }
 

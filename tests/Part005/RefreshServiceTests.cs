@@ -184,14 +184,17 @@ namespace IxvoTia.Tests.Part005
                             other.OpenTransaction();
                             other.ExecuteQueryExt("UPDATE TArtikelMWSt_FixedChoice SET Wert = Wert");
                             held.Set();
-                            done.WaitOne();
+                            done.WaitOne(TimeSpan.FromMinutes(2));
                             other.CloseTransaction(false);
                         }
-                    });
+                    }) { IsBackground = true };
                     user.Start();
-                    held.WaitOne();
-                    try { Assert.ThrowsAny<Exception>(() => rs.UpdateDataSet(ds, null, RefreshType.Default)); }
-                    finally { done.Set(); user.Join(); }
+                    try
+                    {
+                        Assert.True(held.WaitOne(TimeSpan.FromMinutes(2)), "the other user's write lock not taken within 2 minutes");
+                        Assert.ThrowsAny<Exception>(() => rs.UpdateDataSet(ds, null, RefreshType.Default));
+                    }
+                    finally { done.Set(); Assert.True(user.Join(TimeSpan.FromMinutes(2)), "the other user's transaction not ended within 2 minutes"); }
                 }
                 Assert.Equal(before, server.Rows().Length);
             }

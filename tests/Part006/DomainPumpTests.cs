@@ -39,8 +39,9 @@ namespace IxvoTia.Tests.Part006
                     servedClosed = ServedWhileModal(domain, () => new Form().ShowDialog());
                 });
                 ui.SetApartmentState(ApartmentState.STA);
+                ui.IsBackground = true;
                 ui.Start();
-                ui.Join();
+                Assert.True(ui.Join(TimeSpan.FromMinutes(2)), "the windows' thread not ended within 2 minutes");
                 Assert.True(asked);
                 Assert.True(served);
                 Assert.Null(domain.GetData("clicked"));
@@ -74,6 +75,7 @@ namespace IxvoTia.Tests.Part006
             AppDomain gone = AppDomain.CreateDomain("gone", null, AppDomain.CurrentDomain.SetupInformation);
             AppDomain list = AppDomain.CreateDomain("list", null, AppDomain.CurrentDomain.SetupInformation);
             Counts counts = new Counts();
+            bool unloaded = false;
             try
             {
                 Loader.GetRemoteLoader(gone, null);
@@ -83,14 +85,16 @@ namespace IxvoTia.Tests.Part006
                 {
                     gone.DoCallBack(CountServedDuringUnload);
                     Loader.UnregisterRemoteLoader(gone);
-                    Thread unloader = new Thread(() => { Thread.Sleep(800); AppDomain.Unload(gone); });
+                    Thread unloader = new Thread(() => { Thread.Sleep(800); AppDomain.Unload(gone); }) { IsBackground = true };
                     unloader.Start();
                     list.DoCallBack(ModalForAWhile);
-                    unloader.Join();
+                    unloaded = unloader.Join(TimeSpan.FromMinutes(2));
                 });
                 ui.SetApartmentState(ApartmentState.STA);
+                ui.IsBackground = true;
                 ui.Start();
-                ui.Join();
+                Assert.True(ui.Join(TimeSpan.FromMinutes(2)), "the windows' thread not ended within 2 minutes");
+                Assert.True(unloaded, "the domain's unload not ended within 2 minutes");
                 Assert.True(counts.Before > 0);
                 Assert.Equal(0, counts.During);
             }
@@ -195,8 +199,9 @@ namespace IxvoTia.Tests.Part006
                     list.DoCallBack(CloseWindowWithPendingWork);
                 });
                 ui.SetApartmentState(ApartmentState.STA);
+                ui.IsBackground = true;
                 ui.Start();
-                ui.Join();
+                Assert.True(ui.Join(TimeSpan.FromMinutes(2)), "the windows' thread not ended within 2 minutes");
                 Assert.True(served);
             }
             finally

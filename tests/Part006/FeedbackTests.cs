@@ -71,8 +71,9 @@ namespace IxvoTia.Tests.Part006
                 Application.Run(window);
             });
             ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
             ui.Start();
-            ui.Join();
+            if (!ui.Join(TimeSpan.FromMinutes(2))) throw new TimeoutException("the window running the operation not closed within 2 minutes");
         }
     }
 }

@@ -64,5 +64,27 @@ namespace IxvoTia.Tests.Part006
             Settings.Initialize(null, bag);
             return loader;
         }
+
+        /// <summary>
+        /// Runs Open (a window's modal loop and what its user does in it) for at most Minutes: then the windows and boxes still
+        /// shown are hidden, the top one first, each second (a modal loop ends when its window is hidden; a closing could ask
+        /// again), and What fails with a TimeoutException that names it and the windows that were shown.
+        /// </summary>
+        public static void Bounded(string What, Action Open, int Minutes = 2)
+        {
+            string stuck = null;
+            var watch = new System.Windows.Forms.Timer { Interval = Minutes * 60000 };
+            watch.Tick += (s, e) =>
+            {
+                watch.Interval = 1000;
+                List<System.Windows.Forms.Form> shown = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(x => x.Visible).Reverse().ToList();
+                stuck = stuck ?? What + ": not ended within " + Minutes + " minutes (shown: " + string.Join(", ", shown.Select(x => x.GetType().Name + " \"" + x.Text + "\"")) + ")";
+                foreach (System.Windows.Forms.Form form in shown) form.BeginInvoke((Action)form.Hide);
+            };
+            watch.Start();
+            try { Open(); }
+            finally { watch.Dispose(); }
+            if (stuck != null) throw new TimeoutException(stuck);
+        }
     }
 }

@@ -110,7 +110,7 @@ namespace IxvoTia.Tests.Part011
                     f.Close();
                 };
                 steps.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.ArtikelVerwaltung.Allgemein+Einzelartikel", () => window.OpenModal(), 5);
                 ok.Stop();
                 return printed;
             }

@@ -161,7 +161,11 @@ namespace IxvoTia.Tests.Part011
                     // the list loads its data in the background from its creation on; the domain is unloaded only after that load
                     // (its thread, stopped by the unload inside a SQLite call, left the connection locked and the unload waiting)
                     var loaded = (System.Threading.WaitHandle)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MasterDetailFiltered).GetField("DataInitSync", Any).GetValue(f);
-                    while (!loaded.WaitOne(50)) Application.DoEvents();
+                    for (int i = 0; !loaded.WaitOne(50); i++)
+                    {
+                        if (i > 2400) throw new TimeoutException("the article list's data not loaded within 2 minutes");
+                        Application.DoEvents();
+                    }
                     return shown;
                 }
             }
@@ -187,7 +191,7 @@ namespace IxvoTia.Tests.Part011
                     var user = new Timer { Interval = 300 };
                     user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) All(g).OfType<Button>().First(b => new[] { "Yes", "Ja", "OK" }.Contains(b.Text)).PerformClick(); };
                     user.Start();
-                    f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                    Part006.OwnDomainHost.Bounded("the article's deletion and its questions", () => f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty }));
                     user.Stop();
                     for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
                     object bar = typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("Wo5StatusBarMain", Any).GetValue(f);
@@ -270,7 +274,7 @@ namespace IxvoTia.Tests.Part011
                     ((Button)field("OkButtonOK")).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel", () => window.OpenModal());
                 using (IDbAccessHelpers h = db.Open())
                     return string.Join(" ", h.DbQueryTable("SELECT a.Nummer, e.Nummer, e.PersonID FROM TArtikel a INNER JOIN TArtikelEinkauf e ON e.ArtikelID = a.ArtikelID WHERE a.Nummer = 'A100'")
                         .Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1] + (Equals(r[2], supplier) ? " supplier" : " " + r[2])));
@@ -319,7 +323,7 @@ namespace IxvoTia.Tests.Part011
                         ((Button)field("OkButtonOK")).PerformClick();
                     };
                     user.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.ArtikelKombinationDiskret.NeuVonTemplate+Artikelkombination", () => window.OpenModal());
                 }
                 using (IDbAccessHelpers h = db.Open())
                     return h.DbQueryTable("SELECT Nummer, Bezeichnung, ArtikelTyp_FixedChoiceID FROM TArtikel WHERE ArtikelID = ?", key).Rows.Cast<DataRow>()
@@ -346,7 +350,7 @@ namespace IxvoTia.Tests.Part011
                     ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel", () => window.OpenModal());
                 return db;
             }
 
@@ -389,7 +393,7 @@ namespace IxvoTia.Tests.Part011
                     ((Button)f.GetType().GetField("OkButtonCancel", Any).GetValue(f)).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.ArtikelDiskret.NeuVonTemplate+Einzelartikel", () => window.OpenModal());
                 return opened + "|" + arrow;
             }
 
@@ -460,7 +464,8 @@ namespace IxvoTia.Tests.Part011
                         importer.Answer(g);
                 };
                 user.Start();
-                KitServiceResult done = ((IInvokeServiceHandling)loader.CreatePluginInstance("KIT.DatenImport." + ConfigId)).InvokeService();
+                KitServiceResult done = KitServiceResult.NotExecuted;
+                Part006.OwnDomainHost.Bounded("KIT.DatenImport." + ConfigId, () => done = ((IInvokeServiceHandling)loader.CreatePluginInstance("KIT.DatenImport." + ConfigId)).InvokeService());
                 user.Stop();
                 Assert.Equal(KitServiceResult.Success, done);
                 using (IDbAccessHelpers h = db.Open())

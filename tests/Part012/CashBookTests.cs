@@ -397,7 +397,7 @@ namespace IxvoTia.Tests.Part012
                         step++;
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.KassenbuchDiskret.Bearbeiten+Aktuell", () => window.OpenModal());
                 user.Dispose();
                 return result.ToArray();
             }
@@ -585,7 +585,7 @@ namespace IxvoTia.Tests.Part012
                     }
             };
             user.Start();
-            try { Call(w, "cmdPrint_Execute", null, EventArgs.Empty); }
+            try { Part006.OwnDomainHost.Bounded("the count protocol's print and its message", () => Call(w, "cmdPrint_Execute", null, EventArgs.Empty)); }
             finally { user.Dispose(); }
             return shown;
         }

@@ -134,7 +134,7 @@ namespace IxvoTia.Tests.Part012
                     f.Close();
                 };
                 steps.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT." + List + ".Allgemein", () => window.OpenModal());
                 string[] files = Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).ToArray() : new string[0];
                 return string.Join("\n", files.Select(File.ReadAllText));
             }
@@ -164,7 +164,7 @@ namespace IxvoTia.Tests.Part012
                     ((Button)f.GetType().GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 steps.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.InventurlisteDiskret.NeuVonTemplate+Normal", () => window.OpenModal());
                 return seen;
             }
         }

@@ -181,7 +181,7 @@ namespace IxvoTia.Tests.Part012
                     }
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.OffenePosten.Allgemein", () => window.OpenModal(), 5);
                 if (Dun)
                     return failed ?? box ?? string.Join(" ", seen);
                 string[] files = Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).ToArray() : new string[0];
@@ -234,7 +234,7 @@ namespace IxvoTia.Tests.Part012
                     ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.OffenePosten.Allgemein", () => window.OpenModal());
 
                 using (IDbAccessHelpers h = db.Open())
                 {

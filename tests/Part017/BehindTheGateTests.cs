@@ -71,7 +71,7 @@ namespace IxvoTia.Tests.Part017
                 var t = new Timer { Interval = 1500 };
                 t.Tick += (s, e) => { t.Stop(); Steps(Application.OpenForms.Cast<Form>().First(x => x.GetType().Name == TypeName)); };
                 t.Start();
-                ((IModalDialogUIHandling)Window).OpenModal();
+                Part006.OwnDomainHost.Bounded(TypeName, () => ((IModalDialogUIHandling)Window).OpenModal());
             }
 
             static object Do(object o, string Name, params object[] Args)

@@ -61,10 +61,19 @@ namespace IxvoTia.Tests.Part018
             {
                 WeakReference shown = null;
                 var user = new Timer { Interval = 300 };
-                int step = 0;
+                int step = 0, waited = 0;
+                string stuck = null;
                 user.Tick += (s, e) =>
                 {
                     Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "PersonVerwaltung" && x.Visible);
+                    if (++waited > 400)
+                    {
+                        // not closed within 2 minutes: what shows is hidden (a modal loop ends when its window is hidden) and the test fails
+                        stuck = "KIT.PersonVerwaltung.Allgemein+Kunde: " + (f == null ? "the address list not shown within 2 minutes" : "not closed within 2 minutes");
+                        user.Stop();
+                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(x => x.Visible).Reverse().ToList()) open.BeginInvoke((Action)open.Hide);
+                        return;
+                    }
                     if (f == null || step++ < 3) return;
                     user.Stop();
                     user.Dispose();
@@ -74,6 +83,7 @@ namespace IxvoTia.Tests.Part018
                 user.Start();
                 using (var container = new IxvoTia.OfficeKit.LifetimeServices.PluginContainer<IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling>((MarshalByRefObject)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")))
                     container.Plugin.OpenModal();
+                if (stuck != null) throw new TimeoutException(stuck);
                 return shown;
             }
         }

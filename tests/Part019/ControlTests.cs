@@ -237,7 +237,7 @@ namespace IxvoTia.Tests.Part019
                 var handlers = typeof(Application).GetField("ThreadException", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
                 object program = handlers.GetValue(null);
                 handlers.SetValue(null, handler);
-                try { form.ShowDialog(); }
+                try { Part006.OwnDomainHost.Bounded("the window of the typed search (closed by the error's handler)", () => form.ShowDialog()); }
                 finally { handlers.SetValue(null, program); }
                 Assert.IsType<EvaluateException>(seen);
             }

@@ -284,7 +284,7 @@ namespace IxvoTia.Tests.Part020
                     ((Button)field("OkButtonOKSplit")).PerformClick();     // OK
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.KorrespondenzDiskret.NeuVonTemplate+Kurzbrief", () => window.OpenModal());
                 using (IDbAccessHelpers h = db.Open())
                     return Convert.ToString(h.ExecuteScalarExt("SELECT z.PNr FROM TKorrespondenzZusaetzeKurzbrief z INNER JOIN TKorrespondenz k ON k.KorrespondenzID = z.KorrespondenzID WHERE k.PersonID_Fremd = ?", customer))
                         + " " + h.ExecuteScalarExt("SELECT z.Fax FROM TKorrespondenzZusaetze z INNER JOIN TKorrespondenz k ON k.KorrespondenzID = z.KorrespondenzID WHERE k.PersonID_Fremd = ?", customer);

@@ -288,7 +288,7 @@ namespace IxvoTia.Tests.Part020
                 if (++mails < 2) Step(2000, mail); else window.Close();
             }));
             Step(4000, mail);
-            ((IModalDialogUIHandling)window).OpenModal();
+            Part006.OwnDomainHost.Bounded("KIT.KorrespondenzDiskret.NeuVonTemplate+EMail", () => ((IModalDialogUIHandling)window).OpenModal(), 5);
             user.Stop();
 
             var r = new List<string> { "" + results.Last() };
@@ -345,7 +345,7 @@ namespace IxvoTia.Tests.Part020
                 Step(5000, next);
             };
             Step(4000, next);
-            ((IModalDialogUIHandling)window).OpenModal();
+            Part006.OwnDomainHost.Bounded("KIT.KorrespondenzDiskret.NeuVonTemplate+" + Kind, () => ((IModalDialogUIHandling)window).OpenModal(), 5);
             user.Stop();
             string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             return new[] { "ListLabel12 printer", "ListLabel12 fax" }.Select(d => Path.Combine(home, d)).Where(Directory.Exists)
@@ -492,7 +492,7 @@ namespace IxvoTia.Tests.Part020
                     }));
                 });
             });
-            ((IModalDialogUIHandling)window).OpenModal();
+            Part006.OwnDomainHost.Bounded("KIT.SerienKorrespondenz.Allgemein", () => ((IModalDialogUIHandling)window).OpenModal(), 5);
             user.Stop();
             string letter = File.ReadAllText(Directory.GetFiles(printer, "*Brief*.txt").First(f => File.GetLastWriteTime(f) >= start));
             foreach (string option in new[] { "Print_AbsenderHeaderData", "Print_Fusszeilen", "Print_AbsenderFaxData", "Anschrift Absender kurz" })
@@ -545,7 +545,7 @@ namespace IxvoTia.Tests.Part020
             });
             // a test that goes wrong must not wait for ever
             Step(60000, () => window.Dispose());
-            ((IModalDialogUIHandling)window).OpenModal();
+            Part006.OwnDomainHost.Bounded("KIT.SerienKorrespondenz.Allgemein", () => ((IModalDialogUIHandling)window).OpenModal(), 5);
             Db.Dispose();
             return shown.Concat(Errors).ToArray();
         }
@@ -631,7 +631,7 @@ namespace IxvoTia.Tests.Part020
                     serialText = ((Control)F(serial, "Betreff")).Text + " " + ((Control)F(F(serial, "Editor"), "RtfBox")).Text.TrimEnd();
                 }
             })));
-            ((IModalDialogUIHandling)window).OpenModal();
+            Part006.OwnDomainHost.Bounded("KIT.KorrespondenzDiskret.NeuVonTemplate+Brief (its standard letters)", () => ((IModalDialogUIHandling)window).OpenModal(), 5);
             user.Stop();
             string home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             string printer = Path.Combine(home, "ListLabel12 printer");

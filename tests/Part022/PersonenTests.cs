@@ -164,7 +164,7 @@ namespace IxvoTia.Tests.Part022
                     step++;
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonDiskret.NeuVonTemplate+Kunde", () => window.OpenModal());
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
                 {
                     var person = new DataTable();
@@ -232,7 +232,7 @@ namespace IxvoTia.Tests.Part022
                     form.Close();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonDiskret.NeuVonTemplate+Kunde", () => window.OpenModal());
                 user.Stop();
                 return result.ToArray();
             }
@@ -444,7 +444,7 @@ namespace IxvoTia.Tests.Part022
                         form.BeginInvoke((Action)((Button)field(form, "OkButtonOK")).PerformClick);
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonEigen.NeuVonTemplate+EigeneDaten", () => window.OpenModal(), 5);
                 user.Stop();
                 return "asked " + asked + ", printed " + (Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).Count() : 0);
             }
@@ -485,7 +485,7 @@ namespace IxvoTia.Tests.Part022
                     step++;
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonEigen.NeuVonTemplate+EigeneDaten", () => window.OpenModal());
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
                     return string.Join(" ", h.DbQueryTable("SELECT p.Firma, IIf(z.ZahlungsverkehrKontoID = k.ZahlungsverkehrKontoID, 'standard', 'none'), z.Print_AbsenderHeaderData, z.Print_Fusszeilen, z.Print_AbsenderHeaderLogo " +
                         "FROM (TPerson p INNER JOIN TPersonEigenZusaetze z ON z.PersonID = p.PersonID) INNER JOIN TZahlungsverkehrKonto k ON k.PersonID = p.PersonID WHERE p.Firma = 'Eigen GmbH'")
@@ -573,7 +573,7 @@ namespace IxvoTia.Tests.Part022
                         filled = Step(form);
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded(Id, () => window.OpenModal());
                 user.Stop();
             }
 
@@ -690,7 +690,7 @@ namespace IxvoTia.Tests.Part022
                     f.Close();
                 };
                 user.Start();
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+EigeneDaten")).OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonVerwaltung.Allgemein+EigeneDaten", () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+EigeneDaten")).OpenModal());
                 return shown;
             }
 
@@ -782,7 +782,7 @@ namespace IxvoTia.Tests.Part022
                     }
                 };
                 user.Start();
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+EigeneDaten")).OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonVerwaltung.Allgemein+EigeneDaten", () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+EigeneDaten")).OpenModal());
                 return listed;
             }
         }
@@ -914,7 +914,7 @@ namespace IxvoTia.Tests.Part022
 
             /// <summary>
             /// Opens the window, waits for its number (reserved in the background) and its OK (enabled when the reservation
-            /// has ended), fills it in and closes it with OK. A window not shown or not closed within 2 minutes is closed and fails.
+            /// has ended), fills it in and closes it with OK. A window not shown or not closed within 2 minutes is hidden and fails.
             /// </summary>
             string Open(string Id, Action<Form> Fill, params object[] Key)
             {
@@ -930,8 +930,9 @@ namespace IxvoTia.Tests.Part022
                     if (++waited > 400)
                     {
                         stuck = stuck ?? Id + (form == null ? ": no window shown within 2 minutes" : clicked ? ": not closed by its OK within 2 minutes" : ": its OK not enabled within 2 minutes");
-                        // each closed once, by a posted call: the window asks before it closes, and its box closes on a later tick
-                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(x => x.Visible && closed.Add(x)).ToList()) open.BeginInvoke((Action)open.Close);
+                        // each hidden once, by a posted call, the top one first (one shown later on a later tick): a modal loop ends when its
+                        // window is hidden, while a closing window asks first and a box without Cancel refuses Close
+                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(x => x.Visible && closed.Add(x)).Reverse().ToList()) open.BeginInvoke((Action)open.Hide);
                         return;
                     }
                     if (clicked || form == null || !((Button)Field(form, "OkButtonOK")).Enabled || string.IsNullOrEmpty(shown = ((IxvoTia.Wo5.GUITools.OKMaskSearch)Field(form, "Stammdaten")).Kundennummer) && ++ticks < 20) return;
@@ -993,9 +994,9 @@ namespace IxvoTia.Tests.Part022
                     var values = new Dictionary<string, string> { { "Nachname", "Kunz" } };
                     for (int i = 0; i < Values.Length; i += 2)
                         values[Values[i]] = Values[i + 1];
-                    IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult result;
+                    var result = IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.NotExecuted;
                     using (var call = IxvoTia.OfficeKit.Plugin.PluginCallSession<int>.CreateSession("KIT.PersonDiskretService.Bearbeiten+Kunde", typeof(IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson).FullName, customer, values))
-                        result = call.InvokeService(null, ref key, "SaveAndExit");
+                        Part006.OwnDomainHost.Bounded("KIT.PersonDiskretService.Bearbeiten+Kunde", () => result = call.InvokeService(null, ref key, "SaveAndExit"));
                     Func<string, string> stored = sql => string.Join(" ", h.DbQueryTable(sql, customer).Rows.Cast<DataRow>().SelectMany(r => r.ItemArray));
                     return string.Join("|", result == IxvoTia.OfficeKit.Plugin.HandlingInterfaces.KitServiceResult.OK, stored("SELECT Strasse FROM TPerson WHERE PersonID = ?"), stored("SELECT Inhaber, BLZ, Bank, Konto FROM TZahlungsverkehrKonto WHERE PersonID = ?"),
                         stored("SELECT Fax, Email FROM TPersonKommunikationsDaten WHERE PersonID = ?"));
@@ -1082,7 +1083,7 @@ namespace IxvoTia.Tests.Part022
                     f.Close();
                 };
                 user.Start();
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonVerwaltung.Allgemein+Kunde", () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal());
                 return shown;
             }
 
@@ -1108,7 +1109,7 @@ namespace IxvoTia.Tests.Part022
                 };
                 user.Start();
                 var values = new Dictionary<string, string> { { "Kundennummer", "" }, { "Nachname", "" }, { "Inhaber", "Neu" } };
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IInvokeServiceHandling)Loader.CreatePluginInstance("KIT.PersonDiskretService.NeuVonTemplate+Kunde", null, null, values)).InvokeService("SaveAndExit");
+                Part006.OwnDomainHost.Bounded("KIT.PersonDiskretService.NeuVonTemplate+Kunde", () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IInvokeServiceHandling)Loader.CreatePluginInstance("KIT.PersonDiskretService.NeuVonTemplate+Kunde", null, null, values)).InvokeService("SaveAndExit"));
                 user.Stop();
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
                     return asked + "|" + h.ExecuteScalarExt("SELECT COUNT(*) FROM TPerson WHERE NachName = 'Neu'");
@@ -1240,7 +1241,7 @@ namespace IxvoTia.Tests.Part022
                     f.Close();
                 };
                 user.Start();
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonVerwaltung.Allgemein+Kunde", () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)Loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal());
                 return shown;
             }
 
@@ -1343,7 +1344,7 @@ namespace IxvoTia.Tests.Part022
                     f.Close();
                 };
                 steps.Start();
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.PersonVerwaltung.Allgemein+Kunde", () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonVerwaltung.Allgemein+Kunde")).OpenModal(), 5);
                 return Directory.GetFiles(Folder).OrderBy(x => x).Select(x => Path.GetFileName(x) + (File.ReadAllText(x).Contains("RE-1001") ? " RE-1001" : ""))
                     .Concat(new[] { "printer " + (Directory.Exists(printer) ? Directory.GetFiles(printer).Except(before).Count() : 0) }).ToArray();
             }

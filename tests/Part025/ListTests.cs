@@ -89,7 +89,7 @@ namespace IxvoTia.Tests.Part025
                 user.Tick += (s, e) => { foreach (Form g in Application.OpenForms.Cast<Form>().Where(g => g.Modal).ToList()) Part011.StartTests.Inside.All(g).OfType<Button>().First(b => new[] { "Yes", "OK" }.Contains(b.Text)).PerformClick(); };
                 user.Start();
                 grid.CurrentCell = grid.Rows[row].Cells[grid.FirstDisplayedScrollingColumnIndex];
-                f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty });
+                Part006.OwnDomainHost.Bounded("the list's deletion and its question", () => f.GetType().GetMethod("CmdDelete_Execute", Any).Invoke(f, new object[] { null, EventArgs.Empty }));
                 user.Stop();
             }
 
@@ -180,7 +180,7 @@ namespace IxvoTia.Tests.Part025
                     ((Button)field("OkButtonOK")).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.FreieBerechnungslisteDiskret.NeuVonTemplate+Standard", () => window.OpenModal());
                 using (IDbAccessHelpers h = db.Open())
                     return Convert.ToString(h.ExecuteScalarExt("SELECT Summe FROM TFreieBerechnungsListeDetail"), System.Globalization.CultureInfo.InvariantCulture);
             }

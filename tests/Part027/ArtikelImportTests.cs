@@ -95,7 +95,7 @@ namespace IxvoTia.Tests.Part027
                             importer.Answer(g);
                     };
                     user.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.NeuVonTemplate+AngebotNetto (its article import)", () => window.OpenModal(), 5);
                 }
                 using (IDbAccessHelpers h = db.Open())
                     result.AddRange(h.DbQueryTable("SELECT VorgangID, VorgangDetailTyp_FixedChoiceID, Nummer, Bezeichnung, Anzahl, Preis, MWSt FROM TVorgangDetail ORDER BY Nummer")

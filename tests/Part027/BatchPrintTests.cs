@@ -174,7 +174,7 @@ namespace IxvoTia.Tests.Part027
                     f.Close();
                 };
                 steps.Start();
-                list.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge (its prints: " + Entry + ")", () => list.OpenModal(), 5);
                 // a mail lands in the outbox (the mail dialog's pickup folder), its text base64-encoded below the headers;
                 // a print in the List & Label stand-in's printer folder
                 bool mail = Entry.Contains("EMail");

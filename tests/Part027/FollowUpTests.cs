@@ -246,7 +246,7 @@ namespace IxvoTia.Tests.Part027
                     step++;
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => window.OpenModal(), 5);
                 using (IDbAccessHelpers h = db.Open())
                 {
                     result.AddRange(Rows(h, "SELECT VorgangID, VorgangEingangTyp_FixedChoiceID, BestandGebucht, PersonID_Fremd, RechnungsNummer, BetragGesamtVorRabatt FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
@@ -294,7 +294,7 @@ namespace IxvoTia.Tests.Part027
                     ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => window.OpenModal(), 5);
                 return shown;
             }
 
@@ -332,7 +332,7 @@ namespace IxvoTia.Tests.Part027
                     ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => window.OpenModal(), 5);
                 using (IDbAccessHelpers h = db.Open())
                     result.AddRange(Rows(h, "SELECT RechnungsNummer, VorgangEingangKonto_FixedChoiceID FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
                 return result.ToArray();
@@ -352,7 +352,7 @@ namespace IxvoTia.Tests.Part027
                     ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.Grundeinstellung+Standard", () => window.OpenModal());
                 using (IDbAccessHelpers h = db.Open())
                     return Rows(h, "SELECT LaufendeNummer FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 2");
             }
@@ -385,7 +385,7 @@ namespace IxvoTia.Tests.Part027
                         ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                     };
                     user.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", () => window.OpenModal(), 5);
                 }
                 return result.ToArray();
             }
@@ -451,7 +451,7 @@ namespace IxvoTia.Tests.Part027
                     f.Close();
                 };
                 steps.Start();
-                list.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge (its new offer)", () => list.OpenModal(), 5);
                 return result.ToArray();
             }
 
@@ -562,7 +562,7 @@ namespace IxvoTia.Tests.Part027
                         Steps(f, (DataGridView)Field(f, "DGVArtikel"));
                     };
                     user.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", () => window.OpenModal(), 5);
                 }
                 return db;
             }
@@ -603,7 +603,7 @@ namespace IxvoTia.Tests.Part027
                         ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(d)).PerformClick();
                     };
                     user.Start();
-                    offer.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.NeuVonTemplate+AngebotNetto", () => offer.OpenModal(), 5);
                 }
                 using (IDbAccessHelpers h = db.Open())
                     result.AddRange(Rows(h, "SELECT TVorgangHistorie.VorgangHistorieID, VorgangID, Bezeichnung FROM TVorgangHistorie INNER JOIN TVorgangHistorieDetail ON TVorgangHistorie.VorgangHistorieID = TVorgangHistorieDetail.VorgangHistorieID"));
@@ -654,7 +654,7 @@ namespace IxvoTia.Tests.Part027
                     f.Close();
                 };
                 steps.Start();
-                list.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangVerwaltung.Allgemein+Alle Vorgänge (the invoice of its history)", () => list.OpenModal(), 5);
                 using (IDbAccessHelpers h = db.Open())
                 {
                     result.AddRange(Rows(h, "SELECT VorgangID, VorgangTyp_FixedChoiceID, PersonID_Fremd, BetragGesamt FROM TVorgang WHERE VorgangTyp_FixedChoiceID = 11"));
@@ -705,7 +705,7 @@ namespace IxvoTia.Tests.Part027
                     box.Stop();
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.Bearbeiten+AngebotNetto", () => window.OpenModal(), 5);
                 return result.ToArray();
             }
 
@@ -742,7 +742,7 @@ namespace IxvoTia.Tests.Part027
                         ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
                     };
                     ok.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto (follow-up of the offer)", () => window.OpenModal(), 5);
                 }
                 using (IDbAccessHelpers h = db.Open())
                 {

@@ -114,7 +114,7 @@ namespace IxvoTia.Tests.Part027
                         }
                     };
                     user.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.NeuVonTemplate+RechnungNetto", () => window.OpenModal(), 5);
                 }
                 using (IDbAccessHelpers h = db.Open())
                     return result.Concat(h.DbQueryTable("SELECT PositionIntern, Nummer, Bezeichnung, Anzahl, Einheit, Preis FROM TVorgangDetail ORDER BY PositionIntern").Rows.Cast<DataRow>()

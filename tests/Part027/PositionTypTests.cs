@@ -198,7 +198,7 @@ namespace IxvoTia.Tests.Part027
                         }
                     };
                     user.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret." + (Stored ? "Bearbeiten" : "NeuVonTemplate") + "+RechnungNetto", () => window.OpenModal(), 5);
                 }
                 using (IDbAccessHelpers h = db.Open())
                     Rows = Queries.SelectMany(q => h.DbQueryTable(q).Rows.Cast<DataRow>())

@@ -181,8 +181,8 @@ namespace IxvoTia.Tests.Part028
                         box.DialogResult = DialogResult.Yes;
                 };
                 user.Start();
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.Bearbeiten+Verrechnungsscheck",
-                    new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(cheque))).OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.ZahlungsVorgangDiskret.Bearbeiten+Verrechnungsscheck", () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.Bearbeiten+Verrechnungsscheck",
+                    new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(cheque))).OpenModal());
                 user.Stop();
                 return seen;
             }
@@ -250,8 +250,8 @@ namespace IxvoTia.Tests.Part028
                     }
                 };
                 user.Start();
-                ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.Bearbeiten+" + Kind,
-                    new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(transfer))).OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.ZahlungsVorgangDiskret.Bearbeiten+" + Kind, () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.Bearbeiten+" + Kind,
+                    new TypedTableTypedKey<TZahlungsverkehrVorgang, int>(transfer))).OpenModal());
                 user.Stop();
                 using (IDbAccessHelpers h = db.Open())
                 {
@@ -290,7 +290,7 @@ namespace IxvoTia.Tests.Part028
                         f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick);     // Schließen
                     };
                     user.Start();
-                    ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+" + kind)).OpenModal();
+                    Part006.OwnDomainHost.Bounded("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+" + kind, () => ((IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+" + kind)).OpenModal());
                 }
                 using (IDbAccessHelpers h = db.Open())
                 {
@@ -345,7 +345,7 @@ namespace IxvoTia.Tests.Part028
                         f.BeginInvoke((Action)((Button)f.GetType().GetField("OkButtonOK", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick);     // Schließen
                     };
                     user.Start();
-                    window.OpenModal();
+                    Part006.OwnDomainHost.Bounded(id, () => window.OpenModal());
                 };
                 run("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+Verrechnungsscheck", null, (f, grid) =>
                 {
@@ -410,7 +410,7 @@ namespace IxvoTia.Tests.Part028
                         box.DialogResult = DialogResult.Yes;
                 };
                 user.Start();
-                window.OpenModal();
+                Part006.OwnDomainHost.Bounded("KIT.ZahlungsVorgangDiskret.NeuVonTemplate+Nachnahme", () => window.OpenModal());
                 user.Stop();
                 return seen;
             }
