@@ -87,8 +87,8 @@ namespace IxvoTia.Tests.Part005
             {
                 IDataBaseManager dbm = server.Start();
                 LogOn.As("Part005", server.Connection);
-                DataSet refreshed = null;
-                var callback = new CallbackMessages<DataSet>(this, (s, m) => refreshed = m);
+                var refreshes = new System.Collections.Generic.List<DataSet>();
+                var callback = new CallbackMessages<DataSet>(this, (s, m) => { lock (refreshes) refreshes.Add(m); });
                 // the list (027's Aufträge list) and an editor on the same rows, each with its own refresh service
                 using (var list = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), callback.Marshalled))
                 using (var editor = KitService.GetService<IRefreshService>((DbManager)dbm, Uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), null))
@@ -103,17 +103,20 @@ namespace IxvoTia.Tests.Part005
 
                     ds = editor.GetDataSet(null, null, null, null);
                     ds.Tables["TArtikelMWSt_FixedChoice"].Rows.Find(key).Delete();
-                    refreshed = null;
+                    lock (refreshes) refreshes.Clear();
                     Assert.True(editor.UpdateDataSet(ds, null, RefreshType.Default));
                     Assert.Equal(key - 1, server.Rows().Length);
 
-                    // (a refresh of the first update may come late: the one that tells the deletion is waited for)
-                    Func<bool> told = () => refreshed != null && refreshed.Tables.Contains("TArtikelMWSt_FixedChoice")
-                        && refreshed.Tables["TArtikelMWSt_FixedChoice"].Select(null, null, DataViewRowState.Deleted).Length > 0;
+                    // the list takes each refresh in the order it comes, as its window does; one tells the deletion, and the refresh
+                    // that the editor's read before it sends to the other services (RefreshService.GetDataSet) may come after it
+                    Func<DataSet[]> come = () => { lock (refreshes) return refreshes.ToArray(); };
+                    Func<bool> told = () => Array.Exists(come(), r => r.Tables.Contains(t.TableName)
+                        && r.Tables[t.TableName].Select(null, null, DataViewRowState.Deleted).Length > 0);
                     for (int i = 0; i < 100 && !told(); i++)
                         System.Threading.Thread.Sleep(100);
                     Assert.True(told());
-                    DbManager.RefreshDataSet(shown, refreshed, false, null);                         // as the list takes another window's update
+                    foreach (DataSet refreshed in come())
+                        DbManager.RefreshDataSet(shown, refreshed, false, null);                     // as the list takes another window's update
                     Assert.Null(t.Rows.Find(key));                                                  // the deleted row leaves the list
                 }
             }
