@@ -492,7 +492,7 @@ namespace IxvoTia.Tests.Part001
             }
         }
 
-        /// <summary>The managers of this logon (the loader's singletons) go with the test, as they go when the program ends.</summary>
+        /// <summary>The managers of this logon (the loader's singletons) and the host's handler of its requests go with the test, as they go when the program ends.</summary>
         static void Logoff(IPrincipal Before)
         {
             Thread.CurrentPrincipal = Before;
@@ -502,6 +502,7 @@ namespace IxvoTia.Tests.Part001
                 singletons.Remove("KIT.DataBaseManager.Default");
                 singletons.Remove("KIT.SettingsManager.Default");
             }
+            typeof(IxvoTia.OfficeKit.ErrorHandling.ErrorHandler).GetField("CallToLocalErrorHandler", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]
