@@ -309,8 +309,11 @@ namespace IxvoTia.Wo5.Personen
                     catch (Exception ex)
                     {
                         // Every choice of the error dialog ends the same way: no retry happens
-                        // here, the number simply stays unreserved.
-                        switch (ErrorHandler.ShowError(ex, "Kundennummer erzeugen"))
+                        // here, the number simply stays unreserved. The dialog lays out text, so it
+                        // is shown on the window's thread, as the number creation is (a closed
+                        // window shows none).
+                        switch (this.Disposing || this.IsDisposed ? ErrorHandler.ErrorHandlingResults.SkipThis
+                            : (ErrorHandler.ErrorHandlingResults)this.Invoke(new Func<ErrorHandler.ErrorHandlingResults>(() => ErrorHandler.ShowError(ex, "Kundennummer erzeugen"))))
                         {
                             case ErrorHandler.ErrorHandlingResults.TryAgain:
                                 break;

@@ -190,7 +190,22 @@ namespace IxvoTia.Tests.Part022
             try
             {
                 var In = (NoNumberRange)domain.CreateInstanceAndUnwrap(typeof(NoNumberRange).Assembly.FullName, typeof(NoNumberRange).FullName);
-                Assert.Equal(new[] { "on the window's thread: Nummernkreis: Kein passender Nummernkreis gefunden!" }, In.Open());
+                Assert.Equal(new[] { "on the window's thread: Nummernkreis: Kein passender Nummernkreis gefunden!" }, In.Open(false));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        [Fact]
+        public void TheErrorBoxOfACustomerNumberRangeLockedByAnotherWorkstationIsShownOnTheWindowsThread()
+        {
+            AppDomain domain = AppDomain.CreateDomain("Part022", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try
+            {
+                var In = (NoNumberRange)domain.CreateInstanceAndUnwrap(typeof(NoNumberRange).Assembly.FullName, typeof(NoNumberRange).FullName);
+                Assert.Equal(new[] { "on the window's thread: Nummernkreis: Nummernkreis ist wegen Konkurrenzzugriff gerade gesperrt!" }, In.Open(true));
             }
             finally
             {
@@ -200,15 +215,22 @@ namespace IxvoTia.Tests.Part022
 
         /// <summary>
         /// "Kunde (neu)" on a database without customer number range: the window draws its number on a pool thread and tells
-        /// that it finds none. Text laid out on two threads at once corrupts libgdiplus' font map (README, issue 82).
+        /// that it finds none; with a range another workstation has locked (its stamp younger than a minute) the draw fails and
+        /// the window shows the error box. Text laid out on two threads at once corrupts libgdiplus' font map (README, issue 82).
         /// </summary>
         public sealed class NoNumberRange : MarshalByRefObject
         {
-            public string[] Open()
+            public string[] Open(bool LockedRange)
             {
                 Part005.Wo5Database db;
                 IxvoTia.OfficeKit.RemoteLoader.Loader loader;
                 string dll = AddressHost.Start(out db, out loader);
+                if (LockedRange)
+                    using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = db.Open())
+                    {
+                        h.InsertData("TPersonNummer", new[] { "PersonID", "PersonTyp_FixedChoiceID", "Start", "Aktuell", "Maximum", "IncrementValue", "PraeFix", "NummerFormat" }, new object[] { 5, 1, 0, 0, 100000, (byte)1, "K_", "0000" }, true);
+                        h.InsertData("TNummerLocking", new[] { "LockTimeStamp", "LockNumberName", "RequestUniqueID" }, new object[] { DateTime.Now.AddHours(1), "NumberGroup.TPersonNummer(Kunde,-1)", new byte[] { 1, 2, 3 } }, true);
+                    }
                 var result = new List<string>();
                 var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.PersonDiskret.NeuVonTemplate+Kunde");
                 Type editor = Assembly.LoadFrom(dll).GetType("IxvoTia.Wo5.Personen.PersonDiskret", true);
@@ -217,12 +239,12 @@ namespace IxvoTia.Tests.Part022
                 var user = new Timer { Interval = 300 };
                 user.Tick += (s, e) =>
                 {
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm" || x.GetType().Name == "ErrorForm");
                     if (box != null)
                     {
-                        string shown = "" + Field(box.GetType(), box, "msgbox_text");
+                        string shown = box.GetType().Name == "ErrorForm" ? ((Control)Field(box.GetType(), box, "MessageTextBox")).Text : "" + Field(box.GetType(), box, "msgbox_text");
                         if (result.Count == 0)
-                            result.Add((box.InvokeRequired ? "on another thread: " : "on the window's thread: ") + (shown.Contains("Kein passender Nummernkreis gefunden!") ? "Nummernkreis: Kein passender Nummernkreis gefunden!" : shown));
+                            result.Add((box.InvokeRequired ? "on another thread: " : "on the window's thread: ") + new[] { "Nummernkreis: Kein passender Nummernkreis gefunden!", "Nummernkreis: Nummernkreis ist wegen Konkurrenzzugriff gerade gesperrt!" }.FirstOrDefault(m => shown.Contains(m.Substring(14))) ?? shown);
                         box.BeginInvoke((Action)box.Close);
                         return;
                     }
