@@ -116,7 +116,7 @@ namespace IxvoTia.Tests.Part011
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
             /// <summary>The plug-in and the shared searches below the installation base, where data set URIs look.</summary>
-            static string Install(string Folder)
+            internal static string Install(string Folder)
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 foreach (string folder in new[] { Folder, "KIT_Shared" })

@@ -69,14 +69,10 @@ namespace IxvoTia.Tests.Part025
         {
             static IDataBaseManager Dbm;
 
-            /// <summary>025's plug-in installed, the administrator logged on, the loader started on the database.</summary>
+            /// <summary>025's plug-in and the shared searches installed, the administrator logged on, the loader started on the database.</summary>
             static Loader Start(Part005.Wo5Database db)
             {
-                System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-                string to = Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "025_IxvoTiaWo5Sonstiges");
-                Directory.CreateDirectory(to);
-                foreach (string f in Directory.GetFiles(Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "025_IxvoTiaWo5Sonstiges")))
-                    File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
+                string to = Part011.StartTests.Inside.Install("025_IxvoTiaWo5Sonstiges");
                 Part005.LogOn.AsAdministrator("Part025", db.Connection);
                 ISettingsManager sm;
                 return Part006.OwnDomainHost.Start(db, new[] { Path.Combine(to, "IxvoTia.Wo5.Sonstiges.dll") }, out Dbm, out sm);
