@@ -311,9 +311,10 @@ namespace IxvoTia.Wo5.Personen
                         // Every choice of the error dialog ends the same way: no retry happens
                         // here, the number simply stays unreserved. The dialog lays out text, so it
                         // is shown on the window's thread, as the number creation is (a closed
-                        // window shows none).
+                        // window shows none), with the failure the creation's Invoke wraps.
+                        Exception failure = ex is System.Reflection.TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
                         switch (this.Disposing || this.IsDisposed ? ErrorHandler.ErrorHandlingResults.SkipThis
-                            : (ErrorHandler.ErrorHandlingResults)this.Invoke(new Func<ErrorHandler.ErrorHandlingResults>(() => ErrorHandler.ShowError(ex, "Kundennummer erzeugen"))))
+                            : (ErrorHandler.ErrorHandlingResults)this.Invoke(new Func<ErrorHandler.ErrorHandlingResults>(() => ErrorHandler.ShowError(failure, "Kundennummer erzeugen"))))
                         {
                             case ErrorHandler.ErrorHandlingResults.TryAgain:
                                 break;

@@ -244,7 +244,7 @@ namespace IxvoTia.Tests.Part022
                     {
                         string shown = box.GetType().Name == "ErrorForm" ? ((Control)Field(box.GetType(), box, "MessageTextBox")).Text : "" + Field(box.GetType(), box, "msgbox_text");
                         if (result.Count == 0)
-                            result.Add((box.InvokeRequired ? "on another thread: " : "on the window's thread: ") + new[] { "Nummernkreis: Kein passender Nummernkreis gefunden!", "Nummernkreis: Nummernkreis ist wegen Konkurrenzzugriff gerade gesperrt!" }.FirstOrDefault(m => shown.Contains(m.Substring(14))) ?? shown);
+                            result.Add((box.InvokeRequired ? "on another thread: " : "on the window's thread: ") + (shown.Contains("Kein passender Nummernkreis gefunden!") ? "Nummernkreis: Kein passender Nummernkreis gefunden!" : shown));
                         box.BeginInvoke((Action)box.Close);
                         return;
                     }
