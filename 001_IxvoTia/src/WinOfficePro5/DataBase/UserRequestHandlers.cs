@@ -337,8 +337,16 @@ namespace IxvoTia.WinOfficePro5.DataBase
                         IntPtr buffer = Marshal.AllocHGlobal((int)ucchBuff);
 
                         // Info level 2 asks for a remote-name block; its first field is read here
-                        // through MyUNC.
-                        int connectedStatus = WNetGetUniversalName(d.FileName, 2, buffer, ref ucchBuff);
+                        // through MyUNC. Where there is no mpr.dll (Mono) the lookup fails too.
+                        int connectedStatus;
+                        try
+                        {
+                            connectedStatus = WNetGetUniversalName(d.FileName, 2, buffer, ref ucchBuff);
+                        }
+                        catch (DllNotFoundException)
+                        {
+                            connectedStatus = -1;
+                        }
                         if (connectedStatus == 0)
                         {
                             MyUNC _mun = new MyUNC();
