@@ -480,7 +480,7 @@ namespace IxvoTia.Jet
 		{
 			if (State != ConnectionState.Open)
 				throw new InvalidOperationException("Die Verbindung ist nicht geöffnet.");
-			DataTable t = JetSql.GetSchema(Inner, collectionName, restrictionValues ?? new string[0]);
+			DataTable t = SqliteCalls.Run(() => JetSql.GetSchema(Inner, collectionName, restrictionValues ?? new string[0]));
 			t.AcceptChanges();
 			return t;
 		}
@@ -584,7 +584,7 @@ namespace IxvoTia.Jet
 			lock (Gate)
 			{
 				// a thread of the domain waits here until the unload ends it; the unloading thread goes on, and so does a
-				// pool thread: the unload aborts none, it waits for their work to end
+				// pool thread: the unload aborts its work item too, but only once the call has returned (below)
 				while (Unloader != null && Unloader != System.Threading.Thread.CurrentThread && !System.Threading.Thread.CurrentThread.IsThreadPoolThread)
 					System.Threading.Monitor.Wait(Gate);
 				Running++;
@@ -837,7 +837,7 @@ namespace IxvoTia.Jet
 				{
 					if (Array.FindAll(n, x => string.Equals(x, n[i], StringComparison.OrdinalIgnoreCase)).Length < 2)
 						continue;
-					schema = schema ?? Inner.GetSchemaTable();
+					schema = schema ?? SqliteCalls.Run(() => Inner.GetSchemaTable());
 					// the key columns a KeyInfo read adds (hidden) are no fields of the result
 					int i2 = i, fields = 0;
 					for (int j = 0; j < n.Length; j++)
@@ -897,7 +897,8 @@ namespace IxvoTia.Jet
 			lock (Schemas)
 				if (Schemas.TryGetValue(key, out known))
 					return known.Copy();
-			DataTable t = Inner.GetSchemaTable();
+			// a SQLite call as a command is: Mono.Data.Sqlite scans the catalog for it with LIKE, the stand-in's function
+			DataTable t = SqliteCalls.Run(() => Inner.GetSchemaTable());
 			if (t != null && t.Columns.Contains("DataType"))
 			{
 				foreach (DataRow r in t.Rows)
