@@ -25,7 +25,8 @@ namespace IxvoTia.Wo5.Vorgang
                 return;
             var session = new ArtikelImportSession(new TargetAccess_VorgangDiskret(AGH), SettingsManager.GetSettings())
                 { FirstRowContainsFieldlNames = true, SynchronizationMode = ImportSyncType.AddUnmatchedData };
-            string readerPath = Path.Combine(Path.GetTempPath(), "Wo5Import");
+            // a folder of this process's own, as the Datenpflege menu's imports take (the reader's file names are fixed)
+            string readerPath = Path.Combine(Path.GetTempPath(), "Wo5Import_" + System.Diagnostics.Process.GetCurrentProcess().Id);
             Directory.CreateDirectory(readerPath);
             session.LoadImportData(new ImportDataSetReader_CSV(readerPath, CSVFormat.SemiColonDelimited));
             if (session.ImportDataSet == null)

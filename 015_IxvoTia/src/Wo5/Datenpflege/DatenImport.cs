@@ -38,7 +38,9 @@ namespace IxvoTia.Wo5.Datenpflege
 		{
 			IDataBaseManager Manager = ObjectBag.DataBaseManager;
 			TargetAccess Access = new TargetAccess_Wo5Db(DbManager.CreateSession(Manager, ConfigId == "Adressen" ? PersonTargetUri : TargetUri, null), Manager);
-			string ReaderPath = Path.Combine(Path.GetTempPath(), "Wo5Import");
+			// the reader writes Schema.ini and import.csv there by fixed names: a folder of this process's own, which another
+			// program's import at the same time (a second instance, another user's) does not overwrite
+			string ReaderPath = Path.Combine(Path.GetTempPath(), "Wo5Import_" + System.Diagnostics.Process.GetCurrentProcess().Id);
 			Directory.CreateDirectory(ReaderPath);
 
 			ImportSession Session;
