@@ -783,7 +783,15 @@ namespace IxvoTia.OfficeKit.Data
 					{
 						case UpdateStatus.Continue:
 							if (type == StatementType.Insert && newKey != null && !(newKey is DBNull) && keyColumn != null && !keyColumn.ReadOnly)
-								row[keyColumn] = System.Convert.ChangeType(newKey, keyColumn.DataType, CultureInfo.InvariantCulture);
+							{
+								object key = System.Convert.ChangeType(newKey, keyColumn.DataType, CultureInfo.InvariantCulture);
+								// an added row not yet written may hold the database's key as its temporary one
+								// (the table's own counter): it gives way to a free negative one
+								DataRow holder = keyColumn.AutoIncrement && Table.PrimaryKey.Length == 1 ? Table.Rows.Find(key) : null;
+								if (holder != null && holder != row && holder.RowState == DataRowState.Added)
+									holder[keyColumn] = FreeTemporaryKey(Table, keyColumn);
+								row[keyColumn] = key;
+							}
 							row.AcceptChanges();
 							break;
 						case UpdateStatus.ErrorsOccurred:
@@ -875,6 +883,19 @@ namespace IxvoTia.OfficeKit.Data
 			else
 				Sql.Append("@P").Append(Values.Count.ToString(CultureInfo.InvariantCulture));
 			Values.Add(Value);
+		}
+
+		/// <summary>
+		/// A negative key no row of the table holds (the database gives none such).
+		/// </summary>
+		private static object FreeTemporaryKey(DataTable Table, DataColumn KeyColumn)
+		{
+			for (long k = -1; ; k--)
+			{
+				object key = System.Convert.ChangeType(k, KeyColumn.DataType, CultureInfo.InvariantCulture);
+				if (Table.Rows.Find(key) == null)
+					return key;
+			}
 		}
 
 		/// <summary>

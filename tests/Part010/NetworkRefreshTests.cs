@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.DataBase.DataTableTyping;
@@ -48,6 +50,43 @@ namespace IxvoTia.Tests.Part010
                 Func<DataSet, int[]> keys = ds => ds == null || !ds.Tables.Contains("TZahlungsverkehrVorgang") ? new int[0]
                     : ds.Tables["TZahlungsverkehrVorgang"].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).ToArray();
                 Assert.Contains(payment, keys(first).Concat(keys(second)));
+            }
+        }
+
+        [Fact]
+        public void ACustomerAndHisBankAccountStoredOnANewDatabaseComeWithTheNextCheck()
+        {
+            AppDomain domain = AppDomain.CreateDomain("Part010", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            try { Assert.Equal("TPerson 1, TZahlungsverkehrKonto 1", ((Desk)domain.CreateInstanceAndUnwrap(typeof(Desk).Assembly.FullName, typeof(Desk).FullName)).SaveAndCheck()); }
+            finally { AppDomain.Unload(domain); }
+        }
+
+        public sealed class Desk : MarshalByRefObject
+        {
+            /// <summary>
+            /// On a new database (no table told to the network yet): a customer and his bank account stored, touched now, and
+            /// told to the network as the data-base manager tells their save (both tables at once); then the check: its tables
+            /// with the stored rows.
+            /// </summary>
+            public string SaveAndCheck()
+            {
+                var db = new Wo5Database();
+                string shared = Path.Combine(OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "KIT_Shared");
+                Directory.CreateDirectory(shared);
+                File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT_Shared", "KIT.NetworkRefresh.GetAll.grid"), Path.Combine(shared, "KIT.NetworkRefresh.GetAll.grid"), true);
+                LogOn.As("Part010", db.Connection);
+                OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
+                OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
+                Part006.OwnDomainHost.Start(db, new string[0], out dbm, out sm);
+                DateTime now = DateTime.Now;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "Nachname", "TouchDate" }, new object[] { "Fischer", now }, false);
+                    h.InsertData("TZahlungsverkehrKonto", new[] { "Bank", "TouchDate" }, new object[] { "Sparkasse", now }, false);
+                    TTableUpdateRequest.NotifyTableChangesToNetwork((DbAccessHelpers)h, new[] { new KeyValuePair<string, DateTime>("TPerson", now), new KeyValuePair<string, DateTime>("TZahlungsverkehrKonto", now) });
+                    DataSet changes = TTableUpdateRequest.GetDataSetWithNeededRefreshes(h);
+                    return string.Join(", ", changes.Tables.Cast<DataTable>().Select(t => t.TableName + " " + t.Rows.Count));
+                }
             }
         }
     }
