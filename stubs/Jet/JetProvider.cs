@@ -837,7 +837,7 @@ namespace IxvoTia.Jet
 				{
 					if (Array.FindAll(n, x => string.Equals(x, n[i], StringComparison.OrdinalIgnoreCase)).Length < 2)
 						continue;
-					schema = schema ?? Inner.GetSchemaTable();
+					schema = schema ?? SqliteCalls.Run(() => Inner.GetSchemaTable());
 					// the key columns a KeyInfo read adds (hidden) are no fields of the result
 					int i2 = i, fields = 0;
 					for (int j = 0; j < n.Length; j++)
@@ -897,7 +897,9 @@ namespace IxvoTia.Jet
 			lock (Schemas)
 				if (Schemas.TryGetValue(key, out known))
 					return known.Copy();
-			DataTable t = Inner.GetSchemaTable();
+			// Mono.Data.Sqlite looks up the key columns' indexes with SELECTs on sqlite_master by LIKE, which SQLite runs
+			// through the Jet function LIKE (JetFunctions): a SQLite call as any other (SqliteCalls)
+			DataTable t = SqliteCalls.Run(() => Inner.GetSchemaTable());
 			if (t != null && t.Columns.Contains("DataType"))
 			{
 				foreach (DataRow r in t.Rows)
