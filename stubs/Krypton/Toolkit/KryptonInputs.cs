@@ -249,16 +249,25 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
 
         /// <summary>
         /// The content as RTF. Windows reads a set RTF text in the ANSI code page, Mono as ASCII (umlauts
-        /// become '?'): characters above 127 are handed on as RTF Unicode escapes.
+        /// become '?'): characters above 127 are handed on as hex escapes of the code page (\'fc), which
+        /// Mono reads as text of the same run, and only those outside it as RTF Unicode escapes. Mono's
+        /// reader ends a run at each Unicode escape, and Mono draws the runs after a tab at wrong places
+        /// ("Kontoinhaber:\tM      üller GmbH").
         /// </summary>
         public new string Rtf
         {
             get { return base.Rtf; }
             set
             {
+                var page = System.Text.RegularExpressions.Regex.Match(value ?? string.Empty, @"\\ansicpg(\d+)");
+                var ansi = System.Text.Encoding.GetEncoding(page.Success ? int.Parse(page.Groups[1].Value) : 1252);
                 var rtf = new System.Text.StringBuilder();
                 foreach (char c in value ?? string.Empty)
-                    rtf.Append(c > 127 ? "\\u" + (short)c + "?" : c.ToString());
+                {
+                    byte[] b = c > 127 ? ansi.GetBytes(c.ToString()) : null;
+                    rtf.Append(c <= 127 ? c.ToString() : b.Length == 1 && ansi.GetString(b) == c.ToString()
+                        ? "\\'" + b[0].ToString("x2") : "\\u" + (short)c + "?");
+                }
                 base.Rtf = value == null ? null : rtf.ToString();
             }
         }
