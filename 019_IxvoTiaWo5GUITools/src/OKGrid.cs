@@ -1365,6 +1365,16 @@ namespace IxvoTia.Wo5.GUITools
                             break;
                     }
                     break;
+                case "OKChoiceDropDownColumn":
+                    // bound again to a newly loaded data set (another Vorauswahl): the column made at the first
+                    // binding listed the choices of the data set loaded before, and its cells showed the raw ids
+                    var choices = ((OKChoiceDropDownColumn)Column).DataSource as BindingSource;
+                    var dtNow = GetSourceDataTable();
+                    if (choices != null && dtNow != null && choices.DataSource != dtNow.DataSet && dtNow.DataSet.Tables.Contains(choices.DataMember))
+                    {
+                        ((OKChoiceDropDownColumn)Column).DataSource = new OKBindingSource(dtNow.DataSet, choices.DataMember);
+                    }
+                    break;
                 case "DataGridViewButtonColumn":
                     ResultCol = new KryptonDataGridViewButtonColumn() { ValueType = Column.ValueType, };
                     break;

@@ -164,7 +164,7 @@ namespace IxvoTia.Tests.Part027
                     Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }.Concat(More), out dbm, out sm);
             }
 
-            static object Field(object o, string Name)
+            internal static object Field(object o, string Name)
             {
                 for (Type t = o.GetType(); t != null; t = t.BaseType)
                 {
