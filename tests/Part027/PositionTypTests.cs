@@ -87,6 +87,13 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void AFreeArticleLineCountsAndAnAlternativeDoesNot()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "Netto: 15.00   MwSt: 2.85   Brutto: 17.85", "17.85 15", "0.19 15 17.85" }, In.FreeAndAlternativeLines());
+        }
+
+        [Fact]
         public void KeysInTheOpenTypeDropDownMoveInTheList()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -147,7 +154,8 @@ namespace IxvoTia.Tests.Part027
                         h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 11, 1, DateTime.Today, false }, true);
                         for (; u.Step < Numbers.Length; u.Step++)
                             h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Sichtbar", "ArtikelID", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Anzahl", "Preis", "MWSt" },
-                                new object[] { 1, u.Step.ToString("0000"), true, Numbers[u.Step] == "A1" ? 1 : 2, 1, 1, Numbers[u.Step], 1d, Numbers[u.Step] == "A1" ? 10m : 5m, 0.19d }, true);
+                                new object[] { 1, u.Step.ToString("0000"), true, Numbers[u.Step] == "A1" ? 1 : Numbers[u.Step] == "M" ? (object)DBNull.Value : 2,
+                                    Numbers[u.Step] == "M" ? 3 : Numbers[u.Step] == "X" ? 2 : 1, 1, Numbers[u.Step], 1d, Numbers[u.Step] == "A1" ? 10m : 5m, 0.19d }, true);
                     }
                 }
                 Loader loader = FollowUpTests.Inside.Start(db, to);
@@ -320,6 +328,15 @@ namespace IxvoTia.Tests.Part027
                     return true;
                 }, out rows, "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, Nummer, Anzahl, Preis, MWSt FROM TVorgangDetail ORDER BY PositionIntern",
                     "SELECT BetragGesamt, NettoErloes FROM TVorgang WHERE VorgangID = (SELECT MAX(VorgangID) FROM TVorgang)").Concat(new[] { string.Join("  ", rows) }).ToArray();
+            }
+
+            /// <summary>An invoice stored with A1 (10.00), a free article line M and an alternative X of A2 (5.00 each), all at 19 %, opened
+            /// as the list's Bearbeiten opens it; Schließen. The footer; the stored totals and VAT sums.</summary>
+            public string[] FreeAndAlternativeLines()
+            {
+                string[] rows;
+                return Invoice(new[] { "A1", "M", "X" }, true, u => { u.Result.Add(((Label)u.Field("SummenLbl")).Text); return false; }, out rows,
+                    "SELECT BetragGesamt, NettoErloes FROM TVorgang", "SELECT MWSt, Netto, Brutto FROM TVorgangSummen").Concat(rows).ToArray();
             }
 
             /// <summary>Lines of A1 and A2; a click on the Typ cell of the first line (its list opens), then Down, Down, Up, Return, each handed

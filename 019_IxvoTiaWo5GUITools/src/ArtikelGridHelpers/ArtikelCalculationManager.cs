@@ -783,7 +783,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 					if (value is int)
 						switch ((DataTableTyping.TVorgangDetailTyp_FixedChoice.ID)(int)value)
 						{
-							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.OptionsGruppe:
+							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.FreierArtikel:
 							case DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel:
 								RefreshGroupsMakesWithDirtyCheck();
 								break;
@@ -962,7 +962,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			{
 				if (_ConstantRowFilter == null)
 					_ConstantRowFilter = new StringBuilder().Append('[').Append(Visible.ColumnName).Append("] AND [").Append(DetailTyp.ColumnName)
-						.AppendFormat("] IN({0},{1},{2})", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.OptionsGruppe, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Detail).ToString();
+						.AppendFormat("] IN({0},{1},{2})", (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.FreierArtikel, (int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Schlussrechnung_Detail).ToString();
 				return _ConstantRowFilter;
 			}
 		}
@@ -2156,7 +2156,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			int constantLenght = stringbuilder.Length;
 			stringbuilder.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.Artikel)
 				.Append(',')
-				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.OptionsGruppe)
+				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.FreierArtikel)
 				.Append(',')
 				.Append((int)DataTableTyping.TVorgangDetailTyp_FixedChoice.ID.ZuschlagAbzug_Frei)
 				.Append(',')
