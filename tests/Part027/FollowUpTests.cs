@@ -45,6 +45,14 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void AnOrderFromAnOfferKeepsItsTextLine()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // the offer's Freitext line stays a text line without group and quantity beside the article lines
+            Assert.Equal(new[] { "2 86.87", "1 1 1 A-100 Schraube M6 10", "2 1 1 A-200 Winkel 40mm 4", "3 4   Lieferzeit 2 Wochen " }, In.OfferToOrder());
+        }
+
+        [Fact]
         public void ASavedOfferTurnsIntoAnInvoiceOnItsHistoryPage()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -394,10 +402,11 @@ namespace IxvoTia.Tests.Part027
             {
                 string to = Install();
                 var db = new Part005.Wo5Database();
+                int kunde;
                 using (IDbAccessHelpers h = db.Open())
                 {
-                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true);
-                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, 1, DateTime.Today, false }, true);
+                    kunde = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true));
+                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, kunde, DateTime.Today, false }, true);
                     h.InsertData("TVorgangHistorie", new[] { "PersonID", "PersonID_Fremd", "Bezeichnung", "Datum", "TouchDate", "Geloescht" }, new object[] { -1, 1, "Angebot netto", DateTime.Today, DateTime.Now, false }, true);
                     h.InsertData("TVorgangHistorieDetail", new[] { "VorgangHistorieID", "VorgangID" }, new object[] { 1, 1 }, true);
                 }
@@ -662,6 +671,42 @@ namespace IxvoTia.Tests.Part027
                     result.AddRange(Rows(h, "SELECT VorgangHistorieID, VorgangID FROM TVorgangHistorieDetail ORDER BY VorgangID"));
                 }
                 return result.ToArray();
+            }
+
+            /// <summary>An offer of two articles and a Freitext line; its order (Auftragsbestätigung netto) as the history's
+            /// "Zu Historie hinzufügen" calls it (the offer's positions), closed with OK.</summary>
+            public string[] OfferToOrder()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                int kunde;
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    kunde = Convert.ToInt32(h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 1, "Kunde", false }, true));
+                    h.InsertData("TVorgang", new[] { "VorgangTyp_FixedChoiceID", "PersonID_Fremd", "Datum", "Geloescht" }, new object[] { 3, kunde, DateTime.Today, false }, true);
+                    foreach (object[] p in new[] { new object[] { "1", 1, 1, "A-100", "Schraube M6", 10d, 2.5m, 0.19d }, new object[] { "2", 1, 1, "A-200", "Winkel 40mm", 4d, 12m, 0.19d },
+                        new object[] { "3", 4, null, null, "Lieferzeit 2 Wochen", null, null, null } })
+                        h.InsertData("TVorgangDetail", new[] { "VorgangID", "PositionIntern", "Sichtbar", "VorgangDetailTyp_FixedChoiceID", "BerechnungsGruppe_FixedChoiceID", "Nummer", "Bezeichnung", "Anzahl", "Preis", "MWSt" },
+                            new object[] { 1, p[0], true, p[1], p[2] ?? DBNull.Value, p[3] ?? DBNull.Value, p[4], p[5] ?? DBNull.Value, p[6] ?? DBNull.Value, p[7] ?? DBNull.Value }, true);
+                }
+                Loader loader = Start(db, to);
+                using (var cb = new CallbackMessages<TypedTableTypedKey<TVorgang, int>>(this, (s, k) => { }))
+                {
+                    var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangDiskret.NeuVonTemplate+AuftragsbestätigungNetto",
+                        cb, new TableKey(kunde), new[] { new TypedTableTypedKey<TVorgang, int>(1) }, null, false, false, true);
+                    var ok = new Timer { Interval = 1000 };
+                    ok.Tick += (s, e) =>
+                    {
+                        ok.Stop();
+                        Form f = Application.OpenForms.Cast<Form>().First(x => x.GetType().Name == "VorgangDiskret");
+                        ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                    };
+                    ok.Start();
+                    Part006.OwnDomainHost.Bounded("KIT.VorgangDiskret.NeuVonTemplate+AuftragsbestätigungNetto (follow-up of the offer)", () => window.OpenModal(), 5);
+                }
+                using (IDbAccessHelpers h = db.Open())
+                    return Rows(h, "SELECT VorgangID, BetragGesamt FROM TVorgang WHERE VorgangTyp_FixedChoiceID = 7").Concat(Rows(h,
+                        "SELECT PositionIntern, VorgangDetailTyp_FixedChoiceID, BerechnungsGruppe_FixedChoiceID, Nummer, Bezeichnung, Anzahl FROM TVorgangDetail WHERE VorgangID = 2 ORDER BY PositionIntern")).ToArray();
             }
 
             /// <summary>A stored offer opened as the list's Bearbeiten opens it (its key); the user looks at the address and

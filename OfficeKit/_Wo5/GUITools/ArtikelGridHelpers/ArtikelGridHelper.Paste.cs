@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Shared;
 
 namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
@@ -25,6 +26,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                 if (row == null)
                     return;
                 DGVArtikel_CopyDefaults(row);
+                DataColumn typ = DataColumnParser.FindColumn("Typ", row.Table);
+                object newRowTyp = typ == null ? null : row[typ];
                 DataColumn[] key = row.Table.PrimaryKey;
                 foreach (DataColumn column in row.Table.Columns)
                 {
@@ -37,13 +40,25 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                     if (value != DBNull.Value)
                         row[column] = value;
                 }
+                // a line of another kind than a new line's leaves empty what its kind does not take, as the grid's
+                // change of the kind does (DGVArtikel_CellValidated): a Freitext line has no quantity, price or group
+                if (typ != null && row[typ] is int && !Equals(row[typ], newRowTyp))
+                    foreach (string name in DGVArtikel_GetExtraReadOnlyColumns((TVorgangDetailTyp_FixedChoice.ID)row[typ]))
+                    {
+                        DataColumn empty = DataColumnParser.FindColumn(name, row.Table);
+                        if (empty != null && !empty.ReadOnly && empty.Expression.Length == 0)
+                            row[empty] = DBNull.Value;
+                    }
                 row.Table.Rows.Add(row);
             }
         }
 
-        // the key of the document the row belongs to stays the target's
+        // the key of the document the row belongs to stays the target's; a choice (the line's Typ, Gruppe), whose list is
+        // a parent table of the data set as well, is a value of the line
         private static bool IsParentKey(DataColumn Column)
         {
+            if (new DataColumnParser.DataColumnParseResult(Column.ColumnName).IDType != DataColumnParser.IDTypes.Standard)
+                return false;
             foreach (DataRelation relation in Column.Table.ParentRelations)
                 if (Array.IndexOf(relation.ChildColumns, Column) >= 0)
                     return true;
