@@ -74,6 +74,9 @@ namespace IxvoTia.Wo5.Vorgang
 
             this.searchTrigger_BezugAuf.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.searchTrigger_BezugAuf_BeforeSearchCall);
             this.searchTrigger_BezugAuf.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_BezugAuf_SearchResultDataAvailable);
+            this.Rechnungsgegenstand.SearchRequest += new IxvoTia.Wo5.GUITools.OKAutoCompleteBox.SearchRequestHandler(this.Rechnungsgegenstand_SearchRequest);
+            this.searchTrigger_RechGegenstandLookUp.BeforeSearchCall += new System.ComponentModel.CancelEventHandler(this.searchTrigger_RechGegenstandLookUp_BeforeSearchCall);
+            this.searchTrigger_RechGegenstandLookUp.SearchResultDataAvailable += new IxvoTia.Wo5.GUITools.OKDataBaseSearch.SearchTrigger.SearchResultDataAvailableEventHandler(this.searchTrigger_RechGegenstandLookUp_SearchResultDataAvailable);
             this.GesamtbetragVorRabatt.ValueTextChanged += new EventHandler(this.RefreshCalculatedValues);
             this.Rabatt.ValueTextChanged += new EventHandler(this.RefreshCalculatedValues);
             this.Rabattbetrag.ValueTextChanged += new EventHandler(this.RefreshCalculatedValues);

@@ -83,6 +83,14 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void AnIncomingInvoiceOffersTheSubjectsOfTheSettings()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // "Bu" typed in Rechnungsgegenstand: its drop-down offers the subject of the settings' list, the one picked is stored
+            Assert.Equal(new[] { "Bueromaterial,Reparatur Heizung", "Bueromaterial", "RE-80 Bueromaterial" }, In.IncomingInvoiceSubject());
+        }
+
+        [Fact]
         public void TheIncomingInvoiceTemplateSavedTakesNoRunningNumber()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -335,6 +343,60 @@ namespace IxvoTia.Tests.Part027
                 Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => window.OpenModal(), 5);
                 using (IDbAccessHelpers h = db.Open())
                     result.AddRange(Rows(h, "SELECT RechnungsNummer, VorgangEingangKonto_FixedChoiceID FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
+                return result.ToArray();
+            }
+
+            public string[] IncomingInvoiceSubject()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                {
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 3, "Huber", false }, true);
+                    foreach (string subject in new[] { "Bueromaterial", "Reparatur Heizung" })
+                        h.InsertData("TVorgangEingangGegenstand_LookUp", new[] { "Bezeichnung" }, new object[] { subject }, true);
+                }
+                Loader loader = Start(db, to);
+                var result = new List<string>();
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangEingang.NeuVonTemplate+Standard");
+                int ticks = 0;
+                Form f = null;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    f = f ?? Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangEingang" && x.Visible);
+                    if (f == null) return;
+                    var box = (TextBox)Field(f, "Rechnungsgegenstand");
+                    if (ticks++ == 0)
+                    {
+                        // "B" typed, then "u": the box asks for its search at the key
+                        box.Focus();
+                        box.Text = "Bu";
+                        box.GetType().GetMethod("OnKeyPress", Any).Invoke(box, new object[] { new KeyPressEventArgs('u') });
+                        return;
+                    }
+                    Form search = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "Suche" && x.Visible);
+                    var list = search == null ? null : (DataGridView)Field(search, "SearchDataGridView");
+                    if (list != null && list.Rows.Count > 0)
+                    {
+                        result.Add(string.Join(",", list.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Where(c => c.Visible && c.Value is string).Select(c => (string)c.Value))));
+                        // the row the typed text found, taken with OK
+                        object ok = Field(search, "CmdOk");
+                        ok.GetType().GetMethod("PerformExecute").Invoke(ok, null);
+                        return;
+                    }
+                    if (search != null || box.Text == "Bu" && ticks < 30) return;
+                    user.Stop();
+                    result.Add(box.Text);
+                    object supplier = Field(f, "Lieferant");
+                    supplier.GetType().GetProperty("PersonID").SetValue(supplier, 1);
+                    ((Control)Field(f, "RechnungsNummer")).Text = "RE-80";
+                    ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                };
+                user.Start();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => window.OpenModal(), 5);
+                using (IDbAccessHelpers h = db.Open())
+                    result.AddRange(Rows(h, "SELECT RechnungsNummer, Rechnungsgegenstand FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
                 return result.ToArray();
             }
 
