@@ -194,6 +194,11 @@ namespace IxvoTia.Wo5.Personen
             base.OnLoad(e);
             DoPostBLInit();
 
+            // The rating list selects its first entry when its data source is bound, before its ValueMember: the value
+            // binding cannot store that entry's row view, the list's DataSource setter swallows the error and no
+            // SelectedIndexChanged follows; a stored first rating then changes no index, so its picture is set here.
+            Bewertung_SelectedIndexChanged(Bewertung, EventArgs.Empty);
+
             // Sets the title from the initial data before any field has lost focus.
             CustomPluginTitle(null, EventArgs.Empty);
 

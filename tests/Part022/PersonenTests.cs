@@ -881,7 +881,13 @@ namespace IxvoTia.Tests.Part022
         [Fact]
         public void TheAddressWindowShowsTheStoredRating()
         {
-            Assert.Equal("Gesperrt", In.Rating());
+            Assert.Equal("Gesperrt True", In.Rating(3));
+        }
+
+        [Fact]
+        public void TheAddressWindowShowsTheNormalRatingsPictureOnReopening()
+        {
+            Assert.Equal("Normal True", In.Rating(1));
         }
 
         [Fact]
@@ -1167,16 +1173,16 @@ namespace IxvoTia.Tests.Part022
                 return Main;
             }
 
-            public string Rating()
+            public string Rating(int Stored)
             {
                 Start();
                 using (IxvoTia.OfficeKit.Data.IDbAccessHelpers h = Db.Open())
                 {
                     h.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 11, 1, "Kunz", false }, false);
-                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "PersonBewertung_FixedChoiceID" }, new object[] { 11, 3 }, true);
+                    h.InsertData("TPersonFremdZusaetze", new[] { "PersonID", "PersonBewertung_FixedChoiceID" }, new object[] { 11, Stored }, true);
                 }
                 string shown = null;
-                Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => shown = ((Control)Field(form, "Bewertung")).Text,
+                Open("KIT.PersonDiskret.Bearbeiten+Kunde", form => shown = ((Control)Field(form, "Bewertung")).Text + " " + (((Control)Field(form, "BewertungPicture")).BackgroundImage != null),
                     new IxvoTia.OfficeKit.DataBase.DataTableTyping.TypedTableTypedKey<IxvoTia.OfficeKit.DataBase.DataTableTyping.TPerson, int>(11));
                 return shown;
             }
