@@ -243,6 +243,34 @@ namespace IxvoTia.Tests.Part026
         }
 
         [Fact]
+        public void StandardLetterSearchOpenedOnItsLastLetterShowsAllLetters()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            var manager = new DataBaseManager(Db.Connection);
+            for (int i = 1; i <= 7; i++)
+                manager.ExecuteQuery("INSERT INTO TKorrespondenzTextVorlagen (KorrespondenzTextVorlagenTyp_FixedChoiceID, Betreff, Geloescht) VALUES (?, ?, ?)", "test", null, 1, "Brief " + i, false);
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "020_IxvoTiaWo5Korrespondenz"), view = "KIT.KorrespondenzDiskret.KorrespondenzTemplateFull.view";
+            Directory.CreateDirectory(to);
+            File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "020_IxvoTiaWo5Korrespondenz", view), Path.Combine(to, view), true);
+            DbManager.ISession session = DbManager.CreateSearchSession(manager, "view://localhost/Plugins/020_IxvoTiaWo5Korrespondenz/KIT.KorrespondenzDiskret.KorrespondenzTemplateFull", SORT.Empty);
+            DataRowCollection letters = session.GetDataSet(CONST_LITERAL.TRUE_BOOL).Tables[0].Rows;
+            // "Standardbrief..." as the letter window opens it after "Neu...": on the new (last) standard letter
+            var settings = new DataBaseSearch.SearchSettings { SearchSession = session, SelectedColumn = "Betreff,Schlüsselworte", InitWithFullSet = true,
+                SearchBehavior = DataBaseSearch.SearchSettings.Behavior.DefaultReturn, PrimaryKey = (int)letters[letters.Count - 1][0] };
+            byte[] packed = (byte[])typeof(DataBaseSearch).GetMethod("PackSettings", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { settings });
+            using (var answers = new CallbackMessages<byte[]>(this, (sender, answer) => { }))
+            using (var window = new Suche(packed, answers))
+            {
+                window.Show();
+                Application.DoEvents();
+                var grid = (DataGridView)typeof(Suche).GetField("SearchDataGridView", Any).GetValue(window);
+                Assert.Equal(letters.Count - 1, grid.CurrentCellAddress.Y);
+                Assert.Equal(letters.Count, grid.DisplayedRowCount(false));
+                window.Close();
+            }
+        }
+
+        [Fact]
         public void PersonSearchFindsAPersonWithoutCompanyUnderCompanyOrName()
         {
             LogOn.As(Db.Connection, Db.Connection);

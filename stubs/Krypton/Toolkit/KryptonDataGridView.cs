@@ -152,6 +152,22 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
             Invalidate();
         }
 
+        /// <summary>Mono's grid shows its rows from the offset its vertical scroll bar keeps, which stays when the grid
+        /// grows (a bar not needed or switched off is not set back): rows scrolled past while the grid was small stayed
+        /// out of view, with room below the last row. As in WinForms, a grid that grows shows the rows above as far as
+        /// the last row stays in view.</summary>
+        protected override void OnResize(EventArgs e)
+        {
+            int room = ClientSize.Height - (ColumnHeadersVisible ? ColumnHeadersHeight : 0) - (HorizontalScrollBar.Visible ? HorizontalScrollBar.Height : 0);
+            int fit = 0;    // the offset of the first row from which on all rows fit
+            foreach (DataGridViewRow row in Rows)
+                if (row.Visible) fit += row.Height;
+            for (int i = Rows.Count - 1; i >= 0 && (!Rows[i].Visible || room >= Rows[i].Height); i--)
+                if (Rows[i].Visible) { room -= Rows[i].Height; fit -= Rows[i].Height; }
+            if (VerticalScrollBar.Value > fit) VerticalScrollBar.Value = fit;
+            base.OnResize(e);
+        }
+
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public DataGridViewStyles GridStyles { get { return _gridStyles; } }
 
