@@ -84,6 +84,14 @@ namespace IxvoTia.Tests.Part028
         }
 
         [Fact]
+        public void AfterATabSwitchTheSumAndDetailsAreThoseOfTheTabShown()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // two payments on each tab; SEPA, Überweisung, SEPA again (its selection stored): the total and the current payment's line
+            Assert.Equal("728.67 S1|415.38 U1|728.67 S1", In.TabSwitch());
+        }
+
+        [Fact]
         public void ARefreshPostedWhileTheListAppliesAnEarlierOneIsAppliedAfterIt()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -134,6 +142,37 @@ namespace IxvoTia.Tests.Part028
                     Assert.True(worker.Join(10000));
                     for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
                     return listed[printed] + " " + grid.Rows[0].Cells[printed].Value;
+                }
+            }
+
+            /// <summary>Fremdzahlungsvorgänge (verwalten) on the SEPA tab, then a click on Überweisung and one on SEPA: Summe and the Details' line each time.</summary>
+            public string TabSwitch()
+            {
+                const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    foreach (var p in new[] { Tuple.Create(11, 300m, "S1"), Tuple.Create(11, 428.67m, "S2"), Tuple.Create(1, 215.38m, "U1"), Tuple.Create(1, 200m, "U2") })
+                        h.InsertData("TZahlungsverkehrVorgangDetail", new[] { "ZahlungsverkehrVorgangID", "ZeilenNummer", "VerwendungsZweck" }, new object[] { Convert.ToInt32(h.InsertData("TZahlungsverkehrVorgang",
+                            new[] { "ZahlungsverkehrVorgangTyp_FixedChoiceID", "FFirma", "Datum", "Betrag", "Geloescht", "Gedruckt" }, new object[] { p.Item1, p.Item3, DateTime.Today, p.Item2, false, false }, true)), 1, p.Item3 }, true);
+                Loader loader = Start(db);
+                Part005.LogOn.AsAdministrator("Part028", db.Connection);     // the creditor rights the tabs ask for
+                using (var f = (Form)loader.CreatePluginInstance("KIT.ZahlungsverkehrVerwaltung.Allgemein+SEPA-Überweisung"))
+                {
+                    f.Show();
+                    Func<string, object> field = n => { for (Type t = f.GetType(); ; t = t.BaseType) if (t.GetField(n, Any) != null) return t.GetField(n, Any).GetValue(f); };
+                    var grid = (DataGridView)field("DGVMainZahlungsvorgaenge");
+                    var details = (DataGridView)field("DGVDetailZahlungsvorgaenge");
+                    object tabs = field("OkNavigatorContent");
+                    var seen = new List<string>();
+                    for (int i = 0; i < 100 && grid.Rows.Count == 0; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(100); }
+                    foreach (string tab in new[] { null, "Überweisung", "SEPA-Überweisung" })
+                    {
+                        if (tab != null)
+                            tabs.GetType().GetProperty("SelectedPage").SetValue(tabs, ((IEnumerable<Control>)tabs.GetType().GetProperty("Pages").GetValue(tabs)).Single(p => p.Name == tab));
+                        for (int i = 0; i < 10; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+                        seen.Add(((Control)field("Gesamtbetrag")).Text.Split(' ')[0].Replace(',', '.') + " " + details.Rows[0].Cells[1].Value);
+                    }
+                    return string.Join("|", seen);
                 }
             }
 

@@ -298,7 +298,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 {
                     //Wenn der Shared Cache die Referenz aktualisieren möchte, kann es passieren, dass in der aktuellen Collection noch keine Zeilen beinhaltet sind
                     //wenn TableConverter null liefert.
-                    if (Grid.DataSource is OKBindingSource && Grid.RowCount != ((OKBindingSource)Grid.DataSource).Count)
+                    // Also when the counts agree: a page change filters in the page's rows while the source's list events are
+                    // suspended, and the total and the relation-bound details learn of them only by this reset.
+                    if (Grid.DataSource is OKBindingSource)
                         ResetBindings((OKBindingSource)Grid.DataSource);
                     // Read the current column before RestoreCurrentCell moves it, so the fallback
                     // below can put the current row back in the same column.
