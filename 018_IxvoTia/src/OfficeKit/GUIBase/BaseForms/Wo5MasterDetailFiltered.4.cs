@@ -36,6 +36,13 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 		#region Data Init
 		protected void InitFilteredDataSetManager()
 		{
+			// Called inside the finish of the running load (its status bar pumps messages): the wait below would
+			// wait for that finish, lower on this stack, to return. The new load begins once it has.
+			if (this.IsFininshingInit)
+			{
+				this.InitRequestedWhileFinishing = true;
+				return;
+			}
 			using (ConfigAccessSession Session = new ConfigAccessSession())
 			{
 				if (DataInitSync != null)	// Bedeutet, dass die Daten-Initialisierung noch im gange ist!

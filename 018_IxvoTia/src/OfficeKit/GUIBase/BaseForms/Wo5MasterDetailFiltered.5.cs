@@ -273,6 +273,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
       }
       // The second call reports errors raised while finishing. With none it just returns true.
       FinishInitErrorHandler(e.Exceptions);
+      if (this.InitRequestedWhileFinishing && !this.IsDisposed)
+      {
+        this.InitRequestedWhileFinishing = false;
+        this.BeginInvoke(new MethodInvoker(this.InitFilteredDataSetManager));
+      }
     }
     private void filteredDataSetManager1_RequestPageInfo(object sender, FilteredDataSetManager.RequestPageInfoEventArgs e)
     {

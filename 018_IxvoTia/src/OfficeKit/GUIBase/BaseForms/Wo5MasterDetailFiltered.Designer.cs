@@ -34,6 +34,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         private System.Threading.ManualResetEvent DataInitSync;
         private bool InitAbortRequestPending;
         private bool IsFininshingInit;
+        private bool InitRequestedWhileFinishing;
         private static System.Collections.Generic.Dictionary<string, object> _PageMementoSyncLocks = new System.Collections.Generic.Dictionary<string, object>();
         private string _SettingsConfigPath;
         private System.Collections.Generic.Dictionary<string, IxvoTia.OfficeKit.Plugin.DbManager.ISession> DbSession4DataSetURL;
