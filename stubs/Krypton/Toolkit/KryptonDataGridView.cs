@@ -159,9 +159,7 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         protected override void OnResize(EventArgs e)
         {
             int room = ClientSize.Height - (ColumnHeadersVisible ? ColumnHeadersHeight : 0) - (HorizontalScrollBar.Visible ? HorizontalScrollBar.Height : 0);
-            int fit = 0;    // the offset of the first row from which on all rows fit
-            foreach (DataGridViewRow row in Rows)
-                if (row.Visible) fit += row.Height;
+            int fit = Rows.GetRowsHeight(DataGridViewElementStates.Visible);    // the offset of the first row from which on all rows fit
             for (int i = Rows.Count - 1; i >= 0 && (!Rows[i].Visible || room >= Rows[i].Height); i--)
                 if (Rows[i].Visible) { room -= Rows[i].Height; fit -= Rows[i].Height; }
             if (VerticalScrollBar.Value > fit) VerticalScrollBar.Value = fit;
