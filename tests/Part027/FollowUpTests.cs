@@ -342,16 +342,9 @@ namespace IxvoTia.Tests.Part027
                     // the user picks the other entry of the list (the box's own index, as a click in its list sets it)
                     account.SelectedIndex = 1;
                     result.Add(account.Text);
-                    object supplier = Field(f, "Lieferant");
-                    supplier.GetType().GetProperty("PersonID").SetValue(supplier, 1);
-                    ((Control)Field(f, "RechnungsNummer")).Text = "RE-78";
-                    ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                    SaveForFirstSupplier(f, "RE-78");
                 };
-                user.Start();
-                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => window.OpenModal(), 5);
-                using (IDbAccessHelpers h = db.Open())
-                    result.AddRange(Rows(h, "SELECT RechnungsNummer, VorgangEingangKonto_FixedChoiceID FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
-                return result.ToArray();
+                return RunAndRead(window, user, db, result, "VorgangEingangKonto_FixedChoiceID");
             }
 
             public string[] IncomingInvoiceSubject()
@@ -396,16 +389,28 @@ namespace IxvoTia.Tests.Part027
                     if (search != null || box.Text == "Bu" && ticks < 30) return;
                     user.Stop();
                     result.Add(box.Text);
-                    object supplier = Field(f, "Lieferant");
-                    supplier.GetType().GetProperty("PersonID").SetValue(supplier, 1);
-                    ((Control)Field(f, "RechnungsNummer")).Text = "RE-80";
-                    ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+                    SaveForFirstSupplier(f, "RE-80");
                 };
-                user.Start();
-                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => window.OpenModal(), 5);
-                using (IDbAccessHelpers h = db.Open())
-                    result.AddRange(Rows(h, "SELECT RechnungsNummer, Rechnungsgegenstand FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
-                return result.ToArray();
+                return RunAndRead(window, user, db, result, "Rechnungsgegenstand");
+            }
+
+            /// <summary>The incoming invoice of the supplier with key 1 and the number given, saved with OK.</summary>
+            static void SaveForFirstSupplier(Form f, string Number)
+            {
+                object supplier = Field(f, "Lieferant");
+                supplier.GetType().GetProperty("PersonID").SetValue(supplier, 1);
+                ((Control)Field(f, "RechnungsNummer")).Text = Number;
+                ((Button)typeof(IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MainWindow).GetField("OkButtonOK", Any).GetValue(f)).PerformClick();
+            }
+
+            /// <summary>Eingangsrechnung (neu) driven by the user's timer; then the stored invoice's number and the column given.</summary>
+            static string[] RunAndRead(IModalDialogUIHandling Window, Timer User, Part005.Wo5Database Db, List<string> Result, string Column)
+            {
+                User.Start();
+                Part006.OwnDomainHost.Bounded("KIT.VorgangEingang.NeuVonTemplate+Standard", () => Window.OpenModal(), 5);
+                using (IDbAccessHelpers h = Db.Open())
+                    Result.AddRange(Rows(h, "SELECT RechnungsNummer, " + Column + " FROM TVorgangEingang WHERE VorgangEingangTyp_FixedChoiceID = 1"));
+                return Result.ToArray();
             }
 
             public string[] IncomingInvoiceTemplate()
