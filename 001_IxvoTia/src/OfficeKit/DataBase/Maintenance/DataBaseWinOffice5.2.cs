@@ -1578,7 +1578,7 @@ GROUP BY TVorgangDatum.VorgangID, TVorgangDatum.Datum, TVorgangDatum.VorgangDatu
             //Delete all Cleaned Entries (which could have been cleaned in the past)
             Db.ExecuteQueryExt("DELETE TConfigAccessString.ConfigAccessStringID FROM TConfigAccessString " +
                 "WHERE ((TConfigAccessString.ConfigAccessStringID) " +
-                "Not In (Select ConfigAccessStringID From TConfigData));");
+                "Not In (Select ConfigAccessStringID From TConfigData Where ConfigAccessStringID Is Not Null));");
             //Reset Index
             DbUtil.CheckIndex(Db, "TConfigAccessString", "AccessString", "ID_AccessString", true);
             #endregion
