@@ -310,10 +310,12 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     sq.Append("FROM TPersonGruppenZuordnung ");
                     sq.Append("WHERE TPersonGruppenZuordnung.PersonID= ");
                     sq.Append(dt.Rows[Row]["PersonID"].ToString());
+                    sq.Append(" AND TPersonGruppenZuordnung.PersonGruppe_FixedChoiceID= ");
+                    sq.Append(dt.Rows[Row]["PersonGruppe_FixedChoiceID"].ToString());
                     sq.Append(" ORDER BY TPersonGruppenZuordnung.PersonGruppenZuordnungID");
                     Db.FillTable(dtDetail, sq.ToString());
                     // Assignments are read in ascending ID order, so row 0 is the oldest and is
-                    // kept. Every later assignment for this PersonID is deleted. For example, IDs
+                    // kept. Every later assignment for this PersonID and group is deleted. For example, IDs
                     // 4, 9 and 12 leave only 4.
                     if (dtDetail != null && dtDetail.Rows.Count > 1)
                     {
@@ -349,6 +351,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                     sq.Append("FROM TArtikelGruppenZuordnung ");
                     sq.Append("WHERE TArtikelGruppenZuordnung.ArtikelID= ");
                     sq.Append(dt.Rows[Row]["ArtikelID"].ToString());
+                    sq.Append(" AND TArtikelGruppenZuordnung.ArtikelGruppe_FixedChoiceID= ");
+                    sq.Append(dt.Rows[Row]["ArtikelGruppe_FixedChoiceID"].ToString());
                     sq.Append(" ORDER BY TArtikelGruppenZuordnung.ArtikelGruppenZuordnungID");
                     Db.FillTable(dtDetail, sq.ToString());
                     // The same rule for articles: the assignment with the smallest ID stays.
@@ -579,6 +583,8 @@ namespace IxvoTia.OfficeKit.DataBase.Maintenance
                         sq.Append("FROM TVorgangDetail ");
                         sq.Append("WHERE TVorgangDetail.VorgangID= ");
                         sq.Append(dtDetail.Rows[Row]["VorgangID"].ToString());
+                        sq.Append(" AND TVorgangDetail.VorgangDetailID<> ");
+                        sq.Append(dtDetail.Rows[Row]["DetailID"].ToString());
                         Db.ExecuteQueryExt(sq.ToString());
                     }
                 }
