@@ -1394,9 +1394,9 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 
 			if ( CreateNew ) {
 				// _ExistingBenutzer is a list of names each ended by '|'; that is why '|' is
-				// refused in names. The check is a substring test, so "ann|" also matches
-				// "joann|".
-				if ( _ExistingBenutzer.Contains(nn + "|") ) {
+				// refused in names. The check matches whole names only, bounded by '|' on both
+				// sides.
+				if ( ("|" + _ExistingBenutzer).Contains("|" + nn + "|") ) {
 					MessageBox.Show("Der verwendete Mandantennamen existiert bereits.\r\n"
 						+ "Bitte verwenden Sie einen anderen Mandantennamen.", "WinOffice pro 5.3", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					if ( Anmeldenamen.CanFocus )
@@ -1405,7 +1405,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 				}
 			}
 			else {
-				if ( InitNickName != nn && _ExistingBenutzer.Contains(nn + "|") ) {
+				if ( InitNickName != nn && ("|" + _ExistingBenutzer).Contains("|" + nn + "|") ) {
 					MessageBox.Show("Der verwendete Mandantennamen existiert bereits.\r\n"
 						+ "Bitte verwenden Sie einen anderen Mandantennamen.", "WinOffice pro 5.3", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					if ( Anmeldenamen.CanFocus )
@@ -1419,7 +1419,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 		private bool pwdValidated = true;
 
 		protected override void OnClosing(CancelEventArgs e) {
-			if ( !pwdValidated ) {
+			if ( !pwdValidated && DialogResult != DialogResult.Cancel ) {
 				e.Cancel = true;
 				Kennwort.Focus();
 				return;
