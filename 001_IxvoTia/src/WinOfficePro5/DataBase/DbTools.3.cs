@@ -298,12 +298,9 @@ namespace IxvoTia.WinOfficePro5.DataBase
 											{
 												Backup_Info.IniWriteValue(IniSection_DBName, "BackupErinnernAlleXTage", askForBackup.BackupNachXTagen.Value.ToString());
 												Backup_Info.IniWriteValue(IniSection_DBName, "BackupErinnern", "-1");
-												// The new start date is eight days back, not today.
-												// With the default interval of 7, start plus 7 is
-												// yesterday, so the next check prompts again. Larger
-												// intervals postpone the prompt by interval minus 8
-												// days.
-												Backup_Info.IniWriteValue(IniSection_DBName, "BackupErinnernStartDate", nowMinus7.ToShortDateString());
+												// The new start date is today, so the next prompt
+												// comes after the chosen number of days.
+												Backup_Info.IniWriteValue(IniSection_DBName, "BackupErinnernStartDate", now.ToShortDateString());
 											}
 
 											if (this.IsHandleCreated == false)
