@@ -327,7 +327,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 
 												if (myDtTemp != null && myDtTemp.Rows.Count != 0)
 												{
-													for (int a1 = 0; (a1 < myDtTemp.Rows.Count - 1); a1++)
+													for (int a1 = 0; (a1 < myDtTemp.Rows.Count); a1++)
 													{
 														delTableName = myDtTemp.Rows[a1]["TABLE_NAME"].ToString();
 
