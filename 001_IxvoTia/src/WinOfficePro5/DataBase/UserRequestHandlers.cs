@@ -220,7 +220,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 
             // GetLogicalDrives returns roots like "C:\", which match DirectoryInfo.Root.FullName
             // for local paths.
-            if (drives.Contains(dir.Root.FullName))
+            if (drives.Exists(d => string.Equals(d, dir.Root.FullName, StringComparison.OrdinalIgnoreCase)))
             {
                 bool isShared = false;
                 foreach (NetworkHelpers.SHARE_INFO_2 shi in shares)
@@ -228,9 +228,8 @@ namespace IxvoTia.WinOfficePro5.DataBase
                     if (!string.IsNullOrEmpty(shi.shi2_path))
                     {
                         DirectoryInfo _dir = new DirectoryInfo(shi.shi2_path);
-                        // Exact string match on the path as given: a different case or a trailing
-                        // backslash counts as not shared.
-                        if (dir.ToString().Equals(_dir.ToString()))
+                        // Full paths are compared ignoring case and a trailing backslash.
+                        if (string.Equals(dir.FullName.TrimEnd('\\'), _dir.FullName.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
                         {
                             isShared = true;
                             dirName = string.Format(@"\\{0}\{1}", Environment.MachineName, shi.shi2_netname);
