@@ -10,8 +10,8 @@ namespace IxvoTia.OfficeKit.Build
     public static class BuildVersion
     {
         /// <summary>
-        /// Results are cached per assembly for the process lifetime; the dictionary is not locked,
-        /// so concurrent first checks of the same assembly can make Add throw on a duplicate key.
+        /// Results are cached per assembly for the process lifetime; access to the dictionary is locked,
+        /// so concurrent first checks of the same assembly run one after the other.
         /// </summary>
         static Dictionary<Assembly, bool> Cache = new Dictionary<Assembly, bool>();
 
@@ -35,6 +35,8 @@ namespace IxvoTia.OfficeKit.Build
         {
             bool isValid;
 
+            lock (Cache)
+            {
             if (!Cache.TryGetValue(assembly, out isValid))
             {
                 var buildAssemblyName = typeof(BuildVersion).Assembly.GetName();
@@ -58,6 +60,7 @@ namespace IxvoTia.OfficeKit.Build
                 // A failed check is cached too, so later calls return false without rescanning
                 // references.
                 Cache.Add(assembly, isValid);
+            }
             }
 
             return isValid;
