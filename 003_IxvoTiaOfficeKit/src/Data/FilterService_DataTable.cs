@@ -216,18 +216,20 @@ namespace IxvoTia.OfficeKit.Data
                 try
                 {
                     HandleHelperColumns(oldResult);
+                    _lastFilterRenderResult = oldResult;
                     _FilterColumn.Expression = oldExpression;
                 }
                 catch{}
                 Trace.TraceError(ErrorHandler.GetDebugInfo(ex));
                 return;
             }
-            // The value assigned here is always replaced on the next line, so SelectedFilter ends
-            // up as the name exactly as passed in, including any "!" prefixes. When the fallback
-            // path ran it is still reset to the original name, even though that path cleared it.
-            if (LogicMode == DataTableFilterMode.Actual)
+            // In Actual mode with an expression in force, SelectedFilter holds the name with its
+            // effective "!" prefix. A combined filter, or one the row-by-row fallback computed,
+            // reports an empty name.
+            if (LogicMode == DataTableFilterMode.Actual && !String.IsNullOrEmpty(_FilterColumn.Expression))
                 _SelectedFilter = ((InvertFilter) ? "!" : string.Empty) + FilterName;
-            _SelectedFilter = OriginalFilterName;
+            else
+                _SelectedFilter = string.Empty;
         }
 
         /// <summary>
@@ -733,8 +735,10 @@ namespace IxvoTia.OfficeKit.Data
                 catch(Exception ex)
                 {
                     lastEx = ex;
+                    FilterEditorGUI.Dispose();
                     FilterEditorGUI = null;
-                    CreateFilterEditorGUI();
+                    if (i < 2)
+                        CreateFilterEditorGUI();
                 }
             }
             if (lastEx != null)
@@ -1120,6 +1124,8 @@ namespace IxvoTia.OfficeKit.Data
             if (FilterName == ShowAll)
                 return false;
             if (FilterName.StartsWith(Prefix_Template))
+                return false;
+            if (FilterName.StartsWith(Prefix_Preset))
                 return false;
             return true;
         }
