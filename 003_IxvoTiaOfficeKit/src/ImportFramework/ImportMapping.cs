@@ -115,6 +115,7 @@ namespace IxvoTia.OfficeKit.ImportFramework
 			// - zum Einlesen spezieller Mapping-Alternativen (zB bei Exporten von ACCESS oder Web)
 			// - zum ergänzen fehlender Quell-Spalten (lt OT-Import-Schema und ImportMapping_SourceName)
 			var MIs = MappingInfo.LoadImportMapping(MappingDefs, ImportTable, FILEHEADER, e => OnLoadImportMappingError(e));
+			if (MIs == null) throw new FormatException("Falsches Format beim laden der Zuordung: Fehlerhafte Zeilen!");
 
 			// >> MappingTable
 			// Folgende Quellspalten:
@@ -195,12 +196,13 @@ namespace IxvoTia.OfficeKit.ImportFramework
 					if (!MappingTargetRow[MappingTargetsIDCol].Equals(-1))
 					{
 						var MappingTarget = MappingTargetRow[MappingTargetDisp].ToString();
-						var MappingRegEx = mrow[this.MappingRegEx].ToString();
+						var MappingRegEx = mrow[this.MappingRegEx] is string ? " mit Regex \"" + mrow[this.MappingRegEx] + "\"" : string.Empty;
+						var MappingDetail = MappingTargetRow[MappingTargetDetailKennung] is int ? MappingTargetRow[MappingTargetDetailKennung].ToString() : " ";
 						var MappingUse4Sync = mrow[this.MappingUse4Sync].Equals(true) ? "*" : string.Empty;
 
 						// The '*' prefix is placed first so LoadImportMapping recognises it as a
 						// sync line before parsing the quoted parts.
-						var export = string.Format("{3}\"{0}\"\t->\t\"{1}\"{2}", MappingSource, MappingTarget, MappingRegEx, MappingUse4Sync);
+						var export = string.Format("{3}\"{0}\"\t->\t\"{1}\":\"{4}\"{2}", MappingSource, MappingTarget, MappingRegEx, MappingUse4Sync, MappingDetail);
 						res.Add(export);
 					}
 				}
