@@ -400,6 +400,8 @@ namespace IxvoTia.OfficeKit.ImportFramework
                                 
                             if (Saved)
                                 this.HandleImportUpdateSucceeded(Feedback, UpdateCnt, TotalRowCount, SimpleSyncCount, MultiSyncCount);
+                            else
+                                return false;
                         }
                     }
                     catch (Exception dbEx)
@@ -1230,10 +1232,11 @@ namespace IxvoTia.OfficeKit.ImportFramework
         {
             ErrorDictionary ErrDictionary = SelectErrorDictionary(ex, RCJ);
             ErrorLocationList ErrorCounter;
-            if (!ErrDictionary.TryGetValue(Job.SourceColumn, out ErrorCounter))
+            DataColumn errorKey = Job.SourceColumn ?? RefToSourceColumn;
+            if (!ErrDictionary.TryGetValue(errorKey, out ErrorCounter))
             {
                 ErrorCounter = new ErrorLocationList();
-                ErrDictionary[Job.SourceColumn] = ErrorCounter;
+                ErrDictionary[errorKey] = ErrorCounter;
             }
 
             ErrorCounter.Add(CreateErrorLocation(ex, RCJ, Job));
