@@ -40,7 +40,7 @@ namespace IxvoTia.OfficeKit.ImportFramework {
             if (Item == null) {
                 return false;
             }
-            return (this.SyncColumn.Equals(Item.SyncColumn) && base.Equals(obj));
+            return this.SyncColumn.Equals(Item.SyncColumn);
         }
         public override int GetHashCode() {
             // The hash depends only on the column, so items built for the same column share a
