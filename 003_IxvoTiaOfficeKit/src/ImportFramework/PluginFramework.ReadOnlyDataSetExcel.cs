@@ -84,11 +84,9 @@ namespace IxvoTia.OfficeKit.ImportFramework
     using (OleDbConnection conn = new OleDbConnection())
     {
       conn.ConnectionString = ConnectionString;
-      // SheetName is cleared before it is checked, so any name passed in by the caller is ignored
-      // and the first sheet is always used.
-      SheetName = null;
-      // Up to three attempts to open. If all fail on E_FAIL and the user keeps retrying, the
-      // schema query runs on a closed connection and throws.
+      // A name passed in by the caller selects that sheet; an empty name selects the first sheet.
+      // Up to three attempts to open. If all fail on E_FAIL and the user keeps retrying, null is
+      // returned.
       for(int i = 0; conn.State != ConnectionState.Open && i < 3; i++)
       {
         try
@@ -117,6 +115,8 @@ namespace IxvoTia.OfficeKit.ImportFramework
           }
         }
       }
+      if(conn.State != ConnectionState.Open)
+        return null;
       try
       {
       DataTable schemaTable = conn.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Tables, new object[]{ null, null, null, "TABLE" });
