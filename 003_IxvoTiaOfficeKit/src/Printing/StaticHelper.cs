@@ -39,13 +39,13 @@ namespace IxvoTia.OfficeKit.Printing
                 try
                 {
                     // Binds only to an Add method taking exactly (string, T?). Anything else, such
-                    // as Hashtable's Add(object, object), fails and reaches Debugger.Break.
+                    // as Hashtable's Add(object, object), fails and falls back to IDictionary.Add.
                     CollectionAdding x = (CollectionAdding)Delegate.CreateDelegate(typeof(CollectionAdding), Collection, "Add");
                     x(name, Value);
                 }
                 catch (Exception)
                 {
-                    Debugger.Break();
+                    Collection.Add(name, Value);
                 }
             }
         }
