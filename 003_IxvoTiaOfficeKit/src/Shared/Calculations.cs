@@ -24,9 +24,9 @@ namespace IxvoTia.OfficeKit.Shared
 			// value of 0 has sign 0 and returns 0.
 			double sign = Math.Sign(value);
 			double ten_pow_decimals = Math.Pow(10, NumOfDecimals);
-			// The scaled value must fit in an int. For example, 2.345 at 2 decimals scales to
+			// The scaled value must fit in a long. For example, 2.345 at 2 decimals scales to
 			// 234.5, which fits.
-			int rounded = (int)((sign * value * ten_pow_decimals) + 0.5d);
+			long rounded = (long)((sign * value * ten_pow_decimals) + 0.5d);
 			return sign * ((double)rounded / ten_pow_decimals);
 		}
 		/// <summary>
@@ -1324,7 +1324,7 @@ namespace IxvoTia.OfficeKit.Shared
 							{
 								AllValid &= Calculator.CalculateRow(view.Row);
 							}
-							HasDirtyRows = AllValid;
+							HasDirtyRows = !AllValid;
 						}
 						finally
 						{
@@ -1604,7 +1604,7 @@ namespace IxvoTia.OfficeKit.Shared
 						{
 							AllValid &= Calculator.CalculateRow(view.Row);
 						}
-						HasDirtyRows = AllValid;
+						HasDirtyRows = !AllValid;
 					}
 					finally
 					{
