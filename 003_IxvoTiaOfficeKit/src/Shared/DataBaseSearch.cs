@@ -177,7 +177,8 @@ namespace IxvoTia.OfficeKit.Shared
 		{
 			System.Collections.Specialized.BitVector32 packed = new System.Collections.Specialized.BitVector32();
 			// The assignment inside the condition both stores the bit and tests it; when there is
-			// no session, every other bit stays clear and only the bit vector is written.
+			// no session, every bit except the three flags below stays clear and only the bit
+			// vector is written.
 			if (packed[SS_HasSearchSession] = Settings.SearchSession != null)
 			{
 				// -1 marks "no primary key"; UnpackSettings restores -1 when this bit is clear, so
@@ -209,12 +210,12 @@ namespace IxvoTia.OfficeKit.Shared
 				packed[SS_HasBehavior] = Settings.SearchBehavior != SearchSettings.Behavior.Search;
 				packed[SS_HasPreselect] = !OfficeKit.Data.Conditions.SqlConditionObject<bool>.IsNullOrTRUE((OfficeKit.Data.Conditions.SqlConditionObject<bool>)Settings.Preselect);
 
-				// These three flags are stored in the bit vector even when there is no session,
-				// unlike the fields above, which need a session.
-				packed[SS_IsEditButtonEnabled] = Settings.UseEditButton;
-				packed[SS_IsInitWithFullSet] = Settings.InitWithFullSet;
-				packed[SS_IsInitWithFullSetVisible] = Settings.InitWithFullSetVisible;
 			}
+			// These three flags are stored in the bit vector even when there is no session,
+			// unlike the fields above, which need a session.
+			packed[SS_IsEditButtonEnabled] = Settings.UseEditButton;
+			packed[SS_IsInitWithFullSet] = Settings.InitWithFullSet;
+			packed[SS_IsInitWithFullSetVisible] = Settings.InitWithFullSetVisible;
 			return packed;
 		}
 
@@ -300,8 +301,7 @@ namespace IxvoTia.OfficeKit.Shared
 				SearchSettings Settings = new SearchSettings();
 				System.Collections.Specialized.BitVector32 packed = reader.ReadOptimizedBitVector32();
 				// The three flags are applied before the session check because
-				// GetSettingPackingState sets them only when a session exists, so without a
-				// session they unpack as false, not as their true defaults.
+				// GetSettingPackingState sets them whether or not a session exists.
 				Settings.InitWithFullSetVisible = packed[SS_IsInitWithFullSetVisible];
 				Settings.InitWithFullSet = packed[SS_IsInitWithFullSet];
 				Settings.UseEditButton = packed[SS_IsEditButtonEnabled];
@@ -1406,7 +1406,7 @@ namespace IxvoTia.OfficeKit.Shared
 					Result = UnpackResult(Message);
 					if (OfficeKit.RemoteLoader.Loader.PublicTrace.TraceVerbose)
 						System.Diagnostics.Trace.WriteLine(String.Format(@"ResultMessageHandler: -> ResultMessageReceived: {0}", Result.Action), @"DataBaseSearch.ModelessSearchSession");
-					ResultReceived = Result.Action != RequestedAction.None;
+					ResultReceived = true;
 				}
 			}
 			private void GetHWndHandler(IxvoTia.OfficeKit.Plugin.Communication.CallbackMessages<IntPtr> sender, IntPtr HWnd)
@@ -1628,9 +1628,9 @@ namespace IxvoTia.OfficeKit.Shared
 				// SelectedColumn is read as a comma list that matches comma-separated parts of the
 				// typed text; the column to highlight is the one for the part holding the caret.
 				// For example, with columns "Name,City" and text "Mey,Ber" and the caret at 5, the
-				// comma at 3 is before the caret, so City is highlighted. SelectedColumn must not
-				// be null here.
-				string[] Columns = this.Settings.SelectedColumn.Split(new char[] { ',' });
+				// comma at 3 is before the caret, so City is highlighted. A null SelectedColumn
+				// counts as empty.
+				string[] Columns = (this.Settings.SelectedColumn ?? string.Empty).Split(new char[] { ',' });
 				string HighlightColumn = Columns.Length > 0 ? Columns[0] : string.Empty;
 				int nextColumn = 0, nextSep = this.SearchTextBox.Text.IndexOf(',');
 				for (; (nextSep == -1 && nextColumn < Columns.Length) || (nextSep < this.SelectionStart && nextColumn < Columns.Length - 1); nextSep = this.SearchTextBox.Text.IndexOf(',', nextSep + 1))
@@ -1683,7 +1683,7 @@ namespace IxvoTia.OfficeKit.Shared
 						}
 					}
 				}
-				else if (object.ReferenceEquals(sender, SearchTextBox))
+				else if (object.ReferenceEquals(sender, SearchTextBox) && e is System.Windows.Forms.MouseEventArgs)
 				{
 					HandleSearchTextBoxClick();
 					return;
@@ -2438,9 +2438,8 @@ namespace IxvoTia.OfficeKit.Shared
 			{
 				System.Data.DataTable detailDT = relation.ChildTable;
 				// Only relations named after the parent table with an underscore, such as
-				// "Order_Items" for "Order", count as detail relations. A relation name no longer
-				// than the table name throws at the index.
-				if (relation.RelationName[mainTable.TableName.Length] == '_' && relation.RelationName.StartsWith(mainTable.TableName))
+				// "Order_Items" for "Order", count as detail relations.
+				if (relation.RelationName.Length > mainTable.TableName.Length && relation.RelationName[mainTable.TableName.Length] == '_' && relation.RelationName.StartsWith(mainTable.TableName))
 				{
 					IxvoTia.OfficeKit.Shared.DataBaseSearch.RequiredRowCollection.RowsForTable DetailDTRequiredRows;
 					if (!RequiredRows.TryGetValue(detailDT, out DetailDTRequiredRows))
