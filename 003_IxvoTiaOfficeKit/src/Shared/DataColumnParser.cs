@@ -128,9 +128,9 @@ namespace IxvoTia.OfficeKit.Shared
 					// forced on first.
 					if (!value)
 						HasPrefix = true;
+					Flags[GridColumn] = value ? 1 : 0;
 					if (rflag != value)
 					{
-						Flags[GridColumn] = value ? 1 : 0;
 						OnPropertyChanged("IsGridColumn");
 					}
 				}
@@ -148,7 +148,10 @@ namespace IxvoTia.OfficeKit.Shared
 					else
 					{
 						if (!value)
+						{
 							IsGridColumn = true;
+							HasPrefix = true;
+						}
 					}
 					Flags[GridVisibleDefault] = value ? 1 : 0;
 					if (rflag != value)
@@ -233,7 +236,10 @@ namespace IxvoTia.OfficeKit.Shared
 						if (value == ColumnTypes.Currency) // Default currency
 							TypeNumParameter = 2;
 						if (value != ColumnTypes.Standard)
+						{
+							IsGridColumn = true;
 							HasPrefix = true;
+						}
 						OnPropertyChanged("GridColumnType");
 					}
 				}
