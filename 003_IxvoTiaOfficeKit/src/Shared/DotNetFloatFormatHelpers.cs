@@ -51,16 +51,17 @@ namespace IxvoTia.OfficeKit.Shared
                 //Zeichen für Dezimal feststellen....
                 DecimalPlace = this.LastIndexOfDecimal(Format);
                 //diese nummer ersetzen....max decimals
+                bool NoPoint = DecimalPlace == -1;
                 if (DecimalPlace == -1)//es ist kein punkt im format, jedoch wollen wir evtl. decimals aufnehmen....
-                    DecimalPlace = Format.Length-1;
-                // With no point in the format, DecimalPlace is set to the last char, so the full
-                // format is copied and the zeros are added with no point. For "0" and 2 this gives
-                // "000", not "0.00".
+                    DecimalPlace = decimals > 0 ? Format.LastIndexOfAny(new char[] { '0', '#' }) : Format.Length-1;
+                // With no point in the format and decimals > 0, DecimalPlace is set to the last digit
+                // placeholder, and a point and the zeros are added after it. For "0" and 2 this gives
+                // "0.00".
                 if (decimals > 0)
                 {
                     //1. Kopieren des Formats bis zum Dezimal Punkt inklusive....
                     //2. hinzufügen der entsprechenden nullen oder # zeichen....
-                    sb.Append(Format, 0, DecimalPlace + 1).Append('0', decimals).ToString();
+                    sb.Append(Format, 0, DecimalPlace + 1).Append(NoPoint ? "." : "").Append('0', decimals).ToString();
                 }
                 else
                 {
@@ -171,7 +172,7 @@ namespace IxvoTia.OfficeKit.Shared
                 //wir haben geschmissen, also begründen wir kurz neu
                 decimals = Edit.GetDecimalsFromFormat(Format, DecimalPlace);
             // Im Normalfall +1 für das "." (oder den die eingabereferenz zur Dezimalstelle)
-            int i = Math.Min(DecimalPlace + decimals + 1, Format.Length - 1);
+            int i = Math.Min(DecimalPlace + decimals + 1, Format.Length);
             sb.Append(Format, i, Format.Length - i);//den Rest mit "%" und wasweisdennich
             return sb.ToString();
         }
@@ -280,7 +281,7 @@ namespace IxvoTia.OfficeKit.Shared
                 if (!NoReduction)
                     //wir haben geschmissen, also begründen wir kurz neu
                     decimals = Editor.GetDecimalsFromFormat(Format, DecimalPlace);
-                int i = Math.Min(DecimalPlace + decimals + 1, Format.Length - 1);
+                int i = Math.Min(DecimalPlace + decimals + 1, Format.Length);
                 sb.Append(Format, i, Format.Length - i);//den Rest anfügen....
             }
             return sb.ToString();
