@@ -67,7 +67,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
 				return ((ICustomTypeDescriptor)this).GetEvents();
 			}
 
-			return null;
+			return ((ICustomTypeDescriptor)this).GetEvents();
 		}
 
 		/// <summary>
@@ -96,7 +96,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
 				return ((ICustomTypeDescriptor)this).GetProperties();
 			}
 
-			return null;
+			return ((ICustomTypeDescriptor)this).GetProperties();
 		}
 
 		/// <summary>
