@@ -95,7 +95,17 @@ namespace IxvoTia.OfficeKit.Business.BusinessGUI
                 if (_DataSource != value)
                 {
                     _DataSource = value;
-                    if (ListObjects != null)
+                    if (ListObjects != null && value == null)
+                    {
+                        // Without a collection the rows keep no source and no column bindings.
+                        foreach (DetailBindingCombinationObject C in ListObjects)
+                        {
+                            C.Owner.DataSource = null;
+                            C.Owner.ExposedBindingDetails.Clear();
+                        }
+                        ListSource.DataSource = null;
+                    }
+                    else if (ListObjects != null)
                     {
                         DataTable DT = DataTableInBindingSourceTools.GetAttachedDataTable(value);
 
