@@ -514,6 +514,8 @@ namespace IxvoTia.OfficeKit.Business
                         break;
                     }
                 }
+
+                RemainingNames.Enqueue(PropertyName);
             }
             return Result;
         }
@@ -601,7 +603,7 @@ namespace IxvoTia.OfficeKit.Business
                     return NewPropertyCollection[PropertyName];
                 }
 
-                Result = FindChildPropertyAccessR2(PropertyName, RemainingNames, NewPropertyCollection, BLSync, PropertyLevels);
+                Result = FindChildPropertyAccessR2(PropertyName, new Queue<String>(RemainingNames), NewPropertyCollection, BLSync, PropertyLevels);
                 PropertyLevels.Add(NewPropertyCollection);
 
                 if (Result != null)
@@ -633,6 +635,8 @@ namespace IxvoTia.OfficeKit.Business
                         break;
                     }
                 }
+
+                RemainingNames.Enqueue(ChildPropertyName);
             }
             return Result;
         }
