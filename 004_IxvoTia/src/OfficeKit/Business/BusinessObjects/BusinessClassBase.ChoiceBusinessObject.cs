@@ -103,7 +103,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
 
             /// <summary>
             /// If the relation's parent column is the first primary key column, Rows.Find is used.
-            /// Otherwise a filter such as "[Code]=5" is applied. No match clears the selection. The
+            /// Otherwise the rows are searched for an equal value. No match clears the selection. The
             /// parent table needs a primary key, since PrimaryKey[0] is read unconditionally.
             /// </summary>
             private void SetSelectedFromRefKey(object RefId)
@@ -112,9 +112,14 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 DataRow Row;
                 if (UniqueId_ChildColumnIndex != ChoiceTable.PrimaryKey[0].Ordinal)
                 {
-                    string filter = string.Format("[{0}]={1}", ChoiceTable.Columns[UniqueId_ChildColumnIndex].ColumnName, RefId.ToString());
-                    DataRow[] Rows = ChoiceTable.Select(filter);
-                    Row = Rows.Length > 0 ? Rows[0] : null;
+                    Row = null;
+                    if (RefId != null && RefId != DBNull.Value)
+                        foreach (DataRow r in ChoiceTable.Rows)
+                            if (r.RowState != DataRowState.Deleted && RefId.Equals(r[UniqueId_ChildColumnIndex]))
+                            {
+                                Row = r;
+                                break;
+                            }
                 }
                 else
                 {
