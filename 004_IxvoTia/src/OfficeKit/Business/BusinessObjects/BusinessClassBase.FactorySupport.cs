@@ -567,7 +567,7 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
             MethodAttributes AccessAttributes = MethodAttributes.FamANDAssem | MethodAttributes.Family |
                                                 MethodAttributes.SpecialName |
                                                 MethodAttributes.RTSpecialName;
-            CallingConventions cConventions = CallingConventions.HasThis | CallingConventions.ExplicitThis;
+            CallingConventions cConventions = CallingConventions.HasThis;
             Type[] paramsTypes = { DataSourceType, typeof(int) };
             ConstructorBuilder ctor = BOBuilder.DefineConstructor(AccessAttributes, cConventions, paramsTypes);
             ILGenerator ctor_IL = ctor.GetILGenerator();
