@@ -75,6 +75,8 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         /// </summary>
         private object getUnique(DataColumn Col)
         {
+            if (_DataTable.Rows.Count == 0)
+                return getDefault(Col.DataType, Col.DefaultValue);
             if (Col.DataType == typeof(int))
                 return ((int)_DataTable.Rows[_DataTable.Rows.Count - 1][Col] + 1);
             else if (Col.DataType == typeof(byte))
@@ -294,12 +296,12 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
                 // and a DBNull key becomes its default. A new row with an Int32 key filters on -1.
                 val = GetProperty(ParentColumn[0].Ordinal);
                 ParentKeyColumnValues.Add(val);
-                filter.Append('[').Append(ChildColumns[0].ColumnName).Append("]=").Append(val);
+                filter.Append('[').Append(ChildColumns[0].ColumnName).Append("]=").Append(FilterValue(val));
                 for (int i = 1; i < ChildColumns.Length; i++)
                 {
                     val = GetProperty(ParentColumn[i].Ordinal);
                     ParentKeyColumnValues.Add(val);
-                    filter.Append(" AND [").Append(ChildColumns[i].ColumnName).Append("]=").Append(val);
+                    filter.Append(" AND [").Append(ChildColumns[i].ColumnName).Append("]=").Append(FilterValue(val));
                 }
                 RelationDataRequestEventArgs ea = new RelationDataRequestEventArgs(ParentKeyColumnValues, DR);
                 
@@ -345,6 +347,11 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         private void RefreshDetailsTrigger(object sender, EventArgs e)
         {
             RefreshDetails();
+        }
+        private static object FilterValue(object val)
+        {
+            string s = val as string;
+            return s != null ? "'" + s.Replace("'", "''") + "'" : val;
         }
 
         /// <summary>
@@ -764,7 +771,8 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         {
             editing = false;
 
-            EditTable.Clear();
+            if (EditTable != null)
+                EditTable.Clear();
             EditTable = null;
         }
         /// <summary>
@@ -775,8 +783,9 @@ namespace IxvoTia.OfficeKit.Business.BusinessObjects
         {
             editing = false;
 
-            foreach (KeyValuePair<int, object> k in EditTable)
-                _SetProperty(k.Key, k.Value);
+            if (EditTable != null)
+                foreach (KeyValuePair<int, object> k in EditTable)
+                    _SetProperty(k.Key, k.Value);
         }
         #endregion
 
