@@ -440,8 +440,10 @@ namespace IxvoTia.OfficeKit.Business.Configuration
 
         public void Editor()
         {
-            TypeInitContainerEditorForm Form = new TypeInitContainerEditorForm(this);
-            Form.ShowDialog();
+            using (TypeInitContainerEditorForm Form = new TypeInitContainerEditorForm(this))
+            {
+                Form.ShowDialog();
+            }
         }
 
         object ITypeInitContainer.InitValue
