@@ -524,8 +524,8 @@ namespace IxvoTia.OfficeKit.Business.Configuration
 
         /// <summary>
         /// When ParameterCount grows, existing bindings keep their indices and new slots are null.
-        /// CopyTo throws ArgumentException if ParameterCount has become smaller than the stored
-        /// array.
+        /// If ParameterCount has become smaller than the stored array, bindings past the new count
+        /// are dropped.
         /// </summary>
         private void EnsureTaskPropertiesExist()
         {
@@ -534,7 +534,7 @@ namespace IxvoTia.OfficeKit.Business.Configuration
             else if (ParameterCount != TaskProperties.Length)
             {
                 IPropertyAccess[] NewProps = new IPropertyAccess[ParameterCount];
-                TaskProperties.CopyTo(NewProps, 0);
+                Array.Copy(TaskProperties, NewProps, Math.Min(TaskProperties.Length, NewProps.Length));
                 TaskProperties = NewProps;
             }
         }
