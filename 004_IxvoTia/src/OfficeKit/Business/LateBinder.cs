@@ -237,14 +237,14 @@ namespace IxvoTia.OfficeKit.Business
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         [Category("KIT.ConfigDialog")]
         [Description("Last Size of the LateBinding Editor Dialog")]
-        public Size ConfigDialogSize { get { if (Editor != null) return Editor.Size; else return _ConfigDialogSize; } set { _ConfigDialogSize = value; if (Editor != null) Editor.Size = value; } }
+        public Size ConfigDialogSize { get { if (Editor != null && Editor.Visible) return Editor.Size; else return _ConfigDialogSize; } set { _ConfigDialogSize = value; if (Editor != null) Editor.Size = value; } }
 
 
         private Point _ConfigDialogLocation;
         [Category("KIT.ConfigDialog")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         [Description("Last Position of the LateBinding Editor Dialog")]
-        public Point ConfigDialogLocation { get { if (Editor != null) return Editor.Location; else return _ConfigDialogLocation; } set { _ConfigDialogLocation = value; if (Editor != null) Editor.Location = value; } }
+        public Point ConfigDialogLocation { get { if (Editor != null && Editor.Visible) return Editor.Location; else return _ConfigDialogLocation; } set { _ConfigDialogLocation = value; if (Editor != null) Editor.Location = value; } }
 
 
 
