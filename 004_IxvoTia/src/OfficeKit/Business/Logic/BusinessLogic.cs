@@ -79,10 +79,9 @@ namespace IxvoTia.OfficeKit.Business.Logic
             if (trigger == null)
                 return false;
 
-            // Setting false first ensures the following true is a real change: set only raises
-            // BeforeChange/AfterChange when the new value differs from the current one, and for
-            // the init trigger the current value always reads as false.
-            trigger.Value = false;
+            // Assigning true is always a real change: set only raises BeforeChange/AfterChange
+            // when the new value differs from the current one, and for the init trigger the
+            // current value always reads as false.
             trigger.Value = true;
 
             return true;
@@ -195,8 +194,8 @@ namespace IxvoTia.OfficeKit.Business.Logic
             where BusinessLogicVariableType : BusinessLogicVariable, new()
         {
             BusinessLogicVariable BLVar;
-            // Throws if BLVariableInfos is null; the serializer leaves it null when no task lists
-            // were saved.
+            // BLVariableInfos is null when no variables were saved; then nothing is added.
+            if (BLI.BLVariableInfos != null)
             foreach (IMemento BLVarInfo in BLI.BLVariableInfos)
             {
                 BLVar = new BusinessLogicVariableType();
@@ -228,6 +227,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
         {
             TaskLists = new List<TaskList>();
             TaskList TL;
+            if (BLI.TaskListInfos != null)
             foreach (IMemento TLI in BLI.TaskListInfos)
             {
                 TL = new TaskListType();
@@ -402,8 +402,8 @@ namespace IxvoTia.OfficeKit.Business.Logic
             private BitVector32 GetSerializationFlags()
             {
                 var SerializationFlags = new BitVector32();
-                // Optimizations and variables are only flagged when at least one task list exists,
-                // so a setup with variables but no task lists saves none of them.
+                // Optimizations are only flagged when at least one task list exists; variables are
+                // flagged on their own.
                 SerializationFlags[HasTaskListInfos] = TaskListInfos != null && TaskListInfos.Length > 0;
 
                 if (SerializationFlags[HasTaskListInfos])
@@ -413,9 +413,9 @@ namespace IxvoTia.OfficeKit.Business.Logic
                     SerializationFlags[HasOptimizations] = EventOptimization != null &&
                                                            PropertyOptimization != null
                                                            && EventOptimization.Length > 0 && PropertyOptimization.Length > 0;
-
-                    SerializationFlags[HasBLVariables] = BLVariableInfos != null && BLVariableInfos.Length > 0;
                 }
+
+                SerializationFlags[HasBLVariables] = BLVariableInfos != null && BLVariableInfos.Length > 0;
 
                 return SerializationFlags;
             }
@@ -445,14 +445,14 @@ namespace IxvoTia.OfficeKit.Business.Logic
                             writer.WriteObject(PropertyOptimization[i]);
                         }
                     }
+                }
 
-                    if (SerializationFlags[HasBLVariables])
+                if (SerializationFlags[HasBLVariables])
+                {
+                    writer.WriteOptimized(BLVariableInfos.Length);
+                    for (int i = 0; i < BLVariableInfos.Length; i++)
                     {
-                        writer.WriteOptimized(BLVariableInfos.Length);
-                        for (int i = 0; i < BLVariableInfos.Length; i++)
-                        {
-                            writer.WriteObject(BLVariableInfos[i]);
-                        }
+                        writer.WriteObject(BLVariableInfos[i]);
                     }
                 }
             }
@@ -483,14 +483,14 @@ namespace IxvoTia.OfficeKit.Business.Logic
                             PropertyOptimization[i] = (TaskList.LoaderOptimization)reader.ReadObject();
                         }
                     }
+                }
 
-                    if (SerializationFlags[HasBLVariables])
+                if (SerializationFlags[HasBLVariables])
+                {
+                    BLVariableInfos = new IMemento[reader.ReadOptimizedInt32()];
+                    for (int i = 0; i < BLVariableInfos.Length; i++)
                     {
-                        BLVariableInfos = new IMemento[reader.ReadOptimizedInt32()];
-                        for (int i = 0; i < BLVariableInfos.Length; i++)
-                        {
-                            BLVariableInfos[i] = (IMemento)reader.ReadObject();
-                        }
+                        BLVariableInfos[i] = (IMemento)reader.ReadObject();
                     }
                 }
             }
