@@ -104,7 +104,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
             {
                 // The factory is created lazily, without any locking.
                 if (_Factory == null)
-                    _Factory = new TaskListFactory();
+                    _Factory = _ConfigurationMode ? (ITaskListFactory)new TaskListConfigurationFactory() : new TaskListFactory();
                 return _Factory;
             }
         }
