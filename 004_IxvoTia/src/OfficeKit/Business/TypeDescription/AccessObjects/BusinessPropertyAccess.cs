@@ -58,6 +58,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 			}
 			GetAccessor = ProtoType.GetAccessor;
 			SetAccessor = ProtoType.SetAccessor;
+			PropertyInfo = ProtoType.PropertyInfo;
 		}
 
 		/// <summary>
@@ -307,9 +308,9 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 	/// </summary>
 	public sealed class ParentBusinessPropertyAccess : BusinessPropertyAccess, IBusinessTypeDescriptor, IBusinessTypeDescriptorProvider
 	{
-		public ParentBusinessPropertyAccess(PropertyInfo Property, object Owner) : base(Property, Owner){}
-		public ParentBusinessPropertyAccess(IBusinessTypeDescriptorProvider Provider, PropertyInfo Property) : base(Provider, Property){}
-		public ParentBusinessPropertyAccess(ParentBusinessPropertyAccess Prototype) : base(Prototype){}
+		public ParentBusinessPropertyAccess(PropertyInfo Property, object Owner) : base(Property, Owner){ Init(); }
+		public ParentBusinessPropertyAccess(IBusinessTypeDescriptorProvider Provider, PropertyInfo Property) : base(Provider, Property){ Init(); }
+		public ParentBusinessPropertyAccess(ParentBusinessPropertyAccess Prototype) : base(Prototype){ Init(); }
 
 		protected override void Provider_OwnerChanged(object sender, EventArgs e)
 		{
@@ -328,7 +329,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 
 		protected void Init()
 		{
-			ChangedEventHandler = new EventHandler(PropertyChangedHandler);
+			ChangedEventHandler = new EventHandler<EventArgs>(PropertyChangedHandler);
 		}
 
 		private void PropertyChangedHandler(object sender, EventArgs Args)
