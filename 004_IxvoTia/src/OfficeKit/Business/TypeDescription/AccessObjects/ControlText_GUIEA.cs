@@ -41,6 +41,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
 		#region InterfaceMembers
 		#region Clone
 		private ControlText_GUIEA(ControlText_GUIEA Prototype) : base(Prototype) {
+			_Name = Prototype._Name;
+			_Provider = Prototype._Provider;
 		}
 		#endregion
 		[Category("KIT.Data")]
@@ -104,7 +106,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
 				if (string.IsNullOrEmpty(_Name)) {
 					string temp = GetAutoName();
 					if (base.Name != temp) base.Name = temp;
-					return _Name = temp;
+					return temp;
 				} else {
 					return base.Name;
 				}

@@ -65,6 +65,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
             this.ParentPropertyAccess = Prototype.ParentPropertyAccess;
             this._Event = Prototype._Event;
             _Owner = Prototype._Owner;
+            _Name = Prototype._Name;
+            _Provider = Prototype._Provider;
         }
 
         
