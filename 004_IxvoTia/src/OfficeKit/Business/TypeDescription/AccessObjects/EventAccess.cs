@@ -27,7 +27,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                 Init(Name, Owner, EventCategory);
                 // The handler is bound by reflection to the public EventReceiver, so that method
                 // must stay public and keep its (Object, EventArgs) signature.
-                Connector = new EventDescriptorConnector((EventDescriptor)MD, Delegate.CreateDelegate(typeof(EventHandler), this, this.GetType().GetMethod("EventReceiver")));
+                Connector = new EventDescriptorConnector((EventDescriptor)MD, Delegate.CreateDelegate(((EventDescriptor)MD).EventType, this, this.GetType().GetMethod("EventReceiver")));
             }
         }
         public EventAccess(String Name, EventAccessCategory EventCategory, EventInfo EI, Object Owner)
@@ -52,7 +52,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
             if (EventHandlerType == typeof(EventHandler) || EventHandlerType.IsSubclassOf(typeof(EventHandler)))
                 return Delegate.CreateDelegate(typeof(EventHandler), this, "EventReceiver");
             else
-                return Delegate.CreateDelegate(typeof(EventHandler<EventArgs>), this, "EventReceiver");
+                return Delegate.CreateDelegate(EventHandlerType, this, this.GetType().GetMethod("EventReceiver"));
         }
 
         /// <summary>
@@ -177,7 +177,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                 _Trigger -= value;
                 // Unhooks when the last subscriber leaves, even if the source was never hooked.
                 // The connector must tolerate removing a handler that was never added.
-                if (_Trigger == null)
+                if (_Trigger == null && sender != null)
                     Connector.Disconnect(sender);
             }
         }
@@ -398,9 +398,9 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 
             IEventConnector IEventConnector.CreateCopyForNewHandler(Delegate Handler)
             {
-                // The copy is a plain EventInfoConnector without the forwarding owner, so it hooks
-                // whatever object it is given directly.
-                return new EventInfoConnector(EI, Handler); 
+                // The copy keeps the forwarding owner, so it hooks the event on that owner as this
+                // connector does.
+                return new ForwardingEventInfoConnector(EI, Handler, (IBusinessTypeDescriptorForward)Owner); 
             }
 
             Type IEventConnector.HandlerType
