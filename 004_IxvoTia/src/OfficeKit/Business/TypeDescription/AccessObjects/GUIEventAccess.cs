@@ -27,7 +27,10 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 			if (MD is PropertyDescriptor)
 				_Event = VALUECHANGED;
 			else
+			{
 				_Event = MD.Name;
+				_EventIsValueChanged = false;
+			}
 
 			ParentPropertyAccess = EventProvider;
 			_Owner = Owner;
@@ -64,6 +67,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
         {
             this.ParentPropertyAccess = Prototype.ParentPropertyAccess;
             this._Event = Prototype._Event;
+            this._EventIsValueChanged = Prototype._EventIsValueChanged;
             _Owner = Prototype._Owner;
             _Name = Prototype._Name;
             _Provider = Prototype._Provider;
@@ -86,9 +90,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                 if (!object.ReferenceEquals(_Owner, value))
                 {
                     System.ComponentModel.Component oldOwner = _Owner;
-                    // Refreshes only when a component is gained or lost, or its type changes. A
-                    // same-type replacement keeps the existing hookup and only swaps the
-                    // reference.
+                    // Refreshes whenever the component is replaced, so the hookup follows the new
+                    // component.
                     if( (_Owner == null) ||  (value == null) )
                     {
                         // Runs while _Owner still holds the previous component.
@@ -103,6 +106,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                         _Owner = value;
                         return;
                     }
+                    RefreshEventSource(oldOwner, value);
                     _Owner = value;
 
                 }
@@ -164,7 +168,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                             {
                                 IExtenderEventProvider iep = ((IExtenderEventDescriptor)ed).Owner;
                                 ChangeEvent(iep.GetAddDelegate(Event), iep.GetRemoveDelegate(Event), newOwner);
-                                Provider = (IExtenderEventProvider)iep as Component;
+                                _Provider = (IExtenderEventProvider)iep as Component;
                             }
                             else
                             {
@@ -220,14 +224,14 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 			get
 			{
 				// An empty _Name means the name follows the auto name, which is synced into
-				// base.Name. Example: provider "Customer" gives "Customer.ValueChanged". A
-				// non-empty auto name is then cached in _Name.
+				// base.Name. Example: provider "Customer" gives "Customer.ValueChanged". The
+				// auto name is not cached in _Name.
 				if (string.IsNullOrEmpty(_Name))
 				{
 					string autoName = GetAutoName();
 					if (base.Name != autoName)
 						base.Name = autoName;
-					return _Name = autoName;
+					return autoName;
 				}
 				else
 					return base.Name;
