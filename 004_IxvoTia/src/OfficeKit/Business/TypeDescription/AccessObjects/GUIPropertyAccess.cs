@@ -210,6 +210,16 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 			// "<Name>.ValueChanged" entry in place.
 			String EventFullName = Name + ".ValueChanged";
 			var bindingEvents = lateBinder.BindingEvents;
+			// An existing ValueChanged event of this instance is hooked anew, so it follows the
+			// current Owner and Property and keeps its name, category and subscribers.
+			foreach (IEventAccess Event in Events)
+			{
+				if (Event.ParentPropertyAccess == this && ((GUIEventAccess)Event).EventIsValueChanged)
+				{
+					((GUIEventAccess)Event).Owner = null;
+					((GUIEventAccess)Event).Owner = _Owner;
+				}
+			}
 			// Checking by full name means a second call never registers a duplicate ValueChanged
 			// event.
 			if (!bindingEvents.Contains(EventFullName))
