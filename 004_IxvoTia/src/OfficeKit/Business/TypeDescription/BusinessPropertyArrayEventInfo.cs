@@ -181,8 +181,28 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
                 // EventInfo.AddEventHandler and RemoveEventHandler pass the target as obj and the
                 // handler as the only argument. Null is returned because add and remove return
                 // nothing.
-                method((IBusinessEventArrays)obj, (EventHandler<EventArgs>)parameters[0]);
+                method((IBusinessEventArrays)obj, ToBaseHandler((EventHandler<EventArgsType>)parameters[0]));
                 return null;
+            }
+
+            static readonly System.Runtime.CompilerServices.ConditionalWeakTable<EventHandler<EventArgsType>, EventHandler<EventArgs>> Wrappers = new System.Runtime.CompilerServices.ConditionalWeakTable<EventHandler<EventArgsType>, EventHandler<EventArgs>>();
+
+            // Returns one stable base-args delegate per handler instance, so remove finds the delegate that add stored;
+            // an entry lives only as long as its handler.
+            static EventHandler<EventArgs> ToBaseHandler(EventHandler<EventArgsType> handler)
+            {
+                EventHandler<EventArgs> direct = (object)handler as EventHandler<EventArgs>;
+                if (handler == null || direct != null) return direct;
+                lock (Wrappers)
+                {
+                    EventHandler<EventArgs> wrapper;
+                    if (!Wrappers.TryGetValue(handler, out wrapper))
+                    {
+                        wrapper = delegate(object sender, EventArgs e) { handler(sender, (EventArgsType)e); };
+                        Wrappers.Add(handler, wrapper);
+                    }
+                    return wrapper;
+                }
             }
 
             public override MethodInfo GetBaseDefinition()
