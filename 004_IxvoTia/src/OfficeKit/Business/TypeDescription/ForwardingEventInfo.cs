@@ -44,22 +44,25 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
         /// </summary>
         public override MethodInfo GetAddMethod(bool nonPublic)
         {
-            return new ForwardingMethodInfo(RealEventInfo.GetAddMethod(nonPublic), ForwardObjectIdentityIndex);
+            MethodInfo addMethod = RealEventInfo.GetAddMethod(nonPublic);
+            return addMethod == null ? null : new ForwardingMethodInfo(addMethod, ForwardObjectIdentityIndex);
         }
 
 
         /// <summary>
-        /// Events declared in C# usually have no raise method; the resulting null is still wrapped,
-        /// not returned as null.
+        /// Events declared in C# usually have no raise method; in that case null is returned,
+        /// not wrapped.
         /// </summary>
         public override MethodInfo GetRaiseMethod(bool nonPublic)
         {
-            return new ForwardingMethodInfo(RealEventInfo.GetRaiseMethod(nonPublic), ForwardObjectIdentityIndex);
+            MethodInfo raiseMethod = RealEventInfo.GetRaiseMethod(nonPublic);
+            return raiseMethod == null ? null : new ForwardingMethodInfo(raiseMethod, ForwardObjectIdentityIndex);
         }
 
         public override MethodInfo GetRemoveMethod(bool nonPublic)
         {
-            return new ForwardingMethodInfo(RealEventInfo.GetRemoveMethod(nonPublic), ForwardObjectIdentityIndex);
+            MethodInfo removeMethod = RealEventInfo.GetRemoveMethod(nonPublic);
+            return removeMethod == null ? null : new ForwardingMethodInfo(removeMethod, ForwardObjectIdentityIndex);
         }
 
         public override Type DeclaringType
