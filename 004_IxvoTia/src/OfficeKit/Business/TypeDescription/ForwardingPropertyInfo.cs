@@ -64,11 +64,13 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
         }
 
         /// <summary>
-        /// A missing getter is not turned into null here; it is wrapped like any other method.
+        /// A missing getter is returned as null; any other getter is wrapped like any other method.
         /// </summary>
         public override MethodInfo GetGetMethod(bool nonPublic)
         {
-            return new ForwardingMethodInfo(RealPropertyInfo.GetGetMethod(nonPublic), ForwardObjectIdentityIndex);
+            MethodInfo Getter = RealPropertyInfo.GetGetMethod(nonPublic);
+            if (Getter == null) return null;
+            return new ForwardingMethodInfo(Getter, ForwardObjectIdentityIndex);
         }
 
         public override ParameterInfo[] GetIndexParameters()
@@ -78,16 +80,20 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription
 
         public override MethodInfo GetSetMethod(bool nonPublic)
         {
-            return new ForwardingMethodInfo(RealPropertyInfo.GetSetMethod(nonPublic), ForwardObjectIdentityIndex);
+            MethodInfo Setter = RealPropertyInfo.GetSetMethod(nonPublic);
+            if (Setter == null) return null;
+            return new ForwardingMethodInfo(Setter, ForwardObjectIdentityIndex);
         }
 
         /// <summary>
-        /// Unlike ForwardingMethodInfo.Invoke there is no null check, so a null forward object is
-        /// passed straight to the real GetValue.
+        /// Like ForwardingMethodInfo.Invoke, a null forward object yields null instead of being
+        /// passed to the real GetValue.
         /// </summary>
         public override object GetValue(object obj, BindingFlags invokeAttr, Binder binder, object[] index, CultureInfo culture)
         {
-            return RealPropertyInfo.GetValue(((IBusinessTypeDescriptorForward)obj).GetForwardObject(ForwardObjectIdentityIndex), invokeAttr, binder, index, culture);
+            object ForwardObject = ((IBusinessTypeDescriptorForward)obj).GetForwardObject(ForwardObjectIdentityIndex);
+            if (ForwardObject == null) return null;
+            return RealPropertyInfo.GetValue(ForwardObject, invokeAttr, binder, index, culture);
         }
 
         public override Type PropertyType
