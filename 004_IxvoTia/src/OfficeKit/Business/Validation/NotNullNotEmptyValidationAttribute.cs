@@ -34,9 +34,9 @@ namespace IxvoTia.OfficeKit.Business.Validation
                         AddResult(Results, MessageParameters);
                     }
                 }
-                // Not chained with else, so a value that is both an ICollection and an
-                // ICollection<object> is tested twice and an empty one adds two results.
-                if (value is ICollection<object>)
+                // Chained with else, so a value that is both an ICollection and an
+                // ICollection<object> is tested once and an empty one adds one result.
+                else if (value is ICollection<object>)
                 {
                     if (((ICollection<object>)value).Count == 0)
                     {
