@@ -70,7 +70,7 @@ namespace IxvoTia.Wo5.GUITools.Design
                 // An existing component is preselected by a row filter on its site name and its
                 // type name.
                 Component TheComponent = value as Component;
-                if (TheComponent != null)
+                if (TheComponent != null && TheComponent.Site != null)
                     listBox.SetSelection(string.Format("[Name] = '{0}' AND [Type] = '{1}'", TheComponent.Site.Name, TheComponent.GetType().Name));
 
                 // Display the drop-down control.
@@ -112,7 +112,7 @@ namespace IxvoTia.Wo5.GUITools.Design
                     // and it is left out. Components with no matching field are always listed.
                     FieldInfo fieldInfo = RootComponent.GetType().GetField(Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic);
                     //Add Component only if no field exists or the field is not private and from same Assembly or public. 
-                    if (fieldInfo == null || (fieldInfo.Attributes & FieldAttributes.Private) == 0 && (fieldInfo.DeclaringType.Assembly == RootComponent.GetType().Assembly || (fieldInfo.Attributes & FieldAttributes.Public) != 0))
+                    if (fieldInfo == null || (fieldInfo.Attributes & FieldAttributes.FieldAccessMask) != FieldAttributes.Private && (fieldInfo.DeclaringType.Assembly == RootComponent.GetType().Assembly || (fieldInfo.Attributes & FieldAttributes.FieldAccessMask & FieldAttributes.Family) != 0))
                         dt.LoadDataRow(new object[2] { Name, Type.Name }, true);
                     else
                         System.Windows.Forms.MessageBox.Show(Name + " is private or inaccessible internal Field in BaseClass!");
