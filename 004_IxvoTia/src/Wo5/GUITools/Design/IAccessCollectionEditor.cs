@@ -78,6 +78,8 @@ namespace IxvoTia.Wo5.GUITools.Design
         {
         }
 
+        private GUIPropertyAccessCollection OwnedValue;
+
         /// <summary>
         /// Returns a List of possible GUIPropertyAccesses
         /// </summary>
@@ -101,9 +103,9 @@ namespace IxvoTia.Wo5.GUITools.Design
             if (NewObj is IContextProvider)
                 ((IContextProvider)NewObj).Context = Context;
             if (NewObj is IOwnedByList)
-                ((IOwnedByList)NewObj).ContainerList = (System.Collections.ICollection)EditList;
+                ((IOwnedByList)NewObj).ContainerList = (OwnedValue as System.Collections.ICollection) ?? (System.Collections.ICollection)EditList;
             if (NewObj is IOwnedByLateBinder)
-                ((IOwnedByLateBinder)NewObj).LateBinder =  (IxvoTia.OfficeKit.Business.LateBinder)EditListOwner;
+                ((IOwnedByLateBinder)NewObj).LateBinder =  (IxvoTia.OfficeKit.Business.LateBinder)(OwnedValue != null ? OwnedValue.Owner : EditListOwner);
             return NewObj;
         }
 
@@ -118,6 +120,7 @@ namespace IxvoTia.Wo5.GUITools.Design
             // The value must be a GUIPropertyAccessCollection; any other type makes this cast
             // throw.
             GUIPropertyAccessCollection CurrentValue = (GUIPropertyAccessCollection)value;
+            OwnedValue = CurrentValue;
 
             //Make new List out of GUIProprertyAccessCollection
             List<IGUIPropertyAccess> NewValue = new List<IGUIPropertyAccess>();
