@@ -22,6 +22,14 @@ namespace IxvoTia.Wo5.GUITools.Design
 		private int CategoryIndex;	// for speed optimization
 		private System.Windows.Forms.Design.IWindowsFormsEditorService CloseService;
 		private int initCurrRow = -1;
+		private System.Drawing.Font categoryFont;
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && categoryFont != null)
+				categoryFont.Dispose();
+			base.Dispose(disposing);
+		}
 
 		/// <summary>
 		/// The data source must provide "Category" and "Description" columns, because the first
@@ -43,6 +51,7 @@ namespace IxvoTia.Wo5.GUITools.Design
 			this.RowsAdded += new DataGridViewRowsAddedEventHandler(PropertySelectionControl_RowsAddedOnce);
 			this.label1 = new Label();
 			label1.Parent = this.Parent;
+			this.ParentChanged += (s, e) => label1.Parent = this.Parent;
 			label1.Dock = DockStyle.Top;
 		}
 
@@ -93,7 +102,7 @@ namespace IxvoTia.Wo5.GUITools.Design
 				{
 					// Header font is bold at the point size divided by 1.2 and truncated; a 9pt
 					// font gives (int)7.5 = 7pt.
-					var f = new System.Drawing.Font(this.Font.FontFamily, (int)((float)this.Font.SizeInPoints / 1.2f), FontStyle.Bold);
+					var f = categoryFont ?? (categoryFont = new System.Drawing.Font(this.Font.FontFamily, (int)((float)this.Font.SizeInPoints / 1.2f), FontStyle.Bold));
 
 					foreach (DataGridViewCell c in Row.Cells)
 					{
