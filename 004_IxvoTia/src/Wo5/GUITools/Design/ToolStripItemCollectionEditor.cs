@@ -19,8 +19,8 @@ namespace IxvoTia.Wo5.GUITools.Design
         {
             // Menu items open their drop-downs so their sub-items are visible on the design
             // surface while the collection is edited.
-            if (value is IList<ToolStripItem>)
-                foreach (var item in (IList<ToolStripItem>)value)
+            if (value is System.Collections.IList)
+                foreach (var item in (System.Collections.IList)value)
                     if (item is ToolStripMenuItem)
                         ((ToolStripMenuItem)item).ShowDropDown();
             return base.EditValue(context, provider, value);
