@@ -547,8 +547,7 @@ namespace IxvoTia.OfficeKit.DataBase
           var
             CurMergeRow = MergeTable.NewRow();
 
-          MergeTable.Rows.Add(CurMergeRow);
-          CurMergeRow.AcceptChanges();
+          firstField = true;
 
           var
             mergedRowState = DataRowState.Detached;
