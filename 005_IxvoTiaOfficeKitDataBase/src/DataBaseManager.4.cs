@@ -55,14 +55,17 @@ namespace IxvoTia.OfficeKit.DataBase
 
                 public bool IsAncestorOf(TreeNode Node)
                 {
-                    // Only the first parent is examined: the loop returns on its first pass.
+                    // Every parent is examined, each one followed up through its own ancestors.
                     foreach (TreeNode AncestorNode in Node.Parents)
                     {
                         if (AncestorNode == this)
                         {
                             return true;
                         }
-                        return this.IsAncestorOf(AncestorNode);
+                        if (this.IsAncestorOf(AncestorNode))
+                        {
+                            return true;
+                        }
                     }
                     return false;
                 }
@@ -90,13 +93,15 @@ namespace IxvoTia.OfficeKit.DataBase
                         TreeNode Node = Owner;
 
                         // Only the first parent is followed up to a root, and enumeration then
-                        // runs along the Next chain from there. The cycle check fires only when
-                        // this walk comes back to Owner itself.
+                        // runs along the Next chain from there. The cycle check fires when
+                        // this walk comes back to a node it has already passed.
+                        List<TreeNode> Visited = new List<TreeNode>();
                         while (Node.Parents.Count > 0)
                         {
+                            Visited.Add(Node);
                             Node = Node.Parents[0];
 
-                            if (Node == Owner)
+                            if (Visited.Contains(Node))
                             {
                                 throw new Exception("Zirkulär aufgebauter DataTable-Tree!");
                             }
@@ -390,8 +395,8 @@ namespace IxvoTia.OfficeKit.DataBase
                         else
                         {
                             PageOffset = 0;
+                            RowsPerPage = -1;
                         }
-                        RowsPerPage = -1;
                     }
                 }
 
