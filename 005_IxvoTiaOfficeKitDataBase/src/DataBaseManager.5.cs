@@ -621,11 +621,15 @@ namespace IxvoTia.OfficeKit.DataBase
                                                 Unregister = HandleRowsForRefreshImp(Db, RowsForRefresh, true, Success);
    
                                         }
-                                        catch
+                                        catch (Exception ex)
                                         {
+                                            Trace.TraceError("RefreshService: HandleRowsForRefresh failed: {0}", ex);
                                             // After an exception the job is always unregistered,
                                             // so the helper is not left open.
                                             Unregister = true;
+                                            ManualResetEvent mre = RefreshSyncEvent;
+                                            if (!this.disposed && mre != null)
+                                                mre.Set();
                                         }
                                         finally
                                         {
@@ -714,6 +718,7 @@ namespace IxvoTia.OfficeKit.DataBase
                                             else
                                             {
                                                 DoRefresh(Db, Success);
+                                                RefreshSyncEvent.Set();
                                             }
                                             return false;
                                         }
