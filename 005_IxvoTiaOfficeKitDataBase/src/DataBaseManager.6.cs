@@ -877,7 +877,7 @@ namespace IxvoTia.OfficeKit.DataBase
 							for (int i = 0; i < _Types.Length; i++)
 								_Types[i] = ((object[])Keys)[i].GetType();
 						}
-						catch (NullReferenceException) { throw new NullReferenceException(@"PrimaryKey Werte dürfen niemals null sein!"); }
+						catch (NullReferenceException) { _Types = null; throw new NullReferenceException(@"PrimaryKey Werte dürfen niemals null sein!"); }
 					}
 					return _Types;
 				}
