@@ -414,7 +414,7 @@ namespace IxvoTia.OfficeKit.DataBase
 								TableUpdateInfoCollection NeedUpdateInfo = EnsureTableUpdateInfoExists(TablesForUpdate, InfoTableName);
 								if (!NeedUpdateInfo.IsConnected)
 									InsertSorting.AddFirst(NeedUpdateInfo.SortNode);
-								if (!LookInfos.RequiredTablesForUpdateEntries.Contains(NeedUpdateInfo))
+								if (!Object.ReferenceEquals(NeedUpdateInfo, LookInfos) && !LookInfos.RequiredTablesForUpdateEntries.Contains(NeedUpdateInfo))
 									LookInfos.RequiredTablesForUpdateEntries.Add(NeedUpdateInfo);
 							}
 				}
@@ -456,15 +456,28 @@ namespace IxvoTia.OfficeKit.DataBase
 					// moved node is checked again when reached.
 					InsertSorting.Remove(Node);
 					TableUpdateInfoCollection InfoToInser = NeedInsertInfos[0];
-					// If the table we depend on also depends on this one, neither order can supply
-					// keys to the other, so the update is refused.
-					if(InfoToInser.RequiredTablesForUpdateEntries.Contains(Node.Value))
+					// If the table we depend on also depends on this one, directly or through other
+					// tables, no order can supply keys to the others, so the update is refused.
+					if(Requires(InfoToInser, Node.Value, new List<TableUpdateInfoCollection>()))
 						throw new Exception("Circular Related Tables are all containing Inserts! Update is not allowed!");
 					InsertSorting.AddAfter(InfoToInser.SortNode, Node);
 					// Assumes the removed node had a successor. A missing node is placed after
 					// another node, so the node that was removed is not the last one.
 					Node = Next; UpdateInfo = Node.Value;
 				}
+			}
+
+			private static bool Requires(TableUpdateInfoCollection From, TableUpdateInfoCollection Target, List<TableUpdateInfoCollection> Visited)
+			{
+				if (Object.ReferenceEquals(From, Target))
+					return true;
+				if (Visited.Contains(From))
+					return false;
+				Visited.Add(From);
+				foreach (TableUpdateInfoCollection Required in From.RequiredTablesForUpdateEntries)
+					if (Requires(Required, Target, Visited))
+						return true;
+				return false;
 			}
 
 			private static TableUpdateInfoCollection EnsureTableUpdateInfoExists(Dictionary<string, TableUpdateInfoCollection> TablesForUpdate, string TableNamespace)
