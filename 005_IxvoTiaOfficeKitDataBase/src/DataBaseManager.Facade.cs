@@ -94,13 +94,13 @@ namespace IxvoTia.OfficeKit.DataBase
 					sb.Append('[');
 					if (Parameters.Length > 0)
 					{
-						// A null entry in Parameters throws NullReferenceException here, inside
+						// A null entry in Parameters is written as "null" here, inside
 						// the error handler.
-						sb.Append(Parameters[0].ToString());
+						sb.Append(Parameters[0] == null ? "null" : Parameters[0].ToString());
 						for (int i = 1; i < Parameters.Length; i++)
 						{
 							sb.Append(',');
-							sb.Append(Parameters[i].ToString());
+							sb.Append(Parameters[i] == null ? "null" : Parameters[i].ToString());
 						}
 					}
 					sb.Append(']');
@@ -127,15 +127,15 @@ namespace IxvoTia.OfficeKit.DataBase
 			ILocalLoader cLoader = Loader.GetLocalLoader();
 			MarshalByRefObject mDbTest = cLoader.CreatePluginInstance("KIT.DbAdminTools.CheckStructure") as MarshalByRefObject;
 			TimeSpan timeout = WithVersionCheck ? TimeSpan.FromSeconds(10) : TimeSpan.Zero;
-			OperationThread.IOperationFeedback feedback = (OperationThread.IOperationFeedback)cLoader.CreatePluginInstance("#Internal.OperationFeedback", "Datenbank Strukturtest", "Datenbank Strukturtest", timeout);
 			// Without the admin tools plugin the application cannot continue, so a forced shutdown
-			// is raised. This check runs after the feedback plugin has already been created.
+			// is raised. This check runs before the feedback plugin is created.
 			if (mDbTest == null)
 			{
 				throw new ErrorHandler.ForceShutDownException(string.Format(
 					"Datenbank AdminTools konnten nicht geladen werden.{0}Bitte starten Sie {1} neu.{0}Sollte das nicht erfolgreich sein installieren Sie bitte nochmals Ihre aktuelle Version bzw. Servicedatei."
 					, Environment.NewLine, "WinOffice pro 5.3"), true);
 			}
+			OperationThread.IOperationFeedback feedback = (OperationThread.IOperationFeedback)cLoader.CreatePluginInstance("#Internal.OperationFeedback", "Datenbank Strukturtest", "Datenbank Strukturtest", timeout);
 
 			using (IDisposable dbTestDisposable = mDbTest as IDisposable)
 			using (PluginContainer<IDisposableModalServicePlugin> PC = new PluginContainer<IDisposableModalServicePlugin>(mDbTest))
