@@ -75,8 +75,9 @@ namespace IxvoTia.OfficeKit.DataBase
 						}
 						catch(Exception ex)
 						{
-							// The exception is only surfaced to an attached debugger. In a normal
-							// run a failing listener is skipped without trace.
+							// The exception is traced and also surfaced to an attached debugger. A
+							// failing listener is skipped.
+							Trace.WriteLine(ErrorHandler.GetErrorDescription(ex), "DataBaseManager.RefreshFrom");
 							if (Debugger.IsAttached)
 								Debugger.Break();
 						}
@@ -368,7 +369,7 @@ namespace IxvoTia.OfficeKit.DataBase
 
 						// Rows with a null key come from outer-join lines where this table had no
 						// match, so they are skipped.
-						object pk = r[partTable.PrimaryKey[0].ColumnName];	///only a single PrimaryKey can be defined in the datatable xml
+						object pk = r.RowState == DataRowState.Deleted ? r[partTable.PrimaryKey[0].ColumnName, DataRowVersion.Original] : r[partTable.PrimaryKey[0].ColumnName];	///only a single PrimaryKey can be defined in the datatable xml
 						if (pk is DBNull)
 							continue;
 
