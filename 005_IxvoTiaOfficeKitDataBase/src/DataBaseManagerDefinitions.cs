@@ -473,9 +473,9 @@ namespace IxvoTia.OfficeKit.DataBase
             };
             if (ChildTableHelper.Parents.Count > 0)
             {
-              // This asks whether the child helper is an ancestor of itself, to detect a cycle
+              // This asks whether the child helper is an ancestor of the current table, to detect a cycle
               // before another parent is linked.
-              if (ChildTableHelper.IsAncestorOf(ChildTableHelper))
+              if (ChildTableHelper.IsAncestorOf(CurrTableHelper))
                 throw new Exception("Recursive DataSet Relations!");
               if (CurrSubTableDefinition.RelationType[i] == TableDefinition.RelationTypes.Choice)
               {
