@@ -103,9 +103,9 @@ namespace IxvoTia.OfficeKit
                         Environment.NewLine + "sind Aufgrund des folgenden Fehlers nicht verfügbar:"
                         + Environment.NewLine + syex.Message + Environment.NewLine +
                         "Es wird versucht mit den verbleibenden Komponenten zu starten.", "WO5 PluginScanner Fehler");
-                    // Continue from the error dialog ends the scan with a fatal plugin error; any
-                    // other answer skips this library and carries on with the next one.
-                    if (result == ErrorHandler.ErrorHandlingResults.Continue)
+                    // Any answer other than Continue ends the scan with a fatal plugin error;
+                    // Continue skips this library and carries on with the next one.
+                    if (result != ErrorHandler.ErrorHandlingResults.Continue)
                     {
                         throw new ErrorHandler.FatalPluginErrorException(syex);
                     }
@@ -181,9 +181,9 @@ namespace IxvoTia.OfficeKit
             }
             DirectoryInfo di1 = new DirectoryInfo(path);
             DirectoryInfo di2 = new DirectoryInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, RequiredComponentsFolder));
-            // DirectoryInfo.Equals compares object references, not paths, so two separate
-            // DirectoryInfo instances for the same folder are not considered equal here.
-            return di2.Equals(di1);
+            // The folders are compared by their full paths, ignoring case and a trailing
+            // separator.
+            return String.Equals(di2.FullName.TrimEnd(Path.DirectorySeparatorChar), di1.FullName.TrimEnd(Path.DirectorySeparatorChar), StringComparison.OrdinalIgnoreCase);
         }
 
         internal List<AssemblyInfo> CheckAllFrameworkFoldersForPlugins()
@@ -523,7 +523,7 @@ namespace IxvoTia.OfficeKit
                             RestartWithAdminAndArgs(new string[]{"DBADMINISTRATION",
                             FrameworkSecurity.SecurityCodeNumbers.ToString(PrincipalAccess.CurrentIdentity.ComputerUID),
                             String.Format("\"{0}.{1}.{2}\"", "KIT", "BenutzerVerwaltung", "Allgemein+Benutzer"),
-                            PrincipalAccess.SelectedDataBase,
+                            String.Format("\"{0}\"",PrincipalAccess.SelectedDataBase),
                             PrincipalAccess.CurrentIdentity.BenutzerID.ToString()});
                         }
                         return null;
