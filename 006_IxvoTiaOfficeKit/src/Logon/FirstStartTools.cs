@@ -559,7 +559,7 @@ namespace IxvoTia.OfficeKit.Logon
                             if (((IModalDialogUIHandling)pluginContainer.Plugin).OpenModal() != KitDialogResult.OK)
 								{return false;}
 
-							return false;
+							return true;
 						}
 					}
 				}
@@ -599,6 +599,7 @@ namespace IxvoTia.OfficeKit.Logon
 					// and returns false.
 					if(callargs[0] == "DB_BackupAutomaticCheck" && !FrameworkSecurityHelper.IsWindowsAdministrator())
 					{
+						using(new PluginContainer<IModalUIPlugin>((MarshalByRefObject)Plugin)) {}
 						ComponentManager.GetInstance().RemoteLoader_PluginCreationRequested("#Internal.DbAdminTools", new RemoteLoader.ParamContainer("DB_BackupAutomatic", "WithoutQuery"));
 						return false;
 					}
