@@ -131,8 +131,8 @@ namespace IxvoTia.OfficeKit.Logon
             this.comboBox1.DataSource    = Choices;
             this.comboBox1.DisplayMember = "Name";
 
-            // On OK with no item selected, SelectedIndex is -1 and the indexing throws.
-            if (DialogResult.OK == this.ShowDialog(owner))
+            // On OK with no item selected, SelectedIndex is -1 and the logon is aborted below.
+            if (DialogResult.OK == this.ShowDialog(owner) && this.comboBox1.SelectedIndex >= 0)
                 return Choices[this.comboBox1.SelectedIndex];
 
             // Cancel or closing the dialog ends the logon through this exception.
