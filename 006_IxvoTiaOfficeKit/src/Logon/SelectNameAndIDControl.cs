@@ -260,7 +260,7 @@ namespace IxvoTia.OfficeKit.Logon
             // The flag is captured before ShowDialog resets TabsBack. When backward tabbing was
             // on, a cancel throws LogonAbortException. Otherwise it returns default and the caller
             // handles it.
-            var backw = !TabsBack;
+            var backw = TabsBack;
             if (System.Windows.Forms.DialogResult.OK == ShowDialog())
                 {
                 // Choices is the DataSource, so the combo index maps directly onto the list. With
@@ -299,7 +299,7 @@ namespace IxvoTia.OfficeKit.Logon
             Init(Header, Choices);
             // Same capture as above: when backward tabbing was on, a cancel throws
             // LogonAbortException, otherwise it returns -1.
-            var backw = !TabsBack;
+            var backw = TabsBack;
             if (System.Windows.Forms.DialogResult.OK == ShowDialog())
                 {
                 TryInitialSelection = ((SelectType)(comboBox1.SelectedValue)).Name;
