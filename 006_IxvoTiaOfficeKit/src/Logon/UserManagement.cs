@@ -384,7 +384,7 @@ namespace IxvoTia.OfficeKit.Logon
                             Int32 i = 1;
                             do
                             {
-                                otp = otp.Substring(0, n) + ".bkp(" + DateTime.Today.ToShortDateString() + "_" + i.ToString("000") + ")";
+                                otp = otp.Substring(0, n) + ".bkp(" + DateTime.Today.ToShortDateString() + "_" + (i++).ToString("000") + ")";
                             }
                             while (File.Exists(otp));
                             File.Copy(path, otp);
@@ -577,7 +577,7 @@ namespace IxvoTia.OfficeKit.Logon
                     link.IconPath = Environment.GetCommandLineArgs()[0];
 
                     String OKPath = OfficeKitHelpers.GetApplicationDataPath(Constants.PrgSectionBase);
-                    OKPath.Replace("/", "\\");
+                    OKPath = OKPath.Replace("/", "\\");
                     if (!OKPath.EndsWith("\\")) OKPath += "\\";
 
                     link.Target = OKPath;
