@@ -236,6 +236,7 @@ namespace IxvoTia.OfficeKit {
                 DlgOfficeKitInfo.ShowDialog();
             }
             finally {
+                DlgOfficeKitInfo.Dispose();
                 OfficeKitInfoShows = false;
             }
         }
