@@ -26,8 +26,8 @@ namespace KIT.GlobalTasks.Validation
             string header = this[(int)Parameters.Header] != null ? (string)((IPropertyAccessGetValue)this[(int)Parameters.Header]).Value : "Validation";
 
             // Only Yes confirms; No or closing the dialog takes the failure branch. A null
-            // property value throws on ToString.
-            if (MessageBox.Show(prompt + Environment.NewLine + ((IPropertyAccessGetValue)((ValidationEventArgs)EventArgs.EventArgs).Property).Value.ToString(), header, MessageBoxButtons.YesNo) == DialogResult.Yes)
+            // property value is shown as empty text.
+            if (MessageBox.Show(prompt + Environment.NewLine + Convert.ToString(((IPropertyAccessGetValue)((ValidationEventArgs)EventArgs.EventArgs).Property).Value), header, MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 return FlowDescision.Ok;
             }
