@@ -69,7 +69,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
 			BindingSource bs = null;
 			// ColName is cleared first so an early failure below forces a full rebuild on the next
 			// call.
-			if(!Object.Equals(columnName, this.ColName) || BS == null)
+			if(!Object.Equals(columnName, this.ColName) || BS == null || (cvea.RowIndex < BS.Count && BS[cvea.RowIndex] is DetailBindingCombinationObject))
 			{
 				this.ColName = null;
 
@@ -243,7 +243,7 @@ namespace OfficeKit.IxvoTia.GlobalTasks
 			string columnName = (string) columnNameP.Value;
 			string displayColumnName = (string) displayColumnNameP.Value;
 			BindingSource bs = null;
-			if(!Object.Equals(columnName, this.ColName) || BS == null)
+			if(!Object.Equals(columnName, this.ColName) || BS == null || (cvea.RowIndex < BS.Count && BS[cvea.RowIndex] is DetailBindingCombinationObject))
 			{
 				this.ColName = null;
 
