@@ -1124,8 +1124,8 @@ namespace IxvoTia.OfficeKit.DataBase
 					return false;
 				}
 				// A new list is built, so the memento's array is not shared with Tables. A null
-				// DataSetDefinition makes this constructor throw ArgumentNullException.
-				Tables = new List<TableDefinition>(LocalState.DataSetDefinition);
+				// DataSetDefinition gives an empty list.
+				Tables = new List<TableDefinition>(LocalState.DataSetDefinition ?? new TableDefinition[0]);
 				return true;
 			}
 
