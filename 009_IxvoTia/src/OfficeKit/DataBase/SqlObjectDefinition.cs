@@ -100,7 +100,7 @@ namespace IxvoTia.OfficeKit.DataBase
         {
             get
             {
-                return Select.ContainsData && From.ContainsData;
+                return Select != null && From != null && Select.ContainsData && From.ContainsData;
             }
         }
     }
