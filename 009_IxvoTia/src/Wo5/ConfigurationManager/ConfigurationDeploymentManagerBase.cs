@@ -105,7 +105,10 @@ namespace IxvoTia.Wo5.ConfigurationManager
                         }
                     }
                 }
-                catch { }
+                catch
+                {
+                    if (AccessStrings.Count != 0 || OptionalAccessStrings.Count != 0) throw;
+                }
 
                 // An assembly gets a pack only if it declared at least one mandatory or optional
                 // access string. A DLL that has no such attributes, or that fails to load before
