@@ -72,7 +72,8 @@ namespace IxvoTia.Wo5.ConfigurationManager
         }
       }
 
-      string[] toolPath = System.IO.Directory.GetDirectories(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(((System.AppDomain)sender).BaseDirectory), "Tools"));
+      string toolsDirectory = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(((System.AppDomain)sender).BaseDirectory), "Tools");
+      string[] toolPath = System.IO.Directory.Exists(toolsDirectory) ? System.IO.Directory.GetDirectories(toolsDirectory) : new string[0];
       foreach (string sD in toolPath)
       {
         dll = System.IO.Path.Combine(sD, name);
