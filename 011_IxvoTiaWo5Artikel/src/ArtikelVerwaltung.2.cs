@@ -204,9 +204,8 @@ namespace IxvoTia.Wo5.Artikel
 									IDH.AddParagraph(this.sBTemp, sResult);
 
 									bFirst = false;
-									// bWrite is not reset before the groups section below. If
-									// sales prices were written, a blank separator paragraph
-									// follows the groups even when no group is visible.
+									// bWrite is reset before the groups section below, so this
+									// value does not carry into the extras box.
 									bWrite = true;
 								}
 
@@ -261,6 +260,7 @@ namespace IxvoTia.Wo5.Artikel
 						if (ID != -1)
 						{
 							IDH.StartDoc(this.sB, _Size._11, this.RtfDetailZusaetze.Font.Name.ToString());
+							bWrite = false;
 
 							#region Gruppen
 
