@@ -342,7 +342,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 throw new System.IO.InvalidDataException("Das folgende Kassenbuch befindet sich in einem ungültigem Zustand! Automatisiert können keine Einträge hinzugefügt werden!");
             }
 
-            if (KBSH.IsGesperrt(today))
+            if (KBSH.IsGesperrt(firstOfMonth))
             {
                 Cursor.Current = Cursors.Default;
                 KD.Dispose();
@@ -352,7 +352,16 @@ namespace IxvoTia.Wo5.Buchhaltung
             // The note keeps today's date so the posted line shows when it was actually booked.
             string Anmerkung = string.Format(cAnmerkungFormat, today);
             
-            ExtAddEntriesToKB(KD, Anmerkung, firstOfMonth, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            try
+            {
+                ExtAddEntriesToKB(KD, Anmerkung, firstOfMonth, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            }
+            catch
+            {
+                Cursor.Current = Cursors.Default;
+                KD.Dispose();
+                throw;
+            }
 
             // DoClose runs only after all entries have been added.
             KD.DoClose();            
@@ -427,7 +436,17 @@ namespace IxvoTia.Wo5.Buchhaltung
                 EintragsDatum = TestDatum;
             }
             
-            bool Result = ExtAddEntriesToKB(KD, Anmerkung, EintragsDatum, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            bool Result;
+            try
+            {
+                Result = ExtAddEntriesToKB(KD, Anmerkung, EintragsDatum, Usage, Direction, VorgangID, PersonEigenID, Entries);
+            }
+            catch
+            {
+                Cursor.Current = Cursors.Default;
+                KD.Dispose();
+                throw;
+            }
 
             KD.DoClose();
             Cursor.Current = Cursors.Default;
