@@ -141,9 +141,12 @@ namespace IxvoTia.Wo5.Buchhaltung
                                 access.UpdateDataTable(KBerT_repair, (string)KBerT_repair.ExtendedProperties["SELECT"], (s, args) => { if (args.EventArgs.Errors != null) { Success = false; } });
                                 // The in-memory row gets the same date and AcceptChanges, so it
                                 // matches the database and is not written again later. These two
-                                // lines run even if the error callback set Success to false.
-                                rKBericht[colKBericht] = DatumSperrung.Value;
-                                rKBericht.AcceptChanges();
+                                // lines run only if the error callback left Success true.
+                                if (Success)
+                                {
+                                    rKBericht[colKBericht] = DatumSperrung.Value;
+                                    rKBericht.AcceptChanges();
+                                }
                             }
                         }
                         catch (Exception ex)
@@ -160,10 +163,9 @@ namespace IxvoTia.Wo5.Buchhaltung
             }
             else if (rKBuch[colKBuch] is DateTime)
             {
-                // This branch reads the Original version. It is reached only when that version is
-                // not a DateTime or the book row is Added, so it can yield a non-date or throw for
-                // an Added row.
-                DatumSperrung = (DateTime)rKBuch[colKBuch, DataRowVersion.Original];
+                // This branch reads the Current version, which holds the book's pending in-memory
+                // lock date.
+                DatumSperrung = (DateTime)rKBuch[colKBuch];
                 if (IsLockedIfInTransition)
                 {
                     // When a pending book lock counts, the report inherits its date so both rows
