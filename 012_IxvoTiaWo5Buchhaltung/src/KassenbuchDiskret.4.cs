@@ -101,7 +101,7 @@ namespace IxvoTia.Wo5.Buchhaltung
           {
             // Aktuelle Zeile ist in Bearbeitung, als leer ablehnen und entfernen
             DataRowView dataRow = DataTableInBindingSourceTools.GetDataRowView(DGVPositionen.DataSource as BindingSource,
-                                                                                0);
+                                                                                Pos);
             if ((dataRow.Row.RowState == DataRowState.Added) && dataRow.IsEdit)
             {
               DGVPositionen.CancelEdit();
@@ -157,6 +157,8 @@ namespace IxvoTia.Wo5.Buchhaltung
       }
       catch (Exception ex)
       {
+        Trace.TraceError("##Error## Einfügen von Kassenbuchzeilen fehlgeschlagen!{0}{1}", Environment.NewLine,
+                        ErrorHandler.GetDebugInfo(ex));
         // delete clipboard
         Clipboard.SetData(ClipBoardRowFormat, null);
         return false;
