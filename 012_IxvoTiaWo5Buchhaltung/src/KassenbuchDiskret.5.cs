@@ -164,8 +164,9 @@ namespace IxvoTia.Wo5.Buchhaltung
 
                     //Änderungen in den Positionen -> dies oder seine Kinder können den Bestand Vormonat gesperrt zeichnen
                     DataTable t = DGVPositionen.DataSource.GetAttachedDataTable();
-                    // Subscribed with += and no prior -=, so every editable call adds one more
-                    // handler to the same table. Repeated handlers only repeat the same styling.
+                    // Removed before it is added, so repeated editable calls keep a single
+                    // handler on the same table.
+                    t.ColumnChanged -= t_ColumnChanged;
                     t.ColumnChanged += t_ColumnChanged;
                 }
             }
