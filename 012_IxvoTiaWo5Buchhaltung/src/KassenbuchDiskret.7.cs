@@ -420,6 +420,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 								}
 								catch (Exception excpt)
 								{
+									result = false;
 									if (!IsRemote)
 									{
 										if (FreeWriteAccessLock)
@@ -507,7 +508,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 			// Turning off the row limit lets the lookup list all entries; the inner query itself
 			// caps recent past values at 100.
-			Lookup_Verwendung_Definition.SearchSession.MaxRowCount = int.MinValue;
+			Lookup_Konto_Definition.SearchSession.MaxRowCount = int.MinValue;
 			string sql =
 				"SELECT [TKassenBuchKonto_LookUp].[LookUpID] AS [KassenBuchKonto_LookUpID], [TKassenBuchKonto_LookUp].[Bezeichnung] AS [_vew_fs_Bezeichnung] FROM (SELECT [x].[KassenBuchKonto_LookUpID] AS [LookUpID], [x].[Bezeichnung] AS [Bezeichnung] FROM [TKassenBuchKonto_LookUp] AS x UNION SELECT (-[ID]) AS [LookUpID], [Bezeichnung] FROM (SELECT TOP " + 100 + " [ID], [Bezeichnung] FROM (SELECT MAX([a].[KassenBuchDetailID]) AS [ID], [a].[Konto] AS [Bezeichnung] FROM [TKassenBuchDetail] AS [a] WHERE [Konto]<>'' AND NOT [KONTO] IS NULL GROUP BY [a].[Konto]) AS [b] ORDER BY [b].[ID] DESC)) AS [TKassenBuchKonto_LookUp] WHERE {1} ORDER BY [Bezeichnung]";
 
