@@ -401,9 +401,10 @@ namespace IxvoTia.Wo5.Buchhaltung
             }
             finally
             {
-                // Stops any handler still attached from acting after this click. An attached
-                // handler only unhooks itself on its next qualifying event.
+                // Stops the handler from acting after this click and detaches it from the grid
+                // rows.
                 done = true;
+                this.DGVPositionen.Rows.CollectionChanged -= setCurrRow;
             }
         }
 
