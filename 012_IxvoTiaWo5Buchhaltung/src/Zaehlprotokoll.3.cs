@@ -158,7 +158,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // Assumes the current report row already has an integer ID; a row without one
                 // would fail this cast.
                 int iKassenberichtId = (int)rCurrentKassenBericht[KassenberichtColumnNames.KassenberichtID];
-                foreach(DataRow row in rows)
+                foreach(DataRow row in rows ?? new DataRow[0])
                 {
                     // Rows that already carry an integer key are left as they are, so existing
                     // assignments are never overwritten.
@@ -460,7 +460,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             fbSumme.ValueText = ZaehlProtTable.Compute("Sum([_vcy2_Wert])", tmpTagIDFilter); ;
             // Compute returns DBNull when no row matches or every value is null, so an empty count
             // falls back to zero.
-            if (!(fbSumme.ValueText is decimal)) fbSumme.ValueText = "0";
+            if (!(fbSumme.ValueText is decimal)) fbSumme.ValueText = 0M;
 
             // Difference is count minus book balance; positive means surplus, negative means
             // shortfall. Example: count 480.00, book 500.00 gives -20.00. With no book balance the
