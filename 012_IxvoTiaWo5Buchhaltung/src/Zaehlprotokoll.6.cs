@@ -583,8 +583,9 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 return new BitVector32()
                 {
-                    [HasZaehlProtGrid] = ZaehlProtGrid != null,
-                    [HasKassPosGrid] = KassPosGrid != null
+                    // Both grids share one flag (the stored layout): it is set when either
+                    // exists, and then both are written.
+                    [HasZaehlProtGrid] = ZaehlProtGrid != null || KassPosGrid != null
                 };
             }
 
