@@ -73,7 +73,7 @@ namespace IxvoTia.Tests.Part011
             Assert.Null(read(""));
             job.GetType().GetProperty("UseEmptyMWSt").SetValue(job, true);
             Assert.Equal(1, read(""));
-            Assert.Throws<NullReferenceException>(() => read(null));
+            Assert.Null(read(null));
         }
     }
 

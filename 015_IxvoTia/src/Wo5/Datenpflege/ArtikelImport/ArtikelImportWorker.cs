@@ -131,17 +131,17 @@ namespace IxvoTia.Wo5.Datenpflege.ArtikelImport
 				// to the fallback ID 1.
 				bool Valid = !string.IsNullOrEmpty(valString);
 
-				valString = valString.Trim();
+				valString = valString == null ? null : valString.Trim();
 				double? mwst = null;
 				double v;
-				if (valString.Contains("%"))
+				if (valString != null && valString.Contains("%"))
 				{
 					if (double.TryParse(valString.Replace("%", "").Trim(), out v))
 					{
 						mwst = v / 100.0;
 					}
 				}
-				else if (double.TryParse(valString.Trim(), out v))
+				else if (valString != null && double.TryParse(valString.Trim(), out v))
 				{
 					mwst = v;
 				}
@@ -225,7 +225,7 @@ namespace IxvoTia.Wo5.Datenpflege.ArtikelImport
 					DC_EinheitBezeichnung = DataColumnParser.FindColumn("Bezeichnung", T_EinheitFC);
 				}
 
-				valString = valString.Trim();
+				valString = valString == null ? null : valString.Trim();
 				if (!string.IsNullOrEmpty(valString))
 				{
 					string einheit = (valString.Length > DC_EinheitBezeichnung.MaxLength ? valString.Substring(0, DC_EinheitBezeichnung.MaxLength).TrimEnd() : valString);

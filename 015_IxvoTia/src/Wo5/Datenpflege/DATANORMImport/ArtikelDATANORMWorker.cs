@@ -198,8 +198,9 @@ namespace IxvoTia.Wo5.Datenpflege.DATANORMImport
 			private object GetMWSt(string valString, DataSet Set)
 			{
 				bool hasimportvalue = !string.IsNullOrEmpty(valString);
-				valString = valString.Trim();
+				valString = valString == null ? null : valString.Trim();
 				double? ValAsDouble = null;
+				if(valString != null)
 				{
 					double dVal;
 					if(valString.Contains("%"))
@@ -267,7 +268,7 @@ namespace IxvoTia.Wo5.Datenpflege.DATANORMImport
 
 				// Trimming happens after the cache check, so whitespace-only input takes the ID-1
 				// fallback path.
-				valString = valString.Trim();
+				valString = valString == null ? null : valString.Trim();
 				if(!string.IsNullOrEmpty(valString))
 				{
 					string Bez = valString.Length > DC_EinheitBezeichnung.MaxLength ? valString.Substring(0, DC_EinheitBezeichnung.MaxLength).TrimEnd() : valString;
