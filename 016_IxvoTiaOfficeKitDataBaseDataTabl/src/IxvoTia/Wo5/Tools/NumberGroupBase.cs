@@ -698,6 +698,12 @@ namespace IxvoTia.Wo5.Tools
                                 }
                             }
                         }
+                        catch
+                        {
+                            // The timeout warning still reaches the caller; the base disposal runs first.
+                            base.Dispose(disposing);
+                            throw;
+                        }
                         finally
                         {
                             try
