@@ -71,19 +71,18 @@ namespace IxvoTia.OfficeKit.ErrorHandling
 
         private void BtnCopyToClipboard_Click(object sender, EventArgs e)
         {
-            // Empty text takes the failure message instead; a failing Clipboard.SetText is
-            // swallowed, and the finally still reports success.
+            // Empty text takes the failure message instead; a failing Clipboard.SetText also
+            // reports the failure message.
             if (!string.IsNullOrEmpty(Stacktrace.Text.ToString()))
             {
                 try
                 {
                     Clipboard.SetText(Stacktrace.Text.ToString());
+                    MessageBox.Show("Der ausführliche Fehlertext wurde in die Zwischenablage kopiert.", "Fehlertext", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch
-                { }
-                finally
                 {
-                    MessageBox.Show("Der ausführliche Fehlertext wurde in die Zwischenablage kopiert.", "Fehlertext", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    MessageBox.Show("Der Fehlertext konnte nicht in die Zwischenablage kopiert werden.", "Fehlertext", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
             else
