@@ -8,6 +8,7 @@ namespace IxvoTia.OfficeKit.ErrorHandling
         public WiederherstellungsAuswahl()
         {
             this.InitializeComponent();
+            this.GridWiederherstellungsdaten.MultiSelect = false;
         }
         /// <summary>
         /// Rows show the public properties of each info; button DialogResults carry the chosen
