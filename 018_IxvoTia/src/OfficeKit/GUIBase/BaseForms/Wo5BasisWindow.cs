@@ -234,6 +234,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
                 saveName = "Bildschirm-Foto";
             }
             if ( imageToSave != null ) {
+                using ( imageToSave )
                 using ( var dlg = new SaveFileDialog() ) {
                     dlg.DefaultExt = defaultExtension;
                     dlg.Title = saveTitle;
