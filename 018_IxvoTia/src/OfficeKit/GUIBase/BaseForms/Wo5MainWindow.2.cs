@@ -155,7 +155,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
         {
             // Anpassungen im Panel für die Menüleiste
             OkPanelMenuStrip.StateNormal.Color1 = Color.Gainsboro;
-            OkPanelMenuStrip.StateNormal.Color1 = Color.Silver;
+            OkPanelMenuStrip.StateNormal.Color2 = Color.Silver;
             OkPanelMenuStrip.StateNormal.ColorStyle = PaletteColorStyle.OneNote;
 
             // Anpassung an die Statusleiste
