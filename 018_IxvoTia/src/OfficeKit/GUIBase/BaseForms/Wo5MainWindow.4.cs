@@ -390,11 +390,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                         else
                             return Keys.LButton | Keys.Back | Keys.ShiftKey | Keys.Space | Keys.Control;
                     }
-                // Only pages 1 to 9 get a digit shortcut. From the tenth page on, Keys.NoName is
+                // Only pages 1 to 9 get a digit shortcut. From the tenth page on, Keys.None is
                 // returned, but the display string still reads "Strg+10" and so on.
                 default:
                     {
-                        return Keys.NoName;
+                        return Keys.None;
                     }
             }
         }
