@@ -334,7 +334,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             // The new-row placeholder never holds a stored record, so it is dropped from the
             // selection and the count before asking; without this the prompt would offer one row
             // too many for deletion.
-            if (WithNewRow && DGV.Rows.GetRowState(DGV.NewRowIndex) == DataGridViewElementStates.Selected)
+            if (WithNewRow && (DGV.Rows.GetRowState(DGV.NewRowIndex) & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected)
             {
                 RowsSelectedCount--;
                 //Zeile deaktivieren...
@@ -517,7 +517,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             string BSDefaultFilterExpression = BS.Filter;
             string NewFilterExpression;
             //sowohl Filter auf Grid (BindingSource.Filter) als auch der andere Filter werden ANDed
-            NewFilterExpression = string.Format("({0}) AND ({1})", BSDefaultFilterExpression, ExtraFilterExpression);
+            NewFilterExpression = string.IsNullOrEmpty(BSDefaultFilterExpression) ? string.Format("({0})", ExtraFilterExpression) : string.Format("({0}) AND ({1})", BSDefaultFilterExpression, ExtraFilterExpression);
 
             DataTable BaseTable = DataTableInBindingSourceTools.GetAttachedDataTable(BS);
             // The row last edited in the grid is committed first: Mono's grid leaves it in edit when the grid is left
