@@ -203,7 +203,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
                 bs.SuspendListChangedEvents();
                 try {
                     bs.DataMember = dataMember;
-                    bs.DataSource = dataSet;
+                    bs.DataSource = ds;
                     okDetailGrid.DataSource = bs;
                 } finally {
                     bs.ResumeListChangedEvents();
@@ -256,8 +256,11 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
                     DataRowView LocalDrv;
                     int LocalID;
                     // Returns null when MainPageName is not a registered master page;
-                    // DetermineAttachInformations would then throw on dGV.DataSource.
+                    // the detail update is then skipped.
                     OKGrid MasterGridView = GetActualDataGridView();
+                    if (MasterGridView == null) {
+                        return;
+                    }
                     DetermineAttachInformations(MasterGridView, parentKey, out LocalDrv, out LocalID);
                     // Details are reloaded only when the master ID changed or refresh is forced;
                     // an ID of -1 (no current row) is also stored as the last ID.
