@@ -329,7 +329,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                     // A data set that is not loaded yet still has its grids stop painting; they
                     // get no stored selection, so on restore they are deselected if they have a
                     // data source.
-                    foreach(BindingSourceToDataGridMapping grid in DataGridsForDataSet)
+                    foreach(BindingSourceToDataGridMapping grid in DataGridsForDataSet ?? Enumerable.Empty<BindingSourceToDataGridMapping>())
                     {
                         if(grid.Grid is OKGridBase)
                         { // SuspendPaint
@@ -511,9 +511,9 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 }
                 else
                 {
-                    // Iterating as Control means every entry on this path must be a Control,
-                    // unlike the other path which accepts any IComponent.
-                    foreach (Control RequireControl in ReqControls)
+                    // Every entry on this path is switched; like the other path it accepts
+                    // any IComponent.
+                    foreach (IComponent RequireControl in ReqControls)
                     {
                         SetControlState(RequireControl, State);
                     }
