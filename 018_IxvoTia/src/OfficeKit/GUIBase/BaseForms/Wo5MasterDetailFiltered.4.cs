@@ -248,10 +248,16 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 
 			// Bei Änderung in DataSet muss auch Bindings-Abwicklung stattfinden...
 			Dictionary<string, BindingSourceToDataGridMapping> SourceMapping;
-			// A key with no grid mappings has nothing to refresh; the status bar stays in
-			// main-process feedback mode only if it was switched on above.
+			// A key with no grid mappings has nothing to refresh; the status bar is reset if it
+			// was switched on above and the pushed data set is cleaned before returning.
 			if (!DataSetKey2BindingSourceToDataGridMappings.TryGetValue(DataSetKey, out SourceMapping))
 			{
+				if (IsStatusBarChanged)
+				{
+					this.Wo5StatusBarMain.UseMainProcesseFeedback = false;
+					this.Wo5StatusBarMain.Finished();
+				}
+				DataSetHelpers.CleanDS(RefreshSet);
 				return;
 			}
 
@@ -533,7 +539,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
 					{
 						BindingSourceToDataGridMapping Parent = Mapping.ParentInRelation;
 						FilteredDataSetManager.DataTableFilterInfo ParentFilterInfo = this.filteredDataSetManager[Parent.Source];
-						if ((ParentFilterInfo != null) && (Parent.Grid is OKGridBase))
+						if ((ParentFilterInfo != null) && (Mapping.Grid is OKGridBase))
 						{
 							ParentFilterInfo.DataGridsForPaintSuspend.Add((OKGridBase)Mapping.Grid);
 						}
