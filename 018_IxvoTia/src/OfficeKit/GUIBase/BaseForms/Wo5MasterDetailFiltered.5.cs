@@ -430,15 +430,18 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
     /// <summary>
     /// One lock object per configuration path is shared by all windows, so reads and the background
     /// writes or resets of the same path run one after another. The dictionary itself is used
-    /// without a lock.
+    /// under its own lock.
     /// </summary>
     private static object PageMementoSyncLock(string ConfigPath)
     {
       object ret;
-      if (!_PageMementoSyncLocks.TryGetValue(ConfigPath, out ret))
+      lock (_PageMementoSyncLocks)
       {
-        ret = new object();
-        _PageMementoSyncLocks.Add(ConfigPath, ret);
+        if (!_PageMementoSyncLocks.TryGetValue(ConfigPath, out ret))
+        {
+          ret = new object();
+          _PageMementoSyncLocks.Add(ConfigPath, ret);
+        }
       }
       return ret;
     }
