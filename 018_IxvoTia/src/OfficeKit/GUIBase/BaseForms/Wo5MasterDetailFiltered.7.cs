@@ -238,7 +238,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
                 BitVector32 context = new BitVector32();
                 context[HasFilter] = !string.IsNullOrEmpty(Filter);
                 context[HasSearchColumn] = !string.IsNullOrEmpty(SearchColumn);
-                context[HasSearchText] = false;
+                context[HasSearchText] = !string.IsNullOrEmpty(SearchText);
                 return context;
             }
 
