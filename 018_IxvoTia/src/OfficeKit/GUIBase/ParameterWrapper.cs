@@ -276,7 +276,9 @@ namespace IxvoTia.OfficeKit.GUIBase
             if (RemotingServices.IsTransparentProxy(this.Owner) && Params.Length > 0)
                 foreach (var item in Params)
                 {
-                    // A null element throws NullReferenceException here.
+                    // A null element carries no type to check and is passed on as is.
+                    if (item == null)
+                        continue;
                     var item_type=item.GetType();
 
                     // Strings and enums are not primitive, so they pass only if exported from the
@@ -287,8 +289,9 @@ namespace IxvoTia.OfficeKit.GUIBase
                 		{
                             // Exported types of this assembly and the plugin interface assembly
                             // form the allowed set.
-                            WindowParameters.Types = new List<Type>(typeof(WindowParameters).Assembly.GetExportedTypes());
-                            WindowParameters.Types.AddRange(typeof(Plugin.PluginInterfaces.IPlugin).Assembly.GetExportedTypes());
+                            var types = new List<Type>(typeof(WindowParameters).Assembly.GetExportedTypes());
+                            types.AddRange(typeof(Plugin.PluginInterfaces.IPlugin).Assembly.GetExportedTypes());
+                            WindowParameters.Types = types;
                     	}
 					
 						if (!WindowParameters.Types.Contains(item_type))
