@@ -94,6 +94,7 @@ namespace IxvoTia.OfficeKit.GUIBase
                 {
                     // When the owner is remote and already gone, unsubscribing throws
                     // RemotingException; finally still drops the local handler.
+                    if ((_AfterShown - value) == null)
                     Owner.AfterShown -= new MainWindowCallback(this.OnAfterShown);
                 }
                 catch (System.Runtime.Remoting.RemotingException)
@@ -102,9 +103,8 @@ namespace IxvoTia.OfficeKit.GUIBase
                 }
                 finally
                 {
-                    // Every remove also detaches this proxy from the owner, so after any remove no
-                    // further AfterShown arrives until the next add, even if other local handlers
-                    // remain.
+                    // The owner subscription is dropped only when the last local handler is
+                    // removed.
                     _AfterShown -= value;
                 }
             }
@@ -124,6 +124,7 @@ namespace IxvoTia.OfficeKit.GUIBase
             {
                 try
                 {
+                    if ((_BeforeClosing - value) == null)
                     Owner.BeforeClosing -= new MainWindowCallback(this.OnBeforeClosing);
                 }
                 catch (System.Runtime.Remoting.RemotingException)
@@ -149,6 +150,7 @@ namespace IxvoTia.OfficeKit.GUIBase
             {
                 // Unlike AfterShown, a RemotingException here reaches the caller and the local
                 // handler stays registered.
+                if ((_VisibleChange - value) == null)
                 Owner.VisibleChange -= new MainWindowCallback(this.OnVisibleChange);
                 _VisibleChange -= value;
             }
@@ -166,6 +168,7 @@ namespace IxvoTia.OfficeKit.GUIBase
             }
             remove
             {
+                if ((_LocationChange - value) == null)
                 Owner.LocationChange -= new MainWindowCallback(this.OnLocationChange);
                 _LocationChange -= value;
             }
@@ -183,6 +186,7 @@ namespace IxvoTia.OfficeKit.GUIBase
             }
             remove
             {
+                if ((_SizeChange - value) == null)
                 Owner.SizeChange -= new MainWindowCallback(this.OnSizeChange);
                 _SizeChange -= value;
             }
@@ -202,6 +206,7 @@ namespace IxvoTia.OfficeKit.GUIBase
             {
                 try
                 {
+                    if ((_MaximizingView - value) == null)
                     Owner.MaximizingView -= new MainWindowCallback(this.OnMaximizingView);
                 }
                 catch (System.Runtime.Remoting.RemotingException)
@@ -227,6 +232,7 @@ namespace IxvoTia.OfficeKit.GUIBase
             {
                 try
                 {
+                    if ((_MinimizingView - value) == null)
                     Owner.MinimizingView -= new MainWindowCallback(this.OnMinimizingView);
                 }
                 catch (System.Runtime.Remoting.RemotingException)
@@ -252,6 +258,7 @@ namespace IxvoTia.OfficeKit.GUIBase
             {
                 try
                 {
+                    if ((_NormalizingView - value) == null)
                     Owner.NormalizingView -= new MainWindowCallback(this.OnNormalizingView);
                 }
                 catch (System.Runtime.Remoting.RemotingException)
