@@ -417,7 +417,7 @@ namespace IxvoTia.OfficeKit.Helpers {
                 // running Application.Run, which then owns the form and its handle.
                 this.thread = new Thread(new ParameterizedThreadStart(a => Application.Run(this)));
                 this.thread.Start();
-            } else if (Handle == IntPtr.Zero) {
+            } else if (!IsHandleCreated) {
                 this.thread = thread;
                 ShowInvoke();
             }
@@ -776,6 +776,9 @@ namespace IxvoTia.OfficeKit.Helpers {
             lock (SyncLock) {
                 if (InvokeRequired) {
 
+                    if (value == -1 || value == -2) {
+                        Mode = value;
+                    }
                     BeginInvoke(new PromilleSetInvoker(PromilleSet), value, PB, Mode);
 
                 } else {
@@ -816,7 +819,7 @@ namespace IxvoTia.OfficeKit.Helpers {
         }
 
         /// <summary>
-        /// In mode -1 the bar walks by Step. On reaching Maximum, the step sign and
+        /// In mode -1 the bar walks by Step. On reaching Maximum or Minimum, the step sign and
         /// RightToLeftLayout are flipped, so the bar runs back and forth.
         /// </summary>
         public void Trigger() {
@@ -829,7 +832,7 @@ namespace IxvoTia.OfficeKit.Helpers {
                     if (MainProgressMode == -1) {
                         MainprogressBar.PerformStep();
 
-                        if (MainprogressBar.Value >= MainprogressBar.Maximum) {
+                        if (MainprogressBar.Value >= MainprogressBar.Maximum || MainprogressBar.Value <= MainprogressBar.Minimum) {
                             MainprogressBar.RightToLeftLayout = !MainprogressBar.RightToLeftLayout;
                             MainprogressBar.Step = -MainprogressBar.Step;
                         }
@@ -837,7 +840,7 @@ namespace IxvoTia.OfficeKit.Helpers {
                     if (SubProgressMode == -1) {
                         SubProgressBar.PerformStep();
 
-                        if (MainprogressBar.Value >= MainprogressBar.Maximum) {
+                        if (SubProgressBar.Value >= SubProgressBar.Maximum || SubProgressBar.Value <= SubProgressBar.Minimum) {
                             SubProgressBar.RightToLeftLayout = !SubProgressBar.RightToLeftLayout;
                             SubProgressBar.Step = -SubProgressBar.Step;
                         }
