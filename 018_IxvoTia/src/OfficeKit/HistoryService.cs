@@ -70,12 +70,14 @@ namespace IxvoTia.OfficeKit {
         }
 
         /// <summary>
-        /// Wraps the real service. Writes are queued on the thread pool and their bool means
+        /// Wraps the real service. Writes other than SetHistory are queued on the thread pool and their bool means
         /// "queued", not "stored". Reads run synchronously on the caller's thread.
         /// </summary>
         private sealed class BackGroundThreadHistoryService : IWindowHistoryService, IWindowHistoryPushService, IKitServiceService {
             
             IWindowHistoryService Service;
+
+            private static readonly object HistoryLock = new object();
 
             public BackGroundThreadHistoryService(IWindowHistoryService Service) {
                 this.Service = Service;
@@ -88,13 +90,14 @@ namespace IxvoTia.OfficeKit {
             }
 
             public bool SetHistory(WrappedWindowHistory History) {
-                // History is captured by the closure and used later on a pool thread. Changes the
-                // caller makes to it before the work item runs are seen by the write.
-                return ThreadPool.QueueUserWorkItem(delegate { Service.SetHistory(History); });
+                // Applied on the caller's thread, so a StoreHistory queued afterwards sees it.
+                lock (HistoryLock) {
+                    return Service.SetHistory(History);
+                }
             }
 
             public bool StoreHistory() {
-                return ThreadPool.QueueUserWorkItem(delegate { Service.StoreHistory(); });
+                return ThreadPool.QueueUserWorkItem(delegate { lock (HistoryLock) { Service.StoreHistory(); } });
             }
 
             public bool ReadHistory() {
