@@ -44,16 +44,22 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                     foreach (DataTableFilterInfo fi in FilterInfos)
                     {
                         BS = fi.BindingSource;
-                        ((BindingSource)BS).SuspendBinding();
-                        BS.SuspendListChangedEvents();
+                        if (BS != null)
+                        {
+                            ((BindingSource)BS).SuspendBinding();
+                            BS.SuspendListChangedEvents();
+                        }
                         try
                         {
                             fi.Dispose();
                         }
                         finally
                         {
-                            ((BindingSource)BS).ResumeBinding();
-                            BS.ResumeListChangedEvents();
+                            if (BS != null)
+                            {
+                                ((BindingSource)BS).ResumeBinding();
+                                BS.ResumeListChangedEvents();
+                            }
                         }
                     }
                 }
@@ -937,8 +943,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 {
                     // Loading is done in two passes: all data sets are requested first, then all
                     // are registered. A failure in one key is collected and does not stop the
-                    // others. A slot left empty by a failed request still reaches the second pass,
-                    // whose error is collected as well.
+                    // others. A slot left empty by a failed request is skipped in the second pass.
                     KeyValuePair<DataSetRequestEventArgs, DataSet>[] NewDatas = new KeyValuePair<DataSetRequestEventArgs, DataSet>[DataSetKeys.Length];
                     for (int i = 0; i < DataSetKeys.Length; i++)
                     {
@@ -981,7 +986,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                         string Key = DataSetKeys[i];
                         try
                         {
-                            if (this.RefreshSystemAfterLoad(Feedback, Key, NewDatas[i].Value, NewDatas[i].Key))
+                            if (NewDatas[i].Key != null && this.RefreshSystemAfterLoad(Feedback, Key, NewDatas[i].Value, NewDatas[i].Key))
                                 RefreshList.Add(Key);
                         }
                         catch (TargetInvocationException tex)
@@ -1148,8 +1153,10 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
             Dictionary<string, PageTabCondition> D;
             PageTabCondition PTC;
 
-            // Throws if no handler set PageInfos. A later entry for the same page and key
-            // overwrites the earlier condition.
+            // Nothing is registered if no handler set PageInfos. A later entry for the same page
+            // and key overwrites the earlier condition.
+            if (e.PageInfos == null)
+                return;
             foreach (PageTabConditionInit PTI in e.PageInfos)
             {
                 if (!this.PageToKeys.TryGetValue(PTI.Page, out D))
@@ -1204,12 +1211,16 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
             // Old filter infos and added columns must be removed before registering, because
             // RegisterDataSet adds to the dictionaries with Add and would throw on a duplicate
             // key.
-            this.UnregisterDataSet(Key, oldData);
+            // A DataSet refilled in place keeps its data and is registered again.
+            // A data set left as given for a load on demand is released as before.
+            bool Refilled = oldData != null && object.ReferenceEquals(e.Data, oldData) && !e.DataSetOnDemand;
+            if (Refilled)
+                this.RemoveFilterInfos(oldData);
+            this.UnregisterDataSet(Key, Refilled ? null : oldData);
 
-            // When the handler returns the same DataSet, it has already been unregistered and
-            // cleaned above and is not registered again. The result then depends only on
-            // DataSetOnDemand.
-            if (object.ReferenceEquals(e.Data, oldData))
+            // When the handler returns no DataSet and none was loaded, nothing is registered.
+            // The result then depends only on DataSetOnDemand.
+            if (!Refilled && object.ReferenceEquals(e.Data, oldData))
             {
                 return e.DataSetOnDemand;
             }
@@ -1263,7 +1274,8 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 Dictionary<string, FilterService_DataTable> ExistingFilters = new Dictionary<string, FilterService_DataTable>();
                 foreach (FilterService_DataTable FS in FilterServices)
                     foreach (string FilterName in FS.GetAvailableFilterNames())
-                        ExistingFilters.Add(FilterName, FS);
+                        if (!ExistingFilters.ContainsKey(FilterName))
+                            ExistingFilters.Add(FilterName, FS);
 
                 FilterService_DataTable ExistingFS;
 
@@ -1311,7 +1323,8 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                 }
                 else
                 {
-                    FilterServices.Add(null);
+                    // Saved services are stored for the tables with one only, so the slot is inserted.
+                    FilterServices.Insert(i, null);
                 }
 
                 DataColumn ChangesColumn = null;
@@ -1577,6 +1590,25 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
             this.FilterConfigs.Remove(Key);
         }
 
+        private void RemoveFilterInfos(DataSet Data)
+        {
+            DataTableFilterInfo DTFI;
+            foreach (DataTable Table in Data.Tables)
+            {
+                DTFI = this[Table];
+                if (DTFI != null)
+                {
+                    this.FilterInfos.Remove(DTFI);
+                    if (DTFI.FilterService != null)
+                        DTFI.FilterService.GUIRefreshNeeded -= new EventHandler(Filter_GUIRefreshNeeded);
+                    if (DTFI.SearchBar != null)
+                        DTFI.SearchBar.GUIRefreshNeeded -= new EventHandler(Filter_GUIRefreshNeeded);
+
+                    DTFI.Dispose();
+                }
+            }
+        }
+
         /// <summary>
         /// An unknown key or an empty condition yields "True", so an unregistered key still gives a
         /// valid filter part.
@@ -1730,9 +1762,9 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
                             if (DT != null)
                             {
                                 FI = this[DT];
-                                // This assumes that every table with object info has a filter
-                                // info; otherwise FI is null and this line throws.
-                                FI.RegisterContextMenues(FOI.ContextMenues);
+                                // A table with object info but no filter info is skipped.
+                                if (FI != null)
+                                    FI.RegisterContextMenues(FOI.ContextMenues);
                             }
                         }
                     }
