@@ -600,8 +600,8 @@ namespace IxvoTia.OfficeKit.ErrorHandling {
         private static void ScreenShot(Screen screen, string fileName) {
             // The PNG is first encoded into memory and then written in one call, so no
             // half-written file stays behind if encoding fails.
-            Bitmap result = ScreenShot(screen);
             byte[] InMemResult;
+            using (Bitmap result = ScreenShot(screen))
             using (System.IO.MemoryStream PNGStream = new System.IO.MemoryStream()) {
                 result.Save(PNGStream, System.Drawing.Imaging.ImageFormat.Png);
                 InMemResult = PNGStream.ToArray();
@@ -774,7 +774,16 @@ namespace IxvoTia.OfficeKit.ErrorHandling {
                     exForm.btn3.TabIndex = 0;
                     break;
             }
-            return exForm.ShowDialog();
+            try {
+                return exForm.ShowDialog();
+            }
+            finally {
+                Image iconImage = exForm.PictureBox1.Image;
+                exForm.Dispose();
+                if (iconImage != null) {
+                    iconImage.Dispose();
+                }
+            }
         }
 
         /// <summary>
