@@ -1412,6 +1412,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 							TotalsManager.Init<RowCalculatorNetto>(Owner, View, Settings);
 						}
 						TotalsManager.TotalReducingPercentage = TotalReducingPercentage;
+						TotalsManager.Skonto = Skonto;
 						TotalsManager.IsDirty |= TotalsManager.RefreshCalculationGroupList();
 						TotalsManager.CalculateResult();
 
@@ -1525,9 +1526,10 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 		{
 			var tmp = MainRow[DbManager.EnsurePrimaryKey(MainRow.Table)[0]];
 
-			DataView View = MainRow.Table.DefaultView;
+			DataView View = new DataView(MainRow.Table);
 
-			int requiredIndex = MainRow.Table.Rows.IndexOf(MainRow);
+			int requiredIndex = 0;
+			while (View[requiredIndex].Row != MainRow) requiredIndex++;
 			DataRowView RowView = View[requiredIndex];
 
 			DataView AnchorView = RowView.CreateChildView(DetailRelation);
@@ -1618,6 +1620,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 								{
 									MessageBox.Show("Es wurden keine unbearbeiteten Daten gefunden", "Neu berechnen");
 								}
+								aborted = true;
 								return true;
 							}
 							if (Feedback != null)
@@ -1639,7 +1642,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 								{
 									Feedback.SendMessage(string.Format("Neu berechnen: Daten berechnen... Seite {0}", Page), KitMessageType.Information);
 								}
-								bool? PageResult = CalculatePage(ds, Page, RowsPerPage, RowCount, ref Count, EstimationStart, Exceptions, ref aborted, Owner, RSS, Feedback, GlobalSettings, ShowMessages, null);
+								bool? PageResult = CalculatePage(ds, Page - 1, RowsPerPage, RowCount, ref Count, EstimationStart, Exceptions, ref aborted, Owner, RSS, Feedback, GlobalSettings, ShowMessages, null);
 								DataSetHelpers.CleanDS(ds);
 								if (PageResult.HasValue)
 								{
@@ -2150,7 +2153,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 		List<CalcGroupProperties> GetGroups()
 		{
 			StringBuilder stringbuilder = string.IsNullOrEmpty(this.Data.RowFilter) ? new StringBuilder()
-				: new StringBuilder(this.Data.RowFilter).Append(" AND ");
+				: new StringBuilder("(" + this.Data.RowFilter + ")").Append(" AND ");
 
 			stringbuilder.Append('[').Append(Visible.ColumnName).Append("] AND [").Append(DetailTyp.ColumnName).Append("] IN(");
 			int constantLenght = stringbuilder.Length;
