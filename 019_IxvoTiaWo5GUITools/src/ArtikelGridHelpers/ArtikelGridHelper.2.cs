@@ -84,6 +84,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers { public partial class Artikel
 				// globale Anpassungen für alle "normalen" Suchen mit diesem Modul
 				if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.Bearbeiten)) { Trigger.Owner.Settings.UseEditButton = false; } 				if (!UserAccessRights.HasUserRight(StandardScopes.Artikel, Right.ObjektNeu)) { Trigger.Owner.Settings.NewButtonSplitEntries = null; } 				// individuelle Anpassungen für diesen Aufruf
 				Trigger.Owner.Settings.ExtraDetailView = SearchSettings.ExtraView.SelectionPreviewGrid;
+				Trigger.Owner.Settings.ExtraDetailInitSettings = this.ArtikelPreisViewSettings;
 				Trigger.Owner.Settings.SearchDialogMemento = this.Config.EinzelArtikelSearch;
 				if (!String.IsNullOrEmpty(this.Config.ArtikelSearch_SearchColumn)) { Trigger.SearchColumn = this.Config.ArtikelSearch_SearchColumn; }
 				Trigger.Owner.Settings.ExtraDetailInitSettings.ExtraViewMemento = this.Config.ArtikelSearch_ExtraView;

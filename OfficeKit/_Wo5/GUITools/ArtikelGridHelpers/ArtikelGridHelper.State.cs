@@ -227,8 +227,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
         #region search settings
 
         private SearchGridConfigs Config = new SearchGridConfigs();
-        private DataBaseSearch.ExtraViewSettings ArtikelPreisViewSettings;
-        private DataBaseSearch.ExtraViewSettings ArtikelGroupDetailViewSettings;
+        private DataBaseSearch.ExtraViewSettings ArtikelPreisViewSettings = new DataBaseSearch.ExtraViewSettings();
+        private DataBaseSearch.ExtraViewSettings ArtikelGroupDetailViewSettings = new DataBaseSearch.ExtraViewSettings();
 
         #endregion
     }
