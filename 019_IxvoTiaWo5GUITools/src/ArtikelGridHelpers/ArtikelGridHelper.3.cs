@@ -218,7 +218,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 			if(cTyp != null)
 			{
 				// our bindingsource
-				if((!string.IsNullOrEmpty(ExtraTypeFilter)) && (!CurrentSourceFilter.Contains(ExtraTypeFilter)))
+				if((!string.IsNullOrEmpty(ExtraTypeFilter)) && String.IsNullOrEmpty(CurrentSourceFilter))
+				{
+					CurrentSourceFilter = ExtraTypeFilter;
+					ModifiedFilter = true;
+				}
+				else if((!string.IsNullOrEmpty(ExtraTypeFilter)) && (!CurrentSourceFilter.Contains(ExtraTypeFilter)))
 				{
 					CurrentSourceFilter = String.Format("({0}) AND ({1})", CurrentSourceFilter, ExtraTypeFilter);
 					ModifiedFilter = true;
@@ -234,7 +239,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 					// The type filter is written against the Typ column; on the choice list the
 					// same expression has to name the list's primary key. Example: "Typ IN (1,2)"
 					// becomes "ID IN (1,2)" when the key is ID.
-					string WorkingTypeFilter = ExtraTypeFilter.Replace(cTyp.ColumnName, pPrimary.ColumnName);
+					string WorkingTypeFilter = (ExtraTypeFilter ?? String.Empty).Replace(cTyp.ColumnName, pPrimary.ColumnName);
 					
 					// unsubscribe
 					Lister.FilterChanged -= TypSource_FilterChanged;
@@ -246,18 +251,18 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 					}
 					else
 					{
-						if((!String.IsNullOrEmpty(oldTypeFilter)) && Lister.Contains(oldTypeFilter))
+						if((!String.IsNullOrEmpty(oldTypeFilter)) && Lister.Filter.Contains(oldTypeFilter.Replace(cTyp.ColumnName, pPrimary.ColumnName)))
 						{
 							// An empty new filter still has to replace the old clause, so it
 							// becomes True and the surrounding AND expression stays valid.
 							if(String.IsNullOrEmpty(WorkingTypeFilter)) { WorkingTypeFilter = bool.TrueString; }
-							Lister.Filter = Lister.Filter.Replace(oldTypeFilter, WorkingTypeFilter);
+							Lister.Filter = Lister.Filter.Replace(oldTypeFilter.Replace(cTyp.ColumnName, pPrimary.ColumnName), WorkingTypeFilter);
 						}
 						else
 						{						
 							if(! Lister.Filter.Contains(WorkingTypeFilter))
 							{
-								Lister.Filter = String.Format("({0}) AND ({1})", CurrentSourceFilter, WorkingTypeFilter);
+								Lister.Filter = String.Format("({0}) AND ({1})", Lister.Filter, WorkingTypeFilter);
 							}
 						}
 					}
@@ -462,7 +467,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                         // The places come from the found price row but never fall below two, so a
                         // DecimalPlace of 0 or 1 still rounds to 2 places (12.5 shows as 12.50). A
                         // DBNull DecimalPlace converts to 0 and so yields 2.
-                        Int32 NachKommaStellen = Math.Max(2, Convert.ToInt32((SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)] as IConvertible)));
+                        Int32 NachKommaStellen = Math.Max(2, Convert.IsDBNull(SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)]) ? 0 : Convert.ToInt32((SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)] as IConvertible)));
 					    DataGridViewCell cel = dataGridView[dataGridView.CurrentCellAddress.X, dataGridViewControl.EditingControlRowIndex];
 					    
 						//apply the user's selection to the current cell
@@ -511,7 +516,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						Object Preis = SourceTable.Rows[0][DataColumnParser.FindColumn("Netto", SourceTable)];
 					    if(! (Preis is IConvertible) || Convert.IsDBNull(Preis)) Preis = (double)0;
 					    decimal newValue = Convert.ToDecimal(Preis as IConvertible);
-                        Int32 NachKommaStellen = Math.Max(2, Convert.ToInt32((SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)] as IConvertible)));
+                        Int32 NachKommaStellen = Math.Max(2, Convert.IsDBNull(SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)]) ? 0 : Convert.ToInt32((SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)] as IConvertible)));
 					    DataGridViewCell cel = dataGridView[dataGridView.CurrentCellAddress.X, dataGridViewControl.EditingControlRowIndex];
 					    
 						//apply the user's selection to the current cell
@@ -560,7 +565,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						Object Preis = SourceTable.Rows[0][DataColumnParser.FindColumn("Brutto", SourceTable)];
 					    if(! (Preis is IConvertible) || Convert.IsDBNull(Preis)) Preis = (double)0;
 					    decimal newValue = Convert.ToDecimal(Preis as IConvertible);
-                        Int32 NachKommaStellen = Math.Max(2, Convert.ToInt32((SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)] as IConvertible)));
+                        Int32 NachKommaStellen = Math.Max(2, Convert.IsDBNull(SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)]) ? 0 : Convert.ToInt32((SourceTable.Rows[0][DataColumnParser.FindColumn("DecimalPlace", SourceTable)] as IConvertible)));
 					    DataGridViewCell cel = dataGridView[dataGridView.CurrentCellAddress.X, dataGridViewControl.EditingControlRowIndex];
 					    
 						//apply the user's selection to the current cell
