@@ -254,7 +254,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                             // Only the first default row is used. If there are no default rows, or
                             // the default is DBNull, the column falls back to the hard-coded
                             // per-column value below.
-                            var ColVal = DefaultRows != null ? DefaultRows[0][dataColName] : DBNull.Value;
+                            var ColVal = DefaultRows != null && DefaultRows.Length > 0 ? DefaultRows[0][dataColName] : DBNull.Value;
 
                             if (ColVal is DBNull)
                             {
