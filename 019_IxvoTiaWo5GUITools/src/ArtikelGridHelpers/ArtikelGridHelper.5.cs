@@ -78,6 +78,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
                     if (o is int) {
                         TheTyp = (TVorgangDetailTyp_FixedChoice.ID)o;
                     }
+                } else {
+                    LastCurrentRowType = null;
                 }
 
             } else {
