@@ -301,12 +301,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 									}
 									if (dictTargetRow.TryGetValue("Netto Preis", out colPreis))
 									{
-										decimal a = Convert.ToDecimal(rows[0][dtVKPreis["Netto"]] as IConvertible);
+										decimal a = Convert.IsDBNull(rows[0][dtVKPreis["Netto"]]) ? 0m : Convert.ToDecimal(rows[0][dtVKPreis["Netto"]] as IConvertible);
 										TargetRow[colPreis] = a.Round(d);
 									}
 									if (dictTargetRow.TryGetValue("Brutto Preis", out colPreis))
 									{
-										decimal a = Convert.ToDecimal(rows[0][dtVKPreis["Brutto"]] as IConvertible);
+										decimal a = Convert.IsDBNull(rows[0][dtVKPreis["Brutto"]]) ? 0m : Convert.ToDecimal(rows[0][dtVKPreis["Brutto"]] as IConvertible);
 										TargetRow[colPreis] = a.Round(d);
 									}
 
