@@ -216,7 +216,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
                                                 // A combined item is not inserted itself. Only its
                                                 // components are inserted, replacing the current row
                                                 // unless the insert appends.
-                                                InsertMultipleRows(t, Group, CurrRow, CurrCol, Append);
+                                                InsertMultipleRows(t, Group, CurrRow, CurrCol, Append, preisgruppe);
 
 												break;
 											}
@@ -304,7 +304,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
                                     // All collected rows go in as one block, so their order from
                                     // the search sort is kept.
-                                    InsertMultipleRows(t, EinfuegeDetail.ToArray(), CurrRow, CurrCol, Append);
+                                    InsertMultipleRows(t, EinfuegeDetail.ToArray(), CurrRow, CurrCol, Append, preisgruppe);
                                 } // END: MehrWeniger Count != 1
 							}
                         }
@@ -321,12 +321,19 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 
         /// <summary>
         /// Builds the rows for Group and places them at InsertIndex. Unless appending, it first
-        /// deletes the row at that index. Prices use the Preisgruppe field and not a price group
-        /// chosen in the dialog.
+        /// deletes the row at that index. Prices use the Preisgruppe field.
         /// </summary>
         void InsertMultipleRows(DataTable t, DataRow[] Group, int InsertIndex, int CurrCol, bool Append)
         {
-            DataRow[] ToIns = DGVArtikel_CreateDetailGroup(Group, Preisgruppe, IsNetto);
+            InsertMultipleRows(t, Group, InsertIndex, CurrCol, Append, Preisgruppe);
+        }
+
+        /// <summary>
+        /// Same as above, with prices taken from the given price group.
+        /// </summary>
+        private void InsertMultipleRows(DataTable t, DataRow[] Group, int InsertIndex, int CurrCol, bool Append, int preisgruppe)
+        {
+            DataRow[] ToIns = DGVArtikel_CreateDetailGroup(Group, preisgruppe, IsNetto);
             bool Ret0; bool Ret1;
 
             // Ret0 reports that the new rows need sorting values. Only then are they assigned
