@@ -163,7 +163,12 @@ namespace IxvoTia.Wo5.GUITools
 
             foreach (DataRelation rel in table.ParentRelations)
                 if (rel.ParentTable.Namespace == typeof(TableType).FullName)
-                    return (int)((DataRowView)bindingSource.Current).Row[rel.ChildColumns[0]];
+                {
+                    if (bindingSource.Current == null) return -1;
+                    DataRow currentRow = ((DataRowView)bindingSource.Current).Row;
+                    if (currentRow.IsNull(rel.ChildColumns[0])) return -1;
+                    return (int)currentRow[rel.ChildColumns[0]];
+                }
 
             return -1;
         }
