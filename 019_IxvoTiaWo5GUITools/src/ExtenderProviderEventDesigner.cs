@@ -114,6 +114,7 @@ namespace IxvoTia.Wo5.GUITools
             {
                 this.RemoveService();
             }
+            base.Dispose(disposing);
         }
 
         #endregion
