@@ -123,13 +123,13 @@ namespace IxvoTia.Wo5.GUITools {
 			if (rel != null) {
 				Type c = rel.ParentColumns[0].DataType;
 				try {
-					// Builds a DataTable.Select filter; string keys are quoted, other types are
-					// written as plain literals. If conversion or Select throws, the raw value is
-					// shown instead.
-					string Filter = string.Format(c == typeof(string) ? "[{0}] = '{1}'" : "[{0}] = {1}", rel.ParentColumns[0].ColumnName, Convert.ChangeType(value, c));
-					DataRow[] Zeilen = rel.ParentTable.Select(Filter);
-					if (Zeilen.Length > 0) {
-						return Zeilen[0][RelationDisplayMember];
+					// Looks up the first current row whose key equals the converted value. If
+					// conversion throws, the raw value is shown instead.
+					object key = Convert.ChangeType(value, c);
+					foreach (DataRow Zeile in rel.ParentTable.Rows) {
+						if (Zeile.RowState != DataRowState.Deleted && key.Equals(Zeile[rel.ParentColumns[0]])) {
+							return Zeile[RelationDisplayMember];
+						}
 					}
 				} catch { }
 			}
@@ -155,6 +155,8 @@ namespace IxvoTia.Wo5.GUITools {
 					Type VT = this.ValueType;
 					if (VT == typeof(DBNull)) {
 						return null;
+					} else if (VT == typeof(object)) {
+						return typeof(FilterGUI_TextBoxEditingControl);
 					} else if (VT.IsAssignableFrom(typeof(DateTime))) {
 						return typeof(OKDateEditingControl);
 					} else if (VT.IsAssignableFrom(typeof(OfficeKit.DateOffset)) || VT.IsAssignableFrom(typeof(OfficeKit.DateOffsetExtra))) {
@@ -230,7 +232,7 @@ namespace IxvoTia.Wo5.GUITools {
 						} else {
 							return (Type)ztyp;
 						}
-					} else if (typeof(OfficeKit.Data.Conditions.SqlCondition<,>).IsInstanceOfType(ztyp)) {
+					} else if (ztyp != null) {
 						Type t;
 						// Walks up the base types until the closed SqlCondition<,> is found; its
 						// second type argument is the value type.
