@@ -149,8 +149,13 @@ namespace IxvoTia.Wo5.GUITools {
                 dataSource.Filter = FilterPart.GetTypeOperationsFilterForPart(part);
             }
             else if (dataSource.DataSource.Equals(FilterPart.DtlTypes)) {
-                // The detail-match column can never be edited through the grid.
-                e.Cancel = true;
+                // Narrows the detail-match list to the entries this row's field may choose; a row
+                // whose field is no detail field has nothing to choose, its edit is cancelled.
+                FilterPart part = ((BindingList<FilterPart>)eventSender.DataSource)[e.RowIndex];
+                if (part.IsDtlField)
+                    dataSource.Filter = FilterPart.GetDtlTypesFilterForPart(part);
+                else
+                    e.Cancel = true;
             }
 
             if (!e.Cancel)
@@ -199,7 +204,7 @@ namespace IxvoTia.Wo5.GUITools {
                         new Rectangle(e.CellBounds.X + e.CellStyle.Padding.Left,
                             e.CellBounds.Y + e.CellStyle.Padding.Top,
                            e.CellBounds.Width - (e.CellStyle.Padding.Left + e.CellStyle.Padding.Right),
-                           e.ClipBounds.Height - (e.CellStyle.Padding.Top + e.CellStyle.Padding.Bottom));
+                           e.CellBounds.Height - (e.CellStyle.Padding.Top + e.CellStyle.Padding.Bottom));
 
                     using (Brush fontBrush = new SolidBrush(e.CellStyle.ForeColor)) {
                         e.Graphics.DrawString((string)e.FormattedValue, e.CellStyle.Font, fontBrush, paintArea);
@@ -608,8 +613,8 @@ namespace IxvoTia.Wo5.GUITools {
                 string helperIdent = string.Format(helperIdentPattern, SessionID, HelperCount++);
                 RELATEDFIELD<int> relatedIdentPart = new RELATEDFIELD<int>(((IRELATEDFIELD)FilterField).Relation, new DBFIELD<int>(helperIdent));
 
-                // Assumes _DtlVglType holds an open generic definition such as DtlALL<>.
-                var DtlType = _DtlVglType.MakeGenericType(FieldType);
+                // Assumes DtlVglType holds an open generic definition such as DtlALL<>.
+                var DtlType = DtlVglType.MakeGenericType(FieldType);
 
                 compareObject = (SqlConditionObject<bool>)Activator.CreateInstance(DtlType, relatedIdentPart, compareObject);
             }
