@@ -125,16 +125,18 @@ namespace IxvoTia.Wo5.GUITools
                 // -ALL; GetFilter undoes this by checking for values below NONE. This relies on
                 // ALL and ANY being positive and NONE sitting between them and their negatives.
                 case ConditionObjects.NOT:
-                    return (ConditionObjects)(-(Int32)SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(),
-                        FilterParts));
+                    // A negated single row is treated as a negated ALL holding that one row.
+                    ConditionObjects Inner = SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(),
+                        FilterParts);
+                    return (ConditionObjects)(-(Int32)(Inner == ConditionObjects.NONE ? ConditionObjects.ALL : Inner));
                 case ConditionObjects.ALL:
                     // Both sides are always parsed and add their rows, but a side that resolves to
                     // ANY cannot sit under an ALL in the flat editor. A leaf (NONE) or nested ALL
                     // is accepted, so nested ALLs flatten into one row list.
-                    if (SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(),
-                        FilterParts) != ConditionObjects.ANY &&
-                        SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(),
-                        FilterParts) != ConditionObjects.ANY)
+                    if (FitsUnder(SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(),
+                        FilterParts), ConditionObjects.ALL) &&
+                        FitsUnder(SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(),
+                        FilterParts), ConditionObjects.ALL))
                         return ConditionObjects.ALL;
                     throw this.FilterToComplexForEditor();
                 case ConditionObjects.ALL_OF:
@@ -145,16 +147,16 @@ namespace IxvoTia.Wo5.GUITools
                     // Null entries in the operand array are skipped, not treated as errors.
                     foreach (SqlConditionObject<Boolean> SubFilter in (Filter.GetObjectTreeLeftSide() as SqlConditionObjectArray<Boolean>))
                         if (SubFilter != null &&
-                            SetFilterImp(SubFilter, FilterParts) == ConditionObjects.ANY)
+                            !FitsUnder(SetFilterImp(SubFilter, FilterParts), ConditionObjects.ALL))
                             throw this.FilterToComplexForEditor();
                     return ConditionObjects.ALL;
                 // Mirror of ALL: any side that resolves to ALL makes the filter too complex,
                 // because the editor joins all rows with a single mode.
                 case ConditionObjects.ANY:
-                    if (SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(),
-                        FilterParts) != ConditionObjects.ALL &&
-                        SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(),
-                        FilterParts) != ConditionObjects.ALL)
+                    if (FitsUnder(SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeLeftSide(),
+                        FilterParts), ConditionObjects.ANY) &&
+                        FitsUnder(SetFilterImp((SqlConditionObject<Boolean>)Filter.GetObjectTreeRightSide(),
+                        FilterParts), ConditionObjects.ANY))
                         return ConditionObjects.ANY;
                     throw this.FilterToComplexForEditor();
                 case ConditionObjects.ANY_OF:
@@ -162,7 +164,7 @@ namespace IxvoTia.Wo5.GUITools
                         throw new ArgumentException("Filter Struktur ist fehlerhaft!");
                     foreach (SqlConditionObject<Boolean> SubFilter in (Filter.GetObjectTreeLeftSide() as SqlConditionObjectArray<Boolean>))
                         if (SubFilter != null &&
-                            SetFilterImp(SubFilter, FilterParts) == ConditionObjects.ALL)
+                            !FitsUnder(SetFilterImp(SubFilter, FilterParts), ConditionObjects.ANY))
                             throw this.FilterToComplexForEditor();
                     return ConditionObjects.ANY;
                 default:
@@ -172,6 +174,11 @@ namespace IxvoTia.Wo5.GUITools
                         throw this.FilterTypeNotSupportedByEditor();
                     return ConditionObjects.NONE;
             }
+        }
+        private static Boolean FitsUnder(ConditionObjects Mode, ConditionObjects Group)
+        {
+            // Only a plain row or an unnegated group of the same mode can be flattened into Group.
+            return Mode == ConditionObjects.NONE || Mode == Group;
         }
         private Exception FilterToComplexForEditor()
         {
@@ -262,17 +269,21 @@ namespace IxvoTia.Wo5.GUITools
         {
             String ColumnExpression = (String)LS.GetValueObject();
             String FnValue;
+            String MappedName;
             String TableExpression;
             OfficeKit.Shared.DataColumnParser.GetDataColumnFlags(ColumnExpression, out FnValue, out TableExpression);
             DataRow[] SelectResult =
                 FilterFields.Select(String.Format("{0} = '{1}'", "Conf", EscapeLiteral(FnValue)));
-            // TryGetValue overwrites FnValue, so the error message below shows the mapped name
+            // A found mapping replaces FnValue, so the error message below shows the mapped name
             // when the mapping had an entry but found no field.
-            if (SelectResult.Length == 0 && NameMapping != null && NameMapping.TryGetValue(ColumnExpression, out FnValue))
+            if (SelectResult.Length == 0 && NameMapping != null && NameMapping.TryGetValue(ColumnExpression, out MappedName))
+            {
+                FnValue = MappedName;
                 SelectResult =
                     FilterFields.Select(DtlSql == null ?
                     String.Format("{0}='{1}'", "Disp", EscapeLiteral(FnValue)) :
                     String.Format("{0}='{1}' AND {2}='{3}'", "Disp", EscapeLiteral(FnValue), "CRN", EscapeLiteral(DtlSql.DetailRelationName)));
+            }
             if (SelectResult.Length == 0)
                 throw new ArgumentException(String.Format("Das Filter DbField {1} ist im augenblicklichen Kontext nicht verfügbar!",
                     Environment.NewLine, FnValue));
