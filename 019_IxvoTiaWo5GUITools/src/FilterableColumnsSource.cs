@@ -475,7 +475,7 @@ namespace IxvoTia.Wo5.GUITools
         public static DataColumn GetColumn(DataRow Row)
         {
             Check(Row);
-            return (DataColumn)Row[FilterableColumnsSource.ColumnName_Object];
+            return Row[FilterableColumnsSource.ColumnName_Object] as DataColumn;
         }
         /// <summary>
         /// Zellen in der der Anzeigename vermerkt wird.
@@ -517,12 +517,12 @@ namespace IxvoTia.Wo5.GUITools
         public static DataRelation GetRelation(DataRow Row)
         {
             Check(Row);
-            return (DataRelation)Row[FilterableColumnsSource.ColumnName_Relation];
+            return Row[FilterableColumnsSource.ColumnName_Relation] as DataRelation;
         }
         public static string GetRelationName(DataRow Row)
         {
             Check(Row);
-            return (string)Row[FilterableColumnsSource.ColumnName_RelationName];
+            return Row[FilterableColumnsSource.ColumnName_RelationName] as string;
         }
         public static string GetTypeName(DataRow Row)
         {
