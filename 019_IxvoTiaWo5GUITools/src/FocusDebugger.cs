@@ -50,10 +50,15 @@ namespace IxvoTia.Wo5.GUITools
         {
             foreach (Control item in ParentControl.Controls)
             {
-                // Stored colors in ColorDic are not cleared here, so a control that still has
-                // focus keeps red.
+                // Stored colors in ColorDic are restored and cleared here, so a control that
+                // still has focus gets its original color back.
                 item.Enter -= new EventHandler(Ctrl_Enter);
                 item.Leave -= new EventHandler(Ctrl_Leave);
+                if (ColorDic.ContainsKey(item))
+                {
+                    item.BackColor = ColorDic[item];
+                    ColorDic.Remove(item);
+                }
 
                 RemoveFocusWatcher(item);
             }
@@ -69,6 +74,7 @@ namespace IxvoTia.Wo5.GUITools
             if (ColorDic.ContainsKey(Sender))
             {
                 Sender.BackColor = ColorDic[Sender];
+                ColorDic.Remove(Sender);
             }
         }
         /// <summary>
@@ -79,8 +85,8 @@ namespace IxvoTia.Wo5.GUITools
         {
             Control Sender = sender as Control;
             // Overwritten on every Enter, so the stored color is whatever BackColor was just
-            // before focus arrived.
-            ColorDic[Sender] = Sender.BackColor;
+            // before focus arrived; a color shared with the parent is stored as empty so it is inherited again.
+            ColorDic[Sender] = (Sender.Parent != null && Sender.BackColor == Sender.Parent.BackColor) ? Color.Empty : Sender.BackColor;
             Sender.BackColor = Color.Red;
         }
         /// <summary>
