@@ -166,12 +166,13 @@ namespace IxvoTia.Wo5.GUITools.Helpers
                     "TableSorting ist nicht vollständig initialisiert! SortColumns fehlen");
             }
 
-            // If a helper table already exists in the DataSet it is reused, but the relation and
-            // ID columns stay null here, so the Expression below needs them set by an earlier
-            // creation.
-            if (!tableToSort.DataSet.Tables.Contains(SortTableHelperName))
+            // Each sorted table gets its own helper table and relation; if they already exist in
+            // the DataSet they are reused together with their columns.
+            string helperName = SortTableHelperName + tableToSort.TableName;
+            string relationName = SortHelperRelationName + tableToSort.TableName;
+            if (!tableToSort.DataSet.Tables.Contains(helperName))
             {
-                _SortHelperTable = tableToSort.DataSet.Tables.Add(SortTableHelperName);
+                _SortHelperTable = tableToSort.DataSet.Tables.Add(helperName);
                 Col_ID = new DataColumn(SortTableHelper_ID, typeof(Int32));
                 Col_SortRef = new DataColumn(SortTableHelper_SortRef, typeof(Int32));
                 _SortHelperTable.Columns.AddRange(new DataColumn[] { Col_ID, Col_SortRef });
@@ -180,10 +181,17 @@ namespace IxvoTia.Wo5.GUITools.Helpers
                 // The relation has constraints turned off, with each helper row pointing at a
                 // child's primary key, so its auto-increment ID becomes that row's rank.
                 _SortHelperRelation = tableToSort.ParentRelations.Add(
-                    SortHelperRelationName, 
+                    relationName, 
                     Col_SortRef, 
                     DbManager.EnsurePrimaryKey(tableToSort)[0], 
                     false);
+            }
+            else
+            {
+                _SortHelperTable = tableToSort.DataSet.Tables[helperName];
+                Col_ID = _SortHelperTable.Columns[SortTableHelper_ID];
+                Col_SortRef = _SortHelperTable.Columns[SortTableHelper_SortRef];
+                _SortHelperRelation = tableToSort.ParentRelations[relationName];
             }
 
             _SortResultColumn = tableToSort.Columns[SortResultColumnName];
