@@ -27,10 +27,10 @@ namespace IxvoTia.Wo5.GUITools
                 // header length used by the database that stored the picture.
                 binData = OfficeKitHelpers.GetOLEFieldWithoutHeader(binData, OLEheaderLength);
                 if (binData == null) return null;
-                // The stream is disposed as soon as FromStream returns, although GDI+ usually
-                // expects the stream of a bitmap to stay open for the life of the Image.
-                using (var stream = new System.IO.MemoryStream(binData))
-                    return Image.FromStream(stream);
+                // The stream is left open, as GDI+ expects the stream of a bitmap to stay open
+                // for the life of the Image.
+                var stream = new System.IO.MemoryStream(binData);
+                return Image.FromStream(stream);
             }
             catch (Exception) { return null; }
         }

@@ -52,8 +52,9 @@ namespace IxvoTia.Wo5.GUITools
                 // decoded are ignored without error and leave the current image in place.
                 if (!IxvoTia.OfficeKit.Security.CryptingHelpers.ByteArraysEqual(this.LogoData, value))
                 {
-                    using (MemoryStream stream = new MemoryStream(value))
-                    {
+                    // The stream is left open, as GDI+ expects the stream of a bitmap to stay open
+                    // for the life of the Image (the getter saves it).
+                    MemoryStream stream = new MemoryStream(value);
                         try
                         {
                             this.Image = Image.FromStream(stream);
@@ -63,7 +64,6 @@ namespace IxvoTia.Wo5.GUITools
                             OnLogoDataChanged(EventArgs.Empty);
                         }
                         catch { }
-                    }
                 }
             }
         }

@@ -59,10 +59,9 @@ namespace IxvoTia.OfficeKit.Shared
           case ColumnTypes.Image:
             // Image columns are expected to hold byte arrays. A null value makes the MemoryStream
             // constructor throw.
-            using(MemoryStream stream = new MemoryStream(o as byte[]))
-            {
-              o = System.Drawing.Image.FromStream(stream);
-            }
+            // The stream is left open, as GDI+ expects the stream of a bitmap to stay open for
+            // the life of the Image, which the print draws later.
+            o = System.Drawing.Image.FromStream(new MemoryStream(o as byte[]));
             break;
           default:
             break;
