@@ -89,7 +89,7 @@ namespace IxvoTia.Wo5.GUITools
             if (i == 0)
                 return -1;
             else
-                return Convert.ToDouble(temp.ToString());
+                return Convert.ToDouble(temp.ToString(), System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
