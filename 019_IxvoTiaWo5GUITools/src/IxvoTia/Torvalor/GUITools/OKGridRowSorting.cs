@@ -433,7 +433,7 @@ namespace IxvoTia.Wo5.GUITools
 					if (TargetRowIndex == Owner.CurrentCellAddress.Y)
 					{
 						Owner.NotifyCurrentCellDirty(true);
-						DataRowView RowView = _Owner.DataSource[SourceRowIndex] as DataRowView;
+						DataRowView RowView = _Owner.DataSource[TargetRowIndex] as DataRowView;
 						RowView.EndEdit();
 						return false;
 					}
