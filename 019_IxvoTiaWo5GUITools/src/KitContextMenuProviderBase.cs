@@ -123,7 +123,8 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				if (Opening != null)
 				{
-					ContextMenu.Opening -= Opening;
+					if (ContextMenu != null)
+						ContextMenu.Opening -= Opening;
 					Opening = null;
 				}
 				return false;
@@ -182,7 +183,8 @@ namespace IxvoTia.Wo5.GUITools
 				if (e.Cancel == false)
 					ContextMenu.Opened += Opened;
 			};
-			ContextMenu.Opening += Opening;
+			if (ContextMenu != null)
+				ContextMenu.Opening += Opening;
 
 			return ContextMenu;
 		}
