@@ -174,6 +174,7 @@ namespace IxvoTia.Wo5.GUITools {
           }
         }
 
+        CheckContext();
         if (this.SecureContext) {
           PermissionSet OurPermissionSet = new PermissionSet(PermissionState.Unrestricted);
           OurPermissionSet.Assert();
