@@ -50,8 +50,13 @@ namespace IxvoTia.Wo5.GUITools
                 BaseFilter = dv.RowFilter = value.Filter;
 
                 FilterBindingSource.DataSource = dv;
-                if (!string.IsNullOrEmpty(Filter))
-                    FilterBindingSource.Filter = Filter;
+                if (!string.IsNullOrEmpty(_Filter))
+                {
+                    // combined with the collection's own filter, as the Filter setter does
+                    if (string.IsNullOrEmpty(BaseFilter))
+                        BaseFilter = bool.TrueString;
+                    FilterBindingSource.Filter = string.Format("({0})AND({1})", BaseFilter, _Filter);
+                }
                 ListBox.DataSource = FilterBindingSource;
                 // The handler is attached after the data source is set, so the binding done here
                 // does not set off a checked-state pass through it.
@@ -224,6 +229,12 @@ namespace IxvoTia.Wo5.GUITools
                     _Filter = value;
                     if (null != FilterBindingSource)
                     {
+                        if (null == BusinessClassCollection)
+                        {
+                            var cur = FilterBindingSource.Filter;
+                            if (string.IsNullOrEmpty(cur) || !cur.StartsWith(string.Format("({0})AND(", BaseFilter)))
+                                BaseFilter = cur;
+                        }
                         // Empty parts become "True" so the combined expression stays valid, for
                         // example "(True)AND(True)".
                         if (string.IsNullOrEmpty(value))
@@ -363,7 +374,7 @@ namespace IxvoTia.Wo5.GUITools
             #endregion
             // The row is looked up by list index, so the index must match the position in the
             // bound BindingSource.
-            var dr = DataTableInBindingSourceTools.GetDataRow((BindingSource)DataSource, e.Index);
+            var dr = DataTableInBindingSourceTools.GetDataRow((BindingSource)ListBox.DataSource, e.Index);
             var key = dr[CommonMember];
 
             var sel = CreateResultSelect(Filters, CommonMember, key);
@@ -383,7 +394,7 @@ namespace IxvoTia.Wo5.GUITools
                         // Applying the result filters first lets the new row fall inside the
                         // result view it has to appear in.
                         DataTableInBindingSourceTools.ApplyFiltersToRow(rdr, Filters);
-                        rdr[CommonMember] = DataTableInBindingSourceTools.GetDataRow((BindingSource)DataSource, e.Index)[CommonMember];
+                        rdr[CommonMember] = key;
                         rdt.Rows.Add(rdr);
                     }
                 }
@@ -416,12 +427,16 @@ namespace IxvoTia.Wo5.GUITools
         {
             var sb = new System.Text.StringBuilder();
             // String keys are quoted with single quotes doubled, so O'Brien becomes
-            // ([Name]='O''Brien'); other keys use their default ToString text, which depends on
-            // the type and culture.
-            if (Key is string)
+            // ([Name]='O''Brien'); null keys use IS NULL, dates use #...# and other keys use
+            // their invariant-culture text.
+            if (null == Key || Key is System.DBNull)
+                sb.Append("([").Append(Field).Append("] IS NULL)");
+            else if (Key is string)
                 sb.Append("([").Append(Field).Append("]='").Append(((string)Key).Replace("'", "''")).Append("')");
+            else if (Key is System.DateTime)
+                sb.Append("([").Append(Field).Append("]=#").Append(((System.DateTime)Key).ToString(System.Globalization.CultureInfo.InvariantCulture)).Append("#)");
             else
-                sb.Append("([").Append(Field).Append("]=").Append(Key).Append(')');
+                sb.Append("([").Append(Field).Append("]=").Append(System.Convert.ToString(Key, System.Globalization.CultureInfo.InvariantCulture)).Append(')');
             foreach (var r in Filters)
                 sb.Append(" AND (").Append(r).Append(')');
             return sb.ToString();
@@ -449,9 +464,9 @@ namespace IxvoTia.Wo5.GUITools
             #endregion
 
 
-            for (int i = 0; i < ((BindingSource)DataSource).Count; i++)
+            for (int i = 0; i < ((BindingSource)ListBox.DataSource).Count; i++)
             {
-                var dr = DataTableInBindingSourceTools.GetDataRow((BindingSource)DataSource, i);
+                var dr = DataTableInBindingSourceTools.GetDataRow((BindingSource)ListBox.DataSource, i);
                 // A null row ends the loop, and all items after it keep their present check state.
                 if (null == dr)
                     break;
