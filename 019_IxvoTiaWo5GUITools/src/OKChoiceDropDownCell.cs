@@ -212,6 +212,7 @@ namespace IxvoTia.Wo5.GUITools
             // Disconnect the EditButtonClick event handler so that it
             // does not function after the control is detached from the cell.
             this.EditingComboBox.EditButtonClick -= new OKCombobox.EditButtonClickHandler(this.EditButtonClickHandler);
+            this.EditingComboBox.DropDown -= new EventHandler(ComboBox_DropDown);
             this.EditingComboBox = null;
         }
 
@@ -290,21 +291,22 @@ namespace IxvoTia.Wo5.GUITools
             {
                 // Rows other than the current one are formatted here by looking up the display
                 // text for the stored key, but only while another cell is being edited.
-                if (this.RowIndex != -1 && this.DataGridView.CurrentCellAddress.Y != rowIndex && !IsInEditMode && this.DataGridView.EditingControl != null)
+                if (this.RowIndex != -1 && this.DataGridView.CurrentCellAddress.Y != rowIndex && !IsInEditMode && this.DataGridView.EditingControl != null && this.DataSource is BindingSource)
                 {
                     DataTable dt = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataSource);
-                    // A null or DBNull value is looked up as key 1. The DataSource must be a
-                    // BindingSource; the cast fails otherwise.
-                    DataRow[] rows = dt.Select(string.Format("[{0}]={1}", this.ValueMember, value == null || value is DBNull ? 1 : value));
+                    // A null or DBNull value is looked up as key 1. Without an attached table no
+                    // row is matched.
+                    DataRow[] rows = dt == null ? new DataRow[0] : dt.Select(string.Format("[{0}]={1}", this.ValueMember, value == null || value is DBNull ? 1 : value));
 
                     if (rows.Length == 1)
                         return rows[0][this.DisplayMember].ToString();
                     else
                     {
-                        // With no single match, null is returned and the cell is scheduled to be
-                        // redrawn again.
-                        this.DataGridView.Invoke(new Action<DataGridViewCell>(this.DataGridView.InvalidateCell), this);
-                        return null;
+                        // With no single match, the value is formatted the standard way.
+                        return base.GetFormattedValue(value, rowIndex,
+                                 ref cellStyle,
+                                 valueTypeConverter,
+                                 formattedValueTypeConverter, context);
                     }
 
                 }
