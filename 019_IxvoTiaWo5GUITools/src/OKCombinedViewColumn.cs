@@ -81,7 +81,10 @@ namespace IxvoTia.Wo5.GUITools
             {
                 case ListChangedType.ItemAdded:
                 case ListChangedType.ItemChanged:
-                    RefreshRow(actualDataGridView.CurrentRow, true);
+                    if (actualDataGridView.CurrentRow != null)
+                    {
+                        RefreshRow(actualDataGridView.CurrentRow, true);
+                    }
                     break;
                 case ListChangedType.PropertyDescriptorAdded:
                 case ListChangedType.PropertyDescriptorDeleted:
