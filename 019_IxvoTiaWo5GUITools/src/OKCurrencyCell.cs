@@ -69,7 +69,7 @@ namespace IxvoTia.Wo5.GUITools {
     public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle) {
       // The editor starts from the raw Value, not the formatted text. A shared cell (RowIndex -1)
       // starts empty.
-      base.InitializeEditingControl(rowIndex, this.RowIndex == -1 ? string.Empty : this.Value.ToString(), dataGridViewCellStyle);
+      base.InitializeEditingControl(rowIndex, this.RowIndex == -1 ? string.Empty : Convert.ToString(this.Value), dataGridViewCellStyle);
     }
 
     private bool IsRoundedDisplay = false;
