@@ -1068,6 +1068,8 @@ namespace IxvoTia.Wo5.GUITools
               this._DropDownKryptonTextBox = null;
             this._DropDownControl = value;
           }
+          else if (value != null)
+            this._DropDownControl = value;
         }
       }
       private bool ShouldSerializeDropDownTextBox()
