@@ -24,6 +24,7 @@ namespace IxvoTia.Wo5.GUITools {
         private System.ComponentModel.IContainer components;
         private ContextMenuCreationHelper CMCHelper = new ContextMenuCreationHelper();
         object LastDate;
+        DateTime ContextMenuDateDay;
 
         public OKDateBox()
         {
@@ -45,9 +46,9 @@ namespace IxvoTia.Wo5.GUITools {
 
         protected virtual void AddContextMenuDate()
         {
-            // The menu is built once and then reused. The dates in its labels are those of the day
-            // it was first built, while clicks compute from the current day via the tag.
-            if(ContextMenuDate == null)
+            // The menu is built once per day and then reused. It is rebuilt when the day changes,
+            // so its labels match the dates that clicks compute from the current day via the tag.
+            if(ContextMenuDate == null || ContextMenuDateDay != DateTime.Today)
             {
             OKContextMenu ctxMenuDatum = new OKContextMenu();
             KryptonContextMenuItems cmD1 = new KryptonContextMenuItems();
@@ -135,6 +136,7 @@ namespace IxvoTia.Wo5.GUITools {
             ctxMenuDatum.Items.Add(cmD1);
 
             ContextMenuDate = ctxMenuDatum;
+            ContextMenuDateDay = DateTime.Today;
             }
         }
 

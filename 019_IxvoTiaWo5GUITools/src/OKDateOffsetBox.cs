@@ -33,6 +33,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         private DateOffsets CurrentOffset;
         private OfficeKit.Krypton.Toolkit.KryptonContextMenuItem[] items = null;
+        private OfficeKit.Krypton.Toolkit.KryptonContextMenuItems MenuGroup = null;
 
         public OKDateOffsetBox()
             : base()
@@ -45,7 +46,7 @@ namespace IxvoTia.Wo5.GUITools
             // Builds the menu group only once; later calls see items set and skip it.
             if (items == null)
             {
-                OfficeKit.Krypton.Toolkit.KryptonContextMenuItems MenuGroup = new OfficeKit.Krypton.Toolkit.KryptonContextMenuItems();
+                MenuGroup = new OfficeKit.Krypton.Toolkit.KryptonContextMenuItems();
                 MenuGroup.Items.Add(new OfficeKit.Krypton.Toolkit.KryptonContextMenuHeading("relativen Datums-Offset berechnen von"));
                 List<OfficeKit.Krypton.Toolkit.KryptonContextMenuItem> Results = new List<OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>();
                 foreach (DateOffsets off in Enum.GetValues(typeof(DateOffsets)))
@@ -59,9 +60,11 @@ namespace IxvoTia.Wo5.GUITools
                     // Keeps the menu open after a click so the checked mark can be seen.
                     item.AutoClose = false;
                 }
-                ContextMenuDate.Items.Add(MenuGroup);
                 items = Results.ToArray();
             }
+            // The date box builds its menu anew on a new day; the new menu gets the group too.
+            if (!ContextMenuDate.Items.Contains(MenuGroup))
+                ContextMenuDate.Items.Add(MenuGroup);
         }
 
         void item_Click(object sender, EventArgs e)
