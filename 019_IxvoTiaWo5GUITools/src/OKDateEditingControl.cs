@@ -309,13 +309,15 @@ namespace IxvoTia.Wo5.GUITools
         public bool EditingControlWantsInputKey(Keys key, bool dataGridViewWantsInputKey)
         {
             // Let the date box handle keys that are not handled by the GridView.
-            switch (key & Keys.KeyCode)
+            switch (key & (Keys.KeyCode | Keys.Control))
             {
+                case Keys.Left | Keys.Control:
                 case Keys.Left:
                     // Left stays in the box while the caret can still move or a selection can be
                     // collapsed; otherwise the grid moves to the neighbouring cell.
                     return (SelectionStart != 0) || SelectionLength != 0;
 
+                case Keys.Right | Keys.Control:
                 case Keys.Right:
                     return (SelectionStart != Text.Length) || SelectionLength != 0;
 
