@@ -130,7 +130,12 @@ namespace IxvoTia.Wo5.GUITools
                         }
                     }
 
+                    var testItem = items[testControl];
+                    var testItemDispose = null == testItem ? null : testItem.GetType().GetMethod("Dispose", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    if (null != testItemDispose)
+                        testItemDispose.Invoke(testItem, null);
                     items.Remove(testControl);
+                    testControl.Dispose();
 
                     if (null == ErrorInfoType)
                         if (Debugger.IsAttached)
