@@ -130,7 +130,7 @@ namespace  IxvoTia.Wo5.GUITools
 
             // Non-control components are never serialized here, because their alignment comes from
             // GlobalErrorIconAlignment and not from a value set per component.
-            return ErrorOwner is Control && GetIconAlignment(ErrorOwner) != ErrorIconAlignment.TopLeft;
+            return ErrorOwner is Control && GetIconAlignment(ErrorOwner) != ErrorIconAlignment.MiddleRight;
         }
 
         public void SetIconPadding(IComponent ErrorOwner, int IconPadding)
@@ -183,9 +183,9 @@ namespace  IxvoTia.Wo5.GUITools
         public string ErrorText
         {
             // ActualControl may be any control; these LateBinding properties just forward to the
-            // methods taking an owner, and a null ActualControl goes down the non-control branch.
-            get { return GetError(ActualControl); }
-            set { SetError(ActualControl, value); }
+            // methods taking an owner, and a null ActualControl reads as no error and ignores writes.
+            get { return ActualControl == null ? null : GetError(ActualControl); }
+            set { if (ActualControl != null) SetError(ActualControl, value); }
         }
 
 
@@ -375,10 +375,9 @@ namespace  IxvoTia.Wo5.GUITools
             EventHandler handler;
             if (!ErrorChangedHandler.TryGetValue(component, out handler))
             {
-                // The first handler for a component is rebuilt from value.Method only, so any
-                // target instance of the supplied delegate is not carried over; later handlers are
-                // combined as they are given.
-                handler = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), value.Method);
+                // The first handler for a component is rebuilt from value.Target and value.Method;
+                // later handlers are combined as they are given.
+                handler = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), value.Target, value.Method);
                 ErrorChangedHandler[component] = handler;
             }
             else
