@@ -104,6 +104,7 @@ namespace IxvoTia.Wo5.GUITools
             {
                 this.AttachColumnVisibilityProviders();
             }
+            this.OnVisibleChanged_RowHeightMode();
 
             base.OnVisibleChanged(e);
         }
@@ -248,6 +249,10 @@ namespace IxvoTia.Wo5.GUITools
 
         private void CopyCellContentToClipBoard(object sender, EventArgs e)
         {
+            if (this.CurrentCellAddress.X < 0 || this.CurrentCellAddress.Y < 0)
+            {
+                return;
+            }
             DataGridViewCell dg = this.Rows[this.CurrentCellAddress.Y].Cells[this.CurrentCellAddress.X];
             var text = dg.Value == null ? null : dg.Value.ToString();
             if (string.IsNullOrEmpty(text))
@@ -467,6 +472,18 @@ namespace IxvoTia.Wo5.GUITools
             Control EditingControl;
             DataGridViewCell CurrentCell;
             EventArgs ChildEventArgs;
+            public Control Control
+            {
+                get { return this.EditingControl; }
+            }
+            public DataGridViewCell Cell
+            {
+                get { return this.CurrentCell; }
+            }
+            public EventArgs InnerEventArgs
+            {
+                get { return this.ChildEventArgs; }
+            }
             public EditingControlStandardEventArgs(Control EditingControl, DataGridViewCell CurrentCell, EventArgs ChildEventArgs)
             {
                 this.EditingControl = EditingControl;
@@ -817,7 +834,12 @@ namespace IxvoTia.Wo5.GUITools
         public void MoveRow(RowMoveDirection MRD)
         {
             var x1 = this.CurrentRow;
-            var x2 = this.Rows[x1.Index + 1];
+            var target = MRD == RowMoveDirection.Up ? x1.Index - 1 : x1.Index + 1;
+            if (target < 0 || target >= this.Rows.Count)
+            {
+                return;
+            }
+            var x2 = this.Rows[target];
             for (int i = 0; i < x1.Cells.Count; i++)
             {
                 if (!x1.Cells[i].ReadOnly)
@@ -1931,6 +1953,20 @@ namespace IxvoTia.Wo5.GUITools
                 this.SortRequest(this, e);
             }
         }
+        protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
+        {
+            this.HeaderClickSorting = true;
+            try
+            {
+                base.OnColumnHeaderMouseClick(e);
+            }
+            finally
+            {
+                this.HeaderClickSorting = false;
+            }
+        }
+        private bool HeaderClickSorting;
+
         public override void Sort(DataGridViewColumn dataGridViewColumn, ListSortDirection direction)
         {
             if (this.NonSortableMode)
@@ -1945,10 +1981,15 @@ namespace IxvoTia.Wo5.GUITools
                 var olbd = dataGridViewColumn as OKChoiceDropDownColumn;
                 if (olbd != null && (olbd.HasSortHelperColumn || olbd.CreateSortHelperColumn()))
                 {
-                    direction = dataGridViewColumn.HeaderCell.SortGlyphDirection == SortOrder.Descending ? ListSortDirection.Descending : ListSortDirection.Ascending;
+                    // sorted through its helper column, it is no SortedColumn of the grid, whose header click always asks for Ascending:
+                    // the click turns the order its glyph shows
+                    if (this.HeaderClickSorting && dataGridViewColumn.HeaderCell.SortGlyphDirection == SortOrder.Ascending)
+                    {
+                        direction = ListSortDirection.Descending;
+                    }
                     var col = olbd.SortHelperColumn;
                     this.DataSource.Sort = direction == ListSortDirection.Ascending ? col.ColumnName : col.ColumnName + " DESC";
-                    dataGridViewColumn.HeaderCell.SortGlyphDirection = direction == ListSortDirection.Ascending ? SortOrder.Descending : SortOrder.Ascending;
+                    dataGridViewColumn.HeaderCell.SortGlyphDirection = direction == ListSortDirection.Ascending ? SortOrder.Ascending : SortOrder.Descending;
                 }
                 else
                 {
