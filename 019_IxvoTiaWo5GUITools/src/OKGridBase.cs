@@ -280,7 +280,7 @@ namespace IxvoTia.Wo5.GUITools
         if (_InfoGridNoData != value)
         {
           _InfoGridNoData = value;
-          Invalidate(UpdateRectangle);
+          Invalidate(UpdateRectangle.IsEmpty ? ClientRectangle : UpdateRectangle);
         }
       }
     }
@@ -314,7 +314,7 @@ namespace IxvoTia.Wo5.GUITools
         if (_InfoGrid != value)
         {
           _InfoGrid = value;
-          Invalidate(UpdateRectangle);
+          Invalidate(UpdateRectangle.IsEmpty ? ClientRectangle : UpdateRectangle);
         }
       }
     }
@@ -754,6 +754,7 @@ namespace IxvoTia.Wo5.GUITools
       PaintSuspendCount--;
       if (!IsDisposed && !Disposing && !PaintSuspended && PaintSuspendImg != null)
       {
+        PaintSuspendImg.Dispose();
         PaintSuspendImg = null;
         if (IxvoTia.OfficeKit.RemoteLoader.Loader.PublicTrace.TraceVerbose)
         {
@@ -798,7 +799,10 @@ namespace IxvoTia.Wo5.GUITools
           this.SuspendLayout();
           try
           {
-            OnPaint(new PaintEventArgs(this.CreateGraphics(), this.Bounds));
+            using (Graphics g = this.CreateGraphics())
+            {
+              OnPaint(new PaintEventArgs(g, this.Bounds));
+            }
           }
           finally
           {
@@ -838,7 +842,7 @@ namespace IxvoTia.Wo5.GUITools
         Rectangle rc = e.ClipRectangle;
         if (rc.Height > PaintSuspendImg.Height)
         {
-          e.Graphics.FillRectangle(new SolidBrush(Color.WhiteSmoke), 0, PaintSuspendImg.Height, e.ClipRectangle.Width, e.ClipRectangle.Height - PaintSuspendImg.Height);
+          e.Graphics.FillRectangle(Brushes.WhiteSmoke, 0, PaintSuspendImg.Height, e.ClipRectangle.Width, e.ClipRectangle.Height - PaintSuspendImg.Height);
         }
         PaintRequested = true;
       }
@@ -890,7 +894,8 @@ namespace IxvoTia.Wo5.GUITools
               // Das Editingcontrol setzt seinen Wert immer wenn der Zelleninhalt
               // gesetzt wird. Das muss in unserem Fall aber verhindert werden.
 
-              ((IDataGridViewEditingControl)EditingControl).EditingControlValueChanged = false;
+              if (EditingControl != null)
+                ((IDataGridViewEditingControl)EditingControl).EditingControlValueChanged = false;
               NotifyCurrentCellDirty(false);
 
               this.EndEdit(DataGridViewDataErrorContexts.InitialValueRestoration);
@@ -1537,6 +1542,7 @@ Environment.NewLine, "Grid-Fehler", MessageBoxButtons.AbortRetryIgnore)) {
       // an edit.
       if (e.Modifiers == Keys.None && e.KeyCode == Keys.Delete)
       {
+        this.KeyUp -= OKGridBase_DeleteKeyUp;
         this.KeyUp += OKGridBase_DeleteKeyUp;
       }
       else
