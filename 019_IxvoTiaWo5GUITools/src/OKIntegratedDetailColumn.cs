@@ -53,7 +53,7 @@ namespace IxvoTia.Wo5.GUITools {
 
         // Column attributes and behaviour
 
-        [DefaultValue(DataGridViewColumnSortMode.Automatic)]
+        [DefaultValue(DataGridViewColumnSortMode.NotSortable)]
         public new DataGridViewColumnSortMode SortMode {
             get { return base.SortMode; }
 
@@ -169,9 +169,8 @@ namespace IxvoTia.Wo5.GUITools {
 
             if (cell != null) {
                 cell._ValueColumnName = this._ValueColumnName;
-                // Reads the property rather than the field, which resolves and caches the column.
-                // SourceTable must be set before cloning.
-                cell._ValueColumn = this.ValueColumn;
+                // Copies the cached column, if any; otherwise the clone resolves it on first use.
+                cell._ValueColumn = this._ValueColumn;
                 cell._SourceTable = this._SourceTable;
                 cell._Expression = this._Expression;
             }
@@ -181,22 +180,22 @@ namespace IxvoTia.Wo5.GUITools {
 
         // General appearance properties
 
-        public override Type ValueType { get { return this.ValueColumn.DataType; } }
+        public override Type ValueType { get { return this.ValueColumn != null ? this.ValueColumn.DataType : base.ValueType; } }
         public override Type FormattedValueType { get { return typeof(string); } }
         /// <summary>
         /// The cell is read-only whenever the looked-up column is. Setting false cannot override
         /// that.
         /// </summary>
         public override bool ReadOnly {
-            get { return base.ReadOnly || this.ValueColumn.ReadOnly; }
-            set { base.ReadOnly = value || this.ValueColumn.ReadOnly; }
+            get { return base.ReadOnly || (this.ValueColumn != null && this.ValueColumn.ReadOnly); }
+            set { base.ReadOnly = value || (this.ValueColumn != null && this.ValueColumn.ReadOnly); }
         }
 
         internal string ValueColumnName {
             get { return this._ValueColumnName; }
             set {
                 // A new name drops the cached column so it is resolved again. Setting SourceTable
-                // does not clear the cache.
+                // clears the cache as well.
                 if (this._ValueColumnName != value) {
                     this._ValueColumnName = value;
                     this._ValueColumn = null;
@@ -206,8 +205,9 @@ namespace IxvoTia.Wo5.GUITools {
 
         private DataColumn ValueColumn {
             get {
-                // Resolved on first use. Stays null if SourceTable has no column of that name.
-                if (this._ValueColumn == null) {
+                // Resolved on first use. Stays null if there is no SourceTable or it has no column
+                // of that name.
+                if (this._ValueColumn == null && this.SourceTable != null) {
                     this._ValueColumn = this.SourceTable.Columns[this.ValueColumnName];
                 }
                 return this._ValueColumn;
@@ -219,7 +219,10 @@ namespace IxvoTia.Wo5.GUITools {
                 return this._SourceTable;
             }
             set {
-                this._SourceTable = value;
+                if (this._SourceTable != value) {
+                    this._SourceTable = value;
+                    this._ValueColumn = null;
+                }
             }
         }
 
@@ -238,7 +241,7 @@ namespace IxvoTia.Wo5.GUITools {
         /// </summary>
         protected override object GetValue(int rowIndex) {
             object nValue = base.GetValue(rowIndex);
-            if (this.SourceTable == null) {
+            if (this.SourceTable == null || nValue == null || nValue == DBNull.Value) {
                 return string.Empty;
             }
             DataRow[] rows = this.SourceTable.Select(string.Format(this.Expression, nValue));
@@ -266,7 +269,7 @@ namespace IxvoTia.Wo5.GUITools {
         protected override bool SetValue(int rowIndex, object value) {
             // The base getter returns the raw key, not the looked-up value from the override.
             object nValue = base.GetValue(rowIndex);
-            if (nValue == null) {
+            if (nValue == null || nValue == DBNull.Value) {
                 return false;
             }
             if (this.ReadOnly) {
