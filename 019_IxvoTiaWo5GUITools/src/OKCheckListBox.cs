@@ -146,7 +146,7 @@ namespace IxvoTia.Wo5.GUITools
                     // Sorting by DisplayMember is applied only when the member really changes and
                     // the data source is a BindingSource.
                     if (_DoSortingByDisplayMember && !string.IsNullOrEmpty(value))
-                        if (DataSource is BindingSource)
+                        if (DataSource is BindingSource && ((BindingSource)DataSource).SupportsSorting)
                             ((BindingSource)DataSource).Sort = value;
                 }
 

@@ -50,7 +50,7 @@ namespace IxvoTia.Wo5.GUITools {
         /// becomes the Sort expression, ascending by default.
         /// </summary>
         private void SetSortingByDisplayMember() {
-            if (this._DoSortingByDisplayMember && !string.IsNullOrEmpty(this.DisplayMember) && this.DataSource is BindingSource) {
+            if (this._DoSortingByDisplayMember && !string.IsNullOrEmpty(this.DisplayMember) && this.DataSource is BindingSource && ((BindingSource)this.DataSource).SupportsSorting) {
                 ((BindingSource)this.DataSource).Sort = this.DisplayMember;
             }
         }
