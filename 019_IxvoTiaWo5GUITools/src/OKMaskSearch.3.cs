@@ -18,6 +18,9 @@ namespace IxvoTia.Wo5.GUITools
 	{
 		#region "private"
 
+		// Distance by which the master data rows are currently moved up for View.StammdatenEigen.
+		private int stammdatenEigenShift;
+
         /// <summary>
         /// Recomputes visibility, position, width, tab order and field colours of all panels from
         /// ShowMode, ViewMode and OrientationMode, then sets the control's own Height to the bottom
@@ -112,6 +115,31 @@ namespace IxvoTia.Wo5.GUITools
 					_Kundennummer.Visible = true;
                     UStIdLbl.Visible = true;
 					_UStId.Visible = true;
+
+                    // Rows moved up by View.StammdatenEigen are put back to their original positions.
+                    if (stammdatenEigenShift != 0)
+                    {
+                        AnredeTitelLbl.Top += stammdatenEigenShift;
+                        _Anrede.Top += stammdatenEigenShift;
+                        _Titel.Top += stammdatenEigenShift;
+                        VornameLbl.Top += stammdatenEigenShift;
+                        _Vorname.Top += stammdatenEigenShift;
+                        NachnameLbl.Top += stammdatenEigenShift;
+                        _Nachname.Top += stammdatenEigenShift;
+                        FirmaLbl.Top += stammdatenEigenShift;
+                        _Firma.Top += stammdatenEigenShift;
+                        Zusatz1Lbl.Top += stammdatenEigenShift;
+                        _Zusatz1.Top += stammdatenEigenShift;
+                        Zusatz2Lbl.Top += stammdatenEigenShift;
+                        _Zusatz2.Top += stammdatenEigenShift;
+                        StrasseLbl.Top += stammdatenEigenShift;
+                        _Strasse.Top += stammdatenEigenShift;
+                        LandPLZOrtLbl.Top += stammdatenEigenShift;
+                        _Land.Top += stammdatenEigenShift;
+                        _PLZ.Top += stammdatenEigenShift;
+                        _Ort.Top += stammdatenEigenShift;
+                        stammdatenEigenShift = 0;
+                    }
 
                     // The first button of the customer number field is only visible in input mode.
                     // The count check avoids an index error when no button specs are defined.
@@ -260,6 +288,7 @@ namespace IxvoTia.Wo5.GUITools
                             _Land.Top -= diff;
                             _PLZ.Top -= diff;
                             _Ort.Top -= diff;
+                            stammdatenEigenShift = diff;
 
 							Stammdaten.Visible = true;
 							Stammdaten.Left = 0;
@@ -482,8 +511,9 @@ namespace IxvoTia.Wo5.GUITools
 								// bank code and bank name, and the reference number field takes
 								// the former IBAN position. The old IBAN coordinates are saved
 								// before they are overwritten; the names of the saved variables do
-								// not match what they hold.
-								if (ViewMode == View.Info_Konto_SEPA_Fremd)
+								// not match what they hold. A later pass finds IBAN already in the
+								// bank code's place and leaves the rows where they are.
+								if (ViewMode == View.Info_Konto_SEPA_Fremd && _IBAN.Top != _BLZ.Top)
 								{
 									// SEPA: BIC, IBAN,
 									int _1left = _IBAN.Left, _1ktop = _IBAN.Top, _2ktop = IBANLbl.Left, _3ktop = IBANLbl.Top;
@@ -501,7 +531,7 @@ namespace IxvoTia.Wo5.GUITools
 									_BIC.Left = _Bank.Left;
 									_BIC.Top = _Bank.Top;
 
-									MandatsrefNrLbl.Visible = false;
+									MandatsrefNrLbl.Visible = true;
 									MandatsrefNrLbl.Left = _2ktop;
 									MandatsrefNrLbl.Top = _3ktop;
 									_MandatsrefNr.Left = _1left;
