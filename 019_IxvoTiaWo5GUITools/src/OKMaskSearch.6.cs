@@ -818,7 +818,7 @@ namespace IxvoTia.Wo5.GUITools
 		private void _PLZ_SearchRequest(object sender, EventArgs e)
 		{
 			//Erst suchen wenn zumindest das erste Zeichen eingegeben wurde
-			if (((Control)sender).Text.Length > 1)
+			if (((Control)sender).Text.Length >= 1)
 				Cmd_Lookup_PLZ.PerformExecute();
 		}
 		#endregion
