@@ -238,8 +238,9 @@ namespace IxvoTia.Wo5.GUITools
         {
           for (int i = 0; i < SearchPersonDropDownConfig.Length; i++)
           {
-            yield return (new Accessor(delegate() {return(SearchPersonDropDownConfig[i]);},
-                                       delegate(byte[] data){SearchPersonDropDownConfig[i] = data;}));
+            int index = i;
+            yield return (new Accessor(delegate() {return(SearchPersonDropDownConfig[index]);},
+                                       delegate(byte[] data){SearchPersonDropDownConfig[index] = data;}));
           }
         }
       }
