@@ -460,6 +460,7 @@ namespace IxvoTia.Wo5.GUITools
         /// </summary>
         protected bool TryNameFirmaOptimizing(DbManager.ISession SearchSession)
         {
+            var OldMaxRowCount = SearchSession.MaxRowCount;
             SearchSession.MaxRowCount = Int32.MinValue;
             String SQL = DbManager.SearchSessionGetMainSelect(SearchSession);
             // Only the select list before the first "WHERE" is used to build the alias dictionary.
@@ -505,6 +506,10 @@ namespace IxvoTia.Wo5.GUITools
 
 
                 DbManager.SearchSessionSetMainSelect(SearchSession, SQL, AliasDictionary);
+            }
+            else
+            {
+                SearchSession.MaxRowCount = OldMaxRowCount;
             }
 
             return Optimized;
