@@ -121,9 +121,8 @@ namespace IxvoTia.Wo5.GUITools
 
             if (_MarkTextOnEnter)
             {
-                // Selects the length of Value's default string form, which can differ from the
-                // shown text when decimal places or thousands separators are set.
-                base.Select(0, base.Value.ToString().Length);
+                // Selects the whole shown text, including decimal places and thousands separators.
+                base.Select(0, base.Text.Length);
             }
 
             // Focus raises the event only with a non-empty info text; leaving always raises it
@@ -144,9 +143,9 @@ namespace IxvoTia.Wo5.GUITools
             }
             else
             {
-                // Both back and content colour are set to the common back colour.
+                // Back and content colour are set to the common back and content colours.
                 base.StateActive.Back.Color1 = base.StateCommon.Back.Color1;
-                base.StateActive.Content.Color1 = base.StateCommon.Back.Color1;
+                base.StateActive.Content.Color1 = base.StateCommon.Content.Color1;
             }
             base.OnLeave(e);
 
