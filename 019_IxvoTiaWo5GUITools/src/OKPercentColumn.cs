@@ -165,13 +165,14 @@ namespace IxvoTia.Wo5.GUITools {
             if (formattedValue is string)
                 formattedValue = System.Text.RegularExpressions.Regex.Replace((string)formattedValue, @"(\s*%)|((?<=(-|\+))\s*)", string.Empty).Trim();
 
-            // Parse errors are swallowed, so text that does not parse is stored as 0.
+            // Parse errors are passed on to the grid, so text that does not parse is reported as a data error;
+            // an emptied cell stays 0.
             object result = 0.0;
 
             try {
                 result = base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
             }
-            catch { }
+            catch { if (!string.Empty.Equals(formattedValue)) throw; }
 
             // Only double results are scaled, so 12.5 becomes 0.125. Any other result the base
             // returns passes through unchanged.
