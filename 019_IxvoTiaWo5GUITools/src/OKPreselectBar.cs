@@ -190,10 +190,10 @@ namespace IxvoTia.Wo5.GUITools
                 {
                     OkComboBoxPreselect.DataSource = value.ConditionSource;
                     OkComboBoxPreselect.DisplayMember = "DisplayText";
-                    if (value.ConditionSource != null)
+                    if (value.ConditionSource != null && value.ConditionSource.Count > 0)
                     {
-                        // An index beyond the list falls back to the first entry. A null source
-                        // leaves the selection as it is.
+                        // An index beyond the list falls back to the first entry. A null or empty
+                        // source leaves the selection as it is.
                         OkComboBoxPreselect.SelectedIndex = value.SelectionIndex < value.ConditionSource.Count ? value.SelectionIndex : 0;
                     }
                 }
