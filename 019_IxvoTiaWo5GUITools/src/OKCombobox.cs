@@ -262,15 +262,15 @@ namespace IxvoTia.Wo5.GUITools
                         }
                         else
                         {                            
-                            // If the named target cannot take focus, focus moves forward from that
-                            // target, always forward, even on Shift+Tab.
+                            // If the named target cannot take focus, focus moves on from that
+                            // target in the same direction.
                             if (NextControl.CanFocus && NextControl.TabStop)
                             {                                
                                 NextControl.Focus();                                
                             }
                             else
                             {
-                                GUIHelpers.GoToNextControlInTabOrder(NextControl, true);
+                                GUIHelpers.GoToNextControlInTabOrder(NextControl, !e.Shift);
                             }                                                                              
 
                             e.SuppressKeyPress = true;                       

@@ -196,11 +196,11 @@ namespace IxvoTia.Wo5.GUITools
                     if (ct != null)
                     {
                         // A target that cannot take focus is used as a starting point, and focus
-                        // moves to the control after it.
+                        // moves on from it in the same direction.
                         if (ct.CanFocus && ct.TabStop)
                             ct.Focus();
                         else
-                            GUIHelpers.GoToNextControlInTabOrder(ct, true);
+                            GUIHelpers.GoToNextControlInTabOrder(ct, !e.Shift);
 
                         e.SuppressKeyPress = true;
                     }

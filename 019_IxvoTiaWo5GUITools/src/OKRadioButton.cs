@@ -44,13 +44,13 @@ namespace IxvoTia.Wo5.GUITools
             Control ctrl = e.Shift ? _PreviousTabControl : _NextTabControl;
             if (ctrl != null)
             {
-                // If the target can't take focus, focus goes to the control after it in tab order
-                // instead.
+                // If the target can't take focus, focus moves on from it in tab order in the same
+                // direction instead.
                 if (ctrl.CanFocus && ctrl.TabStop)
                     ctrl.Focus();
                 else
                 {
-                    GUIHelpers.GoToNextControlInTabOrder(ctrl, true);
+                    GUIHelpers.GoToNextControlInTabOrder(ctrl, !e.Shift);
                 }
                 // Suppresses the key so the Tab or Enter does not reach the control that now has
                 // focus.

@@ -80,7 +80,7 @@ namespace IxvoTia.Wo5.GUITools
                         if (ct.CanFocus && ct.TabStop)
                             ct.Focus();
                         else
-                            GUIHelpers.GoToNextControlInTabOrder(ct, true);
+                            GUIHelpers.GoToNextControlInTabOrder(ct, !e.Shift);
 
                         e.SuppressKeyPress = true;
                     }
