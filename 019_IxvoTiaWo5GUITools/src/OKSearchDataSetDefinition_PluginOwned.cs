@@ -150,12 +150,13 @@ namespace IxvoTia.Wo5.GUITools {
          // without it the name stands alone.
          string format = UseConfigId ? "{0}_{1}" : "{0}";
 
-         // GetInitInfo must be assigned before a URI is built, and OwnerInfo must be non-null for
-         // the call below.
+         // GetInitInfo must be assigned before a URI is built; without an OwnerInfo no plugin
+         // info is passed to the call below.
          PluginHostInfo.PluginInitInfo info = GetInitInfo();
+         IPluginHelperHandling ownerInfo = OwnerInfo;
          
          return OfficeKitHelpers.GetDataSetURI(OfficeKitHelpers.DataSetTarget.Plugin,
-            OwnerInfo.GetPluginInfo(),
+            ownerInfo != null ? ownerInfo.GetPluginInfo() : null,
             string.Format("{0}.{1}", info.CompanyId, info.PluginId),
             string.Format(format, SearchSessionName, info.ConfigurationId));
       }
