@@ -102,6 +102,8 @@ namespace IxvoTia.Wo5.GUITools
                     break;
 
                 case System.Windows.Forms.Keys.A:
+                    if (!e.Control)
+                        goto default;
                     break;
 
                 case System.Windows.Forms.Keys.F2:
