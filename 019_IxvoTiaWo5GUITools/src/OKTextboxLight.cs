@@ -138,9 +138,9 @@ namespace IxvoTia.Wo5.GUITools
             }
             else
             {
-                // Content colour is set to the common back colour, the same as back.
+                // Back and content colours are set to the common back and content colours.
                 base.StateActive.Back.Color1 = base.StateCommon.Back.Color1;
-                base.StateActive.Content.Color1 = base.StateCommon.Back.Color1;
+                base.StateActive.Content.Color1 = base.StateCommon.Content.Color1;
             }
             base.OnLeave(e);
 
