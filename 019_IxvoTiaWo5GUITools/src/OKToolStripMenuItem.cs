@@ -86,9 +86,10 @@ namespace IxvoTia.Wo5.GUITools
 
         private void Bind()
         {
-            // Checked is not copied here; it only follows the command through the Checked change
-            // event.
+            // Checked is copied here as well; afterwards it follows the command through the Checked
+            // change event.
             this.Enabled = command.Enabled;
+            this.Checked = command.Checked;
             this.Text = command.Text;
             this.Image = command.ImageSmall;
             this.Visible = command.Visible;
