@@ -167,6 +167,11 @@ namespace IxvoTia.Wo5.GUITools
 						LabelInfo.Visible = _ShowInfo;
                         ButtonSettings.Visible = false;
 					}
+					else
+					{
+						LabelInfo.Visible = true;
+						ButtonSettings.Visible = true;
+					}
 					LabelInfo.Values.Text = _InfoText;
 					ButtonBack.Enabled = true;
 					ButtonForward.Enabled = true;
@@ -458,6 +463,7 @@ namespace IxvoTia.Wo5.GUITools
 				{
 					_ControllerHeight = value;
 					UpdateGUI();
+					AdjustLayout();
 				}
 			}
 		}
