@@ -106,10 +106,12 @@ namespace IxvoTia.Wo5.GUITools
             // last scaled to. At 144 DPI (factor 1.5) the height goes from 40 to 60 and the combo
             // height from 23 to 34, because Math.Round rounds 34.5 to even. The outer padding goes
             // from 15 to 22, and the inner padding from 3 to 4.
-            _PreselectBarHeight = (int)Math.Round(_PreselectBarHeight * AutoScaleFactor.Height);
-            cComboboxHeight = (int)Math.Round(cComboboxHeight * AutoScaleFactor.Height);
-            cPaddingBetweenRelatedControls = (int)Math.Round(cPaddingBetweenRelatedControls * AutoScaleFactor.Width);
-            cPaddingLeftRight = (int)Math.Round(cPaddingLeftRight * AutoScaleFactor.Width);
+            float FactorHeight = CurrentAutoScaleDimensions.Height / ConstsAtDpi.Height;
+            float FactorWidth = CurrentAutoScaleDimensions.Width / ConstsAtDpi.Width;
+            _PreselectBarHeight = (int)Math.Round(_PreselectBarHeight * FactorHeight);
+            cComboboxHeight = (int)Math.Round(cComboboxHeight * FactorHeight);
+            cPaddingBetweenRelatedControls = (int)Math.Round(cPaddingBetweenRelatedControls * FactorWidth);
+            cPaddingLeftRight = (int)Math.Round(cPaddingLeftRight * FactorWidth);
             ConstsAtDpi = CurrentAutoScaleDimensions;
             return true;
         }

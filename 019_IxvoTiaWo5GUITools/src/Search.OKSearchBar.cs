@@ -526,12 +526,14 @@ namespace IxvoTia.Wo5.GUITools {
         /// </summary>
         private bool AdjustConstsToDpi() {
             if (object.Equals(ConstsAtDpi, this.CurrentAutoScaleDimensions)) { return false; }
-            _SearchBarHeight = (int)Math.Round(_SearchBarHeight * AutoScaleFactor.Height);
-            cComboboxHeight = (int)Math.Round(cComboboxHeight * AutoScaleFactor.Height);
-            cTextboxHeight = (int)Math.Round(cTextboxHeight * AutoScaleFactor.Height);
-            cPaddingBetweenControls = (int)Math.Round(cPaddingBetweenControls * AutoScaleFactor.Width);
-            cPaddingBetweenRelatedControls = (int)Math.Round(cPaddingBetweenRelatedControls * AutoScaleFactor.Width);
-            cPaddingLeftRight = (int)Math.Round(cPaddingLeftRight * AutoScaleFactor.Width);
+            float FactorHeight = CurrentAutoScaleDimensions.Height / ConstsAtDpi.Height;
+            float FactorWidth = CurrentAutoScaleDimensions.Width / ConstsAtDpi.Width;
+            _SearchBarHeight = (int)Math.Round(_SearchBarHeight * FactorHeight);
+            cComboboxHeight = (int)Math.Round(cComboboxHeight * FactorHeight);
+            cTextboxHeight = (int)Math.Round(cTextboxHeight * FactorHeight);
+            cPaddingBetweenControls = (int)Math.Round(cPaddingBetweenControls * FactorWidth);
+            cPaddingBetweenRelatedControls = (int)Math.Round(cPaddingBetweenRelatedControls * FactorWidth);
+            cPaddingLeftRight = (int)Math.Round(cPaddingLeftRight * FactorWidth);
             ConstsAtDpi = CurrentAutoScaleDimensions;
             return true;
         }

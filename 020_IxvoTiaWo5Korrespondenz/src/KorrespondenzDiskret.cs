@@ -114,15 +114,16 @@ namespace IxvoTia.Wo5.Korrespondenz
             // Every value is scaled from its current value, not from the declared default. Values
             // scaled from another DPI are therefore scaled again relative to that DPI, which is
             // correct only because ConstsAtDpi is updated at the end.
-            EditorHeightDiffDefault = (int)Math.Round(EditorHeightDiffDefault * AutoScaleFactor.Height);
-            EditorHeightDiffKurzbrief = (int)Math.Round(EditorHeightDiffKurzbrief * AutoScaleFactor.Height);
-            EditorHeightTopDefault = (int)Math.Round(EditorHeightTopDefault * AutoScaleFactor.Height);
-            EditorHeightTopKurzbrief = (int)Math.Round(EditorHeightTopKurzbrief * AutoScaleFactor.Height);
-            switchHeight = (int)Math.Round(switchHeight * AutoScaleFactor.Height);
-            _NeededHeight_Min = (int)Math.Round(_NeededHeight_Min * AutoScaleFactor.Height);
-            _NeededHeight_Fax = (int)Math.Round(_NeededHeight_Fax * AutoScaleFactor.Height);
-            _NeededHeight_EMail = (int)Math.Round(_NeededHeight_EMail * AutoScaleFactor.Height);
-            _NeededHeight_Brief = (int)Math.Round(_NeededHeight_Brief * AutoScaleFactor.Height);
+            float FactorHeight = CurrentAutoScaleDimensions.Height / ConstsAtDpi.Height;
+            EditorHeightDiffDefault = (int)Math.Round(EditorHeightDiffDefault * FactorHeight);
+            EditorHeightDiffKurzbrief = (int)Math.Round(EditorHeightDiffKurzbrief * FactorHeight);
+            EditorHeightTopDefault = (int)Math.Round(EditorHeightTopDefault * FactorHeight);
+            EditorHeightTopKurzbrief = (int)Math.Round(EditorHeightTopKurzbrief * FactorHeight);
+            switchHeight = (int)Math.Round(switchHeight * FactorHeight);
+            _NeededHeight_Min = (int)Math.Round(_NeededHeight_Min * FactorHeight);
+            _NeededHeight_Fax = (int)Math.Round(_NeededHeight_Fax * FactorHeight);
+            _NeededHeight_EMail = (int)Math.Round(_NeededHeight_EMail * FactorHeight);
+            _NeededHeight_Brief = (int)Math.Round(_NeededHeight_Brief * FactorHeight);
             // Must stay last. If an exception escaped before this line, the next call would
             // rescale values already partly adjusted.
             ConstsAtDpi = CurrentAutoScaleDimensions;

@@ -148,8 +148,9 @@ namespace IxvoTia.OfficeKit.ErrorHandling
             }
             // Heights are stored as 96-dpi pixels; at 144 dpi (factor 1.5) MinHeight 273 becomes
             // 410 and MaxHeight 583 becomes 875.
-            MinHeight = (int)Math.Round(MinHeight * AutoScaleFactor.Height);
-            MaxHeight = (int)Math.Round(MaxHeight * AutoScaleFactor.Height);
+            float FactorHeight = CurrentAutoScaleDimensions.Height / ConstsAtDpi.Height;
+            MinHeight = (int)Math.Round(MinHeight * FactorHeight);
+            MaxHeight = (int)Math.Round(MaxHeight * FactorHeight);
             // Remembering the DPI the constants now match keeps them from being multiplied again
             // on the next ScaleControl call.
             ConstsAtDpi = CurrentAutoScaleDimensions;
