@@ -249,11 +249,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                 iPNr = iPNr | 0x01000000;
             }
 
-            // The PNr setter raises PNrChanged only when the value differs, and the line below
-            // raises it again, so a real change reports twice and an unchanged mask still reports
-            // once.
+            // The PNr setter raises PNrChanged only when the value differs.
             PNr = iPNr;
-            this.OnPNrChanged();
         }
 
         /// <summary>
@@ -405,6 +402,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                     }
                 }
             }
+
+            Hilfeding.Dispose();
         }
         #endregion
 

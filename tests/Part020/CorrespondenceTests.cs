@@ -111,14 +111,14 @@ namespace IxvoTia.Tests.Part020
                     Call(form, "CheckBox_Click", F(form, box), EventArgs.Empty);
                 }
                 Assert.Equal(0x2 | 0x100 | 0x1000, Window.GetProperty("PNr").GetValue(form, null));
-                Assert.Equal(6, changes);               // each click with a new mask reports twice
+                Assert.Equal(3, changes);               // each click with a new mask reports once
 
-                // unticking gives the bit back; a click that leaves the mask as it is still reports once
+                // unticking gives the bit back; a click that leaves the mask as it is reports nothing
                 ((CheckBox)F(form, "CD")).Checked = false;
                 Call(form, "CheckBox_Click", F(form, "CD"), EventArgs.Empty);
                 Call(form, "CheckBox_Click", F(form, "CD"), EventArgs.Empty);
                 Assert.Equal(0x2 | 0x1000, Window.GetProperty("PNr").GetValue(form, null));
-                Assert.Equal(9, changes);
+                Assert.Equal(4, changes);
 
                 // and back: a stored mask ticks the boxes of its bits only
                 Window.GetProperty("PNr").SetValue(form, 0x1 | 0x4 | 0x01000000, null);
