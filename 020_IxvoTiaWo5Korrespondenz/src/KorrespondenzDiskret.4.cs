@@ -113,10 +113,14 @@ namespace IxvoTia.Wo5.Korrespondenz
             // "240315-0930_Rechnung00.pdf".
             string StorageName = string.Format("{0:yyMMdd-HHmm}_{1}{2}{3}", AttachTimeStamp, "{0}", "{1:00}", Extension);
             string FullfilePath = GetAttachmentDataPath(StorageName);
+            if (FullfilePath == null)
+            {
+                throw new DirectoryNotFoundException("Der Ordner zur Speicherung von Email Anhängen ist nicht verfügbar!");
+            }
             // The placeholders are counted as 7 characters here but are replaced by the name and
-            // two digits, so only their length is subtracted to get the path length without the
-            // name.
-            int AdditionalLength = "{0}".Length + "{1:00}".Length;
+            // two digits, so their length minus the two digits is subtracted to get the path
+            // length without the name.
+            int AdditionalLength = "{0}".Length + "{1:00}".Length - 2;
             // MaxLength is how many characters of the original base name still fit under the
             // 255-character limit.
             int MaxLength = 255 - (FullfilePath.Length - AdditionalLength);
@@ -264,7 +268,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                             if (dr == DialogResult.OK || dr == DialogResult.Yes)
                             {
                                 Kunde.AsNew.PerformClick();
-                                PersonID_Fremd = Kunde.PersonID;
+                                PersonID_Fremd = Kunde.PersonID > 0 ? (object)Kunde.PersonID : null;
                             }
                             else
                             {
