@@ -28,9 +28,9 @@ namespace IxvoTia.Wo5.Korrespondenz
                 return;
             }
             DataTable T = AttachmentSource.GetAttachedDataTable();
-            // At most three rows; the count includes rows marked Deleted that are still in the
-            // table.
-            if (T.Rows.Count >= 3)
+            // At most three rows; rows marked Deleted that are still in the table are not
+            // counted.
+            if (T.Select(null, null, DataViewRowState.CurrentRows).Length >= 3)
             {
                 MessageBox.Show("Es können nur maximal 3 Anhänge hinzugefügt werden!", "WinOffice pro 5.3", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -81,6 +81,14 @@ namespace IxvoTia.Wo5.Korrespondenz
             if (AttachmentSource == null)
             {
                 return;
+            }
+            for (int i = Anhaenge.Controls.Count - 1; i >= 0; i--)
+            {
+                // The designer's button template is only taken out, as the new buttons copy it.
+                if (Anhaenge.Controls[i] != AttachmentButtonTemplate)
+                {
+                    Anhaenge.Controls[i].Dispose();
+                }
             }
             Anhaenge.Controls.Clear();
             DataTable T = AttachmentSource.GetAttachedDataTable();
@@ -384,6 +392,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                             PStart.UseShellExecute = true;
                             Process P = new Process();
                             P.StartInfo = PStart;
+                            P.EnableRaisingEvents = true;
                             // The file is deleted when the viewer exits; Exited is only raised if
                             // EnableRaisingEvents is set on the process.
                             P.Exited += (object Sender, EventArgs e) =>
@@ -424,9 +433,15 @@ namespace IxvoTia.Wo5.Korrespondenz
                 {
                     // A viewer still running holds its temp file open, so it is killed first to
                     // let the file be deleted.
-                    if (!process.Key.HasExited)
+                    try
                     {
-                        process.Key.Kill();
+                        if (!process.Key.HasExited)
+                        {
+                            process.Key.Kill();
+                        }
+                    }
+                    catch (InvalidOperationException)
+                    {
                     }
                     process.Key.Dispose();
                     if (File.Exists(process.Value))
