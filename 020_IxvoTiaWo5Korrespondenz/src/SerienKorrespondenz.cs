@@ -985,6 +985,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 int personId = (int)SettingsManager.GetSetting(SettingsManager.GlobalSetting.PersonID);
                 if (personId < 1)
                 {
+                    tmp.Dispose();
                     return;
                 }
 
@@ -1003,6 +1004,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                     this.Editor.Rtf = tmp.Rtf;
                 }
             }
+
+            tmp.Dispose();
         }
 
         #endregion
