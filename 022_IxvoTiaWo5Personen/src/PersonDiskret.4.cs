@@ -127,6 +127,7 @@ namespace IxvoTia.Wo5.Personen
 						else if(this.Visible)
 						{
 							Result = false;
+							break;
 						}
 						else
 						{
@@ -138,6 +139,7 @@ namespace IxvoTia.Wo5.Personen
 				{
 					if(ex.Message.StartsWith("Nummernkreis"))
 					{
+						Result = false;
 						StringBuilder SB = new StringBuilder();
 						// Drops the "Nummernkreis" prefix plus one separator character, 13
 						// characters in all: "Nummernkreis xyz" becomes "xyz".
@@ -276,6 +278,11 @@ namespace IxvoTia.Wo5.Personen
 					}
 				}
 				return Result;
+			}
+			catch
+			{
+				Result = false;
+				throw;
 			}
 			finally
 			{
