@@ -118,9 +118,9 @@ namespace IxvoTia.Wo5.Personen
                                            ((IKitContextMenuProvider)nextBinding.Grid).KitContextMenu.AvailableMenuAccesses[0],
                                            ((IKitContextMenuProvider)BtnFilterDetail).KitContextMenu.AvailableMenuAccesses[0]
                                        };
-                            // NameOfPage is still null in this branch, so looking up the page here
-                            // depends on how Pages handles a null key.
-                            TextCMIZ = OkNavigatorDetail.Pages[NameOfPage].Text + " filtern";
+                            // NameOfPage is still null in this branch, so the page is looked up
+                            // only when a name is set; otherwise a generic caption is used.
+                            TextCMIZ = NameOfPage != null ? OkNavigatorDetail.Pages[NameOfPage].Text + " filtern" : "{0} filtern";
                             break;
                     }
                     // Every detail data set that names a page uses the detail grid and the detail
@@ -235,9 +235,8 @@ namespace IxvoTia.Wo5.Personen
                 }
             }
 
-            // Without a main page no key can be built. Further down, SelectedPage is assumed to be
-            // non-null.
-            if(ActualPageName==null)
+            // Without a main page or a selected detail page no key can be built.
+            if(ActualPageName==null || OkNavigatorDetail.SelectedPage == null)
                 return;
             string none;
             if (!DetailPageIsFiltered.TryGetValue(String.Format("[{0}][{1}]", ActualPageName, OkNavigatorDetail.SelectedPage.Name), out none))
