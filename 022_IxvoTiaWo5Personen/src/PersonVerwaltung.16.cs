@@ -295,6 +295,7 @@ namespace IxvoTia.Wo5.Personen
                         Dic.Add("Versandart", Versendung);
 
                         PJ.ExtraSettings["Dokument.Spezialdaten"] = Dic;
+                        F.Dispose();
                     }
                     else
                     {
