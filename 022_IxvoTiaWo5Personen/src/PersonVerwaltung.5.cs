@@ -161,7 +161,7 @@ namespace IxvoTia.Wo5.Personen
 					DocBuilder.Length = 0;
 					if (ID != -1)
 					{
-						IDH.StartDoc(DocBuilder, _Size.Gross, RtfDetailFremdKonto.Font.Name.ToString());
+						IDH.StartDoc(DocBuilder, _Size.Gross, RtfDetailEigenKonto.Font.Name.ToString());
 						// This new table is replaced on the next line by the shared dataset table;
 						// only the second assignment takes effect.
 						CurrentTable = new DataTable("EigeneKonten");
