@@ -72,8 +72,8 @@ namespace IxvoTia.Wo5.Personen
 							IDH.StartDoc(DocBuilder, _Size.DIN5, RtfDetailKorrespondenz.Font.Name.ToString());
 
 							// The value read from this column is treated as a set of short-letter
-							// flags; zero or a negative value builds no flag text, leaving the
-							// short-letter box with its earlier content.
+							// flags; zero or a negative value builds no flag text and empties the
+							// short-letter box.
 							Int32 intA = IDH.GetInt(Col_PNr.ColumnName, dataRow.Row);
 							if (intA > 0)
 							{
@@ -134,6 +134,10 @@ namespace IxvoTia.Wo5.Personen
 								}
 								IDH.EndDoc(DocBuilder);
 								this.RtfDetailKurzBrief.Rtf = DocBuilder.ToString();
+							}
+							else
+							{
+								this.RtfDetailKurzBrief.Rtf = string.Empty;
 							}
 						}
 						else
