@@ -299,6 +299,39 @@ namespace IxvoTia.Tests.Part001
             }
         }
 
+        [Fact]
+        public void TheStructureCheckRemovesOnlyTheRepeatedGroupOfAPersonAndOfAnArticle()
+        {
+            using (IDbAccessHelpers db = Open(DataConnection))
+            {
+                db.InsertData("TPerson", new[] { "PersonID", "PersonTyp_FixedChoiceID" }, new object[] { 901, 1 }, false);
+                db.InsertData("TArtikel", new[] { "ArtikelID", "ArtikelTyp_FixedChoiceID" }, new object[] { 901, 1 }, false);
+                foreach (int group in new[] { 1, 2, 1 })
+                {
+                    db.InsertData("TPersonGruppenZuordnung", new[] { "PersonID", "PersonGruppe_FixedChoiceID" }, new object[] { 901, group }, false);
+                    db.InsertData("TArtikelGruppenZuordnung", new[] { "ArtikelID", "ArtikelGruppe_FixedChoiceID" }, new object[] { 901, group }, false);
+                }
+            }
+            // the check without the version check: it always reorganizes
+            IPrincipal before = Thread.CurrentPrincipal;
+            try
+            {
+                Logon.As(DataConnection, UserConnection);
+                var service = (IModalServicePlugin)Activator.CreateInstance(Tools.GetType("IxvoTia.OfficeKit.DataBase.Maintenance.DataBaseStructureCheckService", true));
+                Assert.Equal(KitServiceResult.Ok, service.InvokeService(new OperationFeedback(null), false));
+            }
+            finally
+            {
+                Thread.CurrentPrincipal = before;
+            }
+            // the repeated group goes, the person's and the article's other group stays
+            using (IDbAccessHelpers db = Open(DataConnection))
+            {
+                Assert.Equal("1 2", string.Join(" ", db.DbQueryTable("SELECT [PersonGruppe_FixedChoiceID] FROM [TPersonGruppenZuordnung] WHERE [PersonID] = 901 ORDER BY [PersonGruppe_FixedChoiceID]").Rows.Cast<System.Data.DataRow>().Select(r => r[0])));
+                Assert.Equal("1 2", string.Join(" ", db.DbQueryTable("SELECT [ArtikelGruppe_FixedChoiceID] FROM [TArtikelGruppenZuordnung] WHERE [ArtikelID] = 901 ORDER BY [ArtikelGruppe_FixedChoiceID]").Rows.Cast<System.Data.DataRow>().Select(r => r[0])));
+            }
+        }
+
         /// <summary>The user management, created and initialized as FirstStartTools.CallDataBaseAdminstrationTools does on the restart's arguments.</summary>
         IModalUIPlugin UserManagement(byte[] CompanyKey)
         {
