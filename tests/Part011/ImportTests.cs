@@ -198,6 +198,17 @@ namespace IxvoTia.Tests.Part011
             Assert.Equal(new object[] { "Schraube M4 verzinkt", 0.12m }, Normal(Query("SELECT a.Bezeichnung, e.Netto FROM TArtikel a INNER JOIN TArtikelEinkauf e ON e.ArtikelID = a.ArtikelID WHERE a.Nummer = ?", "C-100").Rows[0].ItemArray));
         }
 
+        [Fact]
+        public void AMappingWithARegexSavedAndLoadedAgainImportsOnlyTheMatch()
+        {
+            const string Type = "IxvoTia.Wo5.Datenpflege.ArtikelImport.ArtikelImportSession", Csv = "Nr;Text\r\nRX-1;Schraube M8, verzinkt\r\n";
+            // the user's mapping file takes the text up to the comma; the mapping is saved from the session and loaded for the next import
+            string[] saved = Session(Type, Csv, null, true, "WINOFFICE PRO 5.1 - IMPORTMAPPING ARTIKEL", "", "", "*\"Nr\" -> \"Artikelnummer\"",
+                "\"Text\" -> \"Bezeichnung\":\" \" mit Regex \"^[^,]+\"").SaveCurrentImportMapping();
+            Assert.True(Import("IxvoTia.Wo5.Datenpflege.ArtikelImport.ArtikelImportWorker", Session(Type, Csv, null, true, saved)));
+            Assert.Equal("Schraube M8", Query("SELECT Bezeichnung FROM TArtikel WHERE Nummer = ?", "RX-1").Rows[0][0]);
+        }
+
         static object[] Normal(object[] Row)
         {
             for (int i = 0; i < Row.Length; i++)
