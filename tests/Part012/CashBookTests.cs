@@ -163,6 +163,27 @@ namespace IxvoTia.Tests.Part012
             Assert.Equal(80m, erinnerung["Betrag Zahlung"]);
             Assert.Equal(2, erinnerung["VorgangMahnungStufe_FixedChoiceID"]);
         }
+
+        [Fact]
+        public void ADayReportOfABookBeingLockedTakesTheBooksLockDate()
+        {
+            // a stored book and its day report, neither locked; the user locks the book (stored on closing)
+            var ds = new DataSet();
+            DataTable report = ds.Tables.Add("TKassenbericht"), book = ds.Tables.Add("TKassenBuch");
+            report.Columns.Add("KassenberichtID", typeof(int));
+            report.Columns.Add("DatumSperrung", typeof(DateTime));
+            book.Columns.Add("KassenBuchID", typeof(int));
+            book.Columns.Add("DatumSperrung", typeof(DateTime));
+            report.PrimaryKey = new[] { report.Columns[0] };
+            report.Rows.Add(1, DBNull.Value);
+            book.Rows.Add(1, DBNull.Value);
+            ds.AcceptChanges();
+            book.Rows[0]["DatumSperrung"] = new DateTime(2026, 3, 31);
+            object[] args = { ds, 1, null, true };
+            Assert.True((bool)P.Call(P.Plugin.GetType("IxvoTia.Wo5.Buchhaltung.KassenBuchSperrHelper", true), "IsKassenberichtGesperrt", args));
+            Assert.Equal(new DateTime(2026, 3, 31), args[2]);
+            Assert.Equal(new DateTime(2026, 3, 31), report.Rows[0]["DatumSperrung"]);
+        }
     }
 
     /// <summary>Zaehlprotokoll's print (cmdPrint_Execute) on a count sheet and its cash book.</summary>
