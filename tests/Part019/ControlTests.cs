@@ -399,6 +399,28 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void CopyingTheCellContentOfAListWithoutRowsLeavesTheClipboard()
+        {
+            // a list window whose search found nothing: its grid's menu item "Zelleninhalt kopieren"
+            var t = new DataTable("TPerson");
+            t.Columns.Add("_v_Name");
+            using (var form = new Form())
+            {
+                var grid = new OKGrid { Dock = DockStyle.Fill, AllowUserToAddRows = false, MultiSelect = false, Settings = new SettingsManager.SettingsDictionaryContainer(null) };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new OKBindingSource { DataSource = t };
+                Application.DoEvents();
+                var any = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                typeof(OKGrid).GetMethod("OKGrid_ContextMenuTriggered", any).Invoke(grid, new object[] { grid.KitContextMenu.AvailableMenuAccesses[0], EventArgs.Empty });
+                var menu = (IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItems)typeof(OKGrid).GetField("ColumnConfigAccess", any).GetValue(grid);
+                Clipboard.SetText("vorher");
+                menu.Items.OfType<IxvoTia.OfficeKit.Krypton.Toolkit.KryptonContextMenuItem>().Single(i => i.Text == "Zelleninhalt kopieren").PerformClick();
+                Assert.Equal("vorher", Clipboard.GetText());
+            }
+        }
+
+        [Fact]
         public void CurrencyCellOfTheNewRowStartsItsEditorFromTheNewItemAndTakesTheAmount()
         {
             using (var form = new Form())
