@@ -688,6 +688,49 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void TextThatIsNoNumberInAPercentCellIsReportedAndTheRateStays()
+        {
+            // the article window's "% von EK": "abc" typed over 25 % was taken as 0 without a word
+            using (var form = new Form())
+            {
+                var table = new DataTable("TArtikelPreis");
+                table.Columns.Add("Prozent", typeof(double));
+                table.Rows.Add(0.25);
+                table.AcceptChanges();
+                var grid = new OKGridBase { AutoGenerateColumns = false, Dock = DockStyle.Fill, AllowUserToAddRows = false };
+                grid.Columns.Add(new OKPercentColumn { DataPropertyName = "Prozent", HeaderText = "% von EK" });
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new BindingSource(table, null);
+                grid.Focus();
+                Application.DoEvents();
+                Assert.True(grid.BeginEdit(true));
+                grid.EditingControl.Text = "abc";
+                int boxes = 0;
+                var user = new System.Windows.Forms.Timer { Interval = 200 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms)
+                        if (f.GetType().Name == "MessageBoxForm")
+                        {
+                            boxes++;
+                            f.DialogResult = DialogResult.Cancel;
+                            break;
+                        }
+                };
+                user.Start();
+                try
+                {
+                    grid.EndEdit();
+                    Application.DoEvents();
+                }
+                finally { user.Dispose(); }
+                Assert.Equal(1, boxes);
+                Assert.Equal(0.25, table.Rows[0][0]);
+            }
+        }
+
+        [Fact]
         public void TabIntoTheRowForNewRecordsAddsNoEmptyEntryWhenTheListIsSaved()
         {
             using (var form = new Form())
