@@ -294,7 +294,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                         DataTable KundeZusaetze = DataSet.Tables["TPersonFremdZusaetze"];
                         if (this.BSKundeZusaetze == null)
                         {
-                            this.BSKundeZusaetze = new OKBindingSource(KundeZusaetze, null);
+                            this.BSKundeZusaetze = new OKBindingSource(KundeZusaetze, string.Empty);
                         }  
                         else
                         {
