@@ -16,8 +16,8 @@ namespace IxvoTia.Tests.Part012
     /// <summary>
     /// Offene Posten und Mahnungsverlauf (verwalten), behind the licence gate in a domain of its own: the user ticks
     /// "Gebucht" of an open invoice and closes the window; the invoice is stored as paid (status 5, its amount paid, the
-    /// booking date) and so leaves the open items. With three invoices, its list print prints them all, and a payment reminder
-    /// and a first dunning printed from it show in its dunning history at once.
+    /// booking date) and so leaves the open items, also after other presets loaded the list again. With three invoices, its
+    /// list print prints them all, and a payment reminder and a first dunning printed from it show in its dunning history at once.
     /// </summary>
     public sealed class OpenItemsTests : IDisposable
     {
@@ -33,6 +33,16 @@ namespace IxvoTia.Tests.Part012
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
             Assert.Equal(new[] { "5 119 119", "1" }, In.TickGebucht());
+        }
+
+        [Fact]
+        public void AnotherPresetLoadsTheListAgainAndTheWindowStays()
+        {
+            // the Vorauswahl "der letzten 7 Tage" (the invoice leaves the list), then "Alle offenen Posten" (it comes back) and
+            // "Gebucht" ticked: the second load made the customer additions' source again with its member null, a box
+            // "Initialisierungs-Fehler" (Key cannot be null) came and the window closed
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "5 119 119", "1" }, In.TickGebucht(true));
         }
 
         [Fact]
@@ -188,7 +198,8 @@ namespace IxvoTia.Tests.Part012
                 return failed ?? string.Join("\n", files.Select(File.ReadAllText));
             }
 
-            public string[] TickGebucht()
+            /// <summary>The invoice ticked "Gebucht" and the window closed with OK; with Presets the two presets picked first (a box's title is given back).</summary>
+            public string[] TickGebucht(bool Presets = false)
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
                 foreach (string folder in new[] { "012_IxvoTiaWo5Buchhaltung", "KIT_Shared" })
@@ -214,13 +225,34 @@ namespace IxvoTia.Tests.Part012
                     Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
 
                 var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.OffenePosten.Allgemein");
+                string[] presets = Presets ? new[] { "Offene Posten der letzten 7 Tage", "Alle offenen Posten" } : new string[0];
+                int picked = 0;
+                string box = null;
                 var user = new Timer { Interval = 500 };
+                // a box shown answers OK, the first one is given back (a timer of its own: the one busy in the pick does not tick)
+                var answer = new Timer { Interval = 500 };
+                answer.Tick += (s, e) =>
+                {
+                    Form shown = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm");
+                    if (shown != null) { box = box ?? shown.Text; user.Stop(); shown.Close(); }
+                };
+                answer.Start();
                 user.Tick += (s, e) =>
                 {
                     Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "OffenePostenVerwaltung");
                     if (f == null || !f.Visible) return;
                     var grid = (DataGridView)f.GetType().GetField("DGVMainOffenePosten", Any).GetValue(f);
-                    if (grid.Rows.Count < 1) return;
+                    // each preset's list loaded: the invoice shown, not with the 7 days' preset
+                    if ((grid.Rows.Count < 1) != (picked % 2 == 1)) return;
+                    if (picked < presets.Length)
+                    {
+                        // the user picks the preset in the drop-down at the top right
+                        object bar = f.GetType().GetField("OkPreselectBarMaster", Any).GetValue(f);
+                        var choice = (ComboBox)bar.GetType().GetField("OkComboBoxPreselect", Any).GetValue(bar);
+                        choice.SelectedIndex = choice.Items.Cast<object>().Select(i => (string)i.GetType().GetProperty("DisplayText").GetValue(i)).ToList().IndexOf(presets[picked++]);
+                        typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", Any).Invoke(choice, new object[] { EventArgs.Empty });
+                        return;
+                    }
                     user.Stop();
                     // the click into the box of the invoice's "Gebucht"
                     grid.CurrentCell = grid.Rows[0].Cells["GebuchtColumn"];
@@ -235,6 +267,9 @@ namespace IxvoTia.Tests.Part012
                 };
                 user.Start();
                 Part006.OwnDomainHost.Bounded("KIT.OffenePosten.Allgemein", () => window.OpenModal());
+                answer.Stop();
+                if (box != null)
+                    return new[] { box };
 
                 using (IDbAccessHelpers h = db.Open())
                 {
