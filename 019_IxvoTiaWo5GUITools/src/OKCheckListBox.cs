@@ -50,13 +50,9 @@ namespace IxvoTia.Wo5.GUITools
                 BaseFilter = dv.RowFilter = value.Filter;
 
                 FilterBindingSource.DataSource = dv;
+                // combined with the collection's own filter, as the Filter setter does
                 if (!string.IsNullOrEmpty(_Filter))
-                {
-                    // combined with the collection's own filter, as the Filter setter does
-                    if (string.IsNullOrEmpty(BaseFilter))
-                        BaseFilter = bool.TrueString;
-                    FilterBindingSource.Filter = string.Format("({0})AND({1})", BaseFilter, _Filter);
-                }
+                    CombineWithBaseFilter(_Filter);
                 ListBox.DataSource = FilterBindingSource;
                 // The handler is attached after the data source is set, so the binding done here
                 // does not set off a checked-state pass through it.
@@ -235,19 +231,24 @@ namespace IxvoTia.Wo5.GUITools
                             if (string.IsNullOrEmpty(cur) || !cur.StartsWith(string.Format("({0})AND(", BaseFilter)))
                                 BaseFilter = cur;
                         }
-                        // Empty parts become "True" so the combined expression stays valid, for
-                        // example "(True)AND(True)".
-                        if (string.IsNullOrEmpty(value))
-                            value = bool.TrueString;
-                        if (string.IsNullOrEmpty(BaseFilter))
-                            BaseFilter = bool.TrueString;
-                        FilterBindingSource.Filter = string.Format("({0})AND({1})", BaseFilter, value);
+                        CombineWithBaseFilter(value);
                     }
                     ApplyResultDataSourceToCheckedStates();
                 }
 
 
             }
+        }
+
+        void CombineWithBaseFilter(string value)
+        {
+            // Empty parts become "True" so the combined expression stays valid, for
+            // example "(True)AND(True)".
+            if (string.IsNullOrEmpty(value))
+                value = bool.TrueString;
+            if (string.IsNullOrEmpty(BaseFilter))
+                BaseFilter = bool.TrueString;
+            FilterBindingSource.Filter = string.Format("({0})AND({1})", BaseFilter, value);
         }
 
 

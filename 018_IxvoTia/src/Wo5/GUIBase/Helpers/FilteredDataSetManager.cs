@@ -1566,22 +1566,7 @@ namespace IxvoTia.Wo5.GUIBase.Helpers
         {
             if (oldData != null)
             {
-                DataTableFilterInfo DTFI;
-                foreach (DataTable Table in oldData.Tables)
-                {
-                    DTFI = this[Table];
-                    if (DTFI != null)
-                    {
-                        this.FilterInfos.Remove(DTFI);
-                        if (DTFI.FilterService != null)
-                            DTFI.FilterService.GUIRefreshNeeded -= new EventHandler(Filter_GUIRefreshNeeded);
-                        if (DTFI.SearchBar != null)
-                            DTFI.SearchBar.GUIRefreshNeeded -= new EventHandler(Filter_GUIRefreshNeeded);
-
-                        DTFI.Dispose();
-                    }
-                }
-
+                this.RemoveFilterInfos(oldData);
                 DataSetHelpers.CleanDS(oldData);
             }
 
