@@ -115,18 +115,7 @@ namespace IxvoTia.Tests.Part019
                 box.Focus();
                 Application.DoEvents();
                 int boxes = 0;
-                var user = new System.Windows.Forms.Timer { Interval = 200 };
-                user.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                        if (f.GetType().Name == "MessageBoxForm")
-                        {
-                            boxes++;
-                            f.DialogResult = DialogResult.OK;
-                            break;
-                        }
-                };
-                user.Start();
+                var user = AnswerBoxes(() => DialogResult.OK, () => boxes++);
                 try
                 {
                     box.Key(Keys.Tab);
@@ -140,6 +129,24 @@ namespace IxvoTia.Tests.Part019
                 }
                 finally { user.Dispose(); }
             }
+        }
+
+        // answers each message box the program shows with Answer() and tells Seen of it
+        static System.Windows.Forms.Timer AnswerBoxes(Func<DialogResult> Answer, Action Seen)
+        {
+            var user = new System.Windows.Forms.Timer { Interval = 200 };
+            user.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        Seen();
+                        f.DialogResult = Answer();
+                        break;
+                    }
+            };
+            user.Start();
+            return user;
         }
 
         // a column the search bar offers, named as the program's grid definitions name it
@@ -652,18 +659,7 @@ namespace IxvoTia.Tests.Part019
                 grid.EditingControl.Text = "abc";
                 int boxes = 0;
                 var answer = DialogResult.Retry;
-                var user = new System.Windows.Forms.Timer { Interval = 200 };
-                user.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                        if (f.GetType().Name == "MessageBoxForm")
-                        {
-                            boxes++;
-                            f.DialogResult = answer;
-                            break;
-                        }
-                };
-                user.Start();
+                var user = AnswerBoxes(() => answer, () => boxes++);
                 try
                 {
                     Send(close, 0x201, 1);
@@ -707,18 +703,7 @@ namespace IxvoTia.Tests.Part019
                 Assert.True(grid.BeginEdit(true));
                 grid.EditingControl.Text = "abc";
                 int boxes = 0;
-                var user = new System.Windows.Forms.Timer { Interval = 200 };
-                user.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms)
-                        if (f.GetType().Name == "MessageBoxForm")
-                        {
-                            boxes++;
-                            f.DialogResult = DialogResult.Cancel;
-                            break;
-                        }
-                };
-                user.Start();
+                var user = AnswerBoxes(() => DialogResult.Cancel, () => boxes++);
                 try
                 {
                     grid.EndEdit();
