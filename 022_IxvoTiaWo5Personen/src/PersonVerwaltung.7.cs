@@ -155,6 +155,10 @@ namespace IxvoTia.Wo5.Personen
 							// is reported instead of being thrown.
 							MessageBox.Show("Es ist ein Fehler bei dem Anzeigen der ausgewählten Datei aufgetreten", "Verknüpfte Dateien", MessageBoxButtons.OK);
 						}
+						finally
+						{
+							versuch.Dispose();
+						}
 					}
 				}
 			}
