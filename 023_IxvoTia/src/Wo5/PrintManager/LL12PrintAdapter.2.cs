@@ -446,11 +446,17 @@ namespace IxvoTia.Wo5.PrintManager
                                                     using (ListLabelPreviewControl Pre = new ListLabelPreviewControl())
                                                     {
                                                         LL.PreviewControl = Pre;
-                                                        ((ListLabel)LL).Print((object)null, LL.AutoProjectType, LL.AutoDesignerFile, false, LlPrintMode.PreviewControl, (LlBoxType)(-1), Handle, string.Empty, false, GetTempSessionPath());
-                                                        // A sketch of the project is created after the
-                                                        // preview print.
-                                                        LL.Core.LlCreateSketch(LL.AutoProjectType, LL.AutoDesignerFile);
-                                                        LL.PreviewControl = null;
+                                                        try
+                                                        {
+                                                            ((ListLabel)LL).Print((object)null, LL.AutoProjectType, LL.AutoDesignerFile, false, LlPrintMode.PreviewControl, (LlBoxType)(-1), Handle, string.Empty, false, GetTempSessionPath());
+                                                            // A sketch of the project is created after the
+                                                            // preview print.
+                                                            LL.Core.LlCreateSketch(LL.AutoProjectType, LL.AutoDesignerFile);
+                                                        }
+                                                        finally
+                                                        {
+                                                            LL.PreviewControl = null;
+                                                        }
                                                     }
                                                 }
 
@@ -527,6 +533,8 @@ namespace IxvoTia.Wo5.PrintManager
                                         // The message is disposed before the print end and the
                                         // cleanup, and the field is always cleared, even if
                                         // Dispose throws.
+                                        if (_LL != null)
+                                            _LL.DrawObject -= OnceOnlyCallback_EmailParams;
                                         if (MMessage != null)
                                             MMessage.Dispose();
                                         MMessage = null;
