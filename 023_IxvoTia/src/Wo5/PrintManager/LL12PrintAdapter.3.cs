@@ -309,7 +309,8 @@ namespace IxvoTia.Wo5.PrintManager
 				using(OfficeKitHelpers.AllUsersRWFile TempBaseFile = new OfficeKitHelpers.AllUsersRWFile(BaseTempFile, true))
 					File.WriteAllBytes(BaseTempFile, Report.ReportFile);
 				using(OfficeKitHelpers.AllUsersRWFile TempPreviewFile = new OfficeKitHelpers.AllUsersRWFile(PreviewFile, true))
-					File.WriteAllBytes(PreviewFile, Report.PreviewFile);
+					if(Report.PreviewFile != null && Report.PreviewFile.Length > 0)
+						File.WriteAllBytes(PreviewFile, Report.PreviewFile);
 				// only for LL
 				if (Setup.PrintMode != LlPrintMode.LlPrintWithPrinterDialog)
 				{
