@@ -606,6 +606,7 @@ namespace IxvoTia.Wo5.PrintManager
                 }
                 catch (Exception ex)
                 {
+                    font?.Dispose();
                     MessageBox.Show(ex.Message, "Wasserzeichen Berechnungs-Fehler");
                     return;
                 }
@@ -619,18 +620,20 @@ namespace IxvoTia.Wo5.PrintManager
                             // never below 1. For example, 2 percent of a 120-unit height gives
                             // 2.4.
                             var pen = Math.Max(1, sSize.Height * outlinePercentage / 100f);
-                            var strFormat = new StringFormat();
-                            strFormat.Alignment = StringAlignment.Center;
-                            strFormat.LineAlignment = StringAlignment.Center;
-                            var path = new GraphicsPath();
-                            // GraphicsPath.AddString takes the style as an int and the size as an
-                            // em size in world units. The path is centred in the rectangle by the
-                            // StringFormat, while DrawString aligns to the top-left of the
-                            // rectangle.
-                            path.AddString(text, font.FontFamily, (int)font.Style, font.Size, rectangle, strFormat);
-                            using (var outlinePen = new Pen(bkgBrush, pen))
+                            using (var strFormat = new StringFormat())
+                            using (var path = new GraphicsPath())
                             {
-                                e.Graphics.DrawPath(outlinePen, path);
+                                strFormat.Alignment = StringAlignment.Center;
+                                strFormat.LineAlignment = StringAlignment.Center;
+                                // GraphicsPath.AddString takes the style as an int and the size as an
+                                // em size in world units. The path is centred in the rectangle by the
+                                // StringFormat, while DrawString aligns to the top-left of the
+                                // rectangle.
+                                path.AddString(text, font.FontFamily, (int)font.Style, font.Size, rectangle, strFormat);
+                                using (var outlinePen = new Pen(bkgBrush, pen))
+                                {
+                                    e.Graphics.DrawPath(outlinePen, path);
+                                }
                             }
                         }
                         else
@@ -642,6 +645,10 @@ namespace IxvoTia.Wo5.PrintManager
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message, "Wasserzeichen Darstellungsfehler");
+                }
+                finally
+                {
+                    font.Dispose();
                 }
             }
         }
@@ -803,6 +810,7 @@ namespace IxvoTia.Wo5.PrintManager
         {
             GetFromWatermarkParameters(e.Name, e.Parameters, out FontFamily family, out float fontSize, out FontStyle style, out bool outline, out float outlinePercentage, out Color fontColor);
             using (var fontDialog = new FontDialog())
+            using (var initialFont = new Font(family, fontSize, style))
             {
                 fontDialog.ShowColor = true;
                 fontDialog.ShowEffects = false;
@@ -815,7 +823,7 @@ namespace IxvoTia.Wo5.PrintManager
                 fontDialog.AllowSimulations = true;
                 fontDialog.AllowVerticalFonts = false;
                 fontDialog.AllowVectorFonts = true;
-                fontDialog.Font = new Font(family, fontSize, style);
+                fontDialog.Font = initialFont;
                 fontDialog.Color = fontColor;
                 DialogResult res = fontDialog.ShowDialog();
                 if (res == DialogResult.OK || res == DialogResult.Yes)
