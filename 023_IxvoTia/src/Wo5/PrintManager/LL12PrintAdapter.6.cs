@@ -115,6 +115,7 @@ namespace IxvoTia.Wo5.PrintManager
         private static void ChangeReport(ReportContainer Report, string PrintPluginCreationID)
         {
             string OldReportText;
+            if (Report.ReportFile == null) return;
             using (MemoryStream OldStream = new MemoryStream(Report.ReportFile))
             {
                 using (StreamReader SR = new StreamReader(OldStream, Encoding.Default))
@@ -152,7 +153,7 @@ namespace IxvoTia.Wo5.PrintManager
             /// 0 to LabelsPerPage-1: Offset seit Print initiiert wurde
             /// LabelsPerPage: Dieser Wert sollte in keinem Falle verwendet werden: wird er gefunden, dann hat es ein Problem beim counten gegeben. 
             /// </summary>
-            public int NextOffset;
+            public int NextOffset = -1;
             public int LabelsPerPage = -1;
             public int LabelsPerCopy = -1;
             public int NumberOfActualCopy = -1;
