@@ -215,12 +215,10 @@ namespace IxvoTia.Wo5.PrintManager
 						case "0:0:0":
 							{
 								#region Version "alt"
-								// These three values are set from the template and then changed
-								// again below. Because later lines overwrite them, these
-								// assignments have no effect on the final result.
+								// The automatic size flag is set from the template and then
+								// changed again below. The logo offsets keep the stored values
+								// for the zero check below.
 								Page.LogoAutomaticSize = this.LogoAutomaticSize;
-								Page.LogoOben = this.LogoOben;
-								Page.LogoRechts = this.LogoRechts;
 								// In the old format, 0 stands for a value that was never stored,
 								// so the template value is used instead.
 								Page.AbsBreite = Page.AbsBreite == 0? this.AbsBreite: Page.AbsBreite;
