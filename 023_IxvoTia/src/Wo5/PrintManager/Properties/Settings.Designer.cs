@@ -17,7 +17,7 @@ namespace IxvoTia.Wo5.PrintManager.Properties
 
 		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 		[global::System.Configuration.UserScopedSettingAttribute()]
-		[global::System.Configuration.DefaultSettingValueAttribute("string.empty")]
+		[global::System.Configuration.DefaultSettingValueAttribute("")]
 		[global::System.Configuration.SettingsDescriptionAttribute("speicher den letzten PDF Speicherpfad")]
 		public string PDFSaveLocation
 		{
@@ -33,7 +33,7 @@ namespace IxvoTia.Wo5.PrintManager.Properties
 
 		[global::System.Configuration.UserScopedSettingAttribute()]
 		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-		[global::System.Configuration.DefaultSettingValueAttribute("string.empty")]
+		[global::System.Configuration.DefaultSettingValueAttribute("")]
 		public string XLSSaveLocation
 		{
 			get
