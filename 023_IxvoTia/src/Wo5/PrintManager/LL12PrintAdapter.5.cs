@@ -813,14 +813,15 @@ namespace IxvoTia.Wo5.PrintManager
             }
         }
 
-        internal static void ResetPageReport(global::combit.ListLabel12.LlProject llProject)
+        internal static bool ResetPageReport(global::combit.ListLabel12.LlProject llProject)
         {
             // The default button is No, so pressing Enter keeps the user's stationery.
             if (DialogResult.No == MessageBox.Show("Wollen Sie das Briefpapier auf den Auslieferungszustand zurücksetzen? " + Environment.NewLine + Environment.NewLine + "Alle eigenen Einstellungen gehen dabei verloren!", "Briefpapier zurücksetzen", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2))
             {
-                return;
+                return false;
             }
             ResetPageReportImp(llProject);
+            return true;
         }
 
         internal static void ResetPageReportImp(global::combit.ListLabel12.LlProject llProject)

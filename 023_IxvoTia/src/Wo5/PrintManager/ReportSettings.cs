@@ -479,8 +479,11 @@ namespace IxvoTia.Wo5.PrintManager
       private void BtnReset_Click(object sender, EventArgs e)
       {
          // After the defaults are reset, the selection handler is called directly so the reset
-         // paper is loaded into the controls and the preview.
-         LL12PrintAdapter.ResetPageReport(actualProjectType);
+         // paper is loaded into the controls and the preview. The old paper is let go first, so the
+         // handler does not store it over the defaults; a reset the user declines keeps the edits.
+         if (!LL12PrintAdapter.ResetPageReport(actualProjectType))
+            return;
+         ActualPaper = null;
          CBxBerichtstypen_SelectedValueChanged(null, null);
       }
 
