@@ -170,6 +170,7 @@ namespace IxvoTia.Wo5.PrintManager
 
             InstalledFontCollection ic = new InstalledFontCollection();
             DefaultFont.DataSource = ic.Families;
+            ic.Dispose();
             DefaultFont.DisplayMember = "Name";
             DefaultFont.DropDownWidth = DefaultFont.Width;
 
@@ -590,6 +591,13 @@ namespace IxvoTia.Wo5.PrintManager
             }
         }
 
+        private static int NextNumber(DataRow[] rs)
+        {
+            int n = 0;
+            foreach (DataRow r in rs) n = Math.Max(n, (int)r[VarNumber]);
+            return n + 1;
+        }
+
         private void HandleDefaultFontSize()
         {
             decimal V = DefaultFontSize.Value;
@@ -602,12 +610,12 @@ namespace IxvoTia.Wo5.PrintManager
                 }
                 else
                 {
-                    // The new variable is numbered one past the count of real rows, since header
-                    // rows have Num -1. Example: 12 variables give User13.
+                    // The new variable is numbered one past the highest number of the real rows,
+                    // since header rows have Num -1. Example: User1 to User12 give User13.
                     DataRow[] rs = VarTable.Select(String.Format("[{0}]>-1", RE_Num));
                     // Display type 0 (Invisible) writes the value text unquoted and keeps the row
                     // out of every grid.
-                    this.FontSizeRow = VarTable.Rows.Add(rs.Length + 1,DBNull.Value,VarName_DefaultFontSize,DBNull.Value,DBNull.Value, DBNull.Value, 0);
+                    this.FontSizeRow = VarTable.Rows.Add(NextNumber(rs),DBNull.Value,VarName_DefaultFontSize,DBNull.Value,DBNull.Value, DBNull.Value, 0);
                     this.UnchangedStart = FontSizeParser.Replace(this.UnchangedStart, new FontSizeReplacer(this.InitFontSize, "@DefaultFontSize").ME);
                 }
             }
@@ -615,6 +623,7 @@ namespace IxvoTia.Wo5.PrintManager
             // DefFont size slice is then replaced with the same text.
             String s = V.ToString(CultureInfo.InvariantCulture.NumberFormat);
             this.FontSizeRow[VarValue] = s;
+            this.FontSizeRow[VarDisplayType] = (int)VariableDisplayType.Invisible;
             Match m = DefFontParser.Match(this.UnchangedStart);
             if (m.Success)
             {
@@ -629,15 +638,17 @@ namespace IxvoTia.Wo5.PrintManager
             //derzeit keine Vorlagerung in VarTable
             if (this.FontRow == null)
             {
-                if (object.Equals(V, this.InitFont))
+                // A report without a font shows an empty combo; left empty, nothing is added.
+                if (object.Equals(V, this.InitFont ?? String.Empty))
                 {
                     return;
                 }
                 else
                 {
                     DataRow[] rs = VarTable.Select(String.Format("[{0}]>-1", RE_Num));
-                    this.FontRow = VarTable.Rows.Add(rs.Length + 1, DBNull.Value, VarName_DefaultFont, DBNull.Value, DBNull.Value, DBNull.Value, 7);
-                    this.UnchangedStart = FontParser.Replace(this.UnchangedStart, new FontReplacer(this.InitFont, "@DefaultFont").ME);
+                    this.FontRow = VarTable.Rows.Add(NextNumber(rs), DBNull.Value, VarName_DefaultFont, DBNull.Value, DBNull.Value, DBNull.Value, 7);
+                    if (this.InitFont != null)
+                        this.UnchangedStart = FontParser.Replace(this.UnchangedStart, new FontReplacer(this.InitFont, "@DefaultFont").ME);
                 }
             }
             this.FontRow[VarValue] = V;
