@@ -291,7 +291,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         m_AutoShowSelectFile = true;
         // Init opens the native job, so every field Init or its property setters read must already
         // be set above this call.
-        Init(m_Language, null, true, null);
+        InitOrReleaseLock(m_Language, null, true, null);
     }
 
     public ListLabel(LlLanguage language)
@@ -318,7 +318,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         m_AutoFileAlsoNew = true;
         m_AutoShowPrintOptions = true;
         m_AutoShowSelectFile = true;
-        Init(language, null, true, null);
+        InitOrReleaseLock(language, null, true, null);
     }
 
     public ListLabel(CultureInfo culture)
@@ -345,7 +345,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         m_AutoFileAlsoNew = true;
         m_AutoShowPrintOptions = true;
         m_AutoShowSelectFile = true;
-        Init(LlLanguage.Default, culture, true, null);
+        InitOrReleaseLock(LlLanguage.Default, culture, true, null);
     }
 
     public ListLabel(LlLanguage language, bool enableCallbacks)
@@ -372,7 +372,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         m_AutoFileAlsoNew = true;
         m_AutoShowPrintOptions = true;
         m_AutoShowSelectFile = true;
-        Init(language, null, enableCallbacks, null);
+        InitOrReleaseLock(language, null, enableCallbacks, null);
     }
 
     public ListLabel(CultureInfo culture, bool enableCallbacks)
@@ -399,7 +399,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         m_AutoFileAlsoNew = true;
         m_AutoShowPrintOptions = true;
         m_AutoShowSelectFile = true;
-        Init(LlLanguage.Default, culture, enableCallbacks, null);
+        InitOrReleaseLock(LlLanguage.Default, culture, enableCallbacks, null);
     }
 
     public ListLabel(LlLanguage language, bool enableCallbacks, string debugLogFilePath)
@@ -426,7 +426,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         m_AutoFileAlsoNew = true;
         m_AutoShowPrintOptions = true;
         m_AutoShowSelectFile = true;
-        Init(language, null, enableCallbacks, debugLogFilePath);
+        InitOrReleaseLock(language, null, enableCallbacks, debugLogFilePath);
     }
 
     public ListLabel(CultureInfo culture, bool enableCallbacks, string debugLogFilePath)
@@ -453,7 +453,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         m_AutoFileAlsoNew = true;
         m_AutoShowPrintOptions = true;
         m_AutoShowSelectFile = true;
-        Init(LlLanguage.Default, culture, enableCallbacks, debugLogFilePath);
+        InitOrReleaseLock(LlLanguage.Default, culture, enableCallbacks, debugLogFilePath);
     }
 
     /// <summary>
@@ -504,6 +504,23 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
             }
 
             holdsLock = false;
+        }
+    }
+
+    /// <summary>
+    /// Init for the constructors. A constructor that throws leaves no object whose Dispose could
+    /// release the job lock, so a failed Init releases it here.
+    /// </summary>
+    private void InitOrReleaseLock(LlLanguage language, CultureInfo culture, bool enableCallbacks, string debugLogFilePath)
+    {
+        try
+        {
+            Init(language, culture, enableCallbacks, debugLogFilePath);
+        }
+        catch
+        {
+            if (holdsLock) ReleaseLock();
+            throw;
         }
     }
 
@@ -831,11 +848,17 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
                 var dummy = DataSource;
                 var ds = helper.ReturnDatasetFromEnumInterface(DataSource as IEnumerable, DataSource.GetType().GetGenericArguments()[0], DataMember);
                 DataSource = ds;
-                AdvancedAutoDesign(designerTitle, projectType, projectFile, showFileSelect);
-                Core.LlDbAddTable(null);
-                // The caller's list is put back in place of the temporary DataSet. This line is
-                // skipped if design throws.
-                DataSource = dummy;
+                try
+                {
+                    AdvancedAutoDesign(designerTitle, projectType, projectFile, showFileSelect);
+                    Core.LlDbAddTable(null);
+                }
+                finally
+                {
+                    // The caller's list is put back in place of the temporary DataSet, also when
+                    // design throws.
+                    DataSource = dummy;
+                }
             }
             else
             {
@@ -1725,6 +1748,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
             Debug = LlDebug.Enabled | LlDebug.LogToFile;
         }
 
+        Core.LlSetOption(LlOption.MaxRTFVersion, m_MaxRTFVersion);
         // A culture wins over the language: its LCID opens the job and m_Language stays at
         // Default.
         if (culture != null)
@@ -1761,7 +1785,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         AutoMultipage = true;
         SpaceOptimization = true;
         VarsCaseSensitive = false;
-        MaxRTFVersion = MaxRTFVersionDefault;
+        m_MaxRTFVersion = MaxRTFVersionDefault;
         XlatVarNames = true;
         CreateInfo = true;
         AddVarsToFields = false;
@@ -1783,7 +1807,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
         IncludeFontDescent = false;
         UseChartFields = false;
         // This only stores the flag. The callback registration above is already done.
-        EnableCallbacks = true;
+        EnableCallbacks = enableCallbacks;
         Dialog3DText = LlDialog3DText.Plain;
         CompressStorage = true;
         PreviewZoom = 100;
@@ -2138,7 +2162,7 @@ public class ListLabel : Component, IDesignerFunctionEnumeration, IDesignerObjec
                     Core.LlDbAddTable(dataTable4.TableName);
                     if (m_oDataViewManager == null)
                     {
-                        if (dataTable4.Rows.Count != 0)
+                        if (dataTable4.DefaultView.Count != 0)
                             DefineData(dataTable4.DefaultView[0].Row, 1);
                         else
                             DefineData(GetSchemaRow(dataTable4), 1);
