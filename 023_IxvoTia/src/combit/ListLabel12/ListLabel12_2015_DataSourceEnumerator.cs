@@ -4,6 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data.OleDb;
 using System.Data.SqlClient;
+using System.Globalization;
 using IxvoTia.OfficeKit.Printing;
 
 namespace IxvoTia.combit.ListLabel12 {
@@ -152,7 +153,8 @@ namespace IxvoTia.combit.ListLabel12 {
                     foreach (DataRow r in tbl.Rows) {
                         // One typed column per schema row in reader ordinal order, so buffer index
                         // i matches reader field i.
-                        var dc = new DataColumn((string)r["ColumnName"], (Type)r["DataType"]);
+                        string colName = (string)r["ColumnName"];
+                        var dc = new DataColumn(drTbl.Columns.Contains(colName) ? null : colName, (Type)r["DataType"]);
                         drTbl.Columns.Add(dc);
                     }
                     // A single detached row is reused and overwritten on every GetCurrentRow call;
@@ -296,8 +298,7 @@ namespace IxvoTia.combit.ListLabel12 {
                         if (arRowResult.Length == 0) {
                             object parentValue = dr[rel.ParentColumns[0]];
                             var dv = new DataView(rel.ChildTable,
-                                string.Format(parentValue is string ? "[{0}]='{1}'" : "[{0}]={1}",
-                                rel.ChildColumns[0].ColumnName, parentValue), null, DataViewRowState.CurrentRows);
+                                BuildRowFilter(rel.ChildColumns[0].ColumnName, parentValue), null, DataViewRowState.CurrentRows);
                             arResult.Add(dv);
                         } else {
                             arResult.AddRange(arRowResult);
@@ -330,8 +331,7 @@ namespace IxvoTia.combit.ListLabel12 {
                         if (IsDesignMode && arRowResult.Length == 0) {
                             object parentValue = dr[rel.ParentColumns[0]];
                             var dv = new DataView(rel.ChildTable,
-                                string.Format(parentValue is string ? "[{0}]='{1}'" : "[{0}]={1}",
-                                rel.ChildColumns[0].ColumnName, parentValue), null, DataViewRowState.CurrentRows);
+                                BuildRowFilter(rel.ChildColumns[0].ColumnName, parentValue), null, DataViewRowState.CurrentRows);
                             arResult.Add(dv);
                         } else {
                             arResult.AddRange(arRowResult);
@@ -341,6 +341,19 @@ namespace IxvoTia.combit.ListLabel12 {
                 }
             }
             return null;
+        }
+
+        private static string BuildRowFilter(string column, object value) {
+            if (value == null || value is DBNull) {
+                return string.Format("[{0}] IS NULL", column);
+            }
+            if (value is string) {
+                return string.Format("[{0}]='{1}'", column, ((string)value).Replace("'", "''"));
+            }
+            if (value is DateTime) {
+                return string.Format(CultureInfo.InvariantCulture, "[{0}]=#{1:MM/dd/yyyy HH:mm:ss.fff}#", column, value);
+            }
+            return string.Format(CultureInfo.InvariantCulture, "[{0}]={1}", column, value);
         }
 
         #region IEnumerable
