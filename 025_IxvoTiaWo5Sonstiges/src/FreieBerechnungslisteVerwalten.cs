@@ -766,12 +766,15 @@ namespace IxvoTia.Wo5.Sonstiges
 
 		protected override OfficeKit.Printing.KitPrintJobResult HandlePrintJob(OfficeKit.Printing.IPrintAdapter PA, OfficeKit.Printing.PrintJob PJ, bool performPrint = true)
 		{
-			// Only Print, Preview and Mail are accepted here as context. Any other context throws.
+			// Only Print, Preview and Mail and their direct variants are accepted here as context. Any other context throws.
 			switch (PrintContext)
 			{
 				case CallType_PrintSend.Print:
 				case CallType_PrintSend.Preview:
 				case CallType_PrintSend.Mail:
+				case CallType_PrintSend.Directprint:
+				case CallType_PrintSend.DirectPreview:
+				case CallType_PrintSend.DirectMail:
 					// so wird beim Senden einzeln gebunden
 					PJ.AllowSelectAllOrSelected = true;
 					break;
