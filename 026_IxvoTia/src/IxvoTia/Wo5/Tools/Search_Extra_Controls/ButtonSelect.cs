@@ -114,6 +114,8 @@ namespace IxvoTia.Wo5.Tools.Search_Extra_Controls
                 else
                     SearchResults.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             }
+            else
+                SearchResults.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         }
 
         public int[] SelectedValues
