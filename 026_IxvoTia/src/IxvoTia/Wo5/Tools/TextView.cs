@@ -78,6 +78,10 @@ namespace IxvoTia.Wo5.Tools
       {
         components.Dispose();
       }
+      if (disposing && (Source != null))
+      {
+        Source.CurrentChanged -= new EventHandler(Source_CurrentChanged);
+      }
       base.Dispose(disposing);
     }
 
