@@ -87,7 +87,7 @@ namespace IxvoTia.Wo5.Tools
                     }
 
                     //nun Lock-Datei wegraeumen...
-                    for (int i = 0; File.Exists(LockFilePath) && i < 5; i++)
+                    for (int i = 0; File.Exists(LockFilePath) && File.GetCreationTime(LockFilePath).Equals(LastCreationTime) && i < 5; i++)
                     {
                         try
                         {
@@ -103,8 +103,18 @@ namespace IxvoTia.Wo5.Tools
                         }
                     }
 
-                    using (new OfficeKitHelpers.AllUsersFullFile(LockFilePath, true, true))
-                        File.Create(LockFilePath).Close();
+                    try
+                    {
+                        using (new OfficeKitHelpers.AllUsersFullFile(LockFilePath, true, true))
+                            new FileStream(LockFilePath, FileMode.CreateNew, FileAccess.Write).Close();
+                    }
+                    catch (IOException)
+                    {
+                        //ein anderer Prozess hat die Lock-Datei inzwischen angelegt...
+                        if (!File.Exists(LockFilePath))
+                            throw;
+                        continue;
+                    }
 
                     // The creation time identifies this lock file. Release deletes the file only
                     // if it still has this time, so a lock file recreated by someone else
@@ -182,15 +192,18 @@ namespace IxvoTia.Wo5.Tools
         {
             get
             {
-                WindowHistoryDataSet Result = null;
-                if (!Histories.TryGetValue(this.HistoryPath, out Result))
-                    return ReadHistory(this.HistoryPath);
-                else if (Result == null)
-                    return ReadHistory(this.HistoryPath);
-                else
-                    return Result;
+                lock (NetworkFileLock.FileLocks)
+                {
+                    WindowHistoryDataSet Result = null;
+                    if (!Histories.TryGetValue(this.HistoryPath, out Result))
+                        return ReadHistory(this.HistoryPath);
+                    else if (Result == null)
+                        return ReadHistory(this.HistoryPath);
+                    else
+                        return Result;
+                }
             }
-            set { Histories[this.HistoryPath] = value; }
+            set { lock (NetworkFileLock.FileLocks) Histories[this.HistoryPath] = value; }
         }
 
         #region IWindowHistoryService Members
@@ -263,6 +276,7 @@ namespace IxvoTia.Wo5.Tools
                 WindowHistoryDataSet DBDataSet = null;
 
                 if (File.Exists(HistoryPath))
+                    using (NetworkFileLock Lock = NetworkFileLock.GetLock(HistoryPath))
                     try
                     {
                         byte[] File = new byte[1024];
