@@ -58,10 +58,9 @@ namespace IxvoTia.Wo5.Vorgang.ArtikelImport
                 switch (TargetTable.TableName) {
                     case "TVorgangDetail":
                         ArtikelRowImportValid Valid=(ArtikelRowImportValid)job.ImportValidator;
-                        // Any mapped unit, quantity or tax rate marks the line as an item rather
-                        // than free text. MWStChecked appears twice, so the deduction and price
-                        // flags do not count here.
-                        bool gesetzt = Valid.EinheitChecked || Valid.AnzahlChecked || Valid.MWStChecked || Valid.MWStChecked;
+                        // Any mapped unit, quantity, tax rate, deduction or price marks the line
+                        // as an item rather than free text.
+                        bool gesetzt = Valid.EinheitChecked || Valid.AnzahlChecked || Valid.MWStChecked || Valid.PreisChecked || Valid.AbzugChecked;
                         // Without a mapped type, the line becomes Artikel if some item column was
                         // set, otherwise Anderes. With a mapped type, the type decides whether
                         // defaults apply, and any earlier result is replaced.
