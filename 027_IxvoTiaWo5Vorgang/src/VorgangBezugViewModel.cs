@@ -49,11 +49,13 @@ namespace IxvoTia.Wo5.Vorgang
         }
 
         /// <summary>
-        /// Double-clicking a row confirms the selection just like the OK button. This also applies
-        /// to header cells, where the row index is -1.
+        /// Double-clicking a row confirms the selection just like the OK button. Header cells,
+        /// where the row index is -1, are ignored.
         /// </summary>
         void DGVVorgaenge_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0)
+                return;
             this.DialogResult = DialogResult.OK;
         }
 
