@@ -336,10 +336,9 @@ namespace IxvoTia.Wo5.Vorgang
             if(FullState.MaskSearchState != null)
             {
                 Result.MaskSearchState = OKMaskSearch.SeperateStaticFromUserState(FullState.MaskSearchState);
-                // This assignment overwrites the result from the search settings, so the mask
-                // search part alone decides whether a result is returned when both parts are
-                // present.
-                NoMatch = (Result.MaskSearchState != null);
+                // This keeps the result from the search settings, so a result is returned when
+                // either part is present.
+                NoMatch = NoMatch || (Result.MaskSearchState != null);
             }
             if (!NoMatch) return null;
             else return Result;
