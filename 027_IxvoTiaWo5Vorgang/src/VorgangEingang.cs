@@ -233,8 +233,10 @@ namespace IxvoTia.Wo5.Vorgang
                 Netto.ValueText = hBetragN;
                 enthalteneMWSt.ValueText = hBetragM;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(this, ex.Message);
+                return;
             }
 
             // A null sender keeps the discount direction chosen last.
