@@ -306,6 +306,9 @@ namespace IxvoTia.Wo5.Vorgang
         case Wo5MainWindow.CallType_PrintSend._ostExportGemahnte:
         case Wo5MainWindow.CallType_PrintSend._ostSendGemahnte:
         case Wo5MainWindow.CallType_PrintSend._ostShowGemahnte:
+        case Wo5MainWindow.CallType_PrintSend._ostExportKlaren:
+        case Wo5MainWindow.CallType_PrintSend._ostSendKlaren:
+        case Wo5MainWindow.CallType_PrintSend._ostShowKlaren:
           PJ.AllowSelectAllOrSelected = true;
           break;
         default:
