@@ -112,7 +112,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             // "7". Text that is not an integer, such as "A12", falls back to "1".
             try
             {
-              EVScheckNr.Text = Convert.ToString(Math.Abs(Convert.ToInt32(_CheckNr)));
+              _CheckNr = Convert.ToString(Math.Abs(Convert.ToInt32(_CheckNr)));
+              EVScheckNr.Text = _CheckNr;
             }
             catch (Exception)
             {
@@ -494,7 +495,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     #region Person(Fremd)
 
     // Removes the linked person and its dependent rows from the dataset and empties the foreign
-    // key. Deletion in the database happens only on the next save.
+    // key. The rows are the address's own (its TPersonFremdZusaetze row), so they are detached, not
+    // deleted: the next save stores only the emptied key, and the address keeps its data.
     private void CmdClearPerson_Execute(Object sender, EventArgs e)
     {
       DataTable DT = WorkingDataSet.Tables[0];
