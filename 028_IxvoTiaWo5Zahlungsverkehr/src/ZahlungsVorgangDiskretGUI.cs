@@ -283,8 +283,8 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     gesamtVerrechnungsbetrag += bruttobetrag;
                     ZahlungDetailRow[Netto] = bruttobetrag;
                 }
-                // The total is assigned here, but Scheckbetrag.Text is cleared again at the end of
-                // this method.
+                // The total is assigned here and kept; the clearing at the end of this method
+                // skips cheques.
                 this.Scheckbetrag.ValueText = gesamtVerrechnungsbetrag;
             }
 
@@ -297,9 +297,9 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
             }
             PersonEigenFremd = new PrintJobPersonEigenFremdHandling(NextDataSet, true);
             SettingsManagerHelpers.SetStandardWaehrung(PersistedGlobalSettings.Settings, 1);
-            // Runs on every non-empty load after the totals are set, leaving the displayed amount
-            // blank.
-            Scheckbetrag.Text = String.Empty;
+            // Runs on every non-empty load except for cheques, whose total was set above.
+            if (!string.Equals(ConfigIdF, "Verrechnungsscheck"))
+                Scheckbetrag.Text = String.Empty;
             return NextDataSet;
         }
 
