@@ -31,7 +31,7 @@ namespace IxvoTia.Tests.Part023
             /// -> the List &amp; Label stand-in, into Folder; with Then, a second job of the same session to that target.
             /// Returns the print result and the files written.
             /// </summary>
-            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false, Dictionary<string, object> Special = null, bool Cheques = false, PrintJob.Targets Then = PrintJob.Targets.Undefined)
+            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false, Dictionary<string, object> Special = null, bool Cheques = false, PrintJob.Targets Then = PrintJob.Targets.Undefined, bool NoPreview = false)
             {
                 DateTime started = DateTime.Now.AddSeconds(-1);
                 // data set URIs name folders below the installation: the definitions the print reads, beside the framework
@@ -128,7 +128,9 @@ namespace IxvoTia.Tests.Part023
                             object layout = New("LL12PrintAdapter+ReportContainer");
                             Set(layout, "DisplayName", "Adressen");
                             Set(layout, "ReportFile", System.Text.Encoding.UTF8.GetBytes("List & Label stand-in project List\r\n"));
-                            Set(layout, "PreviewFile", new byte[] { 1 });
+                            // (a layout whose design left no preview file has none)
+                            if (!NoPreview)
+                                Set(layout, "PreviewFile", new byte[] { 1 });
                             Call(pa, "AddReport", layout);
                         }
                         KitPrintJobResult first = PrintHandling.HandlePrintJob(pa, pj, perform, (pa2, pj2, d) => PrintHandling.PerformPrintJob(pa2, pj2, data, null));
@@ -183,6 +185,23 @@ namespace IxvoTia.Tests.Part023
                 Assert.Equal(3, r.Length);
                 Assert.StartsWith("Adressen.pdf\n", r[1]);
                 Assert.Contains("Mustermann GmbH", r[2]);
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void AListLayoutStoredWithoutAPreviewPrints()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string[] r = In.PrintAddressList(PrintJob.Targets.PDF, folder, NoPreview: true);
+                Assert.Equal("Printed", r[0]);
+                Assert.Contains("Mustermann GmbH", Assert.Single(r.Skip(1)));
             }
             finally
             {

@@ -66,6 +66,7 @@ namespace IxvoTia.Tests.Part023
                 Part005.LogOn.As("Part023", Connection);
                 object template = Container("ReportFile", Encoding.Default.GetBytes(Template), "AbsBreite", 85);
                 object page = Container("ReportFile", Encoding.Default.GetBytes(Stored), "LogoBreite", 40);
+                Set(page, "LogoOben", 30);
                 foreach (string v in new[] { "MajorVersion", "MinorVersion", "BuildVersion" })
                     Set(page, v, 0);
                 int before = (int)Call(page, "CompareToLatestVersion");
@@ -74,7 +75,7 @@ namespace IxvoTia.Tests.Part023
                 bool done = (bool)template.GetType().GetMethod("VersionPullUp", Any).Invoke(template, args);
                 page = args[0];
                 return new[] { before + " " + done + " " + Call(page, "CompareToLatestVersion"),
-                    string.Join(" ", new[] { "BorderTop", "AbsBreite", "LogoBreite", "LogoAutomaticSize" }.Select(m => Get(page, m))),
+                    string.Join(" ", new[] { "BorderTop", "AbsBreite", "LogoBreite", "LogoAutomaticSize", "LogoOben" }.Select(m => Get(page, m))),
                     new StreamReader(new MemoryStream((byte[])Get(page, "ReportFile")), Encoding.Default).ReadToEnd().Replace("\r\n", "\n") };
             }
 
@@ -114,8 +115,8 @@ namespace IxvoTia.Tests.Part023
                 string[] r = In.PullUp(template, stored, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.Combine(dir, "Wo5_Daten.lw"));
                 // 0.0.0 is older (1), migrated, then latest (0)
                 Assert.Equal("1 True 0", r[0]);
-                // a stored formula becomes the page value; 0 takes the template's; a logo size ends automatic size
-                Assert.Equal("15 85 40 False", r[1]);
+                // a stored formula becomes the page value; 0 takes the template's; a logo size ends automatic size; a stored logo position stays
+                Assert.Equal("15 85 40 False 30", r[1]);
                 // start block conditions pulled up, variables merged with the template's, renumbered by name
                 Assert.Equal("[Object]\n Identifier=Logo\n Condition=((NOT @Bool_Briefpapier_ILLogo_ausblendenJI) AND Dokument.Eigendaten.Print_AbsenderHeaderLogo)\n" +
                     "[Object]\n Identifier=Fuß\n Condition=(NOT @Bool_Briefpapier_ILFußzeilen_ausblendenJI)\n" +
