@@ -58,6 +58,14 @@ namespace IxvoTia.Tests.Part023
             Assert.Contains(" User7=@SB_Rabatt;x\n User8=@DefaultFont;\"" + r[8] + "\"\n User9=@DefaultFontSize;12.5\nEnde\n User9=@Spaet;1\n", written);
         }
 
+        [Fact]
+        public void ReportVariablesWritesANewSizeOverAWholeNumberSizeVariable()
+        {
+            // a size stored as a whole number (12) is changed to 14
+            string[] r = In.ReportVariables(Header + " User1=@DefaultFontSize;12\n User2=@Zeilen;7\n", 14m);
+            Assert.Contains(" User1=@DefaultFontSize;14\n User2=@Zeilen;7\n", r[r.Length - 1].Replace("\r\n", "\n"));
+        }
+
         public sealed partial class Inside
         {
             /// <summary>The adapter's letterhead (1.0.13) pulls up a stored layout of the old format.</summary>
