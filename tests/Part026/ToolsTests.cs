@@ -383,5 +383,21 @@ namespace IxvoTia.Tests.Part026
             Assert.Equal(new[] { "Meier GmbH", "Müller" }, Entries(Dir));
             Assert.False(File.Exists(lockFile));
         }
+
+        [Fact]
+        public void HistoryIsReadWhenAnotherProcessHasWrittenItAndReleasedItsLock()
+        {
+            string file = Path.Combine(Dir, "KIT.Test.WinHist");
+            History(Dir).Push(null, "KIT.Person", new object[] { new TableKey(5) }, "Meier");
+            byte[] whole = File.ReadAllBytes(file);
+
+            // another process holds the lock and has written half of the file so far
+            File.WriteAllText(file + ".lock", "");
+            File.WriteAllBytes(file, new List<byte>(whole).GetRange(0, whole.Length / 2).ToArray());
+            ThreadPool.QueueUserWorkItem(_ => { Thread.Sleep(800); File.WriteAllBytes(file, whole); File.Delete(file + ".lock"); });
+
+            Assert.Equal(new[] { "Meier" }, Entries(Dir));
+            Assert.False(File.Exists(file + ".ERR"));
+        }
     }
 }
