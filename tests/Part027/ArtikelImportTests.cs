@@ -31,7 +31,18 @@ namespace IxvoTia.Tests.Part027
         public void ArticleLinesOfACsvFileAreImportedIntoAnOffer()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
-            Assert.Equal(new[] { "Netto: 73.00   MwSt: 13.87   Brutto: 86.87", "1 1 A-100 Schraube M6 10 2.5 0.19", "1 1 A-200 Winkel 40mm 4 12 0.19" }, In.Import());
+            Assert.Equal(new[] { "Netto: 73.00   MwSt: 13.87   Brutto: 86.87", "1 1 A-100 Schraube M6 10 2.5 0.19", "1 1 A-200 Winkel 40mm 4 12 0.19" },
+                In.Import("Artikel Nr;Bezeichnung;Anzahl;Preis;MWSt\r\nA-100;Schraube M6;10;2.5;0.19\r\nA-200;Winkel 40mm;4;12;0.19\r\n",
+                    "\"Artikel Nr\" -> \"Artikel Nr\"\r\n\"Bezeichnung\" -> \"Bezeichnung\"\r\n\"Anzahl\" -> \"Anzahl\"\r\n\"Preis\" -> \"Preis\"\r\n\"MWSt\" -> \"MWSt\"\r\n"));
+        }
+
+        [Fact]
+        public void ALineWithOnlyAPriceIsImportedAsAnArticleWithItsPrice()
+        {
+            // a price marks an article line: a free text line carries no price, so its amount was lost
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new[] { "Netto: 150.00   MwSt: 0.00   Brutto: 150.00", "1 1  Montage pauschal 1 150 0" },
+                In.Import("Bezeichnung;Preis\r\nMontage pauschal;150\r\n", "\"Bezeichnung\" -> \"Bezeichnung\"\r\n\"Preis\" -> \"Preis\"\r\n"));
         }
 
         public sealed class Inside : MarshalByRefObject
@@ -48,7 +59,7 @@ namespace IxvoTia.Tests.Part027
                 throw new MissingFieldException(Name);
             }
 
-            public string[] Import()
+            public string[] Import(string Csv, string Mapping)
             {
                 string to = FollowUpTests.Inside.Install();
                 var db = new Part005.Wo5Database();
@@ -57,8 +68,8 @@ namespace IxvoTia.Tests.Part027
                 Loader loader = FollowUpTests.Inside.Start(db, to, Path.Combine(Part005.Wo5Database.InstallDir, "Plugins", "015_IxvoTia", "IxvoTia.Wo5.Datenpflege.dll"));
                 var files = new Queue<string>();
                 foreach (var file in new[] {
-                    new { Name = "positionen.csv", Text = "Artikel Nr;Bezeichnung;Anzahl;Preis;MWSt\r\nA-100;Schraube M6;10;2.5;0.19\r\nA-200;Winkel 40mm;4;12;0.19\r\n" },
-                    new { Name = "positionen.mapping", Text = "WINOFFICE PRO 5.2 - IMPORTMAPPING VORGANG DETAIL\r\n\r\n\r\n\"Artikel Nr\" -> \"Artikel Nr\"\r\n\"Bezeichnung\" -> \"Bezeichnung\"\r\n\"Anzahl\" -> \"Anzahl\"\r\n\"Preis\" -> \"Preis\"\r\n\"MWSt\" -> \"MWSt\"\r\n" } })
+                    new { Name = "positionen.csv", Text = Csv },
+                    new { Name = "positionen.mapping", Text = "WINOFFICE PRO 5.2 - IMPORTMAPPING VORGANG DETAIL\r\n\r\n\r\n" + Mapping } })
                 {
                     files.Enqueue(Path.Combine(db.Dir, file.Name));
                     File.WriteAllText(files.Last(), file.Text);
