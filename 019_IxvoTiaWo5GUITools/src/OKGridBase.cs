@@ -1682,6 +1682,12 @@ Environment.NewLine, "Grid-Fehler", MessageBoxButtons.AbortRetryIgnore)) {
     }
 
     protected override bool ProcessDataGridViewKey(KeyEventArgs e) {
+      // Mono's OnKeyDown hands on a key that a KeyDown handler has handled, WinForms does not: the
+      // drop-down search's list, disposed with its search by the Return that took its row, moved on
+      // as from its last cell and found no form.
+      if (e.Handled)
+        return true;
+
       HandledEventArgs e2 = new HandledEventArgs(false);
       switch (e.KeyCode) {
         case Keys.Escape:
