@@ -99,6 +99,14 @@ namespace IxvoTia.Tests.Part027
         }
 
         [Fact]
+        public void AVatRateTakenWithReturnInItsDropDownListIsStored()
+        {
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            // the mouse on 19 % in the MWSt drop-down of the row for new records, Return: no error, the rate shown and stored
+            Assert.Equal(new[] { "19.00 %", "RE-81 0.19" }, In.IncomingInvoiceVatRateByReturn());
+        }
+
+        [Fact]
         public void TheIncomingInvoiceTemplateSavedTakesNoRunningNumber()
         {
             var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
@@ -392,6 +400,59 @@ namespace IxvoTia.Tests.Part027
                     SaveForFirstSupplier(f, "RE-80");
                 };
                 return RunAndRead(window, user, db, result, "Rechnungsgegenstand");
+            }
+
+            public string[] IncomingInvoiceVatRateByReturn()
+            {
+                string to = Install();
+                var db = new Part005.Wo5Database();
+                using (IDbAccessHelpers h = db.Open())
+                    h.InsertData("TPerson", new[] { "PersonTyp_FixedChoiceID", "NachName", "Geloescht" }, new object[] { 3, "Huber", false }, true);
+                Loader loader = Start(db, to);
+                var result = new List<string>();
+                var window = (IModalDialogUIHandling)loader.CreatePluginInstance("KIT.VorgangEingang.NeuVonTemplate+Standard");
+                int ticks = 0;
+                Form f = null;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    f = f ?? Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "VorgangEingang" && x.Visible);
+                    if (f == null) return;
+                    var grid = (DataGridView)Field(f, "DGVMWStDetails");
+                    int mwst = grid.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == "_vwprc_MWSt").Index;
+                    if (ticks++ == 0)
+                    {
+                        // the MWSt cell of the row for new records clicked: its drop-down opens
+                        grid.Focus();
+                        grid.CurrentCell = grid[mwst, grid.NewRowIndex];
+                        grid.BeginEdit(true);
+                        return;
+                    }
+                    Form search = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "Suche" && x.Visible);
+                    var list = search == null ? null : (DataGridView)Field(search, "SearchDataGridView");
+                    if (list != null && list.Rows.Count > 0)
+                    {
+                        // the mouse rests on 19 %: the list keeps the focus and stands on it; Return, as the message loop hands it on
+                        list.Focus();
+                        list.CurrentCell = list.Rows.Cast<DataGridViewRow>().First(r => r.Cells.Cast<DataGridViewCell>().Any(x => "19%".Equals(x.Value))).Cells[0];
+                        var m = Message.Create(list.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero);
+                        try
+                        {
+                            if (list.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                                typeof(Control).GetMethod("WndProc", Any).Invoke(list, new object[] { m });
+                        }
+                        catch (Exception x)
+                        {
+                            result.Add((x.InnerException ?? x).GetType().Name);
+                        }
+                        return;
+                    }
+                    if ((search != null || grid.IsCurrentCellInEditMode) && ticks < 30) return;
+                    user.Stop();
+                    result.Add(Convert.ToString(grid[mwst, 0].FormattedValue));
+                    SaveForFirstSupplier(f, "RE-81");
+                };
+                return RunAndRead(window, user, db, result, "(SELECT MWSt FROM TVorgangEingangDetail d WHERE d.VorgangEingangID = TVorgangEingang.VorgangEingangID)");
             }
 
             /// <summary>The incoming invoice of the supplier with key 1 and the number given, saved with OK.</summary>
