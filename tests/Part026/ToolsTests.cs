@@ -271,6 +271,34 @@ namespace IxvoTia.Tests.Part026
         }
 
         [Fact]
+        public void LetterSearchPreviewShowsTheTextOfTheFoundLetter()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            var manager = new DataBaseManager(Db.Connection);
+            manager.ExecuteQuery("INSERT INTO TKorrespondenz (KorrespondenzTyp_FixedChoiceID, Betreff, [Text], Geloescht) VALUES (?, ?, ?, ?)", "test", null, 1, "Vorschau", "Hallo Welt", false);
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "020_IxvoTiaWo5Korrespondenz"), view = "KIT.KorrespondenzDiskret.KorrespondenzFull.view";
+            Directory.CreateDirectory(to);
+            File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "020_IxvoTiaWo5Korrespondenz", view), Path.Combine(to, view), true);
+            DbManager.ISession session = DbManager.CreateSearchSession(manager, "view://localhost/Plugins/020_IxvoTiaWo5Korrespondenz/KIT.KorrespondenzDiskret.KorrespondenzFull", SORT.Empty);
+            DataRowCollection letters = session.GetDataSet(CONST_LITERAL.TRUE_BOOL).Tables[0].Rows;
+            // "kompletter" of a new letter: its text view on the column "Text" (the view names it "_i_Text")
+            var settings = new DataBaseSearch.SearchSettings { SearchSession = session, SelectedColumn = "Nachname,Betreff", InitWithFullSet = true,
+                SearchBehavior = DataBaseSearch.SearchSettings.Behavior.DefaultReturn, PrimaryKey = (int)letters[letters.Count - 1][0],
+                ExtraViewControlType = DataBaseSearch.SearchSettings.ExtraView.OKTextBox };
+            settings.ExtraViewSettings.ColumnName = "Text";
+            byte[] packed = (byte[])typeof(DataBaseSearch).GetMethod("PackSettings", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { settings });
+            using (var answers = new CallbackMessages<byte[]>(this, (sender, answer) => { }))
+            using (var window = new Suche(packed, answers))
+            {
+                window.Show();
+                Application.DoEvents();
+                object preview = typeof(Suche).GetField("ExtraView", Any).GetValue(window);
+                Assert.Equal("Hallo Welt", ((OKTextboxLight)typeof(TextView).GetField("OKTextboxLight1", Any).GetValue(preview)).Text);
+                window.Close();
+            }
+        }
+
+        [Fact]
         public void PersonSearchFindsAPersonWithoutCompanyUnderCompanyOrName()
         {
             LogOn.As(Db.Connection, Db.Connection);
