@@ -694,7 +694,8 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
     }
 
     /// <summary>A combo box cell bound to a list: shows the DisplayMember of the entry whose ValueMember is the
-    /// cell's value, and commits the ValueMember of the entry whose DisplayMember was chosen.</summary>
+    /// cell's value, and commits the ValueMember of the entry whose DisplayMember was chosen (an entry without a value:
+    /// the style's DataSourceNullValue, as in WinForms).</summary>
     internal class ValueMemberComboBoxCell : DataGridViewComboBoxCell
     {
         protected override object GetValue(int rowIndex)
@@ -722,7 +723,9 @@ namespace IxvoTia.OfficeKit.Krypton.Toolkit
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
             object entry = Find(o => Equals(Convert.ToString(Member(o, DisplayMember)), formattedValue));
-            return entry != null ? Member(entry, ValueMember) : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            if (entry == null) return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            object value = Member(entry, ValueMember);
+            return value is DBNull ? cellStyle.DataSourceNullValue : value;
         }
 
         protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)

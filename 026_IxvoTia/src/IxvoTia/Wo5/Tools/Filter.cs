@@ -950,6 +950,8 @@ namespace IxvoTia.Wo5.Tools
             // 
             this.ColumnColumn.DataPropertyName = "FilterField";
             this.ColumnColumn.DataSource = this.ColumnBindingSource;
+            // The empty entry of the field list has no DBF value; it leaves the row without a field.
+            this.ColumnColumn.DefaultCellStyle.DataSourceNullValue = null;
             this.ColumnColumn.HeaderText = "Feld";
             this.ColumnColumn.MaxDropDownItems = 20;
             this.ColumnColumn.Name = "ColumnColumn";
