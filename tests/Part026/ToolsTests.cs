@@ -117,6 +117,34 @@ namespace IxvoTia.Tests.Part026
         }
 
         [Fact]
+        public void TheEmptyEntryOfTheFieldListLeavesACriterionRowWithoutAField()
+        {
+            DataTable list;
+            using (Filter window = OpenFilter(out list))
+            using (var answer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                var session = (FilterSession)typeof(Filter).GetField("FilterEditorSession", Any).GetValue(window);
+                var grid = (DataGridView)typeof(Filter).GetField("OkDGVExtended", Any).GetValue(window);
+                string box = null;
+                answer.Tick += (s, e) => { foreach (Form f in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms))) if (f.Modal) { box = f.Text; f.Close(); } };
+                answer.Start();
+                window.Show();
+                Application.DoEvents();
+                // a click on the empty "Feld" cell of the first row, then Down: the list's first entry is the empty one
+                grid.CurrentCell = grid[0, 0];
+                Assert.True(grid.BeginEdit(false));
+                var combo = (ComboBox)grid.EditingControl;
+                Assert.Equal(string.Empty, combo.GetItemText(combo.Items[0]));
+                combo.SelectedIndex = 0;
+                grid.NotifyCurrentCellDirty(true);
+                grid.CurrentCell = grid[0, 1];
+                Application.DoEvents();
+                Assert.Null(box);
+                Assert.Null(session.FilterParts[0].FilterField);
+            }
+        }
+
+        [Fact]
         public void DataBaseSearchFindsSeededRowsAndHandsTheChosenOneBack()
         {
             LogOn.As(Db.Connection, Db.Connection);
