@@ -72,8 +72,8 @@ namespace IxvoTia.OfficeKit.Printing
         }
 
         /// <summary>
-        /// The kind of report project; LABEL and TABLE choose label and card projects, all
-        /// others lists.
+        /// The kind of report project; LABEL and ByLabelLayout (labels, business cards) choose label
+        /// projects, TABLE card projects, all others lists.
         /// </summary>
         public enum Types
         {

@@ -193,7 +193,8 @@ namespace IxvoTia.Wo5.PrintManager
         {
             switch (printJob.OutputType)
             {
-                case PrintJob.Types.LABEL: return LlProject.Label;
+                case PrintJob.Types.LABEL:
+                case PrintJob.Types.ByLabelLayout: return LlProject.Label;
                 // A TABLE job is mapped to a Card project, and the reverse mapping below turns
                 // Card back into TABLE.
                 case PrintJob.Types.TABLE: return LlProject.Card;

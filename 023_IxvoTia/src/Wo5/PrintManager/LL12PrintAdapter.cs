@@ -238,6 +238,10 @@ namespace IxvoTia.Wo5.PrintManager
                 }
             }
 
+            // The project type is the job's (as PrintJobInfos sets it), whichever setup was loaded above.
+            if (PrintJobInfos != null)
+                _Setup.ProjectType = GetProjectType(PrintJobInfos);
+
             // This re-applies the externally supplied parts, so a reload from disk never discards
             // settings a caller set explicitly through SetProviderSpecificPrintSetupParts.
             if (GotExternalSettings != PrintSetupParts.None && LastGotExternalSettings != null)
