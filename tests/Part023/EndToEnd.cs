@@ -28,10 +28,11 @@ namespace IxvoTia.Tests.Part023
             /// letterhead and list layout (as the letterhead window and the designer store them), or on a new installation
             /// the letterhead and report projects the build ships. Then the address list's data set printed as a list
             /// window prints: PrintHandling.PrintList -> print manager (KIT.PrintManager.Default) -> LL12PrintAdapter
-            /// -> the List &amp; Label stand-in, into Folder; with Then, a second job of the same session to that target.
-            /// Returns the print result and the files written.
+            /// -> the List &amp; Label stand-in, into Folder; with Then, a second job of the same session to that target; with
+            /// Type, printed as the address window prints that kind (its labels: ByLabelLayout).
+            /// Returns the print result, the dialogs answered and the files written.
             /// </summary>
-            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false, Dictionary<string, object> Special = null, bool Cheques = false, PrintJob.Targets Then = PrintJob.Targets.Undefined, bool NoPreview = false)
+            public string[] PrintAddressList(PrintJob.Targets Target, string Folder, bool NewInstallation = false, Dictionary<string, object> Special = null, bool Cheques = false, PrintJob.Targets Then = PrintJob.Targets.Undefined, bool NoPreview = false, PrintJob.Types Type = PrintJob.Types.CustomLayout)
             {
                 DateTime started = DateTime.Now.AddSeconds(-1);
                 // data set URIs name folders below the installation: the definitions the print reads, beside the framework
@@ -96,7 +97,7 @@ namespace IxvoTia.Tests.Part023
                         .GetDataSet(new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>("[TZahlungsverkehrVorgang].[ZahlungsverkehrVorgangTyp_FixedChoiceID]"), new LITERAL<int>(7))), true);
 
                 // a question (e.g. whether to create a missing report) is answered No, so a print that asks ends; the mail
-                // dialog's sender is noted and the mail not sent
+                // dialog's sender is noted and the mail not sent; the label offset dialog is noted and the labels start at the first
                 var shown = new List<string>();
                 var user = new System.Windows.Forms.Timer { Interval = 500 };
                 user.Tick += (s, e) =>
@@ -108,9 +109,14 @@ namespace IxvoTia.Tests.Part023
                             shown.Add("Von: " + ((System.Windows.Forms.Control)Get(f, "FromBox")).Text);
                             f.DialogResult = System.Windows.Forms.DialogResult.Cancel;
                         }
+                        else if (f.GetType().Name == "LabelOffsetDialog" && f.Visible)
+                        {
+                            shown.Add(f.Text);
+                            f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                        }
                 };
                 user.Start();
-                KitPrintJobResult result = PrintHandling.PrintList(IntPtr.Zero, "KIT.PersonVerwaltung.Adressen", "Adressen", Target, PrintJob.Types.CustomLayout, null,
+                KitPrintJobResult result = PrintHandling.PrintList(IntPtr.Zero, "KIT.PersonVerwaltung.Adressen", "Adressen", Target, Type, null,
                     (pa, pj, perform) =>
                     {
                         // the window presets the job: written quietly into the given folder
@@ -165,6 +171,24 @@ namespace IxvoTia.Tests.Part023
                 Assert.Contains("K-1001", pdf);
                 Assert.Contains("Eigner Software GmbH", pdf);
                 Assert.Contains("Amtsgericht München HRB 1", pdf);
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (IOException) { }
+            }
+        }
+
+        [Fact]
+        public void TheAddressWindowsLabelsAskWhereOnTheSheetToStart()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ixvotia_t23_out_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                // labels on the printer, as the address window prints them: a label project on the shipped label letterhead
+                string[] r = In.PrintAddressList(PrintJob.Targets.Printer, folder, true, Type: PrintJob.Types.ByLabelLayout);
+                Assert.Equal("Printed", r[0]);
+                Assert.Contains("Etiketten-Startposition", r);
             }
             finally
             {
