@@ -528,7 +528,8 @@ namespace IxvoTia.OfficeKit.Shared
 
         /// <summary>
         /// Makes sure the first row of the first table in dataSet references a persisted
-        /// PersonEigenHistorie record; one is created in the database when it is missing.
+        /// PersonEigenHistorie record; one is created in the database when it is missing (without own
+        /// data none can be, and the row keeps no history, as one stored before the history).
         /// </summary>
         /// <param name="dataSet"></param>
         /// <param name="ColumnName_PersonEigenID">Column holding the person id, defaults to PersonID</param>
@@ -554,7 +555,7 @@ namespace IxvoTia.OfficeKit.Shared
             // Throws when the person id column is DBNull or not an int.
             int personId = (int) dr[ColumnName_PersonEigenID];
 
-            dr[ColumnName_PersonEigenHistorieID] = GetPersistedPersonIDForCurrent(personId);
+            dr[ColumnName_PersonEigenHistorieID] = GetPersistedPersonIDForCurrent(personId) ?? (object)DBNull.Value;
         }
 	}
 }
