@@ -361,9 +361,17 @@ namespace IxvoTia.Tests.Part012
             Assert.Equal(new[] { "Porto", "Einnahme 5" }, In.TabAndAmountAtOnce());
         }
 
+        [Fact]
+        public void ANewExtraBookLockedBeforeAnyOwnDataIsStoredLockedWithoutHistory()
+        {
+            // no own company data entered yet: Zusatzkassenbuch (neu), a description, "Sperren" answered Ja, "Schließen"
+            var In = (Inside)Domain.CreateInstanceAndUnwrap(typeof(Inside).Assembly.FullName, typeof(Inside).FullName);
+            Assert.Equal(new object[] { DateTime.Today, DBNull.Value }, In.LockANewExtraBook());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
-            public string[] TabAndAmountAtOnce()
+            static void Copy012()
             {
                 foreach (string folder in new[] { "012_IxvoTiaWo5Buchhaltung", "KIT_Shared" })
                 {
@@ -372,6 +380,11 @@ namespace IxvoTia.Tests.Part012
                     foreach (string f in Directory.GetFiles(Path.Combine(Wo5Database.InstallDir, "Plugins", folder)))
                         File.Copy(f, Path.Combine(into, Path.GetFileName(f)), true);
                 }
+            }
+
+            public string[] TabAndAmountAtOnce()
+            {
+                Copy012();
                 var db = new Wo5Database();
                 LogOn.AsAdministrator("Part012", db.Connection);
                 IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
@@ -421,6 +434,41 @@ namespace IxvoTia.Tests.Part012
                 Part006.OwnDomainHost.Bounded("KIT.KassenbuchDiskret.Bearbeiten+Aktuell", () => window.OpenModal());
                 user.Dispose();
                 return result.ToArray();
+            }
+
+            public object[] LockANewExtraBook()
+            {
+                Copy012();
+                var db = new Wo5Database();
+                LogOn.AsAdministrator("Part012", db.Connection);
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
+                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
+                var loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "012_IxvoTiaWo5Buchhaltung", "IxvoTia.Wo5.Buchhaltung.dll"),
+                    Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
+                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.KassenbuchDiskret.NeuVonTemplate+Zusatz");
+                int step = 0;
+                var user = new Timer { Interval = 300 };
+                user.Tick += (s, e) =>
+                {
+                    // "Sind Sie sicher, daß Sie das Kassenbuch sperren wollen?" Ja
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(x => x.GetType().Name == "MessageBoxForm").ToList())
+                        box.DialogResult = DialogResult.Yes;
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "KassenbuchDiskret" && x.Visible);
+                    if (f == null) return;
+                    if (step == 0)
+                    {
+                        ((Control)P.Field(f, "Beschreibung")).Text = "Wechselgeld";
+                        f.BeginInvoke(new Action(((Button)P.Field(f, "BtnKassenbuchSperren")).PerformClick));
+                    }
+                    else if (step == 1 && (bool)P.Field(f, "KassenBuchWirdGesperrt"))
+                        f.BeginInvoke(new Action(((Button)P.Field(f, "OkButtonOK")).PerformClick));
+                    else return;
+                    step++;
+                };
+                user.Start();
+                Part006.OwnDomainHost.Bounded("KIT.KassenbuchDiskret.NeuVonTemplate+Zusatz", () => window.OpenModal());
+                user.Dispose();
+                return new[] { "DatumSperrung", "PersonEigenHistorieID" }.Select(c => dbm.LookUpValue(c, "TKassenBuch", "KassenBuchTyp_FixedChoiceID = ?", null, 3).FirstOrDefault()).ToArray();
             }
         }
     }
