@@ -2283,7 +2283,9 @@ namespace IxvoTia.Wo5.Tools
 
         private void CheckButtonNew_GotFocus(object sender, EventArgs e)
         {
-            if (IsDropDownLayout && RemoteControl != null)
+            // Focus taken by a mouse press is left to the click: creating closes this form, and
+            // the press goes on to capture the mouse for the button it would have disposed.
+            if (IsDropDownLayout && RemoteControl != null && MouseButtons == MouseButtons.None)
                 CmdNew.PerformExecute();
         }
 
