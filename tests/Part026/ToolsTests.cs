@@ -4,6 +4,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -268,6 +269,56 @@ namespace IxvoTia.Tests.Part026
                     offered.Add(string.Join(" ", ((DataRowView)row)["_v_fs_PLZ"], ((DataRowView)row)["_v_fs_Ort"], ((DataRowView)row)["_v_fs_Strasse"]));
                 Assert.Equal(new[] { "80331 München Marienplatz 1" }, offered);
             }
+        }
+
+        [Fact]
+        public void TheDropDownsNewEntryPressedWithTheMouseAsksOnceForANewRecord()
+        {
+            // "D" typed into a new customer's Titel, "Neuer Titel..." under the drop-down pressed and released with the mouse
+            LogOn.As(Db.Connection, Db.Connection);
+            var manager = new DataBaseManager(Db.Connection);
+            string to = Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "KIT_Shared");
+            Directory.CreateDirectory(to);
+            File.Copy(Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT_Shared", "KIT.LookupSession.Titel.grid"), Path.Combine(to, "KIT.LookupSession.Titel.grid"), true);
+            var settings = new DataBaseSearch.SearchSettings { SearchSession = DbManager.CreateSearchSession(manager, "grid://localhost/Plugins/KIT_Shared/KIT.LookupSession.Titel", SORT.Empty),
+                InitialSearchtext = "D", PrimaryKey = -1, DropDown_NewButtonText = "Neuer Titel...", Bounds_DropDownMode = new System.Drawing.Rectangle(10, 10, 180, 20),
+                MaxSize_DropDownMode = new System.Drawing.Size(180, 0) };     // as wide as the box (OKMaskSearch before the call)
+            byte[] packed = (byte[])typeof(DataBaseSearch).GetMethod("PackSettings", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { settings });
+            var asked = new List<DataBaseSearch.RequestedAction>();
+            var errors = new List<Exception>();
+            ThreadExceptionEventHandler failed = (sender, e) => errors.Add(e.Exception);
+            // the X driver's record of the pressed button, and the press and release as it hands them to the button
+            FieldInfo pressed = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", BindingFlags.NonPublic | BindingFlags.Static);
+            MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic).First(m => m.Name == "PostMessage" && m.GetParameters().Length == 4);
+            using (var answers = new CallbackMessages<byte[]>(this, (sender, answer) => asked.Add(DataBaseSearch.UnpackResult(answer).Action)))
+            using (var remote = new CallbackMessages<ICallbackMessages<byte[]>>(this, (sender, control) => { }))
+            using (var focus = new CallbackMessages<Keys>(this, (sender, key) => { }))
+            using (var handle = new CallbackMessages<IntPtr>(this, (sender, hwnd) => { }))
+            using (var window = new Suche(packed, answers, remote, focus, handle))
+            {
+                Application.ThreadException += failed;
+                try
+                {
+                    window.Show();
+                    Application.DoEvents();
+                    var button = (Control)typeof(Suche).GetField("CheckButtonNew", Any).GetValue(window);
+                    IntPtr hwnd = button.Handle;
+                    foreach (int message in new[] { 0x201, 0x202 })
+                    {
+                        pressed.SetValue(null, message == 0x201 ? MouseButtons.Left : MouseButtons.None);
+                        post.Invoke(null, new object[] { hwnd, Enum.ToObject(post.GetParameters()[1].ParameterType, message), (IntPtr)(message == 0x201 ? 1 : 0), (IntPtr)(5 << 16 | 5) });
+                        Part006.OwnDomainHost.Bounded("the press and release of " + button.Text, () => { for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); } }, 1);
+                    }
+                }
+                finally
+                {
+                    pressed.SetValue(null, MouseButtons.None);
+                    Application.ThreadException -= failed;
+                }
+                Assert.True(window.IsDisposed);
+            }
+            Assert.Empty(errors);
+            Assert.Equal(new[] { DataBaseSearch.RequestedAction.New }, asked.ToArray());
         }
 
         [Fact]
