@@ -382,16 +382,21 @@ namespace IxvoTia.Tests.Part012
                 }
             }
 
-            public string[] TabAndAmountAtOnce()
+            /// <summary>The window as the menu opens it: 012 and the task list started in this domain on a new database.</summary>
+            IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling Open(string Window, out IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm)
             {
                 Copy012();
                 var db = new Wo5Database();
                 LogOn.AsAdministrator("Part012", db.Connection);
-                IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
                 IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
                 var loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "012_IxvoTiaWo5Buchhaltung", "IxvoTia.Wo5.Buchhaltung.dll"),
                     Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
-                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.KassenbuchDiskret.Bearbeiten+Aktuell");
+                return (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance(Window);
+            }
+
+            public string[] TabAndAmountAtOnce()
+            {
+                var window = Open("KIT.KassenbuchDiskret.Bearbeiten+Aktuell", out _);
                 // XplatUI.PostMessage: the keys come through the message queue, as typed
                 MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic).First(m => m.Name == "PostMessage" && m.GetParameters().Length == 4);
                 Action<Control, int, Keys> key = (c, m, k) => post.Invoke(null, new object[] { c.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, m), (IntPtr)k, IntPtr.Zero });
@@ -438,14 +443,8 @@ namespace IxvoTia.Tests.Part012
 
             public object[] LockANewExtraBook()
             {
-                Copy012();
-                var db = new Wo5Database();
-                LogOn.AsAdministrator("Part012", db.Connection);
                 IxvoTia.OfficeKit.Plugin.PluginInterfaces.IDataBaseManager dbm;
-                IxvoTia.OfficeKit.Plugin.PluginInterfaces.ISettingsManager sm;
-                var loader = Part006.OwnDomainHost.Start(db, new[] { Path.Combine(OfficeKitHelpers.GetInstallationBasePath(), "Plugins", "012_IxvoTiaWo5Buchhaltung", "IxvoTia.Wo5.Buchhaltung.dll"),
-                    Path.Combine(Wo5Database.InstallDir, "Plugins", "KIT.GlobalTasks.dll") }, out dbm, out sm);
-                var window = (IxvoTia.OfficeKit.Plugin.HandlingInterfaces.IModalDialogUIHandling)loader.CreatePluginInstance("KIT.KassenbuchDiskret.NeuVonTemplate+Zusatz");
+                var window = Open("KIT.KassenbuchDiskret.NeuVonTemplate+Zusatz", out dbm);
                 int step = 0;
                 var user = new Timer { Interval = 300 };
                 user.Tick += (s, e) =>
