@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -58,6 +59,17 @@ namespace IxvoTia.Wo5.GUITools
         {
             get { return _DrawBorder; }
             set { _DrawBorder = value; UpdatePadding(); Invalidate(); }
+        }
+
+        /// <summary>
+        /// The configured column name matched to the column of the table attached to Source, as its
+        /// exact ColumnName ("Text" finds "_i_Text"); without a table or a match, the name unchanged.
+        /// </summary>
+        protected static string AttachedColumnName(BindingSource Source, string Name)
+        {
+            DataTable WorkingTable = DataTableInBindingSourceTools.GetAttachedDataTable(Source);
+            DataColumn Col = WorkingTable == null ? null : IxvoTia.OfficeKit.Shared.DataColumnParser.FindColumn(Name, WorkingTable);
+            return Col != null ? Col.ColumnName : Name;
         }
 
         /// <summary>

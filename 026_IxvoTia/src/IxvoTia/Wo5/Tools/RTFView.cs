@@ -82,16 +82,7 @@ namespace IxvoTia.Wo5.Tools
      
 			// Match the configured name to the attached table's column and use its exact
 			// ColumnName; without a table or a match, the setting is used unchanged.
-			DataTable WorkingTable = DataTableInBindingSourceTools.GetAttachedDataTable(TextSource);
-			string DataMemberName = Settings.ViewColumnName;
-			if (WorkingTable != null)
-			{
-				DataColumn Col = OfficeKit.Shared.DataColumnParser.FindColumn(DataMemberName, WorkingTable);
-				if (Col != null)
-				{
-					DataMemberName = Col.ColumnName;
-				}
-			}
+			string DataMemberName = AttachedColumnName(TextSource, Settings.ViewColumnName);
 
       DrawBorder = false;
       HeaderText = Settings.HeaderText;

@@ -28,18 +28,7 @@ namespace IxvoTia.Wo5.Tools
       DrawBorder = false;
       HeaderText = Settings.HeaderText;
       Description = Settings.Description;
-      // Match the configured name to the attached table's column and use its exact ColumnName
-      // ("Text" finds "_i_Text"); without a table or a match, the setting is used unchanged.
-      DataMember = Settings.ViewColumnName;
-      DataTable WorkingTable = DataTableInBindingSourceTools.GetAttachedDataTable(TextSource);
-      if (WorkingTable != null)
-      {
-        DataColumn Col = OfficeKit.Shared.DataColumnParser.FindColumn(DataMember, WorkingTable);
-        if (Col != null)
-        {
-          DataMember = Col.ColumnName;
-        }
-      }
+      DataMember = AttachedColumnName(TextSource, Settings.ViewColumnName);
       Source = TextSource;
       // There is no connect state here, so text is shown at once and on every record change.
       RefreshText();
