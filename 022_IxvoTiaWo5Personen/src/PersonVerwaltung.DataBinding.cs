@@ -68,7 +68,7 @@ namespace IxvoTia.Wo5.Personen
                             Mzgl = new KitContextMenuProviderBase.MenuAccess[]
                                        {
                                            ((IKitContextMenuProvider)nextBinding.Grid).KitContextMenu.AvailableMenuAccesses[0],
-                                           ((IKitContextMenuProvider)OkButtonFilterSplit).KitContextMenu.AvailableMenuAccesses[0]
+                                           OkButtonFilterSplit.KitContextMenu.AvailableMenuAccesses[0]
                                        };
                             TextCMIZ = "{0} filtern";
                             Searches[i] = OkSearchBarMaster.CreateSession();
@@ -116,7 +116,7 @@ namespace IxvoTia.Wo5.Personen
                             Mzgl = new KitContextMenuProviderBase.MenuAccess[]
                                        {
                                            ((IKitContextMenuProvider)nextBinding.Grid).KitContextMenu.AvailableMenuAccesses[0],
-                                           ((IKitContextMenuProvider)BtnFilterDetail).KitContextMenu.AvailableMenuAccesses[0]
+                                           BtnFilterDetail.KitContextMenu.AvailableMenuAccesses[0]
                                        };
                             // NameOfPage is still null in this branch, so the page is looked up
                             // only when a name is set; otherwise a generic caption is used.
@@ -131,7 +131,7 @@ namespace IxvoTia.Wo5.Personen
                         Mzgl = new KitContextMenuProviderBase.MenuAccess[]
                                    {
                                        ((IKitContextMenuProvider)nextBinding.Grid).KitContextMenu.AvailableMenuAccesses[0],
-                                       ((IKitContextMenuProvider)BtnFilterDetail).KitContextMenu.AvailableMenuAccesses[0]
+                                       BtnFilterDetail.KitContextMenu.AvailableMenuAccesses[0]
 
                                    };
                         TextCMIZ = OkNavigatorDetail.Pages[NameOfPage].Text + " filtern";
@@ -424,7 +424,7 @@ namespace IxvoTia.Wo5.Personen
                     // A missing existing document or one whose key is -1 counts as "not yet
                     // created", so the action starts a new document from the template instead of
                     // editing.
-                    if (existingVorgang == null || (int)((TableKey)existingVorgang).Key == -1)
+                    if (existingVorgang == null || (int)existingVorgang.Key == -1)
                         CreationTyp = "NeuVonTemplate";
                     else
                         CreationTyp = "Bearbeiten";
@@ -451,7 +451,7 @@ namespace IxvoTia.Wo5.Personen
                     // This must agree with the CreationTyp choice above: an existing document
                     // opens in edit mode, otherwise the transaction is passed in as the reference
                     // for a new one.
-                    if (existingVorgang != null && (int)((TableKey)existingVorgang).Key != -1)
+                    if (existingVorgang != null && (int)existingVorgang.Key != -1)
                     {
                         mode = Wo5MainWindow.CallMode.Edit_NoResult;
                     }
@@ -489,9 +489,9 @@ namespace IxvoTia.Wo5.Personen
             MainGridSelectorVorgang = new DataTableInBindingSourceTools.CurrentRowSelector(DGVDetailVorgaenge, Col_ColumnName_VorgangID);
             // The key of the current person row is captured before the remote call, because the
             // call and the following detail refresh can move the current row of the main grid.
-            int currRowKey = (int)((TableKey)Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd)).Key;
+            int currRowKey = (int)Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd).Key;
 
-            if (existingVorgang != null && (int)((TableKey)existingVorgang).Key != -1)
+            if (existingVorgang != null && (int)existingVorgang.Key != -1)
                 nVorgangkey = EditRemote_FromPKey<TVorgang>(existingVorgang, CreationIdString, mode);
             else
                 nVorgangkey = BezugAufRemote_FromGrid<TVorgang>(DGVDetailVorgaenge, CreationIdString, mode, MainGridSelectorVorgang, fields, filterkeys, theKeyOfVorgangobjekt, isEditierung, bezugSuggestive);

@@ -22,7 +22,7 @@ namespace IxvoTia.Wo5.Personen
 
 			// The own-company page asks for a right that includes delete; the other pages ask only
 			// for view and change.
-			if (((Control)OkNavigatorContent.SelectedPage).Name == PageName_Eigen)
+			if (OkNavigatorContent.SelectedPage.Name == PageName_Eigen)
 			{
 				rightsGranted = GUIHelpers.HasUserRight(StandardScopes.PersonenEigen,
 					UserAccessRights.Right.AnsehenEinAusBlendenBearbeitenLoeschenUndAendern, true);	
@@ -51,7 +51,7 @@ namespace IxvoTia.Wo5.Personen
 			OkButtonNewSplit.KitContextMenuItems.Items.Clear();
 			
 			// Mennüsektion WO4Pages
-			OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading(((Control)OkNavigatorContent.SelectedPage).Text));
+			OkButtonNewSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading(OkNavigatorContent.SelectedPage.Text));
 
 			// Fills the shared _configIdFragment, _pluginId, _colID_ColumnName and _dgv fields for
 			// this page. It must run before the items below, because GetPluginCall reads those
@@ -88,7 +88,7 @@ namespace IxvoTia.Wo5.Personen
 				string uniqueID = string.Empty;
 				// Settings are taken from the page selected now, not from when the menu was built,
 				// so the command acts on the grid that is currently visible.
-				Get_PageSpecific_PluginCall_Settings(((Control)OkNavigatorContent.SelectedPage).Name, ref _configIdFragment, ref _pluginId, ref _colID_ColumnName, ref _dgv);
+				Get_PageSpecific_PluginCall_Settings(OkNavigatorContent.SelectedPage.Name, ref _configIdFragment, ref _pluginId, ref _colID_ColumnName, ref _dgv);
 				// Any command other than the two "new" commands is treated as an edit of the
 				// selected row.
 				if (sender == CmdNewSplit)
@@ -111,7 +111,7 @@ namespace IxvoTia.Wo5.Personen
 			}
 			// Runs whether or not the sender was a command, so the extra buttons always match the
 			// selected page.
-			SetAdditionalMainButtons(((Control)OkNavigatorContent.SelectedPage).Name);
+			SetAdditionalMainButtons(OkNavigatorContent.SelectedPage.Name);
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace IxvoTia.Wo5.Personen
 	
 		private void CmdNewDetail_Execute(object sender, EventArgs e)
 		{
-			string detailPageName = ((Control)OkNavigatorDetail.SelectedPage).Name;
+			string detailPageName = OkNavigatorDetail.SelectedPage.Name;
 			// Only linked files are created directly. Every other detail page opens a "new" menu
 			// instead.
 			switch (detailPageName)
@@ -162,7 +162,7 @@ namespace IxvoTia.Wo5.Personen
 					NewVerknuepfteDatei();
 					break;
 				default:
-					CreateCMI_DetailNew(((Control)OkNavigatorDetail.SelectedPage).Name) ;
+					CreateCMI_DetailNew(OkNavigatorDetail.SelectedPage.Name) ;
 					break;
 			}
 		}
@@ -182,7 +182,7 @@ namespace IxvoTia.Wo5.Personen
 		/// </summary>
 		private void CmdEditDetail_Execute(object sender, EventArgs e)
 		{
-			switch (((Control)OkNavigatorDetail.SelectedPage).Name)
+			switch (OkNavigatorDetail.SelectedPage.Name)
 			{
 				case PageName_PageDetailVorgaenge:
 					EditVorgang(sender, e);
@@ -198,7 +198,7 @@ namespace IxvoTia.Wo5.Personen
 					break;
 				// Linked files build an edit menu instead of opening an editor directly.
 				case PageName_PageDetailVerknuepfteDateien :
-					CreateCMI_DetailEdit(((Control)OkNavigatorDetail.SelectedPage).Name);
+					CreateCMI_DetailEdit(OkNavigatorDetail.SelectedPage.Name);
 					break;
 				default:
 					break;
