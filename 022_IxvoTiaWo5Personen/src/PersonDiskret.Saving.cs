@@ -69,8 +69,7 @@ namespace IxvoTia.Wo5.Personen
 
 							using(NumberGroupEditor NG = new NumberGroupEditor(StartValue, this.PluginInit.GuiInfo.PluginTitle+" - Nummer editieren",new NumberGroupEditor.CheckExistingHandler(this.CheckNumberExists)))
 							{
-								DialogResult Check = NG.ShowDialog(this);
-								if(Check==DialogResult.OK)
+								if(NG.ShowDialog(this)==DialogResult.OK)
 								{
 									Stammdaten.Kundennummer=NG.Vorgangsnummer;
 									Result = this.SaveWorkingDataSetImpl();
@@ -499,8 +498,7 @@ namespace IxvoTia.Wo5.Personen
 				{
 					for(int i=0;i<this.Gruppen.Items.Count;i++)
 					{
-						int NewID = (int)((DataRowView)this.Gruppen.Items[i])[0];
-						if(NewID==Cb.Result)
+						if((int)((DataRowView)this.Gruppen.Items[i])[0]==Cb.Result)
 						{
 							this.Gruppen.SelectedIndex=i;
 							this.Gruppen.SetItemChecked(i,true);

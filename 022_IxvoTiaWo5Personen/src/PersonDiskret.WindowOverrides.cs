@@ -214,8 +214,7 @@ namespace IxvoTia.Wo5.Personen
         private void OkNavigatorContent_SelectedPageChanged(object sender, EventArgs e)
         {
             OKNavigator navi = (OKNavigator)sender;
-            string PageName = navi.SelectedPage.Name;
-            FocusFirstNeededControl(PageName);
+            FocusFirstNeededControl(navi.SelectedPage.Name);
         }
 
         private void FocusFirstNeededControl(string PageName)

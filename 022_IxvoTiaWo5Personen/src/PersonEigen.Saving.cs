@@ -343,8 +343,7 @@ namespace IxvoTia.Wo5.Personen
                     // after the delete.
                     bool WasStandard = this.ChIsStandard.Checked;
 
-                    DataRowView DRV = (DataRowView)this.Konten.SelectedItem;
-                    DataRow ParentDR = DRV.Row;
+                    DataRow ParentDR = ((DataRowView)this.Konten.SelectedItem).Row;
                     // Child rows from the additions relation are deleted first, then the parent
                     // row. This keeps a constraint-enforcing relation from rejecting the parent
                     // delete.
@@ -388,8 +387,7 @@ namespace IxvoTia.Wo5.Personen
         {
             if (this.Konten.SelectedIndex >= 0)
             {
-                DataRowView SelDrv = (DataRowView)this.Konten.SelectedItem;
-                DataRow SelRow = SelDrv.Row;
+                DataRow SelRow = ((DataRowView)this.Konten.SelectedItem).Row;
 
                 using (PersonEigenKontoIntern PEKI = new PersonEigenKontoIntern())
                 {

@@ -380,8 +380,7 @@ namespace IxvoTia.Wo5.Personen
                         foreach (DataRow tParentRow in iRows)
                         {
                             object ParentKey = tParentRow["PersonID"];
-                            DataRow[] iChildRows = tParentRow.GetChildRows("TPersonEigenZusaetze_TZahlungsverkehrKonto");
-                            foreach (DataRow tChildRow in iChildRows)
+                            foreach (DataRow tChildRow in tParentRow.GetChildRows("TPersonEigenZusaetze_TZahlungsverkehrKonto"))
                             {
                                 if (tChildRow.RowState == DataRowState.Added)
                                 {
@@ -450,8 +449,7 @@ namespace IxvoTia.Wo5.Personen
         {
             // The sender must be an OKNavigator whose selected page is a Control. Otherwise the
             // casts yield null and this line throws.
-            string SelectedPageName = ((sender as OKNavigator).SelectedPage as Control).Name;
-            FocusFirstNeededControl(SelectedPageName);
+            FocusFirstNeededControl(((sender as OKNavigator).SelectedPage as Control).Name);
         }
 
         private void FocusFirstNeededControl(string PageName)

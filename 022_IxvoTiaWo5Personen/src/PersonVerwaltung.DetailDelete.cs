@@ -48,9 +48,7 @@ namespace IxvoTia.Wo5.Personen
                             var deletionSelectedRows = GetDataRowsToProceed(DGVDetailVorgaenge, false);
 
                             //which rows to delete
-                            var shouldDelete = GUIHelpers.shouldDeletePurifiedVorgangRows("_ve_fs_Vorgangsnummer", "_v_fs_VorgangTyp_FixedChoiceID", ref deletionSelectedRows, false);
-
-                            if (shouldDelete)
+                            if (GUIHelpers.shouldDeletePurifiedVorgangRows("_ve_fs_Vorgangsnummer", "_v_fs_VorgangTyp_FixedChoiceID", ref deletionSelectedRows, false))
                             {
                                 Cursor.Current = Cursors.WaitCursor;
                                 DGVDetailVorgaenge.SuspendPaint();
@@ -121,8 +119,7 @@ namespace IxvoTia.Wo5.Personen
                         // Runs after File.Delete has already succeeded. If the folder now holds no
                         // files and no subfolders, it is removed too, so the last linked file of a
                         // record takes its folder with it.
-                        string[] getDirectories = Directory.GetFileSystemEntries(Path.GetDirectoryName(location));
-                        if (getDirectories.Length == 0)
+                        if (Directory.GetFileSystemEntries(Path.GetDirectoryName(location)).Length == 0)
                         {
                             Directory.Delete((Path.GetDirectoryName(location)));
                         }

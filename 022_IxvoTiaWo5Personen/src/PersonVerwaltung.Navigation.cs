@@ -351,9 +351,7 @@ namespace IxvoTia.Wo5.Personen
 		{
 			if (MainPageName == PageName_Eigen)
 			{
-				var bS = DGVMainPersonenEigen.DataSource;
-
-				if (bS != null)
+				if (DGVMainPersonenEigen.DataSource != null)
 				{
 					// Counts own-company records of type 7 that are not deleted.
 					var sql =

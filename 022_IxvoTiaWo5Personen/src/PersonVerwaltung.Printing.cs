@@ -376,8 +376,7 @@ namespace IxvoTia.Wo5.Personen
 
                 // The person key is always read from the customer/supplier grid, because the
                 // detail pages belong to the row chosen there.
-                TypedTableTypedKey<TPerson, int> PID = OfficeKit.GUIBase.BaseForms.Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd);
-                PrintJobPersonEigenFremdHandling.GetFremdDatenDic(PJ, (int)PID.Key, SettingsManager.GetSettings());
+                PrintJobPersonEigenFremdHandling.GetFremdDatenDic(PJ, (int)OfficeKit.GUIBase.BaseForms.Wo5MainWindow.GetPrimaryKeyOfCurrentRow<TPerson>(DGVMainPersonenFremd).Key, SettingsManager.GetSettings());
 
                 OKBindingSource Source = DGV.DataSource;
 
@@ -404,8 +403,7 @@ namespace IxvoTia.Wo5.Personen
                 {
                     // This branch also runs when Source is null, and then Source.DataSource
                     // throws, so a detail grid needs a binding source before printing.
-                    DataSet Data2 = (DataSet)Source.DataSource;
-                    DS = GetSortedFilteredDataSet(Data2, GetDataRowsToProceed(DGV, !PJ.PrintSelectedOnly), false);
+                    DS = GetSortedFilteredDataSet((DataSet)Source.DataSource, GetDataRowsToProceed(DGV, !PJ.PrintSelectedOnly), false);
                 }
 
                 // Article tables are renamed from "TArtikel" to "Artikel"; a missing table is left
