@@ -165,9 +165,9 @@ namespace IxvoTia.Wo5.Personen
                 {
                     // Default settings use the even id of a pair, all other modes the odd id one
                     // below it. Unknown ConfigIdF values give -1.
-                    case "Kunde": return (ConfigIdP == "Grundeinstellung" ? 0 : -1) + 2;
-                    case "Lieferant": return (ConfigIdP == "Grundeinstellung" ? 0 : -1) + 4;
-                    case "Vertreter": return (ConfigIdP == "Grundeinstellung" ? 0 : -1) + 6;
+                    case "Kunde": return (ConfigIdP == "Grundeinstellung" ? 0 : -1) + (int)TPersonTyp_FixedChoice.ID.Kunde_Template;
+                    case "Lieferant": return (ConfigIdP == "Grundeinstellung" ? 0 : -1) + (int)TPersonTyp_FixedChoice.ID.Lieferant_Template;
+                    case "Vertreter": return (ConfigIdP == "Grundeinstellung" ? 0 : -1) + (int)TPersonTyp_FixedChoice.ID.Vertreter_Template;
                     default: return -1;
                 }
             }

@@ -347,7 +347,7 @@ namespace IxvoTia.Wo5.Personen
                     case CofigIdValues.CShownPage_EigeneDaten:
                         // This is 8 under Grundeinstellung and 7 for every other ConfigIdP.
                         // Callers add 0 or 1 to it, so change those callers if this base changes.
-                        ret = ((base.ConfigIdP == CofigIdValues.CShownPage_Grundeinstellung ? 0 : -1)) + 8;
+                        ret = ((base.ConfigIdP == CofigIdValues.CShownPage_Grundeinstellung ? 0 : -1)) + (int)TPersonTyp_FixedChoice.ID.Eigen_Template;
                         break;
                     default:
                         // Only the own-data ConfigIdF values are supported. Any other value throws

@@ -50,13 +50,13 @@ namespace IxvoTia.Wo5.Personen
 
                     switch (type)
                     {
-                        case 1:
+                        case (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonBewertung_FixedChoice.ID.Normal:
                             e.Value = Properties.Resources.Good_16;
                             break;
-                        case 2:
+                        case (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonBewertung_FixedChoice.ID.Auffällig:
                             e.Value = Properties.Resources.Warning_16;
                             break;
-                        case 3:
+                        case (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TPersonBewertung_FixedChoice.ID.Gesperrt:
                             e.Value = Properties.Resources.Stop_16;
                             break;
                         // Ratings other than 1 to 3 leave e.Value unset, so no icon is shown.
