@@ -31,7 +31,7 @@ namespace IxvoTia.Wo5.Personen
 
 			// Saves the previous refresh flag so that a nested call made while a refresh is
 			// already running restores that state in the finally block instead of clearing it.
-			this.Helper = this.IsRefreshing;
+			this.WasRefreshing = this.IsRefreshing;
 			this.IsRefreshing = true;
 			try
 			{
@@ -161,7 +161,7 @@ namespace IxvoTia.Wo5.Personen
 			}
 			finally
 			{
-				this.IsRefreshing = this.Helper;
+				this.IsRefreshing = this.WasRefreshing;
 			}
 		}
 		#endregion

@@ -34,7 +34,7 @@ namespace IxvoTia.Wo5.Personen
 			string EKInhaber = string.Empty;
 			// The previous IsRefreshing value is kept and restored in the outer finally, so a
 			// nested call does not switch the flag off while an outer refresh is still running.
-			Helper = this.IsRefreshing;
+			WasRefreshing = this.IsRefreshing;
 			this.IsRefreshing = true;
 			try
 			{
@@ -249,7 +249,7 @@ namespace IxvoTia.Wo5.Personen
 				}
 			} finally
 			{
-				this.IsRefreshing = Helper;
+				this.IsRefreshing = WasRefreshing;
 			}
 		}
 

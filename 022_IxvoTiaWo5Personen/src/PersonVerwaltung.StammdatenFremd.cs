@@ -22,7 +22,7 @@ namespace IxvoTia.Wo5.Personen
     {
       // Saves the caller's refresh flag so a nested call restores it instead of clearing it, and
       // the outer refresh stays marked until it finishes.
-      Helper = IsRefreshing;
+      WasRefreshing = IsRefreshing;
       IsRefreshing = true;
       string accountValue = string.Empty;
       bool sectionHasContent = false;
@@ -306,7 +306,7 @@ namespace IxvoTia.Wo5.Personen
       finally
       {
         // Restores the value saved on entry, including when an exception escapes.
-        IsRefreshing = Helper;
+        IsRefreshing = WasRefreshing;
       }
     }
     #endregion

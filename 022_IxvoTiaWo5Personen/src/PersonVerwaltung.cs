@@ -303,7 +303,7 @@ namespace IxvoTia.Wo5.Personen
 		private LITERAL<int> PersonIDMaster;
 
 		private bool IsRefreshing;
-		private bool Helper;
+		private bool WasRefreshing;
 		private string[] CurrentValues;
 		private DataRow[] Rows;
 		#endregion
