@@ -334,8 +334,7 @@ namespace IxvoTia.Wo5.Personen
         {
             if (this.Konten.SelectedIndex >= 0)
             {
-                string Aw = "Soll das ausgewählte Konto wirklich gelöscht werden?";
-                if (MessageBox.Show(Aw, "Bestätigung", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+                if (MessageBox.Show("Soll das ausgewählte Konto wirklich gelöscht werden?", "Bestätigung", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     // The standard flag is read before the deletion, because deleting changes the
                     // selection and the checkbox state. If the deleted account was the standard
