@@ -345,20 +345,20 @@ namespace IxvoTia.Wo5.Personen
                     // Example: a window 1400 px wide with an optimized width of 1280 gives 120 px
                     // of surplus, so each outer column gets 60 px. An odd surplus loses one pixel
                     // to integer division.
-                    int iX = this.Width - OptimizedResolution.Width;
+                    int surplusWidth = this.Width - OptimizedResolution.Width;
 
                     // Either layout may not exist yet when the size changes, so each one is
                     // checked separately.
                     if (LPDetailStammdatenEigen != null)
                     {
-                        LPDetailStammdatenEigen.ColumnStyles[0].Width = iX / 2;
-                        LPDetailStammdatenEigen.ColumnStyles[4].Width = iX / 2;
+                        LPDetailStammdatenEigen.ColumnStyles[0].Width = surplusWidth / 2;
+                        LPDetailStammdatenEigen.ColumnStyles[4].Width = surplusWidth / 2;
                     }
 
                     if (LPDetailStammdatenFremd != null)
                     {
-                        LPDetailStammdatenFremd.ColumnStyles[0].Width = iX / 2;
-                        LPDetailStammdatenFremd.ColumnStyles[4].Width = iX / 2;
+                        LPDetailStammdatenFremd.ColumnStyles[0].Width = surplusWidth / 2;
+                        LPDetailStammdatenFremd.ColumnStyles[4].Width = surplusWidth / 2;
                     }
                 }
             }

@@ -76,9 +76,9 @@ namespace IxvoTia.Wo5.Personen
 			else
 			{
 				// Left disabled but visible so the user sees why copying is not possible.
-				var m_item = CMCHelper.CreateItem("als Kopie: (funktioniert nur mit ausgewähltem Datensatz)");
-				m_item.Enabled = false;
-				OkButtonNewSplit.KitContextMenuItems.Items.Add(m_item);
+				var copyItem = CMCHelper.CreateItem("als Kopie: (funktioniert nur mit ausgewähltem Datensatz)");
+				copyItem.Enabled = false;
+				OkButtonNewSplit.KitContextMenuItems.Items.Add(copyItem);
 			}
 		}
 		protected override void CmdNewEditRemote_FromGrid(object sender, EventArgs e)

@@ -250,29 +250,29 @@ namespace IxvoTia.Wo5.Personen
                     DataSet DSF = GetSortedFilteredDataSet(Data1, GetDataRowsToProceed(DGVMainPersonenEigen, !PJ.PrintSelectedOnly), DetailDataNeeded);
 
                     DS = new DataSet("EigenEtiketten");
-                    DataTable TMA = DSF.Tables[TableName_Person].Copy();
-                    // Clone copies only the schema, so TMAnew starts empty and holds nothing but
+                    DataTable ownPersonTable = DSF.Tables[TableName_Person].Copy();
+                    // Clone copies only the schema, so labelTable starts empty and holds nothing but
                     // the repeated copies.
-                    DataTable TMAnew = TMA.Clone();
+                    DataTable labelTable = ownPersonTable.Clone();
                     DataRow NewRow;
 
-                    for (int i = 0; i < TMA.Rows.Count; i++)
+                    for (int i = 0; i < ownPersonTable.Rows.Count; i++)
                     {
                         for (CopyNr = 0; CopyNr < ColNr; CopyNr++)
                         {
-                            NewRow = TMAnew.NewRow();
+                            NewRow = labelTable.NewRow();
                             // ItemArray is copied from the source row first and column 0 is
                             // overwritten afterwards, so every copy keeps all other fields of the
                             // original address.
-                            NewRow.ItemArray = TMA.Rows[i].ItemArray;
+                            NewRow.ItemArray = ownPersonTable.Rows[i].ItemArray;
                             // Column 0 gets a fresh number per copy: row index i=0 gives 10..19,
                             // i=1 gives 20..29, so the numbers stay distinct while ColNr is 10 or
                             // less.
                             NewRow[0] = (i + 1) * 10 + CopyNr;
-                            TMAnew.Rows.Add(NewRow);
+                            labelTable.Rows.Add(NewRow);
                         }
                     }
-                    DS.Tables.Add(TMAnew);
+                    DS.Tables.Add(labelTable);
                     // The own-address page returns here with its own data set, so the label dialog
                     // and the customer/supplier data further down are never used for it.
                     return base.PerformPrintJob(PA, PJ, DS);
@@ -488,7 +488,7 @@ namespace IxvoTia.Wo5.Personen
                     Ctxt = (CallType_PrintSend)(int)(((KryptonContextMenuItem)sender).Tag);
                 }
 
-                string CON = "Print";
+                string outputCommand = "Print";
 
                 // The detail menu's document entries carry the Distinct codes (the same numbers in both
                 // enums): PDF, Excel and e-mail change the operation name; all other output types keep "Print".
@@ -497,16 +497,16 @@ namespace IxvoTia.Wo5.Personen
 
                     case CallType_PrintSend.Print_Main_List:
                         //nothing to do, default
-                        CON = "Print";
+                        outputCommand = "Print";
                         break;
                     case CallType_PrintSend.Print_Detail_DistinctAsPDF :
-                        CON = "PrintAsPDF";
+                        outputCommand = "PrintAsPDF";
                         break;
                     case CallType_PrintSend.Print_Detail_DistinctAsEXCEL:
-                        CON = "PrintAsEXCEL";
+                        outputCommand = "PrintAsEXCEL";
                         break;
                     case CallType_PrintSend.Send_Detail_DistinctAsEMail:
-                        CON = "SendAsEMail";
+                        outputCommand = "SendAsEMail";
                         break;
                 }
 
@@ -521,7 +521,7 @@ namespace IxvoTia.Wo5.Personen
 
                     // The creation id joins plugin, operation and the transaction type of the
                     // current row, so the plugin knows what to create and how to send it.
-                    CD = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, CON, "+",
+                    CD = string.Format(CreationIdFormat, CompanyID_PluginID_Vorgang, outputCommand, "+",
                         PCHelpers.GetConfigIdFragment_VorgangTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TVorgangTyp_FixedChoice>(DGVDetailVorgaenge)));
 
                     //Call RC Plugin with (async) ID 2, not modal - more clients able to call this to prevent dependency on UserAccessRights
@@ -531,7 +531,7 @@ namespace IxvoTia.Wo5.Personen
                 {
                     RowSelector = new DataTableInBindingSourceTools.CurrentRowSelector(DGVDetailKorrespondenz, Col_ColumnName_KorrespondenzID);
 
-                    CD = string.Format(CreationIdFormat, CompanyID_PluginID_Korrespondenz, CON, "+",
+                    CD = string.Format(CreationIdFormat, CompanyID_PluginID_Korrespondenz, outputCommand, "+",
                             PCHelpers.GetConfigIdFragment_KorrespondenzTyp(DataTableInBindingSourceTools.GetGenericTyp_FixedChoiceID<TKorrespondenzTyp_FixedChoice>(DGVDetailKorrespondenz)));
 
                     //Call RC Plugin with (async) ID 2, not modal - more clients able to call this to prevent dependency on UserAccessRights
