@@ -239,7 +239,7 @@ namespace IxvoTia.Wo5.GUITools
             // For detail conditions the column and value come from the wrapped sub condition; the
             // wrapper itself is kept and passed to the row.
             if (Dtl != null)
-                Filter = Dtl.SubCondtion as SqlConditionObject<Boolean>;
+                Filter = Dtl.SubCondtion;
             SqlConditionObject LS = Filter.GetObjectTreeLeftSide();
             if (LS.GetCorrespondingEnum() != ConditionObjects.SQL_COLUMN)
                 return false;

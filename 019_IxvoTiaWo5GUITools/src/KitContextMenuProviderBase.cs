@@ -261,12 +261,12 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				add
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuTriggered[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuTriggered[MenuAccessIndex];
 					Owner.ContextMenuTriggered[MenuAccessIndex] = (EventHandler)Delegate.Combine(OldDelegate, value);
 				}
 				remove
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuTriggered[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuTriggered[MenuAccessIndex];
 					// RemoveAll drops every copy of the handler, so a handler added twice is fully
 					// removed by one unsubscribe.
 					Owner.ContextMenuTriggered[MenuAccessIndex] = (EventHandler)Delegate.RemoveAll(OldDelegate, value);
@@ -277,12 +277,12 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				add
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuShowing[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuShowing[MenuAccessIndex];
 					Owner.ContextMenuShowing[MenuAccessIndex] = (EventHandler)Delegate.Combine(OldDelegate, value);
 				}
 				remove
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuShowing[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuShowing[MenuAccessIndex];
 					Owner.ContextMenuShowing[MenuAccessIndex] = (EventHandler)Delegate.RemoveAll(OldDelegate, value);
 				}
 			}
@@ -291,12 +291,12 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				add
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuShown[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuShown[MenuAccessIndex];
 					Owner.ContextMenuShown[MenuAccessIndex] = (EventHandler)Delegate.Combine(OldDelegate, value);
 				}
 				remove
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuShown[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuShown[MenuAccessIndex];
 					Owner.ContextMenuShown[MenuAccessIndex] = (EventHandler)Delegate.RemoveAll(OldDelegate, value);
 				}
 			}
@@ -305,12 +305,12 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				add
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuClosing[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuClosing[MenuAccessIndex];
 					Owner.ContextMenuClosing[MenuAccessIndex] = (EventHandler)Delegate.Combine(OldDelegate, value);
 				}
 				remove
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuClosing[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuClosing[MenuAccessIndex];
 					Owner.ContextMenuClosing[MenuAccessIndex] = (EventHandler)Delegate.RemoveAll(OldDelegate, value);
 				}
 			}
@@ -319,12 +319,12 @@ namespace IxvoTia.Wo5.GUITools
 			{
 				add
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuClosed[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuClosed[MenuAccessIndex];
 					Owner.ContextMenuClosed[MenuAccessIndex] = (EventHandler)Delegate.Combine(OldDelegate, value);
 				}
 				remove
 				{
-					var OldDelegate = (EventHandler)Owner.ContextMenuClosed[MenuAccessIndex];
+					var OldDelegate = Owner.ContextMenuClosed[MenuAccessIndex];
 					Owner.ContextMenuClosed[MenuAccessIndex] = (EventHandler)Delegate.RemoveAll(OldDelegate, value);
 				}
 			}

@@ -98,7 +98,7 @@ namespace IxvoTia.Wo5.GUITools {
     public bool HasSortHelperColumn {
       // True only while the helper belongs to the table currently behind the grid's BindingSource.
       // After rebinding to another table it is false, so a new helper is built.
-      get { return _SortHelperColumn != null && _SortHelperColumn.Table != null && DataGridView != null && DataGridView.DataSource is BindingSource && _SortHelperColumn.Table == DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)((OKChoiceDropDownColumn)this).DataGridView.DataSource); }
+      get { return _SortHelperColumn != null && _SortHelperColumn.Table != null && DataGridView != null && DataGridView.DataSource is BindingSource && _SortHelperColumn.Table == DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataGridView.DataSource); }
     }
 
     /// <summary>Gets and sets the sor thelper column for this grid.</summary>
@@ -121,7 +121,7 @@ namespace IxvoTia.Wo5.GUITools {
 
       DataColumn result = null;
       DataTable dataTable = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)this.DataGridView.DataSource);
-      OKChoiceDropDownColumn column = ((OKChoiceDropDownColumn)this);
+      OKChoiceDropDownColumn column = this;
       // The lookup's own DataSource is cast to BindingSource, so it must be one.
       DataTable dt2 = DataTableInBindingSourceTools.GetAttachedDataTable((BindingSource)column.DataSource);
       DataRelation dataRelation = null;

@@ -480,9 +480,9 @@ namespace IxvoTia.Wo5.GUITools
                             {
                                 // The current row is saved before sorting, because the base source
                                 // may end up on a different row afterwards.
-                                DataRowView rvCurrent = (DataRowView)(BaseSource.Current as DataRowView);
+                                DataRowView rvCurrent = BaseSource.Current as DataRowView;
                                 BaseSource.Sort = this.SpecialDeleteHandlingDataSource.Sort;
-                                DataRowView rvNewCurrent = (DataRowView)(((OKBindingSource)(base.DataSource)).Current as DataRowView);
+                                DataRowView rvNewCurrent = ((OKBindingSource)(base.DataSource)).Current as DataRowView;
                                 // The row is compared, not the row view, because the two sources
                                 // hold different row view objects for the same row.
                                 if ((rvCurrent != null) && (rvNewCurrent != null) && (!Object.ReferenceEquals(rvCurrent.Row, rvNewCurrent.Row)))

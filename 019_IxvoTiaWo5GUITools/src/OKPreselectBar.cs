@@ -138,7 +138,7 @@ namespace IxvoTia.Wo5.GUITools
         private void AdjustLayout()
         {
             TopBorder.Visible = ShowTopBorder;
-            int CenterLineY = (int)(_PreselectBarHeight / 2);
+            int CenterLineY = _PreselectBarHeight / 2;
             this.SuspendLayout();
             try
             {
@@ -167,11 +167,11 @@ namespace IxvoTia.Wo5.GUITools
         {
             if (_ShowTopBorder)
             {
-                return CenterLineY - (int)(ControlHeight / 2) + TopBorder.Height;
+                return CenterLineY - ControlHeight / 2 + TopBorder.Height;
             }
             else
             {
-                return CenterLineY - (int)(ControlHeight / 2);
+                return CenterLineY - ControlHeight / 2;
             }
         }
 

@@ -1975,7 +1975,7 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 				if (PercentOfTotal.HasValue && !row[colPercentOfTotal].Equals((double)PercentOfTotal.Value)) row[colPercentOfTotal] = (double)PercentOfTotal.Value;
 				else if (!PercentOfTotal.HasValue && !(row[colPercentOfTotal] is DBNull)) row[colPercentOfTotal] = DBNull.Value;
 
-				if (!row[colPercentOfTotalCalculated].Equals((bool)true)) row[colPercentOfTotalCalculated] = true;
+				if (!row[colPercentOfTotalCalculated].Equals(true)) row[colPercentOfTotalCalculated] = true;
 
 				//wird nicht gelöscht
 				NichtLoeschen.Add(row, null);
@@ -2016,8 +2016,8 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 					{
 						foreach (var props_total_source in e.EnumerateSourceAndProps(key))
 						{
-							CalcGroupProperties props = (CalcGroupProperties)props_total_source.Properties;
-							VorgangGroupResults results = (VorgangGroupResults)props_total_source.ResultSource;
+							CalcGroupProperties props = props_total_source.Properties;
+							VorgangGroupResults results = props_total_source.ResultSource;
 							HandleVorgangSummenEntry(
 								props.Gruppe, props.CalcType
 								, props.MWSt, results.NettoSum
@@ -2047,9 +2047,9 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers
 						Dictionary<CalcGroupProperties, GroupedResultSource> subTotals = new Dictionary<CalcGroupProperties, GroupedResultSource>();
 						foreach (var props_total_source in e.EnumerateSourceAndProps(key))
 						{
-							CalcGroupProperties props = (CalcGroupProperties)props_total_source.Properties;
+							CalcGroupProperties props = props_total_source.Properties;
 
-							VorgangGroupResults results = (VorgangGroupResults)props_total_source.ResultSource;
+							VorgangGroupResults results = props_total_source.ResultSource;
 							// Paragraph 13b sums group by calc group and type only. The rate is
 							// set to 0 and gross equals net, since no VAT is charged.
 							CalcGroupProperties group = new CalcGroupProperties(props.Gruppe, 0, props.CalcType);

@@ -268,12 +268,12 @@ namespace IxvoTia.Wo5.GUITools.ArtikelGridHelpers {
             }
 
             if (ReferenceEquals(sender, searchTrigger_ArtikelFull)) {
-                search = searchTrigger_ArtikelFull.Owner as OKDataBaseSearch;
+                search = searchTrigger_ArtikelFull.Owner;
             } else if (ReferenceEquals(sender, searchTrigger_ArtikelFull_Single)) {
-                search = searchTrigger_ArtikelFull_Single.Owner as OKDataBaseSearch;
+                search = searchTrigger_ArtikelFull_Single.Owner;
             } else if (ReferenceEquals(sender, searchTrigger_ArtikelFull_Combi)) {
                 DataType = "Artikelkombination";
-                search = searchTrigger_ArtikelFull_Combi.Owner as OKDataBaseSearch;
+                search = searchTrigger_ArtikelFull_Combi.Owner;
             } else if (ReferenceEquals(sender, searchTrigger_ArtikelNummer) || ReferenceEquals(sender, searchTrigger_ArtikelBezeichnung)) {
                 string dropDownMode = ((OKDataBaseSearch.SearchTrigger)sender).Owner.Settings.NewButtonText_DropDownMode;
                 // Without a dropdown-mode text no editor can be chosen, and CreationID stays

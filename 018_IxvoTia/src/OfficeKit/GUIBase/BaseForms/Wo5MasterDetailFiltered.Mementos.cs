@@ -240,7 +240,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 			/// stream holds a duplicate key, Dictionary.Add throws.
 			/// </summary>
 			public void DeserializeOwnedData(SerializationReader reader, object context) {
-				BitVector32 SerializationContext = (BitVector32)reader.ReadOptimizedBitVector32();
+				BitVector32 SerializationContext = reader.ReadOptimizedBitVector32();
 
 				PageInfos = new Dictionary<string, PageMemento>();
 				DataSetInfos = new Dictionary<string, DataSetMemento>();
@@ -452,7 +452,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 			/// through WriteObject comes back as null.
 			/// </summary>
 			public void DeserializeOwnedData(SerializationReader reader, object context) {
-				BitVector32 SerializationContext = (BitVector32)reader.ReadOptimizedBitVector32();
+				BitVector32 SerializationContext = reader.ReadOptimizedBitVector32();
 
 				PagePartStates = new Dictionary<Type, Dictionary<string, IMemento>>();
 				TableInfos = new Dictionary<string, Dictionary<string, FilteredTableOnPageMemento>>();

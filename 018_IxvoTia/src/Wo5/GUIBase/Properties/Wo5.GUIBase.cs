@@ -824,7 +824,7 @@ namespace IxvoTia.OfficeKit.ErrorHandling {
         /// <returns>True if the error could be handled.</returns>
         public static bool HandleWindowsConfigSystemError(ConfigurationException e) {
             try {
-                ConfigurationException xmlEx = ((ConfigurationException)(e));
+                ConfigurationException xmlEx = e;
                 if (!string.IsNullOrEmpty(xmlEx.Filename)) {
                     if (System.IO.File.Exists(xmlEx.Filename)) {
                         // Both paths are compared in lower case because Windows paths are
