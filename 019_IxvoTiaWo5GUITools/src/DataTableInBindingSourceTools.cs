@@ -134,8 +134,7 @@ namespace IxvoTia.Wo5.GUITools
             if (Index < 0) return null;
             if (Index >= bindingSource.Count) return null;
 
-            DataRowView item = bindingSource[Index] as DataRowView;
-            return item;
+            return bindingSource[Index] as DataRowView;
         }
         public static DataRow GetDataRow(this BindingSource bindingSource, int Index)
         {

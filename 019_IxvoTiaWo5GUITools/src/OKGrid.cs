@@ -740,8 +740,7 @@ namespace IxvoTia.Wo5.GUITools
                                         {
                                             if (pdValue.GetValue(row).Equals(value))
                                             {
-                                                var str = pdDisplay.GetValue(row) as string;
-                                                return str;
+                                                return pdDisplay.GetValue(row) as string;
                                             }
                                         }
                                     }

@@ -613,8 +613,7 @@ namespace IxvoTia.Wo5.GUITools
         {
             get
             {
-                var res = new GUIAccessParams();
-                return res;
+                return new GUIAccessParams();
             }
         }
         #endregion

@@ -143,8 +143,7 @@ namespace IxvoTia.Wo5.GUITools {
 
         public override object Clone() {
             // Use base implementation to clone the base properties.
-            OKPercentCell cell = base.Clone() as OKPercentCell;
-            return cell;
+            return base.Clone() as OKPercentCell;
         }
 
         public override Type FormattedValueType { get { return typeof(string); } }

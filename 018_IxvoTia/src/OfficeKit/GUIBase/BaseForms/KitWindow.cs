@@ -518,8 +518,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms {
 			Application.DoEvents();
 			BeginInvoke(new BoolInvoker(Focus));
 			Application.DoEvents();
-			bool Result = Focus();
-			return Result;
+			return Focus();
 		}
 
 		/// <summary>

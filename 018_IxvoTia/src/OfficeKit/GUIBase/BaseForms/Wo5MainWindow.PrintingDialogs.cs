@@ -238,8 +238,7 @@ namespace IxvoTia.OfficeKit.GUIBase.BaseForms
             // handle null.
             if (SortedMainRows != null && SortedMainRows.Length >= 1)
             {
-                DataSet DestinationSet = DataBaseSearch.GetMinimizedDataSetForRows(SortedMainRows, Source, IncludeDetails);
-                return DestinationSet;
+                return DataBaseSearch.GetMinimizedDataSetForRows(SortedMainRows, Source, IncludeDetails);
             }
             else
             {
