@@ -796,9 +796,9 @@ namespace IxvoTia.Wo5.GUITools
             // creation unless it sets Handled to false. All handlers of the multicast event share
             // this one instance, so the last assignment wins.
             var hea = new HandledEventArgs(true);
-            if (this.cx != null)
+            if (this._RequestedKundenNummerCreation != null)
             {
-                this.cx.Invoke(this, hea);
+                this._RequestedKundenNummerCreation.Invoke(this, hea);
                 if (hea.Handled) return;
             }
 
@@ -809,8 +809,8 @@ namespace IxvoTia.Wo5.GUITools
 
         public event HandledEventHandler RequestedKundenNummerCreation
         {
-            add => this.cx += value;
-            remove => this.cx -= value;
+            add => this._RequestedKundenNummerCreation += value;
+            remove => this._RequestedKundenNummerCreation -= value;
         }
 
         /// <summary>

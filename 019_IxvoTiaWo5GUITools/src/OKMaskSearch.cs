@@ -123,7 +123,7 @@ namespace IxvoTia.Wo5.GUITools {
         private EventHandler _UnsereNummerDortChanged;
         private int _ZahlungsverkehrKontoID;
         private EventHandler _ZahlungsverkehrKontoIDChanged;
-        private HandledEventHandler cx;
+        private HandledEventHandler _RequestedKundenNummerCreation;
         private OKMaskSearchSearches _SearchComponent;
         private EventHandler _SearchComponentChanged;
         private EventHandler _UStIdChanged;
@@ -490,13 +490,13 @@ namespace IxvoTia.Wo5.GUITools {
             }
         }
 
-        private void DisableAsNewCalls(object p,object p_2) {
+        private void DisableAsNewCalls(object sender,object e) {
             if( cmdCallAsNew != null ) {
                 cmdCallAsNew.Enabled = false;
                 cmdCallAsNew.Visible = false;
             }
         }
-        private void DisableEditCalls(object p,object p_2) {
+        private void DisableEditCalls(object sender,object e) {
             if( cmdCallEdit != null ) {
                 cmdCallEdit.Enabled = false;
                 cmdCallEdit.Visible = false;
