@@ -599,7 +599,7 @@ namespace IxvoTia.Wo5.Artikel
                             // 0.01. Otherwise the user is asked which direction to use, and "No"
                             // falls through to Brutto.
                             if ((ColBruttoDecimal == 0) || ((ColNettoDecimal != 0) && (
-                                (Fehler < (decimal)(Math.Pow(10, -(double)((double)this.Decimalplaces.Value))))
+                                (Fehler < (decimal)(Math.Pow(10, -(double)this.Decimalplaces.Value)))
                                 || (DialogResult.Yes == MessageBox.Show("Berechnung von Netto nach Brutto durchführen?", "Preisberechnung - Richtung", MessageBoxButtons.YesNo, MessageBoxIcon.Question))
                                 )))
                             { //Berechnung von Netto nach Brutto durchführen

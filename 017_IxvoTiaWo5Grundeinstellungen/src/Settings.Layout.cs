@@ -349,8 +349,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 				// Every category property reads the selected list row and returns an empty value
 				// when nothing is selected; callers use the empty string as the "no category"
 				// signal.
-				if( ((OKListBox)this.ListKategorie ).SelectedIndex >= 0 )
-					val = ((DataRowView)((OKListBox)this.ListKategorie ).Items[ ((OKListBox)this.ListKategorie ).SelectedIndex ]).Row[ Settings.ColName_DataSetKey ].ToString();
+				if( this.ListKategorie.SelectedIndex >= 0 )
+					val = ((DataRowView)this.ListKategorie.Items[ this.ListKategorie.SelectedIndex ]).Row[ Settings.ColName_DataSetKey ].ToString();
 				return val;
 			}
 		}
@@ -360,8 +360,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 			get
 			{
 				string val = string.Empty;
-				if( ((OKListBox)this.ListKategorie ).SelectedIndex >= 0 )
-					val = ((DataRowView)((OKListBox)this.ListKategorie ).Items[ ((OKListBox)this.ListKategorie ).SelectedIndex ]).Row[ Settings.ColName_Config ].ToString();
+				if( this.ListKategorie.SelectedIndex >= 0 )
+					val = ((DataRowView)this.ListKategorie.Items[ this.ListKategorie.SelectedIndex ]).Row[ Settings.ColName_Config ].ToString();
 				return val;
 			}
 		}
@@ -371,8 +371,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 			get
 			{
 				string val = string.Empty;
-				if( ((OKListBox)this.ListKategorie ).SelectedIndex >= 0 )
-					val = ((DataRowView)((OKListBox)this.ListKategorie ).Items[ ((OKListBox)this.ListKategorie ).SelectedIndex ]).Row[ Settings.ColName_Table ].ToString();
+				if( this.ListKategorie.SelectedIndex >= 0 )
+					val = ((DataRowView)this.ListKategorie.Items[ this.ListKategorie.SelectedIndex ]).Row[ Settings.ColName_Table ].ToString();
 				return val;
 			}
 		}
@@ -382,8 +382,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 			get
 			{
 				string val = string.Empty;
-				if( ( (OKListBox)this.ListKategorie ).SelectedIndex >= 0 )
-					val = ((DataRowView)((OKListBox)this.ListKategorie ).Items[ ((OKListBox)this.ListKategorie ).SelectedIndex ]).Row[ Settings.ColName_SortField ].ToString();
+				if( this.ListKategorie.SelectedIndex >= 0 )
+					val = ((DataRowView)this.ListKategorie.Items[ this.ListKategorie.SelectedIndex ]).Row[ Settings.ColName_SortField ].ToString();
 				return val;
 			}
 		}
@@ -393,8 +393,8 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 			get
 			{
 				int val = 0;
-				if( ( (OKListBox)this.ListKategorie ).SelectedIndex >= 0 )
-					val = (int)((DataRowView)((OKListBox)this.ListKategorie ).Items[ ((OKListBox)this.ListKategorie ).SelectedIndex ]).Row["SettingsEditorTyp_FixedChoiceID"];
+				if( this.ListKategorie.SelectedIndex >= 0 )
+					val = (int)((DataRowView)this.ListKategorie.Items[ this.ListKategorie.SelectedIndex ]).Row["SettingsEditorTyp_FixedChoiceID"];
 				return val;
 			}
 		}
