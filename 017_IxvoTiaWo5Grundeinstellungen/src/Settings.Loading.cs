@@ -248,8 +248,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
 		/// </summary>
 		protected override void InitializeNavigation()
 		{
-			var tempConfigId = ConfigId;
-			switch (tempConfigId)
+			switch (ConfigId)
 			{
 				case  "Grundeinstellung+Alle":
 					InitializeNavigation(OkPanelButtonBar, new Control[] { OkButtonClose });
