@@ -432,9 +432,9 @@ namespace IxvoTia.Wo5.Artikel
                 switch (base.ConfigIdF)
                 {
                     case "Einzelartikel":
-                        return (base.ConfigIdP == "Grundeinstellung") ? 2 : 1;
+                        return (base.ConfigIdP == "Grundeinstellung") ? (int)TArtikelTyp_FixedChoice.ID.Artikel_Template : (int)TArtikelTyp_FixedChoice.ID.Artikel;
                     case "Freitext":
-                        return (base.ConfigIdP == "Grundeinstellung") ? 8 : 7;
+                        return (base.ConfigIdP == "Grundeinstellung") ? (int)TArtikelTyp_FixedChoice.ID.Freitext_Template : (int)TArtikelTyp_FixedChoice.ID.Freitext;
                     default:
                         throw new InvalidOperationException("Dieser Artikeltyp wird nicht unterstützt!");
                 }

@@ -83,10 +83,10 @@ namespace IxvoTia.Wo5.Artikel
                             {
                                 // The article type is 1 for single articles and 7 for free texts.
                                 // The duplicate check only compares numbers within the same type.
-                                int ArtikelTyp_FixedChoiceID = 1;
+                                int ArtikelTyp_FixedChoiceID = (int)TArtikelTyp_FixedChoice.ID.Artikel;
                                 if (this.ConfigIdF == "Freitext")
                                 {
-                                    ArtikelTyp_FixedChoiceID = 7;
+                                    ArtikelTyp_FixedChoiceID = (int)TArtikelTyp_FixedChoice.ID.Freitext;
                                 }
                                 string StrSQL = string.Empty;
                                 // Single quotes are doubled because the number is put directly

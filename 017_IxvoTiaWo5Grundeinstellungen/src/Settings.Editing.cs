@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
 using IxvoTia.OfficeKit.Krypton.Toolkit;
 using IxvoTia.OfficeKit.Shared;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Framework.Shared.Helpers;
 
 namespace IxvoTia.Wo5.Grundeinstellungen
@@ -445,7 +446,7 @@ WHERE (((TPersonGruppenZuordnung.PersonGruppe_FixedChoiceID)={0}));";
       // Only editor type 1 requires text. All other types are always valid.
       switch (EditorTyp)
       {
-        case 1:
+        case (int)TSettingsEditorTyp_FixedChoice.ID.Standard:
           if (string.IsNullOrEmpty(TextTxt.Text)) return false;
           break;
       }
