@@ -263,12 +263,12 @@ namespace IxvoTia.Wo5.Artikel
         private void FixedSizeBindingList_PreisGruppe_UseDetailBindingForDeleteCheck(object sender, OKFixedSizeDetailBindingList.UseDeleteCheckEventArgs e)
         {
             // Prüfung ob eine Preisgruppe gelöscht werden kann, über DB_Netto checken
-            DataColumnParseResult tmp = new DataColumnParseResult(e.DetailBinding.ColumnName);
+            DataColumnParseResult parseResult = new DataColumnParseResult(e.DetailBinding.ColumnName);
             // Only columns whose extended name is Netto or Brutto decide whether a price group can
             // be deleted. Any other column, including an unrecognised or empty name, is left out
             // of the delete check. Without this split, the read-only dependent columns would hide
             // the group's delete button.
-            switch (tmp.ExtDataColumnName)
+            switch (parseResult.ExtDataColumnName)
             {
                 case "Netto":
                 case "Brutto":

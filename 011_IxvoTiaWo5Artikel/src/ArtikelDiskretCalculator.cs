@@ -430,22 +430,22 @@ namespace IxvoTia.Wo5.Artikel
             foreach (DataRow row in tableVKs.Select(string.Format("[{0}]={1}", colFK.ColumnName, ArtikelID.TypedKey), colPreisGruppenID.ColumnName, DataViewRowState.CurrentRows))
             {
                 decimal _netto = 0;
-                bool n = GetValueFromRow<decimal>(row, colNetto, ref _netto);
+                bool hasNetto = GetValueFromRow<decimal>(row, colNetto, ref _netto);
 
                 decimal _brutto = 0;
-                bool b = GetValueFromRow<decimal>(row, colBrutto, ref _brutto);
+                bool hasBrutto = GetValueFromRow<decimal>(row, colBrutto, ref _brutto);
 
                 decimal percent = 1;
-                bool p = GetValueFromRow<decimal>(row, colPercentage, ref percent);
+                bool hasPercent = GetValueFromRow<decimal>(row, colPercentage, ref percent);
                 // Without the factor the base cannot be recovered, so a missing percentage stops
                 // the calculation instead of guessing.
-                if (!p)
+                if (!hasPercent)
                 {
                     throw new InvalidDataException("Prozent von Einkauf+Zuschlag wurde nicht gesetzt oder versehentlich gelöscht! In diesem Context liegen nicht genügend information vor um die Daten wieder herzustellen!");
                 }
-                if (n)
+                if (hasNetto)
                 {
-                    if (b)
+                    if (hasBrutto)
                     {
                         // Brutto 0 forces the Netto path; Netto 0 forces the Brutto path; only
                         // when both are non-zero does the callback decide, and a null callback
@@ -472,7 +472,7 @@ namespace IxvoTia.Wo5.Artikel
                 }
                 else
                 {
-                    if (b)
+                    if (hasBrutto)
                     {
                         BaseBrutto = _brutto / percent;
                         BaseNetto = Calculations.BruttoToNetto(BaseBrutto, MWSt);

@@ -156,10 +156,10 @@ namespace IxvoTia.Wo5.Artikel
                                 AD.GetValueFromRow(r, decimalPlace, ref decimals);
                                 valCallBackHandler.MWSt = mWSt;
                                 valCallBackHandler.DecimalPlaces = decimals;
-                                decimal bvkn;
-                                decimal bvbn;
+                                decimal baseNetto;
+                                decimal baseBrutto;
 
-                                AD.GetBaseVKs(artikelId, ek_row, dt_pr, mWSt, valCallback, out bvkn, out bvbn);
+                                AD.GetBaseVKs(artikelId, ek_row, dt_pr, mWSt, valCallback, out baseNetto, out baseBrutto);
                                 // Without usable purchase data the change is applied directly to
                                 // the base selling prices. For an amount, the gross base is raised
                                 // by the amount converted to gross; for example an amount of 10 at
@@ -169,16 +169,16 @@ namespace IxvoTia.Wo5.Artikel
                                 {
                                     if (f.RbProzent.Checked)
                                     {
-                                        bvkn = SH.Calculations.ReduceByPercentage(bvkn, (decimal)f.Prozent.ValueText * -1);
-                                        bvbn = SH.Calculations.ReduceByPercentage(bvbn, (decimal)f.Prozent.ValueText * -1);
+                                        baseNetto = SH.Calculations.ReduceByPercentage(baseNetto, (decimal)f.Prozent.ValueText * -1);
+                                        baseBrutto = SH.Calculations.ReduceByPercentage(baseBrutto, (decimal)f.Prozent.ValueText * -1);
                                     }
                                     else
                                     {
-                                        bvkn = bvkn + (decimal)f.Betrag.ValueText;
-                                        bvbn = bvbn + SH.Calculations.NettoToBrutto((decimal)f.Betrag.ValueText, mWSt);
+                                        baseNetto = baseNetto + (decimal)f.Betrag.ValueText;
+                                        baseBrutto = baseBrutto + SH.Calculations.NettoToBrutto((decimal)f.Betrag.ValueText, mWSt);
                                     }
                                 }
-                                AD.CalculatePreisGruppen(bvkn, bvbn, rows, mWSt, shifts, useNetto);
+                                AD.CalculatePreisGruppen(baseNetto, baseBrutto, rows, mWSt, shifts, useNetto);
 
                                 // After the first answer in the message box, that answer becomes
                                 // the default and further boxes are suppressed, so the user is
@@ -352,11 +352,11 @@ namespace IxvoTia.Wo5.Artikel
                             AD.GetValueFromRow(r, decimalPlace, ref decimals);
                             valCallBackHandler.MWSt = mWSt;
                             valCallBackHandler.DecimalPlaces = decimals;
-                            decimal bvkn;
-                            decimal bvbn;
+                            decimal baseNetto;
+                            decimal baseBrutto;
 
-                            AD.GetBaseVKs(artikelId, ek_row, dt_pr, mWSt, valCallback, out bvkn, out bvbn);
-                            AD.CalculatePreisGruppen(bvkn, bvbn, rows, mWSt, shifts, useNetto);
+                            AD.GetBaseVKs(artikelId, ek_row, dt_pr, mWSt, valCallback, out baseNetto, out baseBrutto);
+                            AD.CalculatePreisGruppen(baseNetto, baseBrutto, rows, mWSt, shifts, useNetto);
 
                             if (valCallBackHandler.LastMessageBoxDescision.HasValue)
                             {

@@ -45,29 +45,29 @@ namespace IxvoTia.Wo5.Artikel
           if (PrintContext == Local_CallType_Print.Print_Main_Preis_List || PrintContext == Local_CallType_Print.Print_Main_Preis_ListAsPDF
             || PrintContext == Local_CallType_Print.Print_Main_Preis_ListAsEXCEL || PrintContext == Local_CallType_Print.Print_Main_Etiketten)
           {
-            ArtikelListChoices AA = new ArtikelListChoices();
-            if (AA.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            ArtikelListChoices listChoices = new ArtikelListChoices();
+            if (listChoices.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
               // The settings dictionary is built only when the dialog is confirmed; a cancel ends
               // the whole print job, so no partial settings reach the print job.
               Dictionary<string, object> PJSpecialSettings = new Dictionary<string, object>();
 
-              Netto = AA.RbNetto.Checked;
+              Netto = listChoices.RbNetto.Checked;
               // Netto and SelectedPreisgruppe keep their defaults (1, net) when this dialog is not
               // shown, e.g. for article combinations or other print contexts; the label loop below
               // then uses those defaults.
-              SelectedPreisgruppe = (int)AA.CbxPreisgruppe.SelectedValue;
+              SelectedPreisgruppe = (int)listChoices.CbxPreisgruppe.SelectedValue;
 
               PJSpecialSettings.Add(cEinzelpreise_Netto, Netto);
               PJSpecialSettings.Add(cPreisgruppe, SelectedPreisgruppe);
 
               PJ.ExtraSettings["Dokument.Spezialdaten"] = PJSpecialSettings;
 
-              AA.Dispose();
+              listChoices.Dispose();
             }
             else
             {
-              AA.Dispose();
+              listChoices.Dispose();
               return KitPrintJobResult.Cancelled;
             }
           }
@@ -350,17 +350,17 @@ namespace IxvoTia.Wo5.Artikel
         if (IxvoTia.Wo5.GUITools.GUIHelpers.HasUserRight(IxvoTia.OfficeKit.UserAccessRights.StandardScopes.Artikel,
             IxvoTia.OfficeKit.UserAccessRights.Right.WritePrice, true))
         {
-          using (ArtikelBatchAenderung AAA = new ArtikelBatchAenderung())
+          using (ArtikelBatchAenderung batchDialog = new ArtikelBatchAenderung())
           {
             // The dialog starts with every change option unchecked, so nothing changes unless the
             // user picks it.
-            AAA.RbAufEKAnwenden.Checked = true;
-            AAA.ChBestand.Checked = false;
-            AAA.ChPreise.Checked = false;
-            AAA.ChMatchcode.Checked = false;
-            AAA.ChPreiseGruppen.Checked = false;
+            batchDialog.RbAufEKAnwenden.Checked = true;
+            batchDialog.ChBestand.Checked = false;
+            batchDialog.ChPreise.Checked = false;
+            batchDialog.ChMatchcode.Checked = false;
+            batchDialog.ChPreiseGruppen.Checked = false;
 
-            if (AAA.ShowDialog(this) == DialogResult.OK)
+            if (batchDialog.ShowDialog(this) == DialogResult.OK)
             {
               using (RefreshServiceSession DataBatch = Get_ArtikelBatchDS(DataSetKey_ArtikelBatch))
               {
@@ -374,7 +374,7 @@ namespace IxvoTia.Wo5.Artikel
 
                   Dictionary<DataRow, DataColumn> UpdateCheck = new Dictionary<DataRow, DataColumn>();
 
-                  PerformArtikelBatch(AAA, ArtikelDS, UpdateCheck);
+                  PerformArtikelBatch(batchDialog, ArtikelDS, UpdateCheck);
 
                   // If another user changed one of the rows while the batch was being applied, the
                   // whole batch is dropped before anything is saved.
