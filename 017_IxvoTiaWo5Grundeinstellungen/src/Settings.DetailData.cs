@@ -541,7 +541,7 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                 try
                 {
                     var iRow = -1;
-                    var irr = 0;
+                    var matchingRowIndex = 0;
                     foreach (DataGridViewRow dgvr in DGV_Details.Rows)
                     {
                         iRow = iRow + 1;
@@ -550,12 +550,12 @@ namespace IxvoTia.Wo5.Grundeinstellungen
                         // goes to row 0.
                         if (dgvr.Cells[0].Value.ToString() == work_Row[Col_Bezeichnung].ToString())
                         {
-                            irr = iRow;
+                            matchingRowIndex = iRow;
                         }
                     }
                     // Errors while repositioning are ignored, for example a null cell or an empty
                     // grid; the data has already been saved at this point.
-                    DGV_Details.CurrentCell = DGV_Details[0, irr];
+                    DGV_Details.CurrentCell = DGV_Details[0, matchingRowIndex];
                 }
                 catch (Exception)
                 {
