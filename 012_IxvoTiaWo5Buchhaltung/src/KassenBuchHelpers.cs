@@ -86,7 +86,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         private static string GetDataSetURL(int KBTyp_FixedChoiceID)
         {
             string sTyp = String.Empty;
-            if (KBTyp_FixedChoiceID == 1)
+            if (KBTyp_FixedChoiceID == (int)TKassenBuchTyp_FixedChoice.ID.Normal)
             {
                 sTyp = "Normal";
             }

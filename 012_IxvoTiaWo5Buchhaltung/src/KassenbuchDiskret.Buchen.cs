@@ -524,7 +524,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 
                     // Rows of detail type 5 are exempt from the sequence check, but not from the
                     // duplicate check or the empty check.
-                    if ((int)row[this.RTH.colDetailTyp] != 5 &&
+                    if ((int)row[this.RTH.colDetailTyp] != (int)TKassenBuchDetailTyp_FixedChoice.ID.Sperreintrag &&
                         LfdNrStart != null && LfdNrStart_prev != null && LfdNrStart.Value != LfdNrStart_prev.Value + 1 &&
                         LfdNrStart.Value != LfdNrStart_prev.Value)
                     {

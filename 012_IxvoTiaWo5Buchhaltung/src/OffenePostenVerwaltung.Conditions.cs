@@ -55,15 +55,15 @@ namespace IxvoTia.Wo5.Buchhaltung
         /// listed values; both parts must hold.
         /// </summary>
         private static AND CondOffenerPosten = new AND(
-            new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgangStatus_FixedChoice().PrimaryKey), new LITERAL<int>(4)),
+            new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgangStatus_FixedChoice().PrimaryKey), new LITERAL<int>((int)TVorgangStatus_FixedChoice.ID.fertig)),
             new IN<int>(new FULLYQUALIFIEDFIELD<int>(new TVorgang().Name, new TVorgangTyp_FixedChoice().PrimaryKey),
                 new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] {
-                new LITERAL<int>(11),
-                new LITERAL<int>(13),
-                new LITERAL<int>(15),
-                new LITERAL<int>(17),
-                new LITERAL<int>(27),
-                new LITERAL<int>(29) })));
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_netto),
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto),
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto),
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto),
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto),
+                new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto) })));
 
         /// <summary>
         /// This field is qualified with the literal table name "TVorgang", while

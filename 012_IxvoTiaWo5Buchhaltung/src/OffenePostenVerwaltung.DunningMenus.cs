@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlTypes;
 using System.Windows.Forms;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.Remoting;
 using IxvoTia.Wo5.GUITools;
 using System.Drawing.Imaging;
@@ -34,7 +35,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 }
                 // -1 means no row is selected or no data is loaded, so level 1 and "nothing known"
                 // both mark the payment reminder with the check icon.
-                if (currentMahnstufe == 1 || currentMahnstufe == -1)
+                if (currentMahnstufe == (int)TVorgangMahnungStufe_FixedChoice.ID.KeinMahnVorgang || currentMahnstufe == -1)
                 {
                     menuItems.Items.Add(CMCHelper.CreateItem("Zahlungserinnerung drucken", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.Zahlungserinnerung_Print, Mahnen));
                     menuItems.Items.Add(CMCHelper.CreateItem("Zahlungserinnerung als PDF speichern", Local_CallType_OffenePostenMahnen.Zahlungserinnerung_AsPDF, Mahnen));
@@ -53,7 +54,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // Each following block marks its entries with the check icon only when the level
                 // matches, so at most one group is checked: 1 or -1 the reminder, 2 the first
                 // notice, 3 the second, 4 and above the third.
-                if (currentMahnstufe == 2)
+                if (currentMahnstufe == (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung)
                 {
                     menuItems.Items.Add(CMCHelper.CreateItem("1.te Mahnung drucken", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.ErsteMahnung_Print, Mahnen));
                     menuItems.Items.Add(CMCHelper.CreateItem("1.te Mahnung als PDF speichern", Local_CallType_OffenePostenMahnen.ErsteMahnung_AsPDF, Mahnen));
@@ -67,7 +68,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 }
                 menuItems.Items.Add(CMCHelper.CreateSeparator());
                 
-                if (currentMahnstufe == 3)
+                if (currentMahnstufe == (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung)
                 {
                     menuItems.Items.Add(CMCHelper.CreateItem("2.te Mahnung drucken", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.ZweiteMahnung_Print, Mahnen));
                     menuItems.Items.Add(CMCHelper.CreateItem("2.te Mahnung als PDF speichern", Local_CallType_OffenePostenMahnen.ZweiteMahnung_AsPDF, Mahnen));
@@ -82,7 +83,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 menuItems.Items.Add(CMCHelper.CreateSeparator());
 
                 // Uses >= so any level above 4 still checks the third notice group.
-                if (currentMahnstufe >= 4)
+                if (currentMahnstufe >= (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung)
                 {
                     menuItems.Items.Add(CMCHelper.CreateItem("3.te Mahnung drucken", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.DritteMahnung_Print, Mahnen));
                     menuItems.Items.Add(CMCHelper.CreateItem("3.te Mahnung als PDF speichern", Local_CallType_OffenePostenMahnen.DritteMahnung_AsPDF, Mahnen));
@@ -145,7 +146,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             // Only the checked entry carries the "(für ausgewählte Rechnung)" suffix; unchecked
             // entries use the plain label, and the reminder takes its text from
             // PrintDisplay_Zahlungserinnerung.
-            if (currentMahnstufe == 1 || currentMahnstufe == -1)
+            if (currentMahnstufe == (int)TVorgangMahnungStufe_FixedChoice.ID.KeinMahnVorgang || currentMahnstufe == -1)
             {
                 OkButtonMahnenSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("Zahlungserinnerung (für ausgewählte Rechnung)", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.Zahlungserinnerung_Print, Mahnen));
             }
@@ -154,7 +155,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 OkButtonMahnenSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem(PrintDisplay_Zahlungserinnerung, Local_CallType_OffenePostenMahnen.Zahlungserinnerung_Print, Mahnen));
             }
 
-            if (currentMahnstufe == 2)
+            if (currentMahnstufe == (int)TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung)
             {
                 OkButtonMahnenSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("1.te Mahnung (für ausgewählte Rechnung)", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.ErsteMahnung_Print, Mahnen));
             }
@@ -163,7 +164,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 OkButtonMahnenSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("1.te Mahnung", Local_CallType_OffenePostenMahnen.ErsteMahnung_Print, Mahnen));
             }
 
-            if (currentMahnstufe == 3)
+            if (currentMahnstufe == (int)TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung)
             {
                 OkButtonMahnenSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("2.te Mahnung (für ausgewählte Rechnung)", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.ZweiteMahnung_Print, Mahnen));
             }
@@ -172,7 +173,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 OkButtonMahnenSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("2.te Mahnung", Local_CallType_OffenePostenMahnen.ZweiteMahnung_Print, Mahnen));
             }
 
-            if (currentMahnstufe >= 4)
+            if (currentMahnstufe >= (int)TVorgangMahnungStufe_FixedChoice.ID.ZweiteMahnung)
             {
                 OkButtonMahnenSplit.KitContextMenuItems.Items.Add(CMCHelper.CreateItem("3.te Mahnung (für ausgewählte Rechnung)", Properties.Resources.Check_16, Local_CallType_OffenePostenMahnen.DritteMahnung_Print, Mahnen));
             }

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Compare;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.DataBase.DataTableTyping;
 using IxvoTia.OfficeKit.GUIBase.BaseForms;
 using IxvoTia.OfficeKit.Plugin;
 using static IxvoTia.OfficeKit.Plugin.DbManager;
@@ -31,8 +32,8 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 DataColumn columnVkt = DataColumnParser.FindColumn("Vorgangstyp", noteTable);//VKT
                 DBFIELD<int> columnFieldVktInt = new DBFIELD<int>(columnVkt.ColumnName);
-                IN<int> columnInVktRechnungMitRK = new IN<int>(columnFieldVktInt, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>(11), new LITERAL<int>(13), new LITERAL<int>(27), new LITERAL<int>(29) }));
-                IN<int> columnInVktGutschriftMitRG = new IN<int>(columnFieldVktInt, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>(15), new LITERAL<int>(17) }));
+                IN<int> columnInVktRechnungMitRK = new IN<int>(columnFieldVktInt, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_netto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_netto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Schlussrechnung_brutto) }));
+                IN<int> columnInVktGutschriftMitRG = new IN<int>(columnFieldVktInt, new SqlConditionObjectArray<int>(new SqlConditionObject<int>[] { new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto), new LITERAL<int>((int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto) }));
 
                 // The IN conditions are rendered to expression text, and that text is then used as
                 // the row filter when summing the grid column.

@@ -74,7 +74,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             {
                 // In filtered mode every preset uses the same condition, the caller's filter plus
                 // status ID 4; the date ranges of the unfiltered presets are not applied here.
-                EQUAL<int> NichtGebuchtStatusID = new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgang().Name, new IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangStatus_FixedChoice().PrimaryKey), new LITERAL<int>(4));
+                EQUAL<int> NichtGebuchtStatusID = new EQUAL<int>(new FULLYQUALIFIEDFIELD<int>(new IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgang().Name, new IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangStatus_FixedChoice().PrimaryKey), new LITERAL<int>((int)TVorgangStatus_FixedChoice.ID.fertig));
                 var Pre1 = new IxvoTia.Wo5.GUITools.OKPreselectBar.Preselection("Alle offenen Posten");
                 Pre1.WhereConditions.Add(DataSetKey_OffenePosten, new AND(FilterCondition, NichtGebuchtStatusID));
                 var Pre2 = new IxvoTia.Wo5.GUITools.OKPreselectBar.Preselection("Offene Posten der letzten 7 Tage");
