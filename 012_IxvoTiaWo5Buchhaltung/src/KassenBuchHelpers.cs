@@ -137,7 +137,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 ),
                 new EQUAL<Int32>(
                     KassenBuchHelpers.KassenBuchTyp_FixedChoiceID,
-                    new LITERAL<Int32>((int)KBTyp_FixedChoiceID)
+                    new LITERAL<Int32>(KBTyp_FixedChoiceID)
                 ),
                 new EQUAL<Int32>(
                     KassenBuchHelpers.PersonID,

@@ -226,7 +226,7 @@ namespace IxvoTia.Wo5.Buchhaltung
             fbKassenanfangsbestand.ValueText = CurrentData.Anfangsstand;
             // A missing count is taken as zero; the start balance has to be a decimal here,
             // otherwise the cast throws.
-            fbTagesdifferenz.ValueText = (decimal)(fbKassenendbestand.ValueText is decimal ? (decimal)fbKassenendbestand.ValueText : 0M) - (decimal)fbKassenanfangsbestand.ValueText;
+            fbTagesdifferenz.ValueText = (fbKassenendbestand.ValueText is decimal ? (decimal)fbKassenendbestand.ValueText : 0M) - (decimal)fbKassenanfangsbestand.ValueText;
             fbBarEinnahmen.ValueText = (decimal)fbTagesdifferenz.ValueText - CurrentData.KassenEinlagen;
 
 
