@@ -267,8 +267,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                     {
                         // Read-only means another user, or the same user on another computer,
                         // holds today's claim.
-                        bool bRV = !CryptingHelpers.ByteArraysEqual(OffenComputerID, PrincipalAccess.CurrentIdentity.ComputerUID) || !MainRow[colOffenBenutzerID].Equals(PrincipalAccess.CurrentIdentity.BenutzerID);
-                        return bRV;
+                        return !CryptingHelpers.ByteArraysEqual(OffenComputerID, PrincipalAccess.CurrentIdentity.ComputerUID) || !MainRow[colOffenBenutzerID].Equals(PrincipalAccess.CurrentIdentity.BenutzerID);
                     }
                 }
                 return false;
@@ -294,8 +293,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                             // A new row has no database copy to check. For stored rows the claim
                             // is confirmed against the database, because another client may have
                             // taken it over.
-                            bool sureness = added || IsMyWriteAccessDB();
-                            return sureness;
+                            return added || IsMyWriteAccessDB();
                         }
                     }
                 }

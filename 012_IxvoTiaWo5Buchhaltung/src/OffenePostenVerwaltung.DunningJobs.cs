@@ -295,8 +295,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				// sorting take effect only once per form.
 				if (_SessionMahnung == null)
 				{
-					var x = this.GetDataSetURL(DataSetKey_Mahnen);
-				    _SessionMahnung = DbManager.CreateSession((DbManager)base.ObjectBag.DataBaseManager, x, MahnungSorting);
+					_SessionMahnung = DbManager.CreateSession((DbManager)base.ObjectBag.DataBaseManager, this.GetDataSetURL(DataSetKey_Mahnen), MahnungSorting);
 				}
 				return _SessionMahnung;
 			}
@@ -396,8 +395,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 					{
 						// Compares with a boxed int 5, so the status column must hold Int32; a
 						// status stored as another numeric type never counts as booked.
-						var x = object.Equals(rowView[DataColumnParser.FindColumn("VorgangStatus", table).ColumnName], 5);
-						e.Value = x;
+						e.Value = object.Equals(rowView[DataColumnParser.FindColumn("VorgangStatus", table).ColumnName], 5);
 					}
 
 					object BuchungsDatum = this.GetBuchungsDatum(e.RowIndex);

@@ -49,8 +49,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     // Anything else offers OK/Cancel, so the user can cancel, and the prepare
                     // methods then return false.
                     MahnHelper MH = new MahnHelper(MahndetailInfoSet, DGVMainOffenePosten.DataSource, delegate(string m, string h, bool iserr) {
-                        DialogResult dr = System.Windows.Forms.MessageBox.Show(m, h, iserr ? MessageBoxButtons.OK : MessageBoxButtons.OKCancel, iserr ? MessageBoxIcon.Hand : MessageBoxIcon.Information);
-                        return ModalDialogUIHandling.ConvertDialogResult(dr);
+                        return ModalDialogUIHandling.ConvertDialogResult(System.Windows.Forms.MessageBox.Show(m, h, iserr ? MessageBoxButtons.OK : MessageBoxButtons.OKCancel, iserr ? MessageBoxIcon.Hand : MessageBoxIcon.Information));
                     });
                     int? SerialLetterID=null;
                     if (CreateMahndetails) {

@@ -65,8 +65,7 @@ namespace IxvoTia.Wo5.Buchhaltung
         {
             get
             {
-                var retVal = base.Owner as KassenbuchDiskret;
-                return retVal;
+                return base.Owner as KassenbuchDiskret;
             }
             private set
             {

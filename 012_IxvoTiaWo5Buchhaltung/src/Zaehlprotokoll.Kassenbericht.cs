@@ -526,8 +526,7 @@ sollten Sie diese anschließend händisch sperren!"
         {
             //MUSS IN INSTALLFOLDER - sonst kann Plugin nur nach Adminrecht aktualisiert werden, da nicht schreibberechtigter Ordner - siehe ReportPluginBase
             string ToInstallationLocationRelativeMementoPath = System.IO.Path.Combine(OfficeKit.Helpers.OfficeKitHelpers.GetAssemblyStorageFolder(typeof(Zaehlprotokoll).Assembly), typeof(Zaehlprotokoll).Name + ".mem");
-            string sAssemblyStorageFolder = System.IO.Path.Combine(OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), ToInstallationLocationRelativeMementoPath);
-            return sAssemblyStorageFolder;
+            return System.IO.Path.Combine(OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), ToInstallationLocationRelativeMementoPath);
         }
         #endregion Memento
 
