@@ -395,7 +395,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 					{
 						// Compares with a boxed int 5, so the status column must hold Int32; a
 						// status stored as another numeric type never counts as booked.
-						e.Value = object.Equals(rowView[DataColumnParser.FindColumn("VorgangStatus", table).ColumnName], 5);
+						e.Value = object.Equals(rowView[DataColumnParser.FindColumn("VorgangStatus", table).ColumnName], (int)TVorgangStatus_FixedChoice.ID.gebucht);
 					}
 
 					object BuchungsDatum = this.GetBuchungsDatum(e.RowIndex);
