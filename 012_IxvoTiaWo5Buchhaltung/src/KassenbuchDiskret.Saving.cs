@@ -616,7 +616,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				}
 				if (en is decimal)
 				{
-					DR[this.ColMWStEin] = Calculations.ContainedMWSt((decimal)en, (decimal)(double)(double)gn);
+					DR[this.ColMWStEin] = Calculations.ContainedMWSt((decimal)en, (decimal)(double)gn);
 				}
 				else
 				{
@@ -625,7 +625,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				}
 				if (fn is decimal)
 				{
-					DR[this.ColMWStAus] = Calculations.ContainedMWSt((decimal)fn, (decimal)(double)(double)gn);
+					DR[this.ColMWStAus] = Calculations.ContainedMWSt((decimal)fn, (decimal)(double)gn);
 				}
 				else
 				{
