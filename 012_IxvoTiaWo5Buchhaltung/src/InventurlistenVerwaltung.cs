@@ -409,7 +409,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 					if (i == 0)
 					{
 						Searches[i] = OkSearchBarMaster.CreateSession();
-						var x = new KitContextMenuProviderBase.MenuAccess[]
+						var menuAccesses = new KitContextMenuProviderBase.MenuAccess[]
 							{
 								((IKitContextMenuProvider)mapping.Grid).KitContextMenu.AvailableMenuAccesses[0],
 								((IKitContextMenuProvider)OkButtonFilterSplit).KitContextMenu.AvailableMenuAccesses[0]
@@ -423,7 +423,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 								break;
 						}
 
-						objectsWithFilterDropDownList.Add(new FilteredDataSetManager.FilterableObjectInfo(DataSetKey, txt, x, TableIterator));
+						objectsWithFilterDropDownList.Add(new FilteredDataSetManager.FilterableObjectInfo(DataSetKey, txt, menuAccesses, TableIterator));
 					}
 
 					dataTableList.Add(TableIterator);

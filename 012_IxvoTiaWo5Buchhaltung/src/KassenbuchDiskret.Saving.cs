@@ -605,27 +605,27 @@ namespace IxvoTia.Wo5.Buchhaltung
 		{
 			if (DR != null)
 			{
-				object en = DR[this.ColEin];
-				object fn = DR[this.ColAus];
-				object gn = DR[this.ColMWSt];
+				object einnahme = DR[this.ColEin];
+				object ausgabe = DR[this.ColAus];
+				object mwSt = DR[this.ColMWSt];
 				// A missing or non-numeric VAT rate counts as 0, so no contained VAT is computed
 				// for the line.
-				if (!(gn is double))
+				if (!(mwSt is double))
 				{
-					gn = 0.00d;
+					mwSt = 0.00d;
 				}
-				if (en is decimal)
+				if (einnahme is decimal)
 				{
-					DR[this.ColMWStEin] = Calculations.ContainedMWSt((decimal)en, (decimal)(double)gn);
+					DR[this.ColMWStEin] = Calculations.ContainedMWSt((decimal)einnahme, (decimal)(double)mwSt);
 				}
 				else
 				{
 					// An emptied amount empties its VAT too (as a book opened anew has it), so the sums leave it out.
 					DR[this.ColMWStEin] = DBNull.Value;
 				}
-				if (fn is decimal)
+				if (ausgabe is decimal)
 				{
-					DR[this.ColMWStAus] = Calculations.ContainedMWSt((decimal)fn, (decimal)(double)gn);
+					DR[this.ColMWStAus] = Calculations.ContainedMWSt((decimal)ausgabe, (decimal)(double)mwSt);
 				}
 				else
 				{
@@ -633,7 +633,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				}
 				// Balance change is income minus expense, with missing amounts as 0; e.g. in 100,
 				// out 30 gives 70, only out 30 gives -30, and neither leaves it empty.
-				DR[ColName_Bestandsänderung] = en is decimal ? ((decimal)en - (fn is decimal ? (decimal)fn : 0.0m)) : (fn is decimal ? (-(decimal)fn) : DBNull.Value);
+				DR[ColName_Bestandsänderung] = einnahme is decimal ? ((decimal)einnahme - (ausgabe is decimal ? (decimal)ausgabe : 0.0m)) : (ausgabe is decimal ? (-(decimal)ausgabe) : DBNull.Value);
 			}
 		}
 		#endregion

@@ -578,11 +578,11 @@ namespace IxvoTia.Wo5.Buchhaltung
 			string ChildKeyColumn = BondedToVorgangRow.ChildColumns[0].ColumnName; //"VorgangID";
 
 			string ConstantColumn = ((AnyTable)new TVorgangDatumTyp_FixedChoice()).PrimaryKey;
-			int ForSorttingConst = (int)TVorgangDatumTyp_FixedChoice.ID.Buchungs_Datum;
+			int BuchungsDatumTypID = (int)TVorgangDatumTyp_FixedChoice.ID.Buchungs_Datum;
 
 			// The key value is inserted unquoted into the Select expression, so this works as
 			// written for numeric keys such as the Vorgang ID; a text key would need quoting.
-			string InBrackets = string.Format("([{0}]={1}) AND ([{2}]={3})", ChildKeyColumn, Value4ForeignKey, ConstantColumn, ForSorttingConst);
+			string InBrackets = string.Format("([{0}]={1}) AND ([{2}]={3})", ChildKeyColumn, Value4ForeignKey, ConstantColumn, BuchungsDatumTypID);
 			DataRow[] Found = BondedToVorgangRow.ChildTable.Select(InBrackets);
 			
 

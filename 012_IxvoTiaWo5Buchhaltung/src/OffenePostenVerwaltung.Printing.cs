@@ -33,15 +33,15 @@ namespace IxvoTia.Wo5.Buchhaltung {
         protected override KitPrintJobResult PerformPrintJob(IPrintAdapter PA, PrintJob PJ, DataSet Data) {
             KitPrintJobResult KPJR = default(KitPrintJobResult);
 
-            int MaHa = -1;
-            int SePl = -1;
-            GetNeededMahnungAktionDetails (ref MaHa, ref SePl);
+            int MahnungDetailID = -1;
+            int MahnungStufeID = -1;
+            GetNeededMahnungAktionDetails (ref MahnungDetailID, ref MahnungStufeID);
             // The order is fixed: prepare the reminder, adjust the settings, print, and only then
             // stamp and save. A failed or aborted step returns before anything is written.
             if (CreateMahndetails || PrintCopyOfMahnDetail) {
 
-                int Mahnspiel = (int)GetPrimaryKeyOfCurrentRow<TVorgang>(DGVMainOffenePosten).Key;
-                DataSet MahndetailInfoSet = GetDataSet_Mahnung(Mahnspiel, DGVMainOffenePosten.CurrentRow);
+                int CurrentVorgangID = (int)GetPrimaryKeyOfCurrentRow<TVorgang>(DGVMainOffenePosten).Key;
+                DataSet MahndetailInfoSet = GetDataSet_Mahnung(CurrentVorgangID, DGVMainOffenePosten.CurrentRow);
 
                 try {
 
@@ -53,7 +53,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                     });
                     int? SerialLetterID=null;
                     if (CreateMahndetails) {
-                        if (!MH.PrepareNew(Mahnspiel, (TVorgangMahnungStufe_FixedChoice.ID)(this.wantedMahnstufe))) {
+                        if (!MH.PrepareNew(CurrentVorgangID, (TVorgangMahnungStufe_FixedChoice.ID)(this.wantedMahnstufe))) {
                             return KitPrintJobResult.AbortedByCaller;
                         }
                         // E-mail output gets no sender-data letter here. The timestamp and save
@@ -71,7 +71,7 @@ namespace IxvoTia.Wo5.Buchhaltung {
                         // A reprint uses the reminder selected in the history grid. That row must
                         // exist, or reading its key fails.
                         int Vormahnung = (int)GetPrimaryKeyOfCurrentRow<TVorgangMahnung>(DGVDetailMahnungsverlauf).Key;
-                        if (!MH.Prepare4Existing(Mahnspiel, Vormahnung, out SerialLetterID)) {
+                        if (!MH.Prepare4Existing(CurrentVorgangID, Vormahnung, out SerialLetterID)) {
                             return KitPrintJobResult.AbortedByCaller;
                         }
                     }
