@@ -54,7 +54,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                 // The helper returns the book for that month. The value NewBook decides below
                 // whether an existing book is edited or a new one is built from the template with
                 // the found end balance.
-                Boolean NewBook = AktKassHelp.GetKassenbuchInfo(out DR_KassenBuchTyp, 1, (DbManager)ObjectBag.DataBaseManager, monthDiff, CtorPersonEigenID != null ? CtorPersonEigenID.TypedKey : (Nullable<int>)null);
+                Boolean NewBook = AktKassHelp.GetKassenbuchInfo(out DR_KassenBuchTyp, (int)TKassenBuchTyp_FixedChoice.ID.Normal, (DbManager)ObjectBag.DataBaseManager, monthDiff, CtorPersonEigenID != null ? CtorPersonEigenID.TypedKey : (Nullable<int>)null);
 
                 if (DR_KassenBuchTyp != null)
                 {
