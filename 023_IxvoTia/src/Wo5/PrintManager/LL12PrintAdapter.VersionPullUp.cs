@@ -37,10 +37,10 @@ namespace IxvoTia.Wo5.PrintManager
 				EditingAllowed = BV[IsEditable];
 				// Byte arrays are stored with a length prefix, so the length must be read before
 				// the raw bytes.
-				if(BV[1]) { int l = reader.ReadOptimizedInt32(); ReportFile = reader.ReadBytesDirect(l); }
-				if(BV[1 << 1]) { int l = reader.ReadOptimizedInt32(); PreviewFile = reader.ReadBytesDirect(l); }
-				if(BV[1 << 2]) { int l = reader.ReadOptimizedInt32(); PrinterFile = reader.ReadBytesDirect(l); }
-				if(BV[1 << 3]) DisplayName = reader.ReadOptimizedString();
+				if(BV[HasReportFile]) { int l = reader.ReadOptimizedInt32(); ReportFile = reader.ReadBytesDirect(l); }
+				if(BV[HasPreviewFile]) { int l = reader.ReadOptimizedInt32(); PreviewFile = reader.ReadBytesDirect(l); }
+				if(BV[HasPrinterFile]) { int l = reader.ReadOptimizedInt32(); PrinterFile = reader.ReadBytesDirect(l); }
+				if(BV[HasDisplayName]) DisplayName = reader.ReadOptimizedString();
 				// The HasVersion flag selects between two layouts of the same stream. A stored
 				// layout without it must be read through the flat field list below, or every later
 				// read is misaligned.
@@ -55,32 +55,32 @@ namespace IxvoTia.Wo5.PrintManager
 						// Flag 64 has a different meaning in each format. Here it marks the GUI
 						// variable dictionary; in the older format it marks BorderTop. Both
 						// branches must keep this mapping.
-						if(BV[64]) Page_GUIVariables = reader.ReadDictionary<String, Object>();
+						if(BV[HasVariableDictionary]) Page_GUIVariables = reader.ReadDictionary<String, Object>();
 					}
 				}
 				else
 				{//"alteres" Format ohne Version
-					if(BV[64]) BorderTop = reader.ReadOptimizedInt32();
-					if(BV[1 << 7]) BorderBottom = reader.ReadOptimizedInt32();
-					if(BV[1 << 8]) BorderLeft = reader.ReadOptimizedInt32();
-					if(BV[1 << 9]) BorderRight = reader.ReadOptimizedInt32();
-					if(BV[1 << 10]) ObererRandAbSeite2 = reader.ReadOptimizedInt32();
-					if(BV[1 << 11]) LinieStaerkeDuenn = reader.ReadSingle();
-					if(BV[1 << 12]) LinieStaerkeDick = reader.ReadSingle();
-					if(BV[1 << 14]) FaltUndLochermarkierungen = reader.ReadBoolean();
-					if(BV[1 << 15]) EmpOben = reader.ReadOptimizedInt32();
-					if(BV[1 << 16]) EmpLinks = reader.ReadOptimizedInt32();
-					if(BV[1 << 17]) EmpBreite = reader.ReadOptimizedInt32();
-					if(BV[1 << 18]) EmpHoehe = reader.ReadOptimizedInt32();
-					if(BV[1 << 19]) AbsOben = reader.ReadOptimizedInt32();
-					if(BV[1 << 20]) AbsRechts = reader.ReadOptimizedInt32();
-					if(BV[1 << 21]) AbsBreite = reader.ReadOptimizedInt32();
-					if(BV[1 << 22]) AbsHoehe = reader.ReadOptimizedInt32();
-					if(BV[1 << 23]) LogoOben = reader.ReadOptimizedInt32();
-					if(BV[1 << 24]) LogoRechts = reader.ReadOptimizedInt32();
-					if(BV[1 << 25]) LogoBreite = reader.ReadOptimizedInt32();
-					if(BV[1 << 26]) LogoHoehe = reader.ReadOptimizedInt32();
-					if(BV[1 << 27]) LogoAutomaticSize = reader.ReadBoolean();
+					if(BV[HasBorderTop]) BorderTop = reader.ReadOptimizedInt32();
+					if(BV[HasBorderBottom]) BorderBottom = reader.ReadOptimizedInt32();
+					if(BV[HasBorderLeft]) BorderLeft = reader.ReadOptimizedInt32();
+					if(BV[HasBorderRight]) BorderRight = reader.ReadOptimizedInt32();
+					if(BV[HasObererRandAbSeite2]) ObererRandAbSeite2 = reader.ReadOptimizedInt32();
+					if(BV[HasLinieStaerkeDuenn]) LinieStaerkeDuenn = reader.ReadSingle();
+					if(BV[HasLinieStaerkeDick]) LinieStaerkeDick = reader.ReadSingle();
+					if(BV[HasFaltUndLochermarkierungen]) FaltUndLochermarkierungen = reader.ReadBoolean();
+					if(BV[HasEmpOben]) EmpOben = reader.ReadOptimizedInt32();
+					if(BV[HasEmpLinks]) EmpLinks = reader.ReadOptimizedInt32();
+					if(BV[HasEmpBreite]) EmpBreite = reader.ReadOptimizedInt32();
+					if(BV[HasEmpHoehe]) EmpHoehe = reader.ReadOptimizedInt32();
+					if(BV[HasAbsOben]) AbsOben = reader.ReadOptimizedInt32();
+					if(BV[HasAbsRechts]) AbsRechts = reader.ReadOptimizedInt32();
+					if(BV[HasAbsBreite]) AbsBreite = reader.ReadOptimizedInt32();
+					if(BV[HasAbsHoehe]) AbsHoehe = reader.ReadOptimizedInt32();
+					if(BV[HasLogoOben]) LogoOben = reader.ReadOptimizedInt32();
+					if(BV[HasLogoRechts]) LogoRechts = reader.ReadOptimizedInt32();
+					if(BV[HasLogoBreite]) LogoBreite = reader.ReadOptimizedInt32();
+					if(BV[HasLogoHoehe]) LogoHoehe = reader.ReadOptimizedInt32();
+					if(BV[HasLogoAutomaticSize]) LogoAutomaticSize = reader.ReadBoolean();
 					// A layout without a version flag is given version 0.0.0. VersionPullUpImp
 					// relies on this value to choose the branch that takes over the values of the
 					// old format.
