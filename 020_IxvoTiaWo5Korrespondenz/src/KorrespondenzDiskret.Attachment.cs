@@ -160,8 +160,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                         }
                     }
 
-                    var D = CMCHelper.CreateMenuHeading(B.Text, Groesse, null, null);
-                    B.KitContextMenuItems.Items.Add(D);
+                    B.KitContextMenuItems.Items.Add(CMCHelper.CreateMenuHeading(B.Text, Groesse, null, null));
 
                     // Without content only Delete is offered, since opening or saving would need
                     // the bytes.

@@ -209,8 +209,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                         }
                         else
                         {
-                            Dictionary<string, byte[]> Anhaenge = GetAttachmentDictionary();
-                            PJ.ExtraSettings["COM.Email.Attachments"] = Anhaenge;
+                            PJ.ExtraSettings["COM.Email.Attachments"] = GetAttachmentDictionary();
                         }
                     }
                     catch (ErrorHandler.AbortException)

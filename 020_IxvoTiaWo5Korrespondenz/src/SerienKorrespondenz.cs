@@ -399,9 +399,8 @@ namespace IxvoTia.Wo5.Korrespondenz
                         };
 
                         string filterMenuitemFormat = null;
-                        string dsKey = DataSetKey;
 
-                        switch (dsKey)
+                        switch (DataSetKey)
                         {
                             case DataSetKey_Serienbrief:
                                 // The data set name goes into "{0}", so the filter menu item reads

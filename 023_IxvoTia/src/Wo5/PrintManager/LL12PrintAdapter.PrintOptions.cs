@@ -467,8 +467,7 @@ namespace IxvoTia.Wo5.PrintManager
             }
             else
             {
-                int dummy = (int)GlobalSettings[GlobalSetting.Document_EigenePerson];
-                var eigenDic = PrintJobPersonEigenFremdHandling.GetEigenDatenDic(dummy, GlobalSettings);
+                var eigenDic = PrintJobPersonEigenFremdHandling.GetEigenDatenDic((int)GlobalSettings[GlobalSetting.Document_EigenePerson], GlobalSettings);
 
                 AddVarsFromDictionary("Dokument.Eigendaten", eigenDic);
             }

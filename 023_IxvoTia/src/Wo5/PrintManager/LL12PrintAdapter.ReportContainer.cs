@@ -113,8 +113,7 @@ namespace IxvoTia.Wo5.PrintManager
 
 							while (!SR.EndOfStream)
 							{
-								string Line = SR.ReadLine();
-								SB.AppendLine(Line);
+								SB.AppendLine(SR.ReadLine());
 							}
 							UnchangedEnd = SB.ToString();
 						}
@@ -161,8 +160,7 @@ namespace IxvoTia.Wo5.PrintManager
 						// VariableInfos.
 						if (Var.Number != -1)
 						{
-							var x = string.Format(UserVarFormat, counter++, Var.Name, Var.Formula);
-							SW.WriteLine(x);
+							SW.WriteLine(string.Format(UserVarFormat, counter++, Var.Name, Var.Formula));
 						}
 					}
 				}

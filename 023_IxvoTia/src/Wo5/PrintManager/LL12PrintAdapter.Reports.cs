@@ -785,8 +785,7 @@ namespace IxvoTia.Wo5.PrintManager
             {
                 return null;
             }
-            ReportContainer report = (ReportContainer)Memento.Deserializer.FromDbConfigs(null, configName, DbConfigLevel.Global, typeof(LL12PrintAdapter).Assembly.GetName());
-            return report;
+            return (ReportContainer)Memento.Deserializer.FromDbConfigs(null, configName, DbConfigLevel.Global, typeof(LL12PrintAdapter).Assembly.GetName());
         }
 
         internal static void SetPageReport(global::combit.ListLabel12.LlProject llProject, ReportContainer Report)

@@ -404,8 +404,7 @@ namespace IxvoTia.Wo5.PrintManager
 				int ret = LlCore.LlGetPrinterFromPrinterFileW(LL.Core.Handle, (int)projectType, projectFile, (int)printerIndex, buffer, ref sizePrn, ptr, ref sizeDm);
 				if(ret == 0)
 				{
-					string s = new StringBuilder().Append(buffer, 0, buffer.Length - 1).ToString();
-					printerSettings.PrinterName = s;
+					printerSettings.PrinterName = new StringBuilder().Append(buffer, 0, buffer.Length - 1).ToString();
 					// The device mode is applied only when the name denotes an installed printer;
 					// the unmanaged block is freed in every case.
 					if(printerSettings.IsValid)
