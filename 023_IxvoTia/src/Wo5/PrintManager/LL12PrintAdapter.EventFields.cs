@@ -5,11 +5,11 @@ namespace IxvoTia.Wo5.PrintManager
 		/// <summary>
 		/// Handlers of <see cref="StoreTempFilesExt"/>; the event's accessors combine into it.
 		/// </summary>
-		private StoreTempFilesEventHandler av;
+		private StoreTempFilesEventHandler StoreTempFilesExtHandlers;
 
 		/// <summary>
 		/// Handlers of <see cref="GetReportExt"/>.
 		/// </summary>
-		private GetReportExtHandler aw;
+		private GetReportExtHandler GetReportExtHandlers;
 	}
 }

@@ -756,26 +756,26 @@ namespace IxvoTia.Wo5.PrintManager
                 // Subscribers are added without a lock. The loop retries until the field still
                 // holds the delegate that was read, so a handler added at the same time on another
                 // thread is never lost.
-                StoreTempFilesEventHandler Current = av;
+                StoreTempFilesEventHandler Current = StoreTempFilesExtHandlers;
                 StoreTempFilesEventHandler Previous;
                 do
                 {
                     Previous = Current;
                     StoreTempFilesEventHandler Combined = (StoreTempFilesEventHandler)Delegate.Combine(Previous, value);
-                    Current = Interlocked.CompareExchange(ref av, Combined, Previous);
+                    Current = Interlocked.CompareExchange(ref StoreTempFilesExtHandlers, Combined, Previous);
                 } while (!object.ReferenceEquals(Current, Previous));
             }
             remove
             {
                 // Removal uses the same compare-and-swap retry as add. Removing a handler that is
                 // not subscribed leaves the list unchanged.
-                StoreTempFilesEventHandler Current = av;
+                StoreTempFilesEventHandler Current = StoreTempFilesExtHandlers;
                 StoreTempFilesEventHandler Previous;
                 do
                 {
                     Previous = Current;
                     StoreTempFilesEventHandler Reduced = (StoreTempFilesEventHandler)Delegate.Remove(Previous, value);
-                    Current = Interlocked.CompareExchange(ref av, Reduced, Previous);
+                    Current = Interlocked.CompareExchange(ref StoreTempFilesExtHandlers, Reduced, Previous);
                 } while (!object.ReferenceEquals(Current, Previous));
             }
         }
@@ -784,7 +784,7 @@ namespace IxvoTia.Wo5.PrintManager
         {
             // With no subscribers nothing is read and false is returned. Missing files leave their
             // container field unset.
-            if (av == null)
+            if (StoreTempFilesExtHandlers == null)
                 return false;
 
             ReportContainer Con = new ReportContainer();
@@ -795,7 +795,7 @@ namespace IxvoTia.Wo5.PrintManager
             if (System.IO.File.Exists(PrinterFile))
                 Con.PrinterFile = System.IO.File.ReadAllBytes(PrinterFile);
 
-            return av(this, Con);
+            return StoreTempFilesExtHandlers(this, Con);
         }
 
         private bool StoreTempFiles(bool IsNew, bool RaiseFileEvents)

@@ -22,8 +22,8 @@ namespace IxvoTia.Wo5.PrintManager
 	{
 		internal event GetReportExtHandler GetReportExt
 		{
-			add { aw += value; }
-			remove { aw -= value; }
+			add { GetReportExtHandlers += value; }
+			remove { GetReportExtHandlers -= value; }
 		}
 
 		private bool StoreTempFiles(bool IsNew, bool UpdateDesign, bool RaiseFileEvents)
@@ -164,21 +164,21 @@ namespace IxvoTia.Wo5.PrintManager
 			if(File.Exists(PrinterFile))
 			{
 				PrinterSettings[] settings = new PrinterSettings[2];
-				PrinterSettings set0;
-				set0 = new PrinterSettings();
-				if(LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, LlPrinterIndex.All, set0))
+				PrinterSettings printerSettings;
+				printerSettings = new PrinterSettings();
+				if(LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, LlPrinterIndex.All, printerSettings))
 				{
-					settings[PrintSetupDialog.PrinterIndexMap(LlPrinterIndex.All)] = set0;
+					settings[PrintSetupDialog.PrinterIndexMap(LlPrinterIndex.All)] = printerSettings;
 				}
 				else
 				{
-					set0 = new PrinterSettings();
-					if(LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, LlPrinterIndex.SameAsDesigned, set0))
-						settings[PrintSetupDialog.PrinterIndexMap(LlPrinterIndex.SameAsDesigned)] = set0;
+					printerSettings = new PrinterSettings();
+					if(LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, LlPrinterIndex.SameAsDesigned, printerSettings))
+						settings[PrintSetupDialog.PrinterIndexMap(LlPrinterIndex.SameAsDesigned)] = printerSettings;
 				}
-				set0 = new PrinterSettings();
-				if(LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, LlPrinterIndex.First, set0))
-					settings[PrintSetupDialog.PrinterIndexMap(LlPrinterIndex.First)] = set0;
+				printerSettings = new PrinterSettings();
+				if(LlGetPrinterFromPrinterFile(Setup.ProjectType, PrinterFile, LlPrinterIndex.First, printerSettings))
+					settings[PrintSetupDialog.PrinterIndexMap(LlPrinterIndex.First)] = printerSettings;
 				return settings;
 			}
 			else
@@ -228,9 +228,9 @@ namespace IxvoTia.Wo5.PrintManager
 		private bool OnGetReportExt(out ReportContainer Report)
 		{
 			Report = null;
-			if(aw == null)
+			if(GetReportExtHandlers == null)
 				return false;
-			return aw(this, out Report);
+			return GetReportExtHandlers(this, out Report);
 		}
 
 		internal bool RefreshPreviewFile(bool RaiseFileEvents)
