@@ -279,8 +279,8 @@ namespace IxvoTia.Wo5.PrintManager
 								{
 									case LL12PrintAdapter.VarName_LogoAutomaticSize:
 										{
-											bool b3;
-											if(bool.TryParse(newvi.Formula.Trim(), out b3))
+											bool logoAutoSize;
+											if(bool.TryParse(newvi.Formula.Trim(), out logoAutoSize))
 											{
 												// The first value found for a logo size is taken as
 												// the override value. Any later value that differs
@@ -290,14 +290,14 @@ namespace IxvoTia.Wo5.PrintManager
 												{
 													helper.LogoAutoSize = new List<ReportContainer.CodePullupHelper.VariableInfo>();
 													helper.LogoAutoSize.Add(newvi);
-													helper.GUILogoAutoSize_override = b3;
+													helper.GUILogoAutoSize_override = logoAutoSize;
 												}
 												else if(!helper.GUILogoAutoSize_override.HasValue && helper.New_LogoAutoSize)
 												{
 													helper.LogoAutoSize.Add(newvi);
-													helper.GUILogoAutoSize_override = b3;
+													helper.GUILogoAutoSize_override = logoAutoSize;
 												}
-												else if(helper.GUILogoAutoSize_override.HasValue && helper.GUILogoAutoSize_override != b3)
+												else if(helper.GUILogoAutoSize_override.HasValue && helper.GUILogoAutoSize_override != logoAutoSize)
 												{
 													helper.Inkonsistent = true;
 													if(Loader.PublicTrace.TraceWarning)
@@ -308,26 +308,26 @@ namespace IxvoTia.Wo5.PrintManager
 										}
 									case LL12PrintAdapter.VarName_LogoBreite: 
 										{
-											float f1; int int1;
-											if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out f1))
+											float parsedBreite; int logoBreite;
+											if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out parsedBreite))
 											{
 												// Width and height are parsed with the invariant
 												// culture, so a decimal point is expected, and they
 												// are rounded to whole numbers. Example: "45.6"
 												// becomes 46.
-												int1 = (int)Math.Round(f1);
+												logoBreite = (int)Math.Round(parsedBreite);
 												if(helper.LogoBreiteInfo == null)
 												{
 													helper.LogoBreiteInfo = new List<ReportContainer.CodePullupHelper.VariableInfo>();
 													helper.LogoBreiteInfo.Add(newvi);
-													helper.GUILogoBreite_override = int1;
+													helper.GUILogoBreite_override = logoBreite;
 												}
 												else if(!helper.GUILogoBreite_override.HasValue && helper.New_LogoBreite)
 												{
 													helper.LogoBreiteInfo.Add(newvi);
-													helper.GUILogoBreite_override = int1;
+													helper.GUILogoBreite_override = logoBreite;
 												}
-												else if(helper.GUILogoBreite_override.HasValue && helper.GUILogoBreite_override != int1)
+												else if(helper.GUILogoBreite_override.HasValue && helper.GUILogoBreite_override != logoBreite)
 												{
 													helper.Inkonsistent = true;
 													if(Loader.PublicTrace.TraceWarning)
@@ -338,22 +338,22 @@ namespace IxvoTia.Wo5.PrintManager
 										}
 									case LL12PrintAdapter.VarName_LogoHoehe:
 										{
-											float f2; int int2;
-											if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out f2))
+											float parsedHoehe; int logoHoehe;
+											if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out parsedHoehe))
 											{
-												int2 = (int)Math.Round(f2);
+												logoHoehe = (int)Math.Round(parsedHoehe);
 												if(helper.LogoHoeheInfo == null)
 												{
 													helper.LogoHoeheInfo = new List<ReportContainer.CodePullupHelper.VariableInfo>();
 													helper.LogoHoeheInfo.Add(newvi);
-													helper.GUILogoHoehe_override = int2;
+													helper.GUILogoHoehe_override = logoHoehe;
 												}
 												else if(!helper.GUILogoHoehe_override.HasValue && helper.New_LogoHoehe)
 												{
 													helper.LogoHoeheInfo.Add(newvi);
-													helper.GUILogoHoehe_override = int2;
+													helper.GUILogoHoehe_override = logoHoehe;
 												}
-												else if(helper.GUILogoHoehe_override.HasValue && helper.GUILogoHoehe_override != int2)
+												else if(helper.GUILogoHoehe_override.HasValue && helper.GUILogoHoehe_override != logoHoehe)
 												{
 													helper.Inkonsistent = true;
 													if(Loader.PublicTrace.TraceWarning)
@@ -546,22 +546,22 @@ namespace IxvoTia.Wo5.PrintManager
 													}
 												case "Logo_Breite":
 													{
-														float f1; int int1;
-														if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out f1))
+														float parsedBreite; int logoBreite;
+														if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out parsedBreite))
 														{
-															int1 = (int)Math.Round(f1);
+															logoBreite = (int)Math.Round(parsedBreite);
 															if(helper.LogoBreiteInfo == null)
 															{
 																helper.LogoBreiteInfo = new List<ReportContainer.CodePullupHelper.VariableInfo>();
 																helper.LogoBreiteInfo.Add(newvi);
-																helper.GUILogoBreite_override = int1;
+																helper.GUILogoBreite_override = logoBreite;
 															}
 															else if(!helper.GUILogoBreite_override.HasValue && helper.New_LogoBreite)
 															{
 																helper.LogoBreiteInfo.Add(newvi);
-																helper.GUILogoBreite_override = int1;
+																helper.GUILogoBreite_override = logoBreite;
 															}
-															else if(helper.GUILogoBreite_override.HasValue && helper.GUILogoBreite_override != int1)
+															else if(helper.GUILogoBreite_override.HasValue && helper.GUILogoBreite_override != logoBreite)
 															{
 																helper.Inkonsistent = true;
 																if(Loader.PublicTrace.TraceWarning)
@@ -572,22 +572,22 @@ namespace IxvoTia.Wo5.PrintManager
 													}
 												case "Logo_Höhe":
 													{
-														float f2; int int2;
-														if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out f2))
+														float parsedHoehe; int logoHoehe;
+														if(float.TryParse(newvi.Formula.Trim(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out parsedHoehe))
 														{
-															int2 = (int)Math.Round(f2);
+															logoHoehe = (int)Math.Round(parsedHoehe);
 															if(helper.LogoHoeheInfo == null)
 															{
 																helper.LogoHoeheInfo = new List<ReportContainer.CodePullupHelper.VariableInfo>();
 																helper.LogoHoeheInfo.Add(newvi);
-																helper.GUILogoHoehe_override = int2;
+																helper.GUILogoHoehe_override = logoHoehe;
 															}
 															else if(!helper.GUILogoHoehe_override.HasValue && helper.New_LogoHoehe)
 															{
 																helper.LogoHoeheInfo.Add(newvi);
-																helper.GUILogoHoehe_override = int2;
+																helper.GUILogoHoehe_override = logoHoehe;
 															}
-															else if(helper.GUILogoHoehe_override.HasValue && helper.GUILogoHoehe_override != int2)
+															else if(helper.GUILogoHoehe_override.HasValue && helper.GUILogoHoehe_override != logoHoehe)
 															{
 																helper.Inkonsistent = true;
 																if(Loader.PublicTrace.TraceWarning)
