@@ -41,7 +41,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 SendenAnlass = (Wo5MainWindow.CallType_PrintSend)((KryptonContextMenuItem)sender).Tag;
             }
 
-            string hstring = string.Empty;
+            string aktion = string.Empty;
 
             // IDs below 1 count as no customer chosen, including -1.
             if (this.Kunde.PersonID < 1)
@@ -51,15 +51,15 @@ namespace IxvoTia.Wo5.Korrespondenz
                 switch (SendenAnlass)
                 {
                     case Wo5MainWindow.CallType_PrintSend.Print:
-                        hstring = "gedruckt";
+                        aktion = "gedruckt";
                         break;
 
                     case Wo5MainWindow.CallType_PrintSend.PrintAsPDF:
-                        hstring = "erzeugt";
+                        aktion = "erzeugt";
                         break;
 
                     default:
-                        hstring = "gesendet";
+                        aktion = "gesendet";
                         break;
                 }
 
@@ -76,7 +76,7 @@ namespace IxvoTia.Wo5.Korrespondenz
                 }
                 hinweis.Append(this.PluginTitle);
                 hinweis.Append(" ");
-                hinweis.Append(hstring);
+                hinweis.Append(aktion);
                 hinweis.Append(" werden kann muß ein Kunde ausgewählt werden.");
 
                 MessageBox.Show(hinweis.ToString(), "Hinweis", MessageBoxButtons.OK, MessageBoxIcon.Information);

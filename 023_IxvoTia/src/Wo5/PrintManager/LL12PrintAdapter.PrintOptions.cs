@@ -430,26 +430,26 @@ namespace IxvoTia.Wo5.PrintManager
             }
             else
             {
-                object dummy;
-                if (PrintJobInfos.ExtraSettings.TryGetValue(PageBorderDic, out dummy))
+                object value;
+                if (PrintJobInfos.ExtraSettings.TryGetValue(PageBorderDic, out value))
                 {
-                    LL.Variables.AddFromDictionary((IDictionary)dummy);
+                    LL.Variables.AddFromDictionary((IDictionary)value);
                 }
-                if (PrintJobInfos.ExtraSettings.TryGetValue(PageLineDic, out dummy))
+                if (PrintJobInfos.ExtraSettings.TryGetValue(PageLineDic, out value))
                 {
-                    LL.Variables.AddFromDictionary((IDictionary)dummy);
-                }
-
-                if (PrintJobInfos.ExtraSettings.TryGetValue("Global.Einstellungen.Document_FaltUndLochermarkierungen", out dummy))
-                {
-                    sb.Length = i;
-                    LL.Variables.Add(sb.Append(VarName_FaltUndLochermarkierungen).ToString(), dummy);
+                    LL.Variables.AddFromDictionary((IDictionary)value);
                 }
 
-                if (PrintJobInfos.ExtraSettings.TryGetValue("Global.Einstellungen.Document_Logo_Automatic_Size", out dummy))
+                if (PrintJobInfos.ExtraSettings.TryGetValue("Global.Einstellungen.Document_FaltUndLochermarkierungen", out value))
                 {
                     sb.Length = i;
-                    LL.Variables.Add(sb.Append(VarName_LogoAutomaticSize).ToString(), dummy);
+                    LL.Variables.Add(sb.Append(VarName_FaltUndLochermarkierungen).ToString(), value);
+                }
+
+                if (PrintJobInfos.ExtraSettings.TryGetValue("Global.Einstellungen.Document_Logo_Automatic_Size", out value))
+                {
+                    sb.Length = i;
+                    LL.Variables.Add(sb.Append(VarName_LogoAutomaticSize).ToString(), value);
                 }
             }
 
