@@ -360,7 +360,7 @@ namespace IxvoTia.Wo5.Vorgang
                 VorgangNummer.DataBindings.Add("Text", BSMain, nummer.ColumnName, false, DataSourceUpdateMode.OnPropertyChanged);
             }
             object datum = GetValue(row, FieldName_Datum);
-            Datum.Date = datum is DateTime ? (object)datum : null;
+            Datum.Date = datum is DateTime ? datum : null;
             object person = GetValue(row, FieldName_PersonID_Fremd);
             // without a customer the picker holds -1 (its Clear), not its start value 0: the drop-down takes any
             // other value as the key to preselect and then finds no row to highlight

@@ -108,7 +108,7 @@ namespace IxvoTia.Wo5.Vorgang
 								object TempMWStObject = Row["MWSt"];
 								if(TempMWStObject != DBNull.Value)
 								{
-									TempMemoMWStValue = Convert.ToDecimal((object)TempMWStObject);
+									TempMemoMWStValue = Convert.ToDecimal(TempMWStObject);
 
 									if(TempMWStValue == new decimal(0))
 									{

@@ -215,7 +215,7 @@ namespace IxvoTia.Wo5.Vorgang
                 }
                 else
                 {
-                    ReferencedNewPKEY = (int) this.EditRemote_FromPKey<TVorgang>(TargetRow, CreationID, CallModeStruct);//by PKEY with Row
+                    ReferencedNewPKEY = this.EditRemote_FromPKey<TVorgang>(TargetRow, CreationID, CallModeStruct);//by PKEY with Row
                 }
 
                 // A key of 0 or less means nothing was created or saved, so the current selection
