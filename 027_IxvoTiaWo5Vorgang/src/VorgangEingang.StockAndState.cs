@@ -399,7 +399,7 @@ namespace IxvoTia.Wo5.Vorgang
                             using (var DbAccess = DbManager.CreateMainDbAccess("VE_dflts"))
                             {
                                 var Parameters = new System.Collections.Generic.List<object>();
-                                var unused = DbAccessHelpers.RenderSqlCondition(DbAccess.GetDbType(), TotalQueryBuilder, condition, Parameters).Append(")");
+                                DbAccessHelpers.RenderSqlCondition(DbAccess.GetDbType(), TotalQueryBuilder, condition, Parameters).Append(")");
                                 DbAccess.FillTable(ResultTable, TotalQueryBuilder.ToString(), Parameters.ToArray());
                             }
                             

@@ -33,8 +33,7 @@ namespace IxvoTia.Wo5.Vorgang
 			// A plugin that is not a print remoter yields null, so callers must check the result
 			// before printing.
 			if (!(plugin is IPrintRemoter)) { return null; }
-			PluginContainer<IPrintRemoter> remoter = new PluginContainer<IPrintRemoter>((MarshalByRefObject)plugin);
-			return remoter;
+			return new PluginContainer<IPrintRemoter>((MarshalByRefObject)plugin);
 		}
 
 		/// <summary>

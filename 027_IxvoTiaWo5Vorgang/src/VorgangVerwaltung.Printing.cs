@@ -736,8 +736,7 @@ namespace IxvoTia.Wo5.Vorgang
               // Setting this releases the outer wait of later items (CurrentlyPrinting + 3 <
               // ItemIndex). It must happen before the print call, not after.
               State.CurrentlyPrinting = ItemIndex;
-              var rew = PrintDistincs_PerformPrint(pc);
-              return rew;
+              return PrintDistincs_PerformPrint(pc);
             }
           }
         }

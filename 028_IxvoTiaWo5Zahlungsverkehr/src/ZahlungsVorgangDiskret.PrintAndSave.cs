@@ -291,8 +291,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
     {
       if (e.Cancel == false)
       {
-        string baseForm = ConfigIdP;
-        switch (baseForm)
+        switch (ConfigIdP)
         {
           case "Print":
               break;
