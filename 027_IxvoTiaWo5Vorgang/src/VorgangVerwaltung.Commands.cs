@@ -129,20 +129,20 @@ namespace IxvoTia.Wo5.Vorgang
 					// Bare page names carry no netto/brutto choice; isNetto picks between the two
 					// type IDs. These pairs must match the VorgangTyp column of the template table
 					// in CreateCMI_DetailNew, e.g. Angebot is 3 netto and 5 brutto.
-					return isNetto ? 3 : 5;
+					return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Angebot_netto : (int)TVorgangTyp_FixedChoice.ID.Angebot_brutto;
 				case PageName_Kostenschaetzung:
-					return isNetto ? 23 : 25;
+					return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_netto : (int)TVorgangTyp_FixedChoice.ID.Kostenschätzung_brutto;
 				case PageName_Auftragsbestaetigung:
-					return isNetto ? 7 : 9;
+					return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_netto : (int)TVorgangTyp_FixedChoice.ID.Auftragsbestätigung_brutto;
 				case PageName_Lieferschein:
 					// Lieferschein has a single type regardless of isNetto.
-					return 1;
+					return (int)TVorgangTyp_FixedChoice.ID.Lieferschein;
 				case PageName_Rechnung:
-					return isNetto ? 11 : 13;
+					return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Rechnung_netto : (int)TVorgangTyp_FixedChoice.ID.Rechnung_brutto;
 				case PageName_Gutschrift:
-					return isNetto ? 15 : 17;
+					return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_netto : (int)TVorgangTyp_FixedChoice.ID.Korrekturrechnung_brutto;
 				case PageName_Bestellung:
-					return isNetto ? 19 : 21;
+					return isNetto ? (int)TVorgangTyp_FixedChoice.ID.Bestellung_netto : (int)TVorgangTyp_FixedChoice.ID.Bestellung_brutto;
 			}
 			// Reached only for a page with no case above, so the caller returns without opening
 			// anything. The message is formatted with the MainPageName member, not with the
@@ -291,7 +291,7 @@ namespace IxvoTia.Wo5.Vorgang
 							//Determine, which Vorgang-Types shouldn't be displayed
 							if (i == 0) //first
 							{
-								if (dCurrentVorgangTyp != 1)
+								if (dCurrentVorgangTyp != (int)TVorgangTyp_FixedChoice.ID.Lieferschein)
 								{
 									// Each type already present in the history becomes an
 									// exclusion, so the menu never offers a second document of
@@ -302,7 +302,7 @@ namespace IxvoTia.Wo5.Vorgang
 							}
 							else //all others ==> Skip Lieferschein
 							{
-								if (dCurrentVorgangTyp != 1)
+								if (dCurrentVorgangTyp != (int)TVorgangTyp_FixedChoice.ID.Lieferschein)
 								{
 									if (sbFilter.Length > 0)
 									{
@@ -316,7 +316,7 @@ namespace IxvoTia.Wo5.Vorgang
 							}
 
 							//Depending on previous Choices: Create default value (if no choice was made yet)...
-							if (dConfigIdFragmentCountIDX != (int) GUITools.GUIHelpers.VArt.neutral && dCurrentVorgangTyp != 1)
+							if (dConfigIdFragmentCountIDX != (int) GUITools.GUIHelpers.VArt.neutral && dCurrentVorgangTyp != (int)TVorgangTyp_FixedChoice.ID.Lieferschein)
 							{
 								//Previous choice was "Netto"...
 								if (IsCurrentVorgangNetto(dCurrentVorgangTyp))
