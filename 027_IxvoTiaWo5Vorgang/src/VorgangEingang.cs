@@ -639,15 +639,15 @@ namespace IxvoTia.Wo5.Vorgang
             // shows the supplier remark or a fixed fallback text.
             switch (Lieferant.PersonBewertung_FixedChoiceID)
             {
-                case 1:
+                case (int)TPersonBewertung_FixedChoice.ID.Normal:
                     HGrpLieferant.ButtonSpecs[0].Image = Resources.Good_16;
                     break;
 
-                case 2:
+                case (int)TPersonBewertung_FixedChoice.ID.Auffällig:
                     HGrpLieferant.ButtonSpecs[0].Image = Resources.Warning_16;
                     break;
 
-                case 3:
+                case (int)TPersonBewertung_FixedChoice.ID.Gesperrt:
                     HGrpLieferant.ButtonSpecs[0].Image = Resources.Stop_16;
                     break;
 

@@ -188,14 +188,14 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
         {
             switch (Kunde.PersonBewertung_FixedChoiceID)
             {
-                case 1:
+                case (int)TPersonBewertung_FixedChoice.ID.Normal:
                     HGrpKundenDaten.ButtonSpecs[BtnSpcUniqueName_Bemerkung].Image = Properties.Resources.Good_16;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color1 = Color.Silver;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.ColorAngle = 0;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.ColorStyle = PaletteColorStyle.Linear;
                     HGrpKundenDaten.ValuesPrimary.Heading = "Kundendaten";
                     break;
-                case 2:
+                case (int)TPersonBewertung_FixedChoice.ID.Auffällig:
                     HGrpKundenDaten.ButtonSpecs[BtnSpcUniqueName_Bemerkung].Image = Properties.Resources.Warning_16;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color1 = Color.Silver;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color2 = Color.FromArgb(234, 234, 0);
@@ -203,7 +203,7 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.ColorStyle = PaletteColorStyle.RadialProportional;
                     HGrpKundenDaten.ValuesPrimary.Heading = "Kunde ist auffällig";
                     break;
-                case 3:
+                case (int)TPersonBewertung_FixedChoice.ID.Gesperrt:
                     HGrpKundenDaten.ButtonSpecs[BtnSpcUniqueName_Bemerkung].Image = Properties.Resources.Stop_16;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color1 = Color.Silver;
                     HGrpKundenDaten.StateNormal.HeaderPrimary.Back.Color2 = Color.Red;
