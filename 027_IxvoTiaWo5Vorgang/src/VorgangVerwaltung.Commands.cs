@@ -508,19 +508,19 @@ namespace IxvoTia.Wo5.Vorgang
 				TypedTableTypedKey<TVorgangHistorie, int> ttk_ID_CurrentVorgangHistorie;
 				TypedTableTypedKey<TVorgang, int> ttk_FK_Vorgang;
 
-				int hStorage = -1;
+				int iPersonID = -1;
 
 				ttk_ID_CurrentVorgangHistorie = GetPrimaryKeyOfCurrentRow<TVorgangHistorie>(DGVMainHistory);
 
 				// This gets the Vorgang with the lowest Dependency in the history and, through
-				// hStorage, its person. The new document is linked to both.
+				// iPersonID, its person. The new document is linked to both.
 				int dID_Fremd_Vorgang = GetPrimaryIDOfHighestDependencyRow(
-					(int) ttk_ID_CurrentVorgangHistorie.Key, out hStorage);
+					(int) ttk_ID_CurrentVorgangHistorie.Key, out iPersonID);
 
 				// The person key goes in as the changed identifier, so the new Vorgang takes over
 				// the person of the earliest document in the history.
 				dChangedIdentifier =
-					TableKeyCreator.CreateTypedTableKey(typeof (TPerson), hStorage) as TypedTableTypedKey<TPerson, int>;
+					TableKeyCreator.CreateTypedTableKey(typeof (TPerson), iPersonID) as TypedTableTypedKey<TPerson, int>;
 				ttk_FK_VorgangHistorie =
 					TableKeyCreator.CreateTypedTableKey(typeof (TVorgangHistorie),
 						(int) ttk_ID_CurrentVorgangHistorie.Key) as TypedTableTypedKey<TVorgangHistorie, int>;
@@ -532,22 +532,22 @@ namespace IxvoTia.Wo5.Vorgang
 
 				GUITools.DataTableInBindingSourceTools.CurrentRowSelector cmrs = null;
 
-				int iUseless = -1;
+				int iNewVorgangID = -1;
 
 				cmrs = new GUITools.DataTableInBindingSourceTools.CurrentRowSelector(pcI.DGV,
 					pcI.ColId_ColumnName);
 
-				iUseless = base.BezugAufRemote_FromGrid<TVorgang>(pcI.DGV, pcI.CreationId, pcI.Mode, cmrs,
+				iNewVorgangID = base.BezugAufRemote_FromGrid<TVorgang>(pcI.DGV, pcI.CreationId, pcI.Mode, cmrs,
 					dChangedIdentifier, overridingRelatedIdentifier,
 					ttk_FK_VorgangHistorie, true, false);
 				// Only a positive ID from the creation triggers the detail refresh and the
 				// selection of the new row.
-				if (iUseless > 0)
+				if (iNewVorgangID > 0)
 				{
 					RefreshHistorie();
 					UpdateOnDemandDetailDataHandler(TriggerTyp.CurrentItemChanged, RefreshData.Always,
 						string.Empty);
-					cmrs.SelectCurrentRowByKey(iUseless);
+					cmrs.SelectCurrentRowByKey(iNewVorgangID);
 				}
 			}
 		}
