@@ -15,8 +15,8 @@ using Printing = IxvoTia.OfficeKit.Printing;
 using Helpers = IxvoTia.OfficeKit.Helpers;
 namespace IxvoTia.Wo5.Zahlungsverkehr
 {
-    using macro = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow;
-    public sealed partial class ZahlungsVorgangDiskret : macro
+    using Wo5MaskOnlyInputWindow = IxvoTia.OfficeKit.GUIBase.BaseForms.Wo5MaskOnlyInputWindow;
+    public sealed partial class ZahlungsVorgangDiskret : Wo5MaskOnlyInputWindow
     {
         ContextMenuCreationHelper CMCHelper = new ContextMenuCreationHelper();
 
