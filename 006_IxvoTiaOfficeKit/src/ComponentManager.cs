@@ -844,8 +844,7 @@ namespace IxvoTia.OfficeKit
 
             OnInitMessage(String.Format("Neue PluginDomain <{0}>.", DomainName));
 
-            AppDomain newDomain = AppDomain.CreateDomain(DomainName, evidence, appDomainSetup);
-            return newDomain;
+            return AppDomain.CreateDomain(DomainName, evidence, appDomainSetup);
         }
         
         private AppDomainInfo CreatePluginDomainInfo(string PluginFolderPath)

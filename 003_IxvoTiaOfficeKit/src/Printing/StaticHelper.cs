@@ -58,8 +58,7 @@ namespace IxvoTia.OfficeKit.Printing
                 return value;
             }
             Type T = typeof(NullCreator<>).MakeGenericType(UnderlyingType);
-            object oRet = Activator.CreateInstance(T, value);
-            return oRet;
+            return Activator.CreateInstance(T, value);
         }
         public static object GetNullable(string TypeName, object value)
         {

@@ -24,8 +24,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
       string extension = ".dll";
       // A .dll wins over an .exe of the same name. If neither exists, the .exe path is kept and
       // the existence check below fails.
-      bool flag = !System.IO.File.Exists(dll + extension);
-      if (flag)
+      if (!System.IO.File.Exists(dll + extension))
         extension = ".exe";
       if (!System.IO.File.Exists(dll + extension))
       {

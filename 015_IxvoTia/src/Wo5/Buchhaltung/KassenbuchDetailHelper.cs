@@ -324,8 +324,7 @@ namespace IxvoTia.Wo5.Buchhaltung
 				DataColumn KBD_temp = null, DataColumn KBD_curr = null,
 				DataColumn KBD_numEditsTemp1 = null, DataColumn KBD_numEditsTemp2 = null)
 			{
-				RemoveSession S = new RemoveSession();
-				return S;
+				return new RemoveSession();
 			}
 		}
 	}

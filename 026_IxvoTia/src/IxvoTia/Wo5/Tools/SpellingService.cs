@@ -116,8 +116,7 @@ namespace IxvoTia.Wo5.Tools
             HyphenResult Result = this.Hyphener.Hyphenate(Word);
             // Hyphen marks break points with '=', so each element is one segment.
             // "Silben=tren=nung" yields three parts, and a word without break points yields one.
-            string[] HyphenPos = Result.HyphenatedWord.Split('=');
-            return HyphenPos;
+            return Result.HyphenatedWord.Split('=');
         }
         public string[][] HyphenSuggest(string[] Words)
         {
