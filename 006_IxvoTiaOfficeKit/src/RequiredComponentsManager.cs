@@ -726,7 +726,7 @@ namespace IxvoTia.OfficeKit
             {
                 Managers.RequiredComponents = new RequiredComponentsManager();
             }
-            return (RequiredComponentsManager)Managers.RequiredComponents;
+            return Managers.RequiredComponents;
         }
         #endregion
 

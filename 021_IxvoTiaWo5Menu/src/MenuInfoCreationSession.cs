@@ -921,9 +921,9 @@ namespace IxvoTia.Wo5.Menu
             int HeightBitmapOverrideFocus = (int)Math.Round(34f * AutoScaling.Width);
             SolidBrush CatForeBrush = new SolidBrush(CatColor);
             SolidBrush TrackingBrush = new SolidBrush(TrackingColor);
-            Bitmap NormalBmp = new Bitmap((int)(WidthBitmap + SkipBitmap), HeightBitmap);
-            Bitmap TrackingBmp = new Bitmap((int)(WidthBitmap + SkipBitmap), HeightBitmap);
-            Bitmap TrackingOverrideFocusBmp = new Bitmap((int)(WidthBitmap + SkipBitmap), HeightBitmapOverrideFocus);
+            Bitmap NormalBmp = new Bitmap(WidthBitmap + SkipBitmap, HeightBitmap);
+            Bitmap TrackingBmp = new Bitmap(WidthBitmap + SkipBitmap, HeightBitmap);
+            Bitmap TrackingOverrideFocusBmp = new Bitmap(WidthBitmap + SkipBitmap, HeightBitmapOverrideFocus);
             using (Graphics NormalGraph = Graphics.FromImage(NormalBmp))
             using (Graphics TrackingGraphic = Graphics.FromImage(TrackingBmp))
             using (Graphics TrackingOverrideFocusGraphic = Graphics.FromImage(TrackingOverrideFocusBmp))
@@ -1039,7 +1039,7 @@ namespace IxvoTia.Wo5.Menu
             // The saved category is used only when DataBaseCategoryWins is set and no reset is
             // requested. Otherwise the plugin's own category applies. An empty result is then
             // filled in from CategoryIndex.
-            string Category = ResetToDefault ? MenuEntryInfo.Category : ((bool)Properties.Settings.Default.DataBaseCategoryWins ? (string)MenuDesignRow[Category_ColumnName] : MenuEntryInfo.Category);
+            string Category = ResetToDefault ? MenuEntryInfo.Category : (Properties.Settings.Default.DataBaseCategoryWins ? (string)MenuDesignRow[Category_ColumnName] : MenuEntryInfo.Category);
             Category = AmendCategory(Category, MenuEntryInfo.CategoryIndex);
 
             if (ResetToDefault == false)
@@ -1348,7 +1348,7 @@ namespace IxvoTia.Wo5.Menu
         public bool IsSeperator(int RowIndex)
         {
             // RowIndex counts in the filtered and sorted BindingSource view, not in the table.
-            return IsSeperator((DataRow)((DataRowView)MenuInfoSource[RowIndex]).Row);
+            return IsSeperator(((DataRowView)MenuInfoSource[RowIndex]).Row);
         }
 
         /// <summary>

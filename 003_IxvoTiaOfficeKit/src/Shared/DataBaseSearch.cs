@@ -379,9 +379,9 @@ namespace IxvoTia.OfficeKit.Shared
 			public OfficeKit.Data.Conditions.SqlConditionObject Preselect;
 			public IxvoTia.OfficeKit.Plugin.DbManager.ISession SearchSession;
 
-			public string _HeaderText = (string)null;
-			public string _Description = (string)null;
-			public string[] CombiColumns = (string[])null;
+			public string _HeaderText = null;
+			public string _Description = null;
+			public string[] CombiColumns = null;
 			public string SelectedColumn = null;
 			public string InitialSearchtext = null;
 			public Behavior SearchBehavior = Behavior.Search;
@@ -392,7 +392,7 @@ namespace IxvoTia.OfficeKit.Shared
 			public byte[] SearchDialogMemento = null;
 			public ExtraSelection ExtraSelectionControl = ExtraSelection.None;
 			public ExtraView ExtraDetailView = ExtraView.None;
-			public string[] NewButtonSubTypes = (string[])null;
+			public string[] NewButtonSubTypes = null;
 
 			[System.ComponentModel.Category(@"KIT.Common")]
 			[System.ComponentModel.DefaultValue(null)]

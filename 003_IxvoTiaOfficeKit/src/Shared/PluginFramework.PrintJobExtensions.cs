@@ -137,7 +137,7 @@ namespace IxvoTia.OfficeKit.Shared
             {
               // Double values are narrowed to decimal. A double outside the decimal range throws
               // OverflowException.
-              decimal input = (decimal)(Input is double ? (decimal)(double)(double)Input : (decimal)Input);
+              decimal input = Input is double ? (decimal)(double)Input : (decimal)Input;
               t = input.ToString(Format);
             }
             names.Add("_Currency");

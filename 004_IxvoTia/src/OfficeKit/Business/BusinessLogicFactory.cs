@@ -259,7 +259,7 @@ namespace IxvoTia.OfficeKit.Business
                 }
                 for (int LevelCount = 0; LevelCount < EventLevels.Count; LevelCount++)
                 {
-                    foreach (OfficeKit.Business.TypeDescription.AccessObjects.IEventAccess EventAccess in (OfficeKit.Business.TypeDescription.AccessObjects.IEventAccessCollection)EventLevels[LevelCount])
+                    foreach (OfficeKit.Business.TypeDescription.AccessObjects.IEventAccess EventAccess in EventLevels[LevelCount])
                     {
                         EventSources[Levelcounter].Add(EventAccess);
                     }
@@ -267,7 +267,7 @@ namespace IxvoTia.OfficeKit.Business
 
                 for (int LevelCount = 0; LevelCount < PropertyLevels.Count; LevelCount++)
                 {
-                    foreach (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccess PropertyAccess in (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccessCollection)PropertyLevels[LevelCount])
+                    foreach (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccess PropertyAccess in PropertyLevels[LevelCount])
                     {
                         PropertySources[Levelcounter].Add(PropertyAccess);
                     }
@@ -428,7 +428,7 @@ namespace IxvoTia.OfficeKit.Business
 
             for (int LevelCount = 0; LevelCount < EventLevels.Count; LevelCount++)
             {
-                foreach (OfficeKit.Business.TypeDescription.AccessObjects.IEventAccess EventAccess in (OfficeKit.Business.TypeDescription.AccessObjects.IEventAccessCollection)EventLevels[LevelCount])
+                foreach (OfficeKit.Business.TypeDescription.AccessObjects.IEventAccess EventAccess in EventLevels[LevelCount])
                 {
                     EventSources.Add(EventAccess);
                 }
@@ -436,7 +436,7 @@ namespace IxvoTia.OfficeKit.Business
 
             for (int LevelCount = 0; LevelCount < PropertyLevels.Count; LevelCount++)
             {
-                foreach (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccess PropertyAccess in (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccessCollection)PropertyLevels[LevelCount])
+                foreach (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccess PropertyAccess in PropertyLevels[LevelCount])
                 {
                     PropertySources.Add(PropertyAccess);
                 }
@@ -562,7 +562,7 @@ namespace IxvoTia.OfficeKit.Business
 
             for (int LevelCount = 0; LevelCount < PropertyLevels.Count; LevelCount++)
             {
-                foreach (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccess PropertyAccess in (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccessCollection)PropertyLevels[LevelCount])
+                foreach (OfficeKit.Business.TypeDescription.AccessObjects.IPropertyAccess PropertyAccess in PropertyLevels[LevelCount])
                 {
                     PropertySources.Add(PropertyAccess);
                 }

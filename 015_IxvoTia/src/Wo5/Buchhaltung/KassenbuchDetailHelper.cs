@@ -290,10 +290,10 @@ namespace IxvoTia.Wo5.Buchhaltung
 
 			// The binding source and the grid are detached before CleanDV runs on the view;
 			// nothing happens when no view is attached.
-			DataView dv = DataTableInBindingSourceTools.GetAttachedDataView((OKBindingSource)DGV.DataSource);
+			DataView dv = DataTableInBindingSourceTools.GetAttachedDataView(DGV.DataSource);
 			if (dv != null)
 			{
-				((OKBindingSource)DGV.DataSource).DataSource = null;
+				DGV.DataSource.DataSource = null;
 				DGV.DataSource = null;
 				DataSetHelpers.CleanDV(dv);
 			}

@@ -893,7 +893,7 @@ namespace IxvoTia.OfficeKit.Business.Logic
 
                 public override IEnumerable<Accessor> GetInternalData()
                 {
-                    yield return new Accessor(() => VariableInitInfo, v => VariableInitInfo = (byte[])v);
+                    yield return new Accessor(() => VariableInitInfo, v => VariableInitInfo = v);
                 }
 
                 public override IEnumerable<gnesteddel> GetNestedData()

@@ -243,7 +243,7 @@ namespace IxvoTia.Wo5.Tools
                     WindowHistoryDataSet Dataset = this.History;
 
                     //sicher stellen dass wir nicht mehr als MaxHistory Eintrage speichern
-                    DataRow[] Rows = ((WindowHistoryDataSet.TWindowHistoryEntriesDataTable)Dataset.TWindowHistoryEntries).Select(null, "[_Date] DESC");
+                    DataRow[] Rows = Dataset.TWindowHistoryEntries.Select(null, "[_Date] DESC");
                     for (int i = Math.Min(MaxHistory, Rows.Length); i < Rows.Length; i++)
                         Rows[i].Delete();
                     ((System.Data.DataTable)Dataset.TWindowHistoryEntries).AcceptChanges();

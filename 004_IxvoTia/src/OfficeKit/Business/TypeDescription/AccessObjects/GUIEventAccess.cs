@@ -168,7 +168,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
                             {
                                 IExtenderEventProvider iep = ((IExtenderEventDescriptor)ed).Owner;
                                 ChangeEvent(iep.GetAddDelegate(Event), iep.GetRemoveDelegate(Event), newOwner);
-                                _Provider = (IExtenderEventProvider)iep as Component;
+                                _Provider = iep as Component;
                             }
                             else
                             {
