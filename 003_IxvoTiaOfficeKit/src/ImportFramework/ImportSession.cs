@@ -269,27 +269,27 @@ namespace IxvoTia.OfficeKit.ImportFramework
             // delegate between the read and the write, so no handler is lost.
             add
             {
-                EventHandler h;
-                EventHandler h2 = _RequiresRefreshGUI;
+                EventHandler previous;
+                EventHandler current = _RequiresRefreshGUI;
                 do
                 {
-                    h = h2;
-                    EventHandler h3 = (EventHandler)Delegate.Combine(h, value);
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _RequiresRefreshGUI, h3, h);
+                    previous = current;
+                    EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _RequiresRefreshGUI, combined, previous);
                 }
-                while (h2 != h);
+                while (current != previous);
             }
             remove
             {
-                EventHandler h;
-                EventHandler h2 = _RequiresRefreshGUI;
+                EventHandler previous;
+                EventHandler current = _RequiresRefreshGUI;
                 do
                 {
-                    h = h2;
-                    EventHandler h3 = (EventHandler)Delegate.Remove(h, value);
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _RequiresRefreshGUI, h3, h);
+                    previous = current;
+                    EventHandler removed = (EventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _RequiresRefreshGUI, removed, previous);
                 }
-                while (h2 != h);
+                while (current != previous);
             }
         }
 
@@ -300,27 +300,27 @@ namespace IxvoTia.OfficeKit.ImportFramework
         {
             add
             {
-                EventHandler h;
-                EventHandler h2 = _GetImportRowsCall;
+                EventHandler previous;
+                EventHandler current = _GetImportRowsCall;
                 do
                 {
-                    h = h2;
-                    EventHandler h3 = (EventHandler)Delegate.Combine(h, value);
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _GetImportRowsCall, h3, h);
+                    previous = current;
+                    EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _GetImportRowsCall, combined, previous);
                 }
-                while (h2 != h);
+                while (current != previous);
             }
             remove
             {
-                EventHandler h;
-                EventHandler h2 = _GetImportRowsCall;
+                EventHandler previous;
+                EventHandler current = _GetImportRowsCall;
                 do
                 {
-                    h = h2;
-                    EventHandler h3 = (EventHandler)Delegate.Remove(h, value);
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _GetImportRowsCall, h3, h);
+                    previous = current;
+                    EventHandler removed = (EventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler>(ref _GetImportRowsCall, removed, previous);
                 }
-                while (h2 != h);
+                while (current != previous);
             }
         }
         
