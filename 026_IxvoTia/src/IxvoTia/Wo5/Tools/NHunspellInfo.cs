@@ -135,8 +135,7 @@ namespace IxvoTia.Wo5.Tools
         /// </summary>
         private BitVector32 GetSerializationContext()
         {
-            BitVector32 Flags = new BitVector32();
-            return Flags;
+            return new BitVector32();
         }
 
         public void SerializeOwnedData(SerializationWriter writer, object context)

@@ -241,8 +241,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 		public override PropertyAccess CreateCopy()
 		{
 			// The copy keeps the owner but has no link to the business object or the binder.
-			ControlText_GUIPA newPA = new ControlText_GUIPA(this);
-			return newPA;
+			return new ControlText_GUIPA(this);
 		}
         
         public override bool hasReadAccess
@@ -259,8 +258,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 
         IGUIPropertyAccess IGUIPropertyAccess.CreateCopy()
         {
-			ControlText_GUIPA newPA = new ControlText_GUIPA(this);
-            return newPA;
+			return new ControlText_GUIPA(this);
         }
 
 
