@@ -875,9 +875,9 @@ namespace IxvoTia.OfficeKit.Data
             PluginInfo info = PluginInfo.GetPluginInfo();
             ConfigName = String.Format(NamingFormat, ConfigName, info.ConfigId, "FL");
 
-            FilterListMemento temp = new FilterListMemento(Filters);
+            FilterListMemento memento = new FilterListMemento(Filters);
             // Filters are always saved at user level, whatever level they were loaded from.
-            temp.SerializeToDbConfig(ConfigName, DbConfigLevel.User, info.AssemblyName, false);
+            memento.SerializeToDbConfig(ConfigName, DbConfigLevel.User, info.AssemblyName, false);
         }
 
         #region Memento Handling
@@ -887,10 +887,10 @@ namespace IxvoTia.OfficeKit.Data
         }
         public static FilterService_DataTable GetFilterService(IMemento State)
         {
-            FilterMemento temp = State as FilterMemento;
-            if (temp == null)
+            FilterMemento memento = State as FilterMemento;
+            if (memento == null)
                 return null;
-            return temp.GetFilter();
+            return memento.GetFilter();
         }
         public static bool SetState(FilterService_DataTable Filter, IMemento State)
         {
@@ -898,12 +898,12 @@ namespace IxvoTia.OfficeKit.Data
         }
         public static bool SetState(FilterService_DataTable Filter, IMemento State, bool ClearFirst)
         {
-            FilterMemento temp = State as FilterMemento;
-            if (temp == null)
+            FilterMemento memento = State as FilterMemento;
+            if (memento == null)
                 return false;
             try
             {
-                temp.GetFilter(Filter, ClearFirst);
+                memento.GetFilter(Filter, ClearFirst);
                 return true;
             }
             catch { return false; }

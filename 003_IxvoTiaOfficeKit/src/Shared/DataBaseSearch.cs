@@ -2084,9 +2084,9 @@ namespace IxvoTia.OfficeKit.Shared
 						else
 						{
 							DataColumnParser.DataColumnParseResult pr = new DataColumnParser.DataColumnParseResult((string)FilterPair.Key[_ColumnName]);
-							var temp = pr.GridColumnType;
-							#region switch (temp)
-							switch (temp)
+							var columnType = pr.GridColumnType;
+							#region switch (columnType)
+							switch (columnType)
 							{
 								case DataColumnParser.ColumnTypes.Percent:
 									if (FilterPair.Value is string)
