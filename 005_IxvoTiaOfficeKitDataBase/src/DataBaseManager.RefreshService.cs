@@ -815,7 +815,7 @@ namespace IxvoTia.OfficeKit.DataBase
                         Dictionary<PrimaryKey, List<DataRow>> TableRows;
                         // The table's Namespace is the pool key. A table with no changed rows
                         // sends all needed relation keys straight to the online pass.
-                        if (RefreshPool.TryGetValue((string)dataTable.Namespace, out TableRows))
+                        if (RefreshPool.TryGetValue(dataTable.Namespace, out TableRows))
                         {
                             foreach (KeyValuePair<PrimaryKey, List<DataRow>> RowPair in TableRows)
                             {

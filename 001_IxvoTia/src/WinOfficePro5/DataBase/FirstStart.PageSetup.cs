@@ -94,63 +94,63 @@ namespace IxvoTia.WinOfficePro5.DataBase
             // drawn.
             RtfWelcomeInfo.StateCommon.Back.Color1 = this.cSectionColor;
             RtfWelcomeInfo.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfWelcomeInfo.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfWelcomeInfo.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                   | PaletteDrawBorders.Top) 
-                                                                                 | PaletteDrawBorders.Left);
+                                                                                 | PaletteDrawBorders.Left;
 
             RtfVerzeichnis.StateCommon.Back.Color1 = this.cSectionColor;
             RtfVerzeichnis.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfVerzeichnis.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfVerzeichnis.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                   | PaletteDrawBorders.Top) 
-                                                                                 | PaletteDrawBorders.Left);
+                                                                                 | PaletteDrawBorders.Left;
 
             RtfDatendateiInfo.StateCommon.Back.Color1 = this.cSectionColor;
             RtfDatendateiInfo.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfDatendateiInfo.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfDatendateiInfo.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                      | PaletteDrawBorders.Top) 
-                                                                                    | PaletteDrawBorders.Left);
+                                                                                    | PaletteDrawBorders.Left;
 
             Rtf60TageVersion.StateCommon.Back.Color1 = this.cSectionColor;
             Rtf60TageVersion.StateCommon.Border.Color1 = this.cSectionColor;
-            Rtf60TageVersion.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            Rtf60TageVersion.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                     | PaletteDrawBorders.Top) 
-                                                                                   | PaletteDrawBorders.Left);
+                                                                                   | PaletteDrawBorders.Left;
 
             okRichTextBox1.StateCommon.Back.Color1 = this.cSectionColor;
             okRichTextBox1.StateCommon.Border.Color1 = this.cSectionColor;
-            okRichTextBox1.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            okRichTextBox1.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                   | PaletteDrawBorders.Top) 
-                                                                                 | PaletteDrawBorders.Left);
+                                                                                 | PaletteDrawBorders.Left;
 
             RtfNoDatenuebernahmeInfo.StateCommon.Back.Color1 = this.cSectionColor;
             RtfNoDatenuebernahmeInfo.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfNoDatenuebernahmeInfo.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfNoDatenuebernahmeInfo.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                             | PaletteDrawBorders.Top) 
-                                                                                           | PaletteDrawBorders.Left);
+                                                                                           | PaletteDrawBorders.Left;
 
             RtfDatenuebernahmeInfo.StateCommon.Back.Color1 = this.cSectionColor;
             RtfDatenuebernahmeInfo.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfDatenuebernahmeInfo.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfDatenuebernahmeInfo.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                            | PaletteDrawBorders.Top) 
-                                                                                          | PaletteDrawBorders.Left);
+                                                                                          | PaletteDrawBorders.Left;
 
             RtfDatenuebernahmeInfo5.StateCommon.Back.Color1 = this.cSectionColor;
             RtfDatenuebernahmeInfo5.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfDatenuebernahmeInfo5.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfDatenuebernahmeInfo5.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                             | PaletteDrawBorders.Top) 
-                                                                                           | PaletteDrawBorders.Left);
+                                                                                           | PaletteDrawBorders.Left;
 
             RtfDatenuebernahmeIniInfo.StateCommon.Back.Color1 = this.cSectionColor;
             RtfDatenuebernahmeIniInfo.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfDatenuebernahmeIniInfo.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfDatenuebernahmeIniInfo.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                               | PaletteDrawBorders.Top) 
-                                                                                             | PaletteDrawBorders.Left);
+                                                                                             | PaletteDrawBorders.Left;
 
             RtfStartInfo.StateCommon.Back.Color1 = this.cSectionColor;
             RtfStartInfo.StateCommon.Border.Color1 = this.cSectionColor;
-            RtfStartInfo.StateCommon.Border.DrawBorders = (PaletteDrawBorders)(((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
+            RtfStartInfo.StateCommon.Border.DrawBorders = ((PaletteDrawBorders.BottomLeft | PaletteDrawBorders.BottomRight) 
                                                                                  | PaletteDrawBorders.Top) 
-                                                                                | PaletteDrawBorders.Left);
+                                                                                | PaletteDrawBorders.Left;
 
             // Seite Willkommen
             GrpWelcomeContent.Text = "Herzlich Willkommen zu WinOffice pro 5.3";
