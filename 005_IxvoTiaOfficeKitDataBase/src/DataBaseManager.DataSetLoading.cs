@@ -71,9 +71,7 @@ namespace IxvoTia.OfficeKit.DataBase
     {
       if (!(Condition is SqlConditionObject<bool>))
         throw new Exception("Daten Zugriffs Bedingung ist kein Wahrheits-Typ!");
-      DataSet XDS = DSF.GetDataSet((SqlConditionObject<bool>)Condition, Sorting, GetAllChoices);
-
-      return XDS;
+      return DSF.GetDataSet((SqlConditionObject<bool>)Condition, Sorting, GetAllChoices);
     }
 
     /// <summary>

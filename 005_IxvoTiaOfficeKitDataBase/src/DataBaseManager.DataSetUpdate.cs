@@ -869,10 +869,7 @@ namespace IxvoTia.OfficeKit.DataBase
                 }
               };
 
-      var
-        ret = DataSet.GetDataSetLoaderInfos(Sorting, true, Mode);
-
-      return ret;
+      return DataSet.GetDataSetLoaderInfos(Sorting, true, Mode);
     }
 
     #region IDataBaseManager Members

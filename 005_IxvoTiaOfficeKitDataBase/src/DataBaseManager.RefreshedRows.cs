@@ -577,9 +577,7 @@ namespace IxvoTia.OfficeKit.DataBase
 				string ConditionText = Condition.ToString();
 				// This is a plain text match. Any condition whose string form contains the
 				// Geloescht comparison counts, whatever logic surrounds it.
-				bool ResultBool = ConditionText.Contains(sGeloescht);
-
-				return ResultBool;
+				return ConditionText.Contains(sGeloescht);
 			}
 			#endregion CheckRefreshCondition
 

@@ -527,8 +527,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 		private DataRow BenutzerRow {
 			get {
 				var drv = (DataRowView)DataSource.Current;
-				var benutzerRow = drv.Row.GetParentRow("TAuthentifizierung_TBenutzer");
-				return benutzerRow;
+				return drv.Row.GetParentRow("TAuthentifizierung_TBenutzer");
 			}
 		}
 
