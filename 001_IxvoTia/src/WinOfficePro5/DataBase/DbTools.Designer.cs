@@ -18,7 +18,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
 	[ServicePlugin("KIT", "DbTools", "DB_BackupAutomaticCheck")]
 	[ServicePlugin("KIT", "DbTools", "DB_RestoreBackup")]
 	[ServicePlugin("KIT", "DbTools", "DB_MdacMsjetRepair")]
-	[MenuListedPluginExt("#Internal", "DbAdminTools", "DB_Backup", "", "", "", "#628368", (MenuCategorys)12, "Datensicherung erzeugen...", "KIT0.0000", (StandardScopes)7, (Right)7, "")]
+	[MenuListedPluginExt("#Internal", "DbAdminTools", "DB_Backup", "", "", "", "#628368", MenuCategorys.Datenpflege, "Datensicherung erzeugen...", "KIT0.0000", StandardScopes.Administration, (Right)7, "")]
 	public partial class DbTools : KitWindow, IModalUIPlugin, IPlugin, IPluginEqualityHandling, IKitLifetimeHandling, IModalDialogUIHandling
 	{
 		/// <summary>
