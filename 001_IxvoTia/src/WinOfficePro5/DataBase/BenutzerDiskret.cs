@@ -945,7 +945,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 
 			// Selects Deleted rows too, so the revive logic in _BindCheckListToSource can reuse
 			// them.
-			var RFZ = Rel_Rollen4Auth.ChildTable.Select(
+			var scopeRows = Rel_Rollen4Auth.ChildTable.Select(
 				String.Format("[{0}]={1}"
 					, Rel_Rollen4Auth.ChildColumns[0]
 					, DR[Rel_Rollen4Auth.ParentColumns[0]])
@@ -953,7 +953,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 				, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent
 			);
 
-			RFA = new List<DataRow>(RFZ);
+			RFA = new List<DataRow>(scopeRows);
 			for ( var i = 0; i < CheckListScope.Items.Count; i++ ) {
 				var itemRow = CheckListScope.Items[i] as DataRowView;
 				var aktRelObj = itemRow.Row;
@@ -1015,10 +1015,10 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 			// Caches the last description lookup, since SetRechteContent asks for the same right
 			// and area many times while painting.
 			if ( _lastRightID != RightID || _lastScopeID != scopeID ) {
-				var foo = TRightDescrGUI.Select(string.Format("[RightID]={0} AND [ScopeID]={1}", RightID, scopeID));
+				var descriptions = TRightDescrGUI.Select(string.Format("[RightID]={0} AND [ScopeID]={1}", RightID, scopeID));
 				var result = "<keine Beschreibung Verfügbar>";
-				if ( foo.Length > 0 ) {
-					result = foo[0][2] as string;
+				if ( descriptions.Length > 0 ) {
+					result = descriptions[0][2] as string;
 				}
 				_lastRightID = RightID;
 				_lastScopeID = scopeID;
@@ -1083,14 +1083,14 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 				var dbIndex = _CheckedEntryIndex(SelectedScope, RFA, TS_PKCol, TSIDCol);
 				if ( dbIndex >= 0 ) {
 					var zeile = RFA[dbIndex];
-					var RFZ = Rel_Right4Scope.ChildTable.Select(
+					var detailRows = Rel_Right4Scope.ChildTable.Select(
 						String.Format("[{0}]={1}"
 							, Rel_Right4Scope.ChildColumns[0]
 							, zeile[Rel_Right4Scope.ParentColumns[0]])
 						, null
 						, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent
 					);
-					R4S = new List<DataRow>(RFZ);
+					R4S = new List<DataRow>(detailRows);
 				}
 				else {
 					R4S = new List<DataRow>();
@@ -1107,14 +1107,14 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 				var dbIndex = _CheckedEntryIndex(rightsScope, RFA, TS_PKCol, TSIDCol);
 				if ( dbIndex >= 0 ) {
 					var zeile = RFA[dbIndex];
-					var RFZ = Rel_Right4Scope.ChildTable.Select(
+					var detailRows = Rel_Right4Scope.ChildTable.Select(
 						String.Format("[{0}]={1}"
 							, Rel_Right4Scope.ChildColumns[0]
 							, zeile[Rel_Right4Scope.ParentColumns[0]])
 						, null
 						, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent
 					);
-					R4S = new List<DataRow>(RFZ);
+					R4S = new List<DataRow>(detailRows);
 				}
 				else {
 					R4S = new List<DataRow>();
@@ -1327,7 +1327,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 			bool[] changes;
 			if ( Checked ) {
 				if ( RightsChanged.TryGetValue(Scope_Choice, out changes) ) {
-					var foo3 = Rel_Right4Scope.ChildTable.Select(
+					var detailRows = Rel_Right4Scope.ChildTable.Select(
 						String.Format("[{0}]={1}"
 							, Rel_Right4Scope.ChildColumns[0]
 							, Parent[Rel_Right4Scope.ParentColumns[0]])
@@ -1335,7 +1335,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 						, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent
 					);
 
-					var foo4 = new List<DataRow>(foo3);
+					var details = new List<DataRow>(detailRows);
 					for ( var i = 0; i < CheckListRechte.Items.Count; i++ ) {
 						// Only rights that differ from the data are toggled: an existing detail
 						// row is deleted, a missing one is revived or created.
@@ -1344,15 +1344,15 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 							var itemRow = CheckListRechte.Items[i] as DataRowView;
 							var myRow = itemRow.Row;
 							var myRight = myRow[3] as DataRow;
-							var foo3_FromRightGUY = _CheckedEntryIndex(myRow, foo4, TR_PKCol, TRIDCol);
-							if ( foo3_FromRightGUY >= 0 ) {
-								foo4[foo3_FromRightGUY].Delete();
+							var detailIndex = _CheckedEntryIndex(myRow, details, TR_PKCol, TRIDCol);
+							if ( detailIndex >= 0 ) {
+								details[detailIndex].Delete();
 							}
 							else {
 								DataRow auth4Auth;
-								var DelIndex = _FindDeletedIndex(foo4);
+								var DelIndex = _FindDeletedIndex(details);
 								if ( DelIndex >= 0 ) {
-									auth4Auth = foo4[DelIndex];
+									auth4Auth = details[DelIndex];
 									auth4Auth.RejectChanges();
 								}
 								else {
