@@ -259,16 +259,16 @@ namespace IxvoTia.WinOfficePro5.DataBase
 
         private void BtnDB_SearchForBackupAndRestoreBackup_Click(object sender, System.EventArgs e)
         {
-            string AppDir = GetDefaultBackupPath();
+            string DefaultBackupPath = GetDefaultBackupPath();
 
             // This strips the trailing "Backup" from the default backup path and keeps the
             // separator. For example, C:\Data\Backup has 14 characters, and keeping 14 − 6 = 8
             // gives C:\Data\ as the folder of the data file.
-            int length = AppDir.Length - "Backup".Length;
+            int length = DefaultBackupPath.Length - "Backup".Length;
 
-            string SSubstring = OfficeKitHelpers.LeftString(AppDir, length);
+            string DataDir = OfficeKitHelpers.LeftString(DefaultBackupPath, length);
 
-            string filePath = UserRequestHandlers.SelectFile("WinOffice pro 5.3 Datensicherung suchen.", "Wo5_Daten.lw.gz |*.lw.gz", AppDir, true);
+            string filePath = UserRequestHandlers.SelectFile("WinOffice pro 5.3 Datensicherung suchen.", "Wo5_Daten.lw.gz |*.lw.gz", DefaultBackupPath, true);
 
             string AFileName_Daten = "Wo5_Daten.lw.gz";
 
@@ -279,7 +279,7 @@ namespace IxvoTia.WinOfficePro5.DataBase
             // message.
             if (File.Exists(filePath) == true && Path.GetFileName(filePath).Equals(AFileName_Daten))
             {
-                string FileName_DBMain = Path.Combine(SSubstring, "Wo5_Daten.lw");
+                string FileName_DBMain = Path.Combine(DataDir, "Wo5_Daten.lw");
 
                 if (MessageBox.Show("Vorsicht die von Ihnen ausgewählte Datei:" + Environment.NewLine + filePath + Environment.NewLine + Environment.NewLine + " wird Ihre aktuellen Daten:" + Environment.NewLine + FileName_DBMain + Environment.NewLine + "überschreiben!",
                                     "Datenrücksicherung", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
