@@ -158,20 +158,20 @@ namespace IxvoTia.OfficeKit.DataBase
 			foreach (DataTable dt in tableArray)
 			{
 				
-				TableFieldToFieldInfoDictionary d1 = CreateTableFieldToFieldInfo(dt);
-				if (d1 != null)
+				TableFieldToFieldInfoDictionary dbToAlias = CreateTableFieldToFieldInfo(dt);
+				if (dbToAlias != null)
 				{
 					bool mainTable = true;
-					if (d1.Count > 1)
+					if (dbToAlias.Count > 1)
 					{
-						foreach (KeyValuePair<string, TableAliasFieldToFieldInfoDictionary> fti1 in d1)
+						foreach (KeyValuePair<string, TableAliasFieldToFieldInfoDictionary> dbTableAliases in dbToAlias)
 						{
-							TableAliasFieldToFieldInfoDictionary d2 = fti1.Value;
-							foreach (KeyValuePair<string, FieldToFieldInfoDictionary> fti2 in d2)
+							TableAliasFieldToFieldInfoDictionary aliases = dbTableAliases.Value;
+							foreach (KeyValuePair<string, FieldToFieldInfoDictionary> tableDescription in aliases)
 							{
 								// Returns null when the alias has no selected ID column. Such an
 								// alias adds no refresh rows.
-								DataTable refreshTable = CreatePartTable(fti1.Key, fti2, null, dt, mainTable, out _);
+								DataTable refreshTable = CreatePartTable(dbTableAliases.Key, tableDescription, null, dt, mainTable, out _);
 								if(refreshTable != null)
 									CollectRefreshRows(refreshTable, refreshRows);
 								mainTable = false;
@@ -269,11 +269,11 @@ namespace IxvoTia.OfficeKit.DataBase
 			{
 				AddTableTypeInfo(TableDescription.Key, partTable);
 
-				TableAliasFieldToFieldInfoDictionary tti1 = new TableAliasFieldToFieldInfoDictionary();
-				tti1.Add(tableAlias, TableDescription.Value);
-				TableFieldToFieldInfoDictionary tti2 = new TableFieldToFieldInfoDictionary();
-				tti2.Add(DbTableName, tti1);
-				partTable.ExtendedProperties.Add(ExProp_DbToAlias, tti2);
+				TableAliasFieldToFieldInfoDictionary aliasFields = new TableAliasFieldToFieldInfoDictionary();
+				aliasFields.Add(tableAlias, TableDescription.Value);
+				TableFieldToFieldInfoDictionary dbToAlias = new TableFieldToFieldInfoDictionary();
+				dbToAlias.Add(DbTableName, aliasFields);
+				partTable.ExtendedProperties.Add(ExProp_DbToAlias, dbToAlias);
 
 				List<string> selectColumns = new List<string>();
 
@@ -520,10 +520,10 @@ namespace IxvoTia.OfficeKit.DataBase
 		{
 			KitDialogResult res = KitDialogResult.Cancel;
 			ILocalLoader cLoader = Loader.GetLocalLoader();
-			IModalUIPlugin wtp = cLoader.CreatePluginInstance(Properties.Settings.Default.InformUserPlugin, Head, Message) as IModalUIPlugin;
-			if (wtp is MarshalByRefObject)
+			IModalUIPlugin informPlugin = cLoader.CreatePluginInstance(Properties.Settings.Default.InformUserPlugin, Head, Message) as IModalUIPlugin;
+			if (informPlugin is MarshalByRefObject)
 			{
-				using (IxvoTia.OfficeKit.LifetimeServices.PluginContainer<IModalUIPlugin> PC = new IxvoTia.OfficeKit.LifetimeServices.PluginContainer<IModalUIPlugin>((MarshalByRefObject)wtp))
+				using (IxvoTia.OfficeKit.LifetimeServices.PluginContainer<IModalUIPlugin> PC = new IxvoTia.OfficeKit.LifetimeServices.PluginContainer<IModalUIPlugin>((MarshalByRefObject)informPlugin))
 				{
 					res = ((IModalDialogUIHandling)PC.Plugin).OpenModal();
 				}
@@ -549,7 +549,7 @@ namespace IxvoTia.OfficeKit.DataBase
 			if (!m.Success)
 				throw new Exception(string.Format("Invalid DataTable Konfiguration: Select cannot be parsed:{0}{1}", Environment.NewLine, _Query));
 
-			TableFieldToFieldInfoDictionary wts = new TableFieldToFieldInfoDictionary();
+			TableFieldToFieldInfoDictionary dbToAlias = new TableFieldToFieldInfoDictionary();
 			Group g_FieldName = m.Groups["FieldName"];
 			Group g_Table = m.Groups["FieldTable"];
 			Group g_FieldAlias = m.Groups["FieldAlias"];
@@ -574,7 +574,7 @@ namespace IxvoTia.OfficeKit.DataBase
 				aliasToDbTableName.Add(mainAlias, main);
 				// The ID field is always registered, so CreatePartTable can find the key even when
 				// the query lists other columns.
-				EnsureFieldExists(wts, main, mainAlias, main.Substring(1) + "ID");
+				EnsureFieldExists(dbToAlias, main, mainAlias, main.Substring(1) + "ID");
 			}
 			for (int i = 0, iMax = g_JoinTable.Captures.Count; i < iMax; i++)
 			{
@@ -583,7 +583,7 @@ namespace IxvoTia.OfficeKit.DataBase
 				if (joinAlias == string.Empty)
 					joinAlias = join;
 				aliasToDbTableName.Add(joinAlias, join);
-				EnsureFieldExists(wts, join, joinAlias, join.Substring(1) + "ID");
+				EnsureFieldExists(dbToAlias, join, joinAlias, join.Substring(1) + "ID");
 
 				string parent = g_ParentTable.Captures[i].Value;
 				string parentName = g_ParentTableName.Captures[i].Value;
@@ -593,7 +593,7 @@ namespace IxvoTia.OfficeKit.DataBase
 				if (childName != joinAlias)
 					throw new Exception(string.Format("Invalid DataTable Konfiguration: JoinChildField is not part of JoinChildTable:{0}Table:{1}{0}Field:{2}", Environment.NewLine, childName, child));
 
-				KitField childFieldInfo = EnsureFieldExists(wts, join, childName, child);
+				KitField childFieldInfo = EnsureFieldExists(dbToAlias, join, childName, child);
 
 				// The parent alias must already be declared before this join. Otherwise the
 				// indexer throws KeyNotFoundException.
@@ -601,7 +601,7 @@ namespace IxvoTia.OfficeKit.DataBase
 
 				childFieldInfo.JoinCondition = parentDbTable;
 				childFieldInfo.JoinConditionAlias = parentName;
-				KitField parentFieldInfo = EnsureFieldExists(wts, parentDbTable, parentName, parent);
+				KitField parentFieldInfo = EnsureFieldExists(dbToAlias, parentDbTable, parentName, parent);
 				childFieldInfo.JoinFieldInfo = parentFieldInfo;
 			}
 
@@ -611,14 +611,14 @@ namespace IxvoTia.OfficeKit.DataBase
 				string fieldAlias = g_FieldAlias.Captures[i].Value;
 				string dbTable = g_Table.Captures[i].Value;
 				string dbTableNameOrAlias = aliasToDbTableName[dbTable];
-				KitField fieldInfo = EnsureFieldExists(wts, dbTableNameOrAlias, dbTable, fieldName);
+				KitField fieldInfo = EnsureFieldExists(dbToAlias, dbTableNameOrAlias, dbTable, fieldName);
 				// The ordinal here is the position in the SELECT list. CreatePartTable later
 				// overwrites it with the column's position in the part table.
 				fieldInfo.Ordinal = i;
 				fieldInfo.Alias = fieldAlias;
 			}
 
-			return wts;
+			return dbToAlias;
 		}
 
 		#region Helpers for TableFieldToFieldInfo
