@@ -821,7 +821,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 			tRightDescr.ParentRelations.Add(c, r);
 			tRightDescr.ParentRelations.Add(s_scope, s);
 
-			DataRow row, row2;
+			DataRow row, descriptionRow;
 
 			foreach ( DataRow dataRow in TScope.Select() ) {
 				row = tScope.NewRow();
@@ -846,13 +846,13 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 				row[3] = item;
 				tRight.Rows.Add(row);
 				foreach ( var scope in (StandardScopesDb[])Enum.GetValues(typeof(StandardScopesDb)) ) {
-					row2 = tRightDescr.NewRow();
-					row2[0] = item[0];
-					row2[1] = (int)scope;
+					descriptionRow = tRightDescr.NewRow();
+					descriptionRow[0] = item[0];
+					descriptionRow[1] = (int)scope;
 					// For each right and each area a pre-wrapped description is stored, giving
 					// rights × areas rows.
-					row2[2] = AddWordWrapWithToParagraphs(dbRightEnumProp[scope], ParagraphSeperators);
-					tRightDescr.Rows.Add(row2);
+					descriptionRow[2] = AddWordWrapWithToParagraphs(dbRightEnumProp[scope], ParagraphSeperators);
+					tRightDescr.Rows.Add(descriptionRow);
 				}
 			}
 			TS_PKCol_GUI = s_scope;
@@ -1259,8 +1259,8 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 			var s2 = CheckListMandanten.IsActive;
 			var s3 = CheckListMandanten.IsPendingRefresh;
 
-			var x = new Control[] { Kennwort, Anmeldenamen, Vorname, Nachname, Signatur, this };
-			foreach ( var c in x ) {
+			var boundControls = new Control[] { Kennwort, Anmeldenamen, Vorname, Nachname, Signatur, this };
+			foreach ( var c in boundControls ) {
 				foreach ( Binding b in c.DataBindings ) {
 					b.WriteValue();
 				}
