@@ -311,14 +311,14 @@ namespace IxvoTia.OfficeKit.DataBase
 			{
 				if (NetworkUpdateInfos.Count > 0)
 				{
-					KeyValuePair<string, DateTime>[] nui = new KeyValuePair<string, DateTime>[NetworkUpdateInfos.Count];
+					KeyValuePair<string, DateTime>[] changedTableTimeStamps = new KeyValuePair<string, DateTime>[NetworkUpdateInfos.Count];
 					Int32 i = 0;
 					foreach (KeyValuePair<string, DateTime> kvp in NetworkUpdateInfos)
-						nui[i++] = kvp;
+						changedTableTimeStamps[i++] = kvp;
 					// only notify about changes once per DataSet!
 					Db.TransactionCancelled -= NetworkRefreshCallback;
 					Db.TransactionCommitted -= NetworkRefreshCallback;
-					if (!TableUpdateRequestNotify(Db, nui))
+					if (!TableUpdateRequestNotify(Db, changedTableTimeStamps))
 						Trace.WriteLineIf(Loader.PublicTrace.TraceWarning, "-> fehlgeschlagen!", "TableUpdateRequestNotify");
 				}
 				// Returns false in every case, including when nothing was collected.

@@ -624,17 +624,17 @@ namespace IxvoTia.OfficeKit.DataBase
 		#region Helpers for TableFieldToFieldInfo
 		private static FieldToFieldInfoDictionary EnsureFieldInfoDicExists(TableFieldToFieldInfoDictionary TableDictionary, string DbTableName, string TableAlias)
 		{
-			TableAliasFieldToFieldInfoDictionary afi;
-			if (!TableDictionary.TryGetValue(DbTableName, out afi))
+			TableAliasFieldToFieldInfoDictionary aliases;
+			if (!TableDictionary.TryGetValue(DbTableName, out aliases))
 			{
-				afi = new TableAliasFieldToFieldInfoDictionary();
-				TableDictionary.Add(DbTableName, afi);
+				aliases = new TableAliasFieldToFieldInfoDictionary();
+				TableDictionary.Add(DbTableName, aliases);
 			}
 			FieldToFieldInfoDictionary fi;
-			if (!afi.TryGetValue(TableAlias, out fi))
+			if (!aliases.TryGetValue(TableAlias, out fi))
 			{
 				fi = new FieldToFieldInfoDictionary();
-				afi.Add(TableAlias, fi);
+				aliases.Add(TableAlias, fi);
 			}
 			return fi;
 		}
