@@ -50,8 +50,7 @@ namespace IxvoTia.OfficeKit.DataBase
 		protected override List<object> GetManagementInfo()
 		{
 			List<object> l = base.GetManagementInfo();
-			RefreshService[] RefreshServices = activeRefreshServices.ToArray();
-			foreach (RefreshService rs in RefreshServices)
+			foreach (RefreshService rs in activeRefreshServices.ToArray())
 			{
 				rs.AddInfos(l);
 			}

@@ -223,8 +223,7 @@ namespace IxvoTia.OfficeKit.DataBase
                     {
                         using (new ThreadRemember(this))
                         {
-                            DataSet ds = AdoNetHelper.DeserializeDataSet(SerializedDS);
-                            ProvideDataSet_FastLoadImpl(ds);
+                            ProvideDataSet_FastLoadImpl(AdoNetHelper.DeserializeDataSet(SerializedDS));
                         }
                     }
 
@@ -593,10 +592,9 @@ namespace IxvoTia.OfficeKit.DataBase
                         if (Db == null)
                             Db = this.Db;
 
-                        RefreshFlag rf = RefreshFlags;
                         // The switch compares whole values, so any combined value without a
                         // matching case does nothing.
-                        switch (rf)
+                        switch (RefreshFlags)
                         {
                             case RefreshFlag.BackgroundAllowed:
                                 {

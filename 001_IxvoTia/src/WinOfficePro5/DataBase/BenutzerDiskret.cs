@@ -581,10 +581,9 @@ namespace IxvoTia.WinOfficePro5.DataBase {
 					CheckListRechte.SelectedIndex = 0;
 					CheckListRechte.SetItemChecked(0, true);
 				}));
-				var e2 = new ItemCheckEventArgs(0, CheckState.Checked, CheckState.Unchecked);
 				// Applies the ladder from index 0 directly, because CheckItem_Look is still true
 				// and the ItemCheck handler would skip it.
-				SetCheckListRechte_ItemCheck(e2);
+				SetCheckListRechte_ItemCheck(new ItemCheckEventArgs(0, CheckState.Checked, CheckState.Unchecked));
 			}
 
 			CheckItem_Look = false;
