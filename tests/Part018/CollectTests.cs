@@ -30,8 +30,8 @@ namespace IxvoTia.Tests.Part018
             public string OpenAndClose()
             {
                 // Mono scans its timer thread's stack conservatively and was seen to pin for good the lease manager's first
-                // list of leases (the domain's first four), so a window whose status bar's lease came fourth stayed held
-                // (issue 82): the test's own leases fill that list before the windows are opened
+                // list of leases (the domain's first four), so a window whose status bar's lease came fourth stayed held:
+                // the test's own leases fill that list before the windows are opened
                 for (int i = 0; i < 4; i++)
                     System.Runtime.Remoting.RemotingServices.Marshal(new Inside());
                 Part005.Wo5Database db;

@@ -216,7 +216,7 @@ namespace IxvoTia.Tests.Part022
         /// <summary>
         /// "Kunde (neu)" on a database without customer number range: the window draws its number on a pool thread and tells
         /// that it finds none; with a range another workstation has locked (its stamp younger than a minute) the draw fails and
-        /// the window shows the error box. Text laid out on two threads at once corrupts libgdiplus' font map (README, issue 82).
+        /// the window shows the error box. Text laid out on two threads at once corrupts libgdiplus' font map (README).
         /// </summary>
         public sealed class NoNumberRange : MarshalByRefObject
         {
