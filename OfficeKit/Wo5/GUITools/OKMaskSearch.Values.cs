@@ -291,11 +291,18 @@ namespace IxvoTia.Wo5.GUITools
 			PanelContainer.StateCommon.Color1 = this.backColor;
 		}
 
+		// Width of the last resize that recomputed the layout.
+		private int layoutWidth = -1;
+
 		/// <summary>
-		/// Layout is recomputed on every resize.
+		/// Layout is recomputed on every resize to a new width. A new height alone is the one the layout set
+		/// or the dock's answer to it; under X both come back later as events, and laying out again on each
+		/// would set both heights again without end.
 		/// </summary>
 		private void OKMaskSearch_SizeChanged(object sender, EventArgs e)
 		{
+			if (Width == layoutWidth) return;
+			layoutWidth = Width;
 			AdjustLayout();
 		}
 	}
