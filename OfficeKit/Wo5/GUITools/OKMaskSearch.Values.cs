@@ -291,7 +291,7 @@ namespace IxvoTia.Wo5.GUITools
 			PanelContainer.StateCommon.Color1 = this.backColor;
 		}
 
-		// Width of the last resize that recomputed the layout.
+		// Width of the last resize that recomputed the layout (one raised during the layout is not: the layout skips it).
 		private int layoutWidth = -1;
 
 		/// <summary>
@@ -301,7 +301,7 @@ namespace IxvoTia.Wo5.GUITools
 		/// </summary>
 		private void OKMaskSearch_SizeChanged(object sender, EventArgs e)
 		{
-			if (Width == layoutWidth) return;
+			if (InsideAdjustLayout || Width == layoutWidth) return;
 			layoutWidth = Width;
 			AdjustLayout();
 		}
