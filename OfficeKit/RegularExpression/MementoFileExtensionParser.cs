@@ -5,7 +5,7 @@ namespace IxvoTia.RegularExpression
     public class MementoFileExtensionParser : Regex
     {
         public MementoFileExtensionParser()
-            : base(".(mem|grid|bo|bl|names)", RegexOptions.IgnoreCase)
+            : base("\\.(mem|grid|bo|bl|names)$", RegexOptions.IgnoreCase)
         {
         }
     }

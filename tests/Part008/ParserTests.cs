@@ -107,6 +107,16 @@ namespace IxvoTia.Tests.Part008
         }
 
         [Fact]
+        public void MementoFileExtensionParserMatchesOnlyTheExtension()
+        {
+            var r = new MementoFileExtensionParser();
+            Assert.True(r.IsMatch("KassenbuchDiskret.Static.mem"));
+            Assert.True(r.IsMatch("KIT.LookupSession.PLZ.GRID"));
+            Assert.False(r.IsMatch("Tabelle.xlsx"));
+            Assert.False(r.IsMatch("Kunden.memo"));
+        }
+
+        [Fact]
         public void AccessOptimizerFindsTimestampMemoAndParameters()
         {
             var ms = new SqlOptimizer_MSAccess().Matches("DEFAULT CURRENT_TIMESTAMP, Text nvarchar(MAX), @PersonID");
