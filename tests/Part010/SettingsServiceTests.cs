@@ -59,6 +59,24 @@ namespace IxvoTia.Tests.Part010
         }
 
         [Fact]
+        public void ATimerTickWhoseCheckFailsLeavesTheNextTickSet()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            Service s = Start(new FrameworksGlobalObjects { DataBaseManager = new DataBaseManager(Db.Connection) });
+            string gone = Db.Connection.Replace(Db.Dir, Db.Dir + "_weg");      // the network share dropped
+            LogOn.As(gone, gone);
+            try
+            {
+                typeof(Service).GetMethod("TimerCall", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(s, new object[] { null });
+            }
+            finally
+            {
+                LogOn.As(Db.Connection, Db.Connection);
+                Assert.Equal(KitServiceResult.Executed, s.InvokeService("STOP"));     // the next tick was set
+            }
+        }
+
+        [Fact]
         public void GlobalSettingsAreStoredAsMementoAndReadAfterARestart()
         {
             LogOn.As(Db.Connection, Db.Connection);

@@ -392,7 +392,17 @@ namespace IxvoTia.Wo5.ConfigurationManager
         {
             // A timer thread of this domain does not carry the principal of the logon.
             IxvoTia.OfficeKit.Logon.PrincipalAccess.CheckPrincipal();
-            CheckForUpdateRequests();
+            // An exception on this thread-pool thread would end the process. CheckForUpdateRequests
+            // has re-armed the timer in its finally, so the next tick checks again.
+            try
+            {
+                CheckForUpdateRequests();
+            }
+            catch (Exception e)
+            {
+                if (Loader.PublicTrace.TraceError)
+                    Trace.WriteLine("TimerCall: #Error# Prüfung auf Änderungen fehlgeschlagen: " + e.Message, "SettingsManager");
+            }
         }
 
         /// <summary>
