@@ -367,6 +367,32 @@ namespace IxvoTia.Tests.Part019
         }
 
         [Fact]
+        public void TheInvoiceContextIsOfferedForInvoicesWithoutAForeignPerson()
+        {
+            // the invoice list's right click ("Lieferschein erzeugen bzw. öffnen"): rows that all have no foreign person agree
+            var t = new DataTable("TVorgang");
+            t.Columns.Add("VorgangHistorieID", typeof(int));
+            t.Columns.Add("VorgangTyp_FixedChoiceID", typeof(int));
+            t.Columns.Add("PersonID_Fremd", typeof(int));
+            t.Columns.Add("_v_Nummer");
+            int netto = (int)IxvoTia.OfficeKit.DataBase.DataTableTyping.TVorgangTyp_FixedChoice.ID.Rechnung_netto;
+            t.Rows.Add(DBNull.Value, netto, DBNull.Value, "R1");
+            t.Rows.Add(DBNull.Value, netto, DBNull.Value, "R2");
+            using (var form = new Form())
+            {
+                var grid = new OKGrid { Dock = DockStyle.Fill, Settings = new SettingsManager.SettingsDictionaryContainer(null) };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = new OKBindingSource { DataSource = t.DefaultView };
+                Application.DoEvents();
+                grid.CurrentCell = grid[0, 0];
+                grid.SelectAll();
+                Assert.True(GUIHelpers.checkPossibleContext(true, netto, grid, "VorgangHistorie", "VorgangTyp", "Person(Fremd)"));
+                Assert.True(GUIHelpers.checkPossibleContext(false, netto, grid, "VorgangHistorie", "VorgangTyp", "Person(Fremd)"));
+            }
+        }
+
+        [Fact]
         public void AnImageCellWithoutValueShowsItsColumnsImage()
         {
             // 022's address list: BewPic is filled in CellValueNeeded only for a rated person

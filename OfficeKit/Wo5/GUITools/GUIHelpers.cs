@@ -538,15 +538,11 @@ namespace IxvoTia.Wo5.GUITools
                 }
                 else
                 {
-                    // The first row has no foreign person, and the method returns false right
-                    // away. So a selection whose first row has no person is never allowed, even if
-                    // all the rows agree.
                     if (lastPID == -1)
                     {
                         //das erste ist dbnull bzw. null, setze auf ungueltig damit alle darauf folgenden abweichenden Daten 
                         //abgeprüft werden
                         lastPID = 0;
-                        return false;
                     }
                     //man hat test auf alle identisch beim start schon durchgeführt
                     if (lastPID != 0)
