@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using IxvoTia.Wo5.GUITools;
@@ -25,6 +26,28 @@ namespace IxvoTia.Tests.Part019
                 Assert.Equal(0, edits);
                 box.Controls.OfType<Button>().Single().PerformClick();
                 Assert.Equal(1, edits);
+            }
+        }
+
+        [Fact]
+        public void ABoxThatKeepsItsPersistedValueShowsTheDeletedRowSelected()
+        {
+            // a box over a list with deleted rows ("Geloescht"), its setting read back as the property grid shows it
+            var t = new DataTable("TEinheit");
+            t.Columns.Add("EinheitID", typeof(int));
+            t.Columns.Add("Geloescht", typeof(bool));
+            t.Rows.Add(1, false);
+            t.Rows.Add(2, true);
+            t.PrimaryKey = new[] { t.Columns[0] };
+            using (var form = new Form())
+            {
+                var box = new OKCombobox { PersistedValueHandling = true, ValueMember = "EinheitID", DisplayMember = "EinheitID" };
+                System.ComponentModel.TypeDescriptor.GetProperties(box)["PersistedValueHandling"].GetValue(box);
+                form.Controls.Add(box);
+                form.Show();
+                box.DataSource = new OKBindingSource(t.DefaultView, null);
+                box.SelectedIndex = 1;
+                Assert.Equal(1, box.SelectedIndex);
             }
         }
     }

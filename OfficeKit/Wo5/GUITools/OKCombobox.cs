@@ -593,9 +593,7 @@ namespace IxvoTia.Wo5.GUITools
         public bool PersistedValueHandling
         /************************************************/
         {
-            // The getter writes false to the field and returns false, so reading this property
-            // resets whatever was set.
-            get { return _PersistedValueHandling = false; }
+            get { return _PersistedValueHandling; }
             set { _PersistedValueHandling = value; }
         }
 
