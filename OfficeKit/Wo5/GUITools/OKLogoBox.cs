@@ -181,6 +181,7 @@ namespace IxvoTia.Wo5.GUITools
             if (!object.Equals(this.Image, image))
             {
                 this.Image = image;
+                _LogoData = null;
                 OnLogoDataChanged(EventArgs.Empty);
             }
         }
