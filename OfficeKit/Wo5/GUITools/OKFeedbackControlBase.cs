@@ -88,7 +88,9 @@ namespace IxvoTia.Wo5.GUITools
                 if ( Count == 0 ){ return; }
                 // Only threads that still hold a session trigger Finished, and never while the
                 // control is being torn down, since Finished may BeginInvoke on it.
-                if ( ContainsKey( Thread.CurrentThread ) && !Owner.Disposing && !Owner.IsDisposed )
+                bool Held;
+                lock (this) { Held = ContainsKey( Thread.CurrentThread ); }
+                if ( Held && !Owner.Disposing && !Owner.IsDisposed )
                 {
 
                     Owner.Finished();
@@ -799,11 +801,11 @@ Message.Message //3
 
             Session S;
 
-            // The lookup runs outside the lock, so two threads adding at the same moment share the
-            // dictionary without a guard on the read.
-            if (!SessionDic.TryGetValue(Thread.CurrentThread, out S) || S == null)
+            // The lookup and the add run under one lock, so no thread reads the dictionary while
+            // another adds to it.
+            lock (SessionDic)
             {
-                lock (SessionDic)
+                if (!SessionDic.TryGetValue(Thread.CurrentThread, out S) || S == null)
                 {
                     S = new Session(Thread.CurrentThread);
                     SessionDic.Add(Thread.CurrentThread, S);
