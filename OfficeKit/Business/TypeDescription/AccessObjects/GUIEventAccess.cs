@@ -290,7 +290,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects
 				if(_Event != value)
 				{
 					_Event = value;
-                    _EventIsValueChanged = (!(this.EventIsValueChanged) && (_Event == VALUECHANGED));
+                    _EventIsValueChanged = (_Event == VALUECHANGED);
 					// Rehooks on the current owner under the new event name.
 					RefreshEventSource(_Owner, _Owner);
 				}
