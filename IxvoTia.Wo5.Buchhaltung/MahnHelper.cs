@@ -155,7 +155,7 @@ namespace IxvoTia.Wo5.Buchhaltung
                                                            out ApplyFristType,
                                                            out Offset);
             // Details is the result of Rows.Find on the detail table, so null means no detail row
-            // for the mapped ID.
+            // for the mapped ID, or one without a Frist.
             if (Details == null)
             {
                 this.ShowMessage("Es konnten keinen Mahnungs-Einstellungen (Texte, Frist, Aufschlag) bestimmt werden!", "Mahnwesen: Datenstruktur Fehler", true);
@@ -369,8 +369,15 @@ namespace IxvoTia.Wo5.Buchhaltung
                                                 out DateTime Offset)
         {
             DataRow Details = this.tVorgangMahnungDetail.Rows.Find(VorgangMahnungDetail_FixedChoiceID);
-            // The cast requires the detail row to exist and to have a Frist. A missing row or a
-            // DBNull Frist throws here before PrepareNew can show its "no settings" message.
+            // A missing detail row or a row without a Frist gives no settings: null, so that
+            // PrepareNew shows its "no settings" message.
+            if (Details == null || !(Details[this.Col_Frist] is int))
+            {
+                Faelligkeit = Offset = DateTime.Today;
+                MahnFrist = 0;
+                ApplyFristType = TVorgangMahnungVorgehen_FixedChoice.ID.Frist_AufRechnungsdatum;
+                return null;
+            }
             MahnFrist = (int)Details[this.Col_Frist];
             // A detail row without a procedure type is treated as FristAbDetailFristNennung, i.e.
             // counted from the invoice due date.

@@ -320,6 +320,18 @@ namespace IxvoTia.Tests.Part012
         }
 
         [Fact]
+        public void AFirstDunningWhoseSettingHasNoPeriodIsRefusedWithoutAnError()
+        {
+            // the first dunning's period emptied in the settings: PrepareNew refuses with its "no settings" message, no cast error
+            Assert.NotNull(P.Plugin);
+            DataSet list = Manager.GetDataSet("grid://localhost/Plugins/012_IxvoTiaWo5Buchhaltung/KIT.OffenePosten_Offeneposten.Allgemein",
+                IxvoTia.OfficeKit.Data.Conditions.Objects.CONST_LITERAL.FALSE_BOOL, null, null);
+            list.Tables["TVorgangMahnungDetail_FixedChoice"].Rows.Find(2)["Frist"] = DBNull.Value;
+            Dictionary<string, object> print;
+            Assert.Equal(DBNull.Value, P.Mahnung(DateTime.Today.AddDays(3), 200m, null, 2, out print, list, false)["Fällig"]);
+        }
+
+        [Fact]
         public void TheCountProtocolsCountIsTheColumnTheUserMayType()
         {
             // the cash book's view set as the window loads it (the count protocol's grid is bound to its TZaehlprotokoll)
@@ -589,7 +601,7 @@ namespace IxvoTia.Tests.Part012
 
         /// <summary>MahnHelper.PrepareNew on an invoice (Frist 30 days from today's invoice date) with the
         /// reminder settings 1 (7 days, no surcharge) and 2 (14 days from the invoice due date, 5.00).</summary>
-        public static DataRow Mahnung(DateTime? ZahlbarBis, decimal Betrag, decimal? Gezahlt, int Detail, out Dictionary<string, object> Print, DataSet Settings = null)
+        public static DataRow Mahnung(DateTime? ZahlbarBis, decimal Betrag, decimal? Gezahlt, int Detail, out Dictionary<string, object> Print, DataSet Settings = null, bool Prepared = true)
         {
             var set = new DataSet();
             DataTable vorgang = set.Tables.Add("TVorgang");
@@ -624,7 +636,7 @@ namespace IxvoTia.Tests.Part012
             }
 
             object helper = Activator.CreateInstance(T("MahnHelper"), Any, null, new object[] { set, new OKBindingSource(details, null), null }, null);
-            Assert.Equal(true, Call(helper, "PrepareNew", 7, Detail == 1 ? TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung : TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung));
+            Assert.Equal(Prepared, Call(helper, "PrepareNew", 7, Detail == 1 ? TVorgangMahnungStufe_FixedChoice.ID.Zahlungserinnerung : TVorgangMahnungStufe_FixedChoice.ID.ErsteMahnung));
             Print = (Dictionary<string, object>)helper.GetType().GetField("extraPrintSettings").GetValue(helper);
             return mahnung.Rows[0];
         }
