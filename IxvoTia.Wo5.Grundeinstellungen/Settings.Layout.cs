@@ -472,9 +472,9 @@ namespace IxvoTia.Wo5.Grundeinstellungen
             OKBindingSource bs = new OKBindingSource();
             // The previous refresh flag is kept in Helper and restored in the finally block, so
             // nested refreshes do not clear the flag too early.
-            this.IsRefreshing = true;
-            // Verhindert, dass Code mit der DataSource = bs(OKBindingSource) zu voreilig in einer Maske ausgeführt wird!
             this.Helper = this.IsRefreshing;
+            // Verhindert, dass Code mit der DataSource = bs(OKBindingSource) zu voreilig in einer Maske ausgeführt wird!
+            this.IsRefreshing = true;
             try
             {
                 this.DGV_Details.SuspendPaint();

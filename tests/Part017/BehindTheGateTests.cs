@@ -49,6 +49,12 @@ namespace IxvoTia.Tests.Part017
             Assert.Equal(new[] { "RE-4711", "13 RE-4712", "13 RE-4713", "3 An_01", "3 1", "11 4713" }, In.ChangeRangeThenNewDocuments());
         }
 
+        [Fact]
+        public void AShownCategoryIsNoLongerRefreshing()
+        {
+            Assert.False(In.RefreshingAfterTheLoad());
+        }
+
         public sealed class Inside : MarshalByRefObject
         {
             const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -149,6 +155,14 @@ namespace IxvoTia.Tests.Part017
                 result.AddRange(Rows(db, "SELECT VorgangTyp_FixedChoiceID, VorgangNummer FROM TVorgang ORDER BY VorgangID",
                                          "SELECT VorgangTyp_FixedChoiceID, Aktuell FROM TVorgangNummer WHERE VorgangTyp_FixedChoiceID IN (3, 11) ORDER BY VorgangTyp_FixedChoiceID"));
                 return result.ToArray();
+            }
+
+            public bool RefreshingAfterTheLoad()
+            {
+                Loader loader = Start(new Part005.Wo5Database(), new[] { "017_IxvoTiaWo5Grundeinstellungen" }, h => { });
+                bool refreshing = true;
+                Modal(loader.CreatePluginInstance("KIT.Settings.Person_Anrede"), "Settings", w => { refreshing = (bool)F(w, "IsRefreshing"); w.Close(); });
+                return refreshing;
             }
 
             /// <summary>The plug-ins of the given folders and the managers, as the host creates them, through the local loader.</summary>
