@@ -717,7 +717,7 @@ namespace IxvoTia.Wo5.PrintManager
         internal string StoreReportChanges(ReportContainer Report)
         {
             ReportContainerPack userPack = GetReports()[0];
-            List<ReportContainer> reports = new List<ReportContainer>(userPack.Reports);
+            List<ReportContainer> reports = new List<ReportContainer>(userPack != null ? userPack.Reports : new ReportContainer[0]);
             // Layouts are matched by exact display name, and only within the user pack.
             ReportContainer stored = reports.Find(delegate(ReportContainer Testee) { return Testee.DisplayName.Equals(Report.DisplayName); });
             if (stored == null)
@@ -742,7 +742,7 @@ namespace IxvoTia.Wo5.PrintManager
         internal string RenameReport(ReportContainer Report)
         {
             ReportContainerPack userPack = GetReports()[0];
-            List<ReportContainer> reports = new List<ReportContainer>(userPack.Reports);
+            List<ReportContainer> reports = new List<ReportContainer>(userPack != null ? userPack.Reports : new ReportContainer[0]);
             ReportContainer stored = reports.Find(delegate(ReportContainer Testee) { return Testee.DisplayName.Equals(Report.DisplayName); });
             if (stored == null)
             {

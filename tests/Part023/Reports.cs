@@ -138,6 +138,40 @@ namespace IxvoTia.Tests.Part023
             }
         }
 
+        public sealed partial class Inside
+        {
+            /// <summary>A layout's changes saved through the adapter while no user pack is stored: the result and the boxes shown.</summary>
+            public string[] SaveChangesWithoutUserPack(string Connection)
+            {
+                Part005.LogOn.As("Part023", Connection);
+                object pa = New("LL12PrintAdapter", null, IntPtr.Zero);
+                Set(pa, "PrintJobInfos", new IxvoTia.OfficeKit.Printing.PrintJob("KIT.PersonVerwaltung.Adressen", "Adressen", null));
+                var shown = new System.Collections.Generic.List<string>();
+                var user = new Timer { Interval = 200 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        if (f.GetType().Name.Contains("MessageBox")) { shown.Add(f.Text); f.DialogResult = DialogResult.OK; }
+                };
+                user.Start();
+                try
+                {
+                    return new[] { (string)Call(pa, "StoreReportChanges", Container("DisplayName", "Adressen", "BorderTop", 20)) ?? "null" }.Concat(shown).ToArray();
+                }
+                finally
+                {
+                    user.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void SavingALayoutWithNoUserPackStoredSaysItCannotBeSaved()
+        {
+            using (var db = new Part005.Wo5Database())
+                Assert.Equal(new[] { "null", "Bericht speichern" }, In.SaveChangesWithoutUserPack(db.Connection));
+        }
+
         [Fact]
         public void LetterheadsAndPacksAreEqualByTheirStoredForm()
         {
