@@ -173,6 +173,9 @@ namespace IxvoTia.Wo5.Zahlungsverkehr
           handlePrint = true;
           break;
         case ConfigIdPraefix.Print:
+        case ConfigIdPraefix.PrintAsPDF:
+        case ConfigIdPraefix.SendAsEMail:
+        case ConfigIdPraefix.SendAsFax:
           workingType = WorkingDataSetType.Real;
           break;
         case ConfigIdPraefix.Bearbeiten:
