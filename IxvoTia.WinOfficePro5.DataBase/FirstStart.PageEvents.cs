@@ -463,7 +463,7 @@ namespace IxvoTia.WinOfficePro5.DataBase {
                 #region PageEinsatzsart
                 case PageName_Einsatzsart:
                     bool isEinsatzsartherHinted = SetupHints != null;
-                    bool isEinsatzsartVisiblityHinted = !isEinsatzsartherHinted || this.SetupHints.VersionVis;
+                    bool isEinsatzsartVisiblityHinted = !isEinsatzsartherHinted || this.SetupHints.EinsatzVis;
                     // Hints are not applied when a non-single-workstation mode with a data folder
                     // is already set, so those earlier choices survive.
                     bool isEinsatzsartHandlingRequired = !this.OptionEinzelplatz.Checked && !string.IsNullOrEmpty(this.InfoDirData.Text);
