@@ -180,8 +180,9 @@ namespace IxvoTia.WinOfficePro5.DataBase
 
                         // This safety copy of the current data is written to the Restore folder
                         // before the chosen backup replaces the data file. It is the only way back
-                        // if the restored backup is the wrong one.
-                        this.CreateBackup(this.TempFile_DBDaten, Path.Combine(Restore_PathDir, AFileName_DBDaten_BackupWithDate));
+                        // if the restored backup is the wrong one, so without it the data file is
+                        // not overwritten.
+                        blo_OK = this.CreateBackup(this.TempFile_DBDaten, Path.Combine(Restore_PathDir, AFileName_DBDaten_BackupWithDate));
                     }
                     finally
                     {
@@ -212,8 +213,12 @@ namespace IxvoTia.WinOfficePro5.DataBase
                         BackupFileDir_Zero = Path.Combine(this.BackupDir_Main, "Letzte");
                     }
 
-                    RestoreBackup(Path.Combine(BackupFileDir_Zero, this.FileName_DBDaten_Backup), this.DBDaten_Path);
+                    if (blo_OK == true)
+                        blo_OK = RestoreBackup(Path.Combine(BackupFileDir_Zero, this.FileName_DBDaten_Backup), this.DBDaten_Path);
+                }
 
+                if (blo_OK == true)
+                {
                     // Program state files and the plugin cache are cleared only after the data
                     // file has been replaced.
                     OfficeKitHelpers.DeleteDoneFiles(Wo5Consts.PrgSectionBase);
