@@ -198,6 +198,60 @@ namespace IxvoTia.Tests.Part001
         }
 
         [Fact]
+        public void TheFirstStartSkipsTheUsagePageWhereSetupHintsHideItThoughTheyShowTheVersionPage()
+        {
+            var wizard = (System.Windows.Forms.Form)Activator.CreateInstance(Tools.GetType("IxvoTia.WinOfficePro5.DataBase.FirstStart", true));
+            Func<string, object> field = f => wizard.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wizard);
+            object hint = Activator.CreateInstance(Tools.GetType("IxvoTia.WinOfficePro5.DataBase.SetupHint", true));
+            foreach (var value in new Dictionary<string, object> { { "VersionPre", "test" }, { "VersionVis", true }, { "EinsatzPre", "einzelplatz" }, { "EinsatzVis", false }, { "MigrationVis", true } })
+                hint.GetType().GetProperty(value.Key).SetValue(hint, value.Value);
+            try
+            {
+                wizard.Show();
+                // the hints as OnLoad reads them from Setup.Hint beside the program
+                wizard.GetType().GetField("SetupHints", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(wizard, hint);
+                object navigator = field("OkNavigatorContent");
+                Func<string> page = () => ((System.Windows.Forms.Control)navigator.GetType().GetProperty("SelectedPage").GetValue(navigator)).Name;
+                // weiter, weiter: the version page, then the usage page, which goes on by itself
+                for (int i = 0; i < 2; i++)
+                    field("WizController").GetType().GetMethod("Next").Invoke(field("WizController"), null);
+                for (int i = 0; i < 100 && page() != "PageMigration"; i++)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+                Assert.Equal("PageMigration", page());
+            }
+            finally
+            {
+                wizard.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ARestoreWhoseSafetyCopyCannotBeWrittenLeavesTheDataAsTheyAre()
+        {
+            using (IDbAccessHelpers db = Open(DataConnection))
+                db.InsertData("TVorgangZahlungsArt_FixedChoice", new[] { "VorgangZahlungsArt_FixedChoiceID", "Bezeichnung" }, new object[] { 9901, "gesichert" }, false);
+            new Window("DB_Backup", UserConnection).Click("BtnDB_Backup");
+            SetBezeichnung("geändert");
+            // a folder of the safety copy's name takes its place in Restore
+            Directory.CreateDirectory(Path.Combine(Dir, "Backup", "Restore", "Wo5_Daten.lw.gz." + DateTime.Today.ToString("dd.MM.yyyy")));
+            Assert.Contains("Gesicherte Daten konnten nicht eingelesen werden.", new Window("DB_RestoreBackup", UserConnection).Restore("OptionAktuell").Control("RtfRestoreBackup_After").Text);
+            Assert.Equal("geändert", Bezeichnung());
+        }
+
+        [Fact]
+        public void ARestoreFromABackupFileThatIsGoneIsNotReportedAsDone()
+        {
+            new Window("DB_Backup", UserConnection).Click("BtnDB_Backup");
+            var restore = new Window("DB_RestoreBackup", UserConnection);
+            // the backup the window offers is gone when the user starts the restore
+            File.Delete(Path.Combine(Dir, "Backup", "Aktuell", "Wo5_Daten.lw.gz"));
+            Assert.Contains("Gesicherte Daten konnten nicht eingelesen werden.", restore.Restore("OptionAktuell").Control("RtfRestoreBackup_After").Text);
+        }
+
+        [Fact]
         public void ReorganizeRemovesSoftDeletedRowsButKeepsTemplatesAndClearsTheirReferences()
         {
             string[] person = { "PersonID", "PersonTyp_FixedChoiceID", "Geloescht" };
