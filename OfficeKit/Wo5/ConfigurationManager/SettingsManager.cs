@@ -239,7 +239,7 @@ namespace IxvoTia.Wo5.ConfigurationManager
         {
             if (base.ConfigId == null)
                 base.Initialize(PlugInit, null);
-            else if (base.ConfigId != base.PluginInit.ConfigurationId)
+            else if (PlugInit != null && base.ConfigId != PlugInit.ConfigurationId)
                 return;
 
             if (this.ObjectBag != null && this.ObjectBag.DataBaseManager != null)
@@ -578,7 +578,8 @@ namespace IxvoTia.Wo5.ConfigurationManager
 
             // Inkrementelles Setzen setzt den kompletten Satz an Einstellungsvorgaben voraus
             _Settings = null;
-            SettingsDictionaryContainer OldVals = Settings;
+            // Without a database manager the getter throws; the check below then returns false.
+            SettingsDictionaryContainer OldVals = ObjectBag.DataBaseManager != null ? Settings : null;
 
             if (ObjectBag.DataBaseManager == null)
             {
