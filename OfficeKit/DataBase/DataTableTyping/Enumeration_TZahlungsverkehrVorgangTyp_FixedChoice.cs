@@ -500,7 +500,7 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 					{
 						string TypedTableName = BaseTable + TableStamp.Key;
 						// Tables whose typed class cannot be created or filled are skipped by the
-						// empty catch below; the other tables are still returned.
+						// catch below, keeping their old stamps; the other tables are still returned.
 						AnyTable table = (AnyTable)Activator.CreateInstance(AnyTable.CreateTypedTable(TypedTableName)); //Um den ID zu bekommen
 
 						if (table == null)
@@ -521,8 +521,13 @@ namespace IxvoTia.OfficeKit.DataBase.DataTableTyping
 					}
 					catch
 					{
+						// The detail rows are in the order of TimeStamps (GetTimeStamps): the table's row goes back
+						// to its last check and the table counts as not yet seen, so the next check reads it again.
+						UpdateHelper.td.Rows[Array.IndexOf(TimeStamps, TableStamp)][UpdateHelper.LastAccessCol] = TableStamp.Value;
+						LastAccess.Remove(TableStamp.Key);
 					}
 				}
+				Db.UpdateDataTable(UpdateHelper.td, UpdateHelper.tdSELECT);
 				return results;
 			}
 			catch { success = false; return null; }
