@@ -54,6 +54,31 @@ namespace IxvoTia.Tests.Part010
         }
 
         [Fact]
+        public void ABankAccountOfATableThatCouldNotBeReadComesWithTheNextCheck()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            string own = OfficeKit.Remoting.FrameworkSecurity.SecurityCodeNumbers.ToString(new byte[16]);
+            DateTime now = DateTime.Now;
+            using (IDbAccessHelpers h = Db.Open())
+            {
+                int account = Convert.ToInt32(h.InsertData("TZahlungsverkehrKonto", new[] { "Bank", "TouchDate" }, new object[] { "Sparkasse", now.AddMinutes(-5) }, true));
+                int request = Convert.ToInt32(h.InsertData("TTableUpdateRequest", new[] { "LastChange", "TableName", "ComputerID" }, new object[] { now, "TZahlungsverkehrKonto", own }, true));
+                h.InsertData("TTableUpdateRequestDetail", new[] { "TableUpdateRequestID", "ComputerID", "LastCheckDate" }, new object[] { request, own, now.AddMinutes(-10) }, true);
+
+                // the accounts can't be read while the check runs (the table held elsewhere: here renamed for that time)
+                h.ExecuteQuery("ALTER TABLE TZahlungsverkehrKonto RENAME TO TZahlungsverkehrKontoWeg", null);
+                DataSet first;
+                try { first = TTableUpdateRequest.GetDataSetWithNeededRefreshes(h); }
+                finally { h.ExecuteQuery("ALTER TABLE TZahlungsverkehrKontoWeg RENAME TO TZahlungsverkehrKonto", null); }
+                Assert.False(first.Tables.Contains("TZahlungsverkehrKonto"));
+
+                DataSet second = TTableUpdateRequest.GetDataSetWithNeededRefreshes(h);
+                Assert.True(second != null && second.Tables.Contains("TZahlungsverkehrKonto"));
+                Assert.Contains(account, second.Tables["TZahlungsverkehrKonto"].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])));
+            }
+        }
+
+        [Fact]
         public void ACustomerAndHisBankAccountStoredOnANewDatabaseComeWithTheNextCheck()
         {
             AppDomain domain = AppDomain.CreateDomain("Part010", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });

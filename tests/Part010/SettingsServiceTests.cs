@@ -77,6 +77,30 @@ namespace IxvoTia.Tests.Part010
         }
 
         [Fact]
+        public void AStartWithAnotherConfigurationIsIgnored()
+        {
+            LogOn.As(Db.Connection, Db.Connection);
+            Service s = Start(new FrameworksGlobalObjects());
+            s.Initialize(new PluginHostInfo.PluginInitInfo("KIT", "SettingsManager", "Andere", null), new FrameworksGlobalObjects { DataBaseManager = new DataBaseManager(Db.Connection) });
+            s.InvokeService("STOP");
+            // still the first start's objects: no database manager, settings can't be read yet
+            Assert.Throws<InvalidOperationException>(() => s.Settings);
+
+            // the host's own start (no start info) hands over the database manager
+            s.Initialize(null, new FrameworksGlobalObjects { DataBaseManager = new DataBaseManager(Db.Connection) });
+            s.InvokeService("STOP");
+            Assert.Equal(SettingsRefreshMode.Manuell, (SettingsRefreshMode)s.Settings[GlobalSetting.SettingsRefreshMode]);
+        }
+
+        [Fact]
+        public void SettingsSetBeforeTheDatabaseManagerExistsAreRefused()
+        {
+            Service s = Start(new FrameworksGlobalObjects());
+            Assert.False(s.SetSetting(GlobalSetting.DbConnectionTimeout, 45));
+            Assert.False(s.SetSettings(new System.Collections.Generic.KeyValuePair<GlobalSetting, object>(GlobalSetting.SettingsRefreshAfter, 90)));
+        }
+
+        [Fact]
         public void GlobalSettingsAreStoredAsMementoAndReadAfterARestart()
         {
             LogOn.As(Db.Connection, Db.Connection);
