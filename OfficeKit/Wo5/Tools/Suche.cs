@@ -1000,9 +1000,9 @@ namespace IxvoTia.Wo5.Tools
                 Rectangle SizeRequest = Screen.GetWorkingArea(_Bounds.Location);
 
                 // Are we off to the right?
-                int right = ((_Bounds.Location.X + MaxDropDownSize.Width) - SizeRequest.Width);
+                int right = ((_Bounds.Location.X + MaxDropDownSize.Width) - SizeRequest.Right);
                 // How far down are we?
-                int bottom = ((_Bounds.Location.Y + MaxDropDownSize.Height) - SizeRequest.Height);
+                int bottom = ((_Bounds.Location.Y + MaxDropDownSize.Height) - SizeRequest.Bottom);
 
                 // Are we off to the right?
                 if (right > 0)
