@@ -50,5 +50,39 @@ namespace IxvoTia.Tests.Part019
                 Assert.Equal(1, box.SelectedIndex);
             }
         }
+
+        [Fact]
+        public void WhileChangesAreSuspendedTheBoxStillTellsItsSelectedIndexInTheCallersList()
+        {
+            // a choice list with deleted rows (the incoming invoice's accounts, "..." opens their editor
+            // while the box's changes are suspended): the box shows the rows not deleted
+            var t = new DataTable("TKonto");
+            t.Columns.Add("KontoID", typeof(int));
+            t.Columns.Add("Bezeichnung", typeof(string));
+            t.Columns.Add("Geloescht", typeof(bool));
+            t.Rows.Add(1, "alt", true);
+            t.Rows.Add(2, "Wareneingang", false);
+            t.Rows.Add(3, "Buero", false);
+            t.PrimaryKey = new[] { t.Columns[0] };
+            using (var form = new Form())
+            {
+                var box = new OKCombobox { ValueMember = "KontoID", DisplayMember = "Bezeichnung" };
+                form.Controls.Add(box);
+                form.Show();
+                box.DataSource = new OKBindingSource(t.DefaultView, null);
+                box.SelectedIndex = 2;
+                Assert.Equal("Buero", box.Text);
+                box.SuspendChanges();
+                try
+                {
+                    Assert.Equal(2, box.SelectedIndex);
+                }
+                finally
+                {
+                    box.ResumeChanges();
+                }
+                Assert.Equal(2, box.SelectedIndex);
+            }
+        }
     }
 }

@@ -628,7 +628,17 @@ namespace IxvoTia.Wo5.GUITools
                     {
                         return base.Items.IndexOf(this.SuspendedItem);
                     }
-                    return ((OKBindingSource)(this.DataSource)).IndexOf(this.SuspendedItem);
+                    // The held item is a row view of the filtered list, so its row is looked up in
+                    // the full list, as below.
+                    DataRowView rvSuspended = (this.SuspendedItem as DataRowView);
+                    foreach (DataRowView rvView in ((OKBindingSource)(this.DataSource)))
+                    {
+                        if ((rvSuspended != null) && Object.Equals(rvSuspended.Row, rvView.Row))
+                        {
+                            return ((OKBindingSource)(this.DataSource)).IndexOf(rvView);
+                        }
+                    }
+                    return -1;
                 }
 
                 if (this._UsesSpecialDeleteHandling)
