@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -438,7 +439,7 @@ namespace IxvoTia.Wo5.Artikel
                 this.EANCodeErgebnisLbl.ForeColor = Wo5Colors.DescriptionLableForeColor;
 
                 //Prüfung auf Korrektheit
-                if (Length == 7 || Length == 12)
+                if ((Length == 7 || Length == 12) && this.EANCode.Text.All(c => c >= '0' && c <= '9'))
                 {
                     int Summe = 0;
                     int Wert = 0;
@@ -448,8 +449,8 @@ namespace IxvoTia.Wo5.Artikel
                     // digits of EAN-8 and the 12 of EAN-13.
                     for (int i = Length; i >= 1; i--)
                     {
-                        // Convert.ToInt32 throws a FormatException for any character that is not a
-                        // digit. Only the length is checked before this loop.
+                        // Only digits reach this loop; a text with any other character has no
+                        // check digit and is shown as no valid EAN code below.
                         Wert = Convert.ToInt32(Zahl.Substring(i - 1, 1));
                         if ((Length - i) % 2 == 0)
                         {

@@ -93,6 +93,9 @@ namespace IxvoTia.Tests.Part011
                 Assert.Equal("4 -> EAN8 Code", check("9638507"));
                 Assert.Equal("0 -> EAN13 Code", check("400638133390"));
                 Assert.Equal(" -> kein gültiger EAN Code", check("40063813339"));
+                // a pasted or imported code with another character than a digit has no check digit
+                Assert.Equal(" -> kein gültiger EAN Code", check("123456A"));
+                Assert.Equal(" -> kein gültiger EAN Code", check("4006-8133393"));
                 Assert.Equal(" ", check(""));
             }
         }
