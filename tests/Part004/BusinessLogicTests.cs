@@ -118,6 +118,23 @@ namespace IxvoTia.Tests.Part004
             }
         }
 
+        [Fact]
+        public void ControlTextEventFollowsItsOwnerToAnotherControlOfTheSameType()
+        {
+            using (var first = new TextBox())
+            using (var second = new TextBox())
+            {
+                // as the window designers set it up
+                var changed = new ControlText_GUIEA { Name = "Artikelnummer.Text.ValueChanged", Owner = first };
+                var senders = new List<object>();
+                changed.Trigger += e => { senders.Add(e.sender); return FlowDescision.NoFlowAction; };
+                changed.Owner = second;
+                first.Text = "A-1";
+                second.Text = "A-2";
+                Assert.Equal(new object[] { second }, senders);
+            }
+        }
+
         /// <summary>Runs TaskList's scan in a domain laid out as a plug-in domain (base folder Plugins/).</summary>
         public sealed class GlobalTaskScan : MarshalByRefObject
         {

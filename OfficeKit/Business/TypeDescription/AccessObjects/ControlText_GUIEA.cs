@@ -53,8 +53,8 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
 		public Component Owner {
 			get { return _Owner; }
 			set {
-				// Rebinding happens only when the owner appears, disappears or changes type. A
-				// different owner of the same type is just stored.
+				// Rebinding happens whenever the owner is replaced, so the event follows the new
+				// owner.
 				if (!(object.ReferenceEquals(this._Owner, value))) {
 					Component oldOwner = this._Owner;
 					if ((this._Owner == null) || (value == null)) {
@@ -64,6 +64,7 @@ namespace IxvoTia.OfficeKit.Business.TypeDescription.AccessObjects {
 						RefreshEventSource(oldOwner, value);
 						_Owner = value;
 					} else {
+						RefreshEventSource(oldOwner, value);
 						_Owner = value;
 					}
 				}
