@@ -198,7 +198,8 @@ namespace IxvoTia.OfficeKit.DataBase
 
                             // The freshly filled row is Unchanged, so its Original values are the
                             // database values. The assignment below puts the user's values over
-                            // them as Current and keeps Original for the later update check.
+                            // them as Current and keeps Original for the later update check. A
+                            // deleted row has no Current values, so nothing is put over them.
                             for (int columnIndex = 0; columnIndex < dt.Columns.Count; columnIndex++)
                             {
                                 string ColName = dt.Columns[columnIndex].ColumnName;
@@ -206,7 +207,8 @@ namespace IxvoTia.OfficeKit.DataBase
                                 logMsg.Append(" : ");
                                 logMsg.AppendLine(RowDBValue[columnIndex, DataRowVersion.Original].ToString());
 
-                                RowDBValue[columnIndex] = e.Row[ColName, DataRowVersion.Current];//muss auch geschrieben werden RowValue wird wieder in der DB gespeichert (LooserOneWrite).
+                                if (!isDeleted)
+                                    RowDBValue[columnIndex] = e.Row[ColName, DataRowVersion.Current];//muss auch geschrieben werden RowValue wird wieder in der DB gespeichert (LooserOneWrite).
                             }
 
                             // This applies when the user's answer does not change it: the database
@@ -264,10 +266,19 @@ namespace IxvoTia.OfficeKit.DataBase
                                         // Keeps the user's values, loads the database values and
                                         // accepts them as the new Original, then puts the user's
                                         // values back as Current. The row stays Modified but now
-                                        // matches the database on the next attempt. SkipCurrentRow
+                                        // matches the database on the next attempt. A deleted row
+                                        // is brought back for this and deleted again, so its delete
+                                        // stays pending on the database values. SkipCurrentRow
                                         // leaves it unwritten for now.
                                         DataRow InserRow = e.Row;
+                                        if (isDeleted)
+                                        {
+                                            InserRow.RejectChanges();
+                                        }
                                         object[] values = InserRow.ItemArray;
+                                        // RowDBValue holds the user's values as Current (see above):
+                                        // back to the database values.
+                                        RowDBValue.RejectChanges();
                                         InserRow.ItemArray = RowDBValue.ItemArray;
                                         InserRow.AcceptChanges();
 
@@ -276,6 +287,10 @@ namespace IxvoTia.OfficeKit.DataBase
                                         for (int itemIndex = 0; itemIndex < RowDBValue.ItemArray.Length; itemIndex++)
                                         {
                                             InserRow[itemIndex] = values[itemIndex];
+                                        }
+                                        if (isDeleted)
+                                        {
+                                            InserRow.Delete();
                                         }
 
                                         e.Status = UpdateStatus.SkipCurrentRow;
@@ -286,10 +301,18 @@ namespace IxvoTia.OfficeKit.DataBase
                                         // Writes the user's values onto the freshly read row. Its
                                         // Original still holds the current database values, so
                                         // UpdateDataTable checks against those rather than the
-                                        // stale loaded ones.
-                                        foreach (DataColumn Col in dt.Columns)
+                                        // stale loaded ones. A deleted row's delete wins the same
+                                        // way: the freshly read row is deleted.
+                                        if (isDeleted)
                                         {
-                                            RowDBValue[Col] = e.Row[Col.ColumnName, DataRowVersion.Current];
+                                            RowDBValue.Delete();
+                                        }
+                                        else
+                                        {
+                                            foreach (DataColumn Col in dt.Columns)
+                                            {
+                                                RowDBValue[Col] = e.Row[Col.ColumnName, DataRowVersion.Current];
+                                            }
                                         }
 
                                         Db.UpdateDataTable(dt, select);
