@@ -795,7 +795,7 @@ namespace IxvoTia.OfficeKit.DataBase
                     /// from the refresh pool offline, and fetches everything that cannot be
                     /// resolved in one online pass at the end.
                     /// </summary>
-                    internal void FillTable(DataTable dataTable, IRefreshTableHelper TableHelper, Dictionary<PrimaryKey, PrimaryKey> RequestedRowKeys, Dictionary<PrimaryKey, PrimaryKey> NeededRelationRowsKeys, String Condition)
+                    internal void FillTable(DataTable dataTable, IRefreshTableHelper TableHelper, Dictionary<PrimaryKey, PrimaryKey> RequestedRowKeys, Dictionary<PrimaryKey, PrimaryKey> NeededRelationRowsKeys, SqlConditionObject<bool> Condition)
                     {
                         // Notifications, index upkeep and constraints are suspended during the
                         // load; the finally always ends it, even on exceptions.

@@ -152,7 +152,7 @@ namespace IxvoTia.OfficeKit.DataBase
 				}
 			}
 
-			private void AddRefreshedRows_Online(DataTable dataTable, IRefreshTableHelper TableHelper, List<PrimaryKey> RequestedRowKeys, List<PrimaryKey> AddedRowKeys, string Cond)
+			private void AddRefreshedRows_Online(DataTable dataTable, IRefreshTableHelper TableHelper, List<PrimaryKey> RequestedRowKeys, List<PrimaryKey> AddedRowKeys, SqlConditionObject<bool> Cond)
 			{
 				if (Loader.PublicTrace.TraceError)
 					Trace.WriteLineIf(AddedRowKeys.Count != 0 && TableHelper.isChoice == false && TableHelper.isMainTable == false,
@@ -328,10 +328,10 @@ namespace IxvoTia.OfficeKit.DataBase
 						Command.Append(") AND (");
 						DbAccessHelpers.RenderSqlCondition(dbtype, Command, WhereCondition, Params);
 
-						if (! string.IsNullOrEmpty(Cond))
+						if (Cond != null)
 						{
 							Command.Append(")) OR ((");
-							Command.Append(Cond);
+							DbAccessHelpers.RenderSqlCondition(dbtype, Command, Cond, Params);
 							if (isConditionMain)
 							{
 								Command.Append(") AND (");
@@ -352,8 +352,8 @@ namespace IxvoTia.OfficeKit.DataBase
 						Cmd.Append(" WHERE ((");
 						((sqlStatement)RowKeyClause).CreateSQLClause(Cmd);
 
-						if (string.IsNullOrEmpty(Cond) == false)
-							Cmd.Append(") OR (").Append(Cond);
+						if (Cond != null)
+							DbAccessHelpers.RenderSqlCondition(dbtype, Cmd.Append(") OR ("), Cond, Prms);
 
 						Cmd.Append("))");
 

@@ -19,6 +19,8 @@ namespace IxvoTia.OfficeKit.DataBase
     using IxvoTia.OfficeKit.Plugin.Communication;
     using IxvoTia.OfficeKit.Data.Conditions;
     using IxvoTia.OfficeKit.Data.Conditions.Objects;
+    using IxvoTia.OfficeKit.Data.Conditions.Compare;
+    using IxvoTia.OfficeKit.Data.Conditions.Logic;
     using IxvoTia.OfficeKit.RemoteLoader;
     using IxvoTia.OfficeKit.RemoteLoader.Plugin_Interfaces_and_Attributes;
 
@@ -769,35 +771,27 @@ namespace IxvoTia.OfficeKit.DataBase
 
                 Dictionary<PrimaryKey, PrimaryKey> NeededPrimaryKeys = TH.NeededPrimaryKeys(NeededRelationRowsQueries);
 
-                StringBuilder ExtraCondition = new StringBuilder();
+                SqlConditionObject<bool> ExtraCondition = null;
 
-                // Count rises only for non-empty key sets, so " OR " appears only between groups
-                // that were actually written.
-                int Count = 1;
-                                
+                // Only non-empty key sets give a group, so OR joins only groups that were
+                // actually written.
                 foreach(KeyValuePair<string, Hashtable> NeededRelationRowsPair in NeededRelationRowsQueries)
                 {
                     if(NeededRelationRowsPair.Value.Count > 0)
                     {
-                        if(Count++ > 1)
-                        {
-                            ExtraCondition.Append(" OR ");
-                        }
-
-                        // Each group is written as "(col IN(v1,v2,...))". The trailing comma is
-                        // overwritten with ')', which is safe because the set is non-empty. Values
-                        // are appended with their default string form.
-                        ExtraCondition.Append('(').Append(NeededRelationRowsPair.Key).Append(" IN(");
+                        // Each group is rendered as "(col IN (v1, v2, ...))", the values going to
+                        // the command as parameters, so keys of any type (text, dates) match.
+                        List<SqlConditionObject<object>> Values = new List<SqlConditionObject<object>>();
                         foreach(DictionaryEntry NeededDictionaryValue in  NeededRelationRowsPair.Value )
                         {
-                            ExtraCondition.Append(NeededDictionaryValue.Value).Append(',');
+                            Values.Add(new PARAMETER<object>(NeededDictionaryValue.Value));
                         }
-                        ExtraCondition[ExtraCondition.Length-1]=')';
-                        ExtraCondition.Append(')');
+                        SqlConditionObject<bool> Group = new IN<object>(new FULLYQUALIFIEDFIELD<object>(NeededRelationRowsPair.Key), new SqlConditionObjectArray<object>(Values));
+                        ExtraCondition = ExtraCondition == null ? Group : new OR(ExtraCondition, Group);
                     }
                 }
 
-                RS.FillTable(TH.Table, TH, ChoiceKeys, NeededPrimaryKeys, ExtraCondition.ToString());
+                RS.FillTable(TH.Table, TH, ChoiceKeys, NeededPrimaryKeys, ExtraCondition);
 
                 // The table joins the DataSet only after it is filled, and relations are created
                 // only after that, because they need both tables in the set.

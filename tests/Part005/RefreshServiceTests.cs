@@ -1,10 +1,12 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using IxvoTia.OfficeKit.Business.BusinessObjects;
 using IxvoTia.OfficeKit.Data;
 using IxvoTia.OfficeKit.Data.Conditions;
 using IxvoTia.OfficeKit.Data.Conditions.Objects;
+using IxvoTia.OfficeKit.DataBase;
 using IxvoTia.OfficeKit.Plugin;
 using IxvoTia.OfficeKit.Plugin.Communication;
 using IxvoTia.OfficeKit.Plugin.PluginInterfaces;
@@ -208,6 +210,39 @@ namespace IxvoTia.Tests.Part005
         }
 
         [Fact]
+        public void AChildTableRelatedByATextColumnComesWithTheRefreshOfAnUpdate()
+        {
+            var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);
+            try
+            {
+                IDataBaseManager dbm = server.Start();
+                string uri = server.WriteRatesWithUnitsOfTheirName();
+                LogOn.As("Part005", server.Connection);
+                DataSet refreshed = null;
+                var callback = new CallbackMessages<DataSet>(this, (s, m) => refreshed = m);
+                using (var rs = KitService.GetService<IRefreshService>((DbManager)dbm, uri, new WrappedSqlConditionObject(CONST_LITERAL.TRUE_BOOL), callback.Marshalled))
+                {
+                    // the rates, and below them the units named as a rate is (the hidden '- ohne -' of both)
+                    DataSet ds = rs.GetDataSet(null, null, null, null);
+                    Assert.Equal(new object[] { "- ohne -" }, Names(ds.Tables["TArtikelEinheit_FixedChoice"]));
+                    ds.Tables["TArtikelMWSt_FixedChoice"].Rows.Find(2)["Bezeichnung"] = "Stück";
+
+                    // the update's refresh reads the units by the rate's name, a text key
+                    Assert.True(rs.UpdateDataSet(ds, null, RefreshType.Default));
+                    for (int i = 0; i < 100 && refreshed == null; i++)
+                        System.Threading.Thread.Sleep(100);
+                    Assert.NotNull(refreshed);
+                    Assert.Equal(new object[] { "Stück" }, Names(refreshed.Tables["TArtikelMWSt_FixedChoice"]));
+                    Assert.True(refreshed.Tables.Contains("TArtikelEinheit_FixedChoice"));
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void TheWindowReadsWhileARefreshEndsInTheBackground()
         {
             var server = (Server)Domain.CreateInstanceAndUnwrap(typeof(Server).Assembly.FullName, typeof(Server).FullName);
@@ -242,6 +277,11 @@ namespace IxvoTia.Tests.Part005
             }
         }
 
+        static object[] Names(DataTable Table)
+        {
+            return Array.ConvertAll(Table.Select(), r => r["Bezeichnung"]);
+        }
+
         static DataColumn[] Columns(DataTable Table)
         {
             var c = new DataColumn[Table.Columns.Count];
@@ -268,6 +308,31 @@ namespace IxvoTia.Tests.Part005
                 ISettingsManager sm;
                 Part006.OwnDomainHost.Start(Db, new string[0], out dbm, out sm);
                 return dbm;
+            }
+
+            /// <summary>
+            /// A data set of its own beside the window's: the rates and, as their detail, the units of the same name
+            /// (a relation on a text column), written as DataSetDefinitions writes one.
+            /// </summary>
+            public string WriteRatesWithUnitsOfTheirName()
+            {
+                const string Id = "Part005.RatesWithUnits.Allgemein";
+                var rates = new DataBaseManagerBase.TableDefinition("TArtikelMWSt_FixedChoice", null,
+                    "SELECT [TArtikelMWSt_FixedChoice].[ArtikelMWSt_FixedChoiceID],[TArtikelMWSt_FixedChoice].[Bezeichnung] FROM [TArtikelMWSt_FixedChoice]", null, 1);
+                rates.ChildRelationNames[0] = "RateUnits";
+                rates.RelationChildTableNames[0] = "TArtikelEinheit_FixedChoice";
+                rates.RelationType[0] = DataBaseManagerBase.TableDefinition.RelationTypes.privateDetail;
+                rates.MyKeys[0] = "[TArtikelMWSt_FixedChoice].[Bezeichnung]";
+                rates.MyKeyOrdinals[0] = 1;
+                rates.MyChildrensKeys[0] = "[TArtikelEinheit_FixedChoice].[Bezeichnung]";
+                rates.MyChildrenKeysOrdinals[0] = 1;
+                var units = new DataBaseManagerBase.TableDefinition("TArtikelEinheit_FixedChoice", null,
+                    "SELECT [TArtikelEinheit_FixedChoice].[ArtikelEinheit_FixedChoiceID],[TArtikelEinheit_FixedChoice].[Bezeichnung] FROM [TArtikelEinheit_FixedChoice]", null, 0);
+                Type setup = typeof(DataBaseManagerBase).GetNestedType("DataSetFactoryBase", BindingFlags.NonPublic).GetNestedType("DataSetFactorySetup", BindingFlags.NonPublic);
+                var memento = (IxvoTia.OfficeKit.Memento.Memento)Activator.CreateInstance(setup, true);
+                setup.GetField("DataSetDefinition", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(memento, new[] { rates, units });
+                memento.SerializeToDisk(Path.Combine(IxvoTia.OfficeKit.Helpers.OfficeKitHelpers.GetInstallationBasePath(), "Plugins", Folder, Id + ".view"));
+                return "view://localhost/Plugins/" + Folder + "/" + Id;
             }
 
             public string[] Rows()
