@@ -604,12 +604,12 @@ namespace IxvoTia.Wo5.PrintManager
             try
             {
                 string configName = "User" + GetConfigName(PrintJobInfos);
-                // The write may not show up in a read right away. This polls every 500 ms until a
-                // read-back equals the stored pack. If it never matches, this blocks the UI thread
-                // indefinitely.
+                // The write may not show up in a read right away. This polls every 500 ms, at most
+                // 20 times, until a read-back equals the stored pack; one that never matches (another
+                // workstation stored the pack in between) ends the wait after 10 s.
                 RCP.SerializeToDbConfig(configName, DbConfigLevel.Application, typeof(LL12PrintAdapter).Assembly.GetName(), false);
                 Thread.Sleep(500);
-                while (!object.Equals(GetReports()[0], RCP))
+                for (int tries = 0; tries < 20 && !object.Equals(GetReports()[0], RCP); tries++)
                 {
                     Thread.Sleep(500);
                 }
@@ -801,8 +801,8 @@ namespace IxvoTia.Wo5.PrintManager
                 Report.SerializeToDbConfig(configName, DbConfigLevel.Global, typeof(LL12PrintAdapter).Assembly.GetName(), false);
                 Thread.Sleep(500);
                 // This polls like StoreReports, until the global stationery reads back equal to
-                // the stored one.
-                while (!object.Equals(GetPageReport(llProject), Report))
+                // the stored one, at most 10 s.
+                for (int tries = 0; tries < 20 && !object.Equals(GetPageReport(llProject), Report); tries++)
                 {
                     Thread.Sleep(500);
                 }

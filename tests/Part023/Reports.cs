@@ -172,6 +172,65 @@ namespace IxvoTia.Tests.Part023
                 Assert.Equal(new[] { "null", "Bericht speichern" }, In.SaveChangesWithoutUserPack(db.Connection));
         }
 
+        public sealed partial class Inside
+        {
+            /// <summary>
+            /// A layout saved through the adapter and the list letterhead saved as the Briefpapier window saves it, while
+            /// another workstation saves its own layout pack and letterhead under the same names for 3 s: whether each
+            /// save returned within 60 s.
+            /// </summary>
+            public bool[] SavesWhileAnotherWorkstationSaves(string Connection)
+            {
+                Part005.LogOn.As("Part023", Connection);
+                System.Security.Principal.IPrincipal user = System.Threading.Thread.CurrentPrincipal;
+                object pa = New("LL12PrintAdapter", null, IntPtr.Zero);
+                Set(pa, "PrintJobInfos", new IxvoTia.OfficeKit.Printing.PrintJob("KIT.PersonVerwaltung.Adressen", "Adressen", null));
+                object theirs = Container("DisplayName", "Adressen Kollege", "BorderTop", 30), theirPack = New("LL12PrintAdapter+ReportContainerPack");
+                Array reports = Array.CreateInstance(theirs.GetType(), 1);
+                reports.SetValue(theirs, 0);
+                Set(theirPack, "Reports", reports);
+                var other = new System.Threading.Thread(() =>
+                {
+                    System.Threading.Thread.CurrentPrincipal = user;
+                    for (int i = 0; i < 30; i++)
+                    {
+                        Call(theirPack, "SerializeToDbConfig", "UserLL12Print.KIT.PersonVerwaltung.Adressen", IxvoTia.OfficeKit.Memento.DbConfigLevel.Application, Part.GetName(), false);
+                        Call(theirs, "SerializeToDbConfig", "KIT.LL12Print.ListPaper", IxvoTia.OfficeKit.Memento.DbConfigLevel.Global, Part.GetName(), false);
+                        System.Threading.Thread.Sleep(100);
+                    }
+                });
+                System.Reflection.MethodInfo setPage = T("LL12PrintAdapter").GetMethod("SetPageReport", Any);
+                var returned = new bool[2];
+                var saves = new[]
+                {
+                    new System.Threading.Thread(() => { System.Threading.Thread.CurrentPrincipal = user; Call(pa, "AddReport", Container("DisplayName", "Adressen", "BorderTop", 20)); returned[0] = true; }),
+                    new System.Threading.Thread(() =>
+                    {
+                        System.Threading.Thread.CurrentPrincipal = user;
+                        setPage.Invoke(null, new[] { Enum.Parse(setPage.GetParameters()[0].ParameterType, "List"), Container("ReportFile", new byte[] { 1 }, "BorderTop", 25) });
+                        returned[1] = true;
+                    }),
+                };
+                other.Start();
+                foreach (var save in saves)
+                {
+                    save.IsBackground = true;
+                    save.Start();
+                }
+                foreach (var save in saves)
+                    save.Join(TimeSpan.FromSeconds(60));
+                other.Join();
+                return returned;
+            }
+        }
+
+        [Fact]
+        public void SavesThatAnotherWorkstationOverwritesEndTheirWait()
+        {
+            using (var db = new Part005.Wo5Database())
+                Assert.Equal(new[] { true, true }, In.SavesWhileAnotherWorkstationSaves(db.Connection));
+        }
+
         [Fact]
         public void LetterheadsAndPacksAreEqualByTheirStoredForm()
         {
