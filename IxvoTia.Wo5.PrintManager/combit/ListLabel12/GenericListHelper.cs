@@ -138,14 +138,14 @@ namespace IxvoTia.combit.ListLabel12
                         }
 
                         // These arrays are still null only when the table already existed. Members
-                        // then come from the runtime type of the current object.
+                        // then come from the target type, whose members the table's columns are.
                         if (targetProperties == null)
                         {
-                            targetProperties = obj.GetType().GetProperties();
+                            targetProperties = targetType.GetProperties();
                         }
                         if (targetFields == null)
                         {
-                            targetFields = obj.GetType().GetFields();
+                            targetFields = targetType.GetFields();
                         }
 
                         foreach (PropertyInfo pi in targetProperties)
